@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ArchitectBlueprint 
+{
+    public ItemID blueprints;
+    public HouseLevel houseLevel;
+    public Sprite blueprintSprite;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class AttackDataAFK : ActionDataAFK
+{
+    public AttackEffectDataAFK effectData;
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace AwesomeCharts
+{
+	public interface AxisLabelEntryProvider
+	{
+		List<AxisLabelRendererExtry> getLabelRendererEntries();
+	}
+}

@@ -1,0 +1,7 @@
+namespace AwesomeCharts
+{
+	public interface AxisValueFormatter
+	{
+		string FormatAxisValue(int index, float value, float minValue, float maxValue);
+	}
+}

@@ -1,0 +1,4 @@
+namespace AwesomeCharts
+{
+	public delegate void BarChartAction(BarEntry entry, int dataSetIndex);
+}

@@ -1,0 +1,10 @@
+using System.Runtime.CompilerServices;
+
+namespace AwesomeCharts
+{
+	public enum BarSizingMethod
+	{
+		STANDARD,
+		SIZE_TO_FIT
+	}
+}

@@ -1,0 +1,4 @@
+namespace AwesomeCharts
+{
+	public delegate void LineChartAction(LineEntry entry, int dataSetIndex);
+}

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class BagLevel
+{
+	public int costMoney;
+
+	public int numSlots;
+}

@@ -1,0 +1,9 @@
+using XNode;
+
+[NodeTint("#a64d79")]
+public abstract class BaseVariableNode : Node
+{
+
+
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+[CreateAssetMenu(menuName = "Logic/Challenge/Complete Streaming Order")]
+public class CompleteStreamingOrderChallengeLogic : ChallengeLogic
+{
+}

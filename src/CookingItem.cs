@@ -1,0 +1,6 @@
+using DB;
+
+public class CookingItem : KeyItem
+{
+    public LocaleKey[] keyWords;
+}

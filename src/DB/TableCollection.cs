@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace DB
+{
+    internal class TableCollection : List<IDAOTable>
+    {
+    }
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class DefenseDataAFK : ActionDataAFK
+{
+    public DefenseEffectDataAFK effectData;
+}

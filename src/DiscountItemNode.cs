@@ -1,0 +1,17 @@
+using XNode;
+
+[CreateNodeMenu("Actions/Items/Apply Discount")]
+public class DiscountItemNode : ActionNode
+{
+	public ItemID itemId;
+
+	public float discount;
+
+	public int expireDate;
+
+	public override void ExecuteAction()
+	{
+		ItemID inputValue = GetInputValue("itemId", itemId);
+		ManagerSingleton<DataManager>.get.db.ItemDiscounts.CreateSpecificItemDiscount(inputValue, discount, expireDate - 1);
+	}
+}

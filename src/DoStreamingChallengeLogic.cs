@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+[CreateAssetMenu(menuName = "Logic/Challenge/Do Streaming")]
+public class DoStreamingChallengeLogic : ChallengeLogic
+{
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+[System.Serializable]
+public class FilterTag : SuperEnum
+{
+
+	public FilterTag(string s)
+	{
+		Set(s);
+	}
+
+}

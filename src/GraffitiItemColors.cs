@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+[Serializable]
+
+public class GraffitiItemColors
+{
+    public ItemID sprayId;
+    public Color itemColor;
+}

@@ -1,0 +1,361 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using MelroTia;
+[CreateAssetMenu(menuName = "Animation/Hooks Definition")]
+public class HooksDefinitionScriptable : ScriptableObject
+{
+	public HooksDefinition hooksDefinition;
+}
+public class HooksManager : MonoBehaviour
+{
+	private const string KEY_PELVIS = "Bip001 Pelvis";
+
+	private const string KEY_HEAD = "Bip001 Head";
+
+	private const string KEY_SPINE = "Bip001 Spine2";
+
+	private const string KEY_LHAND = "Bip001 L Hand";
+
+	private const string KEY_RHAND = "Bip001 R Hand";
+
+	private const string KEY_LFOOT = "Bip001 L Foot";
+
+	private const string KEY_RFOOT = "Bip001 R Foot";
+
+	[SerializeField]
+	public Transform hook1;
+
+	[SerializeField]
+	public Transform hook2;
+
+	[SerializeField]
+	public Transform hook3;
+
+	[SerializeField]
+	public Transform hook4;
+
+	[SerializeField]
+	public Transform head;
+
+	[SerializeField]
+	public Transform mouth;
+
+	[SerializeField]
+	public Transform handL;
+
+	[SerializeField]
+	public Transform handR;
+
+	[SerializeField]
+	public Transform itemEquippedTransform;
+
+	[NonSerialized]
+	public Transform Pelvis_bone;
+
+	[NonSerialized]
+	public Transform Head_bone;
+
+	[NonSerialized]
+	public Transform Spine2_bone;
+
+	[NonSerialized]
+	public Transform LHand_bone;
+
+	[NonSerialized]
+	public Transform RHand_bone;
+
+	[NonSerialized]
+	public Transform LFoot_bone;
+
+	[NonSerialized]
+	public Transform RFoot_bone;
+
+	private Coroutine _routine;
+
+	[SerializeField]
+	private List<GameObject> tempSpawnedHooks;
+
+	private HooksDefinitionScriptable defActive;
+
+	private bool preserveHooksOnNextChange;
+
+	public GameObject EquippedItemInstance { get; private set; }
+
+	public bool ignoreAnimationHookEvent { get; set; }
+
+	private void Awake()
+	{
+		LoadBonesHooks();
+	}
+
+	public void LoadBonesHooks()
+	{
+		if (!(Pelvis_bone == null) && !(Head_bone == null) && !(Spine2_bone == null) && !(LHand_bone == null) && !(RHand_bone == null) && !(LFoot_bone == null) && !(RFoot_bone == null))
+		{
+			return;
+		}
+		Pelvis_bone = null;
+		Head_bone = null;
+		Spine2_bone = null;
+		LHand_bone = null;
+		RHand_bone = null;
+		LFoot_bone = null;
+		RFoot_bone = null;
+		Transform[] componentsInChildren = GetComponentsInChildren<Transform>();
+		string name;
+		int num = componentsInChildren.Length;
+		while (num-- > 0)
+		{
+			name = componentsInChildren[num].name;
+			if (Pelvis_bone == null && string.CompareOrdinal(name, KEY_PELVIS) == 0)
+			{
+				Pelvis_bone = componentsInChildren[num];
+			}
+			else if (Head_bone == null && string.CompareOrdinal(name, KEY_HEAD) == 0)
+			{
+				Head_bone = componentsInChildren[num];
+			}
+			else if (Spine2_bone == null && string.CompareOrdinal(name, KEY_SPINE) == 0)
+			{
+				Spine2_bone = componentsInChildren[num];
+			}
+			else if (LHand_bone == null && string.CompareOrdinal(name, KEY_LHAND) == 0)
+			{
+				LHand_bone = componentsInChildren[num];
+			}
+			else if (RHand_bone == null && string.CompareOrdinal(name, KEY_RHAND) == 0)
+			{
+				RHand_bone = componentsInChildren[num];
+			}
+			else if (LFoot_bone == null && string.CompareOrdinal(name, KEY_LFOOT) == 0)
+			{
+				LFoot_bone = componentsInChildren[num];
+			}
+			else if (RFoot_bone == null && string.CompareOrdinal(name, KEY_RFOOT) == 0)
+			{
+				RFoot_bone = componentsInChildren[num];
+			}
+		}
+	}
+
+	private void OnDisable()
+	{
+		if (_routine != null)
+		{
+			StopCoroutine(_routine);
+			_routine = null;
+		}
+		DespawnHooks();
+	}
+
+	public bool HasItemEquipped()
+	{
+		return EquippedItemInstance != null;
+	}
+
+	public void EquipItem(Item item)
+	{
+		UnequipItem();
+		Transform transform = itemEquippedTransform;
+		if (!(transform == null) && transform.childCount != 0)
+		{
+			Transform anchorEquippedItemCosmetic = transform.GetChild(0);
+			if (!(anchorEquippedItemCosmetic == null))
+			{
+				Vector3 boundsSize = Utils.GetBoundsSize(item.gameObject);
+				if (boundsSize.x > 0.8f || boundsSize.y > 1f || boundsSize.z > 0.8f)
+				{
+					DB.Inventory.LoadItemPrefab("item_box_bigitems", delegate(Item boxitem)
+					{
+						UnequipItem();
+						EquippedItemInstance = UnityEngine.Object.Instantiate(boxitem.gameObject, anchorEquippedItemCosmetic);
+						Vector3 centerOffset = boxitem.GetCenterOffset();
+						EquippedItemInstance.transform.localPosition = new Vector3(0f - centerOffset.x, 0f, 0f - centerOffset.z);
+						EquippedItemInstance.transform.localRotation = Quaternion.identity;
+						EquippedItemInstance.transform.localScale = Vector3.one;
+						if (anchorEquippedItemCosmetic != null && anchorEquippedItemCosmetic.gameObject != null)
+						{
+							EquippedItemInstance.layer = anchorEquippedItemCosmetic.gameObject.layer;
+							int childCount = EquippedItemInstance.transform.childCount;
+							for (int i = 0; i < childCount; i++)
+							{
+								EquippedItemInstance.transform.GetChild(i).gameObject.layer = anchorEquippedItemCosmetic.gameObject.layer;
+								UnityEngine.AI.NavMeshObstacle componentInChildren = EquippedItemInstance.transform.GetChild(i).GetComponentInChildren<UnityEngine.AI.NavMeshObstacle>();
+								if (componentInChildren != null)
+								{
+									componentInChildren.enabled = false;
+								}
+							}
+						}
+					});
+				}
+				else
+				{
+					EquippedItemInstance = UnityEngine.Object.Instantiate(item.gameObject, anchorEquippedItemCosmetic);
+					EquippedItemInstance.transform.localPosition = new Vector3(item.width, 0f, item.height) * -0.125f;
+					EquippedItemInstance.transform.localRotation = Quaternion.identity;
+					EquippedItemInstance.transform.localScale = Vector3.one;
+					if (anchorEquippedItemCosmetic != null && anchorEquippedItemCosmetic.gameObject != null)
+					{
+						EquippedItemInstance.layer = anchorEquippedItemCosmetic.gameObject.layer;
+						int childCount2 = EquippedItemInstance.transform.childCount;
+						for (int j = 0; j < childCount2; j++)
+						{
+							EquippedItemInstance.transform.GetChild(j).gameObject.layer = anchorEquippedItemCosmetic.gameObject.layer;
+							UnityEngine.AI.NavMeshObstacle componentInChildren2 = EquippedItemInstance.transform.GetChild(j).GetComponentInChildren<UnityEngine.AI.NavMeshObstacle>();
+							if (componentInChildren2 != null)
+							{
+								componentInChildren2.enabled = false;
+							}
+						}
+					}
+				}
+			}
+		}
+	}
+
+	public void UnequipItem()
+	{
+		if (EquippedItemInstance != null)
+		{
+			UnityEngine.Object.Destroy(EquippedItemInstance);
+			EquippedItemInstance = null;
+		}
+	}
+
+	public void SpawnHook(Transform hook, GameObject prefab)
+	{
+		if (tempSpawnedHooks == null)
+		{
+			tempSpawnedHooks = new List<GameObject>();
+			LoadBonesHooks();
+		}
+		if (!(hook == null) && !(prefab == null))
+		{
+			SpawnItem(hook, prefab);
+		}
+	}
+
+	private void SpawnItem(Transform hook, GameObject prefab)
+	{
+		GameObject gameObject = UnityEngine.Object.Instantiate(prefab, hook);
+		if (hook != null && hook.gameObject != null)
+		{
+			Transform transform = gameObject.transform;
+			int layer = hook.gameObject.layer;
+			gameObject.name = prefab.name;
+			transform.localPosition = Vector3.zero;
+			transform.localRotation = Quaternion.identity;
+			gameObject.layer = layer;
+			int childCount = transform.childCount;
+			for (int i = 0; i < childCount; i++)
+			{
+				transform.GetChild(i).gameObject.layer = layer;
+			}
+		}
+		tempSpawnedHooks.Add(gameObject);
+	}
+
+	public void DespawnHooks()
+	{
+		defActive = null;
+		if (tempSpawnedHooks == null)
+		{
+			return;
+		}
+		int num = tempSpawnedHooks.Count;
+		while (num-- > 0)
+		{
+			if (tempSpawnedHooks[num] != null)
+			{
+				UnityEngine.Object.Destroy(tempSpawnedHooks[num]);
+			}
+		}
+		tempSpawnedHooks.Clear();
+	}
+
+	public void SpawnHooksDefinition(HooksDefinitionScriptable scriptable)
+	{
+		if (ignoreAnimationHookEvent)
+		{
+			return;
+		}
+		if (scriptable == null)
+		{
+			Animator componentInParent = GetComponentInParent<Animator>();
+			string text = "HooksDefinitionScriptable is null";
+			if (componentInParent != null)
+			{
+				AnimatorStateInfo currentAnimatorStateInfo = componentInParent.GetCurrentAnimatorStateInfo(0);
+				_ = currentAnimatorStateInfo.shortNameHash;
+				_ = currentAnimatorStateInfo.fullPathHash;
+				AnimatorClipInfo[] currentAnimatorClipInfo = componentInParent.GetCurrentAnimatorClipInfo(0);
+				for (int i = 0; i < currentAnimatorClipInfo.Length; i++)
+				{
+					string text2 = text;
+					string text3 = " :: Active clip = \"";
+					string text4;
+					if (!(currentAnimatorClipInfo[i].clip != null))
+					{
+						string text5 = "clip-null";
+						text4 = text5;
+					}
+					else
+					{
+						string text5 = currentAnimatorClipInfo[i].clip.name ?? "name-null";
+						text4 = text5;
+					}
+					text = text2 + text3 + text4 + "\"";
+				}
+			}
+			Debug.LogError(text);
+			return;
+		}
+		if (scriptable == defActive)
+		{
+			preserveHooksOnNextChange = true;
+			return;
+		}
+		if (_routine != null)
+		{
+			StopCoroutine(_routine);
+			_routine = null;
+		}
+		Transform parent = base.transform.parent;
+		if (parent != null && (parent.name.Contains("Player") || (bool)GetComponentInParent<CustomThirdPersonUserControl>()))
+		{
+			UnequipItem();
+		}
+		DespawnHooks();
+		defActive = scriptable;
+		scriptable.hooksDefinition.SpawnHooks(this);
+		_routine = StartCoroutine(HoldAnimationHooks());
+	}
+
+	private IEnumerator HoldAnimationHooks()
+	{
+		Animator anim = GetComponentInParent<Animator>();
+		int pathHash = anim.GetCurrentAnimatorStateInfo(0).fullPathHash;
+		while (!anim.isActiveAndEnabled || anim.IsInTransition(0) || anim.GetCurrentAnimatorStateInfo(0).fullPathHash == pathHash)
+		{
+			yield return Yielder.EndOfFrame;
+		}
+		pathHash = anim.GetCurrentAnimatorStateInfo(0).fullPathHash;
+		while (anim.isActiveAndEnabled && anim.GetCurrentAnimatorStateInfo(0).fullPathHash == pathHash && !anim.IsInTransition(0))
+		{
+			yield return Yielder.EndOfFrame;
+		}
+		if (!preserveHooksOnNextChange)
+		{
+			DespawnHooks();
+		}
+		else
+		{
+			preserveHooksOnNextChange = false;
+		}
+		_routine = null;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class InteractiveContextualBuyHouse : InteractiveContextual
+{
+	protected override void ExecuteAction()
+	{
+		ManagerSingleton<DataManager>.get.house.IncrementHouse();
+	}
+}

@@ -1,0 +1,11 @@
+using MelroTia.Utils;
+using MelroTia.UI;
+
+public class InteractiveContextualDialogueCalendar : InteractiveContextualDialogue
+{
+    public TimeManager time;
+
+	protected override void ExecuteAction()
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using MelroTia.UI;
+
+public class ItemActionWorkbenchCooking : ItemActions
+{
+    public void ShowStorage()
+    {
+        ManagerSingleton<GameStateManager>.get.ChangeGameState("GameStateUIInventoryCooking");
+    }
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ItemPoses : MonoBehaviour
+{
+	public List<Pose> extraPoses;
+}

@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[RequireComponent(typeof(Item))]
+public class LooksItem : MonoBehaviour
+{
+	private static Dictionary<TrendName, TrendName[]> ColorMatching = new Dictionary<TrendName, TrendName[]>();
+
+	private Item item;
+
+	public TrendScore[] traditionalTrends;
+
+	public Item Item
+	{
+		get
+		{
+			if (item == null)
+			{
+				item = GetComponent<Item>();
+			}
+			return item;
+		}
+	}
+
+	private int GetLookFashionItemsScore(List<FashionItem> fashionItems)
+	{
+		int lookAdequacyScore = GetLookAdequacyScore(fashionItems);
+		int colorMatchingScore = GetColorMatchingScore(fashionItems);
+		int seasonMatchingScore = GetSeasonMatchingScore(fashionItems);
+		return lookAdequacyScore + colorMatchingScore + seasonMatchingScore;
+	}
+
+	private int GetLookAdequacyScore(List<FashionItem> fashionItems)
+	{
+		int num = 0;
+		foreach (TrendName fashionItemsTrend in GetFashionItemsTrends(fashionItems))
+		{
+			TrendScore trendScore = Array.Find(traditionalTrends, (TrendScore t) => t.trendName == fashionItemsTrend);
+			if (trendScore != null)
+			{
+				num += trendScore.score;
+			}
+		}
+		return num;
+	}
+
+	private List<TrendName> GetFashionItemsTrends(List<FashionItem> fashionItems)
+	{
+		List<TrendName> list = new List<TrendName>();
+		foreach (FashionItem fashionItem in fashionItems)
+		{
+			if (fashionItem.Item.Trends.Count > 0)
+			{
+				list.AddRange(fashionItem.Item.Trends);
+			}
+		}
+		return list;
+	}
+
+	private int GetColorMatchingScore(List<FashionItem> fashionItems)
+	{
+		int num = 0;
+		foreach (FashionItem fashionItem in fashionItems)
+		{
+			List<TrendName> itemColors = GetItemColors(fashionItem);
+			foreach (FashionItem fashionItem2 in fashionItems)
+			{
+				if (!(fashionItem == fashionItem2))
+				{
+					List<TrendName> itemColors2 = GetItemColors(fashionItem2);
+					if (CheckItemsColorsMatch(itemColors, itemColors2))
+					{
+						num++;
+					}
+				}
+			}
+		}
+		return num;
+	}
+
+	private bool CheckItemsColorsMatch(List<TrendName> colors, List<TrendName> otherColors)
+	{
+		foreach (TrendName color in colors)
+		{
+			foreach (TrendName otherColor in otherColors)
+			{
+				if (Array.Exists(ColorMatching[color], (TrendName c) => c == otherColor))
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+
+	private List<TrendName> GetItemColors(FashionItem item)
+	{
+		List<TrendName> list = new List<TrendName>();
+		TrendName[] array = item.Item.Trends.ToArray();
+		foreach (TrendName trendName in array)
+		{
+			if (ColorMatching.ContainsKey(trendName))
+			{
+				list.Add(trendName);
+			}
+		}
+		return list;
+	}
+
+	private int GetSeasonMatchingScore(List<FashionItem> fashionItems)
+	{
+		int num = 0;
+		TrendName currentSeason = TrendName.None;
+		foreach (FashionItem fashionItem in fashionItems)
+		{
+			if (HasSeason(fashionItem, currentSeason))
+			{
+				num++;
+			}
+		}
+		return num;
+	}
+
+	private bool HasSeason(FashionItem item, TrendName season)
+	{
+		return item.Item.Trends.Exists((TrendName x) => x == season);
+	}
+
+	private TrendName GetCurrentSeason(ESeasonOfYear season)
+	{
+		switch (season)
+		{
+		case ESeasonOfYear.Spring:
+			return TrendName.Aaron;
+		case ESeasonOfYear.Summer:
+			return TrendName.Aaron;
+		case ESeasonOfYear.Autumn:
+			return TrendName.Aaron;
+		default:
+			return TrendName.Aaron;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+/*
+ * Distinguishes walking from running speed.
+ */
+namespace MelroTia.Common
+{
+    public enum EWalkSpeed
+    {
+        Walking,
+        Running
+    }
+}

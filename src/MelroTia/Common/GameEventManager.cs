@@ -1,0 +1,16 @@
+/*
+ * Contracts for receiving broadcast game events and scene change notices.
+ */
+namespace MelroTia.Common
+{
+    public interface IGameEventListener
+    {
+        void OnBroadcast(GameEventData data);
+        string GetObjectName();
+    }
+
+    public interface ISceneChangeListener
+    {
+        void OnSceneChange();
+    }
+}

@@ -1,0 +1,11 @@
+/*
+ * Names the item categories, with None as the default.
+ */
+namespace MelroTia.Common
+{
+	public enum ItemCategory
+	{
+		None,
+		VegetarianExample
+	}
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+using XNode;
+
+namespace MelroTia.Dialogues
+{
+    [CreateNodeMenu("Dialogues/Actions/NPC/Set hater")]
+    public class DialogueActionSetHater : DialogueAction
+    {
+        [SerializeField]
+        private YoutuberID _youtuberId;
+        
+        public override void Execute()
+        {
+            if (DataManager.get == null)
+                return;
+
+            YoutuberID youtuberID = GetInputValue<YoutuberID>("_youtuber", _youtuberId);
+
+            if (youtuberID != YoutuberID.none && youtuberID != YoutuberID.you)
+            {
+                DB.Youtuber byID = DataManager.get.db.Youtuber.GetByID(youtuberID);
+                if (byID != null)
+                {
+                    byID.ModifyRelationLevel(SocialRelationLevel.Hater, false);
+                }
+            }
+        }
+
+        public override bool IsAvailable()
+        {
+            return (_youtuberId != YoutuberID.none && _youtuberId != YoutuberID.you);
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using XNode;
+
+namespace MelroTia.Dialogues
+{
+    [CreateNodeMenu("Dialogues/Actions/Player/Spend Money")]
+    public class DialogueActionSpendMoney : DialogueAction
+    {
+        public int amount;
+
+        public override void Execute()
+        {
+            int inputValue = GetInputValue("amount", amount);
+            DataManager.get.money.SpendMoney(Mathf.Abs(inputValue));
+        }
+
+        public override bool IsAvailable()
+        {
+            return true;
+        }
+    }
+}

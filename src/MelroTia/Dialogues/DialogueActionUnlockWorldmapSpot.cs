@@ -1,0 +1,22 @@
+using XNode;
+
+namespace MelroTia.Dialogues
+{
+    [CreateNodeMenu("Dialogues/Actions/Player/Unlock WorldMap Spot")]
+    public class DialogueActionUnlockWorldmapSpot : DialogueAction
+    {
+        public EMapSpot spot;
+
+        public override void Execute()
+        {
+             if(spot != EMapSpot.none)
+                DataManager.get.worldMap.AddMapSpot(spot, true);
+
+        }
+
+        public override bool IsAvailable()
+        {
+            return true;
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+using XNode;
+
+namespace MelroTia.Dialogues
+{
+    [CreateNodeMenu("Dialogues/Actions/Game/Weather")]
+    public class DialogueActionWeather : DialogueAction
+    {
+        public Weather weather;
+
+        public override void Execute()
+        {
+            if (DataManager.get != null)
+            {
+                Weather inputValue = GetInputValue("weather", weather);
+                DataManager.get.saveGame.weather = inputValue;
+            }
+        }
+
+        public override bool IsAvailable()
+        {
+            return true;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using XNode;
+
+namespace MelroTia.Dialogues
+{
+    [CreateNodeMenu("Dialogues/Conditions/Network/Is going to build")]
+    public class DialogueConditionIsGoingBuildNetwork: DialogueConditionSimple
+    {
+        [SerializeField] private int _networkLevel;
+
+        public override NodePort Check()
+        {
+            int networkLevel = GetInputValue<int>("_networkLevel", _networkLevel);
+
+            if (networkLevel <= 0)
+            {
+                return ManagerSingleton<DataManager>.get.network.IsGoingToBeBuilt()
+                    ? GetOutputPort("_true")
+                    : GetOutputPort("_false");
+            }
+
+            return (ManagerSingleton<DataManager>.get.network.NetworkRoomLevel == networkLevel - 1 &&
+                    ManagerSingleton<DataManager>.get.network.IsGoingToBeBuilt())
+                ? GetOutputPort("_true")
+                : GetOutputPort("_false");
+        }
+    }
+}

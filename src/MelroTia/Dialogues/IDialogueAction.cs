@@ -1,0 +1,7 @@
+namespace MelroTia.Dialogues
+{
+    public interface IDialogueAction
+    {
+        void Execute();
+    }
+}

@@ -1,0 +1,11 @@
+using MelroTia.Story;
+
+namespace MelroTia.Dialogues
+{
+    public interface IDialogueChat
+    {
+        string Text { get; }
+
+        DialogueParticipantEmotion[] ParticipantsEmotions { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace MelroTia.HeartScenes
+{
+    public abstract class HeartSceneNodeFlow : HeartSceneNode
+    {
+    }
+}

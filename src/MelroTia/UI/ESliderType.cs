@@ -1,0 +1,8 @@
+namespace MelroTia.UI
+{
+	public enum ESliderType : int
+	{
+		Numerable,
+		Procedural
+	}
+}

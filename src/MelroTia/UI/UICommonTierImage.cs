@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace MelroTia.UI
+{
+    public class UICommonTierImage : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using TMPro;
+using UnityEngine.UI;
+
+namespace MelroTia.UI
+{
+	public class UINetworkOrdersBox : MonoBehaviour, IEqualityComparer<UINetworkOrdersBox>, IComparable<UINetworkOrdersBox>, ISelectHandler
+	{
+		[SerializeField] private TextMeshProUGUI _textGoal;
+		[SerializeField] private Image _imageQuestIcon;
+		[SerializeField] private GameObject _goIconTracking;
+
+		[SerializeField] private UIButtonBase _uIbuttonBase;
+
+		private Action<UINetworkOrdersBox> _onSelect;
+		private Action<UINetworkOrdersBox> onClick_keyboard = null;
+		private Action<bool> select_keyboard = null;
+
+		public MissionLogic Logic { get; private set; }
+
+		private bool _selected;
+
+		public bool Selected => _selected;
+
+		public int CompareTo(UINetworkOrdersBox other)
+		{
+			if (other == null) {
+				return 1;
+			}
+			int num = this.Logic.missionType.CompareTo(other.Logic.missionType);
+			if (num != 0) {
+				return num;
+			}
+			return ~this.Logic.completed.CompareTo(other.Logic.completed);
+		}
+
+		public bool Equals(UINetworkOrdersBox x, UINetworkOrdersBox y)
+		{
+			if (x == y) {
+				return true;
+			}
+			if (x == null || y == null) {
+				return false;
+			}
+			return x.Logic.missionType == y.Logic.missionType && x.Logic.completed == y.Logic.completed;
+		}
+
+		public int GetHashCode(UINetworkOrdersBox obj)
+		{
+			return (int)obj.GetHashCode();
+		}
+
+		public void Initialize(MissionLogic logic, Action<UINetworkOrdersBox> onSelect, Action<UINetworkOrdersBox> onClick_keyboard, Action<bool> select_keyboard)
+		{
+			Logic = logic;
+			_onSelect = onSelect;
+			_textGoal.text = LocaleManager.StripTags(Logic.GetTitle());
+
+			_goIconTracking.SetActive(ManagerSingleton<DataManager>.get.db.UITracking.GetByUi_Item_Id(Logic.name) != null);
+
+			this.onClick_keyboard = onClick_keyboard;
+			this.select_keyboard = select_keyboard;
+		}
+
+		public void MissionSelected()
+		{
+			_selected = true;
+			_goIconTracking.SetActive(true);
+			_uIbuttonBase.interactable = false;
+		}
+
+		public void OnSelect(BaseEventData eventData)
+		{
+			_onSelect?.Invoke(this);
+		}
+
+		public void OnExit_keyboard()
+		{
+			select_keyboard.Invoke(false);
+		}
+
+		public void OnSelect_keyboard()
+		{
+			select_keyboard.Invoke(true);
+			OnSelect(null);
+		}
+
+		public void OnClick_keyboard()
+		{
+			onClick_keyboard?.Invoke(this);
+		}
+
+		private void DeactiveTracking()
+		{
+			DB.UITracking byUi_Item_Id = ManagerSingleton<DataManager>.get.db.UITracking.GetByUi_Item_Id(Logic.name);
+			if (byUi_Item_Id != null)
+			{
+				ManagerSingleton<DataManager>.get.db.UITracking.Delete(byUi_Item_Id);
+				_goIconTracking.SetActive(false);
+			}
+		}
+	}
+}

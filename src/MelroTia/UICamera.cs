@@ -1,0 +1,51 @@
+using UnityEngine;
+
+namespace MelroTia
+{
+	public class UICamera : MonoBehaviour
+	{
+		private Camera _camera;
+
+		private void Awake()
+		{
+			this._camera = base.GetComponent<Camera>();
+			if (this._camera == null)
+			{
+				base.enabled = false;
+			}
+		}
+
+		private void OnEnable()
+		{
+			if (this._camera == null)
+			{
+				return;
+			}
+			GameSettings gameSettings = SettingsManager.GameSettings;
+			if (gameSettings != null)
+			{
+				Resolution mainResolution = UICamera.GetMainResolution(gameSettings);
+				float num = (float)mainResolution.width * 1f / (float)mainResolution.height;
+				if (num < 1.6f)
+				{
+					float num2 = num / 1.6f;
+					Rect rect = this._camera.rect;
+					rect.width = 1f;
+					rect.height = num2;
+					rect.x = 0f;
+					rect.y = (1f - num2) * 0.5f;
+					this._camera.rect = rect;
+				}
+			}
+			else
+			{
+				Debug.LogError("No loaded GameSettings");
+			}
+		}
+
+		private static Resolution GetMainResolution(GameSettings settings)
+		{
+			return settings.CurrentSavedResolution;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using XNode;
+
+[NodeTint("#666600")]
+public abstract class OperatorNode : Node
+{
+
+
+
+}

@@ -1,0 +1,148 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PromotionLogic : OrderLogic
+{
+	[SerializeField]
+	public ChannelType channelType;
+
+	public override void ApplyRewards()
+	{
+		if (MoneyReward > 0f)
+		{
+			ManagerSingleton<DataManager>.Get.money.AddMoney(GetTotalMoneyReward());
+		}
+		if (BrandIdReward != 0)
+		{
+			ManagerSingleton<DataManager>.Get.network.AddBrandScore(BrandIdReward, BrandXPScore);
+		}
+	}
+
+	public override bool CanBeGenerated()
+	{
+		return false;
+	}
+
+	protected override void InitializeOrderImpl()
+	{
+		ChannelType channel = channelType;
+		InitializeApplicant();
+		List<DB.TrendData> trends = InitializeTrends(channel);
+		InitializeDates(trends);
+		InitializeRewards(trends);
+		missionState.nda = IsNDA;
+		missionState.reward_currency = MoneyReward;
+		missionState.reward_brand_score = BrandXPScore;
+	}
+
+	protected override void LoadOrderImpl()
+	{
+		if (missionState != null && missionStateParams != null && missionStateParams.Count > 0 && missionState != null)
+		{
+			DB.MissionStateParams missionStateParams = this.missionStateParams.Find((DB.MissionStateParams x) => x.youtuber != 0 || x.brand != 0);
+			if (missionStateParams != null)
+			{
+				Applicant = missionStateParams.youtuber;
+				BrandIdReward = missionStateParams.brand;
+			}
+			else
+			{
+				Debug.LogError("No found MissionStateParams with target data");
+			}
+			LoadTrends(this.missionStateParams.FindAll((DB.MissionStateParams x) => x.trend != 0));
+			MoneyReward = missionState.reward_currency;
+			BrandXPScore = missionState.reward_brand_score;
+		}
+	}
+
+	protected override List<string> GetParametersTitle()
+	{
+		List<string> list = new List<string>();
+		if (Applicant != 0)
+		{
+			list.Add(LocaleManager.getLiteral(ManagerSingleton<DataManager>.Get.db.Youtuber.GetByID(Applicant).name));
+		}
+		else if (BrandIdReward != 0)
+		{
+			list.Add(LocaleManager.getLiteral(ManagerSingleton<DataManager>.Get.db.Brand.GetByID(BrandIdReward).brand_name));
+		}
+		list.Add(IsNDA ? LocaleManager.getLiteral("_quest_promo_nda") : string.Empty);
+		return list;
+	}
+
+	protected override List<string> GetParametersDescription()
+	{
+		List<string> list = new List<string>();
+		if (trendsRequired != null)
+		{
+			foreach (TrendName item in trendsRequired)
+			{
+				list.Add("{trend:" + item.ToString() + "}");
+			}
+			return list;
+		}
+		return list;
+	}
+
+	private void InitializeApplicant()
+	{
+		List<YoutuberID> availableNPCs = GetAvailableNPCs();
+		List<BrandID> list = (ManagerSingleton<DataManager>.Get.network.CanAddBrandDealer() ? GetAvailableBrandDealers() : new List<BrandID>());
+		if (availableNPCs.Count <= 0 && list.Count <= 0)
+		{
+			Debug.LogError("No available YoutuberID neither BrandID");
+			return;
+		}
+		int num = Random.Range(0, availableNPCs.Count + list.Count);
+		if (num < availableNPCs.Count)
+		{
+			Applicant = availableNPCs[num];
+			DB.MissionStateParams missionStateParams = new DB.MissionStateParams
+			{
+				youtuber = Applicant,
+				mission_id = missionState.id
+			};
+			ManagerSingleton<DataManager>.Get.db.MissionStateParams.Save(missionStateParams, true);
+			this.missionStateParams.Add(missionStateParams);
+			return;
+		}
+		BrandIdReward = ManagerSingleton<DataManager>.Get.network.AddBrandDealer();
+		DB.MissionStateParams missionStateParams2 = new DB.MissionStateParams
+		{
+			brand = BrandIdReward,
+			mission_id = missionState.id
+		};
+		ManagerSingleton<DataManager>.Get.db.MissionStateParams.Save(missionStateParams2, true);
+		missionStateParams.Add(missionStateParams2);
+	}
+
+	private void InitializeRewards(List<DB.TrendData> usedTrends)
+	{
+		float scoreValueTotal = GetScoreValueTotal(usedTrends);
+		MoneyReward = scoreValueTotal * ManagerSingleton<DataManager>.Get.db.MissionBalance.RewardCurrencyFactor.value;
+		if (BrandIdReward != 0)
+		{
+			BrandXPScore = (int)(scoreValueTotal * ManagerSingleton<DataManager>.Get.db.MissionBalance.RewardBrandFactor.value);
+		}
+	}
+
+	private List<YoutuberID> GetAvailableNPCs()
+	{
+		List<DB.Youtuber> list = ManagerSingleton<DataManager>.Get.db.Youtuber.FillData((DB.Youtuber x) => x.profession_trend != 0, null, -1, resetPagination: false);
+		if (list.Exists((DB.Youtuber x) => x.id == YoutuberID.Ziggy) && ManagerSingleton<TimeManager>.Get.Time.Season != ESeasonOfYear.Spring && ManagerSingleton<TimeManager>.Get.Time.Season != ESeasonOfYear.Summer)
+		{
+			list.RemoveAll((DB.Youtuber x) => x.id == YoutuberID.Ziggy);
+		}
+		List<YoutuberID> list2 = new List<YoutuberID>();
+		foreach (DB.Youtuber item in list)
+		{
+			list2.Add(item.id);
+		}
+		return list2;
+	}
+
+	private List<BrandID> GetAvailableBrandDealers()
+	{
+		return ManagerSingleton<DataManager>.Get.network.GetAvailableBrandDealers();
+	}
+}

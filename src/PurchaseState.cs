@@ -1,0 +1,10 @@
+using System.Runtime.CompilerServices;
+
+public enum PurchaseState
+{
+	Preordered,
+	Delivering,
+	Delivered,
+	Purchased,
+	NotOwned
+}

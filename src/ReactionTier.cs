@@ -1,0 +1,10 @@
+using System.Runtime.CompilerServices;
+
+public enum ReactionTier
+{
+	Poor,
+	Common,
+	Special,
+	Epic,
+	Legendary
+}

@@ -1,0 +1,8 @@
+using System.Runtime.CompilerServices;
+
+public enum ReactionType
+{
+	Start,
+	Mid,
+	End
+}

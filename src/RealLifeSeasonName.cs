@@ -1,0 +1,13 @@
+using System;
+using System.Runtime.CompilerServices;
+
+[Flags]
+public enum RealLifeSeasonName
+{
+	Halloween = 0x1,
+	Christmas = 0x2,
+	Easter = 0x4,
+	Lunar = 0x8,
+	Summer = 0x10,
+	Autumn = 0x20
+}

@@ -1,0 +1,9 @@
+using System.Runtime.CompilerServices;
+
+public enum ReceiverType
+{
+	AllReceivers,
+	NoneReceiver,
+	SpecificReceiver,
+	RoommatesOnly
+}

@@ -1,0 +1,8 @@
+using System.Runtime.CompilerServices;
+
+public enum RecordDifficulty
+{
+	Easy,
+	Normal,
+	Hard
+}

@@ -1,0 +1,27 @@
+using XNode;
+
+[CreateNodeMenu("Actions/Items/Remove Item")]
+[NodeWidth(350)]
+public class RemoveItemAction : ActionNode
+{
+	public ItemID item;
+
+	public int amount;
+
+	public InventorySpace space;
+
+	public bool removeFromHands;
+
+	public bool forceDelete;
+
+	public override void ExecuteAction()
+	{
+		ItemID inputValue = GetInputValue("item", item);
+		int inputValue2 = GetInputValue("amount", amount);
+		if (removeFromHands && ManagerSingleton<PlayerManager>.get.EquippedItem != null)
+		{
+			ManagerSingleton<PlayerManager>.get.UnEquipItem();
+		}
+		ManagerSingleton<DataManager>.get.inventory.RemoveItem(inputValue, space, inputValue2, forceDelete);
+	}
+}

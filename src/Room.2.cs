@@ -1,0 +1,9 @@
+using System.Runtime.CompilerServices;
+
+public enum Room
+{
+	A,
+	B,
+	C,
+	D
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SceneMusicBaseScriptable : ScriptableObject
+{
+	public virtual string GetMusicName()
+	{
+		return "";
+	}
+}

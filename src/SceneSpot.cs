@@ -1,0 +1,63 @@
+using System.Runtime.CompilerServices;
+
+public enum SceneStyle
+{
+	Indoor,
+	Outdoor
+}
+
+public enum SceneType
+{
+	None,
+	Any,
+	Home_Basic,
+	Street_CityCenter,
+	Festival_Gaming_PlayCon,
+	Shop_Games_Play,
+	Shop_Gym_FitGym,
+	Shop_Restaurant_Chinese,
+	Shop_Cloth_Kiwi,
+	Shop_Bar_Summoners,
+	Shop_Cinema_Oscar,
+	Shop_Freak_Planet,
+	Shop_Computer,
+	Street_CityPort,
+	Shop_Supermarket,
+	Shop_Hair_Salon,
+	Shop_Network,
+	Shop_Sports,
+	Shop_Restaurant_LaGaviota,
+	Shop_Exclusive_Gym_CityPort,
+	Shop_Fishing,
+	Street_CityHall,
+	Shop_Cloth_Maxime,
+	Shop_Disco,
+	Shop_Gym_Metropole,
+	Shop_Theater,
+	Shop_CityHall,
+	Shop_Restaurant_Gulli,
+	Shop_Cloth_ArmandRossi,
+	Street_Mountain,
+	Shop_Bar_IceCream,
+	Shop_Restaurant_MiniGolf,
+	Shop_SwimPool,
+	Home_A_Deprecated,
+	Home_B_Deprecated,
+	Home_C_Deprecated,
+	Home_D_Deprecated,
+	Home_E_Deprecated,
+	Shop_Yacht,
+	Shop_InnovationCenter,
+	Street_Themepark,
+	Shop_Castle,
+	SecretRoom_InnovationCenter,
+	SecretRoom_LeetPoint,
+	SecretRoom_Geektopia,
+	SecretRoom_Sewer,
+	GameStart,
+	TramWelcomeScene,
+	Shop_Theater_gaming,
+	Home_Blair,
+	Shop_Theater_fashion,
+	Wedding_Garden
+}

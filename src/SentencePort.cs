@@ -1,0 +1,7 @@
+using XNode;
+using UnityEngine;
+
+[System.Serializable]
+public class SentencePort
+{
+}

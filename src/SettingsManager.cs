@@ -1,0 +1,70 @@
+using System;
+using UnityEngine;
+
+public class SettingsManager : ManagerSingleton<SettingsManager>
+{
+    private static MelroTia.GameSettings _gameSettings;
+    public ScenePaths scenePaths;
+    [SerializeField]
+    private SuperEnumsData _superEnums;
+    [SerializeField]
+    private VariationDataAsset[] _variations;
+    [Header("MinigameCapture")]
+    [SerializeField]
+    private float _timeMinigameCapture = 4f;
+    [Header("Clip Quality colors")]
+    [SerializeField]
+    public Color[] clipQualityColors;
+    [Header("Trending Popularity colors")]
+    [SerializeField]
+    public TrendingColors[] trendingPopularityColors;
+
+    public static MelroTia.GameSettings GameSettings
+    {
+        get
+        {
+            if ((UnityEngine.Object) SettingsManager._gameSettings == (UnityEngine.Object) null)
+            {
+                SettingsManager._gameSettings = Resources.Load<MelroTia.GameSettings>("GameSettings");
+                Debug.Log((object) ("<color=orange>GameSettings loaded: " + ((UnityEngine.Object) SettingsManager._gameSettings != (UnityEngine.Object) null).ToString() + "</color>"));
+                LocaleManager.ChangeLocaleLanguege(LocaleManager.currentLanguage);
+            }
+            return SettingsManager._gameSettings;
+        }
+    }
+
+    public SuperEnumsData SuperEnums => this._superEnums;
+
+    public VariationData.Variation[] GetVariations(InventoryItemType type)
+    {
+        for (int index = 0; index < this._variations.Length; ++index)
+        {
+            if (this._variations[index].Type == type && (UnityEngine.Object) this._variations[index].Asset != (UnityEngine.Object) null)
+                return this._variations[index].Asset.Variations;
+        }
+        return new VariationData.Variation[0];
+    }
+
+    protected override void InitializeImpl(Action _onFinished)
+    {
+        if ((UnityEngine.Object) ScenePaths.get == (UnityEngine.Object) null)
+            this.scenePaths.Initialize(_onFinished);
+        else
+            ScenePaths.get.Initialize(_onFinished);
+    }
+
+    public override void Reinit(Action _onFinished)
+    {
+        ScenePaths.get.InitWalkpointsOnTheScene();
+        if (_onFinished == null)
+            return;
+        _onFinished();
+    }
+
+    public override void FinishInit(Action _onFinished)
+    {
+        if (_onFinished == null)
+            return;
+        _onFinished();
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+[CreateAssetMenu(menuName = "Logic/Challenge/SingleEvent")]
+public class SingleEventChallengeLogic : ChallengeLogic
+{
+}

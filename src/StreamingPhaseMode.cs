@@ -1,0 +1,7 @@
+using System.Runtime.CompilerServices;
+
+public enum StreamingPhaseMode
+{
+	Preparing,
+	Streaming
+}

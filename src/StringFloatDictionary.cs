@@ -1,0 +1,4 @@
+using UnityEngine;
+
+[System.Serializable]
+public class StringFloatDictionary : SerializableDictionary<string, float> { }

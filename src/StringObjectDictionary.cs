@@ -1,0 +1,7 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class StringObjectDictionary : SerializableDictionary<string, UnityEngine.Object>
+{
+}

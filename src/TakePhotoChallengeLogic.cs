@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+[CreateAssetMenu(menuName = "Logic/Challenge/TakePhoto")]
+public class TakePhotoChallengeLogic : ChallengeLogic
+{
+}

@@ -1,0 +1,11 @@
+using System.Runtime.CompilerServices;
+
+public enum TierCC
+{
+	None,
+	Poor,
+	Common,
+	Special,
+	Epic,
+	Legendary
+}

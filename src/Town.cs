@@ -1,0 +1,10 @@
+using System.Runtime.CompilerServices;
+
+public enum Town
+{
+	Center,
+	Port,
+	CityHall,
+	None,
+	ThemePark
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.InputSystem;
+
+public class TranslationJoystickProcessor : InputProcessor<Vector2>
+{
+
+#if UNITY_EDITOR
+    static TranslationJoystickProcessor()
+    {
+        Initialize();
+    }
+#endif //UNITY_EDITOR
+
+    [RuntimeInitializeOnLoadMethod]
+    static void Initialize()
+    {
+        InputSystem.RegisterProcessor<TranslationJoystickProcessor>();
+    }
+    public override Vector2 Process(Vector2 value, InputControl control)
+    {
+        if (ManagerSingleton<InputManager>.get != null)
+        {
+            if (ManagerSingleton<InputManager>.get.currentJoystick == JoystickType.Translation)
+            {
+                Vector2 startPos = ManagerSingleton<InputManager>.get.currentJoystickPos;
+
+                value.x *= ManagerSingleton<InputManager>.get.currentParentCanvas.x / Screen.currentResolution.width;
+                value.y *= ManagerSingleton<InputManager>.get.currentParentCanvas.y / Screen.currentResolution.height;
+
+                return ManagerSingleton<InputManager>.get.CalculateTouchScreenMovement(startPos, value, ManagerSingleton<InputManager>.get.currentJoystickRange);
+            }
+        }
+
+        return Vector2.zero;
+    }
+}

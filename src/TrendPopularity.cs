@@ -1,0 +1,12 @@
+using System.Runtime.CompilerServices;
+
+public enum TrendPopularity
+{
+	None,
+	Anonymous,
+	Common,
+	Known,
+	Wellknown,
+	Notorious,
+	TrendingTopic
+}

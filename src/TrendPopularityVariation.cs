@@ -1,0 +1,10 @@
+using System.Runtime.CompilerServices;
+
+public enum TrendPopularityVariation
+{
+	Nothing,
+	Hype,
+	Undervalued,
+	Scandal,
+	Influencer
+}

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class TrendScore
+{
+	public TrendName trendName;
+
+	public int score;
+}

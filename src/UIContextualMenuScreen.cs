@@ -1,0 +1,18 @@
+using UnityEngine;
+using MelroTia.UI;
+
+public class UIContextualMenuScreen : UIScreen
+{
+    [SerializeField]
+    UICommonContextualMenu m_contextualMenu;
+
+    [SerializeField]
+    UIContextualMenuData data;
+
+    private void Start()
+    {
+        data = ScriptableObjectsPool.AddScriptableObjectToPool(data);
+
+        m_contextualMenu.OpenMenu(this, data.GameActionMenuItem);
+    }
+}

@@ -1,0 +1,9 @@
+/*
+ * Adds nothing to UIWorldTooltipsBase and follows its target with the inherited positioning only.
+ */
+using UnityEngine;
+
+public class UIWorldTooltipsQuest : UIWorldTooltipsBase
+{
+
+}

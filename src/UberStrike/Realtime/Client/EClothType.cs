@@ -1,0 +1,22 @@
+/*
+ * Names the clothing and appearance slots a character can fill.
+ */
+namespace UberStrike.Realtime.Client
+{
+    public enum EClothType
+    {
+        Hat,
+        Glasses,
+        Earring,
+        Torso,
+        Legs,
+        Dress,
+        Custome,
+        Shoes,
+        Hair,
+        FacialHair,
+        Eyes,
+        Skin,
+        Mouth
+    }
+}

@@ -1,0 +1,10 @@
+namespace UnlockableTrees
+{
+	public enum ResultCanBuySmth
+	{
+		Unknown,
+		CanBuyIt,
+		NoMoney,
+		NoTalenPoints
+	}
+}

@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+[Serializable]
+public class ValidItemsFilter
+{
+	[Serializable]
+	public class ValidItemTypeFilter : ValidItemFilter
+	{
+		public InventoryItemType type;
+
+		public FurnitureItemType furniture;
+
+		public BrandID brand;
+
+		public ItemTier tier = ItemTier.Poor | ItemTier.Common | ItemTier.Special | ItemTier.Epic | ItemTier.Legendary;
+
+		public TrendName trend;
+
+		public FilterTag filterTag;
+
+		public override bool IsValid(ItemID itemID)
+		{
+			DB.ItemData byID = DataManager.instance.db.ItemData.GetByID(itemID.ToString());
+			if (byID == null)
+			{
+				return true;
+			}
+			bool num = type == InventoryItemType.none || type == byID.type;
+			bool flag = furniture == FurnitureItemType.none || furniture == byID.sub_type;
+			bool flag2 = brand == BrandID.None || brand == byID.brand;
+			bool flag3 = ((tier == ItemTier.None) || (byID.tier == ItemTier.None) || tier.HasFlag(byID.tier));
+			bool flag4 = trend == TrendName.None || byID.trend_0 == trend || byID.trend_1 == trend || byID.trend_2 == trend;
+			bool flag5 = filterTag == null || string.IsNullOrEmpty(filterTag.ToString()) || (!string.IsNullOrEmpty(byID.filter_tags) && !string.IsNullOrWhiteSpace(byID.filter_tags) && byID.filter_tags.Contains(filterTag.ToString()));
+			return num && flag && flag2 && flag2 && flag3 && flag4 && flag5;
+		}
+
+		public override List<DB.ItemData> GetListValid()
+		{
+			return DataManager.instance.db.ItemData.FillData((DB.ItemData item) => IsValid(item.ItemID));
+		}
+	}
+
+	[Serializable]
+	public class ValidItemIDFilter : ValidItemFilter
+	{
+		public ItemID itemID;
+
+		public override bool IsValid(ItemID itemID)
+		{
+			return this.itemID == itemID;
+		}
+
+		public override List<DB.ItemData> GetListValid()
+		{
+			DB.ItemData byID = DataManager.instance.db.ItemData.GetByID(itemID.ToString());
+			if (byID == null)
+			{
+				return null;
+			}
+			return new List<DB.ItemData> { byID };
+		}
+	}
+
+	[Serializable]
+	public abstract class ValidItemFilter
+	{
+		public bool valid = true;
+
+		public abstract bool IsValid(ItemID itemID);
+
+		public abstract List<DB.ItemData> GetListValid();
+	}
+
+	[SerializeReference]
+	public ValidItemFilter[] validItemFilters = new ValidItemFilter[0];
+
+	public bool hasItems => validItemFilters != null && validItemFilters.Length != 0;
+
+	public bool IsValid(ItemID itemID)
+	{
+		if (hasItems)
+		{
+			ValidItemFilter[] array = validItemFilters;
+			foreach (ValidItemFilter validItemFilter in array)
+			{
+				if (!validItemFilter.valid && validItemFilter.IsValid(itemID))
+				{
+					return false;
+				}
+			}
+			if (!new List<ValidItemFilter>(validItemFilters).Exists((ValidItemFilter f) => f.valid))
+			{
+				return true;
+			}
+			array = validItemFilters;
+			foreach (ValidItemFilter validItemFilter2 in array)
+			{
+				if (validItemFilter2.valid && validItemFilter2.IsValid(itemID))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+		return true;
+	}
+
+	public List<ItemID> GetListValid(GameDateTime timeToCheckStoreAvailability)
+	{
+		List<DB.ItemData> list = new List<DB.ItemData>();
+		if (hasItems)
+		{
+			ValidItemFilter[] array = validItemFilters;
+			foreach (ValidItemFilter validItemFilter in array)
+			{
+				if (validItemFilter.valid)
+				{
+					List<DB.ItemData> listValid = validItemFilter.GetListValid();
+					if (listValid != null && listValid.Count > 0)
+					{
+						list.AddRange(listValid.FindAll((DB.ItemData item) => item.IsAvailableInStore(timeToCheckStoreAvailability)));
+					}
+				}
+			}
+			array = validItemFilters;
+			foreach (ValidItemFilter validItemFilter2 in array)
+			{
+				if (!validItemFilter2.valid)
+				{
+					List<DB.ItemData> listValidFilter = validItemFilter2.GetListValid();
+					if (listValidFilter != null && listValidFilter.Count > 0)
+					{
+						list.RemoveAll((DB.ItemData item) => listValidFilter.Contains(item));
+					}
+				}
+			}
+		}
+		list.Sort(delegate(DB.ItemData a, DB.ItemData b)
+		{
+			if (a.type == b.type)
+			{
+				return a.price.CompareTo(b.price);
+			}
+			return a.type.CompareTo(b.type);
+		});
+		return list.ConvertAll((DB.ItemData x) => x.ItemID);
+	}
+
+	public void AddValidID(ItemID item)
+	{
+		List<ValidItemFilter> list = ((validItemFilters != null && validItemFilters.Length != 0) ? validItemFilters.ToList() : new List<ValidItemFilter>());
+		ValidItemIDFilter item2 = new ValidItemIDFilter
+		{
+			itemID = item
+		};
+		list.Add(item2);
+		validItemFilters = list.ToArray();
+	}
+
+	private void AddValidFilter(ValidItemFilter validItemFilter)
+	{
+		List<ValidItemFilter> list = ((validItemFilters != null && validItemFilters.Length != 0) ? validItemFilters.ToList() : new List<ValidItemFilter>());
+		list.Add(validItemFilter);
+		validItemFilters = list.ToArray();
+	}
+
+	private void AddValidID()
+	{
+		AddValidFilter(new ValidItemIDFilter());
+	}
+
+	private void AddValidType()
+	{
+		AddValidFilter(new ValidItemTypeFilter());
+	}
+}

@@ -1,0 +1,6 @@
+[global::System.Serializable]
+public class ValueRange
+{
+    public float Minimum;
+    public float Maximum;
+}

@@ -1,0 +1,6 @@
+[global::System.Serializable]
+public class VariationDataAsset
+{
+    public InventoryItemType Type;
+    public VariationData Asset;
+}

@@ -1,0 +1,132 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class VideoRequestLogic : OrderLogic
+{
+	[SerializeField]
+	public ChannelType channelType;
+
+	public override void ApplyRewards()
+	{
+		if (MoneyReward > 0f)
+		{
+			ManagerSingleton<DataManager>.Get.money.AddMoney(GetTotalMoneyReward());
+		}
+	}
+
+	public override bool CanBeGenerated()
+	{
+		if (channelType == ChannelType.ulive && ManagerSingleton<DataManager>.Get.db.Variable.GetVariable("intro_interactives_streaming_enabled", 0) <= 0)
+		{
+			return false;
+		}
+		int count = GetAvailableItemTags().Count;
+		if (orderRequirements < count)
+		{
+			return true;
+		}
+		int count2 = GetAvailableTags(TrendType.Location).Count;
+		if (orderRequirements < count + count2)
+		{
+			return true;
+		}
+		return false;
+	}
+
+	protected override void InitializeOrderImpl()
+	{
+		ChannelType channelType = this.channelType;
+		List<DB.TrendData> list = InitializeTrends(channelType);
+		InitializeApplicant(list);
+		InitializeDates(list);
+		missionState.reward_currency = MoneyReward;
+	}
+
+	protected override void LoadOrderImpl()
+	{
+		if (missionState == null || missionStateParams == null || missionStateParams.Count <= 0)
+		{
+			return;
+		}
+		DB.MissionStateParams missionStateParams = this.missionStateParams.Find((DB.MissionStateParams x) => x.youtuber != YoutuberID.NONE);
+		if (missionStateParams != null)
+		{
+			Applicant = missionStateParams.youtuber;
+		}
+		else
+		{
+			Debug.LogError("No found MissionStateParams with YoutuberID data");
+		}
+		if (Applicant == YoutuberID.NONE)
+		{
+			Applicant = ManagerSingleton<DataManager>.Get.db.Youtuber.PickRandomYoutuber(YoutuberID.you);
+		}
+		LoadTrends(this.missionStateParams.FindAll((DB.MissionStateParams x) => x.trend != TrendName.NONE));
+		MoneyReward = missionState.reward_currency;
+	}
+
+	protected override List<string> GetParametersTitle()
+	{
+		List<string> list = new List<string>();
+		list.Add(LocaleManager.getLiteral(ManagerSingleton<DataManager>.Get.db.Youtuber.GetByID(Applicant).name));
+		list.Add("");
+		if (trendsRequired != null)
+		{
+			foreach (TrendName item in trendsRequired)
+			{
+				list.Add("{trend:" + item.ToString() + "}");
+			}
+			return list;
+		}
+		return list;
+	}
+
+	protected override List<string> GetParametersDescription()
+	{
+		List<string> list = new List<string>();
+		list.Add(LocaleManager.getLiteral(ManagerSingleton<DataManager>.Get.db.Youtuber.GetByID(Applicant).name));
+		list.Add("");
+		if (trendsRequired != null)
+		{
+			foreach (TrendName item in trendsRequired)
+			{
+				list.Add("{trend:" + item.ToString() + "}");
+			}
+			return list;
+		}
+		return list;
+	}
+
+	private void InitializeApplicant(List<DB.TrendData> usedTrends)
+	{
+		List<YoutuberID> list = new List<YoutuberID>();
+		if (usedTrends != null)
+		{
+			for (int i = 0; i < usedTrends.Count; i++)
+			{
+				if (usedTrends[i].order_preferred_assigner != YoutuberID.NONE)
+				{
+					list.Add(usedTrends[i].order_preferred_assigner);
+				}
+			}
+		}
+		Applicant = list[Random.Range(0, list.Count)];
+		if (Applicant == YoutuberID.Random)
+		{
+			Applicant = ManagerSingleton<DataManager>.Get.db.Youtuber.PickRandomYoutuber(YoutuberID.you);
+		}
+		DB.MissionStateParams missionStateParams = new DB.MissionStateParams
+		{
+			mission_id = missionState.id,
+			youtuber = Applicant
+		};
+		ManagerSingleton<DataManager>.Get.db.MissionStateParams.Save(missionStateParams, true);
+		this.missionStateParams.Add(missionStateParams);
+	}
+
+	private void InitializeRewards(List<DB.TrendData> usedTrends)
+	{
+		float scoreValueTotal = GetScoreValueTotal(usedTrends);
+		MoneyReward = scoreValueTotal * ManagerSingleton<DataManager>.Get.db.MissionBalance.RewardCurrencyFactor.value;
+	}
+}

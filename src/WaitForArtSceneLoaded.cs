@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class WaitForArtSceneLoaded : CustomYieldInstruction
+{
+    private SceneConfig sceneConfig;
+
+    public override bool keepWaiting
+    {
+        get
+        {
+            string sceneArt;
+            if (!(this.sceneConfig is MultipleSceneConfig sceneConfig))
+            {
+                sceneArt = this.sceneConfig.sceneArt;
+            }
+            else
+            {
+                MultipleSceneConfig multipleSceneConfig = sceneConfig;
+                sceneArt = !((UnityEngine.Object) multipleSceneConfig == (UnityEngine.Object) null) ? multipleSceneConfig.GetArtSceneName() : (string) null;
+            }
+            string str = sceneArt;
+            return !string.IsNullOrEmpty(str) && !this.sceneConfig.sceneArtLoaded;
+        }
+    }
+
+    public WaitForArtSceneLoaded(SceneConfig _sceneConfig) => this.sceneConfig = _sceneConfig;
+}

@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+
+[Serializable]
+public class WalkpointGroup
+{
+    public string name;
+    public List<WalkPoint> walkPoints;
+}

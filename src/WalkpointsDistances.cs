@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class WalkpointsDistances
+{
+    [NonSerialized]
+    [HideInInspector]
+    public WalkPointNode wpNode;
+    public WalkPointName wpName;
+    public float distance;
+
+    public WalkpointsDistances(WalkPointName n, float d)
+    {
+        this.wpNode = (WalkPointNode) null;
+        this.wpName = n;
+        this.distance = d;
+    }
+
+    public override string ToString() => this.wpName.ToString();
+}

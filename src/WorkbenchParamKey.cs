@@ -1,0 +1,11 @@
+using System.Runtime.CompilerServices;
+
+public enum WorkbenchParamKey
+{
+	GamingStorageSpace,
+	CookingStorageSpace,
+	ClosetStorageSpace,
+	DecorationSpace,
+	ConsoleStorageSpace,
+	ComputerStorageSpace
+}
