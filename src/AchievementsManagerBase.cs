@@ -5,7 +5,6 @@
  * object or creates one. The concrete manager forwards unlock and clear requests to
  * MelroTia.SteamHelper by achievement name, and Initialize simply runs its callback.
  */
-using Dependencies.Valvozo.Scripts.Extensions;
 using System;
 using UnityEngine;
 

@@ -88,7 +88,7 @@ public class AddKarmaAction : ActionNode
     {
         int _amount = GetInputValue("amount", amount);
 
-        if (karmaType == KarmaType.SELFLESS)
+        if (karmaType == KarmaType.Selfless)
             DataManager.get.progress.AddKarmaSelfless(_amount);
         else
             DataManager.get.progress.AddKarmaGreedy(_amount);

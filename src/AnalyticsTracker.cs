@@ -23,7 +23,7 @@ public class AnalyticsTracker
         pendingEvents.Add(main_category + "," + main_section + "," + main_label + "," + value);
     }
 
-    public static void TrackEvent(AnalyticsCategoty main_category, string main_section, string main_label, long value)
+    public static void TrackEvent(AnalyticsCategoty main_category, string main_section, string main_label, long value = 1)
     {
         AddTrackEvent (main_category.ToString(), main_section, main_label, value);
     }

@@ -1,4 +1,3 @@
-using Scripts.UI;
 using System;
 using UnityEngine;
 

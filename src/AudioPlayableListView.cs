@@ -121,7 +121,7 @@ public class AudioPlayableListView : NorsatixInitializer
 
     void OnSelectedAudio(NamedAudio namedAudio)
     {
-        if (namedAudio.trend != TrendName.NONE)
+        if (namedAudio.trend != TrendName.None)
         {
             ManagerSingleton<DataManager>.get.trends.AddDailyTrend(namedAudio.trend);
         }

@@ -61,7 +61,7 @@ public class CalendarEventData : GameEventData
 
 	private bool IsYoutuberRelationAvailable()
 	{
-		if(youtuber != YoutuberID.player)
+		if(youtuber != YoutuberID.you)
 		{
 			DB.Youtuber dbYoutuber = DataManager.get.db.Youtuber.GetByID(youtuber);
 			if(dbYoutuber != null)

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using Cinemachine;
 using UnityEngine.InputSystem;
 using System;
-using UnityEngine.Experimental.Rendering.Universal;
 using UnityEngine.Rendering;
 using MelroTia;
 
@@ -21,6 +20,9 @@ public class CameraManager : MonoBehaviour
     public CinemachineBrain cameraBrain;
     public const string cullingLayer = "CaptureCamOnly";
     public static CameraManager get;
+    public static CameraManager Get => get;
+    public static CameraManager Instance => get;
+    public static CameraManager instance => get;
     private ForwardRendererData rendererData;
     public CameraTypeDictionary cameras;
     private CameraTypeDictionary camerasTemp;

@@ -43,7 +43,7 @@ public class ChallengeLogic : MissionLogic
 
     public void FillChallengeTrend()
     {
-        if (trend == TrendName.NONE)
+        if (trend == TrendName.None)
         {
             return;
         }

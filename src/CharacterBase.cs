@@ -179,7 +179,7 @@ public class CharacterBase : MonoBehaviour
 		return playerVisibility != null && playerVisibility.vanish == 1f;
 	}
 
-	public void VanishOrShow(bool isHide, bool immediately, Action onFinished = null)
+	public void VanishOrShow(bool isHide, bool immediately = false, Action onFinished = null)
 	{
 		float currentVanishOrShow = Time.realtimeSinceStartup;
 		_updatingVanishOrShow = currentVanishOrShow;
@@ -349,7 +349,7 @@ public class CharacterBase : MonoBehaviour
 			isAnchored = false;
 			if (currentPositionAnchor != null && currentPositionAnchor.OnExitEvent != null)
 			{
-				currentPositionAnchor.OnExitEvent();
+				currentPositionAnchor.OnExitEvent.Invoke();
 			}
 		}
 		if (animator != null)
@@ -681,7 +681,7 @@ public class CharacterBase : MonoBehaviour
 		}
 	}
 
-	public void PlayDance(DB.Dances dance, float duration, Action _callback)
+	public void PlayDance(DB.Dances dance, float duration = float.MaxValue, Action _callback = null)
 	{
 		DisableWalking(true);
 		animator.CrossFadeInFixedTime(dance.animationName, 0.1f, -1, 0f);
@@ -711,7 +711,7 @@ public class CharacterBase : MonoBehaviour
 		itemsPicker.Item = item;
 		isPickingAnItem = true;
 		float num = 0f;
-		if (fromPlace == EItemPlace.FromFloor)
+		if (fromPlace == EItemPlace.Floor)
 		{
 			num = AnimPickItemFromFloor.Duration;
 			animator.CrossFadeInFixedTime(AnimPickItemFromFloor.animation, 0.1f);

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using MelroTia;
 using MelroTia.Paths;
+using DB;
 
 public class CompanionWalkpoint : BaseVirtualWalkpoint, IGameEventListener
 {

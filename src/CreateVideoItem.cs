@@ -1,7 +1,5 @@
-using Column;
 using System.Collections.Generic;
 using UnityEngine;
-using Boxophobic.StyledGUI;
 
 public class CreateVideoItem
 {

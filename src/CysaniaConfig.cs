@@ -7,7 +7,6 @@ using System;
 
 using UnityEngine.AddressableAssets;
 using UnityEngine.ResourceManagement.AsyncOperations;
-using FMODUnity;
 using UnityEngine.Serialization;
 using MelroTia.HeartScenes;
 

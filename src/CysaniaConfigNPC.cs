@@ -14,7 +14,7 @@ using MelroTia.Manager;
 public class CysaniaConfigNPC
 {
     public YoutuberID npc = YoutuberID.None;
-    public WalkPointName walkPoint = WalkPointName.None;
+    public WalkPointName walkPoint = new WalkPointName();
     public bool goWalking;
     public DialogueGraph dialogue;
     public DialogueEmotion playerAnimation;

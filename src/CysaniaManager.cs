@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using MelroTia.HeartScenes;
 using MelroTia.Manager;
-using MelroTia.MiscEvents;
 using UnityEngine;
 
 public class CysaniaManager : ManagerSingleton<CysaniaManager>, IGameEventListener

@@ -7,13 +7,11 @@ using MelroTia.Manager;
 using MelroTia.UI;
 using System.Reflection;
 using System.Collections;
-using MelroTia.GameManagement.Player;
 using UnityEngine.Events;
-using MelroTia.UnlockableTrees;
 using UnlockableTrees;
 using MelroTia.SavedataSystem;
 using MelroTia.SavedataSystem.Internal;
-using MelroTia.ChatSystem;
+using DB;
 
 public class DataManager : ManagerSingleton<DataManager>, IGameEventListener
 {
@@ -283,7 +281,7 @@ public class DataManager : ManagerSingleton<DataManager>, IGameEventListener
             modifiedVariableEvent.AddListener(this);
 
         StartingDateTime = DateTime.UtcNow;
-        if(SceneManager.get == null || SceneManager.get.currentScene == Scene.Unknown) {
+        if(SceneManager.get == null || SceneManager.get.currentScene == SceneType.None) {
             onFinished?.Invoke();
             onFinished = null;
         }
@@ -457,10 +455,10 @@ public class DataManager : ManagerSingleton<DataManager>, IGameEventListener
     }
 
     public void SetStartupPreference(EMapSpot preferredTown, Action onComplete) {
-        DataManager.get.worldMap.AddMapSpot(EMapSpot.town_center, addPointChange: true);
-        DataManager.get.worldMap.AddMapSpot(EMapSpot.town_hall, addPointChange: true);
-        DataManager.get.worldMap.AddMapSpot(EMapSpot.town_port, addPointChange: true);
-        DataManager.get.worldMap.AddMapSpot(preferredTown, addPointChange: true);
+        DataManager.get.worldMap.AddMapSpot(EMapSpot.town_center, sendNotification: true);
+        DataManager.get.worldMap.AddMapSpot(EMapSpot.town_hall, sendNotification: true);
+        DataManager.get.worldMap.AddMapSpot(EMapSpot.town_port, sendNotification: true);
+        DataManager.get.worldMap.AddMapSpot(preferredTown, sendNotification: true);
 
         var town = Town.Center;
         if (preferredTown == EMapSpot.home_center)
@@ -493,7 +491,7 @@ public class DataManager : ManagerSingleton<DataManager>, IGameEventListener
 
         var screenplays = Resources.LoadAll<Screenplay>("Screenplays");
         foreach (var sp in screenplays) {
-            if (sp.discoveryType == ScreenplayDiscoveryType.Unlocked)
+            if (sp.discoveryType == ScreenplayDiscoveryType.AlwaysAvailable)
                 sp.Discover();
         }
     }

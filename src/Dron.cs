@@ -1,4 +1,3 @@
-using Locale.Data;
 using UnityEngine;
 using UnityEngine.AI;
 using System;
@@ -6,8 +5,6 @@ using System.Collections;
 using DB;
 using MelroTia;
 using System.Collections.Generic;
-using Locale;
-using MelroTia.Weather;
 using MelroTia.Manager;
 using Cinemachine;
 using MelroTia.UI;

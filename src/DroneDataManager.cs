@@ -1,10 +1,8 @@
-using Databrain.Helpers;
 using Sirenix.OdinInspector;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using MelroTia.Game;
 
 [Serializable]
 public class DroneDataManager
@@ -214,14 +212,14 @@ public class DroneDataManager
             installedDrone = GetDrone();
         }
         DroneState = DroneState;
-        installedDrone.RefreshCosmetic(reload: null, onComplete: () =>
+        installedDrone.RefreshCosmetic(dronItemID: null, onComplete: () =>
         {
             installedDrone.RecentlyInstalled();
             if (installedDrone.GetDroneItem() != null)
                 DroneIcon = installedDrone.GetDroneItem().icon;
             OnRefreshDrone?.Invoke();
             onComplete?.Invoke();
-        }, skipCosmetic: false);
+        }, forceCosmeticOnDrone: false);
     }
 
     public Action OnRefreshDrone;
@@ -270,7 +268,7 @@ public class DroneDataManager
     {
         if (IsFeatureUnlocked(DroneFeature.NightVision)) return true;
 
-        if (ManagerSingleton<MelroTia.Manager.SceneManager>.get.sceneConfig.sceneStyle == SceneConfig.SceneStyle.Interior)
+        if (ManagerSingleton<MelroTia.Manager.SceneManager>.get.sceneConfig.sceneStyle == SceneStyle.Indoor)
         {
             return !ManagerSingleton<MelroTia.Manager.SceneManager>.get.sceneConfig.isDark;
         }

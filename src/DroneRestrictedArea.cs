@@ -1,6 +1,5 @@
 using MelroTia;
 using UnityEngine;
-using MelroTia.AudioManagement;
 using Cinemachine;
 
 public class DroneRestrictedArea : Interactive

@@ -10,7 +10,7 @@ public class DroneStateAction : ActionNode
 	{
 		if (ManagerSingleton<DataManager>.get != null)
 		{
-			if (State == ItemState.Correct)
+			if (State == ItemState.Fine)
 			{
 				ManagerSingleton<DataManager>.get.drone.RepairDrone();
 			}

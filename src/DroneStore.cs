@@ -3,7 +3,6 @@ using MelroTia;
 using MelroTia.Manager;
 using MelroTia.UI;
 using DB;
-using Locale;
 
 public class DroneStore : MonoBehaviour
 {

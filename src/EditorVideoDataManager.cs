@@ -1,9 +1,6 @@
-using Databrain.Helpers;
 using DG.Tweening;
-using Rewired;
 using System;
 using UnityEngine;
-using UnityEngine.Android;
 using UnityEngine.Video;
 using XNode;
 

@@ -1,4 +1,3 @@
-using Databrain.Helpers;
 using Sirenix.OdinInspector;
 using System;
 using UnityEngine;

@@ -47,15 +47,15 @@ public class ExposeItemDataParamsNode : OperatorNode
             if (port.fieldName == nameof(this.trends))
             {
 				List<TrendName> trendsTmp = new List<TrendName>();
-                if(InputItem.trend_0 != TrendName.none)
+                if(InputItem.trend_0 != TrendName.None)
                 {
 					trendsTmp.Add(InputItem.trend_0);
 				}
-				if (InputItem.trend_1 != TrendName.none)
+				if (InputItem.trend_1 != TrendName.None)
 				{
 					trendsTmp.Add(InputItem.trend_1);
 				}
-				if (InputItem.trend_2 != TrendName.none)
+				if (InputItem.trend_2 != TrendName.None)
 				{
 					trendsTmp.Add(InputItem.trend_2);
 				}

@@ -152,7 +152,7 @@ public static class Extensions
 		return ColorUtility.ToHtmlStringRGB(color);
 	}
 
-	public static void destroyAllChildren(Transform transform)
+	public static void destroyAllChildren(this Transform transform)
 	{
 		for (int i = transform.childCount - 1; i >= 0; i--)
 			UnityEngine.Object.Destroy(transform.GetChild(i).gameObject);

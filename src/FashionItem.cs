@@ -1,5 +1,4 @@
 using DB;
-using Locale;
 using UnityEngine;
 
 public class FashionItem : KeyItem

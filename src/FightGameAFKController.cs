@@ -94,7 +94,7 @@ public class FightGameAFKController : MonoBehaviour
 
 	private void Setup(float difficulty_AI_1, float difficulty_AI_2, bool player2Cheatting, bool player1Cheatting)
 	{
-		uiMonitorScreen = (UIMonitorAFK)ManagerSingleton<UIManager>.get.monitorScreens.ShowScreen(uiMonitorScreenPref, MonitorScreenID.AFKBar);
+		uiMonitorScreen = (UIMonitorAFK)ManagerSingleton<UIManager>.get.monitorScreens.ShowScreen(uiMonitorScreenPref, MonitorScreenID.AFKBar, 0);
 		if (playervsAI && !loopAIvsBot)
 		{
 			InitPlayervsAI(difficulty_AI_2, player2Cheatting, player1Cheatting);

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Runtime.Serialization;
 using UnityEngine;
+using MelroTia;
 
 [Serializable]
 public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<GameDateTime>, ISerializable
@@ -413,7 +414,7 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
         {
             if (!(_time != null))
             {
-                return ESeasonOfYear.Nothing;
+                return ESeasonOfYear.None;
             }
             return (ESeasonOfYear)Mathf.Pow(2f, Mathf.FloorToInt(Mathf.Repeat((float)(realTimeValue / _time.DaysPerWeek / _time.WeeksPerSeason), _time.SeasonsPerYear)));
         }
@@ -454,7 +455,7 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
     {
         minuteUpdateInterval = Mathf.Clamp(minuteUpdateInterval, 1, minuteUpdateInterval);
         int hourUI = GetHourUI();
-        if (SettingsManager.GameSettings.CurrentFormatHour == GameSettings.EFormat.F12)
+        if (SettingsManager.GameSettings.CurrentFormatHour == GameSettings.FormatHour.Format12h)
         {
             _sbHour.Clear();
             _sbHour.Append(hourUI > 12 ? hourUI % 12 : hourUI);
@@ -474,7 +475,7 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
     {
         int num = Mathf.FloorToInt(hourUI);
         int num2 = Mathf.FloorToInt((hourUI - num) * 60f);
-        if (SettingsManager.GameSettings.CurrentFormatHour == GameSettings.EFormat.F12)
+        if (SettingsManager.GameSettings.CurrentFormatHour == GameSettings.FormatHour.Format12h)
         {
             _sbHour.Clear();
             _sbHour.Append(num > 12 ? num % 12 : num);

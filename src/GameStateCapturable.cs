@@ -92,7 +92,7 @@ public class GameStateCapturable : GameStateBase
 		gameState.videoData.pPoseTargetThink = pPoseTargetThink;
 		gameState.videoData.pPoseTargetBye = pPoseTargetBye;
 		gameState.videoData.ApplyForcedTrends();
-		if (EquipmentInventoryItemType != InventoryItemType.none)
+		if (EquipmentInventoryItemType != InventoryItemType.None)
 		{
 			DataManager.instance.inventory.GetInventoryByType(EquipmentInventorySpace, EquipmentInventoryItemType).ForEach(delegate(DB.Inventory st)
 			{

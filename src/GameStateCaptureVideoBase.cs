@@ -25,10 +25,10 @@ public class GameStateCaptureVideoBase : GameStateBase, IGameEventListener
 	{
 		if (unlockTmpScreenplay != null)
 		{
-			UnlockableTrees.ScreenplayNodeData screenplayNode = DataManager.instance.ScreenplayTrees.GetScreenplayNode(unlockTmpScreenplay, createIfNotExist: false);
+			UnlockableTrees.ScreenplayNodeData screenplayNode = DataManager.instance.ScreenplayTrees.GetScreenplayNode(unlockTmpScreenplay, initTree: false);
 			if (screenplayNode != null)
 			{
-				screenplayNode.SetUnlockForced(on: true);
+				screenplayNode.SetUnlockForced(unlock: true);
 			}
 		}
 		dron = ReferencesManager.GetObject("Dron");
@@ -99,10 +99,10 @@ public class GameStateCaptureVideoBase : GameStateBase, IGameEventListener
 	{
 		if (unlockTmpScreenplay != null)
 		{
-			UnlockableTrees.ScreenplayNodeData screenplayNode = DataManager.instance.ScreenplayTrees.GetScreenplayNode(unlockTmpScreenplay, createIfNotExist: false);
+			UnlockableTrees.ScreenplayNodeData screenplayNode = DataManager.instance.ScreenplayTrees.GetScreenplayNode(unlockTmpScreenplay, initTree: false);
 			if (screenplayNode != null)
 			{
-				screenplayNode.SetUnlockForced(on: false);
+				screenplayNode.SetUnlockForced(unlock: false);
 			}
 			unlockTmpScreenplay = null;
 		}

@@ -1,4 +1,3 @@
-using TModel;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

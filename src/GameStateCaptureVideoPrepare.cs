@@ -1,5 +1,4 @@
 using UnityEngine;
-using TModel;
 
 [CreateAssetMenu(menuName = "Game States/Capture Video Prepare")]
 public class GameStateCaptureVideoPrepare : GameStateCaptureVideoBase

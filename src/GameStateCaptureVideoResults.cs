@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using TModel;
 
 [CreateAssetMenu(menuName = "Game States/Capture Video Results")]
 public class GameStateCaptureVideoResults : GameStateCaptureVideoBase

@@ -1,4 +1,3 @@
-using TModel;
 using UnityEngine;
 using XNode;
 
@@ -25,7 +24,7 @@ using XNode;
             () =>
             {
                 if (delayExecution > 0f)
-                    NorsatixController.Instance.StartCoroutine(TModel.Utils.DelayedFunction(() =>
+                    NorsatixController.Instance.StartCoroutine(Utils.DelayedFunction(() =>
                     {
                         LoadNextScene(nextScene);
                     }, delayExecution)

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.Timeline;
-using MelroTia.Mechanics;
 using MelroTia.UI;
 using XNode;
 
@@ -174,7 +173,7 @@ public class GameStateHouseEdit : GameStateBase
         }
 
         ManagerSingleton<InputManager>.Instance.EnableActionMap(InputManager.inputs.UI);
-        ManagerSingleton<PlayerManager>.Instance.Interactor.ExitCurrentIteractive(dontTryToRestartLastOne: false);
+        ManagerSingleton<PlayerManager>.Instance.Interactor.ExitCurrentIteractive(force: false);
         ManagerSingleton<SpawnerManager>.Instance.Player.SetActive(false);
         marker = editor.StartEdition(ManagerSingleton<GameStateManager>.Instance.previousState is GameStateIdle);
         CameraManager.Instance.EnableCamera(CameraType.FollowCam, marker, marker);
@@ -467,12 +466,12 @@ public class GameStateHouseEdit : GameStateBase
         List<ContextualMenuAction> list = new List<ContextualMenuAction>();
         if(IsOnboardingComplete())
         {
-            list.Add(new ContextualMenuAction(Constants._name_bag, OnOpenBag, 3, null, hidden: false, null, interactable: true));
-            list.Add(new ContextualMenuAction(Constants._name_storage, OnOpenStorage, 4, null, hidden: false, null, interactable: true));
-            list.Add(new ContextualMenuAction(Constants._ui_shortcuts_furniture_purchase, OnPurchaseFurniture, 1, null, hidden: false, null, interactable: true));
+            list.Add(new ContextualMenuAction(Constants._name_bag, OnOpenBag, 3, null, isSell: false, null, interactable: true));
+            list.Add(new ContextualMenuAction(Constants._name_storage, OnOpenStorage, 4, null, isSell: false, null, interactable: true));
+            list.Add(new ContextualMenuAction(Constants._ui_shortcuts_furniture_purchase, OnPurchaseFurniture, 1, null, isSell: false, null, interactable: true));
 
             if (ManagerSingleton<DataManager>.Instance.db.Inventory.GetData((DB.Inventory x) => x.space == InventorySpace.HomeSpace && x.id_item == storageWorkbench.ToString()) == null)
-                list.Add(new ContextualMenuAction(storageWorkbench.LocaleKey, OnPlaceStorage, 5, null, hidden: false, null, interactable: true));
+                list.Add(new ContextualMenuAction(storageWorkbench.LocaleKey, OnPlaceStorage, 5, null, isSell: false, null, interactable: true));
         }
         menu.ActualOpenMenu(list);
         menu.Position.PivotWorldPoint = marker.position;

@@ -5,7 +5,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using MelroTia;
-using MelroTia.Data;
 using MelroTia.Dialogues;
 using MelroTia.Manager;
 using MelroTia.UI;

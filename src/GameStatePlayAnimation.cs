@@ -26,7 +26,7 @@ public class GameStatePlayAnimation : GameStateBase
             return;
         }
 
-        if (lastVehicle != null)
+        if (GameStateVehicleBase.lastVehicle != null)
         {
             ManagerSingleton<PlayerManager>.@get.HooksManager.DespawnHooks();
             ManagerSingleton<PlayerManager>.@get.CharacterBase.ResetVehicle();

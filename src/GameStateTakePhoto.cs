@@ -88,7 +88,7 @@ public class GameStateTakePhoto : GameStateUIGeneric
             drone.MoveOutScreen();
         }
 
-        if (_data.Mode == PhotoMode.StaticCapture)
+        if (_data.Mode == PhotoMode.QuickCapture)
         {
             CameraManager.get.EnableCamera(CameraType.CaptureCam, ManagerSingleton<PlayerManager>.get.Player.transform, ManagerSingleton<PlayerManager>.get.Player.transform);
             TakePhoto();
@@ -182,7 +182,7 @@ public class GameStateTakePhoto : GameStateUIGeneric
         foreach (var trend in trends)
         {
             YoutuberID youtuberid = DB.TrendDataDAO.GetYoutuberID(trend);
-            if (youtuberid != YoutuberID.none && youtuberid != YoutuberID.you)
+            if (youtuberid != YoutuberID.None && youtuberid != YoutuberID.you)
             {
                 StoryNPCController storyNPC = ManagerSingleton<NPCManager>.get.GetStoryNPCByID(youtuberid);
 

@@ -6,7 +6,7 @@ public class GameStateTrainWelcomeExit : GameStateBase
 {
     public override void OnEnterImpl()
     {
-        if (ManagerSingleton<DataManager>.get.saveGame.current_town == Town.Downtown)
+        if (ManagerSingleton<DataManager>.get.saveGame.current_town == Town.Center)
         {
             ManagerSingleton<SceneManager>.get.LoadScene(SceneType.Street_CityCenter);
         }

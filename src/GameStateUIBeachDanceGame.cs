@@ -48,7 +48,7 @@ public class GameStateUIBeachDanceGame : GameStateUIGeneric
         uiGame.DesactiveAll();
         
         ziggy = ManagerSingleton<NPCManager>.get.GetStoryNPCByID(YoutuberID.Ziggy);
-        ziggy.LookAtPlayer();
+        ziggy.LookAtPlayer(true);
         ziggy.WarpToWalkpoint(GameObject.Find(point.ToString()).GetComponent<WalkPoint>(), true, ()=> 
         {
             int index = Random.Range(0, allAvailableDances.Length);

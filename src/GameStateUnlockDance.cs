@@ -1,4 +1,3 @@
-using MelroTia.Map;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using MelroTia.Manager;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
 using MelroTia.Manager;
-using MelroTia.Sound;
-using CysaniaCameras;
 
 public abstract class GameStateVehicleBase : GameStateIdleBase
 {

@@ -47,7 +47,7 @@ public class GameStateVideoEditor : GameStateUIGeneric, IGameEventListener
                 if (ManagerSingleton<DataManager>.get.db.Variable.GetVariable("intro_energy_consume_enabled", 0) == 0
                     && ManagerSingleton<TimeManager>.get != null)
                 {
-                    ManagerSingleton<TimeManager>.get.TimeScale = Enums.ETimeScale.X0;
+                    ManagerSingleton<TimeManager>.get.TimeScale = ETimeScale.X0;
                 }
             }
             else
@@ -62,7 +62,7 @@ public class GameStateVideoEditor : GameStateUIGeneric, IGameEventListener
             if (ManagerSingleton<DataManager>.get.db.Variable.GetVariable("intro_energy_consume_enabled", 0) == 0
                     && ManagerSingleton<TimeManager>.get != null)
             {
-                ManagerSingleton<TimeManager>.get.TimeScale = Enums.ETimeScale.X0;
+                ManagerSingleton<TimeManager>.get.TimeScale = ETimeScale.X0;
             }
         }
 
@@ -72,7 +72,7 @@ public class GameStateVideoEditor : GameStateUIGeneric, IGameEventListener
 
     private float GetModifiedEnergyCost()
     {
-        float reducedEnergyCost = ManagerSingleton<DataManager>.get.db.Badges.GetBadgeValueAsDecimal(Enums.BadgeType.Unstoppable);
+        float reducedEnergyCost = ManagerSingleton<DataManager>.get.db.Badges.GetBadgeValueAsDecimal(BadgeType.Unstoppable);
         return EditorEnergyCost * (1 - reducedEnergyCost);
     }
 
@@ -82,7 +82,7 @@ public class GameStateVideoEditor : GameStateUIGeneric, IGameEventListener
         {
             expiry_date = ManagerSingleton<TimeManager>.get.Time.Value + 1f,
             extra_data = "",
-            notification_queue = Enums.NotificationQueueType.GameError,
+            notification_queue = NotificationQueueType.GameError,
             text = "_error_message_not_enough_energy"
         }, true);
 

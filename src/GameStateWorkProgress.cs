@@ -87,7 +87,7 @@ public class GameStateWorkProgress : GameStateBase
 
         if (_workEvent != null)
         {
-            _workEvent.data.Progress = progress / TimeTask;
+            ((WorkEventData)_workEvent.data).Progress = progress / TimeTask;
             _workEvent.Broadcast();
         }
 
@@ -112,7 +112,7 @@ public class GameStateWorkProgress : GameStateBase
                 expiry_date = ManagerSingleton<TimeManager>.get.Time.Value
                     + 1f,
                 extra_data = "",
-                notification_queue = Enums.NotificationQueueType.GameError,
+                notification_queue = NotificationQueueType.GameError,
                 text = "_error_message_not_enough_energy"
             }, true);
             ManagerSingleton<GameStateManager>.get.ChangeGameState("GameStateIdle");

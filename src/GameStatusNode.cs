@@ -1,5 +1,6 @@
 using UnityEngine;
 using XNode;
+using MelroTia;
 
 [CreateNodeMenu("Variables/Game/Get Game Status")]
 [NodeWidth(250)]

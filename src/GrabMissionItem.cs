@@ -17,7 +17,7 @@ public class GrabMissionItem : NorsatixInitializer
 
     public void PickItem()
     {
-        if (ManagerSingleton<DataManager>.get.inventory.CanAddItem(item, InventoryItemType.Unique))
+        if (ManagerSingleton<DataManager>.get.inventory.CanAddItem(item, InventoryItemType.Unique, InventorySpace.Bag))
         {
             DB.Inventory.LoadItemPrefab(item, delegate (Item _itemPrefab)
             {

@@ -1,14 +1,10 @@
-using Databrain.Helpers;
 using DG.Tweening;
-using MText;
-using Rewired.Integration.UnityUI;
 using Sirenix.OdinInspector;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 using DB;
-using MelroTia.Game;
 using MelroTia.Manager;
 
 [Serializable]

@@ -6,7 +6,6 @@
  * the pinned post and drops pending delayed posts. It then picks the next game state or scene and
  * destroys its own game object last, so each instance runs once.
  */
-using FEL;
 using System.Collections.Generic;
 using UnityEngine;
 using MelroTia.HeartScenes;
@@ -62,13 +61,13 @@ public class HeartSceneDefinition : NorsatixInitializer
         }
         PlayerManager.get.CustomThirdPersonUserControl.SetControlledByPlayer();
 
-        if (heartSceneGraph != null && heartSceneGraph.NPCHeartScene != YoutuberID.none)
+        if (heartSceneGraph != null && heartSceneGraph.NPCHeartScene != YoutuberID.None)
         {
             // The relation level is committed only when the viewed check for this NPC and level
             // returns true.
             if (DataManager.get.db.YoutuberHeartScene.HeartSceneViewed(heartSceneGraph.NPCHeartScene, heartSceneGraph.NPCHeartSceneRelationLevel))
             {
-                FEL.DB.Youtuber youtuber = DataManager.get.db.Youtuber.GetByID(heartSceneGraph.NPCHeartScene);
+                DB.Youtuber youtuber = DataManager.get.db.Youtuber.GetByID(heartSceneGraph.NPCHeartScene);
                 if (youtuber != null)
                 {
 
@@ -77,7 +76,7 @@ public class HeartSceneDefinition : NorsatixInitializer
             }
 
             // The post flagged to stay on top for this NPC, if one is found, is unpinned.
-            FEL.DB.USocialPostDB post = DataManager.get.db.USocialPostDB.GetData(p => p.stay_on_top_youtuber == heartSceneGraph.NPCHeartScene && p.stay_on_top);
+            DB.USocialPostDB post = DataManager.get.db.USocialPostDB.GetData(p => p.stay_on_top_youtuber == heartSceneGraph.NPCHeartScene && p.stay_on_top);
             if (post != null)
             {
                 post.stay_on_top = false;
@@ -97,7 +96,7 @@ public class HeartSceneDefinition : NorsatixInitializer
             {
                 GameStateManager.get.ChangeGameState(heartSceneGraph.exitGameState);
             }
-            else if (heartSceneGraph.exitWalkPoint != null && !string.IsNullOrEmpty(heartSceneGraph.exitWalkPoint.ToString()) && heartSceneGraph.exitWalkPoint.WalkPointScene != SceneType.NONE)
+            else if (heartSceneGraph.exitWalkPoint != null && !string.IsNullOrEmpty(heartSceneGraph.exitWalkPoint.ToString()) && heartSceneGraph.exitWalkPoint.WalkPointScene != SceneType.None)
             {
                 SpawnerManager.get.PreferredAnchor = heartSceneGraph.exitWalkPoint.ToString();
                 GameStateChangeScene.nextScene = heartSceneGraph.exitWalkPoint.WalkPointScene;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using DB;
 using MelroTia.Manager;
-using MelroTia.MiscEvents;
 
 [System.Serializable]
 public class HomeSetupManager

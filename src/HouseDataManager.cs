@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using DB;
 
 [Serializable]
 public class HouseDataManager
@@ -122,7 +123,7 @@ public class HouseDataManager
 
 	public CompanionFurnitures GetCompanionFurnitures(YoutuberID youtuberID)
 	{
-		if (youtuberID == YoutuberID.NONE)
+		if (youtuberID == YoutuberID.None)
 		{
 			return null;
 		}

@@ -3,6 +3,7 @@ using System.Linq;
 using System;
 using UnityEngine;
 using Cinemachine;
+using DB;
 
 public class HouseEditor : MonoBehaviour
 {

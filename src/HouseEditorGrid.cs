@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Items;
 using UnityEngine;
+using DB;
 
 internal class RoomWallsFoor
 {

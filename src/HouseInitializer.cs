@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using SytaVex;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using static HouseInitializer;
+using DB;
 
 
 
@@ -23,7 +23,7 @@ public class HouseInitializer : NorsatixInitializer
 
     protected override void InitImpl()
     {
-        SytaVex.DB Db = ManagerSingleton<DataManager>.get.db;
+        DB.DAO Db = ManagerSingleton<DataManager>.get.db;
         DB.Youtuber companion = Db.Youtuber.GetByLiving_With_Player(true);
         
         ShowHouseLevel(ManagerSingleton<DataManager>.get.saveGame.house_level, companion != null);

@@ -1,5 +1,5 @@
 using UnityEngine;
-using SytaVex;
+using DB;
 
 public class HouseLevelTriggers_keyboard : MonoBehaviour
 {

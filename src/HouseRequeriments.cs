@@ -1,5 +1,6 @@
 using UnityEngine;
 using MelroTia.Manager;
+using DB;
 
 [System.Serializable]
 public class HouseRequeriments

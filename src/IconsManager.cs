@@ -1,4 +1,3 @@
-using GD;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Text;

@@ -35,7 +35,7 @@ public class IlluminationItem : MonoBehaviour {
             }
         }
 
-        itemInventory = Manager.DataManager.get.db.Inventory.GetByID(currentItem.idInventory);
+        itemInventory = DataManager.get.db.Inventory.GetByID(currentItem.idInventory);
         if (itemInventory != null) {
             luminosityState = itemInventory.luminosity;
         } else {
@@ -97,7 +97,7 @@ public class IlluminationItem : MonoBehaviour {
         lightCoroutine = null;
 
         if (itemInventory == null) {
-            itemInventory = Manager.DataManager.get.db.Inventory.GetByID(currentItem.idInventory);
+            itemInventory = DataManager.get.db.Inventory.GetByID(currentItem.idInventory);
         }
 
         if (itemInventory != null) {

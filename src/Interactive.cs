@@ -86,7 +86,7 @@ public abstract class Interactive : NorsatixInitializer
         {
             OnEnterEvent.Invoke();
         }
-        if (ManagerSingleton<GameStateManager>.get.IsInIdleState || this.GetType() == typeof(EL.DroneRestrictedArea))
+        if (ManagerSingleton<GameStateManager>.get.IsInIdleState || this.GetType() == typeof(DroneRestrictedArea))
         {
             if (_group != null && State != EState.In)
             {
@@ -106,7 +106,7 @@ public abstract class Interactive : NorsatixInitializer
         {
             OnExitEvent.Invoke();
         }
-        if ((ManagerSingleton<GameStateManager>.get != null && ManagerSingleton<GameStateManager>.get.IsInIdleState) || this.GetType() == typeof(EL.DroneRestrictedArea))
+        if ((ManagerSingleton<GameStateManager>.get != null && ManagerSingleton<GameStateManager>.get.IsInIdleState) || this.GetType() == typeof(DroneRestrictedArea))
         {
             if (_group != null && State != EState.Out)
             {

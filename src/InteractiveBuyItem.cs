@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
 using MelroTia.Dialogues;
-using MelroTia.Utils;
 using MelroTia.UI;
+using MelroTia.Store;
 
 public class InteractiveBuyItem : InteractiveContextual
 {

@@ -4,7 +4,6 @@ using UnityEngine;
 using MelroTia.Dialogues;
 using MelroTia.UI;
 using UnityEngine.InputSystem;
-using MelroTia.Utils;
 using MelroTia.Manager;
 
 public abstract class InteractiveContextual : Interactive
@@ -158,7 +157,7 @@ public abstract class InteractiveContextual : Interactive
         {
             UIShortcutsPopup_keyboard mode = _shortcuts as UIShortcutsPopup_keyboard;
             if (mode != null)
-                mode.InitMode(UIShortcutsPopup_keyboard.ShortcutMode.OnlyNotControllerShortcut);
+                mode.InitMode(1);
         }
 		currentInteractionAction = GetInteractAction();
 		_shortcuts.ShowShortcut(currentInteractionAction, literal.key, delegate
@@ -208,12 +207,12 @@ public abstract class InteractiveContextual : Interactive
 					{
 						positionAnchor.ForceFree(delegate
 						{
-							ManagerSingleton<PlayerManager>.get.WarpToPositionAnchor(positionAnchor, callback: EndExecute);
+							ManagerSingleton<PlayerManager>.get.WarpToPositionAnchor(positionAnchor, true, EndExecute);
 						});
 					}
 					else
 					{
-						ManagerSingleton<PlayerManager>.get.WarpToPositionAnchor(positionAnchor, callback: EndExecute);
+						ManagerSingleton<PlayerManager>.get.WarpToPositionAnchor(positionAnchor, true, EndExecute);
 					}
 				}
 				else

@@ -1,4 +1,3 @@
-using MelroTia.Utils;
 using MelroTia.UI;
 
 public class InteractiveContextualDialogueCalendar : InteractiveContextualDialogue

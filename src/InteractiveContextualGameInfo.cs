@@ -1,6 +1,5 @@
 using UnityEngine;
 using MelroTia.Dialogues;
-using MelroTia.Utils;
 
 public class InteractiveContextualGameInfo : InteractiveContextual
 {

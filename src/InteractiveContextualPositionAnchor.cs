@@ -79,7 +79,7 @@ public class InteractiveContextualPositionAnchor : InteractiveContextual
             startTime = Time.time;
             is_using = true;
             if (ShowTrendOnActivate &&
-                positionAnchor.trend != TrendName.none)
+                positionAnchor.trend != TrendName.None)
             {
                 ManagerSingleton<DataManager>.get.trends.ShowTrendActivePoint(positionAnchor.trend, false);
             }

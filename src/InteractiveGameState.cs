@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Utils;
 using Console = MelroTia.Core.Console;
 
 public class InteractiveGameState : Interactive

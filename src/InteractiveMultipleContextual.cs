@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using MelroTia.UI;
-using Literals;
 using System;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;

@@ -78,7 +78,7 @@ public class InteractiveSceneDoor : InteractiveScene, IGameEventListener {
     void CheckTown() {
         NorsatixController.Instance.OnInitialized -= CheckTown;
 
-        if (Manager.DataManager.get.saveGame.current_town != town) {
+        if (DataManager.get.saveGame.current_town != town) {
             if (doorPresenceCollider != null) {
                 Destroy(doorPresenceCollider);
             }

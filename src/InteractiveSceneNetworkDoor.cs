@@ -2,6 +2,6 @@ using UnityEngine;
 
 public class InteractiveSceneNetworkDoor : InteractiveSceneDoor, IGameEventListener {
     public override bool IsActiveDoor() {
-        return base.IsActiveDoor() && !Manager.DataManager.get.network.IsBuilding();
+        return base.IsActiveDoor() && !DataManager.get.network.IsBuilding();
     }
 }

@@ -13,10 +13,10 @@ public class InteractiveUpgradeComputer : Interactive {
     }
 
     public override void OnExecute(Action completed = null) {
-        if (!Manager.DataManager.get.money.SpendMoney(moneyCost)) {
+        if (!DataManager.get.money.SpendMoney(moneyCost)) {
             return;
         }
-        Manager.DataManager.get.db.ComputerStage.IncreaseComputerStage(ComputerPart.RenderPoints);
+        DataManager.get.db.ComputerStage.IncreaseComputerStage(ComputerPart.RenderPoints);
         GameStateManager.get.ChangeGameState("GameStateIdle");
     }
 

@@ -140,7 +140,7 @@ public class InterestObject : NorsatixInitializer
                         for (int i = 0; i < trends.Count; ++i)
                         {
                             var t = trends[i];
-                            if (t == TrendName.empty)
+                            if (t == TrendName.None)
                                 continue;
 
 

@@ -5,6 +5,8 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using DG.Tweening;
 using Random = UnityEngine.Random;
+using DB;
+using MelroTia.Store;
 
 [Serializable]
 public class InventoryManager : IGameEventListener
@@ -919,7 +921,7 @@ public class InventoryManager : IGameEventListener
 		}
 	}
 
-	public bool MoveFurnitureToHomeSpace(Item item, InventorySpace space, int variant, Action<DB.Inventory> onComplete)
+	public bool MoveFurnitureToHomeSpace(Item item, InventorySpace space, int variant = -1, Action<DB.Inventory> onComplete = null)
     {
 		string itemId = item.id.ToString();
 		DB.Inventory slot = ManagerSingleton<DataManager>.Instance.db.Inventory.GetData(i => i.id_item == itemId && i.space == space);
@@ -1258,7 +1260,7 @@ public class InventoryManager : IGameEventListener
 		return false;
 	}
 
-	public static bool IsItemInCatalogue(UnlockType unlockType, FurnitureItemType type) => (unlockType == UnlockType.NotApply || unlockType == UnlockType.Calendar) && IsFurnitureTypeInCatalogue(type);
+	public static bool IsItemInCatalogue(UnlockType unlockType, FurnitureItemType type) => (unlockType == UnlockType.None || unlockType == UnlockType.Calendar) && IsFurnitureTypeInCatalogue(type);
 	
 	public void SetItemState(Item item, ItemState state, InventorySpace space = InventorySpace.WorkbenchComputer)
 	{

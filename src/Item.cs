@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
+using DB;
+using MelroTia.Manager;
 
 public class Item : MonoBehaviour, IEqualityComparer<Item>, IComparable<Item>
 {
@@ -381,7 +383,7 @@ public class Item : MonoBehaviour, IEqualityComparer<Item>, IComparable<Item>
 
     void OnEnable()
     {
-        if (Trends != null && Trends.Exists(x => x != TrendName.empty) && ManagerSingleton<SceneManager>.get != null)
+        if (Trends != null && Trends.Exists(x => x != TrendName.None) && ManagerSingleton<SceneManager>.get != null)
         {
             ManagerSingleton<SceneManager>.get.AddVisibleInterestObject(gameObject);
         }
@@ -389,7 +391,7 @@ public class Item : MonoBehaviour, IEqualityComparer<Item>, IComparable<Item>
 
     void OnDisable()
     {
-        if (Trends != null && Trends.Exists(x => x != TrendName.empty) && ManagerSingleton<SceneManager>.get != null)
+        if (Trends != null && Trends.Exists(x => x != TrendName.None) && ManagerSingleton<SceneManager>.get != null)
         {
             ManagerSingleton<SceneManager>.get.RemoveVisibleInterestObject(gameObject);
         }

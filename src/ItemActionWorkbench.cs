@@ -1,5 +1,6 @@
 using UnityEngine;
 using MelroTia.UI;
+using DB;
 
 public class ItemActionWorkbench : ItemActions
 {

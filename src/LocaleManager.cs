@@ -7,8 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DB;
 using MelroTia.SavedataSystem.Internal;
-using Garsadex;
-using Garsadex.Localization;
 
 public class LocaleManager
 {

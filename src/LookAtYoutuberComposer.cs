@@ -6,7 +6,7 @@ using UnityEngine;
 [SaveDuringPlay]
 public class LookAtYoutuberComposer : CinemachineComponentBase
 {
-    public override bool IsValid => this.youtuber != YoutuberID.unknown;
+    public override bool IsValid => this.youtuber != YoutuberID.None;
 
     public override CinemachineCore.Stage Stage => CinemachineCore.Stage.Aim;
     

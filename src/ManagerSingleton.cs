@@ -3,6 +3,10 @@ using System;
 public class ManagerSingleton<T> : ManagerBase where T : ManagerSingleton<T>
 {
     public static T get;
+    public static T Get => get;
+    public static T Instance => get;
+    public static T instance => get;
+    public static T I => get;
 
     public override void Initialize(Action _onFinished)
     {

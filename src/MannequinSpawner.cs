@@ -1,4 +1,3 @@
-using Enums;
 using UnityEngine;
 
 public class MannequinSpawner : MonoBehaviour

@@ -357,7 +357,7 @@ public class MapPin : NorsatixInitializer
 			for (int i = 0; i < recordingTrends.Count; i++)
 			{
 				TrendName trendName = recordingTrends[i];
-				if (trendName == TrendName.invalid)
+				if (trendName == TrendName.None)
 				{
 					continue;
 				}

@@ -13,7 +13,7 @@ public class MapPinRecordingLocation : NorsatixInitializer
 	protected override void InitImpl()
 	{
 		TrendName locationTrend = ManagerSingleton<global::MelroTia.Manager.SceneManager>.get.sceneConfig.locationTrend;
-		if (locationTrend == TrendName.invalid)
+		if (locationTrend == TrendName.None)
 		{
 			// Only recPointGO is destroyed, not this component's own GameObject.
 			DestroyThis();

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class MathHelpers
+public static class MathHelpers
 {
     public static int RoundInt(float value, int zeros)
     {
@@ -19,7 +19,7 @@ public class MathHelpers
         return value / dispersion;
     }
     
-    public static float SetRange(float value, float inRangeA, float inRangeB, float outRangeA, float outRangeB)
+    public static float SetRange(this float value, float inRangeA, float inRangeB, float outRangeA, float outRangeB)
     {
         if (inRangeA == inRangeB)
         {

@@ -443,7 +443,7 @@ public class MissionManager : ManagerSingleton<MissionManager>, IGameEventListen
 			//sending notification
 			ManagerSingleton<NotificationManager>.get.AddNotification(new DB.Notification
 			{
-				notification_queue = (missionLogic.missionType == MissionType.Challenge ? NotificationQueueType.ChallengeDone : NotificationQueueType.SideQuestCompleted),
+				notification_queue = (missionLogic.missionType == MissionType.Challenge ? NotificationQueueType.FinishedQuest : NotificationQueueType.FinishedQuest),
 				expiry_date = ManagerSingleton<TimeManager>.get.Time.Value + 1.0f,
 				extra_data = ml.name,
 				param1 = ml.missionState.id.ToString(),
@@ -713,7 +713,7 @@ public class MissionManager : ManagerSingleton<MissionManager>, IGameEventListen
 		var storedDeliveryItems = ManagerSingleton<DataManager>.get.db.Inventory.FillData((i) => i.id_item == deliveryId);
 		foreach (var deliveryItem in storedDeliveryItems)
 		{
-			ManagerSingleton<DataManager>.get.inventory.RemoveItemByGifting(new ItemID(deliveryItem.id_item), deliveryItem);
+			ManagerSingleton<DataManager>.get.inventory.RemoveItemByGifting(new ItemID(deliveryItem.id_item), deliveryItem, YoutuberID.None);
 		}
 	}
 	

@@ -1,7 +1,3 @@
-using Scripts.UI;
-using Scripts.UI.DialogComponents;
-using Scripts.UI.ModuleManagement;
-using Scripts.UI.WindowComponents;
 using System;
 using UnityEngine;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using MelroTia.Util;
-using Lannerix.Common.Runtime;
 
 public class NPCSpawnerCustom : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using Ixmera.VisualLogic;
 using UnityEngine;
 using MelroTia;
 

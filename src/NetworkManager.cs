@@ -3,7 +3,6 @@ using MelroTia.Dialogues;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using Managers;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -86,7 +85,7 @@ public class NetworkManager : IGameEventListener
 				text = LocaleManager.getLiteral("_ui_common_video_ended", name),
 				owner = YoutuberID.Drone
 			},
-			saveToDB: true);
+			addedCallback: true);
 	}
 
 
@@ -486,7 +485,7 @@ public class NetworkManager : IGameEventListener
 		return DataManager.get.db.NetworkCCBalance.GetData 
 		(
 			x => x.tier == youtuber.tier && x.min_fame_level <= level && level <= x.max_fame_level,
-			skipLocale: false
+			isShuffle: false
 		);
 	}
 
@@ -527,7 +526,7 @@ public class NetworkManager : IGameEventListener
 			youtuber_xp = youtuberXp
 		};
 
-		DataManager.get.db.NetworkVideo.Save(data, saveToDB: true);
+		DataManager.get.db.NetworkVideo.Save(data, autoinc: true);
 	}
 
 	public List<NetworkVideo> GetCurrentVideos(YoutuberID id)
@@ -712,7 +711,7 @@ public class NetworkManager : IGameEventListener
 
 	public int GetBrandLevel(int score)
 	{
-		int fameLevel = DataManager.get.progress.GetFameLevel(DB.YoutuberID.you);
+		int fameLevel = DataManager.get.progress.GetFameLevel(YoutuberID.you);
 
 		List<DB.BrandBalance> levels = DataManager.get.db.BrandBalance.FillData(x => { return x.score <= score && x.fame_level <= fameLevel; });
 
@@ -759,7 +758,7 @@ public class NetworkManager : IGameEventListener
 					brand = id,
 					score = score
 				},
-				saveToDB: true
+				autoinc: true
 			);
 
 			int newLevel = GetBrandLevel(score);
@@ -821,9 +820,9 @@ public class NetworkManager : IGameEventListener
 					text = literal,
 					expiry_date = TimeManager.get.Time.Value + 1,
 					notification_queue = NotificationQueueType.NotificationHUD,
-					owner = DB.YoutuberID.Xavier
+					owner = YoutuberID.Xavier
 				},
-				saveToDB : true
+				addedCallback : true
 			);
 		}
 	}
@@ -879,9 +878,9 @@ public class NetworkManager : IGameEventListener
 					text = literal,
 					expiry_date = TimeManager.get.Time.Value + 1,
 					notification_queue = NotificationQueueType.NotificationHUD,
-					owner = DB.YoutuberID.Xavier
+					owner = YoutuberID.Xavier
 				},
-				saveToDB : true
+				addedCallback : true
 			);
 		}
 	}
@@ -898,9 +897,9 @@ public class NetworkManager : IGameEventListener
 					text = literal,
 					expiry_date = TimeManager.get.Time.Value + 1,
 					notification_queue = NotificationQueueType.NotificationHUD,
-					owner = DB.YoutuberID.Xavier
+					owner = YoutuberID.Xavier
 				},
-				saveToDB : true
+				addedCallback : true
 			);
 		}
 
@@ -925,9 +924,9 @@ public class NetworkManager : IGameEventListener
 					text = literal,
 					expiry_date = TimeManager.get.Time.Value + 1,
 					notification_queue = NotificationQueueType.NotificationHUD,
-					owner = DB.YoutuberID.Xavier
+					owner = YoutuberID.Xavier
 				},
-				saveToDB : true
+				addedCallback : true
 			);
 		}
 	}

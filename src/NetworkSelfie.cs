@@ -1,6 +1,4 @@
 using UnityEngine;
-using MelroTia.Overlays;
-using MelroTia.Utilities;
 
 /// <summary>
 /// Triggers behaviour to take a selfie

@@ -2,9 +2,10 @@ using UnityEngine;
 
 public enum EWalkSpeed
 {
-	Walk,
-	Run,
-	Sprint
+	Walking,
+	Running,
+	Sprint,
+	SlowWalking
 
 }
 

@@ -5,7 +5,6 @@ using MelroTia;
 using MelroTia.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Main module loader

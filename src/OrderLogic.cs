@@ -175,14 +175,14 @@ public abstract class OrderLogic : MissionLogic
 	{
 		if (ManagerSingleton<DataManager>.Get.drone.IsFeatureUnlocked(DroneFeature.StealthMode))
 		{
-			return ManagerSingleton<DataManager>.Get.db.Scene.FillData((DB.Scene s) => s.enabled && s.is_shop && s.id != 0, null, -1, resetPagination: false);
+			return ManagerSingleton<DataManager>.Get.db.Scene.FillData((DB.Scene s) => s.enabled && s.is_shop && s.id != 0, null, -1, isShuffle: false);
 		}
-		return ManagerSingleton<DataManager>.Get.db.Scene.FillData((DB.Scene s) => s.enabled && s.is_shop && s.id != 0 && !s.is_dron_restricted, null, -1, resetPagination: false);
+		return ManagerSingleton<DataManager>.Get.db.Scene.FillData((DB.Scene s) => s.enabled && s.is_shop && s.id != 0 && !s.is_dron_restricted, null, -1, isShuffle: false);
 	}
 
 	public List<DB.Youtuber> GetAvailableNPC()
 	{
-		return ManagerSingleton<DataManager>.Get.db.Youtuber.FillData((DB.Youtuber y) => y.availableForOrders && y.isStoryNPC, null, -1, resetPagination: false);
+		return ManagerSingleton<DataManager>.Get.db.Youtuber.FillData((DB.Youtuber y) => y.availableForOrders && y.isStoryNPC, null, -1, isShuffle: false);
 	}
 
 	public virtual void InitializeDates(List<DB.TrendData> trends = null)
@@ -306,8 +306,8 @@ public abstract class OrderLogic : MissionLogic
 
 	protected virtual List<DB.TrendData> GetAvailableTags(TrendType type)
 	{
-		List<DB.TrendVariation> variations = ManagerSingleton<DataManager>.Get.db.TrendVariation.FillData((DB.TrendVariation tv) => tv.current_quality > 0 || tv.forced_quality > 0 || tv.increased_quality > 0, null, -1, resetPagination: false);
-		return ManagerSingleton<DataManager>.Get.db.TrendData.FillData((DB.TrendData td) => td.type == type && variations.Exists((DB.TrendVariation tv) => tv.trend == td.trend) && td.order_preferred_assigner != YoutuberID.NONE, null, -1, resetPagination: false);
+		List<DB.TrendVariation> variations = ManagerSingleton<DataManager>.Get.db.TrendVariation.FillData((DB.TrendVariation tv) => tv.current_quality > 0 || tv.forced_quality > 0 || tv.increased_quality > 0, null, -1, isShuffle: false);
+		return ManagerSingleton<DataManager>.Get.db.TrendData.FillData((DB.TrendData td) => td.type == type && variations.Exists((DB.TrendVariation tv) => tv.trend == td.trend) && td.order_preferred_assigner != YoutuberID.None, null, -1, isShuffle: false);
 	}
 
 	protected virtual List<DB.TrendData> GetAvailableTags(TrendType type, List<TrendSubType> subTypes)
@@ -322,6 +322,6 @@ public abstract class OrderLogic : MissionLogic
 
 	protected virtual List<DB.TrendData> GetAvailableItemTags()
 	{
-		return ManagerSingleton<DataManager>.Get.db.TrendData.FillData((DB.TrendData td) => td.type == TrendType.Item && td.GetPopularity(true) > 0 && td.order_preferred_assigner != YoutuberID.NONE, null, -1, resetPagination: false);
+		return ManagerSingleton<DataManager>.Get.db.TrendData.FillData((DB.TrendData td) => td.type == TrendType.Item && td.GetPopularity(true) > 0 && td.order_preferred_assigner != YoutuberID.None, null, -1, isShuffle: false);
 	}
 }

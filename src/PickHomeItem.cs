@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using MelroTia.Utilities;
+using DB;
 
 public class PickHomeItem : MonoBehaviour
 {
@@ -43,7 +43,7 @@ public class PickHomeItem : MonoBehaviour
             {
                 ManagerSingleton<GameStateManager>.get.LockInputIfIdle(true, GameStateIdleBase.LockInputPriority.High);
 
-                EItemPlace itemPlace = layer == HouseLayer.General || layer == HouseLayer.Middle ? EItemPlace.Hand : EItemPlace.Floor;
+                EItemPlace itemPlace = layer == HouseLayer.Top || layer == HouseLayer.Middle ? EItemPlace.Table : EItemPlace.Floor;
                 ManagerSingleton<PlayerManager>.get.CharacterBase.PickItem(item, itemPlace,
                     () => {
                         ManagerSingleton<GameStateManager>.get.LockInputIfIdle(false, GameStateIdleBase.LockInputPriority.High);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using MelroTia.Manager;
-using MelroTia.Utilities;
 
 public class PickItem : NorsatixInitializer
 {

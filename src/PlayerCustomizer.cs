@@ -5,7 +5,6 @@ using DB;
 using UnityEngine;
 using Steamworks;
 using UnityEngine.Events;
-using MiveVel;
 
 public class PlayerCustomizer : MonoBehaviour
 {

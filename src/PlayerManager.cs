@@ -144,9 +144,9 @@ public class PlayerManager : ManagerSingleton<PlayerManager>
         base.EndManager();
     }
 
-    public RuntimeAnimatorController AnonimizeAnimator(RuntimeAnimatorController femaleAnimator, DB.ESex sex)
+    public RuntimeAnimatorController AnonimizeAnimator(RuntimeAnimatorController femaleAnimator, ESex sex)
     {
-        if(sex == DB.ESex.Female)
+        if(sex == ESex.Female)
         {
             return femaleAnimator;
         }
@@ -168,9 +168,9 @@ public class PlayerManager : ManagerSingleton<PlayerManager>
         }
     }
 
-    public RuntimeAnimatorController GetDefaultAnimatorController(DB.ESex sex)
+    public RuntimeAnimatorController GetDefaultAnimatorController(ESex sex)
     {
-        if (sex == DB.ESex.Female)
+        if (sex == ESex.Female)
         {
             return animatorControllerFemale;
         }

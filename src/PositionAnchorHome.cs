@@ -1,4 +1,5 @@
 using UnityEngine;
+using DB;
 
 [System.Serializable]
 public struct PositionAnchorHome

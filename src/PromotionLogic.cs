@@ -128,7 +128,7 @@ public class PromotionLogic : OrderLogic
 
 	private List<YoutuberID> GetAvailableNPCs()
 	{
-		List<DB.Youtuber> list = ManagerSingleton<DataManager>.Get.db.Youtuber.FillData((DB.Youtuber x) => x.profession_trend != 0, null, -1, resetPagination: false);
+		List<DB.Youtuber> list = ManagerSingleton<DataManager>.Get.db.Youtuber.FillData((DB.Youtuber x) => x.profession_trend != 0, null, -1, isShuffle: false);
 		if (list.Exists((DB.Youtuber x) => x.id == YoutuberID.Ziggy) && ManagerSingleton<TimeManager>.Get.Time.Season != ESeasonOfYear.Spring && ManagerSingleton<TimeManager>.Get.Time.Season != ESeasonOfYear.Summer)
 		{
 			list.RemoveAll((DB.Youtuber x) => x.id == YoutuberID.Ziggy);

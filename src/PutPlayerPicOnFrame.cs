@@ -1,7 +1,6 @@
 using UnityEngine;
 using MelroTia;
 using MelroTia.SavedataSystem.Internal;
-using MelroTia.Utilities;
 
 /// <summary>
 /// Assigns the player's portrait texture to the renderer so it's displayed in prefabs like the computer's screen.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using people_manage;
 using ObjectsPools;
 using UnityEngine;
 using MelroTia;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using MelroTia.Data;
-using MelroTia.Util;
 
 public class ReactionOptionsController {
     private Screenplay screenplay;
@@ -55,7 +53,7 @@ public class ReactionOptionsController {
 
         reactsInfoAll = new List<ReactionInfo>();
         foreach (Reaction reaction in reactions) {
-            if (reaction.TrendName != DB.TrendBase.trendNames.NONE) {
+            if (reaction.TrendName != TrendName.None) {
                 DB.TrendData trend = ManagerSingleton<DataManager>.get.db.TrendData.GetByTrend(reaction.TrendName);
                 if (trend != null && trend.sub_type == TrendSubType.Talent && trend.GetPopularity() <= 0) continue;
             }
@@ -488,7 +486,7 @@ public class ReactionOptionsController {
 
         ReactionInfo info = null;
         for (int i = 0; i < reactions.Count && info == null; i++) {
-            if(allowNextCardNoUnlocked || reactions[i].IsValidUnlocked()) {
+            if(allowNextCardNoUnlocked || reactions[i].IsValidUnlocked(true)) {
                 if (reactions[i].CheckNoInOptions( this.reactionsOptions )){
                     info = reactions[i];
                 }

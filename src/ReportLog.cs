@@ -3,6 +3,7 @@ using System.Collections;
 using System.Text;
 using UnityEngine.Networking;
 using System;
+using System.IO;
 
 public class ReportLog : MonoBehaviour
 {

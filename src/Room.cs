@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using DB;
 
 [Serializable]
 public struct RoomArea

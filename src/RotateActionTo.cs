@@ -42,7 +42,7 @@ public class RotateActionTo : SentenceNode
 
     public static void RotateTo(YoutuberID whichID, YoutuberID targetID, Action onComplete = null, bool pausePlayerInputs = false)
     {
-        if (whichID != targetID && whichID != YoutuberID.INVALID && targetID != YoutuberID.INVALID)
+        if (whichID != targetID && whichID != YoutuberID.None && targetID != YoutuberID.None)
         {
             CharacterBase whichChar = GetCharacterBaseOfID(whichID);
             CharacterBase targetChar = GetCharacterBaseOfID(targetID);

@@ -147,7 +147,7 @@ public class SceneConfig : MonoBehaviour
     protected void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode)
     {
         this.sceneArtLoaded = true;
-        CustomThirdPersonUserControl.ChangeSceneSpeed(this.sceneStyle == SceneStyle.Exterior ? 1f : 1.2f);
+        CustomThirdPersonUserControl.ChangeSceneSpeed(this.sceneStyle == SceneStyle.Outdoor ? 1f : 1.2f);
         this.CheckDronInitialSceneState();
         if (!this.activatePresenceOnEnter)
             return;
@@ -173,5 +173,5 @@ public class SceneConfig : MonoBehaviour
         return false;
     }
 
-    public float GetInterestDistance() => this.sceneStyle == SceneStyle.Exterior ? 2f : 3f;
+    public float GetInterestDistance() => this.sceneStyle == SceneStyle.Outdoor ? 2f : 3f;
 }

@@ -12,5 +12,6 @@ public enum USocialContent
 	None,
 	Selfie,
 	PrivateMessage,
-	Promotion
+	Promotion,
+	Text
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using MelroTia.Utilities;
 
 /// <summary>
 /// Activates targets based on the player's sex.

@@ -1,7 +1,6 @@
 using XNode;
 using UnityEngine;
 using MelroTia.Manager;
-using MelroTia.Services;
 
 [CreateNodeMenu("Actions/Messages/Show HUD Message")]
 [NodeWidth(300)]

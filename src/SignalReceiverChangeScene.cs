@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class SignalReceiverChangeScene : MonoBehaviour
 {
-    public SceneType destinationScene = SceneType.NONE;
+    public SceneType destinationScene = SceneType.None;
 
     public void ChangeScene()
     {

@@ -1,11 +1,9 @@
-using FSM;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using MelroTia.Dialogues;
 using UnityEngine;
 using DB;
-using Home;
 using UnityEngine.Rendering;
 using UnityEngine.SceneManagement;
 

@@ -45,7 +45,7 @@ public class SplashScreenGamepadIcon : MonoBehaviour
 
 	private void SetIcon()
 	{
-		if (Gamepad.current != null && gameSettings.CurrentController == GameSettings.ControllerType.gamepad)
+		if (Gamepad.current != null && gameSettings.CurrentController == GameSettings.GameController.Controller)
 		{
 			Gamepad current = Gamepad.current;
 			string lower = current.displayName.ToLower();

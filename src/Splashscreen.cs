@@ -11,7 +11,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.ResourceManagement.ResourceProviders;
 using TMPro;
 using MelroTia;
-using Cinemachine.PostFX;
 
 public class Splashscreen : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using Cinemachine.PostFX;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Video;

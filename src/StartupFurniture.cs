@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Items;
 using UnityEngine;
 
 [System.Serializable]
@@ -18,7 +17,7 @@ public class StartupFurniture
 
     protected DB.Inventory InitInventory(ItemID item)
     {
-        return new SytaVex.DB.Inventory
+        return new DB.Inventory
         {
             id_item = item.ToString(),
             x = x,
@@ -40,7 +39,7 @@ public class CompanionFurnitures
 
     public List<DB.Inventory> CreateInventories(SocialRelationLevel relationLevel)
     {
-        List<DB.Inventory> l = new List<SytaVex.DB.Inventory>();
+        List<DB.Inventory> l = new List<DB.Inventory>();
         if(relationLevel==SocialRelationLevel.Married)
         {
             foreach (StartupFurniture f in furnituresMarried)

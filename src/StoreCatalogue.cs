@@ -29,7 +29,7 @@ public class StoreCatalogue : ScriptableObject
             public bool HasRelationShipSupply() => Supply.HasFlag(EStoreItemSupply.RelationShip);
 
         }
-        public bool HasNoStoreManager() => StoreManager == YoutuberID.none || StoreManager == YoutuberID.you;
+        public bool HasNoStoreManager() => StoreManager == YoutuberID.None || StoreManager == YoutuberID.you;
     }
 
     public Sprite managerIcon;

@@ -195,7 +195,7 @@ public class StoryNPCController : MonoBehaviour, IStoryNPCWalkable, INPCPhoto
         Walk.LockStoryNPC(controllerId, priority);
     }
 
-    public void UnlockStoryNPC(int controllerId, bool restorePosition, bool clearForcedDialogue = true)
+    public void UnlockStoryNPC(int controllerId, bool restorePosition = false, bool clearForcedDialogue = true)
     {
         StopInteractionCoroutines();
 
@@ -228,7 +228,7 @@ public class StoryNPCController : MonoBehaviour, IStoryNPCWalkable, INPCPhoto
         Walk.ForceMoveNPC(controllerId, destination, rotation, onComplete);
     }
 
-    public void ShowNPC(bool immediately, Action onFinished = null)
+    public void ShowNPC(bool immediately = false, Action onFinished = null)
     {
         SetNPCInteractability(true);
 
@@ -356,7 +356,7 @@ public class StoryNPCController : MonoBehaviour, IStoryNPCWalkable, INPCPhoto
                                 ManagerSingleton<NotificationManager>.get.RemoveNotification(notification, true);
 
                                 DB.Youtuber youtuber = ManagerSingleton<DataManager>.get.db.Youtuber.GetByID(youtuberID);
-                                if (youtuber != null && youtuber.relation_level >= SocialRelationLevel.Stranger)
+                                if (youtuber != null && youtuber.relation_level >= SocialRelationLevel.Unknown)
                                 {
                                     UIWorldTooltipsHeart heartIcon = ManagerSingleton<UIManager>.get.WorldTooltips.GetWorldHeart(GetInstanceID(), transform.position);
                                     heartIcon.SetTooltipIcon(gameObject, int.Parse(notification.param1), int.Parse(notification.param2),
@@ -431,7 +431,7 @@ public class StoryNPCController : MonoBehaviour, IStoryNPCWalkable, INPCPhoto
                     case StoryTooltipIcon.TalkToday:
                         {
                             DB.Youtuber youtuber = ManagerSingleton<DataManager>.get.db.Youtuber.GetByID(youtuberID);
-                            if (youtuber != null && youtuber.relation_level != SocialRelationLevel.Unknown && youtuber.CanInteract(SocialInteraction.Talk) != DB.Youtuber.InteractionAvailability.Possible)
+                            if (youtuber != null && youtuber.relation_level != SocialRelationLevel.Unknown && youtuber.CanInteract(SocialInteraction.Talk) != DB.Youtuber.InteractionAvailability.Available)
                             {
                                 UIWorldTooltipsStoryUnknown tooltipMeet = ManagerSingleton<UIManager>.get.WorldTooltips.GetWorldStoryUnknownIcon(GetInstanceID(), transform.position);
                                 tooltipMeet.SetTooltip(this.gameObject);
@@ -518,7 +518,7 @@ public class StoryNPCController : MonoBehaviour, IStoryNPCWalkable, INPCPhoto
         {
             if (InputManager.inputs.Walking.enabled)
             {
-                bool ps4ExtraButton = InputManager.inputs.Walking.InteractionNorth;
+                bool ps4ExtraButton = InputManager.inputs.Walking.InteractionNorth != null;
             }
         }
 
@@ -555,7 +555,7 @@ public class StoryNPCController : MonoBehaviour, IStoryNPCWalkable, INPCPhoto
 
             if (!forcePlayer)
             {
-                if (relationLevel >= SocialRelationLevel.Stranger)
+                if (relationLevel >= SocialRelationLevel.Unknown)
                 {
                     if (takePhotoState.IsLookingAtCamera)
                     {
@@ -993,7 +993,7 @@ public class StoryNPCController : MonoBehaviour, IStoryNPCWalkable, INPCPhoto
                 DB.Youtuber.InteractionAvailability youtuberStatus = ManagerSingleton<DataManager>.get.db.Youtuber.GetByID(youtuberID)
                     .CanInteract(SocialInteraction.GiftAction);
 
-                if (youtuberStatus != DB.Youtuber.InteractionAvailability.Possible)
+                if (youtuberStatus != DB.Youtuber.InteractionAvailability.Available)
                 {
                     if (ManagerSingleton<DataManager>.get.db.Inventory.AddItem(item.id, 1, InventorySpace.Bag))
                     {

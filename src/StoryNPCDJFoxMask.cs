@@ -4,7 +4,6 @@ using UnityEngine.Playables;
 using UnityEngine.UI;
 using MelroTia;
 using MelroTia.Manager;
-using UnityEngine.Animations;
 using UnityEngine.Events;
 
 public class StoryNPCDJFoxMask : MonoBehaviour, IGameEventListener

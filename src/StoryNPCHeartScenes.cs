@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DB;
-using Message;
 using UnityEngine;
 
 public class StoryNPCHeartScenes : MonoBehaviour

@@ -87,7 +87,7 @@ public class StoryNPCProximityDetector : MonoBehaviour
                 //Try to speak with every story npc inside the streets if available
                 ManagerSingleton<NPCManager>.Instance.RaiseOnEnterStoryNPCDetectionRadius(youtuber.id);
 
-                if (youtuber.relation_level <= SocialRelationLevel.Bystander)
+                if (youtuber.relation_level <= SocialRelationLevel.Unknown)
                 {
                     return;
                 }
@@ -164,7 +164,7 @@ public class StoryNPCProximityDetector : MonoBehaviour
     {
         if (other.gameObject.tag == "Player" && ik != null)
         {
-            ik.SetTargetLookAt();
+            ik.SetTargetLookAt(null);
 
             if(tooltipIcon != null)
             {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Utils;
 
 [System.Serializable]
 public class Streaming

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using MelroTia;
-using Utils;
 
 public class StreamingVideoCreator : MonoBehaviour
 {
@@ -37,7 +36,7 @@ public class StreamingVideoCreator : MonoBehaviour
     {
         data.AddTrends(trends);
     }
-    public void CaptureClip(int score, bool isEnter, bool isExit)
+    public void CaptureClip(int score, bool isEnter = false, bool isExit = false)
     {
         if(NorsatixController.Instance != null && data != null)
         {

@@ -5,7 +5,7 @@ public class StringEventData : GameEventData
 {
     public string Text;
 
-    public StringEventData(string text)
+    public StringEventData(string text = null)
     {
         Text = text;
     }

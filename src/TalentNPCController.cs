@@ -263,24 +263,24 @@ public class TalentNPCController : MonoBehaviour, INPCPhoto
                 {
                     var youtuber = ManagerSingleton<DataManager>.get.db.Youtuber.GetByID(Id);
 
-                    if (playerItem.id == (long)ManagerSingleton<DataManager>.get.relations.key_item_collaborator)
+                    if (playerItem.id == ManagerSingleton<DataManager>.get.relations.key_item_collaborator)
                     {
                         BadgeGiftAction(playerItem, youtuber);
                     }
                     else
-                    if (playerItem.id == (long)ManagerSingleton<DataManager>.get.relations.key_item_invite_home &&
+                    if (playerItem.id == ManagerSingleton<DataManager>.get.relations.key_item_invite_home &&
                         youtuber.can_live_with_player == true)
                     {
                         InviteHomeGiftAction(playerItem);
                     }
                     else
-                    if (playerItem.id == (long)ManagerSingleton<DataManager>.get.relations.key_item_marriage &&
+                    if (playerItem.id == ManagerSingleton<DataManager>.get.relations.key_item_marriage &&
                         youtuber.can_live_with_player == true)
                     {
                         MarriageGiftAction(playerItem);
                     }
                     else
-                    if (playerItem.id == (long)ManagerSingleton<DataManager>.get.relations.key_item_kickout_home &&
+                    if (playerItem.id == ManagerSingleton<DataManager>.get.relations.key_item_kickout_home &&
                         Id == ManagerSingleton<DataManager>.get.saveGame.home_companion)
                     {
                         KickOutFromHomeAction(playerItem);
@@ -459,7 +459,7 @@ public class TalentNPCController : MonoBehaviour, INPCPhoto
             }
 
             var status = youtuber.CanInteract(SocialInteraction.GiftAction);
-            if (status != DB.Youtuber.InteractionAvailability.Ok)
+            if (status != DB.Youtuber.InteractionAvailability.Available)
             {
                 if (ManagerSingleton<DataManager>.get.db.Inventory.AddItem(item.id, 1, InventorySpace.Bag))
                 {
@@ -469,14 +469,14 @@ public class TalentNPCController : MonoBehaviour, INPCPhoto
                 if (status == DB.Youtuber.InteractionAvailability.DayComplete)
                 {
                     var name = LocaleManager.getLiteral(youtuber.name);
-                    ManagerSingleton<NotificationManager>.get.AddNotification(new DB.Notification { expiry_date = (ManagerSingleton<TimeManager>.get.Time + 0.2f), extra_data = string.Empty, notification_queue = NotificationQueueType.GameError, text = LocaleManager.getLiteral("_error_gift_day_complete", name) }, true);
+                    ManagerSingleton<NotificationManager>.get.AddNotification(new DB.Notification { expiry_date = (ManagerSingleton<TimeManager>.get.Time.Value + 0.2f), extra_data = string.Empty, notification_queue = NotificationQueueType.GameError, text = LocaleManager.getLiteral("_error_gift_day_complete", name) }, true);
                 }
                 else
                 {
                     if (status == DB.Youtuber.InteractionAvailability.WeekComplete)
                     {
                         var name = LocaleManager.getLiteral(youtuber.name);
-                        ManagerSingleton<NotificationManager>.get.AddNotification(new DB.Notification { expiry_date = (ManagerSingleton<TimeManager>.get.Time + 0.2f), extra_data = string.Empty, notification_queue = NotificationQueueType.GameError, text = LocaleManager.getLiteral("_error_gift_week_complete", name) }, true);
+                        ManagerSingleton<NotificationManager>.get.AddNotification(new DB.Notification { expiry_date = (ManagerSingleton<TimeManager>.get.Time.Value + 0.2f), extra_data = string.Empty, notification_queue = NotificationQueueType.GameError, text = LocaleManager.getLiteral("_error_gift_week_complete", name) }, true);
                     }
                 }
             }

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
-using MelroTia.HyperModes;
 
 [RequireComponent(typeof (NavMeshAgent))]
 public class ThirdPersonCharacter : MonoBehaviour

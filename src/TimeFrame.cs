@@ -136,7 +136,7 @@ public class TimeFrame
         }
         ESeasonOfYear season = time.Season;
         bool flag3 = false;
-        if (_startSeason != ESeasonOfYear.Nothing && _endSeason != 0)
+        if (_startSeason != ESeasonOfYear.None && _endSeason != 0)
         {
             flag3 = true;
             flag &= season >= _startSeason;
@@ -170,7 +170,7 @@ public class TimeFrame
             }
             int num3 = 0;
             int num4 = 3;
-            if (_startSeason != ESeasonOfYear.Nothing)
+            if (_startSeason != ESeasonOfYear.None)
             {
                 num3 = GameDateTime.SeasonToInt(_startSeason);
             }
@@ -196,7 +196,7 @@ public class TimeFrame
         {
             int num9 = 0;
             int num10 = 3;
-            if (_startSeason != ESeasonOfYear.Nothing)
+            if (_startSeason != ESeasonOfYear.None)
             {
                 num9 = GameDateTime.SeasonToInt(_startSeason);
             }

@@ -301,7 +301,7 @@ public class TimeManager : ManagerSingleton<TimeManager>, IGameEventListener
 
     private bool IsActiveAnyCysania()
     {
-        return CysaniaManager.get != null && CysaniaManager.get.IsActiveAnyCysania(paused: true);
+        return CysaniaManager.get != null && CysaniaManager.get.IsActiveAnyCysania(checkingStopTime: true);
     }
 
     public void MoveToEndDay()

@@ -6,7 +6,7 @@ public class TrendEventData : GameEventData
 {
     public TrendName trend;
 
-    public TrendEventData(TrendName t)
+    public TrendEventData(TrendName t = TrendName.None)
     {
         trend = t;
     }

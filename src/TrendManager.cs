@@ -68,7 +68,7 @@ public class TrendManager
 
             float time = ManagerSingleton<TimeManager>.get.Time.Value;
             if (itemData.unlock == UnlockType.Calendar) time -= itemData.ReleaseDate.Value;
-            else if (itemData.unlock == UnlockType.Launch) time -= ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason;
+            else if (itemData.unlock == UnlockType.None) time -= ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason;
             else return false;
             if (time < 0) return false;
 
@@ -529,7 +529,7 @@ public class TrendManager
         DailyPublishedTrends.AddRange(usedTrends);
     }
 
-    public List<TrendName> GetSceneTrends(Vector3 player_position, Screenplay screenplay)
+    public List<TrendName> GetSceneTrends(Vector3 player_position, Screenplay screenplay = null)
     {
         List<TrendName> sceneTrends = new List<TrendName>();
 

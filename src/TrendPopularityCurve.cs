@@ -24,7 +24,7 @@ public class CurveSetup
 	// the curve to define the trending during this week of the time frame
 	public TrendingCurve trendingCurve;
 
-    public CurveSetupType type = CurveSetupType.Repeat;
+    public CurveSetupType type = CurveSetupType.WithWeekDay;
 	
 	// the post to publish depending on which day of the week
 	public List<SocialPostData> posts;
@@ -74,7 +74,7 @@ public class TrendPopularityCurve : ScriptableObject
         // In other trend can be: friday is the day 0 and 4 is sunday.
 		if (selectedCurveSetup.trendingCurve != null)
 		{
-            if(selectedCurveSetup.type == CurveSetupType.Repeat)
+            if(selectedCurveSetup.type == CurveSetupType.WithWeekDay)
             {
                 int day_of_week = time.DayOfWeek - days_offset;
                 if (day_of_week < 0) day_of_week += 7;

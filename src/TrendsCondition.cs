@@ -21,8 +21,8 @@ public class TrendsCondition : SentenceNode
         int contains = 0;
         if (tempC != null)
         {
-            if (tempTrend1 != TrendName.Unknown && tempC.Contains(tempTrend1)) contains++;
-            if (tempTrend2 != TrendName.Unknown && tempC.Contains(tempTrend2)) contains++;
+            if (tempTrend1 != TrendName.None && tempC.Contains(tempTrend1)) contains++;
+            if (tempTrend2 != TrendName.None && tempC.Contains(tempTrend2)) contains++;
         }
 
         if(contains ==0)

@@ -8,7 +8,7 @@ using UnityEngine;
 public class UIAlbumTrendSection : MonoBehaviour
 {
     [SerializeField] private TrendType trendType = default;
-    [SerializeField] private TrendSubType trendSubType = TrendSubType.NoSubType;
+    [SerializeField] private TrendSubType trendSubType = TrendSubType.None;
     [SerializeField] private UIAlbumTrend albumTrendPrefab = default;
     [SerializeField] private Transform albumContent = default;
     [SerializeField] private TextMeshProUGUI textCouter = default;
@@ -34,7 +34,7 @@ public class UIAlbumTrendSection : MonoBehaviour
 
 
             List<TrendData> allTrends;
-            if (trendSubType == TrendSubType.NoSubType)
+            if (trendSubType == TrendSubType.None)
             {
                 allTrends = ManagerSingleton<DataManager>.get.db.TrendData.FillData(t => t.type == trendType);
             }

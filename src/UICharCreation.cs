@@ -2,11 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using MelroTia;
-using MelroTia.Analytics;
-using MelroTia.Data;
-using MelroTia.Data.Systems;
-using MelroTia.GameStates;
-using MelroTia.Loading;
 using MelroTia.Manager;
 using MelroTia.SavedataSystem.Internal;
 using MelroTia.UI;
@@ -1182,7 +1177,7 @@ public class UICharCreation : UIScreen
         if (currentSelectedItemID != null &&  !addedItem.Contains(currentSelectedItemID))
         {
             bool startLoadingOthersItems = false;
-            DataManager.get.inventory.LoadItemPrefab(currentSelectedItemID, (item) =>
+            DB.Inventory.LoadItemPrefab(currentSelectedItemID, (item) =>
             {
                 if (!fullInventory.Exists(a => a.ItemID == currentSelectedItemID))
                 {

@@ -57,7 +57,7 @@ public class UICharCreationVariantColorToggle : MonoBehaviour
             {
                 switch (isa.GetVariantStyle(variant))
                 {
-                    case ItemAutoCustomizer.VariantStyle.SingleColor:
+                    case ItemAutoCustomizer.VariantStyle.OneColor:
                         m_itemIcon.color = isa.GetColor1(variant);
 
                         if (_itemIconHalf != null)

@@ -5,7 +5,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using TMPro;
 
-using Bit.Utils;
 using MelroTia.UI;
 using UnityEngine.InputSystem;
 
@@ -153,7 +152,7 @@ public class UICharRegister : UIScreen
 
     private void OnRandomNameButton()
     {
-        inputName.text = ManagerSingleton<DataManager>.get.db.RandomNameGenerator.GetRandomName(ManagerSingleton<DataManager>.get.youtuber.sex == ESex.Female ? GeneratedNameType.FirstNameFemale : GeneratedNameType.FirstNameMale);
+        inputName.text = ManagerSingleton<DataManager>.get.db.RandomNameGenerator.GetRandomName(ManagerSingleton<DataManager>.get.youtuber.sex == ESex.Female ? GeneratedNameType.CharacterNameFemale : GeneratedNameType.CharacterNameMale);
     }
 
     void OnEndEditPlayerName(string content)

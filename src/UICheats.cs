@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using TMPro;
-using Bit.Utils;
 using MelroTia.UI;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;

@@ -4,7 +4,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using TMPro;
 
-using Bit.Utils;
 
 using CustomAction = System.Action;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using MelroTia.Paths;
-using Hypertonic.GridPlacement.Utilities.Spawn;
 
 
 public class UICheatsLocation : MonoBehaviour
@@ -42,7 +41,7 @@ public class UICheatsLocation : MonoBehaviour
     {
         _npc = ManagerSingleton<NPCManager>.I.GetStoryNPCByID(id);
         WalkPointName walk = CurrentWalkpoint;
-        _buttonTeleport.interactable = walk != null && !String.IsNullOrEmpty(walk.ToString()) && walk.WalkPointScene != SceneType.none;
+        _buttonTeleport.interactable = walk != null && !String.IsNullOrEmpty(walk.ToString()) && walk.WalkPointScene != SceneType.None;
         if (_buttonTeleport.interactable)
         {
             string text = walk.ToString().Replace(walk.WalkPointScene.ToString(), string.Empty);

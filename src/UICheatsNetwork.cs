@@ -110,7 +110,7 @@ public class UICheatsNetwork : MonoBehaviour {
                 NetworkUpgradeId upgrade;
                 if (Enum.TryParse<NetworkUpgradeId>(name, out upgrade))
                 {
-                    if (upgrade != NetworkUpgradeId.NONE &&
+                    if (upgrade != NetworkUpgradeId.None &&
                         ManagerSingleton<DataManager>.I.network.CanBeUpgraded(upgrade))
                     {
                         available.Add(upgrade);

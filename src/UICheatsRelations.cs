@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CheatTemplateType = CheatTemplate.CheatTemplateType;
 using DB;
 using Sirenix.OdinInspector;
-using Sirenix.Serialization;
 using UnityEngine;
 
 public class UICheatsRelations : MonoBehaviour

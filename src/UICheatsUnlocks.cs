@@ -1,6 +1,5 @@
 using DB;
 using Sirenix.OdinInspector;
-using Sirenix.Serialization;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -52,7 +51,7 @@ public class UICheatsUnlocks : MonoBehaviour
             ManagerSingleton<DataManager>.get.db.Inventory.Delete(clothe);
         }
         
-        ManagerSingleton<DataManager>.get.db.ItemData.FillData(itemData => BodyPart.CharacterParts.Contains(itemData.type) && itemData.sex.HasFlag(ManagerSingleton<DataManager>.get.youtuber.sex)).ForEach(
+        ManagerSingleton<DataManager>.get.db.ItemData.FillData(itemData => BodyPart.CharacterParts.Contains(itemData.type) && ((ESex)itemData.sex).HasFlag(ManagerSingleton<DataManager>.get.youtuber.sex)).ForEach(
             delegate (ItemData data)
             {
                 if (ManagerSingleton<DataManager>.get.db.Inventory.AddItem(new ItemID(data.id), 1, InventorySpace.CurrentDressing, false))
@@ -137,7 +136,7 @@ public class UICheatsUnlocks : MonoBehaviour
                 extra_data = reaction.name,
                 notification_queue = NotificationQueueType.ReactionObtained,
                 text = "",
-            }, overrides_previous: true);
+            }, addedCallback: true);
             ManagerSingleton<NotificationManager>.get.AddNotification(new Notification()
             {
                 expiry_date = ManagerSingleton<TimeManager>.get.Time.Value + 1.0f,
@@ -145,7 +144,7 @@ public class UICheatsUnlocks : MonoBehaviour
                 notification_queue = NotificationQueueType.NotificationApp,
                 param1 = "GameStateUIReactionsDeck",
                 text = "",
-            }, overrides_previous: true);
+            }, addedCallback: true);
         }
     }
 
@@ -280,7 +279,7 @@ public class UICheatsUnlocks : MonoBehaviour
             extra_data = cardName,
             notification_queue = NotificationQueueType.ReactionObtained,
             text = "",
-        }, overrides_previous: true);
+        }, addedCallback: true);
     }
 
     public void ActivateTrend()

@@ -36,7 +36,7 @@ public class UICommonDropdownList : MonoBehaviour
         get => items[m_selectedIndex];
     }
 
-    public void Init(int selectedIndex, System.Action<int, UICommonDropdownListItem> onSelectionChanged)
+    public void Init(int selectedIndex, System.Action<int, UICommonDropdownListItem> onSelectionChanged = null)
     {
         m_selectedIndex = selectedIndex;
         m_onSelectionChanged = onSelectionChanged;

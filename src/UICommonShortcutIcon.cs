@@ -2,8 +2,6 @@
  * Shows the gamepad sprite that IconsManager returns for an input action, and leaves the image
  * unchanged when no IconsManager exists.
  */
-using L3;
-using TigerForge;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -13,6 +13,6 @@ public class UIContextualMenuScreen : UIScreen
     {
         data = ScriptableObjectsPool.AddScriptableObjectToPool(data);
 
-        m_contextualMenu.OpenMenu(this, data.GameActionMenuItem);
+        m_contextualMenu.OpenMenu(this, null, data.GameActionMenuItem);
     }
 }

@@ -136,7 +136,7 @@ public class UIDailySummaryGoal : MonoBehaviour
                     {
                         goal.GetRewardInfo((name, description, icon) =>
                         {
-                            if (goal.trend_name != TrendName.NONE)
+                            if (goal.trend_name != TrendName.None)
                             {
                                 isTrend = true;
                                 panelTrend.transform.parent.gameObject.SetActive(true);

@@ -29,7 +29,7 @@ public class UIDeckCard : MonoBehaviour
     private event Action onCardExited;
     private event Action onClickCard;
 
-    public void Setup(Reaction reaction, System.Action onClick, System.Action onCardEntered = null,
+    public void Setup(Reaction reaction, System.Action onClick = null, System.Action onCardEntered = null,
         System.Action onCardExitted = null)
     {
         Reaction = reaction;
@@ -61,7 +61,7 @@ public class UIDeckCard : MonoBehaviour
             icon.sprite = Reaction.icon;
             background.sprite = Reaction.reactionTier.backgroundImage;
 
-            if (reaction.TrendName != TrendName.TREND_NONE)
+            if (reaction.TrendName != TrendName.None)
             {
                 trendTrend.gameObject.SetActive(true);
                 trendTrend.SetTrend(reaction.TrendName);

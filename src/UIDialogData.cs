@@ -3,7 +3,6 @@
  * the database.
  */
 using UnityEngine;
-using MelroTia.Input;
 
 [CreateAssetMenu(menuName = "UI/Data/Dialog")]
 public class UIDialogData : UIGenericData

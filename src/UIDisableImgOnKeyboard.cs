@@ -3,8 +3,6 @@
  * parent ScrollRect, rechecking on every scroll change. Controller state is read only in Awake and
  * OnEnable, so the scroll listener is added and removed under the same condition.
  */
-using L3;
-using TigerForge;
 using UnityEngine;
 using UnityEngine.UI;
 

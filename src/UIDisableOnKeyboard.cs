@@ -3,8 +3,6 @@
  * disableOnGamepad when a controller is active, disableOnKeyboard otherwise. Nothing here
  * reactivates it, and without an InputManager nothing happens.
  */
-using L3;
-using TigerForge;
 using UnityEngine;
 
 public class UIDisableOnKeyboard: MonoBehaviour

@@ -5,8 +5,6 @@
  * walking-map pointer actions when a mouse drives a non-UI map. Each method hard-casts the current
  * input module, so that module must be an InputSystemUIInputModule.
  */
-using L3;
-using TigerForge;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
@@ -51,7 +49,7 @@ public class UIEventSystem : MonoBehaviour
 			_lastSelected = _currentSelected;
 			if (_eventSelected != null)
 			{
-				_eventSelected.data.Selected = _currentSelected;
+				((UISelectedEventData)_eventSelected.data).Selected = _currentSelected;
 				_eventSelected.Broadcast();
 			}
 		}

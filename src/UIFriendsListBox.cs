@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using MelroTia.UI;
-using MelroTia.Extensions;
 
 [RequireComponent(typeof(UITemplateInfoNPC))]
 public class UIFriendsListBox : MonoBehaviour

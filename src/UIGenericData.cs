@@ -3,7 +3,6 @@
  */
 using UnityEngine;
 using UnityEngine.Events;
-using MelroTia.Input;
 using DB;
 
 public abstract class UIGenericData : ScriptableObject

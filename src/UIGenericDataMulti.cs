@@ -4,7 +4,6 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using MelroTia.Input;
 using DB;
 using UnityEngine.Events;
 

@@ -4,7 +4,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using MelroTia.UI;
-using MelroTia.UI.Dialogs;
 
 public class UIGoals : UIScreen
 {

@@ -1,8 +1,6 @@
 using System;
 using DB;
 using DG.Tweening;
-using Input;
-using QUANOTRAFramework;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

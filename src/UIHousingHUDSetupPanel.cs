@@ -1,4 +1,5 @@
 using UnityEngine;
+using DB;
 
 public class UIHousingHUDSetupPanel : MonoBehaviour
 {

@@ -117,7 +117,7 @@ public class UIInventorySelectionData : UIInventoryData, ISceneChangeListener
 
     public void AddSelectedTrend(TrendName trend)
     {
-        if (trend != TrendName.NONE)
+        if (trend != TrendName.None)
         {
             if (!selectedTrends.Contains(trend))
             {
@@ -141,7 +141,7 @@ public class UIInventorySelectionData : UIInventoryData, ISceneChangeListener
 
     public void AddEventTrend(TrendName trend)
     {
-        if (trend != TrendName.NONE)
+        if (trend != TrendName.None)
         {
             if (!selectedTrends.Contains(trend))
             {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using VideoEditingMinigame;
 
 public class UIPublishVideoClickbaitBox : MonoBehaviour
 {

@@ -124,7 +124,7 @@ public class UIScreenplayTreeNodePanel : UITreeNodePanel
                 ShowUnlocked();
                 streamingLockedText.text = string.Empty;
                 streamingBlockedScreenplayCost.text = data.TalentPointsCost.ToString();
-                List<ItemData> ts = ManagerSingleton<DataManager>.get.db.ItemData.FillByType(InventoryItemType.DroneFeature);
+                List<DB.ItemData> ts = ManagerSingleton<DataManager>.get.db.ItemData.FillByType(InventoryItemType.DroneFeature);
                 for (int i = 0; i < ts.Count; i++)
                 {
                     DB.Inventory.LoadItemPrefab(ts[i].ItemID, delegate (Item loadedItem)

@@ -3,8 +3,6 @@
  * CheckKeyboard detaches the handle and fill rects so the Slider no longer drives them; otherwise
  * it reattaches the serialized ones. DisableInteract turns off the Slider component.
  */
-using L3;
-using TigerForge;
 using UnityEngine;
 using UnityEngine.UI;
 using MelroTia.UI;

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using MelroTia.UI;
-using static UnlockableTrees;
+using UnlockableTrees;
 
 public class UISkills : UIScreen
 {

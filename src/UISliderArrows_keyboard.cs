@@ -2,8 +2,6 @@
  * Slider option that is stepped by two arrow buttons with a keyboard and driven by the slider
  * itself with a gamepad. Start applies CheckKeyboard once, which wires or unwires both buttons.
  */
-using L3;
-using TigerForge;
 using UnityEngine;
 using UnityEngine.UI;
 using MelroTia.UI;

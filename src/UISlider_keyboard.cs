@@ -2,8 +2,6 @@
  * Slider option with a click-catching button that is shown only with a keyboard. A click picks the
  * option under the mouse and uses that option's index as the slider value.
  */
-using L3;
-using TigerForge;
 using UnityEngine;
 using UnityEngine.UI;
 using MelroTia.UI;

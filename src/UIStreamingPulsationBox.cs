@@ -39,7 +39,7 @@ public class UIStreamingPulsationBox : MonoBehaviour
 		RespondComment();
 	}
 
-	public void SetCombo(List<UnityEngine.InputSystem.InputAction> combo, int index, int donationAmount,Color color, bool _isPatternInput)
+	public void SetCombo(List<UnityEngine.InputSystem.InputAction> combo, int index, int donationAmount,Color color, bool _isPatternInput = false)
     {
         Combo = combo;
         bool ps4 = false; 

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using MelroTia.Dialogues;
-using MelroTia.Input;
 using DB;
 using UnityEngine.Events;
 using System;
@@ -61,7 +60,7 @@ public class UITalkingData : UIGenericData
     /// Counts as finished when the option leads to no further nodes, or when there is no graph at
     /// all.
     /// </summary>
-    public bool HasFinished(int optionIndex)
+    public bool HasFinished(int optionIndex = 0)
     {
         if (DialogueGraph == null)
             return true;

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using MelroTia.Dialogues;
 using MelroTia.UI;
+using DB;
 
 
 public class UIUpgradeHome : UIScreen
@@ -221,7 +222,7 @@ public class UIUpgradeHome : UIScreen
     {
         if(houseMan.GetHomeActiveReq().level != houseMan.GetLastPurchaseReq().level)
         {
-            GameStateDialogue.LaunchDialogue(houseUpgradedDialog);
+            GameStateDialogue.LaunchDialogue(houseUpgradedDialog, YoutuberID.None);
         }
         else
         {

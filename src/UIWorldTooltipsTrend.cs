@@ -4,7 +4,6 @@
  * removed on disable, so it receives broadcasts only while the object is active.
  */
 using UnityEngine;
-using EventDispatcher;
 using MelroTia.UI;
 
 public class UIWorldTooltipsTrend : UIWorldTooltipsBase, IGameEventListener

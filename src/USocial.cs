@@ -1,4 +1,3 @@
-using Boomlagoon.JSON;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -44,7 +43,7 @@ public class USocialPost
 
         var newPost = new DB.USocialPostDB
         {
-            content_type = ContentType != USocialContent.None ? ContentType : Image !=null && Image.AssetGUID != null ? USocialContent.Image : USocialContent.Text,
+            content_type = ContentType != USocialContent.None ? ContentType : Image !=null && Image.AssetGUID != null ? USocialContent.Selfie : USocialContent.Text,
             image_addressable_key = Image?.AssetGUID,
             likes = likes,
             player_like = false,

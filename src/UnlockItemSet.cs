@@ -1,6 +1,5 @@
 using System;
 using MelroTia.Dialogues;
-using MelroTia.Dialogues.Events;
 using MelroTia.Manager;
 using XNode;
 

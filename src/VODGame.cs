@@ -149,7 +149,7 @@ public class VODGame
             {
                 staySameRound = reactionState.Reaction.effect.StaySameRound();
 
-                if (reactionState.Reaction.effect.liveTime == ReactionEffectLiveTime.Now)
+                if (reactionState.Reaction.effect.liveTime == ReactionEffectLiveTime.Immediate)
                 {
                     delayEffect = true;
                     ManagerSingleton<TimeManager>.get.StartCoroutine(Utils.DelayedFunction(delegate

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using DB;
 
 [Serializable]
 public class ValidItemsFilter
@@ -28,10 +29,10 @@ public class ValidItemsFilter
 			{
 				return true;
 			}
-			bool num = type == InventoryItemType.none || type == byID.type;
-			bool flag = furniture == FurnitureItemType.none || furniture == byID.sub_type;
+			bool num = type == InventoryItemType.None || type == byID.type;
+			bool flag = furniture == FurnitureItemType.None || furniture == byID.sub_type;
 			bool flag2 = brand == BrandID.None || brand == byID.brand;
-			bool flag3 = ((tier == ItemTier.None) || (byID.tier == ItemTier.None) || tier.HasFlag(byID.tier));
+			bool flag3 = ((tier == 0) || (byID.tier == 0) || tier.HasFlag(byID.tier));
 			bool flag4 = trend == TrendName.None || byID.trend_0 == trend || byID.trend_1 == trend || byID.trend_2 == trend;
 			bool flag5 = filterTag == null || string.IsNullOrEmpty(filterTag.ToString()) || (!string.IsNullOrEmpty(byID.filter_tags) && !string.IsNullOrWhiteSpace(byID.filter_tags) && byID.filter_tags.Contains(filterTag.ToString()));
 			return num && flag && flag2 && flag2 && flag3 && flag4 && flag5;

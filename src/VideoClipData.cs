@@ -29,6 +29,7 @@ public enum VideoClipType
 [Flags]
 public enum VideoEffect
 {
+	None = 0x0,
 	Postpro = 0x1,
 	OutBumper = 0x2,
 	InBumper = 0x4,
@@ -47,5 +48,6 @@ public enum VideoPublishState
 	Ended,
 	EditAudioEnd,
 	EditVideoEnd,
-	CopyrightTakedown
+	CopyrightTakedown,
+	Cancelled
 }

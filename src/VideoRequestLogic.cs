@@ -44,11 +44,11 @@ public class VideoRequestLogic : OrderLogic
 
 	protected override void LoadOrderImpl()
 	{
-		if (missionState == null || missionStateParams == null || missionStateParams.Count <= 0)
+		if (missionState == null || this.missionStateParams == null || this.missionStateParams.Count <= 0)
 		{
 			return;
 		}
-		DB.MissionStateParams missionStateParams = this.missionStateParams.Find((DB.MissionStateParams x) => x.youtuber != YoutuberID.NONE);
+		DB.MissionStateParams missionStateParams = this.missionStateParams.Find((DB.MissionStateParams x) => x.youtuber != YoutuberID.None);
 		if (missionStateParams != null)
 		{
 			Applicant = missionStateParams.youtuber;
@@ -57,11 +57,11 @@ public class VideoRequestLogic : OrderLogic
 		{
 			Debug.LogError("No found MissionStateParams with YoutuberID data");
 		}
-		if (Applicant == YoutuberID.NONE)
+		if (Applicant == YoutuberID.None)
 		{
 			Applicant = ManagerSingleton<DataManager>.Get.db.Youtuber.PickRandomYoutuber(YoutuberID.you);
 		}
-		LoadTrends(this.missionStateParams.FindAll((DB.MissionStateParams x) => x.trend != TrendName.NONE));
+		LoadTrends(this.missionStateParams.FindAll((DB.MissionStateParams x) => x.trend != TrendName.None));
 		MoneyReward = missionState.reward_currency;
 	}
 
@@ -104,7 +104,7 @@ public class VideoRequestLogic : OrderLogic
 		{
 			for (int i = 0; i < usedTrends.Count; i++)
 			{
-				if (usedTrends[i].order_preferred_assigner != YoutuberID.NONE)
+				if (usedTrends[i].order_preferred_assigner != YoutuberID.None)
 				{
 					list.Add(usedTrends[i].order_preferred_assigner);
 				}

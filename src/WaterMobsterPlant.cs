@@ -47,7 +47,7 @@ public class WaterMobsterPlant : NorsatixInitializer
 			ManagerSingleton<DataManager>.@get.db.Variable.SetVariable(globalVar.ToString(), ++variable2);
 			if (variable2 >= 1 && ManagerSingleton<DataManager>.@get.db.Variable.GetVariable(GigiWateredCompleted.ToString()) == 0)
 			{
-				ManagerSingleton<DataManager>.@get.relations.ModifyRelation(YoutuberID.Gigi, increment: true, ignoreLock: true);
+				ManagerSingleton<DataManager>.@get.relations.ModifyRelation(YoutuberID.Gigi, upgradeRelation: true);
 				ManagerSingleton<DataManager>.@get.db.Variable.SetVariable(GigiWateredCompleted.ToString(), (int)ManagerSingleton<TimeManager>.@get.Time.Value);
 			}
 			WorldHeart worldHeart = ManagerSingleton<UIManager>.@get.WorldTooltips.GetWorldHeart(cosmetic.GetInstanceID(), cosmetic.transform.position);
@@ -62,6 +62,6 @@ public class WaterMobsterPlant : NorsatixInitializer
 
 	public void ShowDialogEnoughWater()
 	{
-		GameStateDialogue.LaunchDialogue(noMoreWaterDialog, YoutuberID.Drone, contextual: false, null, shelter: true);
+		GameStateDialogue.LaunchDialogue(noMoreWaterDialog, YoutuberID.Drone, force_speaker: false, null, applyTalkInteraction: true);
 	}
 }

@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 [Flags]
 public enum Weather
 {
+	None = 0x0,
 	SunnyInPhiladelphia = 0x1,
 	Rain = 0x2,
 	Snow = 0x4,

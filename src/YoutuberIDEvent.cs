@@ -5,7 +5,7 @@ public class YoutuberIDEventData : GameEventData
 {
     public YoutuberID youtuberID;
 
-    public YoutuberIDEventData(YoutuberID y)
+    public YoutuberIDEventData(YoutuberID y = YoutuberID.None)
     {
         youtuberID = y;
     }

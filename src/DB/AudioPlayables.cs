@@ -5,7 +5,6 @@ namespace DB {
 	using System.Linq;
 	using System.Collections.Generic;
 	using System.Text;
-	using Sirenix.Serialization;
 
 	[Serializable]
 	public class AudioPlayables : DAOData {

@@ -558,7 +558,7 @@ namespace DB
         /// Returns the row's raw value, falling back to defaultValue when the player lacks the
         /// badge or its tier has no row; a row whose value is 0 still returns 0.
         /// </summary>
-        public int GetBadgeValue(BadgeType type, int defaultValue)
+        public int GetBadgeValue(BadgeType type, int defaultValue = 0)
         {
             int result = defaultValue;
             

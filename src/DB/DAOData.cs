@@ -16,6 +16,7 @@ namespace DB
         /// Tab separates fields both when rows are split and when they are written.
         /// </summary>
         public const char fieldSeparator = '\t';
+        public const char TAB_CHAR = fieldSeparator;
 
         /****
 * Parsea los datos y los guarda en el objeto.

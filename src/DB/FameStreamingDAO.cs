@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using Random = System.Random;
 using Sirenix.OdinInspector;
-using Sirenix.Serialization;
 
 namespace DB
 {	

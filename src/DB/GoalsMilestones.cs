@@ -235,7 +235,7 @@ namespace DB
                     onLoad("", "", null);
                 }
             }
-			else if (trend_name != TrendName.NONE)
+			else if (trend_name != TrendName.None)
             {
                 onLoad(LocaleManager.getLiteral("_ui_daily_summary_trend_title"), 
                     LocaleManager.getLiteral("_ui_daily_summary_trend_desc"), null);
@@ -253,13 +253,13 @@ namespace DB
 				(id_item_reward == null || id_item_reward == "") &&
 				(id_reaction_reward == null || id_reaction_reward == "") &&
 				(id_screenplay_reward == null || id_screenplay_reward == "") &&
-				(trend_name == TrendName.NONE)
+				(trend_name == TrendName.None)
 			);
 		}
 
 		public void ApplyTrendQuality()
 		{
-			if (trend_name == TrendName.NONE)
+			if (trend_name == TrendName.None)
 				return;
 
             int qualityLevel = ((int)trend_popularity) - 1;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
 using UnityEngine;
-using BaseDatos;
 using System.Linq.Expressions;
-using ExtensionMethods;
 
 namespace DB
 {

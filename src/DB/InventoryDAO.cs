@@ -1413,7 +1413,7 @@ namespace DB
 					// runs before the record is stored.
 					currentInventory = new Inventory() { id = 0, id_item = item.ToString(), amount = amount, position = slotPosition, space = space, 
 						equiped = equipped, type = itemData.type, skin_variant = variant, 
-						purchase_state = (space == InventorySpace.Ordered ? PurchaseState.NotPurchased : PurchaseState.OnInventory), 
+						purchase_state = (space == InventorySpace.Ordered ? PurchaseState.Preordered : PurchaseState.Purchased), 
 						obsolescence_date = obsolescence_date, item_state = itemState,
 						is_new = is_new, is_item_bought = isItemBought };
 

@@ -1915,7 +1915,7 @@ namespace DB
             {
                 if (x.unlock != UnlockType.Calendar)
                     return false;
-                if (x.tier < ItemTier._1)
+                if (x.tier < ItemTier.Poor)
                     return false;
                 return true;
             });

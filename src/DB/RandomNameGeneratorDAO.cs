@@ -336,7 +336,7 @@ namespace DB
 			return ESex.Male;
 		}
 
-		public string GetRandomName(GeneratedNameType type, int position)
+		public string GetRandomName(GeneratedNameType type, int position = 1)
 		{
 			return FillData(n => n.type == type && n.position == position, null, 1, true)[0].name;
 		}

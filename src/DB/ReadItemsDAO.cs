@@ -1,4 +1,3 @@
-using CallbackDefinitions;
 using System.Collections.Generic;
 using UnityEngine;
 using System;

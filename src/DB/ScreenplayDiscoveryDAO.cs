@@ -425,7 +425,7 @@ namespace DB {
 
         //If the game is still in the first week, don't allow the screenplays that need learning
         if (ManagerSingleton<TimeManager>.get.Time.Value >= 6 ||
-            scp.discoveryType == ScreenplayDiscoveryType.Always ||
+            scp.discoveryType == ScreenplayDiscoveryType.AlwaysAvailable ||
             IsDiscovered(scp.name)) {
 
           var ok_discovery_drone_restriction = false;

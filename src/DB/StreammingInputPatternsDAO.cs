@@ -215,7 +215,7 @@ namespace DB{
 			}
 
 			// Shuffle wins: when isShuffle is true, comp is not applied.
-			if (isShuffle) DB.Extensions.Shuffle(retList);
+			if (isShuffle) Extensions.Shuffle(retList);
 			else if (comp!=null) retList.Sort(comp);
 
 			// Only limits above 1 trim here. Example: limit 3 with 10 results removes 7 items

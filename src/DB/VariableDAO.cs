@@ -401,7 +401,7 @@ namespace DB
 				
 		}
 		
-		public int GetVariable(string id, int default_value)
+		public int GetVariable(string id, int default_value = 0)
 		{
 			if(string.IsNullOrEmpty(id) || string.IsNullOrWhiteSpace(id))
 			{

@@ -441,7 +441,7 @@ namespace DB
 			}
 		}
 		
-		public string GetVariable(string id, string default_value)
+		public string GetVariable(string id, string default_value = "")
 		{
 			if(string.IsNullOrEmpty(id) || string.IsNullOrWhiteSpace(id))
 			{

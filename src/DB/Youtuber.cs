@@ -1006,10 +1006,10 @@ namespace DB
                     SocialRelationLevel relationshipLevel = socialRelationLevels.relation_type;
                     if (relationshipLevel != this.relation_level)
                     {
-                        // Falling by points out of Boyfriend or higher drops the character to
+                        // Falling by points out of Lover or higher drops the character to
                         // Acquaintance at that band's minimum points, instead of to the band where
                         // the points landed.
-                        if (this.relation_level >= SocialRelationLevel.Boyfriend && relationshipLevel < SocialRelationLevel.Boyfriend)
+                        if (this.relation_level >= SocialRelationLevel.Lover && relationshipLevel < SocialRelationLevel.Lover)
                         {
                             this.currentLevel = DataManager.get.db.SocialRelationLevels.GetByRelation_Type(SocialRelationLevel.Acquaintance);
                             this.relation_level = SocialRelationLevel.Acquaintance;

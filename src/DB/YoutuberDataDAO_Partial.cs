@@ -5,7 +5,6 @@
  * known relation to the middle of its level's point range by editing the looked-up records in
  * place.
  */
-using DnDHelpers;
 using UnityEngine;
 
 namespace DB

@@ -9,7 +9,6 @@
 namespace DB
 {
 	using System.Text;
-	using UnityEngine.SocialPlatforms;
 	using UnityEngine.UI;
 	using UnityEngine;
 	using System.Collections.Generic;

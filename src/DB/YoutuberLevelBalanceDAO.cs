@@ -7,7 +7,6 @@
  */
 namespace DB
 {
-	using UnityEngine.SocialPlatforms;
 	using UnityEngine.UI;
 	using UnityEngine;
 	using System.Collections.Generic;

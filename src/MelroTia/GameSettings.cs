@@ -1,4 +1,3 @@
-using MEC;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

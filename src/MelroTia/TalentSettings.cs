@@ -1,8 +1,5 @@
 using Cinemachine;
-using Cinemachine.Utility;
 using DB;
-using MEC;
-using NaughtyAttributes;
 using Steamworks;
 using System;
 using System.Collections.Generic;

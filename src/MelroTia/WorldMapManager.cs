@@ -28,7 +28,7 @@ namespace MelroTia
                     for (int i = 0; i < missions.Count; i++)
                     {
                         //не спавним иксу для миссий, к которым нет геотагов
-                        if (missions[i].worldMapSpot != EMapSpot.none)
+                        if (missions[i].worldMapSpot != EMapSpot.None)
                         {
                             if (fill.Find(x => x.map_spot == missions[i].worldMapSpot) == null)
                                 fill.Add(new WorldMapData() { map_spot = missions[i].worldMapSpot});
@@ -49,7 +49,7 @@ namespace MelroTia
 
         public void AddMapSpot(EMapSpot spot, bool sendNotification = true)
         {
-            if (spot == EMapSpot.none)
+            if (spot == EMapSpot.None)
                 return;
             if (ManagerSingleton<DataManager>.get.db.WorldMapData.GetByMap_Spot(spot) == null)
             {

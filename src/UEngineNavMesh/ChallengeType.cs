@@ -1,8 +1,6 @@
 /*
  * Names the kinds of challenge, with None as the default value.
  */
-namespace UEngineNavMesh
-{
     public enum ChallengeType
     {
         None,
@@ -16,4 +14,3 @@ namespace UEngineNavMesh
         TalkWith,
         Gift
     }
-}

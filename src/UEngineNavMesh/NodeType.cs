@@ -1,8 +1,6 @@
 /*
  * Names walkability classes for navigation nodes, from open to blocked.
  */
-namespace UEngineNavMesh
-{
 	public enum NodeType
 	{
 		Open,
@@ -11,4 +9,3 @@ namespace UEngineNavMesh
 		MediumTerrain,
 		HeavyTerrain
 	}
-}

@@ -1,8 +1,6 @@
 /*
  * Names the content modes a channel can run, with None as the default.
  */
-namespace MelroTia.Common
-{
     public enum ChannelMode
     {
         None,
@@ -13,4 +11,3 @@ namespace MelroTia.Common
         JustChatting,
         Unboxing
     }
-}

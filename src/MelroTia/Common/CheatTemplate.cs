@@ -5,8 +5,6 @@
 using System;
 using UnityEngine;
 
-namespace MelroTia.Common
-{
     [Serializable]
     public struct CheatTemplate
     {
@@ -29,4 +27,3 @@ namespace MelroTia.Common
         public CheatType type;
         public bool showChangeButton;
     }
-}

@@ -2,8 +2,6 @@
  * Names the clip decks by difficulty (easy, normal, hard) within tiers 1 to 3, with None as the
  * default.
  */
-namespace MelroTia.Common
-{
     public enum ClipsDeckType
     {
         None,
@@ -17,4 +15,3 @@ namespace MelroTia.Common
         normal_tier3,
         hard_tier3
     }
-}

@@ -1,8 +1,6 @@
 /*
  * Names the dances with fixed numbers, where None is 0.
  */
-namespace MelroTia.Common
-{
     public enum DanceID
     {
         None = 0,
@@ -15,4 +13,3 @@ namespace MelroTia.Common
         Swish = 7,
         Wave = 8,
     }
-}

@@ -5,8 +5,6 @@ using UnityEditor;
 #endif
 using UnityEngine;
 
-namespace MelroTia.Common
-{
     public enum PresenceID
     {
         DefaultPresence,
@@ -34,4 +32,3 @@ namespace MelroTia.Common
         void Initialize(Action onComplete);
     }
 
-}

@@ -3,8 +3,6 @@
  */
 using System;
 
-namespace MelroTia.Common
-{
     [System.Serializable]
     public struct DefenseEffectDataAFK
     {
@@ -14,4 +12,3 @@ namespace MelroTia.Common
         [UnityEngine.Header("percentage of the animation that is a valid defense")]
         public float percentValid;
     }
-}

@@ -1,8 +1,6 @@
 /*
  * Declares the karma alignments and the kinds of locked area.
  */
-namespace MelroTia.Common
-{
     public enum eKarma
     {
         Selfless,
@@ -16,5 +14,6 @@ namespace MelroTia.Common
         OutHouse,
         CompanionRoom,
         Stairs,
+        Carpet,
+        None,
     }
-}

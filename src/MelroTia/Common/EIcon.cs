@@ -1,8 +1,6 @@
 /*
  * Names the icons for gamepad buttons, the d-pad, sticks and in-game actions.
  */
-namespace MelroTia.Common
-{
     /// <summary>
     /// Values follow declaration order: buttonSouth is 0, rightShoulder is 9 and dpad is 10, so
     /// inserting an icon renumbers every later one.
@@ -41,4 +39,3 @@ namespace MelroTia.Common
         paintGraffiti
     }
     
-}

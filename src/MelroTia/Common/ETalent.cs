@@ -1,8 +1,6 @@
 /*
  * Lists the talent identifiers, with None as the default.
  */
-namespace MelroTia.Common
-{
     public enum ETalent
     {
         None,
@@ -13,4 +11,3 @@ namespace MelroTia.Common
         Spaniards,
         Laurenz
     }
-}

@@ -1,11 +1,8 @@
 /*
  * Distinguishes walking from running speed.
  */
-namespace MelroTia.Common
-{
     public enum EWalkSpeed
     {
         Walking,
         Running
     }
-}

@@ -5,8 +5,6 @@
 using DB;
 using UnityEngine;
 
-namespace MelroTia.Common
-{
     /// <summary>
     /// Every member has an explicit number, so inserting one does not shift the others; a new
     /// member needs an unused number.
@@ -33,4 +31,3 @@ namespace MelroTia.Common
         VideoClickbaitSoft = 17,
         StreamingNotDone = 18
     }
-}

@@ -6,8 +6,6 @@
 using System;
 using UnityEngine;
 
-namespace MelroTia.Common
-{
     public enum ButtonTypes
     {
         NotDefined,
@@ -92,4 +90,3 @@ namespace MelroTia.Common
         HalloweenLover,
         ChristmasLover
     }
-}

@@ -4,8 +4,6 @@
  */
 using UnityEngine;
 
-namespace MelroTia.Common
-{
     public enum JoystickType
     {
         None,
@@ -28,4 +26,3 @@ namespace MelroTia.Common
         public float commentDuration;
         public float timeLeftToAnswer;
     }
-}

@@ -7,10 +7,7 @@
 using System;
 using DB;
 using UnityEngine;
-using static UnityEngine.Rendering.VirtualTexturing.Debugging;
 
-namespace MelroTia.Common
-{
     public enum eDayTime
     {
         Morning,
@@ -24,10 +21,12 @@ namespace MelroTia.Common
     [Flags]
     public enum ESeasonOfYear
     {
+        None=0,
         Spring=1, 
         Summer=2, 
         Autumn=4 , 
-        Winter=8
+        Winter=8,
+        ALL=15
     }
 
     /// <summary>
@@ -163,6 +162,7 @@ namespace MelroTia.Common
     [Flags]
     public enum DroneFeature
     {
+        None = 0,
         Waterproof = 1 << 1,
         NightVision = 1 << 2,
         AntiFreeze = 1 << 3,
@@ -252,4 +252,3 @@ namespace MelroTia.Common
         town_port,
         town_hall,
     }
-}

@@ -7,8 +7,6 @@
 using System;
 using static DB.GameAchievements;
 
-namespace MelroTia.Common
-{
     public enum GameAchievement
     {
         None,
@@ -41,4 +39,3 @@ namespace MelroTia.Common
         void ClearAchievement(GameAchievement acchievement);
         void Initialize(Action onComplete);
     }
-}

@@ -1,8 +1,6 @@
 /*
  * Contracts for receiving broadcast game events and scene change notices.
  */
-namespace MelroTia.Common
-{
     public interface IGameEventListener
     {
         void OnBroadcast(GameEventData data);
@@ -13,4 +11,3 @@ namespace MelroTia.Common
     {
         void OnSceneChange();
     }
-}

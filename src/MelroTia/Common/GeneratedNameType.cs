@@ -1,8 +1,6 @@
 /*
  * Names the kinds of generated name, with None fixed at 0.
  */
-namespace MelroTia.Common
-{
     public enum GeneratedNameType
     {
         None = 0,
@@ -12,4 +10,3 @@ namespace MelroTia.Common
         ChannelName
     }
 
-}

@@ -2,8 +2,6 @@
  * Contract for an NPC in photo mode: entering and leaving, posing, dancing and looking at the
  * camera.
  */
-namespace MelroTia.Common
-{
     public interface INPCPhoto
     {
         void OnEnterPhoto();
@@ -12,4 +10,3 @@ namespace MelroTia.Common
         void PhotoDance(DB.Dances dance);
         void PhotoLookCamera(bool look);
     }
-}

@@ -2,8 +2,6 @@
  * Names the places an inventory item can be kept, from the bag and home to workbench slots,
  * drones, storage, wallet and fridge.
  */
-namespace MelroTia.Common
-{
 	public enum InventorySpace
 	{
 		Bag,
@@ -24,6 +22,6 @@ namespace MelroTia.Common
 		Wallet,
 		Fridge,
 		WorkbenchUnused,
-		FurnitureUnused
+		FurnitureUnused,
+		NONE
 	}
-}

@@ -1,11 +1,8 @@
 /*
  * Names the item categories, with None as the default.
  */
-namespace MelroTia.Common
-{
 	public enum ItemCategory
 	{
 		None,
 		VegetarianExample
 	}
-}

@@ -1,8 +1,6 @@
 /*
  * Names the item style collections, with None as the default.
  */
-namespace MelroTia.Common
-{
 	public enum ItemCollection
 	{
 		None,
@@ -19,4 +17,3 @@ namespace MelroTia.Common
 		Luxury,
 		Scifi
 	}
-}

@@ -1,8 +1,6 @@
 /*
  * Names the screens that a monitor can show.
  */
-namespace MelroTia.Common
-{
     public enum MonitorScreenID
     {
         PC,
@@ -11,4 +9,3 @@ namespace MelroTia.Common
         FestivalGaming,
         VideoPostPro
     }
-}

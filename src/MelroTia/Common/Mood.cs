@@ -1,8 +1,6 @@
 /*
  * Names the moods, with None as the default.
  */
-namespace MelroTia.Common
-{
     public enum Mood
     {
         None,
@@ -13,4 +11,3 @@ namespace MelroTia.Common
         Surprise,
         Anger
     }
-}

@@ -8,8 +8,6 @@ using System;
 using System.Collections.Generic;
 using DB;
 
-namespace MelroTia.Common
-{
     /// <summary>
     /// None is 0, and the other members follow in declaration order, so inserting a member
     /// renumbers every later queue type.
@@ -57,4 +55,3 @@ namespace MelroTia.Common
         void RemoveNotificationQueue(NotificationQueueType type, Predicate<DB.Notification> pred = null, bool removedCallback = true);
     }
 
-}

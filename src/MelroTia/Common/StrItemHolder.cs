@@ -5,8 +5,6 @@
 using System;
 
 
-namespace MelroTia.Common
-{
     [Serializable]
     public class StrItemHolder
     {
@@ -45,4 +43,3 @@ namespace MelroTia.Common
             return new StrItemHolder(itemCod, itemAmount);
         }
     }
-}

@@ -1,8 +1,6 @@
 /*
  * Names the display styles for a talking balloon or message.
  */
-namespace MelroTia.Common
-{
     public enum TalkingBallonType
     {
         Dialogue,
@@ -12,4 +10,3 @@ namespace MelroTia.Common
         Email,
         Note
     }
-}

@@ -14,7 +14,7 @@ namespace MelroTia.Dialogues
 				DataManager.get.HomeTownFlag = homeTown;
 				switch (homeTown)
 				{
-				case Town.House:
+				case Town.Center:
 					DataManager.get.worldMap.AddMapSpot(EMapSpot.home_center);
 					break;
 				case Town.CityHall:

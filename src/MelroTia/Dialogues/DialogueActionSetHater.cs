@@ -16,7 +16,7 @@ namespace MelroTia.Dialogues
 
             YoutuberID youtuberID = GetInputValue<YoutuberID>("_youtuber", _youtuberId);
 
-            if (youtuberID != YoutuberID.none && youtuberID != YoutuberID.you)
+            if (youtuberID != YoutuberID.None && youtuberID != YoutuberID.you)
             {
                 DB.Youtuber byID = DataManager.get.db.Youtuber.GetByID(youtuberID);
                 if (byID != null)
@@ -28,7 +28,7 @@ namespace MelroTia.Dialogues
 
         public override bool IsAvailable()
         {
-            return (_youtuberId != YoutuberID.none && _youtuberId != YoutuberID.you);
+            return (_youtuberId != YoutuberID.None && _youtuberId != YoutuberID.you);
         }
     }
 }

@@ -9,7 +9,7 @@ namespace MelroTia.Dialogues
 
         public override void Execute()
         {
-             if(spot != EMapSpot.none)
+             if(spot != EMapSpot.None)
                 DataManager.get.worldMap.AddMapSpot(spot, true);
 
         }

@@ -13,7 +13,7 @@ namespace MelroTia.Dialogues
         public void PlayEmotion(System.Action callback = null, CharacterBase destCharacter = null)
         {
             CharacterBase character = null;
-            if (youtuberID == YoutuberID.none)
+            if (youtuberID == YoutuberID.None)
             {
                 if (destCharacter != null)
                 {
@@ -27,14 +27,14 @@ namespace MelroTia.Dialogues
 
             if (character != null)
             {
-                character.PlayEmotion(emotion, delayEmotion: delayEmotion, emotionCallback: callback);
+                character.PlayEmotion(emotion, delayEmotion: delayEmotion, callback: callback);
             }
         }
 
         public void CancelEmotion(CharacterBase destCharacter = null, bool resumeMovement = true)
         {
             CharacterBase character = null;
-            if (youtuberID == YoutuberID.none)
+            if (youtuberID == YoutuberID.None)
             {
                 if (destCharacter != null)
                 {

@@ -23,7 +23,7 @@ namespace MelroTia.Dialogues
 
         public YoutuberID GetSpeaker()
         {
-            if (ForcedSepeakerID !=  YoutuberID.none)
+            if (ForcedSepeakerID !=  YoutuberID.None)
             {
                 return ForcedSepeakerID;
             }

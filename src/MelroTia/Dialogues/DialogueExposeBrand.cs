@@ -1,5 +1,4 @@
 using DB;
-using Lean.Pool;
 using UnityEngine;
 using UnityEngine.UI;
 using XNode;

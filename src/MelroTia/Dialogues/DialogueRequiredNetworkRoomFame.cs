@@ -1,5 +1,4 @@
 using DB;
-using Lean.Pool;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using MelroTia.Story;
 
 namespace MelroTia.Dialogues
 {

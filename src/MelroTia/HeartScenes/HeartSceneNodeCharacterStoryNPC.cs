@@ -24,7 +24,7 @@ namespace MelroTia.HeartScenes
                 goReference = storyNPCController.CharBase;
                 storyNPCController.LockStoryNPC(graphId, priority);
                 // Move NPC to Position
-                storyNPCController.ShowNPC(showToPlayer: !vanish, () =>
+                storyNPCController.ShowNPC(immediately: !vanish, () =>
                 {
                     MoveNPC(graphId, onComplete);
                 });

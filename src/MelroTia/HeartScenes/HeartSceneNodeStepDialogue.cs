@@ -1,7 +1,6 @@
 using UnityEngine;
 using XNode;
 using System;
-using MelroTia.Managers;
 using MelroTia.UI;
 using MelroTia.Dialogues;
 

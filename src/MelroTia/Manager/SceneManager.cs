@@ -7,7 +7,6 @@ using UnityEngine.ResourceManagement.ResourceProviders;
 using UnityEngine.SceneManagement;
 using MelroTia.HeartScenes;
 using MelroTia.UI;
-using MelroTia.Utils.Chapters;
 
 namespace MelroTia.Manager
 {
@@ -153,7 +152,7 @@ namespace MelroTia.Manager
         {
             // After the loading has already finished mark location as visited
             // Only if the visit has been permitted
-            if (sceneConfig != null && sceneConfig.mapSpot != TrendName.None)
+            if (sceneConfig != null && sceneConfig.mapSpot != EMapSpot.None)
             {
                 DataManager.get.worldMap.AddMapSpot(sceneConfig.mapSpot, true);
             }

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using MelroTia.Dialogues;
-using MelroTia.LOD;
 
 namespace MelroTia.NPCSpawn
 {

@@ -49,8 +49,8 @@ namespace MelroTia.Paths
 			bool validSeason = this.Season.Equals(ESeasonOfYear.None) || this.Season.HasFlag(time.Season);
 			bool validWeather = this.Weather.Equals(Weather.None) || this.Weather.HasFlag(ManagerSingleton<DataManager>.get.saveGame.weather);
 			bool validRelation = this.Relation.Equals(SocialRelationLevel.Unknown) || this.Relation.HasFlag(relation);
-			bool validIsLivingWithPlayer = this.IsLivingWithPlayer.Equals(TripleBool.Ignore) || (this.IsLivingWithPlayer.Equals(TripleBool.True) && isLivingWithPlayer) || (this.IsLivingWithPlayer.Equals(TripleBool.False) && !isLivingWithPlayer);
-			bool validIsCollaborator = this.IsCollaborator.Equals(TripleBool.Ignore) || (this.IsCollaborator.Equals(TripleBool.True) && isCollaborator) || (this.IsCollaborator.Equals(TripleBool.False) && !isCollaborator);
+			bool validIsLivingWithPlayer = this.IsLivingWithPlayer.Equals(TripleBool.Indiferent) || (this.IsLivingWithPlayer.Equals(TripleBool.True) && isLivingWithPlayer) || (this.IsLivingWithPlayer.Equals(TripleBool.False) && !isLivingWithPlayer);
+			bool validIsCollaborator = this.IsCollaborator.Equals(TripleBool.Indiferent) || (this.IsCollaborator.Equals(TripleBool.True) && isCollaborator) || (this.IsCollaborator.Equals(TripleBool.False) && !isCollaborator);
 			return validSeason && validWeather && validRelation && validIsCollaborator && validIsLivingWithPlayer;
 		}
 	}

@@ -78,7 +78,7 @@ namespace MelroTia.UI
         {
             _textTitle.text = _meta.Title ?? string.Empty;
             _textTimeInGame.text = new GameDateTime(_meta.GameTime).GetfullDateSeasonString() + " - " + GetPlayedTimeString(_meta.PlayedTime);
-            _textMoney.text = LocaleManager.formatNumber(_meta.Money, integerPrecission: 0);
+            _textMoney.text = LocaleManager.formatNumber(_meta.Money, decimals: 0);
             _textModification.text = new System.DateTime(_meta.FileDateTime).ToShortDateString();
 
             if (ManagerSingleton<MelroTia.SavedataSystem.Internal.SaveGamedataManagerBase>.get != null)

@@ -43,7 +43,7 @@ namespace MelroTia.UI
         }
 
         public void Init(PopupType type, string message, string label_ok, string label_cancel, Action onSuccess,
-            Action onCancel)
+            Action onCancel = null)
         {
             _popupType = type;
             _onSuccess = onSuccess;

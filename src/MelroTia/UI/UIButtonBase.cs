@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using DG.Tweening;
-using MelroTia.Shared;
 
 namespace MelroTia.UI
 {

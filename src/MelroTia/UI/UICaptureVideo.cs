@@ -29,7 +29,7 @@ namespace MelroTia.UI
 
         public void ChangePhase(CapturePhaseMode capturePhase, System.Action onCancel_keyboard)
         { 
-            if (capturePhase == CapturePhaseMode.Preparation)
+            if (capturePhase == CapturePhaseMode.Preparing)
             {
                 m_preparationPanel.gameObject.SetActive(true);
                 m_vodGamePanel.gameObject.SetActive(false);
@@ -53,7 +53,7 @@ namespace MelroTia.UI
 
         public void ChangeStreamPhase(StreamingPhaseMode phase, List<Screenplay> screenplays, Action onCancel_keyboard)
         {
-            if (phase == StreamingPhaseMode.Preparation)
+            if (phase == StreamingPhaseMode.Preparing)
             {
                 m_preparationPanel.gameObject.SetActive(true);
                 m_vodGamePanel.gameObject.SetActive(false);

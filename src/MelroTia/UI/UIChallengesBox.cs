@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using UnityEngine.Events;
-using UnityEngine.Animations;
 
 
 namespace MelroTia.UI

@@ -62,7 +62,7 @@ namespace MelroTia.UI
 			_screen = screen;
 		}
 
-		public void OpenMenu(UIScreen screen, ItemActions itemActions, ItemActions contextActions, Action _onComplete)
+		public void OpenMenu(UIScreen screen, ItemActions itemActions, ItemActions contextActions, Action _onComplete = null)
 		{
 			_screen = screen;
 			List<ContextualMenuAction> actions = new List<ContextualMenuAction>();

@@ -1,4 +1,3 @@
-using Multiplayer;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

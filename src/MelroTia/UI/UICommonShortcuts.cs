@@ -59,7 +59,7 @@ namespace MelroTia.UI
 		/// <param name="inputAction"></param>
 		/// <param name="text"></param>
 		/// <param name="onClick"></param>
-		public void ShowShortcut(InputAction inputAction, string text, Action onClick, bool updateButtonOrder = true)
+		public void ShowShortcut(InputAction inputAction, string text, Action onClick = null, bool updateButtonOrder = true)
         {
 			if (_buttons != null && inputAction != null && !_buttons.ContainsKey(inputAction))
             {

@@ -89,7 +89,7 @@ namespace MelroTia.UI {
 			}
 
 			foreach(var trend in trends) {
-				if(trend == TrendName.NONE)
+				if(trend == TrendName.None)
 					continue;
 				
 				AddTrend(trend, onlyTop, limit, removeGreys);
@@ -102,7 +102,7 @@ namespace MelroTia.UI {
 		}
 
 		public int AddTrend(TrendName trend, bool onlyTop = false, int limit = -1, bool removeGreys = true, bool has_combo = false, bool show_combo = true, int forced_popularity = -1, bool showtrendAsWasted = true) {
-			if(trend == TrendName.NONE) {
+			if(trend == TrendName.None) {
 				return 0;
 			}
 

@@ -165,9 +165,9 @@ namespace MelroTia.UI
                 {
                     UIDeckCard card = Instantiate(UIDeckCardPref, deckArea);
                     card.Setup(reactions[i],
-                               onStartClick: () => ShowReactionCloseUp(card),
-                               onSelectedShortcut: () => ShowCardCloseUpShortCut(card),
-                               onUnselect: () => HideCardCloseUpShortcut());
+                               onClick: () => ShowReactionCloseUp(card),
+                               onCardEntered: () => ShowCardCloseUpShortCut(card),
+                               onCardExitted: () => HideCardCloseUpShortcut());
 
                     _deckCards.Add(card);
 

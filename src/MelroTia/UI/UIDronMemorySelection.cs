@@ -1,4 +1,3 @@
-using Externals.MeshBaker;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;

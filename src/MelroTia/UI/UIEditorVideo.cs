@@ -521,7 +521,7 @@ namespace MelroTia.UI
                             GameObject shortcutGO = SelectedVideoClip.Shortcuts.GetExistingShortcutButton(InputManager.inputs.UI.RightShoulder);
                             if (shortcutGO != null)
                             {
-                                tutorialArrow = ManagerSingleton<UIManager>.Get.InstantiateGOInParent(onBoardingArrowTutorial, shortcutGO.GetComponent<Transform>(), Vector2.zero);
+                                tutorialArrow = ManagerSingleton<UIManager>.Get.InstantiateGOInParent(onBoardingArrowTutorial, shortcutGO.GetComponent<Transform>(), Vector2.zero, Vector3.zero);
                             }
                         }
                     }
@@ -736,12 +736,12 @@ namespace MelroTia.UI
 
         private int CountEffects(VideoEffect videoEffect)
         {
-            return ((videoEffect & VideoEffect.TechNews) > 0 ? 1 : 0) +
-                    ((videoEffect & VideoEffect.Enthusiastic) > 0 ? 1 : 0) +
-                    ((videoEffect & VideoEffect.Serious) > 0 ? 1 : 0) +
-                    ((videoEffect & VideoEffect.Enigmatic) > 0 ? 1 : 0) +
-                    ((videoEffect & VideoEffect.Timelapse) > 0 ? 1 : 0) +
-                    ((videoEffect & VideoEffect.SlowMotion) > 0 ? 1 : 0);
+            return ((videoEffect & VideoEffect.Postpro) > 0 ? 1 : 0) +
+                    ((videoEffect & VideoEffect.OutBumper) > 0 ? 1 : 0) +
+                    ((videoEffect & VideoEffect.InBumper) > 0 ? 1 : 0) +
+                    ((videoEffect & VideoEffect.Wipe) > 0 ? 1 : 0) +
+                    ((videoEffect & VideoEffect.Copyright) > 0 ? 1 : 0) +
+                    ((videoEffect & VideoEffect.Corrupt) > 0 ? 1 : 0);
         }
 
         private void AddClipsTrends(int idVideo)
@@ -759,7 +759,7 @@ namespace MelroTia.UI
 
                     if (videoTrends != null && videoTrends.Find(data => data.trend == trend) == null)
                     {
-                        DB.Trend toTrend = ManagerSingleton<DataManager>.Get.db.TrendData.GetByTrend(trend);
+                        DB.TrendData toTrend = ManagerSingleton<DataManager>.Get.db.TrendData.GetByTrend(trend);
                         int score = Mathf.Clamp(toTrend.GetPopularity(), 0, ManagerSingleton<SettingsManager>.Get.trendingPopularityColors.Length - 1);
                         DB.VideoTrend newVideoTrend = new DB.VideoTrend()
                         {

@@ -6,7 +6,7 @@ namespace MelroTia.UI
 {
     public class UIExercise : UIScreen
     {
-        public static TrendName currentTrend = TrendName.NONE;
+        public static TrendName currentTrend = TrendName.None;
 
         //Gameobject asigned in the inspector
         [SerializeField]
@@ -125,7 +125,7 @@ namespace MelroTia.UI
 
                     DataManager.instance.energy.CheckIfEnergyHasToLevelUp();
 
-                    if (currentTrend != TrendName.NONE)
+                    if (currentTrend != TrendName.None)
                     {
                         DataManager.instance.trends.ShowTrendActivePoint(currentTrend, false, false);
                     }

@@ -234,7 +234,7 @@ namespace MelroTia.UI {
             m_selectionData.ResetSelectedAndEvents();
             m_selectionData.AddSelectedItem(target);
 
-            if (m_inventoryData.channelType == ChannelType.Undefined) {
+            if (m_inventoryData.channelType == ChannelType.utube) {
                 GameStateManager.get.ChangeGameState("GameStateCaptureVideoPrepare");
             } else if (m_inventoryData.channelType == ChannelType.ulive) {
                 GameStateManager.get.ChangeGameState("GameStatePrepareStream");

@@ -20,15 +20,15 @@ namespace MelroTia.UI {
             Init(data.Console.item.icon, new ItemID( Data.Console.id_item).Locale, false);
 
             if (data.itemData != null && m_trends != null) {
-                if (data.itemData.trend_0 != TrendName.Undefined) {
+                if (data.itemData.trend_0 != TrendName.None) {
                     m_trends.AddTrend(data.itemData.trend_0, false);
                 }
 
-                if (data.itemData.trend_1 != TrendName.Undefined) {
+                if (data.itemData.trend_1 != TrendName.None) {
                     m_trends.AddTrend(data.itemData.trend_1, false);
                 }
 
-                if (data.itemData.trend_2 != TrendName.Undefined) {
+                if (data.itemData.trend_2 != TrendName.None) {
                     m_trends.AddTrend(data.itemData.trend_2, false);
                 }
             }

@@ -140,7 +140,7 @@ namespace MelroTia.UI
 		public void ShowShortcut()
 		{
 			_lastMissionShortcutIcon.SetActive(value: true);
-			_lastMissionShortcutIcon.GetComponent<Image>().sprite = ManagerSingleton<IconsManager>.get.GetGamepadIcon(InputManager.inputs.Walking.OpenMission, checkController: false);
+			_lastMissionShortcutIcon.GetComponent<Image>().sprite = ManagerSingleton<IconsManager>.get.GetGamepadIcon(InputManager.inputs.Walking.OpenMission, invertButtons: false);
 		}
 
 		public void OpenMission(InputAction.CallbackContext callbackContext)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DB;
-using DB.Dao;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using HUD;
 using DB;
 using DG.Tweening;
-using PT.Database;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

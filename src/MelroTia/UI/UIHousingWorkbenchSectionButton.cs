@@ -1,4 +1,3 @@
-using PT.Database;
 using System;
 using System.Collections.Generic;
 using TMPro;

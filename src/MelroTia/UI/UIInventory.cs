@@ -5,6 +5,7 @@ using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using TMPro;
 using System;
+using DB;
 
 namespace MelroTia.UI
 {
@@ -402,7 +403,7 @@ namespace MelroTia.UI
 			seldata.ResetSelectedAndEvents();
 			seldata.AddSelectedItem(FocusItem._inventorySlot);
 
-			if (data.channelType == ChannelType.YouTube)
+			if (data.channelType == ChannelType.utube)
 			{
 				GameStateManager.get.ChangeGameState("GameStateCaptureVideoPrepare");
 			}

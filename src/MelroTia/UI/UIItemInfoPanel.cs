@@ -94,7 +94,7 @@ namespace MelroTia.UI
             {
                 // Obtain item discount
                 priceTxt.text = LocaleManager.formatNumber(
-                    ManagerSingleton<DataManager>.get.db.ItemDiscounts.CalculateItemDiscount(item.price, item), integerPrecission: 0);
+                    ManagerSingleton<DataManager>.get.db.ItemDiscounts.CalculateItemDiscount(item.price, item), decimals: 0);
                 moneyIcon.gameObject.SetActive(true);
                 priceTitleText.gameObject.SetActive(true);
                 lineImage.SetActive(true);
@@ -274,13 +274,13 @@ namespace MelroTia.UI
         private string GetOwnedAmount(Item item)
         {
             int ownedAmount = ManagerSingleton<DataManager>.get.db.Inventory.GetOwnedAmount(item.id);
-            return "x" + LocaleManager.formatNumberShort(ownedAmount, integerPrecission: 0);
+            return "x" + LocaleManager.formatNumberShort(ownedAmount, decimals: 0);
         }
 
         public void SetCataloguePrice(CatalogueItem catalogueItem)
         {
             float discount = ManagerSingleton<DataManager>.get.db.ItemDiscounts.CalculateItemDiscount(catalogueItem.Price, item);
-            priceTxt.text = LocaleManager.formatNumber(discount, integerPrecission: 0);
+            priceTxt.text = LocaleManager.formatNumber(discount, decimals: 0);
         }
 
         public bool IsItem(Item item)

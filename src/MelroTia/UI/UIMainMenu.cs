@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TMPro;
-using UnityCommon;
 using MelroTia.Manager;
 using UnityEngine;
 using UnityEngine.Events;

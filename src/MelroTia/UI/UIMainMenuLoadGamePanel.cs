@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using UnityCommon;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using MelroTia.SavedataSystem;

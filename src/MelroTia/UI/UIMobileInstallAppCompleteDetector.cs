@@ -1,5 +1,4 @@
 using System;
-using UnityCommon;
 using UnityEngine;
 
 namespace MelroTia.UI

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityCommon;
 using UnityEngine.UI;
 using MelroTia.Manager;
 using TMPro;

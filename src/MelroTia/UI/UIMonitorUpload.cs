@@ -1,12 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
-using SimpleSteer;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace MelroTia.UI
 {
-    using UI;
     
     public class UIMonitorUpload : UIScreen
     {

@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace MelroTia.UI
 {
-    using UI;
 
     public class UINetworkCreators : UIScreen
     {

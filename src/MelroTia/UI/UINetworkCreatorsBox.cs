@@ -1,5 +1,4 @@
 using DB;
-using Inworld.Sample;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -7,7 +6,6 @@ using UnityEngine.UI;
 
 namespace MelroTia.UI
 {
-    using UI;
 
     public class UINetworkCreatorsBox : MonoBehaviour, ISelectHandler
     {

@@ -73,7 +73,7 @@ namespace MelroTia.UI
         {
             ClearInstances();
 
-            NetworkUpgradeId[] upgrades = DataManager.instance.network.GetAvailableAndCompletedUpgrades();
+            var upgrades = DataManager.instance.network.GetAvailableAndCompletedUpgrades();
             foreach (NetworkUpgradeId upgradeId in upgrades)
             {
                 UINetworkUpgradesBox instance = Instantiate(_prefabBox, _anchorBox);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using I2.Loc;
 using DB;
 
 namespace MelroTia.UI

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DB;
 using UnityEngine;
-using MelroTia.RadioEffect;
 
 namespace MelroTia.UI
 {

@@ -1,6 +1,5 @@
 using DB;
 using DG.Tweening;
-using I2.Loc;
 using System;
 using System.Collections.Generic;
 using System.Linq;

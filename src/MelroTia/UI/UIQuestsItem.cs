@@ -1,5 +1,4 @@
 using DB;
-using I2.Loc;
 using System;
 using TMPro;
 using UnityEngine;

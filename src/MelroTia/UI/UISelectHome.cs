@@ -184,7 +184,7 @@ namespace MelroTia.UI
                     if (InputManager.get != null && !InputManager.get.ControllerActive && item.TryGetComponent<UIButtonBase>(out var uiButtonBase))
                     {
                         if (uiButtonBase.onEnter != null)
-                            uiButtonBase.onEnter();
+                            uiButtonBase.onEnter.Invoke();
                     }
                 }
             }
@@ -216,15 +216,15 @@ namespace MelroTia.UI
 
             switch (selectedHouse)
             {
-                case EMapSpot.MAL_1:
+                case EMapSpot.home_center:
                     homeIcon.sprite = homeSprites[0];
                     homeText.text = LocaleManager.getLiteral(homeStrings[0]);
                     break;
-                case EMapSpot.MAL_2:
+                case EMapSpot.home_port:
                     homeIcon.sprite = homeSprites[1];
                     homeText.text = LocaleManager.getLiteral(homeStrings[1]);
                     break;
-                case EMapSpot.PALACE:
+                case EMapSpot.home_hall:
                     homeIcon.sprite = homeSprites[2];
                     homeText.text = LocaleManager.getLiteral(homeStrings[2]);
                     break;

@@ -84,7 +84,7 @@ public class UISelectableTooltip : MonoBehaviour,
 		if (show)
 		{
 			if(((bool)tooltip))
-				tooltip.SetItem(item);
+				tooltip.SetItem(item, false);
 		}
 	}
 	

@@ -43,7 +43,7 @@ namespace MelroTia.UI
                 {
                     inputAction = InputManager.inputs.UI.TapClick;
                 }
-                buttonOpen.Init(text, inputAction, onClick, isExit: false, changeIcon: true);
+                buttonOpen.Init(text, inputAction, onClick, invertButtonSprites: false, addInputAction: true);
             }
             else
             {

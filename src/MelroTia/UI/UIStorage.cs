@@ -1,4 +1,3 @@
-using ScriptableObjectDB;
 using UnityEngine;
 
 namespace MelroTia.UI

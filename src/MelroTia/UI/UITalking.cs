@@ -900,7 +900,7 @@ namespace MelroTia.UI
             }
             else
             {
-                SetFirstSelected();
+                SetFirstSelected(null);
                 m_anchorAnswers.gameObject.SetActive(true);
 
                 SoundManager.get.PlaySound("dialogue_response_show");
@@ -947,7 +947,7 @@ namespace MelroTia.UI
                 yield break;
             }
 
-            SetFirstSelected();
+            SetFirstSelected(null);
 
             float waitingTime = 0.04347826f;
             yield return Yielder.Seconds(waitingTime, "UITalking");

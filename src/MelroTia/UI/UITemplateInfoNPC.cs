@@ -60,7 +60,7 @@ namespace MelroTia.UI
                 else
                 {
                     SceneType _sceneType = npc.Walk.GetScene();
-                    if (_sceneType == SceneType.Undefined)
+                    if (_sceneType == SceneType.None)
                     {
                         m_location.text = LocaleManager.getLiteral("_ui_npc_location_unknown");
                     }

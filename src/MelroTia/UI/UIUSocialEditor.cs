@@ -314,7 +314,7 @@ public class UIUSocialEditor : UIScreen
                     if (trendData.type == TrendType.People) //Verificamos se eh uma pessoa e adicionamos o NPC
                     {
                         YoutuberID npc = ManagerSingleton<NPCManager>.get.GetYoutuberIDByTrendName(trendData.trend);
-                        if (npc != YoutuberID.Undefined)
+                        if (npc != YoutuberID.None)
                         {
                             Youtuber npcData = ManagerSingleton<DataManager>.get.db.Youtuber.GetByID(npc);
                             if (npcData != null)

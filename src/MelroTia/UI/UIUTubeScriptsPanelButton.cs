@@ -108,7 +108,7 @@ namespace MelroTia.UI
 
         private void InitTrending()
         {
-            if(_data.trend != TrendName.Undefined)
+            if(_data.trend != TrendName.None)
             {
                 m_trendPanel.AddTrend(_data.trend, false, -1, true, false, true);
             }

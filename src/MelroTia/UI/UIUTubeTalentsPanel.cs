@@ -1,12 +1,9 @@
 using DG.Tweening;
-using DB.UI;
-using RenmetraCore.Multimedia;
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Collections;
-using NodeCanvas.Tasks.Actions;
 
 
 namespace MelroTia.UI

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 
 namespace MelroTia.UI
 {
-    using UI;
     public class UIVideoReaction : UIScreen
     {
         public float StartDelay;

@@ -6,7 +6,6 @@ using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using DB.UI;
 
 
 namespace MelroTia.UI

@@ -1,11 +1,8 @@
 /*
  * Distinguishes model avatars from custom-built avatars.
  */
-namespace UberStrike.Core.Models
-{
     public enum EAvatarType
     {
         Model,
         Custom
     }
-}

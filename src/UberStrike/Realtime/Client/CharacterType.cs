@@ -1,8 +1,6 @@
 /*
  * Names the kinds of character that can take part in the game world.
  */
-namespace UberStrike.Realtime.Client
-{
     public enum CharacterType
     {
         Player,
@@ -12,4 +10,3 @@ namespace UberStrike.Realtime.Client
         Drone,
         TalentNPC
     }
-}

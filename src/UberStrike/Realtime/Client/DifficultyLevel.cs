@@ -1,8 +1,6 @@
 /*
  * Names the difficulty levels, with None as the default.
  */
-namespace UberStrike.Realtime.Client
-{
 	public enum DifficultyLevel
 	{
 		None,
@@ -11,4 +9,3 @@ namespace UberStrike.Realtime.Client
 		Hard,
 		Insane
 	}
-}

@@ -1,8 +1,6 @@
 /*
  * Names the clothing and appearance slots a character can fill.
  */
-namespace UberStrike.Realtime.Client
-{
     public enum EClothType
     {
         Hat,
@@ -19,4 +17,3 @@ namespace UberStrike.Realtime.Client
         Skin,
         Mouth
     }
-}

@@ -1,8 +1,6 @@
 /*
  * Names the kinds of heart scene, with None as the default.
  */
-namespace UberStrike.Realtime.Client
-{
 	public enum HeartSceneType
 	{
 		None,
@@ -13,4 +11,3 @@ namespace UberStrike.Realtime.Client
 		ReactionReward,
 		DanceReward
 	}
-}

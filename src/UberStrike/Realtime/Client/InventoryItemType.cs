@@ -3,8 +3,6 @@
  * furniture and workbench pieces, computer parts, drone features and collectibles.
  */
 using System;
-namespace UberStrike.Realtime.Client
-{
 	/// <summary>
 	/// None is 0 and each member counts up by one in declaration order, so VideoGame is 1 and
 	/// Console is 2; adding a member elsewhere renumbers all that follow.
@@ -115,4 +113,3 @@ namespace UberStrike.Realtime.Client
 		Comic,
 		Figurine
 	}
-}

@@ -1,8 +1,6 @@
 /*
  * Names the kinds of bonus that a photo pose can grant.
  */
-namespace UberStrike.Realtime.Client
-{
 	public enum PoseBonusType
 	{
 		QualityBonus,
@@ -11,4 +9,3 @@ namespace UberStrike.Realtime.Client
 		DobleQuality,
 		ExtraTag
 	}
-}

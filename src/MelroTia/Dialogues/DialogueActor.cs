@@ -1,0 +1,7 @@
+namespace MelroTia.Dialogues
+{
+    public static class DialogueActor
+    {
+        public const YoutuberID None = YoutuberID.None;
+    }
+}

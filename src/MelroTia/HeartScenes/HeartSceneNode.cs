@@ -1,0 +1,8 @@
+using XNode;
+
+namespace MelroTia.HeartScenes
+{
+    public abstract class HeartSceneNode : Node
+    {
+    }
+}

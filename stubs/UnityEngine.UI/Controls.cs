@@ -1,0 +1,66 @@
+// Stand-in for Unity UI: ScrollRect, InputField and Dropdown.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class ScrollRect : UIBehaviour
+    {
+        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+        public RectTransform content { get; set; }
+        public RectTransform viewport { get; set; }
+        public bool horizontal { get; set; } = true;
+        public bool vertical { get; set; } = true;
+        public Scrollbar horizontalScrollbar { get; set; }
+        public Scrollbar verticalScrollbar { get; set; }
+        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+    }
+
+    public class InputField : Selectable
+    {
+        public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
+        string m_Text = string.Empty;
+        public string text { get => m_Text; set => m_Text = value ?? string.Empty; }
+        public LineType lineType { get; set; }
+        public bool multiLine => lineType != LineType.SingleLine;
+    }
+
+    public class Dropdown : Selectable
+    {
+        [Serializable]
+        public class OptionData
+        {
+            public OptionData() { }
+            public OptionData(string text) { this.text = text; }
+            public string text { get; set; }
+        }
+        [Serializable] public class DropdownEvent : UnityEvent<int> { }
+        int m_Value;
+        public Text captionText { get; set; }
+        public List<OptionData> options { get; } = new List<OptionData>();
+        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
+
+        // Setting the value clamps it to the options, shows the chosen option and tells the listeners.
+        public int value
+        {
+            get => m_Value;
+            set
+            {
+                int v = Mathf.Clamp(value, 0, options.Count - 1);
+                if (m_Value == v) return;
+                m_Value = v;
+                RefreshShownValue();
+                onValueChanged.Invoke(m_Value);
+            }
+        }
+
+        public void RefreshShownValue()
+        {
+            if (captionText != null) captionText.text = m_Value < options.Count ? options[m_Value].text : "";
+        }
+        public void AddOptions(List<OptionData> options) { this.options.AddRange(options); RefreshShownValue(); }
+        public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
+    }
+}

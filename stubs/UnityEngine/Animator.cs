@@ -1,0 +1,161 @@
+// Stand-in for the Unity engine: Animator and its controllers, clips and state info. States and parameters are kept as set;
+// a state's normalized time runs with Time.time over its clip's length (1 s when the controller holds no clip of that name).
+// No humanoid rig or IK pass exists, so bones are not found and IK goals are accepted and dropped.
+using System;
+using System.Collections.Generic;
+using System.Text;
+namespace UnityEngine
+{
+    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
+    public enum AvatarIKGoal { LeftFoot = 0, RightFoot = 1, LeftHand = 2, RightHand = 3 }
+    public enum AvatarIKHint { LeftKnee = 0, RightKnee = 1, LeftElbow = 2, RightElbow = 3 }
+    public enum HumanBodyBones { UpperChest = 54 }
+    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+
+    public class AnimationClip : Object
+    {
+        public float length { get; set; }
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+        public virtual AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+        public AnimatorControllerParameter[] parameters { get; set; } = new AnimatorControllerParameter[0];
+    }
+
+    public class AnimatorOverrideController : RuntimeAnimatorController
+    {
+        public AnimatorOverrideController() { }
+        public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; }
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public override AnimationClip[] animationClips => runtimeAnimatorController ? runtimeAnimatorController.animationClips : base.animationClips;
+    }
+
+    public class AnimatorControllerParameter
+    {
+        public string name { get; set; } = "";
+        public int nameHash => Animator.StringToHash(name);
+        public AnimatorControllerParameterType type { get; set; }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        public int fullPathHash { get; internal set; }
+        public int shortNameHash { get; internal set; }
+        public float normalizedTime { get; internal set; }
+        public float length { get; internal set; }
+        public bool IsName(string name) { int h = Animator.StringToHash(name); return h == fullPathHash || h == shortNameHash; }
+    }
+
+    public struct AnimatorClipInfo
+    {
+        public AnimationClip clip { get; internal set; }
+        public float weight { get; internal set; }
+    }
+
+    public class Animator : Behaviour
+    {
+        static readonly Dictionary<int, string> names = new Dictionary<int, string>();
+        public static int StringToHash(string name)
+        {
+            int h = (int)Crc32.Compute(Encoding.UTF8.GetBytes(name ?? ""), 0, Encoding.UTF8.GetByteCount(name ?? ""));
+            lock (names) names[h] = name;
+            return h;
+        }
+
+        RuntimeAnimatorController controller;
+        readonly List<AnimatorControllerParameter> parameterList = new List<AnimatorControllerParameter>();
+        readonly Dictionary<int, object> values = new Dictionary<int, object>();
+        string stateName;
+        int stateHash;
+        float stateStart, stateOffset, transitionEnd, m_Speed = 1f;
+
+        public AnimatorCullingMode cullingMode { get; set; }
+        public Vector3 deltaPosition => Vector3.zero;
+        public Vector3 rootPosition => transform.position;
+        public Quaternion rootRotation => transform.rotation;
+        public Vector3 velocity => Vector3.zero;
+        public RuntimeAnimatorController runtimeAnimatorController
+        {
+            get => controller;
+            set
+            {
+                controller = value;
+                parameterList.Clear(); values.Clear(); stateName = null; stateHash = 0;
+                var root = value as AnimatorOverrideController;
+                foreach (var p in (root ? root.runtimeAnimatorController ?? value : value)?.parameters ?? new AnimatorControllerParameter[0]) parameterList.Add(p);
+            }
+        }
+        public float speed { get => m_Speed; set { stateOffset = Elapsed(); stateStart = Time.time; m_Speed = value; } }
+
+        public AnimatorControllerParameter[] parameters => parameterList.ToArray();
+        public int parameterCount => parameterList.Count;
+        public AnimatorControllerParameter GetParameter(int index) => parameterList[index];
+
+        void Set(int id, string name, object v, AnimatorControllerParameterType type)
+        {
+            if (!parameterList.Exists(p => p.nameHash == id))
+                parameterList.Add(new AnimatorControllerParameter { name = name ?? (names.TryGetValue(id, out var n) ? n : id.ToString()), type = type });
+            values[id] = v;
+        }
+        T Get<T>(int id) => values.TryGetValue(id, out object v) && v is T t ? t : default;
+        public void SetBool(string name, bool value) => Set(StringToHash(name), name, value, AnimatorControllerParameterType.Bool);
+        public void SetBool(int id, bool value) => Set(id, null, value, AnimatorControllerParameterType.Bool);
+        public bool GetBool(string name) => Get<bool>(StringToHash(name));
+        public void SetTrigger(string name) => Set(StringToHash(name), name, true, AnimatorControllerParameterType.Trigger);
+        public void SetTrigger(int id) => Set(id, null, true, AnimatorControllerParameterType.Trigger);
+        public void SetFloat(string name, float value) => Set(StringToHash(name), name, value, AnimatorControllerParameterType.Float);
+        public void SetFloat(string name, float value, float dampTime, float deltaTime)
+        {
+            float cur = GetFloat(name);
+            SetFloat(name, dampTime <= 0f ? value : cur + (value - cur) * (1f - MathF.Exp(-deltaTime / dampTime)));
+        }
+        public float GetFloat(string name) => Get<float>(StringToHash(name));
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => Enter(StringToHash(stateName), normalizedTime, 0f, 0f);
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) => Enter(stateNameHash, normalizedTime, 0f, 0f);
+        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f) =>
+            Enter(StringToHash(stateName), float.NegativeInfinity, fixedTimeOffset, fixedTransitionDuration);
+        public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f) =>
+            Enter(stateHashName, float.NegativeInfinity, fixedTimeOffset, fixedTransitionDuration);
+
+        void Enter(int hash, float normalizedTime, float fixedOffset, float duration)
+        {
+            string name = names.TryGetValue(hash, out var n) ? n : null;
+            if (name != null && name.StartsWith("Base Layer.")) name = name.Substring(11);
+            bool same = name != null ? name == stateName : hash == stateHash;
+            stateName = name; stateHash = name != null ? StringToHash(name) : hash;
+            stateStart = Time.time;
+            transitionEnd = Time.time + Math.Max(0f, duration);
+            if (!float.IsNegativeInfinity(normalizedTime)) stateOffset = normalizedTime * Length;
+            else if (!same || duration > 0f || fixedOffset != 0f) stateOffset = fixedOffset;
+            else stateOffset = Elapsed();
+        }
+
+        AnimationClip Clip => stateName == null || !controller ? null : Array.Find(controller.animationClips, c => c && c.name == stateName);
+        float Length => Clip is AnimationClip c && c.length > 0f ? c.length : 1f;
+        float Elapsed() => stateOffset + (Time.time - stateStart) * m_Speed;
+
+        public bool IsInTransition(int layerIndex) => stateHash != 0 && Time.time < transitionEnd;
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo
+        {
+            shortNameHash = stateHash,
+            fullPathHash = stateName != null ? StringToHash("Base Layer." + stateName) : stateHash,
+            length = Length,
+            normalizedTime = stateHash == 0 ? 0f : Elapsed() / Length
+        };
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) =>
+            Clip is AnimationClip c ? new[] { new AnimatorClipInfo { clip = c, weight = 1f } } : new AnimatorClipInfo[0];
+
+        public Transform GetBoneTransform(HumanBodyBones humanBoneId) => null;
+        public void SetLookAtWeight(float weight, float bodyWeight, float headWeight) { }
+        public void SetLookAtPosition(Vector3 lookAtPosition) { }
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
+        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
+        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
+        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
+        public void SetIKHintPosition(AvatarIKHint hint, Vector3 hintPosition) { }
+        public void SetIKHintPositionWeight(AvatarIKHint hint, float value) { }
+        public void StopPlayback() { }
+    }
+}

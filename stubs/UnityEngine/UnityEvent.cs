@@ -1,0 +1,107 @@
+// Stand-in for the Unity engine: UnityEvent and UnityAction (runtime listeners, and persistent calls wired as the inspector would).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using UnityEngine.Events;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
+
+    [Serializable]
+    internal sealed class PersistentCall
+    {
+        public Object target;
+        public string method;
+    }
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        [SerializeField] internal List<PersistentCall> calls = new List<PersistentCall>();
+        [NonSerialized] internal readonly List<Delegate> listeners = new List<Delegate>();
+
+        public int GetPersistentEventCount() => calls.Count;
+        public Object GetPersistentTarget(int index) => calls[index].target;
+        public string GetPersistentMethodName(int index) => calls[index].method;
+        public void RemoveAllListeners() => listeners.Clear();
+        internal void Add(Delegate d) { if (d != null) listeners.Add(d); }
+        internal void Remove(Delegate d) => listeners.RemoveAll(x => x.Equals(d));
+
+        internal Delegate[] Prepare(object[] args)
+        {
+            foreach (var c in calls.ToArray())
+            {
+                if (!c.target) continue;
+                MethodInfo m = null;
+                for (var t = c.target.GetType(); t != null && m == null; t = t.BaseType)
+                    foreach (var x in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (x.Name == c.method && (x.GetParameters().Length == args.Length || x.GetParameters().Length == 0)) { m = x; break; }
+                if (m == null) continue;
+                try { m.Invoke(c.target, m.GetParameters().Length == 0 ? null : args); }
+                catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException ?? e).Throw(); }
+            }
+            return listeners.ToArray();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => Add(call);
+        public void RemoveListener(UnityAction call) => Remove(call);
+        public void Invoke() { foreach (UnityAction d in Prepare(new object[0])) d(); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) => Add(call);
+        public void RemoveListener(UnityAction<T0> call) => Remove(call);
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> d in Prepare(new object[] { arg0 })) d(arg0); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) => Add(call);
+        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
+        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> d in Prepare(new object[] { arg0, arg1 })) d(arg0, arg1); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2> call) => Add(call);
+        public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (UnityAction<T0, T1, T2> d in Prepare(new object[] { arg0, arg1, arg2 })) d(arg0, arg1, arg2); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2, T3> call) => Add(call);
+        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => Remove(call);
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) { foreach (UnityAction<T0, T1, T2, T3> d in Prepare(new object[] { arg0, arg1, arg2, arg3 })) d(arg0, arg1, arg2, arg3); }
+    }
+}
+
+namespace UnityEditor.Events
+{
+    // The inspector's wiring of a persistent call (target object and method name), as a scene or prefab would hold it.
+    public static class UnityEventTools
+    {
+        static void Add(UnityEventBase e, Delegate call)
+        {
+            if (!(call.Target is UnityEngine.Object o)) throw new ArgumentException("A persistent listener's target must be a UnityEngine.Object.");
+            e.calls.Add(new PersistentCall { target = o, method = call.Method.Name });
+        }
+        public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) => Add(unityEvent, call);
+        public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call) => Add(unityEvent, call);
+    }
+}
