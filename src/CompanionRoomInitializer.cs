@@ -9,7 +9,7 @@ public class CompanionRoomInitializer : NorsatixInitializer
     protected override void InitImpl()
     {
         var homeCompanion = ManagerSingleton<DataManager>.get.saveGame.home_companion;
-        if (homeCompanion == CompanionType.None)
+        if (homeCompanion == YoutuberID.None)
         {
             emptyCompanionRoom.SetActive(true);
             companionRoom.SetActive(false);

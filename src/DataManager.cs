@@ -420,7 +420,7 @@ public class DataManager : ManagerSingleton<DataManager>, IGameEventListener
 
         var reactions = Resources.LoadAll<Reaction>("Reactions");
         foreach (var r in reactions) {
-            if (r.availability == ReactionAvailability.Default_Unlocked) {
+            if (r.availability == CardAvailability.OnStart) {
                 db.ReactionUnlocked.UnlockReaction(r);
             }
         }

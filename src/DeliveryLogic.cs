@@ -36,7 +36,7 @@ public class DeliveryLogic : OrderLogic
 	{
 		List<DB.Youtuber> aVYous = GetAvailableNPC();
 		aVYous.Shuffle();
-		DB.Youtuber character = aVYous.Find((DB.Youtuber you) => you.relation_level >= RelationLevel.Medium);
+		DB.Youtuber character = aVYous.Find((DB.Youtuber you) => you.relation_level >= SocialRelationLevel.Friend);
 		List<DB.Scene> availableScenes = GetAvailableScenes();
 		availableScenes.RemoveAll((DB.Scene s) => s.id == character.preferred_store);
 		SceneType scene = availableScenes[UnityEngine.Random.Range(0, availableScenes.Count)].id;

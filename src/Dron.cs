@@ -292,7 +292,7 @@ public class Dron : MonoBehaviour
 		Animator = null;
 
 		// Hide cosmetic because it only works when the drone is inside the nest
-		if (!forceCosmeticOnDrone && (ManagerSingleton<DataManager>.get.saveGame.drone_state != DroneState.Inside))
+		if (!forceCosmeticOnDrone && (ManagerSingleton<DataManager>.get.saveGame.drone_state != ItemState.Fine))
 		{
 			GameObject.Destroy(gameObject);
 			onComplete?.Invoke();

@@ -81,7 +81,7 @@ public class GameStateIdle : GameStateIdleBase
 	private IEnumerator TheftAlert()
 	{
 		ManagerSingleton<DataManager>.get.saveGame.theft_Asleep = false;
-		if (ManagerSingleton<DataManager>.get.saveGame.drone_state == DroneState.InScreen)
+		if (ManagerSingleton<DataManager>.get.saveGame.drone_state == ItemState.Fine)
 		{
 			yield return Yielder.EndOfFrame;
 			while (!NorsatixController.Instance.IsInitialized)

@@ -53,7 +53,7 @@ public class HomeSetupManager
         for(int i = 0; i < allItemData.Count; ++i)
         {
             int current_homepoints = allItemData[i].home_points;
-            if (allItemData[i].sub_type != ItemSubtypes.None 
+            if (allItemData[i].sub_type != FurnitureItemType.None 
                 && allItemData[i].type != InventoryItemType.StorageSpaceComputer
                 && allItemData[i].type != InventoryItemType.StorageSpaceConsoles
                 && allItemData[i].type != InventoryItemType.StorageSpaceGames

@@ -22,7 +22,7 @@ public class InteractScooterStop : MonoBehaviour
         }
         else
         {
-            if (ManagerSingleton<DataManager>.get.drone.DroneState == DroneStates.At_Home)
+            if (ManagerSingleton<DataManager>.get.drone.DroneState == ItemState.Fine)
             {
                 RotateActionTo.RotateTo(YoutuberID.Drone, YoutuberID.you, null, false);
                 RotateActionTo.RotateTo(YoutuberID.you, YoutuberID.Drone, () =>

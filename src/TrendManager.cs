@@ -356,7 +356,7 @@ public class TrendManager
         for (int i = 0; i < activeTrends.Count; i++)
         {
             var trend = activeTrends[i];
-            if (trend.map_spot != MapSpotID.None)
+            if (trend.map_spot != EMapSpot.None)
                 ManagerSingleton<DataManager>.get.worldMap.AddMapSpot(trend.map_spot);
         }
     }
@@ -388,7 +388,7 @@ public class TrendManager
         for (int i = 0; i < activeTrends.Count; i++)
         {
             var trend = activeTrends[i];
-            if (trend.map_spot != MapSpotID.None)
+            if (trend.map_spot != EMapSpot.None)
                 ManagerSingleton<DataManager>.get.worldMap.AddMapSpot(trend.map_spot);
             if (Time.realtimeSinceStartup - currentTime > 1f / 23)
             {

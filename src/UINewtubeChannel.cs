@@ -45,7 +45,7 @@ public class UINewtubeChannel : MonoBehaviour
         videos.text = LocaleManager.formatNumber(channel.num_videos);
         money.text = LocaleManager.formatNumber(channel.money, 0);
         rank.text = channel.ranking.ToString() + "/100";
-        if(channel.owner != AddictionController.Controller.NULL)
+        if(channel.owner != YoutuberID.None)
         {
             ManagerSingleton<IconsManager>.get.GetYoutuberIcon(channel.owner, Icon, channel.id);
         }

@@ -90,7 +90,7 @@ public class UIReaction : MonoBehaviour
                             .SetAutoKill(false)
                             .Pause();
 
-        if (reactionState.Reaction.TrendName != UiTrendName.none) {
+        if (reactionState.Reaction.TrendName != TrendName.None) {
             trendTrend.gameObject.SetActive(true);
             trendTrend.SetTrend(reactionState.Reaction.TrendName, false, -1, true);
         } else {

@@ -50,7 +50,7 @@ public class WaterMobsterPlant : NorsatixInitializer
 				ManagerSingleton<DataManager>.@get.relations.ModifyRelation(YoutuberID.Gigi, upgradeRelation: true);
 				ManagerSingleton<DataManager>.@get.db.Variable.SetVariable(GigiWateredCompleted.ToString(), (int)ManagerSingleton<TimeManager>.@get.Time.Value);
 			}
-			WorldHeart worldHeart = ManagerSingleton<UIManager>.@get.WorldTooltips.GetWorldHeart(cosmetic.GetInstanceID(), cosmetic.transform.position);
+			UIWorldTooltipsHeart worldHeart = ManagerSingleton<UIManager>.@get.WorldTooltips.GetWorldHeart(cosmetic.GetInstanceID(), cosmetic.transform.position);
 			worldHeart.SetTooltipIcon(cosmetic, tooltipValue, variable2, 0, 10);
 		}
 		if (!testAnim)

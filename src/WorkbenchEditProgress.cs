@@ -243,7 +243,7 @@ public abstract class WorkbenchEditProgress : MonoBehaviour, IGameEventListener
 
     protected IEnumerator DelayCompleteAudio(UnityEngine.Events.UnityAction callback)
     {
-        Character characterLogic = ManagerSingleton<PlayerManager>.get.CharacterBase;
+        CharacterBase characterLogic = ManagerSingleton<PlayerManager>.get.CharacterBase;
 
         //Play animation
         ManagerSingleton<PlayerManager>.get.CharacterBase.animator.CrossFadeInFixedTime(completedAudioProject.animation, completedAudioProject.startTime);

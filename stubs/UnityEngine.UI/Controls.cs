@@ -61,6 +61,7 @@ namespace UnityEngine.UI
             if (captionText != null) captionText.text = m_Value < options.Count ? options[m_Value].text : "";
         }
         public void AddOptions(List<OptionData> options) { this.options.AddRange(options); RefreshShownValue(); }
+        public void AddOptions(List<string> options) => AddOptions(options.ConvertAll(o => new OptionData(o)));
         public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
     }
 }

@@ -31,6 +31,7 @@ namespace UnityEngine
         public override AnimationClip[] animationClips => runtimeAnimatorController ? runtimeAnimatorController.animationClips : base.animationClips;
     }
 
+    [Serializable]
     public class AnimatorControllerParameter
     {
         public string name { get; set; } = "";
@@ -66,9 +67,10 @@ namespace UnityEngine
         RuntimeAnimatorController controller;
         readonly List<AnimatorControllerParameter> parameterList = new List<AnimatorControllerParameter>();
         readonly Dictionary<int, object> values = new Dictionary<int, object>();
-        string stateName;
-        int stateHash;
-        float stateStart, stateOffset, transitionEnd, m_Speed = 1f;
+        [NonSerialized] string stateName;
+        [NonSerialized] int stateHash;
+        [NonSerialized] float stateStart, stateOffset, transitionEnd;
+        float m_Speed = 1f;
 
         public AnimatorCullingMode cullingMode { get; set; }
         public Vector3 deltaPosition => Vector3.zero;

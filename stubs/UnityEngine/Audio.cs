@@ -18,8 +18,9 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        bool playing, paused;
-        float pos0, startAt, m_Pitch = 1f;
+        [NonSerialized] bool playing, paused;
+        [NonSerialized] float pos0, startAt;
+        float m_Pitch = 1f;
         static float Now => Time.unscaledTime;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;

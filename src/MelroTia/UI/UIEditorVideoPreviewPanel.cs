@@ -21,7 +21,7 @@ namespace MelroTia.UI
 
             _animImage.SetVideoClip(_selectedClip, true);
 
-            if (_selectedClip.trendName == TrendingName.NONE)
+            if (_selectedClip.trendName == TrendName.None)
             {
                 m_trend.gameObject.SetActive(false);
 

@@ -188,7 +188,7 @@ namespace MelroTia.UI
             Action<UIEditorVideoClip> onClipFocus = _uiController.OnClipFocus;
 
             UIEditorVideoClip newEditorClip = Instantiate(prefab, m_clipsSlots[targetIndex]);
-            newEditorClip.Initialize(UIItemInventory.ITEM_STATE.Editor, clip, onSelectClip, onClipFocus, active: true);
+            newEditorClip.Initialize(targetIndex, clip, onSelectClip, onClipFocus, inTimeline: true, showRenderCost: false);
             _clipInstances.Add(newEditorClip);
 
             UpdateScore(true);

@@ -200,7 +200,7 @@ public class UIHUD : MonoBehaviour, IGameEventListener
 
     GameStateIdle idle = null;
 	private void RefreshHackingImage(){
-		hackingImage.SetActive( ManagerSingleton<DataManager>.get.saveGame.hacker_effect != HackerTypeGraphic.Deactivated );
+		hackingImage.SetActive( ManagerSingleton<DataManager>.get.saveGame.hacker_effect != HackerEffect.None );
 	}
 
 	public void ShowCheats(){

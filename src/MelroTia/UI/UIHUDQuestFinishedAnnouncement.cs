@@ -1,3 +1,4 @@
+using DG.Tweening;
 using TMPro;
 using MelroTia.Manager;
 using UnityEngine;

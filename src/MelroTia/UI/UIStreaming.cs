@@ -388,7 +388,7 @@ namespace MelroTia.UI
 		            {
 			            Debug.Log("RANDOM INPUT");
 			            index = GetNextInputIndex();
-			            if (chatComment.type == ChatType.Negative)
+			            if (chatComment.type == ChatLogType.Bad)
 			            {
 				            text.SetCombo(GetRandomCombo(index, true), index, chatComment.donation,
 					            emojiScores[index].scoreState.Emoji.color);
@@ -593,7 +593,7 @@ namespace MelroTia.UI
                 ChatComment comment = new ChatComment(); 
                 comment.type = log.type;
                 comment.commentDuration = gameStateStream.GetCommentDuration();
-                if (log.type == ChatType.Negative)
+                if (log.type == ChatLogType.Bad)
                     comment.donation = gameStateStream.GetNewDonationAmount();
 
                 commentIdsShown.Add(log.id);

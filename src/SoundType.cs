@@ -1,0 +1,5 @@
+// Sounds the code plays by name through SoundManager.PlaySound.
+public enum SoundType
+{
+    onSelectableClick
+}
