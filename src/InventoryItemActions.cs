@@ -80,7 +80,7 @@ public class InventoryItemActions : ItemActions
             if (invItem != null && invItem.Item != null && invItem.Item.itemType != InventoryItemType.Key)
             {
                 int price = (int)((ManagerSingleton<DataManager>.get.db.GameBalance.ItemSellPercentPrice.value * 0.01f) * invItem.Item.price);
-                float multiplier = ManagerSingleton<DataManager>.get.db.Badges.GetBadgeValue(BadgeType.ReSell);
+                float multiplier = ManagerSingleton<DataManager>.get.db.Badges.GetBadgeValue(BadgeType.ReSell, 1);
                 return (int)(price * multiplier);
             }
         }
