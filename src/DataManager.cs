@@ -567,7 +567,7 @@ public class DataManager : ManagerSingleton<DataManager>, IGameEventListener
         // string id, byte[] data, string title, float time, float money
         SaveGamedataManagerBase.get.SaveGamedata(GameManager.GameId, dbData, gameTitle, time, money, result => {
             SaveGamedataManagerBase.get.SaveGameToCloud(GameManager.GameId, (b) => {
-                if (b) {
+                if (result) {
                     Debug.Log("Game \"" + gameTitle + "\" saved with GameId = \"" + GameManager.GameId + "\"");
                 }
                 else {
@@ -583,7 +583,7 @@ public class DataManager : ManagerSingleton<DataManager>, IGameEventListener
                         () => { Loader.LoadMainMenu(); });
 
                 }
-                onFinish?.Invoke(b);
+                onFinish?.Invoke(result);
             });
         });
     }
@@ -613,6 +613,7 @@ public class DataManager : ManagerSingleton<DataManager>, IGameEventListener
         trends.ResetDailyTrends();
         yield return Yielder.EndOfFrame;
         yield return MissionManager.get.ProcessEndDay();
+        network.ProcessEndDay();
         videosQueue.UpdateVideos(TimeManager.get.Time.Value);
         saveGame.luck = (UnityEngine.Random.Range(0, 100) + UnityEngine.Random.Range(0, 100) + UnityEngine.Random.Range(0, 100)) / 3;
         yield return Yielder.EndOfFrame;

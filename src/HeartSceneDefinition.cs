@@ -123,14 +123,13 @@ public class HeartSceneDefinition : NorsatixInitializer
     override protected void InitImpl()
     {
         // If no heart-scene state is returned, the state change is skipped but the dictionary is
-        // still created.
+        // still created, before the state launches the scene.
+        usedCharsReferences = new Dictionary<string, CharacterBase>();
         GameStateHeartScene gameStateHeartScene = GameStateManager.get.GetGameState<GameStateHeartScene>(EGameState.GameStateHeartScene);
         if (gameStateHeartScene != null)
         {
             gameStateHeartScene.heartSceneDefinition = this;
             GameStateManager.get.ChangeGameState(EGameState.GameStateHeartScene);
         }
-
-        usedCharsReferences = new Dictionary<string, CharacterBase>();
     }
 }

@@ -291,13 +291,13 @@ public class HomeSetupManager
             if (setupRooms[i].room == itemRoom)
             {
                 int score = setupRooms[i].GetRoomScoreWithoutItem(id);
-                currentHomePoints += score;                
+                currentHomePoints += 10 * score;                
                 Debug.Log("<color=green>Home Points without item in " + setupRooms[i].room.ToString() + " = " + score.ToString() + "</color>");
             }
             else
             {
                 int score = setupRooms[i].GetRoomScore();
-                currentHomePoints += score;
+                currentHomePoints += 10 * score;
                 Debug.Log("<color=green>Home Points in " + setupRooms[i].room.ToString() + " = " + score.ToString() + "</color>");
             }
         }

@@ -527,6 +527,7 @@ public class NetworkManager : IGameEventListener
 		};
 
 		DataManager.get.db.NetworkVideo.Save(data, autoinc: true);
+		_currentVideos.Add(data);
 	}
 
 	public List<NetworkVideo> GetCurrentVideos(YoutuberID id)

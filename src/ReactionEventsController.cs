@@ -11,7 +11,7 @@ public class ReactionEventsController {
         reactEvts.Shuffle();
         for(int i = 0; i < numReactionEvents; i++) {
             ReactionType reactionType = GetReactionType(i, numReactionEvents);
-            ReactionEvent re = GetReactionEvent(reactEvts, reactionType, i);
+            ReactionEvent re = GetReactionEvent(reactEvts, reactionType, i - 1);
             if(ManagerSingleton<DataManager>.get == null || ManagerSingleton<DataManager>.get.DEBUG) {
                 Debug.Log("BALANCE reactionEvents = " + re);
             }

@@ -148,7 +148,7 @@ public class UICharacterRawImage : MonoBehaviour
         {
             PlayerVisibility loadPlayer = (sex == ESex.Female ? ManagerSingleton<SpawnerManager>.get.playerPrefabFemale : ManagerSingleton<SpawnerManager>.get.playerPrefabMale).GetComponentInChildren<PlayerVisibility>();
             character = Instantiate(loadPlayer.gameObject, steadyCam.Anchor);
-            customizer = character.GetComponentInChildren<PlayerCustomizer>();
+            customizer = character.GetComponentInChildren<PlayerCustomizer>(true);
             playerAnimator = character.GetComponent<Animator>();
 
             ReplaceAnim(sex);

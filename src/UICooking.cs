@@ -226,7 +226,6 @@ public class UICooking : UIScreen
     {
         if (cookingIngredients.CreateRecipe())
         {
-            cookingIngredients.CreateRecipe();
             ManagerSingleton<GameStateManager>.get.ChangeGameState("GameStateIdle");
         }
     }

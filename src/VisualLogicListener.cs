@@ -57,7 +57,7 @@ public class VisualLogicListener : NorsatixInitializer
 
         logic = _logic;
 
-        if (this.enabled)
+        if (this.enabled && logic != null)
         {
             logic.SetGameObject(this.gameObject);
             logic.StartListeningEvents();

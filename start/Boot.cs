@@ -11,6 +11,7 @@ public static class Boot
 {
     public static bool Initialized;
     public static int Exceptions;
+    static FrameContext context; // the main thread's, from the boot on: what one run of frames posts runs in the next
 
     // The folder holding assets/StreamingAssets, from the given folder upwards.
     public static string FindRoot(string from)
@@ -21,22 +22,24 @@ public static class Boot
     }
 
     // Boots the game in its first scene, then runs the given frames. 0: initialized and nothing threw; 1: never initialized; 2: an exception was logged.
-    public static int Run(string root, string persistent, int frames, float dt, int maxBootFrames = 7200)
+    public static int Run(string root, string persistent, int frames, float dt, int maxBootFrames = 7200, bool quit = false, Action assets = null)
     {
         EngineHost.Reset(BootAssets.FirstScene);
         EngineHost.DataFolder = Path.Combine(root, "assets");
         EngineHost.StreamingAssetsFolder = Path.Combine(root, "assets", "StreamingAssets");
         EngineHost.ResourcesFolder = Path.Combine(root, "assets", "Resources");
         if (persistent != null) EngineHost.PersistentDataFolder = Path.GetFullPath(persistent);
+        if (string.IsNullOrEmpty(MelroTia.GameManager.GameId)) MelroTia.GameManager.GenerateGameId(); // a new game gets its id, as the main menu's "new game" gives it
         Initialized = false;
         Exceptions = 0;
         Application.logMessageReceived += OnLog;
         var old = SynchronizationContext.Current;
-        var context = new FrameContext();
+        context = new FrameContext();
         SynchronizationContext.SetSynchronizationContext(context);
         try
         {
             BootAssets.Register();
+            assets?.Invoke(); // more project assets (a test's missions...), beside the start's
             RunInitializers(t => t != RuntimeInitializeLoadType.AfterSceneLoad);
             BootAssets.CreateScene();
             RunInitializers(t => t == RuntimeInitializeLoadType.AfterSceneLoad);
@@ -49,7 +52,7 @@ public static class Boot
             }
             Console.WriteLine($"Boot: initialized after {n} frames ({Time.time:0.00} s)");
             for (n = 0; n < frames && !EngineHost.QuitRequested; n++) Frame(context, dt);
-            Application.Quit();
+            if (quit) Application.Quit();
             Console.WriteLine($"Boot: {n} more frames run, {BootAssets.Summary()}, {Exceptions} exceptions logged");
             return Exceptions == 0 ? 0 : 2;
         }
@@ -57,6 +60,15 @@ public static class Boot
         {
             SynchronizationContext.SetSynchronizationContext(old);
         }
+    }
+
+    // More frames after Run(..., quit: false), as the player goes on playing; first: what the player does before them (on the main thread, as input would).
+    public static void Frames(int frames, float dt, Action first = null)
+    {
+        var old = SynchronizationContext.Current;
+        SynchronizationContext.SetSynchronizationContext(context ??= new FrameContext()); // a run that began without the boot (the first scenes) gets it here
+        try { first?.Invoke(); for (int n = 0; n < frames && !EngineHost.QuitRequested; n++) Frame(context, dt); }
+        finally { SynchronizationContext.SetSynchronizationContext(old); }
     }
 
     static void OnLog(string text, string stackTrace, LogType type)

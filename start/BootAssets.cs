@@ -13,7 +13,7 @@ using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public static class BootAssets
+public static partial class BootAssets
 {
     // The scene a new game starts in and its first game state (free roam, where the clock runs).
     public const string FirstScene = nameof(SceneType.GameStart), InitialState = GameState.GameStateIdle;
@@ -25,26 +25,39 @@ public static class BootAssets
     {
         Manager<FileManager>(),
         Manager<SaveGamedataManager>(),
-        Manager<SettingsManager>(m => m.scenePaths = Asset<ScenePaths>("ScenePaths")),
+        Manager<SettingsManager>(m => { m.scenePaths = Asset<ScenePaths>("ScenePaths"); m.trendingPopularityColors = TrendColors(); }),
         Manager<AssetsManager>(),
         Manager<UIManager>(m =>
         {
             Set(m, "_prefabEventSystem", Prefab<EventSystem>("EventSystem"));
+            Set(m, "_prefabTooltips", Tooltips());
+            Set(m, "_uiHUDPrefab", HUD());
             Set(m, "_prefabUICamera", Prefab<Camera>("UICamera"));
+            Popups(m);
         }),
         Manager<InputManager>(m => Set(m, "gameSettings", settings)),
-        Manager<IconsManager>(),
+        Manager<IconsManager>(m => // blank art: each sprite atlas holds one blank sprite
+        {
+            foreach (var f in typeof(IconsManager).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(UnityEngine.U2D.SpriteAtlas)))
+                f.SetValue(m, new UnityEngine.U2D.SpriteAtlas { name = f.Name, packedSprites = new[] { new Sprite { name = f.Name } } });
+        }),
         Manager<DataManager>(m =>
         {
             m.inventory.catalogueHosingDecoration = Asset<StoreCatalogue>("HousingDecoration");
-            Set(m.trends, "randomNPCTimeFrame", new TimeFrame { _specifiedYear = true }); // random NPCs bring no daily trend: their trends and posts are content the repository does not hold
+            Days(m);
+            Home(m);
+            JsonUtility.FromJsonOverwrite("""{"energyExhaustValue": 20, "energyMax": 200, "energyBase": 100, "energyRecover": 2, "energyRecoverExhaust": 1}""", m.energy); // a new game's energy
+            Relations(m.relations);
+            Trends(m.trends);
+            Streaming(m.streaming);
+            Network(m.network);
         }),
         Manager<SceneManager>(),
-        Manager<TimeManager>(),
-        Manager<WeatherManager>(),
+        Manager<TimeManager>(m => m.DayNightCalendar = dayLight),
+        Manager<WeatherManager>(Seasons),
         Manager<NotificationManager>(),
         Manager<MissionManager>(),
-        Manager<NPCManager>(),
+        Manager<NPCManager>(NPCs),
         Manager<SpawnerManager>(m =>
         {
             m.playerPrefabFemale = m.playerPrefabMale = Player();
@@ -60,8 +73,10 @@ public static class BootAssets
             m.audioSource1 = m.gameObject.AddComponent<AudioSource>();
             m.audioSource2 = m.gameObject.AddComponent<AudioSource>();
             m.audioSourceAmbient = m.gameObject.AddComponent<AudioSource>();
+            Sounds(m);
+            Set(m, "_eventNightArrived", dayLight);
         }),
-        Manager<CysaniaManager>(),
+        Manager<CysaniaManager>(Happenings),
     };
 
     static GameSettings settings;
@@ -75,23 +90,41 @@ public static class BootAssets
         EngineHost.RegisterResource("Locales/LocaleConfig", locales);
         var loading = Prefab<UILoading>("UILoading");
         Set(loading, "m_slider", loading.gameObject.AddComponent<Slider>());
-        Set(loading, "m_animator", loading.gameObject.AddComponent<Animator>());
+        Set(loading, "m_animator", LoadingAnimator(loading.gameObject));
         EngineHost.RegisterResource("UILoading", loading.gameObject);
         foreach (var state in typeof(GameStateBase).Assembly.GetTypes())
             if (state.IsSubclassOf(typeof(GameStateBase)) && !state.IsAbstract)
                 EngineHost.RegisterResource("GameStates/" + state.Name, Events(ScriptableObject.CreateInstance(state)));
+        EndOfDay();
+        NamedStates();
+        Minigames();
+        People();
+        Creating();
+        SocialEditor();
+        Around();
         Set(Resources.Load<GameStateIdle>("GameStates/GameStateIdle"), "animationIdleBreaks", new List<AnimationDefinition> { new AnimationDefinition { animator = new RuntimeAnimatorController { name = "IdleBreaks" }, animation = "IdleBreak" } });
         var controller = Prefab<NorsatixController>("NorsatixController");
         Set(controller, "managers", Managers());
         EngineHost.RegisterResource("NorsatixController", controller.gameObject);
+        Home();
     }
 
-    // The first scene: its config, the player's spawn point and the Loader.
+    // The first scene: its config, the main camera, the player's spawn point and the Loader; each game scene loaded later holds the same.
     public static void CreateScene()
     {
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += SceneLoaded;
+        CreateScene(Enum.Parse<SceneType>(FirstScene));
+    }
+
+    static void CreateScene(SceneType type)
+    {
         var config = new GameObject("SceneConfig").AddComponent<SceneConfig>();
-        config.sceneType = Enum.Parse<SceneType>(FirstScene);
+        config.sceneType = type;
+        Configure(config);
         var camera = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+        camera.gameObject.SetActive(false);
+        Set(camera.gameObject.AddComponent<RegisterObject>(), "_nameToRegister", "Main Camera");
+        camera.gameObject.SetActive(true);
         camera.gameObject.AddComponent<CinemachineBrain>();
         var cameras = new GameObject("CameraManager").AddComponent<CameraManager>();
         cameras.camera = camera;
@@ -108,23 +141,31 @@ public static class BootAssets
         player.AddComponent<CharacterBase>().thirdPersonControllerAnimator = new RuntimeAnimatorController { name = "ThirdPerson" };
         player.AddComponent<CustomThirdPersonUserControl>();
         player.AddComponent<ActionCameraTarget>();
-        player.AddComponent<PlayerVisibility>();
         var model = EngineHost.CreatePrefab("Model", player.transform);
         model.AddComponent<Animator>();
+        model.AddComponent<PlayerVisibility>(); // on the model, as the character portraits copy it with its animator and hooks
         model.AddComponent<IkControl>();
         model.AddComponent<PlayerCustomizer>();
-        model.AddComponent<HooksManager>();
-        EngineHost.CreatePrefab("Interactor", player.transform).AddComponent<Interactor>();
+        Hooks(model);
+        model.AddComponent<CharacterItemsPicker>();
+        PlayerSounds(model);
+        var interactor = EngineHost.CreatePrefab("Interactor", player.transform);
+        interactor.AddComponent<BoxCollider>().size = Vector3.one;
+        interactor.AddComponent<Interactor>();
+        interactor.GetComponent<Rigidbody>().isKinematic = true; // its body only carries the trigger
         return player;
     }
 
-    // The drone prefab: its character and its explosion effect, off.
+    // The drone prefab: its character, its walking agent, the cosmetic anchor its housing item hangs from and its explosion effect, off.
     static GameObject Drone()
     {
         var drone = EngineHost.CreatePrefab("Dron");
         drone.AddComponent<CharacterBase>();
+        drone.AddComponent<UnityEngine.AI.NavMeshAgent>();
         var explosion = EngineHost.CreatePrefab("Explosion", drone.transform);
-        Set(drone.AddComponent<Dron>(), "explosion", explosion);
+        var dron = drone.AddComponent<Dron>();
+        Set(dron, "explosion", explosion);
+        Set(dron, "cosmetic", EngineHost.CreatePrefab("Cosmetic", drone.transform).transform);
         return drone;
     }
 

@@ -28,6 +28,6 @@ public static class Program
         if (seconds >= 0f) frames = (int)Math.Ceiling(seconds / dt);
         root ??= Boot.FindRoot(Environment.CurrentDirectory) ?? Boot.FindRoot(AppContext.BaseDirectory);
         if (root == null) { Console.Error.WriteLine("No assets/StreamingAssets found; give --root"); return 64; }
-        return Boot.Run(root, persistent, frames, dt);
+        return Boot.Run(root, persistent, frames, dt, quit: true);
     }
 }

@@ -528,7 +528,7 @@ namespace DB
                 Badges badge = GetData(x => x.badge_type == BadgeType.Friendly && x.tier == currBadge.current_tier);
                 if (badge != null)
                 {
-                    multiplier += badge.value * 100.01f;
+                    multiplier += badge.value * 0.01f;
                 }
             }
             return multiplier;

@@ -326,7 +326,7 @@ namespace DB {
 		private float GetItemDiscount(string itemId, InventoryItemType type)
 		{
 			DeleteExpiredDiscounts();
-			var discountList = FillData(x => x.item_type == type || x.item_id == itemId);
+			var discountList = FillData(x => x.item_type == type || x.item_id == new ItemID(itemId).LocaleKey);
 			return GetBiggestDiscount(discountList);
 		}
 

@@ -78,10 +78,7 @@ namespace DB
         public float energy_expense_mult
         {
             get { return _energy_expense_mult; }
-            // Stores one fifth of the assigned value, so assigning 1 stores 0.2. Reading the value
-            // and assigning it back shrinks it again, to 0.04. ParseData and the copy constructor
-            // write the field directly, so their values are kept unscaled.
-            set { _energy_expense_mult = 0.2f * value; }
+            set { _energy_expense_mult = value; }
         }
 
         public float energy_expense_mult_temp
@@ -102,8 +99,7 @@ namespace DB
 
         public SaveGameEnergy(SaveGameEnergy o)
         {
-            // Fields are copied directly, so the id lock and the one-fifth scaling of the
-            // multiplier are both skipped.
+            // Fields are copied directly, so the id lock is skipped.
             _id = o.id;
             _energy_max = o.energy_max;
             _energy_current = o.energy_current;

@@ -125,7 +125,7 @@ namespace DB
         public InviteHomeResponse InviteHome(YoutuberID id)
         {
             Youtuber o = GetByID(id);
-            InviteHomeResponse response = CheckMoveIn(o, SocialRelationLevel.Lover);
+            InviteHomeResponse response = CheckMoveIn(o, DataManager.get.relations.minLevelInviteHome);
             if (response == InviteHomeResponse.Ok || response == InviteHomeResponse.OrderAccepted) o.living_with_player = true;
             return response;
         }

@@ -16,7 +16,7 @@ namespace MelroTia
         /// </summary>
         public List<WorldMapData> GetAllMapData(bool onlyNews = true, bool includeMissions = true)
         {
-            var fill = ManagerSingleton<DataManager>.get.db.WorldMapData.Fill();
+            var fill = new List<WorldMapData>(ManagerSingleton<DataManager>.get.db.WorldMapData.Fill());
             if (onlyNews)
                 fill.RemoveAll(x => x.viewed);
 

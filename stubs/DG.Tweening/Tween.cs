@@ -168,7 +168,9 @@ namespace DG.Tweening
         internal static void Update(float deltaTime, float unscaledDeltaTime)
         {
             foreach (Tween t in tweens.ToArray())
-                if (t.active && t.playing) t.Goto(t.position + (t.independent ? unscaledDeltaTime : deltaTime));
+                if (t.active && t.playing)
+                    try { t.Goto(t.position + (t.independent ? unscaledDeltaTime : deltaTime)); }
+                    catch (NullReferenceException) { Debug.LogWarning("DOTween safe mode: a tween whose target was destroyed is killed"); t.Kill(); }
         }
 
         internal static float Evaluate(Ease ease, float t)

@@ -69,8 +69,8 @@ namespace DG.Tweening
         public static T SetAutoKill<T>(this T t, bool autoKill = true) where T : Tween { t.autoKill = autoKill; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
-        public static T Play<T>(this T t) where T : Tween { if (t.active && t.parent == null) t.playing = true; return t; }
-        public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
+        public static T Play<T>(this T t) where T : Tween { if (t != null && t.active && t.parent == null) t.playing = true; return t; } // a null tween is ignored
+        public static T Pause<T>(this T t) where T : Tween { if (t != null) t.playing = false; return t; }
     }
 
     public static class ShortcutExtensions

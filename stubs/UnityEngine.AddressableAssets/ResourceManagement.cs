@@ -23,7 +23,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
             status = error == null ? AsyncOperationStatus.Succeeded : AsyncOperationStatus.Failed;
             var handlers = completed;
             completed = null;
-            handlers?.Invoke(new AsyncOperationHandle<T> { op = this });
+            try { handlers?.Invoke(new AsyncOperationHandle<T> { op = this }); } catch (Exception e) { Debug.LogException(e); } // logged, as the package does
         }
     }
 

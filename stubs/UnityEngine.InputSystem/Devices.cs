@@ -7,7 +7,7 @@ using UnityEngine.InputSystem.Utilities;
 
 namespace UnityEngine.InputSystem
 {
-    public enum InputDeviceChange { Added, Removed, Disconnected, Reconnected, Enabled, Disabled }
+    public enum InputDeviceChange { Added, Removed, Reconnected, Enabled, Disabled }
 
     public class InputControl
     {
@@ -120,6 +120,7 @@ namespace UnityEngine.InputSystem
 
         public static ReadOnlyArray<InputDevice> devices => new(s_Devices.ToArray());
         public static event Action<InputDevice, InputDeviceChange> onDeviceChange;
+        internal static void ClearEvents() => onDeviceChange = null;
 
         // Host: plugs in a device; it becomes the current one of its kind.
         public static TDevice AddDevice<TDevice>() where TDevice : InputDevice, new()

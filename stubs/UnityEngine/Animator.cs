@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine: Animator and its controllers, clips and state info. States and parameters are kept as set;
 // a state's normalized time runs with Time.time over its clip's length (1 s when the controller holds no clip of that name).
 // No humanoid rig or IK pass exists, so bones are not found and IK goals are accepted and dropped.
+// The controller's first clip is its default state, entered when the animator's object becomes active; a trigger enters the clip of
+// its name, if the controller holds one; a clip's events are sent, as their time comes, to the scripts of the animator's object.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -15,6 +17,13 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length { get; set; }
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+    }
+
+    public sealed class AnimationEvent
+    {
+        public string functionName { get; set; } = "";
+        public float time { get; set; }
     }
 
     public class RuntimeAnimatorController : Object
@@ -104,7 +113,11 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => Set(StringToHash(name), name, value, AnimatorControllerParameterType.Bool);
         public void SetBool(int id, bool value) => Set(id, null, value, AnimatorControllerParameterType.Bool);
         public bool GetBool(string name) => Get<bool>(StringToHash(name));
-        public void SetTrigger(string name) => Set(StringToHash(name), name, true, AnimatorControllerParameterType.Trigger);
+        public void SetTrigger(string name)
+        {
+            Set(StringToHash(name), name, true, AnimatorControllerParameterType.Trigger);
+            if (controller && Array.Exists(controller.animationClips, c => c && c.name == name)) Play(name);
+        }
         public void SetTrigger(int id) => Set(id, null, true, AnimatorControllerParameterType.Trigger);
         public void SetFloat(string name, float value) => Set(StringToHash(name), name, value, AnimatorControllerParameterType.Float);
         public void SetFloat(string name, float value, float dampTime, float deltaTime)
@@ -132,6 +145,31 @@ namespace UnityEngine
             if (!float.IsNegativeInfinity(normalizedTime)) stateOffset = normalizedTime * Length;
             else if (!same || duration > 0f || fixedOffset != 0f) stateOffset = fixedOffset;
             else stateOffset = Elapsed();
+            eventsDone = -1f;
+            if (Clip is AnimationClip c && c.events.Length > 0 && !playing.Contains(this)) playing.Add(this);
+        }
+
+        static readonly List<Animator> playing = new List<Animator>();
+        [NonSerialized] float eventsDone;
+
+        internal void Restart()
+        {
+            if (controller && controller.animationClips.Length > 0 && controller.animationClips[0]) Play(controller.animationClips[0].name);
+        }
+
+        // After the frame's Update: each playing clip's events whose time has come.
+        internal static void Tick()
+        {
+            foreach (var a in playing.ToArray())
+            {
+                if (!a || !a.isActiveAndEnabled || a.Clip is not AnimationClip clip) { playing.Remove(a); continue; }
+                float t = a.Elapsed(), done = a.eventsDone;
+                a.eventsDone = t;
+                if (t >= clip.length) playing.Remove(a);
+                foreach (var e in clip.events)
+                    if (e.time > done && e.time <= t)
+                        foreach (var m in a.GetComponents<MonoBehaviour>()) Lifecycle.Send(m, e.functionName);
+            }
         }
 
         AnimationClip Clip => stateName == null || !controller ? null : Array.Find(controller.animationClips, c => c && c.name == stateName);

@@ -58,10 +58,12 @@ namespace UnityEngine
                 Time.fixedTime = n < 50 ? Time.fixedTime + Time.fixedDeltaTime : Time.time;
                 Time.inFixed = true;
                 Broadcast("FixedUpdate");
+                Physics.Step();
                 Time.inFixed = false;
                 Coroutines.Tick(Coroutines.Fixed);
             }
             Broadcast("Update");
+            Animator.Tick();
             Coroutines.TickInvokes();
             Coroutines.Tick(Coroutines.Update);
             Broadcast("LateUpdate");
@@ -89,6 +91,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); starts.Clear(); scriptables.Clear(); destroyQueue.Clear(); ops.Clear(); resources.Clear();
             Coroutines.running.Clear(); Coroutines.invokes.Clear();
             Resources.cache.Clear();
+            Physics.contacts.Clear();
             scenes.Clear();
             scenes.Add((DontDestroyScene, "DontDestroyOnLoad"));
             lastScene = DontDestroyScene;
@@ -97,6 +100,7 @@ namespace UnityEngine
             PlayerPrefs.Clear();
             Application.ClearEvents();
             SceneManager.ClearEvents();
+            InputSystem.InputSystem.ClearEvents();
             QuitRequested = false;
         }
 

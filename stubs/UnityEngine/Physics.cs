@@ -1,5 +1,7 @@
-// Stand-in for the Unity engine: colliders, rigidbodies, rays and Physics queries. Nothing is simulated, so queries hit nothing.
+// Stand-in for the Unity engine: colliders, rigidbodies, rays and Physics queries. Rays hit nothing; each physics step moves the bodies
+// that are not kinematic (gravity, then velocity) and reports trigger contacts (overlapping bounds) as OnTriggerEnter/OnTriggerExit.
 using System;
+using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
@@ -23,6 +25,45 @@ namespace UnityEngine
     {
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         public static RaycastHit[] RaycastAll(Ray ray) => new RaycastHit[0];
+
+        internal static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
+
+        // A collider under a rigidbody and a collider of another body touch when their bounds meet, one of them being a trigger;
+        // a contact lost by turning a collider off or destroying it ends with no message.
+        internal static void Step()
+        {
+            foreach (var body in Object.FindObjectsOfType<Rigidbody>())
+                if (!body.isKinematic)
+                {
+                    body.velocity += gravity * Time.fixedDeltaTime;
+                    body.transform.position += body.velocity * Time.fixedDeltaTime;
+                }
+            var live = new HashSet<(Collider, Collider)>();
+            var all = Object.FindObjectsOfType<Collider>();
+            foreach (var a in all)
+                if (a.enabled && a.GetComponentInParent<Rigidbody>() is Rigidbody ra)
+                    foreach (var b in all)
+                        if (b.enabled && (a.isTrigger || b.isTrigger) && b.GetComponentInParent<Rigidbody>() is var rb && rb != ra
+                            && (rb == null || a.GetInstanceID() < b.GetInstanceID()) && a.bounds.Intersects(b.bounds)) live.Add((a, b));
+            foreach (var (a, b) in live)
+                if (contacts.Add((a, b))) { Message(a, "OnTriggerEnter", b); Message(b, "OnTriggerEnter", a); }
+            contacts.RemoveWhere(p =>
+            {
+                if (live.Contains(p)) return false;
+                if (On(p.Item1) && On(p.Item2)) { Message(p.Item1, "OnTriggerExit", p.Item2); Message(p.Item2, "OnTriggerExit", p.Item1); }
+                return true;
+            });
+        }
+
+        static bool On(Collider c) => c && c.enabled && c.gameObject.activeInHierarchy;
+
+        static void Message(Collider to, string message, Collider other)
+        {
+            foreach (var m in to.GetComponents<MonoBehaviour>())
+                if (m && Lifecycle.FindMethod(m.GetType(), message) is var f && f != null && f.GetParameters().Length == 1)
+                    try { f.Invoke(m, new object[] { other }); }
+                    catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, m); }
+        }
     }
 
     public class Collision

@@ -16,9 +16,10 @@ namespace UnityEngine
             get
             {
                 if (prefs != null) return prefs;
+                string file = File; // first use of EngineHost resets it, PlayerPrefs included
                 prefs = new Dictionary<string, object>();
-                if (System.IO.File.Exists(File))
-                    foreach (var line in System.IO.File.ReadAllLines(File, Encoding.UTF8))
+                if (System.IO.File.Exists(file))
+                    foreach (var line in System.IO.File.ReadAllLines(file, Encoding.UTF8))
                     {
                         var p = line.Split('\t');
                         if (p.Length != 3) continue;

@@ -12,7 +12,7 @@ namespace MelroTia.Dialogues
 		public override void Execute()
 		{
 			float cost = DataManager.get.network.RequiredNetworkUpgradeMoney(_upgradeId);
-			if (DataManager.get.network.AddUpgradeToBuild(_upgradeId) && DataManager.get.money.SpendMoney(cost))
+			if (DataManager.get.network.AddUpgradeToBuild(_upgradeId))
 			{
 				Debug.Log(_upgradeId.ToString() + " upgraded successfully");
 				DataManager.get.db.GoalsMilestonesUnlocked.NetworkWorth += cost;

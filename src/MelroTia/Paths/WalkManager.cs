@@ -15,6 +15,9 @@ namespace MelroTia.Paths
 
         public bool IsLocked => _locks.Count > 0;
 
+        // The NPC it walks; a prefab's (NPCManager.storyNPCs) answers through its own component.
+        private IStoryNPCWalkable Walkable => _walkable ?? (_walkable = GetComponent<IStoryNPCWalkable>());
+
         public void Initialize(IStoryNPCWalkable walkable)
         {
             _walkable = walkable;
@@ -37,7 +40,7 @@ namespace MelroTia.Paths
             if (_locks.Remove(controllerId) && restorePosition && !IsLocked)
             {
                 _walkPoint = null;
-                _walkable.RestorePositionAnchor();
+                Walkable.RestorePositionAnchor();
             }
         }
 
@@ -97,23 +100,23 @@ namespace MelroTia.Paths
             WalkPoint target = GetWalkpoint(final);
             if (target == null)
             {
-                _walkable.HideNPC(false, done);
+                Walkable.HideNPC(false, done);
             }
             else if (GetWalkpoint(start) == null)
             {
                 PathData path = ScenePaths.get != null ? ScenePaths.get.GetPath(start, final) : null;
                 WalkPoint entry = path?.nodes.Select(n => GetWalkpoint(n.next)).FirstOrDefault(wp => wp != null) ?? target;
-                _walkable.WarpToWalkpoint(entry, false, () => _walkable.ShowNPC(false, () => _walkable.ApplyWalkpoint(target, done, true)));
+                Walkable.WarpToWalkpoint(entry, false, () => Walkable.ShowNPC(false, () => Walkable.ApplyWalkpoint(target, done, true)));
             }
             else
             {
-                _walkable.ApplyWalkpoint(target, done, true);
+                Walkable.ApplyWalkpoint(target, done, true);
             }
         }
 
         public void ForceMoveNPC(int controllerId, Vector3 destination, Quaternion rotation, Action onComplete)
         {
-            AICharacterControl agent = _walkable.CharBase != null ? _walkable.CharBase.GetComponent<AICharacterControl>() : null;
+            AICharacterControl agent = Walkable.CharBase != null ? Walkable.CharBase.GetComponent<AICharacterControl>() : null;
             if (agent == null || !CanMove(controllerId))
             {
                 onComplete?.Invoke();
@@ -140,7 +143,7 @@ namespace MelroTia.Paths
             GameDateTime time = ManagerSingleton<TimeManager>.get.Time;
             foreach (StoryNPCPathCalendar calendars in ActiveCalendars(isCollaborator))
             {
-                PathCalendar calendar = calendars.GetCurrentCalendar(time, _walkable.GetRelationLevel());
+                PathCalendar calendar = calendars.GetCurrentCalendar(time, Walkable.GetRelationLevel());
                 if (calendar != null)
                 {
                     return calendar;
@@ -152,7 +155,7 @@ namespace MelroTia.Paths
         private IEnumerable<StoryNPCPathCalendar> ActiveCalendars(bool isCollaborator)
         {
             GameDateTime time = ManagerSingleton<TimeManager>.get.Time;
-            return _walkable.PathCalendars.Where(c => c != null && c.IsActiveCalendar(time, _walkable.GetRelationLevel(), isCollaborator, _walkable.IsLivingWithPlayer())).OrderByDescending(c => c.Priority);
+            return Walkable.PathCalendars.Where(c => c != null && c.IsActiveCalendar(time, Walkable.GetRelationLevel(), isCollaborator, Walkable.IsLivingWithPlayer())).OrderByDescending(c => c.Priority);
         }
     }
 }

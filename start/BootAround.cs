@@ -1,0 +1,216 @@
+// Around the game as the project holds it: the first scenes (logos, title, main menu with its own NorsatixController), the alert popups,
+// the error reporter and the licence check in the game scenes.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using MelroTia;
+using MelroTia.Manager;
+using MelroTia.SavedataSystem;
+using MelroTia.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Video;
+using Object = UnityEngine.Object;
+
+public static partial class BootAssets
+{
+    static void Around()
+    {
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (scene.name == "Splashscreen") Title();
+            else if (scene.name == "MainMenu") MainMenu();
+            else if (Enum.TryParse<SceneType>(scene.name, out _)) new GameObject("LicenceCheck").AddComponent<SteamGuybrushDetector>();
+        };
+        new GameObject("ReportLog").AddComponent<ReportLog>();
+        new GameObject("LicenceCheck").AddComponent<SteamGuybrushDetector>();
+        State<GameStateUIGeneric>("GameStateUIMainMenuSettings", s => { UI(s, null); s.PlayerStateOnCancel = "GameStateUIMainMenu"; });
+        State<GameStateUIGeneric>("GameStateUIMainMenu", s => s.LaunchScreen = MenuScreen());
+        Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIMobileMenu").LaunchScreen = Screen<UIMobileMenu>();
+        Resources.Load<GameStateUIGeneric>("GameStates/GameStateCheats").LaunchScreen = Cheats();
+        Cards();
+        Phone();
+        var settingsScreen = SettingsScreen();
+        foreach (var n in new[] { "GameStateUISettings", "GameStateUIMainMenuSettings" }) Resources.Load<GameStateUIGeneric>("GameStates/" + n).LaunchScreen = settingsScreen;
+    }
+
+    // The first scene of the build (the start begins behind it): the logos' video, then the title screen once the platform is prepared.
+    public static void Splash()
+    {
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += SceneLoaded;
+        var logos = EngineHost.CreatePrefab("Splashscreen_logos").AddComponent<Splashscreen_logos>();
+        Set(logos, "videoPlayer", Child<VideoPlayer>(logos, "Logos"));
+        logos.settings = settings;
+        Object.Instantiate(logos);
+    }
+
+    static void Title()
+    {
+        var title = EngineHost.CreatePrefab("Splashscreen").AddComponent<Splashscreen>();
+        Set(title, "gameSettings", settings);
+        title.pressText = Child<TextMeshProUGUI>(title, "PressText");
+        Object.Instantiate(title);
+    }
+
+    // The managers the main menu scene's own NorsatixController holds: saves, settings, UI and input, data (a new game is made here), scenes, time (the UI states
+    // set its scale), states, sound.
+    static readonly Type[] menuManagers = { typeof(FileManager), typeof(SaveGamedataManager), typeof(SettingsManager), typeof(AssetsManager), typeof(UIManager),
+        typeof(InputManager), typeof(IconsManager), typeof(DataManager), typeof(SceneManager), typeof(TimeManager), typeof(GameStateManager), typeof(SoundManager) };
+
+    // The main menu scene: its NorsatixController (no HUD), whose first game state shows the menu screen.
+    static void MainMenu()
+    {
+        var controller = Prefab<NorsatixController>("NorsatixController");
+        var managers = Managers().FindAll(m => menuManagers.Contains(m.GetType()));
+        Set(managers.OfType<UIManager>().First(), "_uiHUDPrefab", (UIHUD)null);
+        Set(managers.OfType<GameStateManager>().First(), "InitialGameState", "GameStateUIMainMenu");
+        Set(controller, "managers", managers);
+        Object.Instantiate(controller);
+    }
+
+    // The menu screen, whose load panel (making its slots from a slot prefab) and what's-new panel open from it; its settings return to it.
+    static UIMainMenu MenuScreen()
+    {
+        var menu = Screen<UIMainMenu>();
+        menu.settingsGameState = Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIMainMenuSettings");
+        Set(menu, "whatsNewVideoLocation", "/WhatsNew");
+        Set(menu, "whatsNewVideoExtension", ".mp4");
+        Object.DestroyImmediate(menu.loadGamePanel.slotTemplate.gameObject, true);
+        menu.loadGamePanel.slotTemplate = Parts(Prefab<LoadGameSlot>("LoadGameSlot"));
+        menu.loadGamePanel.gameObject.SetActive(false);
+        menu.newUpdateInfoGO.gameObject.SetActive(false);
+        return menu;
+    }
+
+    // The settings screen: its gameplay, sounds and graphics panels with their sliders (the language and resolution sliders list the values
+    // their panel gives them, between two arrows), the volume sliders calling their panel as the inspector wires them.
+    static UISettings SettingsScreen()
+    {
+        var screen = Prefab<UISettings>("UISettings");
+        screen.gameObject.AddComponent<Canvas>();
+        var panels = new List<UISettings.PanelData>();
+        foreach (var (type, kind) in new[] { (UISettings.EPanel.Gameplay, typeof(UISettingsGameplay)), (UISettings.EPanel.Sounds, typeof(UISettingsSounds)), (UISettings.EPanel.Graphics, typeof(UISettingsGraphics)) })
+        {
+            var panel = (UISettingsPanel)Parts((Component)EngineHost.CreatePrefab(type.ToString(), screen.transform).AddComponent(kind), 1);
+            panels.Add(new UISettings.PanelData { Type = type, Panel = panel, Locale = new LocaleKey { key = "_ui_settings_" + type.ToString().ToLower() } });
+        }
+        Set(screen, "m_panels", panels);
+        Set(screen, "UISettingsGameplay", (UISettingsGameplay)panels[0].Panel);
+        Parts(screen);
+        foreach (var slider in screen.GetComponentsInChildren<UISlider>(true))
+            if (slider.name is "_sliderLanguage" or "_sliderResolution")
+            {
+                Set(slider, "_type", ESliderType.Procedural);
+                foreach (var arrow in new[] { "_arrowLeft", "_arrowRight" }) Get<RectTransform>(slider, arrow).gameObject.AddComponent<UnityEngine.UI.Image>();
+            }
+            else slider.Slider.maxValue = slider.name == "_sliderTextSpeed" ? 2 : slider.name == "_sliderQuality" ? QualitySettings.names.Length - 1 : 1;
+        Options(screen);
+        var sounds = (UISettingsSounds)panels[1].Panel;
+        foreach (var (f, set) in new (string, UnityEngine.Events.UnityAction<float>)[] { ("m_sliderMaster", sounds.UpdateMaster), ("m_sliderMusic", sounds.UpdateMusic), ("m_sliderVFX", sounds.UpdateVFX) })
+            Get<UnityEngine.UI.Slider>(sounds, f).onValueChanged.AddListener(set);
+        return screen;
+    }
+
+    // The cheats console: a panel for each group of cheats, the player's progress making a box (a number to set or to add) for each stat.
+    static UICheats Cheats()
+    {
+        var cheats = Screen<UICheats>();
+        cheats.cheatPanels = new[] { typeof(UICheatsPlayerProgress), typeof(UICheatsGameSetup), typeof(UICheatsLocation), typeof(UICheatsNetwork), typeof(UICheatsRelations), typeof(UICheatsUnlocks) }
+            .Select(t => Parts((Component)Child<RectTransform>(cheats, t.Name).gameObject.AddComponent(t), 2).gameObject).ToList();
+        Child<TextMeshProUGUI>(Get<UnityEngine.UI.Button>(cheats.GetComponentInChildren<UICheatsNetwork>(true), "_prefabButtonUpgrade"), "Label");
+        var progress = cheats.GetComponentInChildren<UICheatsPlayerProgress>(true);
+        progress.playerProgresscheats = Enum.GetValues<CheatTemplate.CheatType>().Select(t => new CheatTemplate { type = t, showChangeButton = true }).ToArray();
+        Object.DestroyImmediate(progress.numericCheat.gameObject, true);
+        progress.numericCheat = Parts(Prefab<UICheatsBoxNumeric>("CheatNumeric"), 1);
+        return cheats;
+    }
+
+    // The recording's reaction cards, which the phone's card collection shows: two a new game starts with, one that comes with subscribers.
+    static void Cards()
+    {
+        var tier = Asset<ReactionTierData>("Common");
+        foreach (var (name, type, availability) in new[] { ("Laugh", ReactionType.Start, CardAvailability.OnStart), ("Wow", ReactionType.Mid, CardAvailability.OnStart), ("Cry", ReactionType.End, CardAvailability.Locked) })
+        {
+            var card = Asset<Reaction>(name);
+            (card.reactionName, card.reactionType, card.availability, card.reactionTier) = (new LocaleKey { key = "_reaction_" + name.ToLower() }, type, availability, tier);
+            card.unlockSubs = availability == CardAvailability.Locked ? 1000 : 0;
+            EngineHost.RegisterResource("Reactions/" + name, card);
+        }
+    }
+
+    // The phone: its menu of apps (the player's profile, the contacts, the card collection), each app's button opening the app's state; the
+    // contacts screen shows the friend list data its state loads.
+    static void Phone()
+    {
+        var mobile = Screen<UIMobile>();
+        var menu = Get<UIMobileMenuPanel>(mobile, "m_menuPanel");
+        var known = new Dictionary<Type, Component> { [typeof(UIMobile)] = mobile };
+        Set(menu, "_buttons", new[] { ("GameStateUIProfile", "_ui_mobile_app_profile"), ("GameStateUIFriendsList", "_ui_mobile_app_friends"), ("GameStateUIReactionsDeck", "_ui_mobile_app_deck") }
+            .Select(a =>
+            {
+                var button = Parts(Child<UIMobileButton>(menu, a.Item1), 1, known);
+                return new MobileButtonData { Button = button.bttn, UIMobileButton = button, GameStateUI = a.Item1, appName = new LocaleKey { key = a.Item2 } };
+            }).ToArray());
+        Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIMobile").LaunchScreen = mobile;
+        var profile = Screen<UIProfile>();
+        var player = Asset<UIProfileData>(nameof(UIProfileData));
+        Set(profile.GetComponentInChildren<UIProfilePlayerPanel>(true), "data", player);
+        App("GameStateUIProfile", profile, player);
+        var friends = Screen<UIFriendsList>();
+        var box = Get<UIFriendsListBox>(friends, "m_friendBox");
+        box.gameObject.AddComponent<UnityEngine.UI.Image>();
+        box.gameObject.AddComponent<UIButtonBase>();
+        Parts(box.GetComponent<UITemplateInfoNPC>(), 0);
+        var contacts = Asset<UIFriendListData>(nameof(UIFriendListData));
+        Set(friends, "m_data", contacts);
+        Set(friends.GetComponentInChildren<UIFriendsListLikesPanel>(true), "m_data", contacts);
+        State<GameStateUIGeneric>("GameStateUIFriendsList");
+        App("GameStateUIFriendsList", friends, contacts);
+        var deck = Screen<UIDeckCollection>();
+        Options(deck);
+        Set(deck, "panels", new List<GameObject> { Child<RectTransform>(deck, "Cards").gameObject, Child<RectTransform>(deck, "Album").gameObject });
+        App("GameStateUIReactionsDeck", deck, null, false); // the collection goes back itself
+    }
+
+    // A phone app's state: its screen, the data it loads, back to the phone on cancel (unless the screen goes back itself).
+    static void App(string state, UIScreen screen, UIGenericData data, bool cancel = true)
+    {
+        var s = Resources.Load<GameStateUIGeneric>("GameStates/" + state);
+        UI(s, data);
+        (s.LaunchScreen, s.IsFullScreenUI, s.PlayerStateOnCancel, s.EnableCancel) = (screen, true, "back", cancel);
+    }
+
+    // Each top navigation's option: a toggle the navigation makes copies of.
+    static void Options(Component screen)
+    {
+        foreach (var nav in screen.GetComponentsInChildren<UICommonTopNavigation>(true))
+        {
+            var option = Prefab<UnityEngine.UI.Toggle>("Option");
+            option.gameObject.AddComponent<RectTransform>();
+            Set(nav, "m_optionObject", Parts(option.gameObject.AddComponent<UICommonToggle>(), 0).gameObject);
+        }
+    }
+
+    // The alert and confirmation popups: a message and two buttons with their labels.
+    static void Popups(UIManager m)
+    {
+        var alert = Prefab<UIAlertPopup>("UIAlertPopup");
+        alert.gameObject.AddComponent<Canvas>();
+        Set(alert, "m_text", Child<TextMeshProUGUI>(alert, "Message"));
+        var data = typeof(UIAlertPopup).GetNestedType("UIButtonData", BindingFlags.NonPublic);
+        foreach (var b in new[] { "m_successButton", "m_cancelButton" })
+        {
+            var button = Child<UIButtonBase>(alert, b);
+            Set(alert, b, Activator.CreateInstance(data, button, Child<TextMeshProUGUI>(button, "Label")));
+        }
+        foreach (var type in new[] { PopupType.UIAlert, PopupType.UIConfirm }) Get<PopupPrefabsDictionary>(m.popups, "popupsList")[type] = alert;
+    }
+
+    static T Get<T>(object o, string field)
+    {
+        for (var t = o.GetType(); t != null; t = t.BaseType)
+            if (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return (T)f.GetValue(o);
+        throw new MissingFieldException(o.GetType().Name, field);
+    }
+}

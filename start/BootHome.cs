@@ -1,0 +1,93 @@
+// Home things as the project's assets hold them: the DataManager prefab's inventory, house and drone settings, the item prefabs and the
+// house editor of the home scenes.
+using System;
+using Cinemachine;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static partial class BootAssets
+{
+    // The DataManager prefab's home settings: startup clothes, computer parts and furniture, bag levels, house levels, drone memory.
+    const string HomeSettings = """
+        {"startupDressingFemale": [{"val": "cloth_shirt_basic"}, {"val": "cloth_pants_basic"}],
+         "startupDressingMale": [{"val": "cloth_shirt_basic"}, {"val": "cloth_pants_basic"}],
+         "inventory": {"maxItemStack": 10, "settingsBagLevels": [{"numSlots": 10}, {"costMoney": 1000, "numSlots": 20}], "DefaultHardwareComponents": [{"val": "hw_cpu_basic"}]},
+         "house": {"startupSetsCenter": {"startupSets": [{"startupFurniture": [{"x": 8, "y": 8, "variant": -1, "item": {"val": "furniture_sofa"}}]}]},
+                   "startupSetsPort": {"startupSets": [{"startupFurniture": [{"x": 8, "y": 8, "variant": -1, "item": {"val": "furniture_sofa"}}]}]},
+                   "startupSetsCityhall": {"startupSets": [{"startupFurniture": [{"x": 8, "y": 8, "variant": -1, "item": {"val": "furniture_sofa"}}]}]},
+                   "priceChangeHomeLocation": 5000,
+                   "houseRequeriments": [{"level": "HouseA", "money": 10000, "numWorkbenches": 3}, {"level": "HouseB", "money": 50000, "numWorkbenches": 5},
+                                         {"level": "HouseC", "money": 150000, "numWorkbenches": 7}, {"level": "HouseD", "numWorkbenches": 9}]},
+         "drone": {"MemorySlotsLevels": [3, 6, 9]}}
+        """;
+
+    // The DataManager prefab's home settings, and the drone's repair mission (a broken drone's mission when it broke in the rain).
+    static void Home(DataManager m)
+    {
+        JsonUtility.FromJsonOverwrite(HomeSettings, m);
+        Set(m.drone, "_missionRepairDrone", Asset<MissionLogic>("MissionRepairDrone"));
+    }
+
+    // The home things of the start: the item prefabs, the edit mode's selection, and the house editor each home scene holds.
+    static void Home()
+    {
+        Items();
+        Set(Resources.Load<GameStateHouseEdit>("GameStates/GameStateHouseEdit"), "inventorySelectionData", Asset<UIInventorySelectionData>(nameof(UIInventorySelectionData)));
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => { if (mode == LoadSceneMode.Single && scene.name.StartsWith("Home_")) HomeEditor(); };
+    }
+
+    // The house editor of a home scene: a grid of 48 x 64 cells (the upper floor from row 32), the room each house level opens, the edit
+    // camera confined to the floor in view, the marker, the pick-up point and the click triggers of each house level.
+    static void HomeEditor()
+    {
+        var editor = new GameObject("HouseEditor");
+        editor.SetActive(false);
+        var e = Events(editor.AddComponent<HouseEditor>());
+        JsonUtility.FromJsonOverwrite("""
+            {"width": 48, "height": 64,
+             "roomAreas": [{"room": "A", "area": {"width": 24, "height": 32}}, {"room": "B", "area": {"x": 24, "width": 24, "height": 32}},
+                           {"room": "C", "area": {"y": 32, "width": 24, "height": 32}}, {"room": "D", "area": {"x": 24, "y": 32, "width": 24, "height": 32}}]}
+            """, e);
+        var camera = new GameObject("EditorCam").AddComponent<CinemachineVirtualCamera>();
+        camera.transform.SetParent(editor.transform);
+        Set(e, "editorCam", camera);
+        var confiner = camera.gameObject.AddComponent<HouseCamConfiner>();
+        Set(confiner, "boxCollider", camera.gameObject.AddComponent<BoxCollider>());
+        Set(e, "houseCamConfiner", confiner);
+        var marker = Prefab<HouseEditorMarker>("HouseEditorMarker");
+        var quad = EngineHost.CreatePrefab("Quad", marker.transform).AddComponent<MeshRenderer>();
+        quad.sharedMaterial = new Material(Shader.Find("Unlit/Color")) { name = "Marker" };
+        Set(marker, "rend", quad);
+        Set(e, "markerPref", marker);
+        Set(e, "pickHomeItemPref", Prefab<PickHomeItem>("PickHomeItem"));
+        Set(e, "HouseLevelTriggersPref_keyboard", Prefab<HouseLevelTriggers_keyboard>("HouseLevelTriggers"));
+        editor.SetActive(true);
+    }
+
+    // Item prefabs, addressable as "Items/<id>": the item (values as in the item data), its cosmetic anchor and the action its type has
+    // (a drone housing: its model's animator).
+    static void Items()
+    {
+        foreach (var (item, action, values) in new (string, Type, string)[]
+        {
+            ("""{"id": {"val": "food_pizza"}, "itemType": "Food", "price": 12, "Trends": ["PinneaplePizzaLover"]}""", typeof(ItemActionFood), """{"energyIncrement": 25}"""),
+            ("""{"id": {"val": "food_cola"}, "itemType": "Food", "price": 3}""", typeof(ItemActionFood), """{"energyIncrement": 10}"""),
+            ("""{"id": {"val": "game_armored_nucleus"}, "itemType": "VideoGame", "price": 60, "Trends": ["ArmoredNucleus"]}""", null, null),
+            ("""{"id": {"val": "furniture_sofa"}, "itemType": "Furniture", "furnitureType": "Furniture", "price": 200, "width": 2, "height": 1, "homePoints": 5}""", null, null),
+            ("""{"id": {"val": "hw_cpu_basic"}, "itemType": "ComputerComponent", "price": 80}""", typeof(ItemActionComputerComponent), """{"RenderPoints": 10, "LifeTime": {"x": 20, "y": 40}, "Reliability": 0.8}"""),
+            ("""{"id": {"val": "cloth_shirt_basic"}, "itemType": "Torso", "price": 15}""", typeof(ItemActionClothes), """{"sex": 3}"""),
+            ("""{"id": {"val": "cloth_pants_basic"}, "itemType": "Legs", "price": 20}""", typeof(ItemActionClothes), """{"sex": 3}"""),
+            ("""{"id": {"val": "drone_basic"}, "itemType": "Drone", "price": 300}""", typeof(Animator), null),
+            ("""{"id": {"val": "drone_neon"}, "itemType": "Drone", "price": 800}""", typeof(Animator), null),
+            ("""{"id": {"val": "item_dronefeature_memory1"}, "itemType": "DroneFeature", "droneFeature": "Memory1", "price": 500}""", null, null),
+        })
+        {
+            var prefab = EngineHost.CreatePrefab("Item").AddComponent<Item>();
+            JsonUtility.FromJsonOverwrite(item, prefab);
+            prefab.name = prefab.id.ToString();
+            EngineHost.CreatePrefab("Cosmetic", prefab.transform);
+            if (action != null) JsonUtility.FromJsonOverwrite(values ?? "{}", prefab.gameObject.AddComponent(action));
+            EngineHost.RegisterResource("Items/" + prefab.name, prefab.gameObject);
+        }
+    }
+}

@@ -1,0 +1,55 @@
+// The network agency as the DataManager prefab holds it (who may join it as a collaborator), and the minigames' screens and dishes.
+using System.Linq;
+using MelroTia.UI;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class BootAssets
+{
+    static void Network(NetworkManager m) => Set(m, "_minLevelToBeCollaborator", SocialRelationLevel.Friend);
+
+    // The gym's state shows the exercise screen (a bar the player fills by tapping, with its tooltip over the player); the kitchen's, the
+    // cooking screen and the dish it makes of ingredients no recipe fits; the graffiti wall's, its sprays' colours and its colour picker;
+    // the beach dance's, its arrows, the dance and its trend, where the dancer stands and what he says after.
+    static void Minigames()
+    {
+        Resources.Load<GameStateUIGeneric>("GameStates/GameStateExerciseMinigame").LaunchScreen = Screen<UIExercise>();
+        var cooking = Resources.Load<GameStateCookingSelectIngredients>("GameStates/GameStateCookingSelectIngredients");
+        cooking.LaunchScreen = Screen<UICooking>();
+        cooking.defFoodResult = NewItem("food_dish", InventoryItemType.Food).gameObject.AddComponent<ItemActionFood>(); // what a cook makes when no recipe fits
+        cooking.defFoodResult.energyIncrement = 20;
+        var graffiti = Resources.Load<GameStateGraffitiPaint>("GameStates/GameStateGraffitiPaint");
+        graffiti.sprayColors = new[] { ("spray_red", Color.red), ("spray_blue", Color.blue) }
+            .Select(c => new GraffitiItemColors { sprayId = NewItem(c.Item1, InventoryItemType.Spray).id, itemColor = c.Item2 }).ToArray();
+        graffiti.uiGrafitiPrefab = Screen<UIGrafiti>();
+        Set(graffiti.uiGrafitiPrefab, "gamepadIcons", new[] { EngineHost.CreatePrefab("GamepadIcon", graffiti.uiGrafitiPrefab.transform) });
+        var dance = Resources.Load<GameStateUIBeachDanceGame>("GameStates/GameStateUIBeachDanceGame");
+        var steps = Screen<UIBeachDanceGame>();
+        Set(steps, "arrows", Enumerable.Range(0, (int)UIBeachDanceGame.ArrowType.MAX).Select(i => new UIBeachDanceGame.Arrow { type = (UIBeachDanceGame.ArrowType)i,
+            image = EngineHost.CreatePrefab("Arrow" + i, steps.transform).AddComponent<Image>(), goodEffect = EngineHost.CreatePrefab("Good" + i, steps.transform),
+            badEffect = EngineHost.CreatePrefab("Bad" + i, steps.transform) }).ToList());
+        dance.LaunchScreen = steps;
+        JsonUtility.FromJsonOverwrite("""{"point": {"val": "Port_DanceFloor", "scene": "Street_CityPort"}}""", dance);
+        dance.allAvailableDances = new[] { new GameStateUIBeachDanceGame.DanceInfo { type = DanceID.ArmsUpArmsDown, trend = TrendName.GalaxyDisco } };
+        (dance.dialogueOnGameWon, dance.dialogueOnGameLost) = (Dialogue("ZiggyDanceWon"), Dialogue("ZiggyDanceLost"));
+    }
+
+    // An item's prefab (addressable under Items/ and its id).
+    static Item NewItem(string id, InventoryItemType type)
+    {
+        var item = EngineHost.CreatePrefab(id).AddComponent<Item>();
+        JsonUtility.FromJsonOverwrite($"{{\"id\": {{\"val\": \"{id}\"}}, \"itemType\": \"{type}\"}}", item);
+        EngineHost.CreatePrefab("Cosmetic", item.transform);
+        EngineHost.RegisterResource("Items/" + id, item.gameObject);
+        return item;
+    }
+
+    // A screen prefab: its canvas and its blank parts.
+    internal static T Screen<T>() where T : UIScreen
+    {
+        var screen = Prefab<T>(typeof(T).Name);
+        screen.gameObject.AddComponent<Canvas>();
+        screen.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(1920f, 1080f);
+        return Events(Parts(screen));
+    }
+}

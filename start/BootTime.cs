@@ -1,0 +1,88 @@
+// Days as the project's assets hold them: the day-light calendar, the weather settings, the faint state and GameStateDayEnds
+// with its summary screen.
+using MelroTia.UI;
+using TMPro;
+using UnityEngine;
+
+public static partial class BootAssets
+{
+    // The day-light calendar, one asset for the clock, the sound manager (night) and the drone (light): day from the day's start
+    // (8am) to 12 hours later; the clock broadcasts it when night falls. A new one for each boot (Reset destroys the last).
+    static CalendarEvent dayLightAsset;
+    static CalendarEvent dayLight => dayLightAsset ? dayLightAsset : dayLightAsset = DayLight();
+
+    static CalendarEvent DayLight()
+    {
+        var calendar = Asset<CalendarEvent>("DayNight");
+        calendar._calendarData = new CalendarEventData { youtuber = YoutuberID.you, Frames = new[] { new TimeFrame { _specifiedHour = true, _startHour = 0, _finalHour = 12 } } };
+        return calendar;
+    }
+
+    // The DataManager prefab's day settings: the hackers' final mission (looked at each night), the drone's day-light calendar.
+    static void Days(DataManager m)
+    {
+        Set(m.hackerEffects, "finalMission", Asset<MissionLogic>("MissionHackersLeagueFinal"));
+        m.drone.DayNightCalendar = dayLight;
+    }
+
+    // The WeatherManager prefab: the first three days sunny, the seasons' weather (how many times a season each weather comes, and the
+    // fewest days between two), the drone repair mission and the drone's waterproof feature, which end the rain that breaks the drone.
+    static void Seasons(WeatherManager m)
+    {
+        Set(m, "forceSunnyTimeFrame", new TimeFrame { _timeFrameStyle = TimeFrame.ETimeFrameStyle.Simple, _startDay = 1, _endDay = 3, _startYear = 1, _endYear = 1, _startSeason = ESeasonOfYear.Spring, _endSeason = ESeasonOfYear.Spring });
+        var year = Asset<WeatherYear>("WeatherYear");
+        foreach (var (season, weather) in new[] { ("weatherSpring", (Weather.Rain, 4)), ("weatherSummer", (Weather.ElectricStorm, 2)), ("weatherAutumn", (Weather.Fog, 4)), ("weatherWinter", (Weather.Snow, 6)) })
+            Set(year, season, new WeatherMonthData { timesWeatherMonths = new[] { new TimesWeatherMonthData { type = weather.Item1, times = weather.Item2, minDaysForNext = 2 } } });
+        Set(m, "weatherYearGen", year);
+        Set(m, "repairDroneMission", Asset<MissionLogic>("MissionRepairDrone"));
+        Set(m, "waterResistanceFeature", new ItemID("drone_waterproof"));
+    }
+
+    // The player faints (a play-animation state), then GameStateDayEnds sleeps to the next day and shows the day's summary.
+    static void EndOfDay()
+    {
+        State<GameStatePlayAnimation>("GameStatePlayAnimFaint", s =>
+        {
+            s.NextGameState = "GameStateDayEnds";
+            Set(s, "disableInputs", true);
+            Set(s, "Definition", Animation("Faint", 2f));
+        });
+        Set(Resources.Load<GameStateSleepProgress>("GameStates/GameStateSleepProgress"), "TimeTask", 3f); // going to bed: three seconds of sleep bar
+        var dayEnds = Resources.Load<GameStateDayEnds>("GameStates/GameStateDayEnds");
+        dayEnds.IsFullScreenUI = true;
+        dayEnds.LaunchScreen = DailySummary();
+    }
+
+    // The summary screen: three goal bars (each with its reward panel), the night's videos (a video card prefab and their anchor),
+    // the next-day panel with its date and the continue shortcut (a shortcut button prefab). Art is blank.
+    static UIDailySummary DailySummary()
+    {
+        var summary = Prefab<UIDailySummary>("UIDailySummary");
+        summary.gameObject.AddComponent<Canvas>();
+        foreach (var field in new[] { "_followers", "_ranking", "_setupWorth" })
+        {
+            var goal = Set(summary, field, Child<UIDailySummaryGoal>(summary, field));
+            Set(goal, "minMaxAnimDuration", new Vector2(0.5f, 2f));
+            Set(goal, "UnlockGoalPanel", Child<Animator>(goal, "UnlockGoalPanel").gameObject);
+            Parts(goal, 1);
+        }
+        var button = Prefab<UICommonShortcutsButton>("ShortcutButton");
+        Set(button, "_text", Child<TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
+        Parts(button, 0);
+        var shortcuts = Set(summary, "_shortcuts", Child<UICommonShortcuts>(summary, "Shortcuts"));
+        Set(shortcuts, "buttonPrefab", Set(shortcuts, "buttonPrefab_keyboard", button));
+        Parts(shortcuts, 0);
+        var video = Set(summary, "_prefabVideo", Prefab<UINewtubeVideoInfo>("VideoInfo"));
+        Set(video, "m_boxItemScore", Child<RectTransform>(video, "ItemScore").gameObject);
+        Parts(video, 2);
+        Set(summary, "_nextDayPanel", Child<RectTransform>(summary, "NextDayPanel").gameObject);
+        Parts(summary, 0);
+        return summary;
+    }
+
+    static T Child<T>(Component parent, string name) where T : Component
+    {
+        var part = EngineHost.CreatePrefab(name, parent.transform);
+        return part.GetComponent<T>() ?? part.AddComponent<T>();
+    }
+}

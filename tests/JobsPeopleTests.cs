@@ -1,0 +1,445 @@
+using System;
+using System.IO;
+using DB;
+using MelroTia.Dialogues;
+using MelroTia.HeartScenes;
+using UnityEngine.Playables;
+using UnityEngine.Timeline;
+using UnityEngine;
+using XNode;
+using Xunit;
+
+// People and stories: story NPCs and relations, heart scenes and cutscenes, visual logic, random and talent NPCs, happenings.
+public class JobsPeopleTests : IDisposable
+{
+    readonly string folder = Path.Combine(Path.GetTempPath(), "people-tests-" + Guid.NewGuid().ToString("N"));
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
+    }
+
+    int bootExceptions;
+
+    // A new game in the first scene, played on; Done checks that nothing threw since.
+    void BootGame(int frames = 30, Action assets = null)
+    {
+        Assert.NotEqual(1, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, frames, 1f / 60f, quit: false, assets: assets));
+        bootExceptions = Boot.Exceptions;
+    }
+
+    void Done() => Assert.Equal(bootExceptions, Boot.Exceptions);
+
+    static void Frames(int n) => Boot.Frames(n, 1f / 60f);
+
+    static string State => GameStateManager.get.currentState.name;
+
+    static void Link(Node from, string output, Node to, string input) => from.GetOutputPort(output).Connect(to.GetInputPort(input));
+
+    [Fact]
+    public void StoryNPCTalkGiftsLevelsAndRewards()
+    {
+        BootGame();
+        StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
+        Assert.NotNull(blair);
+        Youtuber y = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
+        Assert.Equal(SocialRelationLevel.Unknown, y.relation_level);
+
+        // Talking: the meeting dialogue, and the day's talk points.
+        blair.OnInteractionTalk();
+        Frames(5);
+        Assert.Equal("GameStateUIDialogue", State);
+        UITalkingData talking = (UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data;
+        Assert.Equal("DialogueBlairMeet", talking.DialogueGraph.name);
+        Assert.Equal(20, y.relation_points);
+        GameStateManager.get.ChangeGameState("GameStateIdle");
+        Frames(5);
+
+        // Meeting well reaches Acquaintance, whose heart-scene reward is an item sent to the player.
+        DataManager.get.relations.ModifyRelation(YoutuberID.Blair, true);
+        Frames(5);
+        Assert.Equal(SocialRelationLevel.Acquaintance, y.relation_level);
+        Assert.NotNull(DataManager.get.inventory.GetItemInventory(new ItemID("food_pizza"), InventorySpace.Ordered));
+
+        // A gift, confirmed: the item leaves the bag, the NPC reacts and the day's gift is used up.
+        Item pizza = null;
+        DB.Inventory.LoadItemPrefab("food_pizza", i => pizza = i);
+        Frames(2);
+        Assert.True(DataManager.get.inventory.AddItem(pizza, 1, InventorySpace.Bag));
+        PlayerManager.get.EquipItem(pizza);
+        blair.OnInteractionGift();
+        Frames(5);
+        Assert.Equal("GameStateUIDialogue", State);
+        talking.Answers[0].OnAction();
+        Frames(200);
+        Assert.Equal("GameStateUIDialogue", State);
+        Assert.Equal("DialogueBlairGiftNeutral", talking.DialogueGraph.name);
+        Assert.Equal(Youtuber.InteractionAvailability.DayComplete, y.CanInteract(SocialInteraction.GiftAction));
+        Assert.Null(DataManager.get.inventory.GetItemInventory(new ItemID("food_pizza"), InventorySpace.Bag));
+        Assert.Equal(110, y.relation_points);
+        GameStateManager.get.ChangeGameState("GameStateIdle");
+        Frames(5);
+
+        // Friend is a heart-scene level: the level waits, pending, until its heart scene is seen.
+        DataManager.get.relations.ModifyRelation(YoutuberID.Blair, true);
+        DataManager.get.relations.ModifyRelation(YoutuberID.Blair, true);
+        Assert.Equal(SocialRelationLevel.Buddy, y.relation_level);
+        Assert.Equal(SocialRelationLevel.Friend, y.next_relation_level);
+        Assert.True(DataManager.get.db.YoutuberHeartScene.IsHeartSceneActive(YoutuberID.Blair, SocialRelationLevel.Friend));
+
+        // A kiss plays its scene and gives the player back.
+        blair.OnInteractionKiss();
+        Frames(2);
+        Assert.Equal("GameStateKiss", State);
+        Frames(120);
+        Assert.Equal("GameStateIdle", State);
+        Done();
+    }
+
+    // Who may move in and marry: the configured level, one companion at a time; the move happens at the day's end.
+    [Fact]
+    public void InvitingHomeMarryingDivorceAndKickingOut()
+    {
+        BootGame();
+        YoutuberDAO db = DataManager.get.db.Youtuber;
+        Youtuber blair = db.GetByID(YoutuberID.Blair), gigi = db.GetByID(YoutuberID.Gigi);
+        blair.ModifyRelationLevel(SocialRelationLevel.BestFriend);
+        Assert.Equal(YoutuberDAO.InviteHomeResponse.NotEnoughRelation, db.InviteHome(YoutuberID.Blair));
+        Assert.Equal(YoutuberDAO.InviteHomeResponse.NotMe, db.InviteHome(YoutuberID.you));
+        blair.ModifyRelationLevel(SocialRelationLevel.Lover);
+        Assert.Equal(YoutuberDAO.InviteHomeResponse.OrderAccepted, db.InviteHome(YoutuberID.Blair));
+        Assert.Equal(YoutuberDAO.InviteHomeResponse.AldreadyLivingWithMe, db.InviteHome(YoutuberID.Blair));
+        gigi.ModifyRelationLevel(SocialRelationLevel.Mate);
+        Assert.Equal(YoutuberDAO.InviteHomeResponse.AlreadyLivingWithSomeone, db.InviteHome(YoutuberID.Gigi));
+        Assert.Equal(YoutuberDAO.InviteHomeResponse.AlreadyLivingWithSomeone, db.MarryYoutuber(YoutuberID.Gigi));
+        Assert.False(NPCManager.get.GetStoryNPCByID(YoutuberID.Blair).IsLivingWithPlayer());
+        DataManager.get.ProcessYoutubersNPC(TimeManager.get.Time);
+        Assert.True(NPCManager.get.GetStoryNPCByID(YoutuberID.Blair).IsLivingWithPlayer());
+
+        Assert.Equal(YoutuberDAO.InviteHomeResponse.NotEnoughRelation, db.MarryYoutuber(YoutuberID.Blair));
+        blair.ModifyRelationLevel(SocialRelationLevel.Mate);
+        Assert.Equal(YoutuberDAO.InviteHomeResponse.OrderAccepted, db.MarryYoutuber(YoutuberID.Blair));
+        Assert.Equal((SocialRelationLevel.Married, MaritalStatus.Married), (blair.relation_level, blair.marital_status));
+        Assert.Equal(YoutuberDAO.InviteHomeResponse.AldreadyLivingWithMe, db.MarryYoutuber(YoutuberID.Blair));
+
+        // Divorce: back to mates, moved out by the next day.
+        db.Divorce();
+        Assert.Equal((SocialRelationLevel.Mate, MaritalStatus.Single, false), (blair.relation_level, blair.marital_status, blair.living_with_player));
+        DataManager.get.ProcessYoutubersNPC(TimeManager.get.Time);
+        Assert.Equal(YoutuberID.None, DataManager.get.saveGame.home_companion);
+
+        // Kicked out once moved in: the companion becomes a hater and leaves.
+        Assert.Equal(YoutuberDAO.InviteHomeResponse.OrderAccepted, db.InviteHome(YoutuberID.Gigi));
+        DataManager.get.ProcessYoutubersNPC(TimeManager.get.Time);
+        ((GameEvent)typeof(SocialRelationsManager).GetField("eventKickoutHomeConfirmed", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(DataManager.get.relations)).Broadcast();
+        Assert.Equal((SocialRelationLevel.Hater, false), (gigi.relation_level, gigi.living_with_player));
+        Done();
+    }
+
+    // A heart scene played by its visual-logic action: its steps place the story NPC, then the waiting level is committed.
+    // A cutscene plays its timeline with the world paused, then hands back to the player.
+    [Fact]
+    public void HeartSceneCommitsTheWaitingLevelAndCutscenePlaysItsTimeline()
+    {
+        BootGame(assets: () =>
+        {
+            var prefab = EngineHost.CreatePrefab("CutsceneTest");
+            var director = prefab.AddComponent<PlayableDirector>();
+            director.playOnAwake = false;
+            var timeline = ScriptableObject.CreateInstance<TimelineAsset>();
+            var clip = timeline.CreateTrack<ControlTrack>("Props").CreateClip<ControlPlayableAsset>();
+            clip.duration = 2d;
+            ((ControlPlayableAsset)clip.asset).sourceGameObject.exposedName = "Prop";
+            director.SetReferenceValue("Prop", prefab);
+            director.playableAsset = timeline;
+            var cutscene = ScriptableObject.CreateInstance<GameStateCutscene>();
+            cutscene.name = "GameStateCutsceneTest";
+            typeof(GameStateCutscene).GetField("cutscenePrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(cutscene, prefab.AddComponent<PlayableDirectorController>());
+            prefab.GetComponent<PlayableDirectorController>().playableDirector = director;
+            EngineHost.RegisterResource("GameStates/GameStateCutsceneTest", cutscene);
+        });
+        Youtuber y = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
+        for (int i = 0; i < 3; i++) DataManager.get.relations.ModifyRelation(YoutuberID.Blair, true);
+        Assert.Equal(SocialRelationLevel.Buddy, y.relation_level);
+
+        HeartSceneGraph scene = ScriptableObject.CreateInstance<HeartSceneGraph>();
+        scene.name = "BlairFriendScene";
+        (scene.NPCHeartScene, scene.NPCHeartSceneRelationLevel, scene.stayAfterFinish) = (YoutuberID.Blair, SocialRelationLevel.Friend, true);
+        HeartSceneNodeEntry entry = scene.AddNode<HeartSceneNodeEntry>();
+        HeartSceneNodeStep meet = scene.AddNode<HeartSceneNodeStep>(), end = scene.AddNode<HeartSceneNodeStep>();
+        HeartSceneNodeCharacterStoryNPC blair = scene.AddNode<HeartSceneNodeCharacterStoryNPC>();
+        blair.character = YoutuberID.Blair;
+        HeartSceneNodePosition spot = scene.AddNode<HeartSceneNodePosition>();
+        spot.charPosition = new Vector3(2f, 0f, 3f);
+        end.eventEnd = ScriptableObject.CreateInstance<GenericEvent>();
+        end.eventEnd.name = "HeartSceneTestEnd";
+        int ended = 0;
+        var listener = new GameEventListenerAction(() => ended++);
+        end.eventEnd.AddListener(listener);
+        Link(entry, "next", meet, "prev");
+        Link(spot, "output", blair, "characterPosition");
+        Link(blair, "output", meet, "characters");
+        Link(meet, "next", end, "prev");
+        Assert.True(scene.IsActive());
+
+        PlayHeartSceneAction play = ScriptableObject.CreateInstance<VisualLogic>().AddNode<PlayHeartSceneAction>();
+        play.heartScene = scene;
+        play.ExecuteAction();
+        Frames(2);
+        Assert.Equal("GameStateHeartScene", State);
+        Assert.Equal(ETimeScale.X0, TimeManager.get.TimeScale);
+        Frames(120);
+        Assert.Equal("GameStateIdle", State);
+        Assert.Equal(1, ended);
+        Assert.Equal(SocialRelationLevel.Friend, y.relation_level);
+        Assert.False(scene.IsActive());
+        Assert.Null(UnityEngine.Object.FindObjectOfType<HeartSceneDefinition>());
+
+        GameStateManager.get.ChangeGameState("GameStateCutsceneTest");
+        Frames(30);
+        Assert.Equal("GameStateCutsceneTest", State);
+        Assert.Equal(ETimeScale.X0, TimeManager.get.TimeScale);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<PlayableDirectorController>());
+        Frames(120);
+        Assert.Equal("GameStateIdle", State);
+        Assert.Equal(ETimeScale.X1, TimeManager.get.TimeScale);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<PlayableDirectorController>());
+        Done();
+    }
+
+    static System.Collections.IEnumerator EndDay(Action done)
+    {
+        yield return CysaniaManager.get.ProcessEndDay();
+        done();
+    }
+
+    sealed class GameEventListenerAction : IGameEventListener
+    {
+        readonly Action action;
+        public GameEventListenerAction(Action action) => this.action = action;
+        public void OnBroadcast(GameEventData data) => action();
+        public string GetObjectName() => "test";
+    }
+
+    // A visual-logic graph on a scene object: its init entry counts the visits in a local variable kept in the save,
+    // a condition on that count picks the reward, and an event entry runs when its event is raised.
+    [Fact]
+    public void VisualLogicRunsEntriesConditionsAndKeepsLocalVariables()
+    {
+        BootGame();
+        VisualLogic logic = ScriptableObject.CreateInstance<VisualLogic>();
+        logic.name = logic._visualLogicID = "ChestLogic";
+        logic.defaultLocalVariables.Add("visits", 0f);
+        logic.Init();
+        EntryInitLogicNode init = logic.AddNode<EntryInitLogicNode>();
+        LocalVariableNode visits = logic.AddNode<LocalVariableNode>();
+        visits.varName = "visits";
+        IntValueNode one = logic.AddNode<IntValueNode>();
+        one.value = 1;
+        ArithmeticOpNode plus = logic.AddNode<ArithmeticOpNode>();
+        SetLocalVariableNode count = logic.AddNode<SetLocalVariableNode>();
+        count.varName = "visits";
+        NumericCondition first = logic.AddNode<NumericCondition>();
+        first.b = 1;
+        AddMoneyAction bonus = logic.AddNode<AddMoneyAction>(), tip = logic.AddNode<AddMoneyAction>(), onEvent = logic.AddNode<AddMoneyAction>();
+        (bonus.amount, tip.amount, onEvent.amount) = (100, 10, 1);
+        EntryEventNode raised = logic.AddNode<EntryEventNode>();
+        raised.eventTriggered = ScriptableObject.CreateInstance<GenericEvent>();
+        raised.eventTriggered.name = "ChestShaken";
+        Link(init, "next", count, "Previous");
+        Link(visits, "value", plus, "inputAInt");
+        Link(one, "value", plus, "inputBInt");
+        Link(plus, "outputInt", count, "value");
+        Link(count, "next", first, "Previous");
+        Link(visits, "value", first, "a");
+        Link(first, "A_Equals_B", bonus, "Previous");
+        Link(first, "A_Greater_Than_B", tip, "Previous");
+        Link(raised, "next", onEvent, "Previous");
+
+        var prefab = EngineHost.CreatePrefab("Chest").AddComponent<VisualLogicListener>();
+        prefab.logic = logic;
+        float money = DataManager.get.money.GetMoney();
+        VisualLogicListener chest = UnityEngine.Object.Instantiate(prefab);
+        Frames(2);
+        Assert.Equal(money + 100, DataManager.get.money.GetMoney());
+        Assert.Equal(1f, logic.GetLocalVariable("visits"));
+        Assert.Equal(1, DataManager.get.db.Variable.GetVariable("ChestLogic_visits"));
+        raised.eventTriggered.Broadcast();
+        Assert.Equal(money + 101, DataManager.get.money.GetMoney());
+
+        // Another visit starts from the saved count: the second branch; a disabled listener hears no more events.
+        UnityEngine.Object.Destroy(chest.gameObject);
+        Frames(1);
+        logic.Init();
+        chest = UnityEngine.Object.Instantiate(prefab);
+        Frames(2);
+        Assert.Equal(2f, logic.GetLocalVariable("visits"));
+        Assert.Equal(money + 111, DataManager.get.money.GetMoney());
+        chest.gameObject.SetActive(false);
+        raised.eventTriggered.Broadcast();
+        Assert.Equal(money + 111, DataManager.get.money.GetMoney());
+        Done();
+    }
+
+    // Random passers-by fill the scene's free NPC spots at scene start and talk with the random NPCs' dialogue;
+    // a happening of the scene loads with the scene's happenings and runs its logic until the scene changes.
+    [Fact]
+    public void RandomNPCsSpawnAtSpotsAndHappeningsLoadWithTheScene()
+    {
+        BootGame();
+        var spot = new GameObject("NPCSpot");
+        spot.transform.position = new Vector3(5f, 0f, 5f);
+        spot.AddComponent<PositionAnchor>().stayTime = new Vector2(1f, 2f);
+        WalkPoint wp = spot.AddComponent<WalkPoint>();
+        (wp.isForNPC, wp.eSeasonOfYear) = (true, ESeasonOfYear.ALL);
+        wp.wpName = new WalkPointName();
+        wp.wpName.Set("NPCSpot");
+        SceneConfig config = MelroTia.Manager.SceneManager.get.sceneConfig;
+        (config.startingRandomNPCs, config.maxRandomNPCs) = (1, 2);
+        NPCManager.get.randomNPC.Init();
+        Frames(10);
+        RandomCharacterController passerBy = UnityEngine.Object.FindObjectOfType<RandomCharacterController>();
+        Assert.NotNull(passerBy);
+        Assert.Equal(spot.transform.position, passerBy.transform.position);
+        passerBy.OnInteractionTalk();
+        Frames(2);
+        Assert.Equal("GameStateUIDialogue", State);
+        Assert.Equal("DialogueRandomNPC", ((UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data).DialogueGraph.name);
+        GameStateManager.get.ChangeGameState("GameStateIdle");
+
+        // The happening: its filter names this scene; its logic pays the player when it starts.
+        VisualLogic logic = ScriptableObject.CreateInstance<VisualLogic>();
+        logic.name = logic._visualLogicID = "StreetPartyLogic";
+        Link(logic.AddNode<EntryInitLogicNode>(), "next", logic.AddNode<AddMoneyAction>(), "Previous");
+        logic.GetNodes<AddMoneyAction>()[0].amount = 50;
+        var happening = EngineHost.CreatePrefab("StreetParty").AddComponent<CysaniaConfig>();
+        happening.logic = logic;
+        typeof(CysaniaConfig).GetField("_filters", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .SetValue(happening, new CustomFilter { Filters = new CustomFilter.CustomCondition[] { new CustomFilter.CustomConditionScene { Scene = MelroTia.Manager.SceneManager.get.currentScene } } });
+        config.cysaniaConfigs.Add(happening);
+        float money = DataManager.get.money.GetMoney();
+        bool loaded = false;
+        CysaniaManager.get.LoadHappns(MelroTia.Manager.SceneManager.get.currentScene, () => loaded = true);
+        Frames(5);
+        Assert.True(loaded);
+        Assert.True(CysaniaManager.get.IsActiveCysania(happening));
+        Assert.Equal(money + 50, DataManager.get.money.GetMoney());
+        MelroTia.Manager.SceneManager.get.preChangeSceneEvent.Broadcast();
+        Frames(2);
+        Assert.False(CysaniaManager.get.IsActiveCysania(happening));
+        Done();
+    }
+
+    // A spawn spot brings its story NPC there while it is enabled, with the spot's dialogue and logic; disabled, it lets the NPC go.
+    [Fact]
+    public void SpawnSpotLendsItsNPCDialogueAndLogicWhileEnabled()
+    {
+        BootGame();
+        VisualLogic logic = ScriptableObject.CreateInstance<VisualLogic>();
+        logic.name = logic._visualLogicID = "BlairBusking";
+        EntryEventNode clap = logic.AddNode<EntryEventNode>();
+        clap.eventTriggered = ScriptableObject.CreateInstance<GenericEvent>();
+        clap.eventTriggered.name = "CrowdClaps";
+        Link(clap, "next", logic.AddNode<AddMoneyAction>(), "Previous");
+        logic.GetNodes<AddMoneyAction>()[0].amount = 5;
+        DialogueGraph busking = ScriptableObject.CreateInstance<DialogueGraph>();
+        busking.name = "BlairBusking";
+        Link(busking.AddNode<DialogueEntry>(), "_next", busking.AddNode<DialogueChatQuestion>(), "_previous");
+
+        var spot = new GameObject("BlairSpot");
+        spot.SetActive(false);
+        spot.transform.position = new Vector3(-3f, 0f, 7f);
+        var spawner = spot.AddComponent<MelroTia.NPCSpawn.NPCSpawner>();
+        (spawner.Type, spawner.TalentId) = (MelroTia.NPCSpawn.NPCSpawner.NPCType.Story, YoutuberID.Blair);
+        spot.AddComponent<MelroTia.NPCSpawn.SFDialogue>().Dialogue = busking;
+        spot.AddComponent<MelroTia.NPCSpawn.SFVisualLogic>().Logic = logic;
+        spot.SetActive(true);
+        Frames(3);
+        StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
+        Assert.Equal(spot.transform.position, blair.transform.position);
+        Assert.True(blair.IsLocked());
+        blair.OnInteractionTalk();
+        Frames(2);
+        Assert.Same(busking, ((UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data).DialogueGraph);
+        GameStateManager.get.ChangeGameState("GameStateIdle");
+        float money = DataManager.get.money.GetMoney();
+        clap.eventTriggered.Broadcast();
+        Assert.Equal(money + 5, DataManager.get.money.GetMoney());
+
+        spot.SetActive(false);
+        Frames(2);
+        Assert.False(blair.IsLocked());
+        blair.OnInteractionTalk();
+        Frames(2);
+        Assert.Equal("DialogueBlairMeet", ((UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data).DialogueGraph.name);
+        clap.eventTriggered.Broadcast();
+        Assert.Equal(money + 5, DataManager.get.money.GetMoney());
+        Done();
+    }
+
+    // A talent's visit starts with its launcher happening on the first day its calendar opens, while its missions are not done;
+    // once they are, the talent is unlocked and launches no more.
+    [Fact]
+    public void TalentLaunchesItsHappeningOnTheFirstDayOfItsCalendar()
+    {
+        TalentMissionLogic intro = null;
+        BootGame(assets: () =>
+        {
+            intro = ScriptableObject.CreateInstance<TalentMissionLogic>();
+            EngineHost.RegisterResource("Missions/TalentIntro", intro);
+        });
+        VisualLogic logic = ScriptableObject.CreateInstance<VisualLogic>();
+        logic.name = logic._visualLogicID = "TalentArrives";
+        SetGlobalVariableNode arrived = logic.AddNode<SetGlobalVariableNode>();
+        (arrived.globalVar, arrived.value) = (new GlobalVars(), 1f);
+        arrived.globalVar.Set("TalentArrived");
+        Link(logic.AddNode<EntryInitLogicNode>(), "next", arrived, "Previous");
+        var launcher = EngineHost.CreatePrefab("TalentLauncher_T1_").AddComponent<CysaniaConfig>();
+        launcher.logic = logic;
+        TimeManager.get.Time.Value += 1f;
+        var today = (EDayOfWeek)TimeManager.get.Time.DayOfWeek;
+        var settings = ScriptableObject.CreateInstance<MelroTia.TalentSettings>();
+        settings.Sequences = new[] { new MelroTia.TalentSettings.SequenceData { Sequence = new[] { ETalent.Crainer } } };
+        settings.Calendars = new[] { new MelroTia.TalentSettings.TalentMissionCalendar { AvailableFrame = new TimeFrame { _specifiedDay = true, _days = new[] { today } } } };
+        settings.TalentsData = new[] { new MelroTia.TalentSettings.TalentData { Id = ETalent.Crainer, Launcher = launcher, Missions = new TalentMissionLogic[] { intro } } };
+        typeof(TalentNPCManager).GetField("_settings", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(NPCManager.get.talentNPC, settings);
+
+        NPCManager.get.talentNPC.LaunchAvailableTalent();
+        Frames(3);
+        Assert.Equal(1, DataManager.get.db.Variable.GetVariable("TalentArrived"));
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<CysaniaConfig>());
+        Assert.False(NPCManager.get.talentNPC.IsTalentUnlocked(YoutuberID.Crainer));
+
+        DataManager.get.db.Variable.SetVariable("TalentArrived", 0);
+        DataManager.get.db.MissionState.Save(new DB.MissionState { mission_name = intro.name, complete = true });
+        NPCManager.get.talentNPC.LaunchAvailableTalent();
+        Frames(3);
+        Assert.Equal(0, DataManager.get.db.Variable.GetVariable("TalentArrived"));
+        Assert.True(NPCManager.get.talentNPC.IsTalentUnlocked(YoutuberID.Crainer));
+
+        // City talents: an unlocked talent is booked for a day of next week when a Saturday ends, and on that day
+        // its spot's happening joins the city talents' handle.
+        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        CityTalentsData plan = (CityTalentsData)typeof(CysaniaCityTalentsManager).GetField("cityTalentsData", flags).GetValue(CysaniaManager.get.cityTalentsManager);
+        Type spotType = typeof(CityTalentsData).GetNestedType("CityTalentsDataSpawnPoint", System.Reflection.BindingFlags.NonPublic);
+        object spot = Activator.CreateInstance(spotType);
+        spotType.GetField("scene", flags).SetValue(spot, MelroTia.Manager.SceneManager.get.currentScene);
+        spotType.GetField("cysaniaConfigs", flags).SetValue(spot, new System.Collections.Generic.List<CysaniaConfig> { launcher });
+        Array spots = Array.CreateInstance(spotType, 1);
+        spots.SetValue(spot, 0);
+        typeof(CityTalentsData).GetField("spawnPoints", flags).SetValue(plan, spots);
+        while (new GameDateTime((int)TimeManager.get.Time.Value - 1).DayOfWeek != (int)EDayOfWeek.Saturday) TimeManager.get.Time.Value += 1f;
+        bool ended = false;
+        NorsatixController.Instance.StartCoroutine(EndDay(() => ended = true));
+        Frames(5);
+        Assert.True(ended);
+        DB.CityTalents booked = DataManager.get.db.CityTalents.GetData(t => true);
+        Assert.Equal(YoutuberID.Crainer, booked.talent_id);
+        while (TimeManager.get.Time.DayOfWeek != (int)booked.day) TimeManager.get.Time.Value += 1f;
+        TimeManager.get.EventDayStarts.Broadcast(new TimeEventData(TimeManager.get.Time));
+        CysaniaHandle handle = ReferencesManager.GetObject("HandleCityTalents").GetComponent<CysaniaHandle>();
+        Assert.Equal(new[] { launcher }, handle.Happns);
+        Done();
+    }
+}

@@ -1,0 +1,281 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using MelroTia;
+using MelroTia.SavedataSystem.Internal;
+using MelroTia.UI;
+using UnityEngine;
+using Xunit;
+
+// Days of a new game as the start plays them: the clock, the end of the day, the weather, energy, money, tickets and badges.
+public class JobsTimeTests : IDisposable
+{
+    const float Dt = 0.1f;
+    readonly string folder = Path.Combine(Path.GetTempPath(), "time-tests-" + Guid.NewGuid().ToString("N"));
+
+    public JobsTimeTests()
+    {
+        GameManager.GenerateGameId();
+        Assert.Equal(0, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 1, Dt));
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
+    }
+
+    static TimeManager Clock => TimeManager.get;
+    static DataManager Data => DataManager.get;
+    static string State => GameStateManager.get.currentState?.name;
+
+    static void RunUntil(Func<bool> done, int frames = 600)
+    {
+        for (int n = 0; n < frames && !done(); n++) Boot.Frames(1, Dt);
+        Assert.True(done());
+    }
+
+    // Counts the broadcasts of the events it listens to.
+    sealed class Counter : IGameEventListener
+    {
+        public readonly Dictionary<GameEvent, int> counts = new Dictionary<GameEvent, int>();
+        public Counter(params GameEvent[] events) { foreach (var e in events) e.AddListener(this); }
+        public int this[GameEvent e] => counts.TryGetValue(ScriptableObjectsPool.AddScriptableObjectToPool(e), out var n) ? n : 0;
+        public void OnBroadcast(GameEventData data) => counts[data.GetEvent()] = this[data.GetEvent()] + 1;
+        public string GetObjectName() => "Counter";
+    }
+
+    [Fact]
+    public void ADayEndsInAFaintThenTheNightIsProcessedAndSavedAndTheNextMorningStarts()
+    {
+        var states = new List<string>();
+        GameStateManager.get.OnGameStateChanged += s => states.Add(s.name);
+        Data.db.Variable.SetVariable("intro_energy_consume_enabled", 1);
+        Data.energy.ModifyEnergy(-50f);
+        float money = Data.money.GetMoney();
+        Clock.TimeLeap(19.99f / 24f - Clock.Time.Value);
+
+        RunUntil(() => SaveGamedataManagerBase.get.GetSavegameMeta(GameManager.GameId) != null);
+        Assert.Equal(new[] { "GameStatePlayAnimFaint", "GameStateDayEnds" }, states);
+        Assert.Equal(1f, Clock.Time.Value);
+        Assert.InRange(Data.energy.CurrentEnergy, 97f, 98f); // the night's 4 hours of sleep (less the faint): ten-minute rests of 2% of 100
+        Assert.True(Data.saveGame.theft_Asleep); // asleep out of home with nothing in the bag: a thief takes up to half the money
+        Assert.InRange(Data.money.GetMoney(), money / 2f, money - 20f);
+        Assert.Equal(1f, SaveGamedataManagerBase.get.GetSavegameMeta(GameManager.GameId).GameTime);
+        var summary = Assert.IsType<UIDailySummary>(UIManager.get.currentScreen);
+        Assert.True(summary.transform.Find("NextDayPanel").gameObject.activeSelf);
+        Boot.Frames(10, Dt);
+        Assert.Equal(1f, Clock.Time.Value); // the summary waits for the player
+
+        InputManager.inputs.UI.Submit.Trigger(1f);
+        InputManager.inputs.UI.Submit.Trigger(0f);
+        RunUntil(() => State == GameState.GameStateIdle);
+        Assert.Equal(SceneType.Home_Basic, MelroTia.Manager.SceneManager.get.currentScene);
+        Boot.Frames(10, Dt);
+        Assert.True(Clock.Time.Value > 1f);
+        Assert.Equal(0, Boot.Exceptions);
+    }
+
+    // Going to bed in the morning: the clock skips to the day's end first, so only the night's hours rest. Asleep out of home,
+    // a thief takes a cheap enough item from the bag rather than money.
+    [Fact]
+    public void SleepingEarlySkipsTheRestOfTheDayAndRestsOnlyTheNightAndAThiefTakesFromTheBag()
+    {
+        Data.db.Variable.SetVariable("intro_energy_consume_enabled", 1);
+        Data.energy.ModifyEnergy(-90f);
+        Assert.True(Data.energy.IsExhaust());
+        Assert.True(Data.db.Inventory.AddItem(new ItemID("food_pizza"), 1, InventorySpace.Bag, addNotification: false));
+        float money = Data.money.GetMoney();
+        GameStateManager.get.ChangeGameState("GameStateSleepProgress");
+        RunUntil(() => State == "GameStateDayEnds" && SaveGamedataManagerBase.get.GetSavegameMeta(GameManager.GameId) != null);
+        Assert.Equal(1f, Clock.Time.Value);
+        Assert.Equal(34f, Data.energy.CurrentEnergy, 0.5f); // exhausted: 24 ten-minute rests of 1% of 100
+        Assert.Empty(Data.db.Inventory.GetInventoryByType(InventorySpace.Bag));
+        Assert.Equal(money, Data.money.GetMoney());
+    }
+
+    [Fact]
+    public void TheClockRunsWithTheFramesBroadcastsItsEventsFiresTimersAndWritesTheDate()
+    {
+        var events = new[] { TimeManager.ETimeEvent.Minute, TimeManager.ETimeEvent.Hour, TimeManager.ETimeEvent.Day, TimeManager.ETimeEvent.Week, TimeManager.ETimeEvent.Season, TimeManager.ETimeEvent.Year };
+        var count = new Counter(Array.ConvertAll(events, e => (GameEvent)Clock.GetTimeEvent(e)));
+        int Count(TimeManager.ETimeEvent e) => count[Clock.GetTimeEvent(e)];
+        var night = new Counter(Clock.DayNightCalendar);
+        Assert.Equal("Mon 1 Spring, 8:00am", Clock.Time.GetfullDateString());
+        float t = Clock.Time.Value;
+        Boot.Frames(42, Dt); // 4.2 s of 42 s a game hour: 6 minutes
+        Assert.Equal(t + 4.2f / (42 * 24), Clock.Time.Value, 1e-5f);
+        Assert.InRange(Count(TimeManager.ETimeEvent.Minute), 5, 6);
+        Clock.TimeScale = ETimeScale.X0;
+        t = Clock.Time.Value;
+        Boot.Frames(10, Dt);
+        Assert.Equal(t, Clock.Time.Value);
+        Clock.TimeScale = ETimeScale.X1;
+
+        int fired = 0, cancelled = 0;
+        Clock.CreateNewTimeAlert(10f / (24 * 60), () => fired++);
+        Clock.CancelTimer(Clock.CreateNewTimeAlert(10f / (24 * 60), () => cancelled++));
+        Boot.Frames(100, Dt);
+        Assert.Equal((1, 0), (fired, cancelled));
+
+        Clock.TimeLeap(2.5f / 24f - Clock.Time.Value); // 10:30am
+        Assert.Equal(1, Count(TimeManager.ETimeEvent.Hour));
+        Assert.True(Clock.IsDayLight());
+        Clock.TimeLeap(10f / 24f); // 8pm: night falls
+        Assert.Equal(2, Count(TimeManager.ETimeEvent.Hour));
+        Assert.Equal(1, night[Clock.DayNightCalendar]);
+        Assert.False(Clock.IsDayLight());
+        Assert.Equal(0, Count(TimeManager.ETimeEvent.Day));
+
+        Clock.TimeLeap(7f); // a week later, at the same hour and the same day of the week
+        Assert.Equal((0, 1, 0), (Count(TimeManager.ETimeEvent.Day), Count(TimeManager.ETimeEvent.Week), Count(TimeManager.ETimeEvent.Season)));
+        Assert.Equal("Mon 8 Spring, 8:30pm", Clock.Time.GetfullDateString());
+        Clock.TimeLeap(23f);
+        Assert.Equal((1, 2, 1, 0), (Count(TimeManager.ETimeEvent.Day), Count(TimeManager.ETimeEvent.Week), Count(TimeManager.ETimeEvent.Season), Count(TimeManager.ETimeEvent.Year)));
+        Assert.Equal("Wed 3 Summer, 8:30pm", Clock.Time.GetfullDateString());
+        Assert.Equal("Wednesday 3, Summer, Year 1", Clock.Time.GetfullDateSeasonString());
+        Clock.TimeLeap(112f);
+        Assert.Equal(1, Count(TimeManager.ETimeEvent.Year));
+        Assert.Equal(1, Clock.Time.Year);
+    }
+
+    [Fact]
+    public void TimeFramesMatchTheirHoursDaysSeasonsAndYearsOrTheReverse()
+    {
+        static GameDateTime At(int year, ESeasonOfYear season, int day, int hour = 0) => new GameDateTime(year, season, day, hour);
+        var weekendEvenings = new TimeFrame { _specifiedHour = true, _startHour = 10, _finalHour = 14, _specifiedDay = true, _days = new[] { EDayOfWeek.Saturday, EDayOfWeek.Sunday } };
+        Assert.True(weekendEvenings.IsActiveIn(At(0, ESeasonOfYear.Spring, 5, 12))); // Saturday, 8pm
+        Assert.False(weekendEvenings.IsActiveIn(At(0, ESeasonOfYear.Spring, 5, 14)));
+        Assert.False(weekendEvenings.IsActiveIn(At(0, ESeasonOfYear.Spring, 4, 12)));
+        weekendEvenings._reverseTime = true;
+        Assert.True(weekendEvenings.IsActiveIn(At(0, ESeasonOfYear.Spring, 4, 12)));
+        var secondSummer = new TimeFrame { _specifiedSeason = true, _seasons = ESeasonOfYear.Summer, _specifiedYear = true, _years = new[] { 2 } };
+        Assert.True(secondSummer.IsActiveIn(At(1, ESeasonOfYear.Summer, 3)));
+        Assert.False(secondSummer.IsActiveIn(At(0, ESeasonOfYear.Summer, 3)));
+        Assert.False(secondSummer.IsActiveIn(At(1, ESeasonOfYear.Autumn, 3)));
+
+        var lateWinters = new TimeFrame { _timeFrameStyle = TimeFrame.ETimeFrameStyle.Simple, _startDay = 22, _endDay = 28, _startSeason = ESeasonOfYear.Winter, _endSeason = ESeasonOfYear.Winter };
+        Assert.True(lateWinters.IsActiveIn(At(3, ESeasonOfYear.Winter, 24)));
+        Assert.False(lateWinters.IsActiveIn(At(3, ESeasonOfYear.Winter, 20)));
+        Assert.False(lateWinters.IsActiveIn(At(3, ESeasonOfYear.Autumn, 24)));
+        var span = new TimeFrame { _timeFrameStyle = TimeFrame.ETimeFrameStyle.Simple, _startDay = 10, _startSeason = ESeasonOfYear.Spring, _startYear = 1, _endDay = 5, _endSeason = ESeasonOfYear.Summer, _endYear = 2 };
+        Assert.True(span.IsActiveIn(At(0, ESeasonOfYear.Summer, 20)));
+        Assert.True(span.IsActiveIn(At(1, ESeasonOfYear.Summer, 4)));
+        Assert.False(span.IsActiveIn(At(1, ESeasonOfYear.Summer, 5)));
+        Assert.False(span.IsActiveIn(At(0, ESeasonOfYear.Spring, 8)));
+        Assert.False(span.IsActiveIn(At(2, ESeasonOfYear.Spring, 0)));
+    }
+
+    [Fact]
+    public void TheFirstDaysAreSunnyThenItRainsUntilTheDroneIsMendedThenTheSeasonsWeatherComes()
+    {
+        var weather = WeatherManager.get;
+        Assert.Equal(Weather.SunnyInPhiladelphia, Data.saveGame.weather);
+        Clock.TimeLeap(2f);
+        weather.ProcessNewDay();
+        Assert.Equal(Weather.SunnyInPhiladelphia, Data.saveGame.weather);
+        Clock.TimeLeap(1f);
+        weather.ProcessNewDay();
+        Assert.Equal(Weather.Rain, Data.saveGame.weather); // the rain that breaks the drone
+
+        Data.db.MissionState.Save(new DB.MissionState { mission_name = "MissionRepairDrone", complete = true });
+        int rainy = 0;
+        for (int day = 3; day < 28; day++, Clock.TimeLeap(1f))
+        {
+            weather.ProcessNewDay();
+            Assert.Equal(Data.db.WeatherSeason.GetDayWeather(Clock.Time), Data.saveGame.weather);
+            if (Data.saveGame.weather == Weather.Rain) rainy++;
+        }
+        Assert.InRange(rainy, 3, 4); // four rainy days a spring, the first of them maybe among the sunny three
+        weather.ProcessNewDay(); // summer: its table is made on its first day
+        Assert.Equal(2, Data.db.WeatherSeason.Fill().FindAll(w => w.weather == Weather.ElectricStorm).Count);
+        Assert.DoesNotContain(Data.db.WeatherSeason.Fill(), w => w.weather == Weather.Rain);
+    }
+
+    [Fact]
+    public void EnergyIsSpentOnceTheIntroEnablesItExhaustsRestsAndGrowsWithExercise()
+    {
+        var energy = Data.energy;
+        var count = new Counter(energy.exhaustEvent, energy.depletedEvent, energy.notEnoughEvent);
+        Assert.Equal(100f, energy.CurrentEnergy);
+        Assert.True(energy.ModifyEnergy(-30f)); // the intro has not enabled energy yet
+        Assert.Equal(100f, energy.CurrentEnergy);
+
+        Data.db.Variable.SetVariable("intro_energy_consume_enabled", 1);
+        Assert.True(energy.ModifyEnergy(-85f));
+        Assert.Equal(15f, energy.CurrentEnergy);
+        Assert.True(energy.IsExhaust());
+        Assert.False(energy.ModifyEnergy(-20f));
+        Assert.Equal(15f, energy.CurrentEnergy);
+        Assert.True(energy.ModifyEnergy(-20f, true));
+        Assert.Equal(0f, energy.CurrentEnergy);
+        Assert.Equal((1, 1, 1), (count[energy.exhaustEvent], count[energy.depletedEvent], count[energy.notEnoughEvent]));
+
+        energy.Rest(4f / 24f); // exhausted: 1% of 100 each ten minutes
+        Assert.Equal(24f, energy.CurrentEnergy, 0.01f);
+        energy.Rest(1f / 24f); // rested: 2%
+        Assert.Equal(36f, energy.CurrentEnergy, 0.01f);
+
+        energy.SetTemporaryExpenseMult(0.5f, 0.1f);
+        energy.ModifyEnergy(-10f);
+        Assert.Equal(31f, energy.CurrentEnergy, 0.01f);
+        energy.SetPermanentExpenseMult(2f);
+        energy.ModifyEnergy(-10f);
+        Assert.Equal(26f, energy.CurrentEnergy, 0.01f);
+        Clock.TimeLeap(0.2f);
+        energy.ModifyEnergy(-10f);
+        Assert.Equal(6f, energy.CurrentEnergy, 0.01f);
+        energy.SetPermanentExpenseMult(1f);
+
+        energy.SetTemporaryMax(150, 0.1f);
+        energy.ModifyEnergy(140f);
+        Assert.Equal(146f, energy.CurrentEnergy, 0.01f);
+        Clock.TimeLeap(0.2f);
+        Assert.Equal(100f, energy.GetMaximEnergy());
+        energy.ModifyEnergy(0f);
+        Assert.Equal(100f, energy.CurrentEnergy);
+
+        energy.SetNewExerciseNumber(25);
+        Assert.Equal(energy.exercisesToLevelUp, energy.GetCurrentExercises());
+        Assert.True(energy.CheckIfEnergyHasToLevelUp());
+        Assert.Equal(110f, energy.GetMaximEnergy());
+        Assert.Equal(0, energy.GetCurrentExercises());
+        Assert.False(energy.CheckIfEnergyHasToLevelUp());
+    }
+
+    [Fact]
+    public void MoneyAndTicketsAreSpentOnlyWhenThereAreEnoughAndBadgesGoUpTierByTier()
+    {
+        var money = Data.money;
+        var changed = new Counter(money.moneyChangedEvent);
+        money.SetMoney(50f);
+        Assert.False(money.SpendMoney(60f));
+        Assert.Equal(50f, money.GetMoney());
+        Assert.True(money.SpendMoney(20f));
+        money.AddMoney(-100f);
+        Assert.Equal(0f, money.GetMoney());
+        Assert.Equal(3, changed[money.moneyChangedEvent]);
+
+        var tickets = Data.tubiTicketsManager;
+        tickets.AddTubiTickets(300);
+        Assert.False(tickets.SpendTubiTickets(301));
+        Assert.True(tickets.SpendTubiTickets(100));
+        Assert.Equal(200f, tickets.GetTubiTickets());
+        tickets.AddTubiTickets(-500);
+        Assert.Equal(0f, tickets.GetTubiTickets());
+
+        Assert.Equal(1f, Data.db.Badges.GetRelationIncreaseMultiplier());
+        tickets.BuyBadge(BadgeType.Friendly);
+        Assert.Equal(1, tickets.GetOwnedBadgeTier(BadgeType.Friendly));
+        Assert.Equal(1.2f, Data.db.Badges.GetRelationIncreaseMultiplier(), 0.001f);
+        tickets.BuyBadge(BadgeType.Friendly);
+        tickets.BuyBadge(BadgeType.Friendly);
+        Assert.Equal(2, tickets.GetOwnedBadgeTier(BadgeType.Friendly));
+        Assert.Equal(1.4f, Data.db.Badges.GetRelationIncreaseMultiplier(), 0.001f);
+        Assert.Single(tickets.GetOwnedBadges());
+        Assert.Equal(0, tickets.GetCheapestBadge());
+
+        tickets.BuyBadge(BadgeType.TwentyFourSeven);
+        Assert.Equal(40f, Data.energy.GetEnergyToExercise(), 0.001f);
+    }
+}

@@ -1,0 +1,213 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using MelroTia;
+using UnityEngine;
+using Xunit;
+
+// Trends, live streaming, subscriber engagement and social posts, driven in a booted new game.
+public class JobsTrendsTests : IDisposable
+{
+    readonly string folder = Path.Combine(Path.GetTempPath(), "trends-tests-" + Guid.NewGuid().ToString("N"));
+
+    public JobsTrendsTests() => Assert.NotEqual(1, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 10, 1f / 60f));
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
+    }
+
+    static DataManager Data => DataManager.get;
+
+    static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+    static void SetField(object o, string name, object value) => o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
+
+    sealed class Listener : IGameEventListener
+    {
+        public readonly List<GameEventData> Heard = new();
+        public void OnBroadcast(GameEventData data) => Heard.Add(data);
+        public string GetObjectName() => "test";
+    }
+
+    [Fact]
+    public void RandomNpcTrendOfTheDayIsPostedAndCapturedTrendsAreCounted()
+    {
+        TrendManager trends = Data.trends;
+        SetField(trends, "randomNPCFrequency", 1);
+        TimeManager.get.Time.Value = 1.3f; // a weekday
+        int posts = Data.db.USocialPostDB.Fill().Count;
+        trends.ResetDailyTrends();
+
+        TrendName today = Data.saveGame.todayRandomNPCTrend;
+        Assert.Contains(today, new[] { TrendName.Cats, TrendName.GalaxyDisco });
+        Assert.Contains(Data.saveGame.todayRandomNPCScene, new[] { SceneType.Street_CityCenter, SceneType.Street_CityHall, SceneType.Street_CityPort });
+        Assert.InRange(Data.db.TrendData.GetByTrend(today).GetPopularity(), 1, 5);
+        Assert.Equal(posts + 1, Data.db.USocialPostDB.Fill().Count);
+        DB.USocialPostDB post = Data.db.USocialPostDB.GetData(p => p.text == "_instalife_randomnpc_trend");
+        Assert.Equal(USocialContent.Selfie, post.content_type);
+        Assert.Equal("{trend:" + today + "}", post.param1);
+        Assert.Contains(Data.db.USocialTrend.FillByPost(post.id), t => t.trend == today);
+
+        // Capturing the trend today tells the HUD once; a used trend is not captured again.
+        var captured = new Listener();
+        Field<TrendEvent>(trends, "dailyTrendCaptureEvent").AddListener(captured);
+        trends.AddDailyTrend(today, today);
+        Assert.Equal(today, Assert.Single(captured.Heard).As<TrendEventData>().trend);
+        trends.UsedDailyTrends(new List<TrendName> { today });
+        Assert.Empty(trends.DailyTrends);
+        Assert.True(trends.HasTrendBeenUsedToday(today));
+
+        // Taking a photo of it ends the NPC's trend of the day.
+        trends.AddPhotoUsedTrendToday(today);
+        Assert.Equal(TrendName.None, Data.saveGame.todayRandomNPCTrend);
+
+        // A new game investigates each game genre from scratch; videos raise its level by thresholds.
+        DB.TrendInvestigation shooter = Data.db.TrendInvestigation.GetByTrend(TrendName.Shooter);
+        Assert.Equal(TrendInvestigationLevel.Unkown, shooter.level);
+        Assert.Null(Data.db.TrendInvestigation.GetByTrend(TrendName.Cats));
+        shooter.AddScore(29);
+        Assert.Equal(TrendInvestigationLevel.Newbie, shooter.level);
+        shooter.AddScore(1);
+        Assert.Equal(TrendInvestigationLevel.Intermediate, shooter.level);
+    }
+
+    // Runs frames until the condition holds (the engine's loop: updates and coroutines).
+    static void RunUntil(Func<bool> done, int frames = 600)
+    {
+        for (int i = 0; i < frames && !done(); i++) Boot.Frames(1, 1f / 60f);
+        Assert.True(done());
+    }
+
+    [Fact]
+    public void EndOfDayMovesTrendsAlongTheirCurvesAndPostsTheirNews()
+    {
+        TimeManager.get.Time.Value = 1.9f; // the launch day of the calendar game, as the day ends
+        bool ended = false;
+        Data.ProcessEndDay(() => ended = true);
+        RunUntil(() => ended);
+
+        DB.TrendData launch = Data.db.TrendData.GetByTrend(TrendName.ArmoredNucleus);
+        DB.TrendVariation v = launch.GetVariation();
+        Assert.Equal("launch", v.current_curve_setup);
+        Assert.Equal(1, v.days_offset);
+        Assert.Equal(5, v.current_quality); // first day of its launch week
+        DB.USocialPostDB news = Data.db.USocialPostDB.GetData(p => p.text == "_instalife_armorednucleus_launch");
+        Assert.Equal(YoutuberID.Blair, news.youtuber);
+        Assert.Contains(Data.db.USocialTrend.FillByPost(news.id), t => t.trend == TrendName.ArmoredNucleus);
+        Assert.Contains(launch, Data.trends.GetActiveTrends());
+
+        // From the third day on every trend moves: random ones may start a run, calendar ones follow their week.
+        Data.trends.CheckDailyVariations(4);
+        Assert.Equal(3, v.current_quality); // day 4 is the fourth of its week
+        Assert.DoesNotContain(Data.db.TrendData.GetByTrend(TrendName.Home), Data.trends.GetActiveTrends());
+    }
+
+    [Fact]
+    public void SubscriberEngagementFollowsTheDaysActionsWithinTheirLimits()
+    {
+        SubsManager subs = Data.subs;
+        Data.saveGame.subs_engagement = 50;
+        Assert.Equal(3, subs.LeftDailyActions(EngagementAction.InstaLifePost));
+        for (int i = 0; i < 3; i++) Assert.True(subs.RegisterAction(EngagementAction.InstaLifePost));
+        Assert.False(subs.RegisterAction(EngagementAction.InstaLifePost)); // three posts a day count
+        Assert.Equal(56, subs.SubsEngagement);
+        Assert.True(subs.RegisterAction(EngagementAction.StreamingNotDone, 2f)); // no daily limit
+        Assert.Equal(46, subs.SubsEngagement);
+        Assert.False(subs.RegisterAction(EngagementAction.VideoPublish)); // no row: nothing changes
+        Assert.Equal(46, subs.SubsEngagement);
+
+        // The day ends: actions were done, so only a comment on one of them arrives; the next day starts afresh.
+        int messages = Data.db.USocialPostDB.FillData(p => p.content_type == USocialContent.PrivateMessage).Count;
+        subs.ProcessEndDay();
+        Assert.Equal(46, subs.SubsEngagement);
+        Assert.Equal(messages + 1, Data.db.USocialPostDB.FillData(p => p.content_type == USocialContent.PrivateMessage).Count);
+        Assert.Equal(0, subs.DailyActionsAmount);
+
+        // A day without actions costs engagement, down to zero at most.
+        Data.saveGame.subs_engagement = 2;
+        subs.ProcessEndDay();
+        Assert.Equal(0, subs.SubsEngagement);
+        Assert.NotNull(Data.db.USocialPostDB.GetData(p => p.text == "_subsengagement_comment_nodailyaction_1" && p.youtuber == YoutuberID.Random && p.param2 == Data.youtuber.name));
+    }
+
+    [Fact]
+    public void StreamingRequestsGrowHourlyAndRivalsShareTheAudience()
+    {
+        StreamingManager streaming = Data.streaming;
+        var failed = new Listener();
+        streaming.streamingRequestFailed.AddListener(failed);
+        Data.saveGame.subs_engagement = 50;
+        streaming.hourlyEvent.Broadcast();
+        Assert.Equal(0f, Data.saveGame.streaming_request); // the app is not installed yet
+
+        Data.db.Variable.SetVariable("intro_phone_app_ulive_installed", 1);
+        int hours = 0;
+        while (failed.Heard.Count == 0 && hours++ < 1000)
+        {
+            float before = Data.saveGame.streaming_request;
+            streaming.hourlyEvent.Broadcast();
+            Assert.True(failed.Heard.Count > 0 || Data.saveGame.streaming_request > before);
+        }
+        Assert.Equal(7 * (TimeManager.get.HourDayEnds - TimeManager.get.HourDayStarts), hours); // a channel without followers waits the longest
+        Assert.Equal(0f, Data.saveGame.streaming_request);
+        Assert.Equal(45, Data.subs.SubsEngagement);
+
+        // Rival streamers: the other channels, each with a share of the audience.
+        streaming.CheckStreamersUpdate();
+        var rivals = streaming.GetStreamers();
+        Assert.Equal(Data.db.Channel.FillData(c => c.owner != YoutuberID.you).Count, rivals.Count);
+        Assert.All(rivals, r => Assert.InRange(streaming.GetStreamerAudience(r), 0, streaming.GetTotalAudience()));
+        Assert.Same(rivals, streaming.GetStreamers());
+    }
+
+    [Fact]
+    public void PostsArePublishedWithTheirTrendsAndThePlayersPhotoThroughTheEditor()
+    {
+        var published = new Listener();
+        Data.PostPublishedEvent.AddListener(published);
+        int posts = Data.db.USocialPostDB.Fill().Count;
+        new USocialPost { Locale = new LocaleKey(), Author = YoutuberID.Gigi, Trends = new[] { TrendName.Cats } }.Publish(TimeManager.get.Time);
+        Assert.Equal(posts, Data.db.USocialPostDB.Fill().Count); // no text: nothing is posted
+        Assert.Empty(published.Heard);
+
+        int followers = Data.db.Channel.GetByOwner(YoutuberID.Gigi).followers;
+        new USocialPost { Locale = new LocaleKey { key = "_trend_cats" }, Author = YoutuberID.Gigi, Trends = new[] { TrendName.Cats } }.Publish(TimeManager.get.Time);
+        DB.USocialPostDB gigi = Assert.IsType<USocialPostPublishedEventData>(Assert.Single(published.Heard)).PostDB;
+        Assert.Same(gigi, Data.db.USocialPostDB.GetData(p => p.text == "_trend_cats"));
+        Assert.InRange(gigi.likes, followers > 0 ? (int)(followers * 0.2f) : 50, followers > 0 ? (int)(followers * 0.8f) : 500);
+        Assert.Contains(Data.db.USocialTrend.FillByPost(gigi.id), t => t.trend == TrendName.Cats);
+        Assert.Contains(NotificationManager.get.GetNotifications(NotificationQueueType.NotificationApp), n => n.extra_data == gigi.id.ToString());
+
+        // The player's photo, as the camera leaves it, is described and published in the editor.
+        var photo = new DB.USocialPostDB { youtuber = YoutuberID.you, content_type = USocialContent.Selfie, publish_date = TimeManager.get.Time.Value, viewed = true };
+        Data.db.USocialPostDB.Save(photo);
+        Data.db.TrendData.GetByTrend(TrendName.GalaxyDisco).SetPopularityProgress(3, 0f, 10f);
+        Data.db.TrendData.GetByTrend(TrendName.Cats).SetPopularityProgress(0, 0f, 10f);
+        Data.db.TrendData.GetByTrend(TrendName.Cats).GetVariation().increased_quality = 0;
+        foreach (var trend in new[] { TrendName.GalaxyDisco, TrendName.Cats })
+            Data.db.USocialTrend.Save(new DB.USocialTrend { post = photo.id, trend = trend }, true);
+        Resources.Load<GameStateUIUSocialEditor>("GameStates/GameStateUIUSocialEditor").Data.As<MelroTia.UI.UIUSocialData>().SelectedPost = photo;
+        Data.saveGame.subs_engagement = 50;
+        GameStateManager.get.ChangeGameState("GameStateUIUSocialEditor");
+        Boot.Frames(90, 1f / 60f); // the photo panel, then the description panel with its shortcuts
+        Assert.IsType<MelroTia.UI.UIUSocialEditor>(UIManager.get.currentScreen);
+        InputManager.inputs.UI.TapClick.Trigger(1f);
+        InputManager.inputs.UI.TapClick.Trigger(0f);
+        Boot.Frames(2, 1f / 60f);
+
+        Assert.Equal("GameStateUIUSocial", GameStateManager.get.previousState.name); // back to the feed (whose screen the start does not hold)
+        Assert.Equal(2, published.Heard.Count);
+        Assert.Equal(5 + Data.utubeChannel.followers * 10 / 100 + 10, photo.likes); // the least, a share of the followers, a bonus for the party (cats are out)
+        Assert.False(photo.show_gray_trends);
+        Assert.Equal(52, Data.subs.SubsEngagement);
+        Assert.True(Data.trends.IsUsedTrendToday(TrendName.GalaxyDisco));
+        Assert.Equal("image_" + photo.id, Data.db.TrendData.GetByTrend(TrendName.GalaxyDisco).GetVariation().image_id);
+    }
+}
+
+static class GameEventDataExtensions
+{
+    public static T As<T>(this object data) => Assert.IsType<T>(data);
+}
