@@ -108,7 +108,7 @@ public static partial class BootAssets
         Options(screen);
         var sounds = (UISettingsSounds)panels[1].Panel;
         foreach (var (f, set) in new (string, UnityEngine.Events.UnityAction<float>)[] { ("m_sliderMaster", sounds.UpdateMaster), ("m_sliderMusic", sounds.UpdateMusic), ("m_sliderVFX", sounds.UpdateVFX) })
-            Get<UnityEngine.UI.Slider>(sounds, f).onValueChanged.AddListener(set);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.UI.Slider>(sounds, f).onValueChanged, set);
         return screen;
     }
 

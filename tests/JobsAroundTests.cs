@@ -1,0 +1,322 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using MelroTia;
+using MelroTia.SavedataSystem.Internal;
+using MelroTia.UI;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using Xunit;
+
+// Around the game: new game, saves and settings from the menus, localization, the phone, cheats, error reports, splash and main menu.
+public class JobsAroundTests : IDisposable
+{
+    readonly string folder = Path.Combine(Path.GetTempPath(), "jobs-around-" + Guid.NewGuid().ToString("N"));
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
+    }
+
+    // A new game in free roam (the start's boot), then the player goes on.
+    void NewGame() => Assert.NotEqual(1, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 60, 1f / 60f, quit: false));
+
+    static void Frames(int n, Action first = null) => Boot.Frames(n, 1f / 60f, first);
+
+    static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+
+    // Back to the main menu from the pause menu (confirmed), past the menu's what's-new panel.
+    static UIMainMenu ToMainMenu()
+    {
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowPause));
+        Click(Field<UIButtonBase>(Assert.IsType<UIMobileMenu>(UIManager.get.currentScreen), "m_buttonExitGame"));
+        Frames(600, Confirm);
+        var menu = Find<UIMainMenu>();
+        Assert.True(NorsatixController.Instance.IsInitialized);
+        if (menu.newUpdateInfoGO.gameObject.activeSelf) Frames(30, () => Press(InputManager.inputs.UI.CancelClick));
+        return menu;
+    }
+
+    static void Press(InputAction action)
+    {
+        action.Trigger(1f);
+        action.Trigger(0f);
+    }
+
+    // Yes to the question of the popup on screen.
+    static void Confirm()
+    {
+        var popup = Find<UIAlertPopup>();
+        Assert.True(popup.gameObject.activeSelf);
+        Field<UIButtonBase>(Field<object>(popup, "m_successButton"), "Button").onClick.Invoke();
+    }
+
+    static void Click(UIButtonBase button, int frames = 60) => Frames(frames, () => button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
+
+    [Fact]
+    public void NewGameFromTheMainMenu()
+    {
+        NewGame();
+        string bootId = GameManager.GameId;
+        var menu = ToMainMenu();
+        Assert.False(menu.newUpdateInfoGO.gameObject.activeSelf);
+        Click(menu.but_newgame, 600);
+        Assert.Equal("GameStart", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.True(NorsatixController.Instance.IsInitialized);
+        Assert.NotEqual(bootId, GameManager.GameId);
+        Assert.Equal(31, GameManager.GameId.Length);
+        Assert.Equal(GameManager.GameId, GameManager.LastUsedGamedId);
+        var data = DataManager.get;
+        Assert.NotNull(data.db.SaveGame.GetByID(1));
+        Assert.Equal(data.youtuber.id, data.db.SaveGame.GetByID(1).youtuber);
+        Assert.NotNull(data.utubeChannel);
+        Assert.Contains(data.db.Channel.Fill(), c => c.owner != data.youtuber.id); // the rival channels
+        Assert.NotEmpty(data.db.YoutuberData.Fill()); // what the player has with each character
+        Assert.Equal(new[] { "cloth_pants_basic", "cloth_shirt_basic" }, data.db.Inventory.Fill().Where(i => i.space == InventorySpace.CurrentDressing).Select(i => i.id_item).OrderBy(n => n));
+        Assert.Equal(new[] { "Laugh", "Wow" }, data.db.ReactionUnlocked.GetAllUnlockedReactions().Select(r => r.name).OrderBy(n => n)); // the cards of the start
+        Assert.Equal(GameState.GameStateIdle, GameStateManager.get.currentState.name);
+    }
+
+    [Fact]
+    public void SavedGameIsContinuedListedAndDeletedFromTheMainMenu()
+    {
+        NewGame();
+        string id = GameManager.GameId;
+        DataManager.get.money.SetMoney(4321f);
+        bool? saved = null;
+        DataManager.get.DoAutoSaveGame(ok => saved = ok);
+        Frames(10);
+        Assert.True(saved);
+        var menu = ToMainMenu();
+        Assert.True(menu.but_continue.interactable);
+        Click(menu.but_continue, 600); // the last game played
+        Assert.Equal(id, GameManager.GameId);
+        Assert.Equal(nameof(SceneType.Home_Basic), UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal(4321f, DataManager.get.saveGame.money);
+        menu = ToMainMenu();
+        Click(menu.but_loading);
+        var slot = Assert.Single(menu.loadGamePanel.GetComponentsInChildren<LoadGameSlot>());
+        Assert.Equal("4,321", Field<TMPro.TextMeshProUGUI>(slot, "_textMoney").text);
+        Click(Field<UIButtonBase>(slot, "bttnDelete_keyboard"));
+        Frames(30, Confirm);
+        Assert.False(SaveGamedataManagerBase.get.ExistsAnySavegame());
+        Assert.False(menu.loadGamePanel.gameObject.activeSelf); // no game left to list
+        Assert.False(menu.but_continue.interactable);
+    }
+
+    [Fact]
+    public void LogosTitleAndMainMenuWithoutSignIn()
+    {
+        string root = Boot.FindRoot(AppContext.BaseDirectory);
+        EngineHost.Reset("Splashscreen_logos");
+        (EngineHost.DataFolder, EngineHost.PersistentDataFolder) = (Path.Combine(root, "assets"), folder);
+        (EngineHost.StreamingAssetsFolder, EngineHost.ResourcesFolder) = (Path.Combine(root, "assets", "StreamingAssets"), Path.Combine(root, "assets", "Resources"));
+        var keyboard = InputSystem.AddDevice<Keyboard>();
+        Gamepad gamepad = null;
+        try
+        {
+            BootAssets.Register();
+            BootAssets.Splash();
+            Frames(120); // the logos (no video decoder here: their video ends at once), then the title
+            var title = Find<Splashscreen>();
+            Assert.Equal("Splashscreen", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            var tap = Field<Inputs>(title, "inputs").UI.TapClick;
+            Frames(60, () => { tap.Trigger(1f, keyboard.TryGetChildControl("enter")); tap.Trigger(0f); });
+            Assert.Null(Find<UIMainMenu>()); // no sign-in service: the title does not take the keyboard for the controller
+            Assert.Equal(GameSettings.GameController.Controller, SettingsManager.GameSettings.CurrentController);
+            gamepad = InputSystem.AddDevice<Gamepad>();
+            gamepad.description = new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" }; // as the pad reports itself
+            Frames(600, () => { tap.Trigger(1f, gamepad.aButton); tap.Trigger(0f); });
+            var menu = Find<UIMainMenu>();
+            Assert.True(NorsatixController.Instance.IsInitialized);
+            Assert.Equal("v" + Application.version, menu.versionText.text);
+            Assert.False(menu.but_continue.interactable); // no game saved yet
+            Assert.True(menu.but_newgame.interactable);
+            Assert.True(menu.newUpdateInfoGO.gameObject.activeSelf); // what's new, on the first start of this version
+        }
+        finally
+        {
+            InputSystem.RemoveDevice(keyboard);
+            if (gamepad != null) InputSystem.RemoveDevice(gamepad);
+        }
+    }
+
+    // The game's settings, from the pause menu.
+    static UISettings Settings()
+    {
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowPause));
+        Click(Field<UIButtonBase>(Assert.IsType<UIMobileMenu>(UIManager.get.currentScreen), "m_buttonSettings"));
+        return Assert.IsType<UISettings>(UIManager.get.currentScreen);
+    }
+
+    [Fact]
+    public void LanguageChosenInSettingsTranslatesTextsAndNumbers()
+    {
+        NewGame();
+        var label = new GameObject("Year");
+        label.SetActive(false);
+        var text = label.AddComponent<TMPro.TextMeshProUGUI>();
+        Field<LocaleKey>(label.AddComponent<LocaleTextReplacerTMP>(), "locale").key = "_ui_common_year";
+        Frames(2, () => label.SetActive(true));
+        Assert.Equal("Year", text.text);
+        Assert.Equal("Needs 12,345 subscribers", LocaleManager.getLiteral("_ui_album_card_needs_subs", LocaleManager.formatNumber(12345)));
+        Assert.Equal("1,234.5", LocaleManager.formatNumber(1234.5f, 1));
+        var language = Field<UISlider>(Settings().GetComponentInChildren<UISettingsGameplay>(), "_sliderLanguage");
+        Assert.Equal(0, (int)language.Slider.value);
+        Choose(language, 1); // Español, the second language
+        Frames(2, () => Press(InputManager.inputs.UI.TapClick));
+        Frames(30, Confirm);
+        Assert.Equal("es", LocaleManager.currentLanguage);
+        Frames(2, () => { label.SetActive(false); label.SetActive(true); });
+        Assert.Equal("Año", text.text);
+        Assert.Equal("Necesita 12.345 suscriptores", LocaleManager.getLiteral("_ui_album_card_needs_subs", LocaleManager.formatNumber(12345)));
+        Assert.Equal("1.234,5", LocaleManager.formatNumber(1234.5f, 1));
+        Assert.Equal("Port station", LocaleManager.getLiteral("_ui_common_port_station")); // not translated yet: the English text
+        language = Field<UISlider>(Settings().GetComponentInChildren<UISettingsGameplay>(), "_sliderLanguage");
+        Assert.Equal(1, (int)language.Slider.value); // the settings show the language chosen
+        LocaleManager.ChangeLocaleLanguege("en"); // the language is the process's: back to English for the next tests
+    }
+
+    [Fact]
+    public void CheatsConsoleOnlyForTheDevelopersChannel()
+    {
+        NewGame();
+        var data = DataManager.get;
+        Frames(3, () => Input.SetKey(KeyCode.F12, true));
+        Input.SetKey(KeyCode.F12, false);
+        Assert.Equal(GameState.GameStateIdle, GameStateManager.get.currentState.name); // not for a player's channel
+        data.utubeChannel.name = "DEVCHANNEL";
+        Frames(3, () => Input.SetKey(KeyCode.F12, true));
+        Input.SetKey(KeyCode.F12, false);
+        var cheats = Assert.IsType<UICheats>(UIManager.get.currentScreen);
+        Frames(2, () => cheats.ActivatePanel(0));
+        var boxes = cheats.GetComponentsInChildren<UICheatsBoxNumeric>();
+        var money = boxes.First(b => b.textName.text == "Money");
+        float before = data.saveGame.money;
+        Frames(2, () => { money.inputField.text = "500"; money.rightButton.onClick.Invoke(); });
+        Assert.Equal(before + 500f, data.saveGame.money);
+        Frames(2, () => { money.inputField.text = "42"; money.leftButton.onClick.Invoke(); });
+        Assert.Equal(42f, data.saveGame.money);
+        Frames(2, () => { money.inputField.text = "lots"; money.rightButton.onClick.Invoke(); }); // not a number: nothing
+        Assert.Equal(42f, data.saveGame.money);
+        var subs = boxes.First(b => b.textName.text == "Subs");
+        int followers = data.utubeChannel.followers;
+        Frames(2, () => { subs.inputField.text = "1000"; subs.rightButton.onClick.Invoke(); });
+        Assert.Equal(followers + 1000, data.utubeChannel.followers);
+    }
+
+    [Fact]
+    public void ErrorReportKeepsTheNewestLinesUpToTheFirstException()
+    {
+        Assert.Equal(0, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 10, 1f / 60f, quit: false));
+        var report = ReportLog.instance;
+        Assert.False(report.exception_found);
+        string[] Lines() => Field<CircularBuffer<string>>(report, "logs").ToArray();
+        for (int i = 0; i < 100; i++) Debug.Log("line " + i);
+        Debug.LogWarning("a warning");
+        Assert.Equal(80, Lines().Length);
+        Assert.Equal("Log line 20", Lines()[0]);
+        Assert.Equal("Log line 99", Lines()[^1]); // warnings are left out
+        Debug.LogError("SetDrawRangeToContainCaretPosition failed");
+        Debug.LogException(new InvalidOperationException("known engine fault"));
+        Assert.False(report.exception_found); // a known engine fault in the lines: no report
+        for (int i = 0; i < 80; i++) Debug.Log("more " + i);
+        Debug.LogException(new InvalidOperationException("game fault"));
+        Assert.True(report.exception_found);
+        Assert.Equal(ReportLog.Reason.Exception, report.currentReason);
+        Assert.EndsWith("InvalidOperationException: game fault", Lines()[^2]); // then its stack trace
+        Debug.Log("after");
+        Assert.DoesNotContain("Log after", Lines()); // the report holds the lines up to the exception
+        Frames(5); // sent (no server here: the request fails)
+    }
+
+    [Fact]
+    public void AnalyticsEventsAreSentTogetherUnlessTheGameIsCheated()
+    {
+        NewGame();
+        var pending = (System.Collections.Generic.List<string>)typeof(AnalyticsTracker).GetField("pendingEvents", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        pending?.Clear();
+        AnalyticsTracker.TrackEvent(AnalyticsCategoty.Interaction, "MobileApp", "Profile");
+        AnalyticsTracker.TrackEvent(AnalyticsCategoty.GameProgress, "Week_0001", "Money", 500);
+        pending = (System.Collections.Generic.List<string>)typeof(AnalyticsTracker).GetField("pendingEvents", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        Assert.Equal(new[] { "Interaction,MobileApp,Profile,1", "GameProgress,Week_0001,Money,500" }, pending);
+        AnalyticsTracker.SendAllTrackEvents();
+        Assert.Empty(pending);
+        DataManager.get.saveGame.cheated = true;
+        AnalyticsTracker.TrackEvent(AnalyticsCategoty.Interaction, "MobileApp", "Profile");
+        Assert.Empty(pending);
+    }
+
+    static T Field<T>(object o, string name)
+    {
+        for (var t = o.GetType(); t != null; t = t.BaseType)
+            if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return (T)f.GetValue(o);
+        throw new MissingFieldException(o.GetType().Name, name);
+    }
+
+    // The player's choice on a slider, as the slider control reports it.
+    static void Choose(UISlider slider, int index) => Frames(2, () => slider.Slider.value = index);
+
+    [Fact]
+    public void SettingsFromTheMainMenuAreSavedOrDiscarded()
+    {
+        NewGame();
+        var menu = ToMainMenu();
+        Click(menu.but_settings);
+        var screen = Assert.IsType<UISettings>(UIManager.get.currentScreen);
+        var gameplay = screen.GetComponentInChildren<UISettingsGameplay>(true);
+        var settings = SettingsManager.GameSettings;
+        Assert.Equal(GameSettings.TextSpeed.Normal, settings.CurrentTextSpeed);
+        Assert.Equal("8:30pm", GameDateTime.GetHourString(20.5f));
+        Choose(Field<UISlider>(gameplay, "_sliderTextSpeed"), (int)GameSettings.TextSpeed.Fast);
+        Choose(Field<UISlider>(gameplay, "_sliderFormatHour"), (int)GameSettings.FormatHour.Format24h);
+        Frames(2, () => Press(InputManager.inputs.UI.TapClick)); // save: asks first
+        Frames(30, Confirm);
+        Assert.Equal("GameStateUIMainMenu", GameStateManager.get.currentState.name);
+        Assert.Equal(GameSettings.TextSpeed.Fast, settings.CurrentTextSpeed);
+        Assert.Equal(0.5f, settings.TextMultiplier);
+        Assert.Equal("20:30", GameDateTime.GetHourString(20.5f));
+        Assert.Contains("Settings_TextSpeed\t2", File.ReadAllText(Path.Combine(folder, "PlayerPrefs.txt")));
+        Click(Assert.IsType<UIMainMenu>(UIManager.get.currentScreen).but_settings); // the menu shown anew
+        var sounds = UIManager.get.currentScreen.GetComponentInChildren<UISettingsSounds>(true);
+        Frames(2, () => Field<UnityEngine.UI.Slider>(sounds, "m_sliderMaster").value = 0.25f);
+        Assert.Equal(0.25f, SoundManager.get.GeneralVolume); // heard at once
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel)); // left without saving
+        Assert.Equal("GameStateUIMainMenu", GameStateManager.get.currentState.name);
+        Assert.Equal(1f, SoundManager.get.GeneralVolume);
+    }
+
+    // The phone's app of the given state, opened from the phone's menu.
+    static UIScreen App(string state)
+    {
+        var menu = Field<UIMobileMenuPanel>(Assert.IsType<UIMobile>(UIManager.get.currentScreen), "m_menuPanel");
+        Click(Field<MobileButtonData[]>(menu, "_buttons").First(b => b.GameStateUI == state).Button);
+        Assert.Equal(state, GameStateManager.get.currentState.name);
+        return UIManager.get.currentScreen;
+    }
+
+    [Fact]
+    public void PhoneShowsProfileCardCollectionAndContacts()
+    {
+        NewGame();
+        var data = DataManager.get;
+        data.db.Variable.SetVariable("intro_first_edition_complete", 1); // past the intro, the phone is in hand
+        data.utubeChannel.AddFollowers(1234);
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        var panel = App("GameStateUIProfile").GetComponentInChildren<UIProfilePlayerPanel>();
+        Assert.Equal(data.youtuber.name, Field<TMPro.TextMeshProUGUI>(panel, "m_name").text);
+        Assert.Equal(data.utubeChannel.followers.ToString(), Field<TMPro.TextMeshProUGUI>(panel, "m_followers").text);
+        Frames(30, () => Press(InputManager.inputs.UI.CancelClick)); // back to the phone
+        var cards = App("GameStateUIReactionsDeck").GetComponentsInChildren<UIDeckCard>().Where(c => c.Reaction != null).ToList();
+        Assert.Equal(new[] { "Laugh", "Wow", "Cry" }, cards.Select(c => c.Reaction.name)); // start, middle and end cards, in that order
+        Assert.Equal("Laugh", Field<TMPro.TextMeshProUGUI>(cards[0], "name").text);
+        Assert.Equal("Needs 1,000 subscribers", Field<TMPro.TextMeshProUGUI>(cards[2], "requeriments").text); // still locked
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        var friends = (UIFriendsList)App("GameStateUIFriendsList");
+        var contacts = data.relations.GetContactsList().Where(y => y.id != YoutuberID.Kathia && y.relation_level >= y.min_level_visibility).Select(y => y.id);
+        Assert.NotEmpty(contacts);
+        Assert.Equal(contacts, friends.GetComponentsInChildren<UIFriendsListBox>().Select(b => b.youtuber.id));
+    }
+}
