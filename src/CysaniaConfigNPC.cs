@@ -24,14 +24,14 @@ public class CysaniaConfigNPC
     public float emotionWaitTime;
 
     /// <summary>
-    /// Stays -1 until Play locks an NPC. UnlockNPC does nothing while this is not positive.
+    /// Stays -1 until Play locks an NPC. UnlockNPC does nothing while it is -1.
     /// </summary>
     int idController = -1;
 
     public void UnlockNPC()
     {
         // None and the player are never locked by Play, so they are skipped here.
-        if (npc != YoutuberID.None && npc != YoutuberID.you && idController > 0)
+        if (npc != YoutuberID.None && npc != YoutuberID.you && idController != -1)
         {
             var npcTemp = ManagerSingleton<NPCManager>.@get.GetStoryNPCByID(npc);
             if (npcTemp != null)

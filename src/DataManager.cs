@@ -696,7 +696,7 @@ public class DataManager : ManagerSingleton<DataManager>, IGameEventListener
         }
         if (saveGame.current_town != HomeTownFlag) {
             changeHouseStreet.Broadcast();
-            ScenePaths.get.LockOtherHomePaths(saveGame.current_town);
+            ScenePaths.get.LockOtherHomePaths(HomeTownFlag);
         }
         if (saveGame.house_level != HomeUpgradeFlag)
             houseUpgrade.Broadcast();

@@ -595,7 +595,7 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
     private void SaveStats()
     {
         // update trends
-        ManagerSingleton<DataManager>.Get.trends.UsedDailyTrends(ManagerSingleton<DataManager>.Get.streaming.streamTrends);
+        ManagerSingleton<DataManager>.Get.trends.UsedDailyTrends(streamTrends);
 
         // update item use data
         foreach (var item in ManagerSingleton<DataManager>.Get.streaming.videoCreator.data.selectedItems)
@@ -873,11 +873,11 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
         }
         else if (result == ChatLogType.Bad)
         {
-            noBadComments++;
+            noDonations++;
         }
         else
         {
-            noDonations++;
+            noBadComments++;
         }
 
         return result;

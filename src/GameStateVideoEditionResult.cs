@@ -226,7 +226,7 @@ public class GameStateVideoEditionResult : GameStateUIGeneric
                     if (trackAsset.name.CompareTo("Signal Track Zoom") == 0) {
                         _director.SetGenericBinding(trackAsset, timelineReferences.signalReceiver);
                         int c = trackAsset.GetMarkerCount();
-                        for (int i = 0; i < c - 1; i++) {
+                        for (int i = 0; i < c; i++) {
                             IMarker p = trackAsset.GetMarker(i);
                             float d = i + 1 < c ? (float)trackAsset.GetMarker(i + 1).time : (float)timelineAsset.duration;
                             timelineReferences.SetZoomDuration(d - (float)p.time);

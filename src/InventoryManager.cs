@@ -161,7 +161,7 @@ public class InventoryManager : IGameEventListener
 
 	private void SetWBPartObsolescence(List<Item> items, List<DB.Inventory> listInv)
 	{
-		float now = ManagerSingleton<TimeManager>.Instance.Time.Value;
+		float now = ManagerSingleton<DataManager>.Instance.saveGame.time;
 		
 		for (int i = 0; i < listInv.Count; i++)
 		{

@@ -32,7 +32,7 @@ public class Recipe
 
                 foreach (TrendName itemTrendName in ci.Item.Trends)
                 { 
-                    ingredientScore += ingredient.EvaluateTrendScore(bestIngredientScore, itemTrendName);
+                    ingredientScore = ingredient.EvaluateTrendScore(bestIngredientScore, itemTrendName);
                 }
 
 

@@ -215,6 +215,9 @@ public class SocialRelationsManager : IGameEventListener
             delayedHSYoutubers[i].ModifyRelationLevel(delayedHSYoutuberRelationLevel[i]);
             delayedHeartScenesEvents[i].Broadcast();
         }
+        delayedHeartScenesEvents.Clear();
+        delayedHSYoutubers.Clear();
+        delayedHSYoutuberRelationLevel.Clear();
     }
 
 	public void SendSocialInteractionEvent(YoutuberID youtuber, SocialInteraction interaction)

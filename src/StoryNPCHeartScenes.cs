@@ -64,7 +64,7 @@ public class StoryNPCHeartScenes : MonoBehaviour
                         if (item != null)
                         {
                             ManagerSingleton<DataManager>.Instance.inventory.AddItem(item, 1, InventorySpace.Ordered);
-                            ManagerSingleton<DataManager>.Instance.inventory.SetObsolescence(item, InventorySpace.WorkbenchComputer);
+                            ManagerSingleton<DataManager>.Instance.inventory.SetObsolescence(item, InventorySpace.Ordered);
                             if (sendWithNote)
                             {
                                 string _title = titleMessage.key;

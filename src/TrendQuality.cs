@@ -33,7 +33,7 @@ public class TrendQuality
 
         if(startTime == StartQualityChange.Tomorrow)
         {
-            timeLaunch = Mathf.Ceil(timeLaunch);
+            timeLaunch += 1;
         }
 
         var trendData = ManagerSingleton<DataManager>.get.db.TrendData.GetByTrend(trend);

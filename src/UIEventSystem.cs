@@ -106,7 +106,6 @@ public class UIEventSystem : MonoBehaviour
 		{
 			module.point = InputActionReference.Create(InputManager.inputs.UI.Point);
 		}
-		module.point = InputActionReference.Create(InputManager.inputs.UI.Point);
 	}
 
 	/// <summary>

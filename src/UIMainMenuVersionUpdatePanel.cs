@@ -118,6 +118,7 @@ public class UIMainMenuVersionUpdatePanel : MonoBehaviour
     private void OnDisable()
     {
         StopCoroutine(_refreshButtonCoroutine);
+        if (InputManager.get == null) return;
         InputManager.get.RemoveInputAction(InputManager.inputs.UI.DpadRight, OnShortCutRight);
         InputManager.get.RemoveInputAction(InputManager.inputs.UI.DPadLeft, OnShortCutLeft);
     }

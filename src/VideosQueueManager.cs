@@ -199,13 +199,13 @@ public class VideosQueueManager
 
 
     /// <summary>
-    /// Only the bracket that holds the current view count is checked, so at most one milestone
+    /// Only the bracket that holds the views before this update is checked, so at most one milestone
     /// fires per call. For example, 900 views plus a delta of 200000 announces only 1000, and 5000
     /// plus 6000 announces 10000. At 1000000 views or more, nothing is announced.
     /// </summary>
     void CheckNotificationsUpdate(Video video, VideoDataChanges changes)
     {
-	    var viewsToStartCounting = video.views;            
+	    var viewsToStartCounting = video.views - changes.viewsDelta;            
 	    
 	    if( viewsToStartCounting < 1000)
 	    {

@@ -34,6 +34,7 @@ public static partial class BootAssets
             Set(m, "_uiHUDPrefab", HUD());
             Set(m, "_prefabUICamera", Prefab<Camera>("UICamera"));
             Popups(m);
+            Monitor(m);
         }),
         Manager<InputManager>(m => Set(m, "gameSettings", settings)),
         Manager<IconsManager>(m => // blank art: each sprite atlas holds one blank sprite
@@ -49,7 +50,7 @@ public static partial class BootAssets
             JsonUtility.FromJsonOverwrite("""{"energyExhaustValue": 20, "energyMax": 200, "energyBase": 100, "energyRecover": 2, "energyRecoverExhaust": 1}""", m.energy); // a new game's energy
             Relations(m.relations);
             Trends(m.trends);
-            Streaming(m.streaming);
+            Streaming(m);
             Network(m.network);
         }),
         Manager<SceneManager>(),
@@ -62,6 +63,7 @@ public static partial class BootAssets
         {
             m.playerPrefabFemale = m.playerPrefabMale = Player();
             Set(m, "dronPrefab", Drone());
+            m.trendActivePointPrefab = TrendPoint();
         }),
         Manager<PlayerManager>(m => Set(m, "animatorControllerFemale", Set(m, "animatorControllerMale", new RuntimeAnimatorController { name = "Player" }))),
         Manager<GameStateManager>(m => Set(m, "InitialGameState", InitialState)),
@@ -100,6 +102,7 @@ public static partial class BootAssets
         Minigames();
         People();
         Creating();
+        Streams();
         SocialEditor();
         Around();
         Set(Resources.Load<GameStateIdle>("GameStates/GameStateIdle"), "animationIdleBreaks", new List<AnimationDefinition> { new AnimationDefinition { animator = new RuntimeAnimatorController { name = "IdleBreaks" }, animation = "IdleBreak" } });
@@ -109,7 +112,7 @@ public static partial class BootAssets
         Home();
     }
 
-    // The first scene: its config, the main camera, the player's spawn point and the Loader; each game scene loaded later holds the same.
+    // The first scene: its config, the main camera and its virtual cameras (following the player, an interaction's), the player's spawn point and the Loader; each game scene loaded later holds the same.
     public static void CreateScene()
     {
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += SceneLoaded;
@@ -129,6 +132,9 @@ public static partial class BootAssets
         var cameras = new GameObject("CameraManager").AddComponent<CameraManager>();
         cameras.camera = camera;
         cameras.cameras.Add(CameraType.FollowCam, new GameObject("FollowCam").AddComponent<CinemachineVirtualCamera>());
+        var action = new GameObject("ActionCam").AddComponent<CinemachineVirtualCamera>(); // an interaction's view, behind the player
+        action.gameObject.AddComponent<CinemachineTransposer>().m_FollowOffset = new Vector3(0f, 1.5f, -3f);
+        cameras.cameras.Add(CameraType.ActionCam, action);
         var anchor = new GameObject("PlayerStart").AddComponent<WalkPoint>();
         anchor.defaultAnchor = true;
         new GameObject("Loader").AddComponent<Loader>();

@@ -1,6 +1,6 @@
 // The assets of making videos as the project holds them: the recording's video data and item selection, shared by the capture states,
-// the capture camera, the drone's memory of projects, the video editor's data, the published video's result (its cutscene state) and
-// the photo mode's movement limit.
+// the capture camera, the drone's memory of projects, the video editor's data, the published video's result (its cutscene state and its
+// screen on the monitor, which the UI manager's monitor view shows) and the photo mode's movement limit.
 using MelroTia.UI;
 using UnityEngine;
 
@@ -26,9 +26,23 @@ public static partial class BootAssets
         var result = Asset<UIVideoResultData>(nameof(UIVideoResultData));
         Resources.Load<GameStateVideoEditionResult>("GameStates/GameStateVideoEditionResult").Data = result;
         State<GameStateVideoEditionResult>("GameStatePublishVideo", s => s.Data = result);
+        var reaction = Screen<UIVideoReaction>(); // the published video's upload and likes, on the computer's monitor
+        (reaction.StartDelay, reaction.UploadBarTime, reaction.LikesTime) = (0.5f, 2f, 3f);
+        foreach (var n in new[] { "GameStateVideoEditionResult", "GameStatePublishVideo" }) Set(Resources.Load<GameStateVideoEditionResult>("GameStates/" + n), "monitorScreenUI", reaction);
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUICharCreation").EnableCancel = false; // a new character is not cancelled
         var photo = Resources.Load<GameStateTakePhoto>("GameStates/GameStateTakePhoto");
         UI(photo, null);
         Set(photo, "_prefabMovementLimit", EngineHost.CreatePrefab("PhotoMovementLimit"));
+    }
+
+    // The UI manager's monitor view, off until a screen shows on a monitor: its camera renders the screen to the texture the monitors show.
+    static void Monitor(UIManager m)
+    {
+        var monitor = m.monitorScreens;
+        monitor.screenTexture = new RenderTexture(512, 288, 16) { name = "MonitorScreen" };
+        monitor.screenContentMaterial = new Material(Shader.Find("Unlit/Texture")) { name = "MonitorScreen", mainTexture = monitor.screenTexture };
+        monitor.monitorRender = EngineHost.CreatePrefab("MonitorRender", m.transform);
+        EngineHost.CreatePrefab("MonitorCamera", monitor.monitorRender.transform).AddComponent<Camera>().targetTexture = monitor.screenTexture;
+        monitor.monitorRender.SetActive(false);
     }
 }

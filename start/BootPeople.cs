@@ -40,7 +40,7 @@ public static partial class BootAssets
         model.AddComponent<RandomNPCDefinition>().eSex = ESex.Female;
         model.AddComponent<Animator>();
         model.AddComponent<IkControl>();
-        model.AddComponent<HooksManager>();
+        Hooks(model);
         model.AddComponent<CharacterItemsPicker>();
         return model;
     }
@@ -56,7 +56,7 @@ public static partial class BootAssets
     }
 
     // NPCManager.storyNPCs: one prefab per story character of the data.
-    static List<StoryNPCController> StoryNPCs() => new[] { YoutuberID.Blair, YoutuberID.Gigi }.Select(StoryNPC).ToList();
+    static List<StoryNPCController> StoryNPCs() => new[] { YoutuberID.Blair, YoutuberID.Gigi, YoutuberID.Ziggy }.Select(StoryNPC).ToList();
 
     // The character, its walking and its relation parts on the root, the model (animator, customizer, hooks) as its first child.
     static StoryNPCController StoryNPC(YoutuberID id)
@@ -88,7 +88,7 @@ public static partial class BootAssets
         model.AddComponent<Animator>();
         model.AddComponent<IkControl>();
         model.AddComponent<PlayerCustomizer>();
-        model.AddComponent<HooksManager>();
+        Hooks(model);
         model.AddComponent<CharacterItemsPicker>();
         model.AddComponent<PlayerVisibility>(); // on the model, as the character portraits copy it with its animator and hooks
         return c;

@@ -1,9 +1,10 @@
-// Trends, streaming and the social app as the project's assets hold them: the random-NPC trend of the day, week curves of calendar trends, popularity colours, streaming curves, the post editor screen.
+// Trends, streaming and the social app as the project's assets hold them: the random-NPC trend of the day, week curves of calendar trends, the point a discovered trend shows, popularity colours, streaming curves, the IRL stream and its screens, the post editor screen.
 using System.Collections.Generic;
 using System.Linq;
 using MelroTia.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class BootAssets
 {
@@ -20,15 +21,81 @@ public static partial class BootAssets
         EngineHost.RegisterResource("TrendPopularityCurves/ArmoredNucleus", launch);
     }
 
+    // The point a discovered trend shows by the player: an interest object with a marker, gone once that trend is captured (popular or gray).
+    static TrendActivePoint TrendPoint()
+    {
+        var point = Prefab<TrendActivePoint>("TrendActivePoint");
+        Set(point, "interestObject", point.gameObject.AddComponent<InterestObject>());
+        EngineHost.CreatePrefab("Marker", point.transform).AddComponent<MeshRenderer>();
+        foreach (var e in new[] { "dailyTrendCaptureEvent", "dailyGrayTrendCaptureEvent" })
+        {
+            var listener = point.gameObject.AddComponent<GameEventListener>();
+            Set(listener, "_event", Asset<TrendEvent>(EventName(e, typeof(TrendEvent))));
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(Set(listener, "_response", new UnityEventWithData()), point.CheckAndDestroy);
+        }
+        return point;
+    }
+
     // The colours of the six popularities, from gray to red.
     static TrendingColors[] TrendColors() => new[] { Color.gray, Color.white, Color.cyan, Color.green, Color.yellow, Color.red }
         .Select(c => new TrendingColors { color1 = c, color2 = c, color3 = c }).ToArray();
 
-    // The streaming balance's curves: the audience over the day (highest at night) and the viewers over a stream.
-    static void Streaming(StreamingManager s)
+    // The streaming balance's curves: the audience over the day (highest at night) and the viewers over a stream; the DataManager's
+    // video creator, which keeps a stream's clips, with its capture camera.
+    static void Streaming(DataManager m)
     {
+        var s = m.streaming;
         s.AudienceIndexCurve = new AnimationCurve(new Keyframe(0f, 0.3f), new Keyframe(0.3f, 0.1f), new Keyframe(0.6f, 0.5f), new Keyframe(0.9f, 1f), new Keyframe(1f, 0.3f));
         s.viewersCurve = new AnimationCurve(new Keyframe(0f, 0.2f), new Keyframe(0.5f, 0.8f), new Keyframe(1f, 1f));
+        s.videoCreator = Child<StreamingVideoCreator>(m, "StreamingVideoCreator");
+        Set(s.videoCreator, "captureCameraPrefab", Prefab<Camera>("StreamingCaptureCamera"));
+    }
+
+    // The IRL stream: its screenplay (an emoji for each arrow, 5 of each to fill; the completed emojis' score levels it up), the drone's
+    // preparation screen, and the stream's HUD: the emoji scores with their pulsation zones and tracks, the chat's combo box (an arrow
+    // icon for each emoji) and comment, the rival streamers' ranking, listening to the streaming events; the result screen. Art is blank.
+    static void Streams()
+    {
+        var emojis = new[] { "Fun", "Love", "Wow", "Laugh" }.Select(n => Asset<Emoji>(n)).ToArray();
+        var irl = Asset<Screenplay>("StreamIRL");
+        (irl.channelType, irl.channelMode, irl.trend, irl.screenplayName) = (ChannelType.ulive, ChannelMode.JustChatting, TrendName.IRL, new LocaleKey { key = "_screenplay_stream_irl" });
+        irl.levels = Enumerable.Range(1, 2).Select(l => new ScreenplayLevel { level = l, energyCost = 10, numRequiredScore = l == 1 ? 0 : 20,
+            emojisAmount = emojis.Select(e => new EmojiAmount(e, 5)).ToArray(), subsEngagement = new SubsEngageIncrement() }).ToList();
+        EngineHost.RegisterResource("Screenplays/" + irl.name, irl);
+        Set(Resources.Load<GameStateStremable>("GameStates/GameStateStremableIRL"), "screenplays", new List<Screenplay> { irl });
+        var prepare = Resources.Load<GameStatePrepareStream>("GameStates/GameStatePrepareStream");
+        var drone = Screen<UICaptureVideo>();
+        drone.videoData = prepare.videoData;
+        var panel = Events(drone.m_preparationPanel);
+        Set(panel, "videoData", prepare.videoData);
+        Set(panel, "selectionData", prepare.selectionData);
+        Set(panel, "m_preparationButton", Parts(Prefab<UIScreenplayInfoPanel>("ScreenplayButton"), 0).gameObject);
+        var scroll = Get<UICommonScrollRect_keyboard>(panel, "uiCommonScrollRect_Keyboard");
+        Get<ScrollRect>(scroll, "scrollRect").content = Child<RectTransform>(scroll, "Content");
+        foreach (var button in new[] { "bttnBack", "bttnNext" }) Get<Button>(scroll, button).targetGraphic = Get<Button>(scroll, button).gameObject.AddComponent<Image>();
+        Set(prepare, "iuDronPrefab", drone);
+        var hud = Screen<UIStreaming>();
+        Set(hud, "emojiScores", emojis.Select(e => Parts(Child<UIEmojiScore>(hud, e.name), 1)).ToList());
+        Set(hud, "pulsationZones", emojis.Select(e => Parts(Child<UIStreamingPulsationZone>(hud, e.name + "Zone"), 0)).ToList());
+        Set(hud, "pulsationTracks", emojis.Select(e => Child<Image>(hud, e.name + "Track")).ToList());
+        var box = Get<UIStreamingPulsationBox>(hud, "m_pulsationBox");
+        Set(box, "gamepadIcons", emojis.Select(e => Child<Image>(box, e.name + "Icon")).ToList());
+        Set(box, "gamepadSprites", emojis.Select(e => new Sprite { name = e.name }).ToList());
+        Get<GameObject>(hud, "m_comboBufferBox").AddComponent<Animator>();
+        Set(hud.activeStreamers, "prefab", Parts(Prefab<RectTransform>("StreamerBox").gameObject.AddComponent<UIStreamingSliderBox>(), 0));
+        foreach (var (e, call) in new (string, UnityEngine.Events.UnityAction<GameEventData>)[] { ("OnDisplayNewStreamingCommentEvent", hud.OnDisplayNewStreamingComment),
+            ("OnUpdateViewersEvent", hud.OnUpdateViewers), ("ResumeStreamingEvent", hud.ResumeStreaming) })
+        {
+            var listener = Child<GameEventListener>(hud, e);
+            Set(listener, "_event", Asset<GenericEvent>(EventName(e, typeof(GameEvent))));
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(Set(listener, "_response", new UnityEventWithData()), call);
+        }
+        var stream = Resources.Load<GameStateChannelStream>("GameStates/GameStateChannelStream");
+        stream.streamingHUDPrefab = hud;
+        Set(stream, "videoData", prepare.videoData);
+        var result = Resources.Load<GameStateStreamingResultScreen>("GameStates/GameStateStreamingResultScreen");
+        UI(result, Asset<UIStreamingResultData>(nameof(UIStreamingResultData)));
+        result.LaunchScreen = Screen<UIScreen>();
     }
 
     // The social app's editor: the photo just taken, its trends, its description and the publish shortcut (a shortcut button prefab). Art is blank.

@@ -122,10 +122,18 @@ public static partial class BootAssets
         m.defaultAmbientAudios = Audios("DefaultAmbient", Audio("rain", 30f, true), Audio("storm", 30f, true));
     }
 
-    // The model's hooks (head, hands, mouth, the slots items hang from); an equipped item goes under the first child of its slot.
+    // The model's rig (the bones its hooks find by name) and hooks (head and mouth on the head bone, the hands on theirs, the slots items
+    // hang from); an equipped item goes under the first child of its slot.
     static void Hooks(GameObject model)
     {
-        var hooks = Parts(model.AddComponent<HooksManager>(), 0);
+        Transform Bone(string name, Transform parent) => EngineHost.CreatePrefab(name, parent).transform;
+        var pelvis = Bone("Bip001 Pelvis", Bone("Bip001", model.transform));
+        foreach (var foot in new[] { "Bip001 L Foot", "Bip001 R Foot" }) Bone(foot, pelvis);
+        var spine = Bone("Bip001 Spine2", pelvis);
+        var head = Bone("Bip001 Head", spine);
+        var hooks = model.AddComponent<HooksManager>();
+        (hooks.head, hooks.mouth, hooks.handL, hooks.handR) = (Bone("Head", head), Bone("Mouth", head), Bone("HandL", Bone("Bip001 L Hand", spine)), Bone("HandR", Bone("Bip001 R Hand", spine)));
+        Parts(hooks, 0);
         EngineHost.CreatePrefab("Anchor", hooks.itemEquippedTransform);
     }
 

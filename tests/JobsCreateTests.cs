@@ -167,14 +167,12 @@ public class JobsCreateTests : IDisposable
         return video;
     }
 
-    // The published video's result at the computer: its screens, and the player sitting there, whose cutscene director holds the
+    // The published video's result at the computer: its screen, and the player sitting there, whose cutscene director holds the
     // result timelines (bad, normal, good).
     static void AtTheComputer()
     {
         var publish = GameStateManager.get.GetGameState<GameStateVideoEditionResult>("GameStatePublishVideo");
         publish.LaunchScreen = Part<UIVideoResult>();
-        Set(publish, "monitorScreenUI", Part<UIScreen>());
-        UIManager.get.monitorScreens.monitorRender = new GameObject("MonitorRender"); // the UI manager's monitor view
         var pc = new GameObject("WorkbenchPC").AddComponent<PositionAnchor>();
         pc.gameObject.AddComponent<UnityEngine.Playables.PlayableDirector>().gameObject.AddComponent<TimelineReferences>().timelines =
             Enumerable.Range(0, 3).Select(_ => ScriptableObject.CreateInstance<UnityEngine.Timeline.TimelineAsset>()).ToList();
@@ -187,7 +185,6 @@ public class JobsCreateTests : IDisposable
     {
         NewGame();
         var states = GameStateManager.get;
-        Get<PopupPrefabsDictionary>(UIManager.get.popups, "popupsList")[PopupType.UIConfirm] = Part<UIAlertPopup>();
 
         // Registration: the player's name, a random channel name and the birthday.
         var register = Part<UICharRegister>();

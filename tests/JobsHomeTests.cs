@@ -213,7 +213,6 @@ public class JobsHomeTests : IDisposable
             var anchor = new GameObject("Anchor").transform;
             anchor.SetParent(stand.transform);
             Set(stand, "itemAnchor", anchor);
-            Set(stand, "ActionCamera", false);
             return stand;
         }).ToArray();
         var behaviour = go.AddComponent<StoreBehaviour>();
@@ -229,9 +228,6 @@ public class JobsHomeTests : IDisposable
         var info = Assert.IsType<UIItemInfo>(UIManager.get.popups.GetPopup(PopupType.UIItemInfo));
         Assert.True(info.IsThis(stand.GetComponentInChildren<Item>()));
 
-        // The player picks the bought item up to the spine of the body rig, which the body part prefab holds; the start's player has none yet.
-        var hooks = PlayerManager.get.Player.GetComponentInChildren<HooksManager>();
-        if (hooks.Spine2_bone == null) hooks.Spine2_bone = new GameObject("Bip001 Spine2").transform;
         float money = Data.money.GetMoney();
         stand.OnExecute();
         Assert.Equal("GameStateUIDialogue", GameStateManager.get.currentState.name);
@@ -310,8 +306,6 @@ public class JobsHomeTests : IDisposable
         Assert.Equal(GameState.GameStateIdle, GameStateManager.get.currentState.name);
 
         // The city hall's upgrade screen: confirmed, the next house level is paid for; the house is that level from the next day on.
-        var popups = Field<SerializableDictionary<PopupType, UIPopup>>(UIManager.get.popups, "popupsList");
-        popups[PopupType.UIConfirm] = Ui<UIAlertPopup>();
         GameStateManager.get.GetGameState<GameStateUIGeneric>("GameStateUIUpgradeHome").LaunchScreen = Ui<UIUpgradeHome>();
         Data.money.SetMoney(15000f);
         new GameObject("CityHall").AddComponent<CityHallOptions>().UpgradeHome();

@@ -606,18 +606,11 @@ public class JobsProgressTests : IDisposable
         Assert.Equal(1, DataManager.get.db.Inventory.GetData(i => i.id_item == "spray_red" && i.space == InventorySpace.Bag).amount);
     }
 
-    // The beach dancer joins the story NPCs the start's NPC manager spawns.
-    static void Ziggy()
-    {
-        var controller = Resources.Load<GameObject>("NorsatixController").GetComponent<NorsatixController>();
-        Get<List<ManagerBase>>(controller, "managers").OfType<NPCManager>().Single().storyNPCs.Add((StoryNPCController)typeof(BootAssets).GetMethod("StoryNPC", Hidden).Invoke(null, new object[] { YoutuberID.Ziggy }));
-    }
-
     // The beach dance: each round the dancer shows a sequence one step longer, which the player repeats; the last round won wins, a wrong step loses.
     [Fact]
     public void BeachDanceIsWonByRepeatingEachLongerSequenceAndLostByAWrongStep()
     {
-        Start(Ziggy);
+        Start();
         new GameObject("Port_DanceFloor").AddComponent<WalkPoint>();
         var pad = new Dictionary<Dance.ArrowType, InputAction> { [Dance.ArrowType.UP] = InputManager.inputs.UI.DPAdUp,
             [Dance.ArrowType.DOWN] = InputManager.inputs.UI.DPadDown, [Dance.ArrowType.LEFT] = InputManager.inputs.UI.DPadLeft, [Dance.ArrowType.RIGHT] = InputManager.inputs.UI.DpadRight };

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using MelroTia;
 using UnityEngine;
@@ -45,7 +46,8 @@ public class JobsTrendsTests : IDisposable
         Assert.Contains(Data.saveGame.todayRandomNPCScene, new[] { SceneType.Street_CityCenter, SceneType.Street_CityHall, SceneType.Street_CityPort });
         Assert.InRange(Data.db.TrendData.GetByTrend(today).GetPopularity(), 1, 5);
         Assert.Equal(posts + 1, Data.db.USocialPostDB.Fill().Count);
-        DB.USocialPostDB post = Data.db.USocialPostDB.GetData(p => p.text == "_instalife_randomnpc_trend");
+        // The newest: the boot may have posted an earlier NPC trend already.
+        DB.USocialPostDB post = Data.db.USocialPostDB.Fill().FindAll(p => p.text == "_instalife_randomnpc_trend").MaxBy(p => p.id);
         Assert.Equal(USocialContent.Selfie, post.content_type);
         Assert.Equal("{trend:" + today + "}", post.param1);
         Assert.Contains(Data.db.USocialTrend.FillByPost(post.id), t => t.trend == today);

@@ -1139,7 +1139,7 @@ namespace DB
         /// <summary>
         /// Sets the level to newLevel clamped to min_relationship..max_relationship and returns
         /// true only if the level actually changed. With activateHSNextDay, an in-range level is
-        /// not applied; the current level goes to DelayHeartSceneActiation instead. An out-of-range
+        /// not applied; it goes to DelayHeartSceneActiation instead. An out-of-range
         /// level is still clamped.
         /// </summary>
         public bool ModifyRelationLevel(SocialRelationLevel newLevel, bool activateHSNextDay = false)
@@ -1205,8 +1205,8 @@ namespace DB
             else if (activateHSNextDay)
             {
                 // Reached when the level did not change and activateHSNextDay was passed; the
-                // current level is handed on for the delayed heart scene.
-                DataManager.get.relations.DelayHeartSceneActiation(id, relation_level);
+                // requested level is handed on for the delayed heart scene.
+                DataManager.get.relations.DelayHeartSceneActiation(id, newLevel);
             }
             return false;
         }

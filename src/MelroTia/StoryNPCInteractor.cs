@@ -67,7 +67,7 @@ namespace MelroTia
 
 				direction = npcPos - playerPos;
 				actualTargetDiff = direction.normalized * -_desiredDistance;
-				actualTarget = npcPos - actualTargetDiff;
+				actualTarget = npcPos + actualTargetDiff;
 				actualTarget.y = playerPos.y;
 
 				lookRotation = GetDesiredRotation(actualTarget, npcPos);

@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DB;
+using MelroTia.UI;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using Xunit;
+
+// A live stream in a booted new game: from the streaming shortcut through the drone's screenplays and the combo minigame to its result.
+public class JobsStreamTests : IDisposable
+{
+    readonly string folder = Path.Combine(Path.GetTempPath(), "stream-tests-" + Guid.NewGuid().ToString("N"));
+
+    public JobsStreamTests() => Assert.NotEqual(1, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 10, 1f / 60f));
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
+    }
+
+    static DataManager Data => DataManager.get;
+    static string State => GameStateManager.get.currentState.name;
+
+    static T Get<T>(object o, string field)
+    {
+        for (var t = o.GetType(); t != null; t = t.BaseType)
+            if (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return (T)f.GetValue(o);
+        throw new MissingFieldException(o.GetType().Name, field);
+    }
+
+    static void Press(InputAction action)
+    {
+        action.Trigger(1f);
+        action.Trigger(0f);
+    }
+
+    // The player may stream (the story's live-streaming intro, the drone and its streaming feature, the IRL screenplay) and is asked to.
+    static void ReadyToStream()
+    {
+        Boot.Frames(60, 1f / 60f); // the loading screen goes
+        Data.db.Variable.SetVariable("intro_interactives_live_streaming_enabled", 1);
+        Data.db.Variable.SetVariable("intro_energy_consume_enabled", 1);
+        Inventory.LoadItemPrefab("drone_basic", Data.drone.InstallDrone);
+        Boot.Frames(1, 1f / 60f);
+        Data.drone.SpawnAndRefreshDrone();
+        Data.db.DroneFeatureUnlocked.Save(new DroneFeatureUnlocked { value = DroneFeature.Streaming });
+        Data.db.ScreenplayDiscovery.Discover("StreamIRL");
+        Data.saveGame.streaming_request = 60f;
+        Data.saveGame.subs_engagement = 50;
+        Boot.Frames(3, 1f / 60f);
+    }
+
+    // The streaming shortcut, then the drone's screenplay: the stream's HUD.
+    static UIStreaming GoLive()
+    {
+        Press(InputManager.inputs.Walking.StartStreaming);
+        Boot.Frames(10, 1f / 60f);
+        Assert.Equal("GameStatePrepareStream", State);
+        var drone = (UICaptureVideo)UIManager.get.currentScreen;
+        Get<List<UIScreenplayInfoPanel>>(drone.m_preparationPanel, "menuItemsList").Single().OnClick();
+        Boot.Frames(2, 1f / 60f);
+        Assert.Equal("GameStateChannelStream", State);
+        return (UIStreaming)UIManager.get.currentScreen;
+    }
+
+    static List<UIEmojiScore> Emojis(UIStreaming hud) => Get<List<UIEmojiScore>>(hud, "emojiScores");
+
+    // The comment at the top of the chat whose combo is due, if any.
+    static UIStreamingPulsationBox Due(UIStreaming hud)
+    {
+        var chat = Get<List<UIStreamingPulsationBox>>(hud, "chatTexts");
+        return chat.Count >= 7 && chat[0] != null && !chat[0].IsResponded() ? chat[0] : null;
+    }
+
+    [Fact]
+    public void StreamRunsFromItsShortcutThroughTheCombosToItsResult()
+    {
+        ReadyToStream();
+        float energy = Data.energy.CurrentEnergy;
+        int hudNotifications = NotificationManager.get.GetNotifications(NotificationQueueType.NotificationHUD).Count;
+        var hud = GoLive();
+
+        // Each comment's combo is answered as it reaches the top of the chat; the stream ends when every emoji is full.
+        int donations = 0;
+        for (int n = 0; n < 20000 && State == "GameStateChannelStream"; n++)
+        {
+            if (Due(hud) is { } box)
+            {
+                donations += box.donationAmount;
+                foreach (var a in box.GetCombo()) Press(a);
+            }
+            Boot.Frames(1, 1f / 60f);
+        }
+        Assert.Equal("GameStateStreamingResultScreen", State);
+        Streaming info = Data.streaming.GetLastStreamingInfo();
+        Assert.Equal(4, info.numCompletedEmoji);
+        Assert.Equal(1f, info.streamingScore); // every comment answered well
+        Assert.Equal(donations, info.donations);
+        Assert.Equal("StreamIRL", info.screenplay);
+        Assert.Contains(TrendName.IRL, info.trends);
+        Assert.True(info.maxViewers > 0 && info.gainedSubs > 0);
+        Assert.InRange(info.finalRanking, 1, 7); // among the six rivals shown
+        Assert.True(Data.energy.CurrentEnergy < energy);
+
+        // The request is met; the four full emojis' score (4 x 5) raises the screenplay to its second level.
+        Assert.Equal(0f, Data.saveGame.streaming_request);
+        Assert.Equal(50, Data.subs.SubsEngagement);
+        Assert.Equal(hudNotifications + 1, NotificationManager.get.GetNotifications(NotificationQueueType.NotificationHUD).Count);
+        var discovery = Data.db.ScreenplayDiscovery.GetByID("StreamIRL");
+        Assert.Equal((2, 0, 1), (discovery.level, discovery.accum_score, discovery.num_videos_total));
+        Assert.True(Data.trends.HasTrendBeenUsedToday(TrendName.IRL));
+
+        // The result screen closes: back to free roam, the stream not kept.
+        Boot.Frames(30, 1f / 60f);
+        Press(InputManager.inputs.UI.Cancel);
+        Boot.Frames(5, 1f / 60f);
+        Assert.Equal("GameStateIdle", State);
+        Assert.True(info.isCanceled);
+        Assert.Equal(0, Boot.Exceptions);
+    }
+
+    // A wrong arrow costs the comment's emoji a fifth of its count, the combo streak (back to x1) and energy; clips are kept as the stream
+    // goes on; a stream cut short (its cancel confirmed) fails the request: engagement is lost and the emojis filled so far count for
+    // the screenplay, short of a level.
+    [Fact]
+    public void WrongArrowsCostTheStreakAndAStreamCutShortFailsTheRequest()
+    {
+        ReadyToStream();
+        var hud = GoLive();
+        var stream = (GameStateChannelStream)GameStateManager.get.currentState;
+        UIStreamingPulsationBox due = null;
+        for (int n = 0; n < 5000 && (due = Due(hud)) is not { emojiIndex2: < 0 } || stream.GetComboBufferMultiplier() < 2
+            || Emojis(hud)[due.emojiIndex].scoreState is not { CurrentAmount: > 0 } e || e.IsComplete(); n++)
+        {
+            if (due != null) foreach (var a in due.GetCombo()) Press(a);
+            Boot.Frames(1, 1f / 60f);
+        }
+        var emoji = Emojis(hud)[due.emojiIndex].scoreState;
+        (int amount, float energy) = (emoji.CurrentAmount, Data.energy.CurrentEnergy);
+        Press(new[] { InputManager.inputs.UI.DPadLeft, InputManager.inputs.UI.DPAdUp }.First(a => !due.GetCombo().Contains(a)));
+        Boot.Frames(1, 1f / 60f);
+        Assert.True(due.IsResponded());
+        Assert.Equal(amount - Mathf.RoundToInt(amount * 0.2f), emoji.CurrentAmount);
+        Assert.Equal(1, stream.GetComboBufferMultiplier());
+        Assert.InRange(energy - Data.energy.CurrentEnergy, 1f, 1.01f);
+
+        // Each half hour of game time a clip, the first as the video's entry, worth what the audience's bracket gives.
+        var clips = Data.streaming.videoCreator.data.clips;
+        for (int n = 0; n < 3000 && clips.Count == 0; n++) Boot.Frames(1, 1f / 60f);
+        Assert.True(Assert.Single(clips).is_enter);
+        Assert.InRange(clips[0].score, 1, 3); // under 1000 viewers
+
+        Press(InputManager.inputs.UI.Cancel);
+        Boot.Frames(2, 1f / 60f);
+        var popup = (UIAlertPopup)UIManager.get.popups.GetPopup(PopupType.UIConfirm);
+        Get<UIButtonBase>(Get<object>(popup, "m_successButton"), "Button").onClick.Invoke();
+        Boot.Frames(200, 1f / 60f); // the angry goodbye
+        Assert.Equal("GameStateStreamingResultScreen", State);
+        Streaming info = Data.streaming.GetLastStreamingInfo();
+        Assert.True(info.streamingScore < 1f);
+        Assert.Equal(0f, Data.saveGame.streaming_request);
+        Assert.Equal(45, Data.subs.SubsEngagement);
+        var discovery = Data.db.ScreenplayDiscovery.GetByID("StreamIRL");
+        Assert.Equal((1, info.numCompletedEmoji * 5, 1), (discovery.level, discovery.accum_score, discovery.num_videos_total));
+        Assert.Equal(0, Boot.Exceptions);
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Rules of the MelroTia scripts that the jobs rest on.
+public class RulesMelroTiaTests : IDisposable
+{
+    readonly string folder = Path.Combine(Path.GetTempPath(), "rules-melrotia-" + Guid.NewGuid().ToString("N"));
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
+    }
+
+    static void Frames(int n) => Boot.Frames(n, 1f / 60f);
+
+    // Talking to a story NPC first walks the player to the talking distance on the player's own side of the NPC: forward when
+    // far, backwards when too close; then the player gets the controls back.
+    [Fact]
+    public void StoryNPCApproachStaysOnThePlayersSide()
+    {
+        Assert.NotEqual(1, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 30, 1f / 60f, quit: false));
+        StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
+        ThirdPersonCharacter character = PlayerManager.get.ThirdPersonCharacter;
+        character.playerOutOfBoundsEvent = ScriptableObject.CreateInstance<NavmeshAgentEvent>(); // as the player prefab holds it
+        var interactor = blair.gameObject.AddComponent<MelroTia.StoryNPCInteractor>(); // as the story NPC prefab holds it
+        Vector3 npc = blair.transform.position;
+        foreach (float start in new[] { 3f, 0.2f })
+        {
+            character.NavMeshAgent.Warp(npc + new Vector3(start, 0f, 0f));
+            bool done = false;
+            interactor.StartInteraction(blair, () => done = true);
+            Frames(120);
+            Assert.Equal(npc.x + interactor._desiredDistance, character.NavMeshAgent.nextPosition.x, 2);
+            Frames(240);
+            Assert.True(done);
+            Assert.True(InputManager.inputs.Walking.enabled);
+        }
+    }
+}
