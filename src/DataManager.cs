@@ -567,7 +567,7 @@ public class DataManager : ManagerSingleton<DataManager>, IGameEventListener
         // string id, byte[] data, string title, float time, float money
         SaveGamedataManagerBase.get.SaveGamedata(GameManager.GameId, dbData, gameTitle, time, money, result => {
             SaveGamedataManagerBase.get.SaveGameToCloud(GameManager.GameId, (b) => {
-                if (result) {
+                if (b) {
                     Debug.Log("Game \"" + gameTitle + "\" saved with GameId = \"" + GameManager.GameId + "\"");
                 }
                 else {
@@ -583,7 +583,7 @@ public class DataManager : ManagerSingleton<DataManager>, IGameEventListener
                         () => { Loader.LoadMainMenu(); });
 
                 }
-                onFinish?.Invoke(result);
+                onFinish?.Invoke(b);
             });
         });
     }

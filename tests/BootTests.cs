@@ -1,23 +1,12 @@
-using System;
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 // The start's boot: the first scene's Loader, the NorsatixController prefab and its managers, a new game over the shipped data.
-public class BootTests : IDisposable
+public class BootTests : BootFixture
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        if (Directory.Exists(folder)) Directory.Delete(folder, true);
-    }
-
     [Fact]
     public void NewGameInitializesAndGameTimeRuns()
     {
-        Assert.Equal(0, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 120, 1f / 60f));
+        Assert.Equal(0, Run(120));
         Assert.True(NorsatixController.Instance.IsInitialized);
         Assert.Equal("GameStateIdle", GameStateManager.get.currentState.name);
         Assert.NotNull(DataManager.get.youtuber);

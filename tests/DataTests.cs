@@ -11,8 +11,7 @@ public class DataTests : IDisposable
     public DataTests()
     {
         EngineHost.Reset();
-        string root = AppContext.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(root, "assets", "StreamingAssets"))) root = Path.GetDirectoryName(root);
+        string root = Boot.FindRoot(AppContext.BaseDirectory);
         EngineHost.StreamingAssetsFolder = Path.Combine(root, "assets", "StreamingAssets");
         EngineHost.ResourcesFolder = Path.Combine(root, "assets", "Resources");
     }

@@ -1,38 +1,9 @@
 using System;
-using System.IO;
 using System.Linq;
 using MelroTia.Dialogues;
 using UnityEngine;
-using XNode;
 using Xunit;
-
-// A game whose data is loaded from the shipped files, as the main menu has it, with a new save row.
-static class LoadedGame
-{
-    public static DataManager Start()
-    {
-        EngineHost.Reset("MainMenu");
-        string root = AppContext.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(root, "assets", "StreamingAssets"))) root = Path.GetDirectoryName(root);
-        EngineHost.StreamingAssetsFolder = Path.Combine(root, "assets", "StreamingAssets");
-        ManagerSingleton<SoundManager>.get = new GameObject("SoundManager").AddComponent<SoundManager>();
-        DataManager data = new GameObject("DataManager").AddComponent<DataManager>();
-        data.modifiedVariableEvent = ScriptableObject.CreateInstance<ModifiedVariableEvent>();
-        bool done = false;
-        data.Initialize(() => done = true);
-        Assert.True(done);
-        data.saveGame = data.db.SaveGame.Initialize();
-        data.youtuber = data.db.Youtuber.GetByID(data.saveGame.youtuber);
-        return data;
-    }
-
-    public static void Stop()
-    {
-        ManagerSingleton<DataManager>.get = null;
-        ManagerSingleton<SoundManager>.get = null;
-        EngineHost.Reset();
-    }
-}
+using static Play;
 
 public class DialogueTests : IDisposable
 {
@@ -46,8 +17,6 @@ public class DialogueTests : IDisposable
         chat.Key = new LocaleKey { key = key };
         return chat;
     }
-
-    static void Link(Node from, string output, Node to, string input) => from.GetOutputPort(output).Connect(to.GetInputPort(input));
 
     // Entry -> offer -> (pay | leave); pay -> "paid before?" on a DB variable -> spend money and thank, or say so.
     static DialogueGraph BuildShopDialogue(out DialogueActionSpendMoney spend)

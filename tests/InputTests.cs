@@ -1,15 +1,10 @@
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
+using static Play;
 
 public class InputTests
 {
-    static void Press(InputAction action)
-    {
-        action.Trigger(1f);
-        action.Trigger(0f);
-    }
-
     [Fact]
     public void RegisteredCallbackRunsOnTriggerButNotWhileFrozen()
     {

@@ -8,22 +8,13 @@ using MelroTia.UI;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
+using static Play;
 
 // Around the game: new game, saves and settings from the menus, localization, the phone, cheats, error reports, splash and main menu.
-public class JobsAroundTests : IDisposable
+public class JobsAroundTests : BootFixture
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "jobs-around-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        if (Directory.Exists(folder)) Directory.Delete(folder, true);
-    }
-
     // A new game in free roam (the start's boot), then the player goes on.
-    void NewGame() => Assert.NotEqual(1, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 60, 1f / 60f, quit: false));
-
-    static void Frames(int n, Action first = null) => Boot.Frames(n, 1f / 60f, first);
+    void NewGame() => Assert.NotEqual(1, Run(60));
 
     static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
@@ -31,7 +22,7 @@ public class JobsAroundTests : IDisposable
     static UIMainMenu ToMainMenu()
     {
         Frames(30, () => Press(InputManager.inputs.Walking.ShowPause));
-        Click(Field<UIButtonBase>(Assert.IsType<UIMobileMenu>(UIManager.get.currentScreen), "m_buttonExitGame"));
+        Click(Get<UIButtonBase>(Assert.IsType<UIMobileMenu>(UIManager.get.currentScreen), "m_buttonExitGame"));
         Frames(600, Confirm);
         var menu = Find<UIMainMenu>();
         Assert.True(NorsatixController.Instance.IsInitialized);
@@ -39,18 +30,12 @@ public class JobsAroundTests : IDisposable
         return menu;
     }
 
-    static void Press(InputAction action)
-    {
-        action.Trigger(1f);
-        action.Trigger(0f);
-    }
-
     // Yes to the question of the popup on screen.
     static void Confirm()
     {
         var popup = Find<UIAlertPopup>();
         Assert.True(popup.gameObject.activeSelf);
-        Field<UIButtonBase>(Field<object>(popup, "m_successButton"), "Button").onClick.Invoke();
+        Yes(popup);
     }
 
     static void Click(UIButtonBase button, int frames = 60) => Frames(frames, () => button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
@@ -98,8 +83,8 @@ public class JobsAroundTests : IDisposable
         menu = ToMainMenu();
         Click(menu.but_loading);
         var slot = Assert.Single(menu.loadGamePanel.GetComponentsInChildren<LoadGameSlot>());
-        Assert.Equal("4,321", Field<TMPro.TextMeshProUGUI>(slot, "_textMoney").text);
-        Click(Field<UIButtonBase>(slot, "bttnDelete_keyboard"));
+        Assert.Equal("4,321", Get<TMPro.TextMeshProUGUI>(slot, "_textMoney").text);
+        Click(Get<UIButtonBase>(slot, "bttnDelete_keyboard"));
         Frames(30, Confirm);
         Assert.False(SaveGamedataManagerBase.get.ExistsAnySavegame());
         Assert.False(menu.loadGamePanel.gameObject.activeSelf); // no game left to list
@@ -122,7 +107,7 @@ public class JobsAroundTests : IDisposable
             Frames(120); // the logos (no video decoder here: their video ends at once), then the title
             var title = Find<Splashscreen>();
             Assert.Equal("Splashscreen", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            var tap = Field<Inputs>(title, "inputs").UI.TapClick;
+            var tap = Get<Inputs>(title, "inputs").UI.TapClick;
             Frames(60, () => { tap.Trigger(1f, keyboard.TryGetChildControl("enter")); tap.Trigger(0f); });
             Assert.Null(Find<UIMainMenu>()); // no sign-in service: the title does not take the keyboard for the controller
             Assert.Equal(GameSettings.GameController.Controller, SettingsManager.GameSettings.CurrentController);
@@ -147,7 +132,7 @@ public class JobsAroundTests : IDisposable
     static UISettings Settings()
     {
         Frames(30, () => Press(InputManager.inputs.Walking.ShowPause));
-        Click(Field<UIButtonBase>(Assert.IsType<UIMobileMenu>(UIManager.get.currentScreen), "m_buttonSettings"));
+        Click(Get<UIButtonBase>(Assert.IsType<UIMobileMenu>(UIManager.get.currentScreen), "m_buttonSettings"));
         return Assert.IsType<UISettings>(UIManager.get.currentScreen);
     }
 
@@ -158,12 +143,12 @@ public class JobsAroundTests : IDisposable
         var label = new GameObject("Year");
         label.SetActive(false);
         var text = label.AddComponent<TMPro.TextMeshProUGUI>();
-        Field<LocaleKey>(label.AddComponent<LocaleTextReplacerTMP>(), "locale").key = "_ui_common_year";
+        Get<LocaleKey>(label.AddComponent<LocaleTextReplacerTMP>(), "locale").key = "_ui_common_year";
         Frames(2, () => label.SetActive(true));
         Assert.Equal("Year", text.text);
         Assert.Equal("Needs 12,345 subscribers", LocaleManager.getLiteral("_ui_album_card_needs_subs", LocaleManager.formatNumber(12345)));
         Assert.Equal("1,234.5", LocaleManager.formatNumber(1234.5f, 1));
-        var language = Field<UISlider>(Settings().GetComponentInChildren<UISettingsGameplay>(), "_sliderLanguage");
+        var language = Get<UISlider>(Settings().GetComponentInChildren<UISettingsGameplay>(), "_sliderLanguage");
         Assert.Equal(0, (int)language.Slider.value);
         Choose(language, 1); // Español, the second language
         Frames(2, () => Press(InputManager.inputs.UI.TapClick));
@@ -174,7 +159,7 @@ public class JobsAroundTests : IDisposable
         Assert.Equal("Necesita 12.345 suscriptores", LocaleManager.getLiteral("_ui_album_card_needs_subs", LocaleManager.formatNumber(12345)));
         Assert.Equal("1.234,5", LocaleManager.formatNumber(1234.5f, 1));
         Assert.Equal("Port station", LocaleManager.getLiteral("_ui_common_port_station")); // not translated yet: the English text
-        language = Field<UISlider>(Settings().GetComponentInChildren<UISettingsGameplay>(), "_sliderLanguage");
+        language = Get<UISlider>(Settings().GetComponentInChildren<UISettingsGameplay>(), "_sliderLanguage");
         Assert.Equal(1, (int)language.Slider.value); // the settings show the language chosen
         LocaleManager.ChangeLocaleLanguege("en"); // the language is the process's: back to English for the next tests
     }
@@ -210,10 +195,10 @@ public class JobsAroundTests : IDisposable
     [Fact]
     public void ErrorReportKeepsTheNewestLinesUpToTheFirstException()
     {
-        Assert.Equal(0, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 10, 1f / 60f, quit: false));
+        Assert.Equal(0, Run(10));
         var report = ReportLog.instance;
         Assert.False(report.exception_found);
-        string[] Lines() => Field<CircularBuffer<string>>(report, "logs").ToArray();
+        string[] Lines() => Get<CircularBuffer<string>>(report, "logs").ToArray();
         for (int i = 0; i < 100; i++) Debug.Log("line " + i);
         Debug.LogWarning("a warning");
         Assert.Equal(80, Lines().Length);
@@ -249,13 +234,6 @@ public class JobsAroundTests : IDisposable
         Assert.Empty(pending);
     }
 
-    static T Field<T>(object o, string name)
-    {
-        for (var t = o.GetType(); t != null; t = t.BaseType)
-            if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return (T)f.GetValue(o);
-        throw new MissingFieldException(o.GetType().Name, name);
-    }
-
     // The player's choice on a slider, as the slider control reports it.
     static void Choose(UISlider slider, int index) => Frames(2, () => slider.Slider.value = index);
 
@@ -270,8 +248,8 @@ public class JobsAroundTests : IDisposable
         var settings = SettingsManager.GameSettings;
         Assert.Equal(GameSettings.TextSpeed.Normal, settings.CurrentTextSpeed);
         Assert.Equal("8:30pm", GameDateTime.GetHourString(20.5f));
-        Choose(Field<UISlider>(gameplay, "_sliderTextSpeed"), (int)GameSettings.TextSpeed.Fast);
-        Choose(Field<UISlider>(gameplay, "_sliderFormatHour"), (int)GameSettings.FormatHour.Format24h);
+        Choose(Get<UISlider>(gameplay, "_sliderTextSpeed"), (int)GameSettings.TextSpeed.Fast);
+        Choose(Get<UISlider>(gameplay, "_sliderFormatHour"), (int)GameSettings.FormatHour.Format24h);
         Frames(2, () => Press(InputManager.inputs.UI.TapClick)); // save: asks first
         Frames(30, Confirm);
         Assert.Equal("GameStateUIMainMenu", GameStateManager.get.currentState.name);
@@ -281,7 +259,7 @@ public class JobsAroundTests : IDisposable
         Assert.Contains("Settings_TextSpeed\t2", File.ReadAllText(Path.Combine(folder, "PlayerPrefs.txt")));
         Click(Assert.IsType<UIMainMenu>(UIManager.get.currentScreen).but_settings); // the menu shown anew
         var sounds = UIManager.get.currentScreen.GetComponentInChildren<UISettingsSounds>(true);
-        Frames(2, () => Field<UnityEngine.UI.Slider>(sounds, "m_sliderMaster").value = 0.25f);
+        Frames(2, () => Get<UnityEngine.UI.Slider>(sounds, "m_sliderMaster").value = 0.25f);
         Assert.Equal(0.25f, SoundManager.get.GeneralVolume); // heard at once
         Frames(30, () => Press(InputManager.inputs.UI.Cancel)); // left without saving
         Assert.Equal("GameStateUIMainMenu", GameStateManager.get.currentState.name);
@@ -291,8 +269,8 @@ public class JobsAroundTests : IDisposable
     // The phone's app of the given state, opened from the phone's menu.
     static UIScreen App(string state)
     {
-        var menu = Field<UIMobileMenuPanel>(Assert.IsType<UIMobile>(UIManager.get.currentScreen), "m_menuPanel");
-        Click(Field<MobileButtonData[]>(menu, "_buttons").First(b => b.GameStateUI == state).Button);
+        var menu = Get<UIMobileMenuPanel>(Assert.IsType<UIMobile>(UIManager.get.currentScreen), "m_menuPanel");
+        Click(Get<MobileButtonData[]>(menu, "_buttons").First(b => b.GameStateUI == state).Button);
         Assert.Equal(state, GameStateManager.get.currentState.name);
         return UIManager.get.currentScreen;
     }
@@ -306,13 +284,13 @@ public class JobsAroundTests : IDisposable
         data.utubeChannel.AddFollowers(1234);
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
         var panel = App("GameStateUIProfile").GetComponentInChildren<UIProfilePlayerPanel>();
-        Assert.Equal(data.youtuber.name, Field<TMPro.TextMeshProUGUI>(panel, "m_name").text);
-        Assert.Equal(data.utubeChannel.followers.ToString(), Field<TMPro.TextMeshProUGUI>(panel, "m_followers").text);
+        Assert.Equal(data.youtuber.name, Get<TMPro.TextMeshProUGUI>(panel, "m_name").text);
+        Assert.Equal(data.utubeChannel.followers.ToString(), Get<TMPro.TextMeshProUGUI>(panel, "m_followers").text);
         Frames(30, () => Press(InputManager.inputs.UI.CancelClick)); // back to the phone
         var cards = App("GameStateUIReactionsDeck").GetComponentsInChildren<UIDeckCard>().Where(c => c.Reaction != null).ToList();
         Assert.Equal(new[] { "Laugh", "Wow", "Cry" }, cards.Select(c => c.Reaction.name)); // start, middle and end cards, in that order
-        Assert.Equal("Laugh", Field<TMPro.TextMeshProUGUI>(cards[0], "name").text);
-        Assert.Equal("Needs 1,000 subscribers", Field<TMPro.TextMeshProUGUI>(cards[2], "requeriments").text); // still locked
+        Assert.Equal("Laugh", Get<TMPro.TextMeshProUGUI>(cards[0], "name").text);
+        Assert.Equal("Needs 1,000 subscribers", Get<TMPro.TextMeshProUGUI>(cards[2], "requeriments").text); // still locked
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         var friends = (UIFriendsList)App("GameStateUIFriendsList");
         var contacts = data.relations.GetContactsList().Where(y => y.id != YoutuberID.Kathia && y.relation_level >= y.min_level_visibility).Select(y => y.id);

@@ -8,22 +8,13 @@ using MelroTia;
 using MelroTia.UI;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Creating content: character creation, recording, editing and publishing videos, videos over time, photo mode.
-public class JobsCreateTests : IDisposable
+public class JobsCreateTests : BootFixture
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "jobs-create-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        if (Directory.Exists(folder)) Directory.Delete(folder, true);
-    }
-
     // A new game in free roam, with more content assets (exceptions of other parts in their first frames are theirs: the checks are on this part's results).
-    void NewGame(Action assets = null) => Assert.NotEqual(1, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 2, 1f / 60f, quit: false, assets: assets));
-
-    static void Frames(int n, float dt = 1f / 60f) => Boot.Frames(n, dt);
+    void NewGame(Action assets = null) => Assert.NotEqual(1, Run(2, assets: assets));
 
     static T Asset<T>(string path, Action<T> setup) where T : ScriptableObject
     {
@@ -61,22 +52,6 @@ public class JobsCreateTests : IDisposable
                 (e.emojies, e.screenplaysValid) = (new List<EmojiAmountOp> { new EmojiAmountOp(fun, 1, false) }, new List<Screenplay> { screenplay });
             });
         return screenplay;
-    }
-
-    static DAO Db => DataManager.get.db;
-
-    static T Set<T>(object o, string field, T value)
-    {
-        for (var t = o.GetType(); t != null; t = t.BaseType)
-            if (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) { f.SetValue(o, value); return value; }
-        throw new MissingFieldException(o.GetType().Name, field);
-    }
-
-    static T Get<T>(object o, string field)
-    {
-        for (var t = o.GetType(); t != null; t = t.BaseType)
-            if (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return (T)f.GetValue(o);
-        throw new MissingFieldException(o.GetType().Name, field);
     }
 
     // A prefab as the project would hold it: the component, and a plain object (laid out, animated) for each component, object or
@@ -167,17 +142,12 @@ public class JobsCreateTests : IDisposable
         return video;
     }
 
-    // The published video's result at the computer: its screen, and the player sitting there, whose cutscene director holds the
-    // result timelines (bad, normal, good).
-    static void AtTheComputer()
+    // The published video's result at the computer: its screen, and the player sitting there.
+    static void ResultAtTheComputer()
     {
         var publish = GameStateManager.get.GetGameState<GameStateVideoEditionResult>("GameStatePublishVideo");
         publish.LaunchScreen = Part<UIVideoResult>();
-        var pc = new GameObject("WorkbenchPC").AddComponent<PositionAnchor>();
-        pc.gameObject.AddComponent<UnityEngine.Playables.PlayableDirector>().gameObject.AddComponent<TimelineReferences>().timelines =
-            Enumerable.Range(0, 3).Select(_ => ScriptableObject.CreateInstance<UnityEngine.Timeline.TimelineAsset>()).ToList();
-        PlayerManager.get.CharacterBase.MoveToPositionAnchor(pc, null, true);
-        Frames(5);
+        AtTheComputer();
     }
 
     [Fact]
@@ -234,7 +204,7 @@ public class JobsCreateTests : IDisposable
         Get<UICommonShortcuts>(create, "shortcuts")._buttons[InputManager.inputs.UI.TapClick].OnClick();
         Frames(2);
         var popup = (UIAlertPopup)UIManager.get.popups.GetPopup(PopupType.UIConfirm);
-        Get<UIButtonBase>(Get<object>(popup, "m_successButton"), "Button").onClick.Invoke();
+        Yes(popup);
         Frames(60);
         Assert.Equal("GameStateIdle", states.currentState.name);
         Assert.Contains(Db.Inventory.FillData(i => i.space == InventorySpace.CurrentDressing && i.equiped), i => i.id_item == "cloth_shirt_basic");
@@ -276,7 +246,7 @@ public class JobsCreateTests : IDisposable
             var card = Get<UIReaction[]>(Get<UIReactionOptions>(((UICaptureVideo)UIManager.get.currentScreen).m_vodGamePanel, "UIReactionOptions"), "reactions")
                 .FirstOrDefault(r => r.gameObject.activeSelf && r.ReactionState != null);
             if (card != null && Get<UIButtonBase>(card, "bttn").enabled) card.OnSelected();
-            Frames(1, 0.05f);
+            Frames(1, dt: 0.05f);
         }
         Assert.Equal("GameStateCaptureVideoResults", GameStateManager.get.currentState.name);
         Assert.Equal(3, data.clips.Count);
@@ -292,6 +262,16 @@ public class JobsCreateTests : IDisposable
         Assert.Equal(3, video.num_clips);
         Assert.Equal(3, Db.VideoClip.FillData(c => c.video_id == video.id).Count);
         Assert.Equal(1, Db.ScreenplayDiscovery.GetByID(screenplay.name).num_videos_total);
+    }
+
+    [Fact]
+    public void SituationsFillTheLevelWhenJustEnoughMiddleOnesExist()
+    {
+        Screenplay screenplay = null;
+        NewGame(() => screenplay = Screenplay()); // two middle situations
+        var level = new ScreenplayLevel { level = 1, nReactEvts = 4 };
+        Assert.Equal(new[] { ReactionType.Start, ReactionType.Mid, ReactionType.Mid, ReactionType.End },
+            new ReactionEventsController().GenReactionEvents(screenplay, level).Select(e => e.reactionType));
     }
 
     [Fact]
@@ -322,7 +302,7 @@ public class JobsCreateTests : IDisposable
         Assert.Equal(7, screen.IdInv);
         Get<UIButtonBase>(Get<List<GameObject>>(Get<UIDronMemorySelection>(screen, "UIMemory"), "UIProjects").Single().GetComponent<UICommonProject>(), "openButton").onClick.Invoke();
         Frames(2);
-        Get<UIButtonBase>(Get<object>(Get<UIAlertPopup>(screen, "confirmPopUp"), "m_successButton"), "Button").onClick.Invoke();
+        Yes(Get<UIAlertPopup>(screen, "confirmPopUp"));
         Frames(120);
         Assert.Equal("GameStateIdle", states.currentState.name);
         Assert.Equal(VideoPublishState.EditingAudio, video.state);
@@ -341,7 +321,7 @@ public class JobsCreateTests : IDisposable
         var editor = Part<UIEditorVideo>(editorData, result);
         Set(editor, "m_clipBox_keyboard", Set(editor, "m_clipBox", Part<UIEditorVideoClip>()));
         states.GetGameState<GameStateUIGeneric>("GameStateVideoEditor").LaunchScreen = editor;
-        AtTheComputer();
+        ResultAtTheComputer();
         editorData.Video = video;
         states.ChangeGameState("GameStateVideoEditor");
         Frames(5);
@@ -379,7 +359,7 @@ public class JobsCreateTests : IDisposable
         var states = GameStateManager.get;
         var editorData = (UIVideoEditorData)states.GetGameState<GameStateUIGeneric>("GameStateVideoEditor").Data;
         var result = (UIVideoResultData)states.GetGameState<GameStateUIGeneric>("GameStatePublishVideo").Data;
-        AtTheComputer();
+        ResultAtTheComputer();
         video.StartEditingVideo(5, TimeManager.get.Time.Value, Db.GameBalance);
         DataManager.get.videosQueue.videosInProgress.Add(video);
         var workbench = UnityEngine.Object.Instantiate(Part<WorkbenchEditVideoProgress>(Get<TimeEvent>(TimeManager.get, "_eventMinute"), editorData, result));

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using DB;
@@ -7,53 +6,29 @@ using MelroTia.Store;
 using MelroTia.UI;
 using UnityEngine;
 using Xunit;
+using static Play;
 using Object = UnityEngine.Object;
 
 // Home and things: inventory, stores, the house and the drone, in a new game booted by the start.
-public class JobsHomeTests : IDisposable
+public class JobsHomeTests : BootFixture
 {
-    const float dt = 1f / 60f;
-    readonly string folder = Path.Combine(Path.GetTempPath(), "home-tests-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        if (Directory.Exists(folder)) Directory.Delete(folder, true);
-    }
-
     // A new game in free roam, once the loading screen is gone.
     void Start()
     {
-        Assert.Equal(0, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 10, dt, quit: false));
+        Assert.Equal(0, Run(10));
         RunUntil(() => !UILoading.Get.IsActive);
     }
-
-    static DataManager Data => DataManager.get;
 
     static Item Prefab(string id)
     {
         Item item = null;
         DB.Inventory.LoadItemPrefab(id, i => item = i);
-        Boot.Frames(1, dt);
+        Frames(1);
         Assert.NotNull(item);
         return item;
     }
 
     static string Items(InventorySpace space) => string.Join(",", Data.inventory.GetInventory(space).Select(i => i.id_item + "x" + i.amount));
-
-    static T Field<T>(object o, string name)
-    {
-        for (var t = o.GetType(); t != null; t = t.BaseType)
-            if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return (T)f.GetValue(o);
-        throw new MissingFieldException(o.GetType().Name, name);
-    }
-
-    static void Set(object o, string name, object value)
-    {
-        for (var t = o.GetType(); t != null; t = t.BaseType)
-            if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) { f.SetValue(o, value); return; }
-        throw new MissingFieldException(o.GetType().Name, name);
-    }
 
     // A UI prefab as the project holds it: a canvas, the component, and each serialized reference its code reads (a child with the
     // field's component, a GameObject, a Transform; arrays of them, of texts and of colors: eight), in nested settings and in the game
@@ -134,11 +109,11 @@ public class JobsHomeTests : IDisposable
         Set(screen, "invItemActions", actions);
         screen.data = (UIInventoryData)state.Data;
         foreach (var e in new[] { "newItemEvent", "removedItemEvent", "inventoryUpdatedEvent" })
-            Set(screen, e == "newItemEvent" ? "addItemEvent" : e == "removedItemEvent" ? "removeItemEvent" : e, Field<ItemEvent>(inventory, e));
+            Set(screen, e == "newItemEvent" ? "addItemEvent" : e == "removedItemEvent" ? "removeItemEvent" : e, Get<ItemEvent>(inventory, e));
         state.LaunchScreen = screen;
         Data.db.Variable.SetVariable("intro_shortcuts_inventory_active", 1);
         GameStateManager.get.GetGameState<GameStateIdle>(GameState.GameStateIdle).OnShowInventory();
-        Boot.Frames(30, dt);
+        Frames(30);
 
         Assert.Equal("GameStateUIInventory", GameStateManager.get.currentState.name);
         var shown = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
@@ -148,11 +123,11 @@ public class JobsHomeTests : IDisposable
 
         // Pointing at the pizza shows its info; moving sends one to storage, and the screen follows.
         shown.slots[0].button.onEnter.Invoke();
-        var info = Field<UIItemInfoPanel>(shown, "infoPanel");
+        var info = Get<UIItemInfoPanel>(shown, "infoPanel");
         Assert.True(info.IsItem(pizza));
-        Assert.Equal("x3", Field<TMPro.TextMeshProUGUI>(info, "bagNumTxt").text);
+        Assert.Equal("x3", Get<TMPro.TextMeshProUGUI>(info, "bagNumTxt").text);
         shown.MoveItem();
-        Boot.Frames(2, dt);
+        Frames(2);
         Assert.Equal("food_pizzax2,food_colax1", Items(InventorySpace.Bag));
         Assert.Equal("food_pizzax1", Items(InventorySpace.Storage));
         Assert.Equal("2", shown.slots[0].itemCount.text);
@@ -160,7 +135,7 @@ public class JobsHomeTests : IDisposable
 
         // The screen's actions on the cola: sell it for its sell price.
         shown.slots[1].button.onEnter.Invoke();
-        var screenActions = Field<ItemActions>(shown, "invItemActions");
+        var screenActions = Get<ItemActions>(shown, "invItemActions");
         screenActions.LoadActions();
         var sell = screenActions.ContextualMenuActions.Single(a => a.Label_Key == "_ui_inventory_sell_item");
         float money = Data.money.GetMoney();
@@ -182,7 +157,7 @@ public class JobsHomeTests : IDisposable
     // The UIManager prefab's popups a street store shows: the shortcut buttons and the item info.
     static void Popups()
     {
-        var popups = Field<SerializableDictionary<PopupType, UIPopup>>(UIManager.get.popups, "popupsList");
+        var popups = Get<SerializableDictionary<PopupType, UIPopup>>(UIManager.get.popups, "popupsList");
         popups[PopupType.UIShortcutButtons] = Ui<UIShortcutsPopup>();
         var info = Ui<UIItemInfo>();
         popups[PopupType.UIItemInfo] = info;
@@ -219,7 +194,7 @@ public class JobsHomeTests : IDisposable
         Set(behaviour, "_store", store);
         Set(behaviour, "_anchors", stands);
         go.SetActive(true);
-        Boot.Frames(3, dt);
+        Frames(3);
 
         var shown = stands.Where(s => s.gameObject.activeSelf).Select(s => s.GetComponentInChildren<Item>().id.ToString()).OrderBy(x => x).ToArray();
         Assert.Equal(new[] { "food_cola", "food_pizza" }, shown);
@@ -233,7 +208,7 @@ public class JobsHomeTests : IDisposable
         Assert.Equal("GameStateUIDialogue", GameStateManager.get.currentState.name);
         var talk = (UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data;
         talk.Answers[0].OnAction();
-        Boot.Frames(2, dt);
+        Frames(2);
         Assert.Equal(money - 12, Data.money.GetMoney());
         Assert.Equal("food_pizzax1", Items(InventorySpace.Bag));
         Assert.False(stand.gameObject.activeSelf);
@@ -247,12 +222,6 @@ public class JobsHomeTests : IDisposable
         Assert.Equal(0, Boot.Exceptions);
     }
 
-    static void RunUntil(Func<bool> done, int frames = 600)
-    {
-        for (int n = 0; n < frames && !done(); n++) Boot.Frames(1, dt);
-        Assert.True(done());
-    }
-
     // House: the chosen home's startup furniture; in the home scene the house editor lays it out and counts its home points (up to
     // the house level's limit); the edit mode moves it and stores it away; the house upgrade is bought on the city hall screen and
     // the house is the new level from the next day.
@@ -262,7 +231,7 @@ public class JobsHomeTests : IDisposable
         Start();
         bool done = false;
         Data.SetStartupPreference(EMapSpot.home_center, () => done = true);
-        Boot.Frames(3, dt);
+        Frames(3);
         Assert.True(done);
         var sofa = Assert.Single(Data.inventory.GetInventory(InventorySpace.HomeSpace));
         Assert.Equal(("furniture_sofa", 8, 8), (sofa.id_item, sofa.x, sofa.y));
@@ -280,7 +249,7 @@ public class JobsHomeTests : IDisposable
         Data.db.Variable.SetVariable("intro_shortcuts_housing_active", 1);
         GameStateManager.get.GetGameState<GameStateHouseEdit>("GameStateHouseEdit").UIHousingHUDPrefab = Ui<UIHousingHUD>();
         GameStateManager.get.GetGameState<GameStateIdle>(GameState.GameStateIdle).OnHouseEdit();
-        Boot.Frames(5, dt);
+        Frames(5);
         Assert.Equal("GameStateHouseEdit", GameStateManager.get.currentState.name);
         Assert.IsType<UIHousingHUD>(UIManager.get.currentScreen);
         editor.MoveMarkerToItemPosition_keyboard(placed);
@@ -296,32 +265,30 @@ public class JobsHomeTests : IDisposable
         editor.MoveMarkerToItemPosition_keyboard(placed);
         editor.Select();
         editor.StoreSelected();
-        Boot.Frames(2, dt);
+        Frames(2);
         Assert.Equal("", Items(InventorySpace.HomeSpace));
         Assert.Equal("furniture_sofax1", Items(InventorySpace.Storage));
         Assert.Empty(editor.GetComponentsInChildren<Item>());
         Assert.Equal(0, home.GetUnclampedHomePoints(false));
         GameStateManager.get.ChangeGameState(GameState.GameStateIdle);
-        Boot.Frames(2, dt);
+        Frames(2);
         Assert.Equal(GameState.GameStateIdle, GameStateManager.get.currentState.name);
 
         // The city hall's upgrade screen: confirmed, the next house level is paid for; the house is that level from the next day on.
         GameStateManager.get.GetGameState<GameStateUIGeneric>("GameStateUIUpgradeHome").LaunchScreen = Ui<UIUpgradeHome>();
         Data.money.SetMoney(15000f);
         new GameObject("CityHall").AddComponent<CityHallOptions>().UpgradeHome();
-        Boot.Frames(2, dt);
+        Frames(2);
         var upgrade = Assert.IsType<UIUpgradeHome>(UIManager.get.currentScreen);
-        var buy = Field<UIButtonBase>(upgrade, "UIUpgradeHomeButton");
+        var buy = Get<UIButtonBase>(upgrade, "UIUpgradeHomeButton");
         Assert.True(buy.interactable);
         buy.onClick.Invoke();
-        Boot.Frames(2, dt);
+        Frames(2);
         var confirm = (UIAlertPopup)UIManager.get.popups.GetPopup(PopupType.UIConfirm);
-        Field<UIButtonBase>(Field<object>(confirm, "m_successButton"), "Button").onClick.Invoke();
+        Yes(confirm);
         Assert.Equal(5000f, Data.money.GetMoney());
         Assert.Equal((HouseLevel.HouseB, HouseLevel.HouseC, HouseLevel.HouseA), (Data.house.CurrentLevel, Data.house.NextLevel, Data.saveGame.house_level));
-        bool ended = false;
-        Boot.Frames(300, dt, () => Data.ProcessEndDay(() => ended = true));
-        Assert.True(ended);
+        EndDay();
         Assert.Equal(HouseLevel.HouseB, Data.saveGame.house_level);
         Assert.Equal(0, Boot.Exceptions);
     }
@@ -340,7 +307,7 @@ public class JobsHomeTests : IDisposable
         drone.InstallDrone(Prefab("drone_basic"));
         Assert.Equal("drone_basicx1", Items(InventorySpace.Drones));
         drone.SpawnAndRefreshDrone();
-        Boot.Frames(3, dt);
+        Frames(3);
         var dron = drone.GetDrone();
         Assert.Equal("drone_basic", dron.GetDroneItem().id.ToString());
         Assert.Same(dron.GetCosmetic().transform, dron.GetDroneItem().transform.parent);
@@ -362,17 +329,17 @@ public class JobsHomeTests : IDisposable
         // The drone app: its rename shortcut opens the name box; a name typed and confirmed is the drone's.
         GameStateManager.get.GetGameState<GameStateUIGeneric>("GameStateUIDroneMemory").LaunchScreen = Ui<UIDron>();
         GameStateManager.get.ChangeGameState("GameStateUIDroneMemory");
-        Boot.Frames(3, dt);
+        Frames(3);
         var app = Assert.IsType<UIDron>(UIManager.get.currentScreen);
-        Assert.Equal(drone.DroneName, Field<TMPro.TextMeshProUGUI>(app, "dronName").text);
+        Assert.Equal(drone.DroneName, Get<TMPro.TextMeshProUGUI>(app, "dronName").text);
         app.Shortcuts._buttons[InputManager.inputs.UI.AlternateButton1].OnClick();
-        Boot.Frames(2, dt);
-        var box = Field<UIAlertInputTextPopup>(app, "changeNamePopUp");
+        Frames(2);
+        var box = Get<UIAlertInputTextPopup>(app, "changeNamePopUp");
         Assert.True(box.gameObject.activeSelf);
-        Field<TMPro.TMP_InputField>(box, "_inputField").text = "Sparky";
-        Field<UICommonShortcuts>(box, "_shortcuts")._buttons[InputManager.inputs.UI.KeyboardConfirm].OnClick();
+        Get<TMPro.TMP_InputField>(box, "_inputField").text = "Sparky";
+        Get<UICommonShortcuts>(box, "_shortcuts")._buttons[InputManager.inputs.UI.KeyboardConfirm].OnClick();
         Assert.Equal("Sparky", drone.DroneName);
-        Assert.Equal("Sparky", Field<TMPro.TextMeshProUGUI>(app, "dronName").text);
+        Assert.Equal("Sparky", Get<TMPro.TextMeshProUGUI>(app, "dronName").text);
         GameStateManager.get.ChangeGameState(GameState.GameStateIdle);
 
         // The drone store's housing section, bought from in store mode.
@@ -391,7 +358,7 @@ public class JobsHomeTests : IDisposable
         Assert.Equal(GameState.GameStateIdle, GameStateManager.get.currentState.name);
         Data.db.Variable.SetVariable("drone_store_active", 1);
         shop.OpenHousingStore();
-        Boot.Frames(3, dt);
+        Frames(3);
         var shown = Assert.IsType<MelroTia.APP.UI.Store.UIDronStore>(UIManager.get.currentScreen);
         var neon = shown.GetComponentsInChildren<UIButtonBase>().Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == new ItemID("drone_neon").Locale);
         float money = Data.money.GetMoney();
@@ -459,7 +426,7 @@ public class JobsHomeTests : IDisposable
         Data.db.ItemDiscounts.CreateSpecificItemDiscount(sofa.id, 25f, (int)TimeManager.get.Time.Value + 5);
         var button = Ui<UIHousingDecorationButton>();
         button.Init(Data.db.ItemData.GetByID("furniture_sofa"), null, null, null, null, false, null);
-        Assert.Equal(LocaleManager.formatNumber(150), Field<TMPro.TextMeshProUGUI>(button, "_textPrice").text);
+        Assert.Equal(LocaleManager.formatNumber(150), Get<TMPro.TextMeshProUGUI>(button, "_textPrice").text);
         Data.money.SetMoney(1000f);
         Assert.True(Data.inventory.PurchaseFurniture(sofa));
         Assert.Equal(850f, Data.money.GetMoney());

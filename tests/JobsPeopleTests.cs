@@ -1,41 +1,26 @@
 using System;
-using System.IO;
 using DB;
 using MelroTia.Dialogues;
 using MelroTia.HeartScenes;
 using UnityEngine.Playables;
 using UnityEngine.Timeline;
 using UnityEngine;
-using XNode;
 using Xunit;
+using static Play;
 
 // People and stories: story NPCs and relations, heart scenes and cutscenes, visual logic, random and talent NPCs, happenings.
-public class JobsPeopleTests : IDisposable
+public class JobsPeopleTests : BootFixture
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "people-tests-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        if (Directory.Exists(folder)) Directory.Delete(folder, true);
-    }
-
     int bootExceptions;
 
     // A new game in the first scene, played on; Done checks that nothing threw since.
     void BootGame(int frames = 30, Action assets = null)
     {
-        Assert.NotEqual(1, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, frames, 1f / 60f, quit: false, assets: assets));
+        Assert.NotEqual(1, Run(frames, assets: assets));
         bootExceptions = Boot.Exceptions;
     }
 
     void Done() => Assert.Equal(bootExceptions, Boot.Exceptions);
-
-    static void Frames(int n) => Boot.Frames(n, 1f / 60f);
-
-    static string State => GameStateManager.get.currentState.name;
-
-    static void Link(Node from, string output, Node to, string input) => from.GetOutputPort(output).Connect(to.GetInputPort(input));
 
     [Fact]
     public void StoryNPCTalkGiftsLevelsAndRewards()
@@ -132,7 +117,7 @@ public class JobsPeopleTests : IDisposable
         // Kicked out once moved in: the companion becomes a hater and leaves.
         Assert.Equal(YoutuberDAO.InviteHomeResponse.OrderAccepted, db.InviteHome(YoutuberID.Gigi));
         DataManager.get.ProcessYoutubersNPC(TimeManager.get.Time);
-        ((GameEvent)typeof(SocialRelationsManager).GetField("eventKickoutHomeConfirmed", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(DataManager.get.relations)).Broadcast();
+        Get<GameEvent>(DataManager.get.relations, "eventKickoutHomeConfirmed").Broadcast();
         Assert.Equal((SocialRelationLevel.Hater, false), (gigi.relation_level, gigi.living_with_player));
         Done();
     }
@@ -155,7 +140,7 @@ public class JobsPeopleTests : IDisposable
             director.playableAsset = timeline;
             var cutscene = ScriptableObject.CreateInstance<GameStateCutscene>();
             cutscene.name = "GameStateCutsceneTest";
-            typeof(GameStateCutscene).GetField("cutscenePrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(cutscene, prefab.AddComponent<PlayableDirectorController>());
+            Set(cutscene, "cutscenePrefab", prefab.AddComponent<PlayableDirectorController>());
             prefab.GetComponent<PlayableDirectorController>().playableDirector = director;
             EngineHost.RegisterResource("GameStates/GameStateCutsceneTest", cutscene);
         });
@@ -174,9 +159,8 @@ public class JobsPeopleTests : IDisposable
         spot.charPosition = new Vector3(2f, 0f, 3f);
         end.eventEnd = ScriptableObject.CreateInstance<GenericEvent>();
         end.eventEnd.name = "HeartSceneTestEnd";
-        int ended = 0;
-        var listener = new GameEventListenerAction(() => ended++);
-        end.eventEnd.AddListener(listener);
+        var ended = new Listener();
+        end.eventEnd.AddListener(ended);
         Link(entry, "next", meet, "prev");
         Link(spot, "output", blair, "characterPosition");
         Link(blair, "output", meet, "characters");
@@ -191,7 +175,7 @@ public class JobsPeopleTests : IDisposable
         Assert.Equal(ETimeScale.X0, TimeManager.get.TimeScale);
         Frames(120);
         Assert.Equal("GameStateIdle", State);
-        Assert.Equal(1, ended);
+        Assert.Single(ended.Heard);
         Assert.Equal(SocialRelationLevel.Friend, y.relation_level);
         Assert.False(scene.IsActive());
         Assert.Null(UnityEngine.Object.FindObjectOfType<HeartSceneDefinition>());
@@ -206,20 +190,6 @@ public class JobsPeopleTests : IDisposable
         Assert.Equal(ETimeScale.X1, TimeManager.get.TimeScale);
         Assert.Null(UnityEngine.Object.FindObjectOfType<PlayableDirectorController>());
         Done();
-    }
-
-    static System.Collections.IEnumerator EndDay(Action done)
-    {
-        yield return CysaniaManager.get.ProcessEndDay();
-        done();
-    }
-
-    sealed class GameEventListenerAction : IGameEventListener
-    {
-        readonly Action action;
-        public GameEventListenerAction(Action action) => this.action = action;
-        public void OnBroadcast(GameEventData data) => action();
-        public string GetObjectName() => "test";
     }
 
     // A visual-logic graph on a scene object: its init entry counts the visits in a local variable kept in the save,
@@ -315,8 +285,7 @@ public class JobsPeopleTests : IDisposable
         logic.GetNodes<AddMoneyAction>()[0].amount = 50;
         var happening = EngineHost.CreatePrefab("StreetParty").AddComponent<CysaniaConfig>();
         happening.logic = logic;
-        typeof(CysaniaConfig).GetField("_filters", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-            .SetValue(happening, new CustomFilter { Filters = new CustomFilter.CustomCondition[] { new CustomFilter.CustomConditionScene { Scene = MelroTia.Manager.SceneManager.get.currentScene } } });
+        Set(happening, "_filters", new CustomFilter { Filters = new CustomFilter.CustomCondition[] { new CustomFilter.CustomConditionScene { Scene = MelroTia.Manager.SceneManager.get.currentScene } } });
         config.cysaniaConfigs.Add(happening);
         float money = DataManager.get.money.GetMoney();
         bool loaded = false;
@@ -403,7 +372,7 @@ public class JobsPeopleTests : IDisposable
         settings.Sequences = new[] { new MelroTia.TalentSettings.SequenceData { Sequence = new[] { ETalent.Crainer } } };
         settings.Calendars = new[] { new MelroTia.TalentSettings.TalentMissionCalendar { AvailableFrame = new TimeFrame { _specifiedDay = true, _days = new[] { today } } } };
         settings.TalentsData = new[] { new MelroTia.TalentSettings.TalentData { Id = ETalent.Crainer, Launcher = launcher, Missions = new TalentMissionLogic[] { intro } } };
-        typeof(TalentNPCManager).GetField("_settings", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(NPCManager.get.talentNPC, settings);
+        Set(NPCManager.get.talentNPC, "_settings", settings);
 
         NPCManager.get.talentNPC.LaunchAvailableTalent();
         Frames(3);
@@ -420,18 +389,17 @@ public class JobsPeopleTests : IDisposable
 
         // City talents: an unlocked talent is booked for a day of next week when a Saturday ends, and on that day
         // its spot's happening joins the city talents' handle.
-        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-        CityTalentsData plan = (CityTalentsData)typeof(CysaniaCityTalentsManager).GetField("cityTalentsData", flags).GetValue(CysaniaManager.get.cityTalentsManager);
+        CityTalentsData plan = Get<CityTalentsData>(CysaniaManager.get.cityTalentsManager, "cityTalentsData");
         Type spotType = typeof(CityTalentsData).GetNestedType("CityTalentsDataSpawnPoint", System.Reflection.BindingFlags.NonPublic);
         object spot = Activator.CreateInstance(spotType);
-        spotType.GetField("scene", flags).SetValue(spot, MelroTia.Manager.SceneManager.get.currentScene);
-        spotType.GetField("cysaniaConfigs", flags).SetValue(spot, new System.Collections.Generic.List<CysaniaConfig> { launcher });
+        Set(spot, "scene", MelroTia.Manager.SceneManager.get.currentScene);
+        Set(spot, "cysaniaConfigs", new System.Collections.Generic.List<CysaniaConfig> { launcher });
         Array spots = Array.CreateInstance(spotType, 1);
         spots.SetValue(spot, 0);
-        typeof(CityTalentsData).GetField("spawnPoints", flags).SetValue(plan, spots);
+        Set(plan, "spawnPoints", spots);
         while (new GameDateTime((int)TimeManager.get.Time.Value - 1).DayOfWeek != (int)EDayOfWeek.Saturday) TimeManager.get.Time.Value += 1f;
         bool ended = false;
-        NorsatixController.Instance.StartCoroutine(EndDay(() => ended = true));
+        NorsatixController.Instance.StartCoroutine(Then(CysaniaManager.get.ProcessEndDay(), () => ended = true));
         Frames(5);
         Assert.True(ended);
         DB.CityTalents booked = DataManager.get.db.CityTalents.GetData(t => true);

@@ -1,27 +1,18 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using MelroTia.UI;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
+using static Play;
 using Dance = MelroTia.UI.UIBeachDanceGame;
 
 // Missions, goals, the network agency, minigames, achievements and karma, through the booted game.
-public class JobsProgressTests : IDisposable
+public class JobsProgressTests : BootFixture
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "progress-tests-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        if (Directory.Exists(folder)) Directory.Delete(folder, true);
-    }
-
-    void Start(Action assets = null) => Assert.Equal(0, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 1, 1f / 60f, quit: false, assets: assets));
+    void Start(Action assets = null) => Assert.Equal(0, Run(1, assets: assets));
 
     static T Event<T>(string name) where T : ScriptableObject
     {
@@ -46,29 +37,10 @@ public class JobsProgressTests : IDisposable
         return m;
     }
 
-    const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
-
-    // A serialized field, set as the inspector would or read as the screen shows it.
-    static FieldInfo Field(Type type, string field) => type.GetField(field, Hidden) ?? Field(type.BaseType, field);
-    static void Set(object target, string field, object value) => Field(target.GetType(), field).SetValue(target, value);
-    static T Get<T>(object target, string field) => (T)Field(target.GetType(), field).GetValue(target);
-
-    static void Frames(int n)
+    // Engine frames alone, without the start's frame loop (Frames) that also runs the async continuations.
+    static void Steps(int n)
     {
         for (int i = 0; i < n; i++) EngineHost.Step(1f / 60f);
-    }
-
-    static void Press(InputAction action)
-    {
-        action.Trigger(1f);
-        action.Trigger(0f);
-    }
-
-    sealed class Heard : IGameEventListener
-    {
-        public int times;
-        public void OnBroadcast(GameEventData data) => times++;
-        public string GetObjectName() => nameof(Heard);
     }
 
     static void Day(float day) => TimeManager.get.CheatForceSetTime(day);
@@ -82,12 +54,6 @@ public class JobsProgressTests : IDisposable
         host.StartCoroutine(Then(routine, () => done = true));
         for (int i = 0; !done && i < 600; i++) EngineHost.Step(1f / 60f);
         Assert.True(done);
-    }
-
-    static IEnumerator Then(IEnumerator routine, Action after)
-    {
-        yield return routine;
-        after();
     }
 
     [Fact]
@@ -425,19 +391,19 @@ public class JobsProgressTests : IDisposable
         gym.StartExerciseMinigame();
         Assert.Equal("GameStateExerciseMinigame", GameStateManager.get.currentState.name);
         Assert.True(energy.CurrentEnergy < before);
-        Frames(30);
+        Steps(30);
         var screen = Assert.IsType<UIExercise>(UIManager.get.currentScreen);
         for (int i = 0; i < 20; i++) Press(InputManager.inputs.UI.TapClick);
         Assert.Equal(1f, screen.exerciseBarValue);
         Assert.Equal((0, max + energy.energyAugment), (energy.GetCurrentExercises(), energy.GetCurrentMaxEnergy()));
-        Frames(90);
+        Steps(90);
         Assert.Equal("GameStateIdle", GameStateManager.get.currentState.name);
 
         gym.StartExerciseMinigame();
-        Frames(30);
+        Steps(30);
         screen = Assert.IsType<UIExercise>(UIManager.get.currentScreen);
         Press(InputManager.inputs.UI.TapClick);
-        Frames(60 * 4);
+        Steps(60 * 4);
         Assert.True(screen.exerciseBarValue <= 0f);
         Assert.Equal("GameStateIdle", GameStateManager.get.currentState.name);
         Assert.Equal(0, energy.GetCurrentExercises());
@@ -475,18 +441,18 @@ public class JobsProgressTests : IDisposable
         darts.gameFinishEvent = Event<DartsGameFinishedEvent>("DartsGameFinished");
         (darts.startingForceSpeed, darts.forceMagnitude, darts.startingAngle, darts.startOffset) = (5f, 2f, 5f, -0.18f);
         (darts.anglePositionSpeed, darts.anglePositionAmplitude) = (3f, 6f);
-        Frames(2); // the player stands in the spot's trigger, whose state finds the board beside it
+        Steps(2); // the player stands in the spot's trigger, whose state finds the board beside it
         Assert.Equal("GameStatePlayDarts", GameStateManager.get.currentState.name);
-        Frames(2);
+        Steps(2);
         var ui = Assert.IsType<UIMinigamesDarts>(UIManager.get.currentScreen);
         Assert.Equal("6 / 6", ui.darts.text); // darts left, the one in hand included
         for (int dart = 0; dart < 6; dart++)
         {
-            Frames(7 + dart * 5);
+            Steps(7 + dart * 5);
             Press(InputManager.inputs.MinigameDarts.Interact); // fixes the sideways aim
-            Frames(11 + dart * 3);
+            Steps(11 + dart * 3);
             Press(InputManager.inputs.MinigameDarts.Interact); // throws
-            Frames(60);
+            Steps(60);
         }
         var thrown = board.GetComponentsInChildren<Rigidbody>().Select(r => r.transform.localPosition).ToList();
         Assert.Equal(6, thrown.Count);
@@ -503,9 +469,9 @@ public class JobsProgressTests : IDisposable
         Assert.True(expected > 0);
         Assert.Equal(LocaleManager.formatNumber(expected), ui.textFinalScore.text);
 
-        Frames(2);
+        Steps(2);
         Press(InputManager.inputs.UI.Submit);
-        Frames(2);
+        Steps(2);
         Assert.Equal("GameStateIdle", GameStateManager.get.currentState.name);
         Assert.Empty(board.GetComponentsInChildren<Rigidbody>());
     }
@@ -532,7 +498,7 @@ public class JobsProgressTests : IDisposable
         foreach (string id in new[] { "food_pizza", "food_cola" }) inventory.AddItem(new ItemID(id), 1, InventorySpace.WorkbenchCooking);
         inventory.AddItem(new ItemID("recipe_pizza"), 1, InventorySpace.Bag);
         GameStateManager.get.ChangeGameState("GameStateCookingSelectIngredients");
-        Frames(30);
+        Steps(30);
         var state = Assert.IsType<GameStateCookingSelectIngredients>(GameStateManager.get.currentState);
         var ui = Assert.IsType<UICooking>(UIManager.get.currentScreen);
         var boxes = ui.GetComponentsInChildren<UICookingItem>().Where(b => b.CookingItem != null).ToList();
@@ -551,7 +517,7 @@ public class JobsProgressTests : IDisposable
         Assert.Equal(2, inventory.FillData(i => i.space == InventorySpace.CurrentRecipe).Count);
 
         Press(InputManager.inputs.UI.AlternateButton1);
-        Frames(2);
+        Steps(2);
         Assert.Equal("GameStateIdle", GameStateManager.get.currentState.name);
         Assert.Empty(inventory.FillData(i => i.space == InventorySpace.CurrentRecipe || i.space == InventorySpace.WorkbenchCooking));
         DB.Inventory dish = Assert.Single(inventory.FillData(i => i.space == InventorySpace.Bag && new ItemID(i.id_item).IsDynamicItem()));
@@ -582,27 +548,27 @@ public class JobsProgressTests : IDisposable
         painter.graffityTrend = new GameObject("GraffitiTrend");
         painter.EndGraffity = Event<GenericEvent>("EndGraffity");
         spot.SetActive(true);
-        Frames(1);
+        Steps(1);
         PlayerManager.get.CharacterBase.currentPositionAnchor = wall.AddComponent<PositionAnchor>();
         DataManager.get.db.Inventory.AddItem(new ItemID("spray_red"), 2, InventorySpace.Bag);
         var state = Resources.Load<GameStateGraffitiPaint>("GameStates/GameStateGraffitiPaint");
-        var painted = new Heard();
+        var painted = new Listener();
         Get<GameEvent>(state, "finishedPaintingEvent").AddListener(painted);
 
         GameStateManager.get.ChangeGameState("GameStateGraffitiPaint");
-        Frames(2);
+        Steps(2);
         var ui = Assert.IsType<UIGrafiti>(UIManager.get.currentScreen);
         Assert.Equal(2, ui.GetComponentsInChildren<UIGrafitiToggle>().Length); // a spray opens every colour
         InputManager.inputs.UI.Point.Trigger(new Vector2(Screen.width * 0.3f, Screen.height * 0.5f));
         InputManager.inputs.UI.Click.Trigger(1f);
-        Frames(3);
+        Steps(3);
         InputManager.inputs.UI.Click.Trigger(0f);
         Press(InputManager.inputs.UI.RightShoulder);
         Assert.True(ui.GetComponentsInChildren<UIGrafitiToggle>()[1].toggle.isOn);
         Press(InputManager.inputs.UI.Cancel);
-        Frames(5);
+        Steps(5);
         Assert.Equal("GameStateIdle", GameStateManager.get.currentState.name);
-        Assert.Equal(1, painted.times);
+        Assert.Single(painted.Heard);
         Assert.Equal(1, DataManager.get.db.Inventory.GetData(i => i.id_item == "spray_red" && i.space == InventorySpace.Bag).amount);
     }
 

@@ -1,68 +1,41 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using DB;
 using MelroTia.UI;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using Xunit;
+using static Play;
 
 // A live stream in a booted new game: from the streaming shortcut through the drone's screenplays and the combo minigame to its result.
-public class JobsStreamTests : IDisposable
+public class JobsStreamTests : BootFixture
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "stream-tests-" + Guid.NewGuid().ToString("N"));
-
-    public JobsStreamTests() => Assert.NotEqual(1, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 10, 1f / 60f));
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        if (Directory.Exists(folder)) Directory.Delete(folder, true);
-    }
-
-    static DataManager Data => DataManager.get;
-    static string State => GameStateManager.get.currentState.name;
-
-    static T Get<T>(object o, string field)
-    {
-        for (var t = o.GetType(); t != null; t = t.BaseType)
-            if (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return (T)f.GetValue(o);
-        throw new MissingFieldException(o.GetType().Name, field);
-    }
-
-    static void Press(InputAction action)
-    {
-        action.Trigger(1f);
-        action.Trigger(0f);
-    }
+    public JobsStreamTests() => Assert.NotEqual(1, Run(10));
 
     // The player may stream (the story's live-streaming intro, the drone and its streaming feature, the IRL screenplay) and is asked to.
     static void ReadyToStream()
     {
-        Boot.Frames(60, 1f / 60f); // the loading screen goes
+        Frames(60); // the loading screen goes
         Data.db.Variable.SetVariable("intro_interactives_live_streaming_enabled", 1);
         Data.db.Variable.SetVariable("intro_energy_consume_enabled", 1);
         Inventory.LoadItemPrefab("drone_basic", Data.drone.InstallDrone);
-        Boot.Frames(1, 1f / 60f);
+        Frames(1);
         Data.drone.SpawnAndRefreshDrone();
         Data.db.DroneFeatureUnlocked.Save(new DroneFeatureUnlocked { value = DroneFeature.Streaming });
         Data.db.ScreenplayDiscovery.Discover("StreamIRL");
         Data.saveGame.streaming_request = 60f;
         Data.saveGame.subs_engagement = 50;
-        Boot.Frames(3, 1f / 60f);
+        Frames(3);
     }
 
     // The streaming shortcut, then the drone's screenplay: the stream's HUD.
     static UIStreaming GoLive()
     {
         Press(InputManager.inputs.Walking.StartStreaming);
-        Boot.Frames(10, 1f / 60f);
+        Frames(10);
         Assert.Equal("GameStatePrepareStream", State);
         var drone = (UICaptureVideo)UIManager.get.currentScreen;
         Get<List<UIScreenplayInfoPanel>>(drone.m_preparationPanel, "menuItemsList").Single().OnClick();
-        Boot.Frames(2, 1f / 60f);
+        Frames(2);
         Assert.Equal("GameStateChannelStream", State);
         return (UIStreaming)UIManager.get.currentScreen;
     }
@@ -93,7 +66,7 @@ public class JobsStreamTests : IDisposable
                 donations += box.donationAmount;
                 foreach (var a in box.GetCombo()) Press(a);
             }
-            Boot.Frames(1, 1f / 60f);
+            Frames(1);
         }
         Assert.Equal("GameStateStreamingResultScreen", State);
         Streaming info = Data.streaming.GetLastStreamingInfo();
@@ -115,9 +88,9 @@ public class JobsStreamTests : IDisposable
         Assert.True(Data.trends.HasTrendBeenUsedToday(TrendName.IRL));
 
         // The result screen closes: back to free roam, the stream not kept.
-        Boot.Frames(30, 1f / 60f);
+        Frames(30);
         Press(InputManager.inputs.UI.Cancel);
-        Boot.Frames(5, 1f / 60f);
+        Frames(5);
         Assert.Equal("GameStateIdle", State);
         Assert.True(info.isCanceled);
         Assert.Equal(0, Boot.Exceptions);
@@ -137,12 +110,12 @@ public class JobsStreamTests : IDisposable
             || Emojis(hud)[due.emojiIndex].scoreState is not { CurrentAmount: > 0 } e || e.IsComplete(); n++)
         {
             if (due != null) foreach (var a in due.GetCombo()) Press(a);
-            Boot.Frames(1, 1f / 60f);
+            Frames(1);
         }
         var emoji = Emojis(hud)[due.emojiIndex].scoreState;
         (int amount, float energy) = (emoji.CurrentAmount, Data.energy.CurrentEnergy);
         Press(new[] { InputManager.inputs.UI.DPadLeft, InputManager.inputs.UI.DPAdUp }.First(a => !due.GetCombo().Contains(a)));
-        Boot.Frames(1, 1f / 60f);
+        Frames(1);
         Assert.True(due.IsResponded());
         Assert.Equal(amount - Mathf.RoundToInt(amount * 0.2f), emoji.CurrentAmount);
         Assert.Equal(1, stream.GetComboBufferMultiplier());
@@ -150,15 +123,15 @@ public class JobsStreamTests : IDisposable
 
         // Each half hour of game time a clip, the first as the video's entry, worth what the audience's bracket gives.
         var clips = Data.streaming.videoCreator.data.clips;
-        for (int n = 0; n < 3000 && clips.Count == 0; n++) Boot.Frames(1, 1f / 60f);
+        for (int n = 0; n < 3000 && clips.Count == 0; n++) Frames(1);
         Assert.True(Assert.Single(clips).is_enter);
         Assert.InRange(clips[0].score, 1, 3); // under 1000 viewers
 
         Press(InputManager.inputs.UI.Cancel);
-        Boot.Frames(2, 1f / 60f);
+        Frames(2);
         var popup = (UIAlertPopup)UIManager.get.popups.GetPopup(PopupType.UIConfirm);
-        Get<UIButtonBase>(Get<object>(popup, "m_successButton"), "Button").onClick.Invoke();
-        Boot.Frames(200, 1f / 60f); // the angry goodbye
+        Yes(popup);
+        Frames(200); // the angry goodbye
         Assert.Equal("GameStateStreamingResultScreen", State);
         Streaming info = Data.streaming.GetLastStreamingInfo();
         Assert.True(info.streamingScore < 1f);

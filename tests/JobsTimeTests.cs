@@ -1,39 +1,23 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using MelroTia;
 using MelroTia.SavedataSystem.Internal;
 using MelroTia.UI;
-using UnityEngine;
 using Xunit;
+using static Play;
 
 // Days of a new game as the start plays them: the clock, the end of the day, the weather, energy, money, tickets and badges.
-public class JobsTimeTests : IDisposable
+public class JobsTimeTests : BootFixture
 {
     const float Dt = 0.1f;
-    readonly string folder = Path.Combine(Path.GetTempPath(), "time-tests-" + Guid.NewGuid().ToString("N"));
 
     public JobsTimeTests()
     {
         GameManager.GenerateGameId();
-        Assert.Equal(0, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 1, Dt));
-    }
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        if (Directory.Exists(folder)) Directory.Delete(folder, true);
+        Assert.Equal(0, Run(1, Dt));
     }
 
     static TimeManager Clock => TimeManager.get;
-    static DataManager Data => DataManager.get;
-    static string State => GameStateManager.get.currentState?.name;
-
-    static void RunUntil(Func<bool> done, int frames = 600)
-    {
-        for (int n = 0; n < frames && !done(); n++) Boot.Frames(1, Dt);
-        Assert.True(done());
-    }
 
     // Counts the broadcasts of the events it listens to.
     sealed class Counter : IGameEventListener
@@ -55,7 +39,7 @@ public class JobsTimeTests : IDisposable
         float money = Data.money.GetMoney();
         Clock.TimeLeap(19.99f / 24f - Clock.Time.Value);
 
-        RunUntil(() => SaveGamedataManagerBase.get.GetSavegameMeta(GameManager.GameId) != null);
+        RunUntil(() => SaveGamedataManagerBase.get.GetSavegameMeta(GameManager.GameId) != null, dt: Dt);
         Assert.Equal(new[] { "GameStatePlayAnimFaint", "GameStateDayEnds" }, states);
         Assert.Equal(1f, Clock.Time.Value);
         Assert.InRange(Data.energy.CurrentEnergy, 97f, 98f); // the night's 4 hours of sleep (less the faint): ten-minute rests of 2% of 100
@@ -67,9 +51,8 @@ public class JobsTimeTests : IDisposable
         Boot.Frames(10, Dt);
         Assert.Equal(1f, Clock.Time.Value); // the summary waits for the player
 
-        InputManager.inputs.UI.Submit.Trigger(1f);
-        InputManager.inputs.UI.Submit.Trigger(0f);
-        RunUntil(() => State == GameState.GameStateIdle);
+        Press(InputManager.inputs.UI.Submit);
+        RunUntil(() => State == GameState.GameStateIdle, dt: Dt);
         Assert.Equal(SceneType.Home_Basic, MelroTia.Manager.SceneManager.get.currentScene);
         Boot.Frames(10, Dt);
         Assert.True(Clock.Time.Value > 1f);
@@ -87,7 +70,7 @@ public class JobsTimeTests : IDisposable
         Assert.True(Data.db.Inventory.AddItem(new ItemID("food_pizza"), 1, InventorySpace.Bag, addNotification: false));
         float money = Data.money.GetMoney();
         GameStateManager.get.ChangeGameState("GameStateSleepProgress");
-        RunUntil(() => State == "GameStateDayEnds" && SaveGamedataManagerBase.get.GetSavegameMeta(GameManager.GameId) != null);
+        RunUntil(() => State == "GameStateDayEnds" && SaveGamedataManagerBase.get.GetSavegameMeta(GameManager.GameId) != null, dt: Dt);
         Assert.Equal(1f, Clock.Time.Value);
         Assert.Equal(34f, Data.energy.CurrentEnergy, 0.5f); // exhausted: 24 ten-minute rests of 1% of 100
         Assert.Empty(Data.db.Inventory.GetInventoryByType(InventorySpace.Bag));

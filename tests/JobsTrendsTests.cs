@@ -1,42 +1,20 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using MelroTia;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Trends, live streaming, subscriber engagement and social posts, driven in a booted new game.
-public class JobsTrendsTests : IDisposable
+public class JobsTrendsTests : BootFixture
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "trends-tests-" + Guid.NewGuid().ToString("N"));
-
-    public JobsTrendsTests() => Assert.NotEqual(1, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 10, 1f / 60f));
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        if (Directory.Exists(folder)) Directory.Delete(folder, true);
-    }
-
-    static DataManager Data => DataManager.get;
-
-    static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-    static void SetField(object o, string name, object value) => o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
-
-    sealed class Listener : IGameEventListener
-    {
-        public readonly List<GameEventData> Heard = new();
-        public void OnBroadcast(GameEventData data) => Heard.Add(data);
-        public string GetObjectName() => "test";
-    }
+    public JobsTrendsTests() => Assert.NotEqual(1, Run(10));
 
     [Fact]
     public void RandomNpcTrendOfTheDayIsPostedAndCapturedTrendsAreCounted()
     {
         TrendManager trends = Data.trends;
-        SetField(trends, "randomNPCFrequency", 1);
+        Set(trends, "randomNPCFrequency", 1);
         TimeManager.get.Time.Value = 1.3f; // a weekday
         int posts = Data.db.USocialPostDB.Fill().Count;
         trends.ResetDailyTrends();
@@ -54,7 +32,7 @@ public class JobsTrendsTests : IDisposable
 
         // Capturing the trend today tells the HUD once; a used trend is not captured again.
         var captured = new Listener();
-        Field<TrendEvent>(trends, "dailyTrendCaptureEvent").AddListener(captured);
+        Get<TrendEvent>(trends, "dailyTrendCaptureEvent").AddListener(captured);
         trends.AddDailyTrend(today, today);
         Assert.Equal(today, Assert.Single(captured.Heard).As<TrendEventData>().trend);
         trends.UsedDailyTrends(new List<TrendName> { today });
@@ -73,13 +51,6 @@ public class JobsTrendsTests : IDisposable
         Assert.Equal(TrendInvestigationLevel.Newbie, shooter.level);
         shooter.AddScore(1);
         Assert.Equal(TrendInvestigationLevel.Intermediate, shooter.level);
-    }
-
-    // Runs frames until the condition holds (the engine's loop: updates and coroutines).
-    static void RunUntil(Func<bool> done, int frames = 600)
-    {
-        for (int i = 0; i < frames && !done(); i++) Boot.Frames(1, 1f / 60f);
-        Assert.True(done());
     }
 
     [Fact]
@@ -193,11 +164,10 @@ public class JobsTrendsTests : IDisposable
         Resources.Load<GameStateUIUSocialEditor>("GameStates/GameStateUIUSocialEditor").Data.As<MelroTia.UI.UIUSocialData>().SelectedPost = photo;
         Data.saveGame.subs_engagement = 50;
         GameStateManager.get.ChangeGameState("GameStateUIUSocialEditor");
-        Boot.Frames(90, 1f / 60f); // the photo panel, then the description panel with its shortcuts
+        Frames(90); // the photo panel, then the description panel with its shortcuts
         Assert.IsType<MelroTia.UI.UIUSocialEditor>(UIManager.get.currentScreen);
-        InputManager.inputs.UI.TapClick.Trigger(1f);
-        InputManager.inputs.UI.TapClick.Trigger(0f);
-        Boot.Frames(2, 1f / 60f);
+        Press(InputManager.inputs.UI.TapClick);
+        Frames(2);
 
         Assert.Equal("GameStateUIUSocial", GameStateManager.get.previousState.name); // back to the feed (whose screen the start does not hold)
         Assert.Equal(2, published.Heard.Count);
@@ -207,9 +177,4 @@ public class JobsTrendsTests : IDisposable
         Assert.True(Data.trends.IsUsedTrendToday(TrendName.GalaxyDisco));
         Assert.Equal("image_" + photo.id, Data.db.TrendData.GetByTrend(TrendName.GalaxyDisco).GetVariation().image_id);
     }
-}
-
-static class GameEventDataExtensions
-{
-    public static T As<T>(this object data) => Assert.IsType<T>(data);
 }

@@ -5,41 +5,22 @@ using System.Text.RegularExpressions;
 using MelroTia.UI;
 using UnityEngine;
 using Xunit;
+using static Play;
 using GameSceneManager = MelroTia.Manager.SceneManager;
 
 // Game states, scenes and travel, the player, notifications and tooltips, sound: through the booted game's own entry points.
-public class JobsWorldTests : IDisposable
+public class JobsWorldTests : BootFixture
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "world-tests-" + Guid.NewGuid().ToString("N"));
-
-    public JobsWorldTests() => Assert.Equal(0, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 90, 1f / 60f, quit: false)); // the loading screen hides
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        if (Directory.Exists(folder)) Directory.Delete(folder, true);
-    }
+    public JobsWorldTests() => Assert.Equal(0, Run(90)); // the loading screen hides
 
     // Runs the game's code within the next frame, as the engine would (async continuations come back to the frame loop).
     static void InFrame(Action action)
     {
-        NorsatixController.Instance.StartCoroutine(Next(action));
-        Boot.Frames(1, 1f / 60f);
+        NorsatixController.Instance.StartCoroutine(Then(null, action));
+        Frames(1);
     }
 
-    static System.Collections.IEnumerator Next(Action action)
-    {
-        yield return null;
-        action();
-    }
-
-    static void Seconds(float s) => Boot.Frames((int)(s * 60f), 1f / 60f);
-
-    static void Press(UnityEngine.InputSystem.InputAction action)
-    {
-        action.Trigger(1f);
-        action.Trigger(0f);
-    }
+    static void Seconds(float s) => Frames((int)(s * 60f));
 
     static GameStateManager States => GameStateManager.get;
 

@@ -1,30 +1,15 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using MelroTia.UI;
 using UnityEngine;
-using UnityEngine.Playables;
 using UnityEngine.Timeline;
 using Xunit;
+using static Play;
 
 // Rules of the top-level game files A-L, through the booted game: faults found there, mended.
-public class RulesALTests : IDisposable
+public class RulesALTests : BootFixture
 {
-    const float dt = 1f / 60f;
-    readonly string folder = Path.Combine(Path.GetTempPath(), "rules-al-tests-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        if (Directory.Exists(folder)) Directory.Delete(folder, true);
-    }
-
-    void Start() => Assert.Equal(0, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 10, dt, quit: false));
-
-    static FieldInfo Field(Type type, string field) => type.GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance) ?? Field(type.BaseType, field);
-    static T Get<T>(object target, string field) => (T)Field(target.GetType(), field).GetValue(target);
+    void Start() => Assert.Equal(0, Run(10));
 
     // A UI state whose story NPC is sent off before the screen shows keeps that NPC while it is open and lets it go on leaving, though
     // the controller it is locked under (the game's root object, made at run time) has a negative instance id.
@@ -38,17 +23,17 @@ public class RulesALTests : IDisposable
         StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
         var counter = new WalkPointName(); // Blair's day is spent at a counter of this scene
         counter.Set("Counter");
-        Field(typeof(WalkPointName), "scene").SetValue(counter, MelroTia.Manager.SceneManager.get.currentScene);
+        Set(counter, "scene", MelroTia.Manager.SceneManager.get.currentScene);
         Get<List<MelroTia.Paths.StoryNPCPathCalendar>>(blair, "_pathCalendars")[0].DefaultCalendar.WalkPoint = counter;
         Assert.True(NorsatixController.Instance.GetInstanceID() < 0);
         Assert.False(blair.IsLocked());
 
         states.ChangeGameState("GameStateUIQuests");
-        Boot.Frames(2, dt);
+        Frames(2);
         Assert.Equal("GameStateUIQuests", states.currentState.name);
         Assert.True(blair.IsLocked());
         states.ChangeGameState("GameStateIdle");
-        Boot.Frames(2, dt);
+        Frames(2);
         Assert.False(blair.IsLocked());
     }
 
@@ -72,9 +57,7 @@ public class RulesALTests : IDisposable
         Assert.Equal(Town.Port, data.saveGame.current_town);
 
         data.HomeTownFlag = Town.CityHall; // as the dialogue that moves the player's home sets it
-        bool ended = false;
-        Boot.Frames(300, dt, () => data.ProcessEndDay(() => ended = true));
-        Assert.True(ended);
+        EndDay();
         Assert.Equal(Town.CityHall, data.saveGame.current_town);
         Assert.Equal(new[] { float.PositiveInfinity, float.PositiveInfinity, 1f }, node.walkpointsConnected.ConvertAll(d => d.distance));
     }
@@ -94,11 +77,7 @@ public class RulesALTests : IDisposable
         var zoom = timeline.CreateTrack<ControlTrack>("Signal Track Zoom");
         // Its zoom signals at 0.5, 1, 2 and 3 seconds.
         Get<List<IMarker>>(zoom, "markers").AddRange(new[] { 0.5, 1, 2, 3 }.Select(t => (IMarker)new Signal { time = t }));
-        var pc = new GameObject("WorkbenchPC").AddComponent<PositionAnchor>();
-        var references = pc.gameObject.AddComponent<PlayableDirector>().gameObject.AddComponent<TimelineReferences>();
-        references.timelines = new List<TimelineAsset> { timeline, timeline, timeline };
-        PlayerManager.get.CharacterBase.MoveToPositionAnchor(pc, null, true);
-        Boot.Frames(5, dt);
+        var references = AtTheComputer(timeline);
 
         var publish = GameStateManager.get.GetGameState<GameStateVideoEditionResult>("GameStatePublishVideo");
         var screen = EngineHost.CreatePrefab("UIVideoResult");
@@ -108,7 +87,7 @@ public class RulesALTests : IDisposable
         DataManager.get.db.Video.Save(video, true);
         ((UIVideoResultData)publish.Data).Video = video;
         GameStateManager.get.ChangeGameState("GameStatePublishVideo");
-        Boot.Frames(2, dt);
+        Frames(2);
         Assert.Equal(new[] { 0.5f, 1f, 1f, 2f }, Get<List<float>>(references, "zoomTimeDuration"));
     }
 
@@ -119,8 +98,8 @@ public class RulesALTests : IDisposable
     {
         Start();
         var stream = GameStateManager.get.GetGameState<GameStateChannelStream>("GameStateChannelStream");
-        Field(typeof(GameStateChannelStream), "noDonationThreshold").SetValue(stream, 3);
-        Field(typeof(GameStateChannelStream), "noBadCommentTreshold").SetValue(stream, 1000);
+        Set(stream, "noDonationThreshold", 3);
+        Set(stream, "noBadCommentTreshold", 1000);
         var recording = ScriptableObject.CreateInstance<VideoCreationData>(); // as the stream's preparation hands it over
         recording.screenplaySelected = ScriptableObject.CreateInstance<Screenplay>();
         DataManager.get.streaming.videoCreator.data = recording;

@@ -1,27 +1,16 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Rules of the MelroTia scripts that the jobs rest on.
-public class RulesMelroTiaTests : IDisposable
+public class RulesMelroTiaTests : BootFixture
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "rules-melrotia-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        if (Directory.Exists(folder)) Directory.Delete(folder, true);
-    }
-
-    static void Frames(int n) => Boot.Frames(n, 1f / 60f);
-
     // Talking to a story NPC first walks the player to the talking distance on the player's own side of the NPC: forward when
     // far, backwards when too close; then the player gets the controls back.
     [Fact]
     public void StoryNPCApproachStaysOnThePlayersSide()
     {
-        Assert.NotEqual(1, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 30, 1f / 60f, quit: false));
+        Assert.NotEqual(1, Run(30));
         StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
         ThirdPersonCharacter character = PlayerManager.get.ThirdPersonCharacter;
         character.playerOutOfBoundsEvent = ScriptableObject.CreateInstance<NavmeshAgentEvent>(); // as the player prefab holds it

@@ -1,38 +1,16 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using DB;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem.UI;
 using Xunit;
+using static Play;
 
 // Rules of the second half of the top-level game code: trend quality changes, recipes, delayed heart scenes, heart-scene
 // rewards, view milestones of videos and the mouse pointer of the UI.
-public class RulesNZTests : IDisposable
+public class RulesNZTests : BootFixture
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "rules-nz-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        if (Directory.Exists(folder)) Directory.Delete(folder, true);
-    }
-
-    void BootGame() => Assert.NotEqual(1, Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, 2, 1f / 60f, quit: false));
-
-    static DAO Db => DataManager.get.db;
-
-    static void Set(object o, string field, object value) =>
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
-
-    sealed class Counter : IGameEventListener
-    {
-        public int Heard;
-        public void OnBroadcast(GameEventData data) => Heard++;
-        public string GetObjectName() => "counter";
-    }
+    void BootGame() => Assert.NotEqual(1, Run(2));
 
     // A quality change "from tomorrow" starts at the next day; one "from now" at the start of today.
     [Fact]
@@ -86,7 +64,7 @@ public class RulesNZTests : IDisposable
         SocialRelationsManager relations = DataManager.get.relations;
         var reached = ScriptableObject.CreateInstance<SocialRelationEvent>();
         reached.name = "RulesNZHeartSceneReached";
-        var counter = new Counter();
+        var counter = new Listener();
         reached.AddListener(counter);
         Set(relations, "eventHeartSceneReached", reached);
         Youtuber adam = Db.Youtuber.GetByID(YoutuberID.Adam);
@@ -94,12 +72,12 @@ public class RulesNZTests : IDisposable
         relations.DelayHeartSceneActiation(YoutuberID.Adam, SocialRelationLevel.Buddy);
         relations.ActivateDelayedHeartScenes();
         Assert.Equal(SocialRelationLevel.Buddy, adam.relation_level);
-        Assert.Equal(1, counter.Heard);
+        Assert.Single(counter.Heard);
 
         adam.ModifyRelationLevel(SocialRelationLevel.Friend);
         relations.ActivateDelayedHeartScenes();
         Assert.Equal(SocialRelationLevel.Friend, adam.relation_level);
-        Assert.Equal(1, counter.Heard);
+        Assert.Single(counter.Heard);
     }
 
     // A story NPC's computer part sent home as a heart-scene reward wears out like a bought one.
@@ -113,7 +91,7 @@ public class RulesNZTests : IDisposable
             rewardItem = new ItemID("hw_cpu_basic"), rewardItem_Masc = new ItemID("hw_cpu_basic")
         };
         reward.SceneReached(YoutuberID.Adam);
-        Boot.Frames(2, 1f / 60f);
+        Frames(2);
         Inventory sent = Db.Inventory.GetData(i => i.space == InventorySpace.Ordered && i.id_item == "hw_cpu_basic");
         Assert.NotNull(sent);
         Assert.True(sent.obsolescence_date >= sent.purchase_date + 20, $"obsolescence {sent.obsolescence_date}, bought {sent.purchase_date}");

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using MelroTia;
@@ -8,30 +7,23 @@ using MelroTia.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 // Games saved, loaded and deleted as the program does it: the start boots a game, DataManager.DoAutoSaveGame saves it,
 // DataManager.UpdateGameData loads the game of the current game id (or starts a new one), the main menu continues it, the save
 // manager lists and removes it.
-public class SaveTests : IDisposable
+public class SaveTests : BootFixture
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "save-tests-" + Guid.NewGuid().ToString("N"));
-
     public SaveTests()
     {
         EngineHost.Reset();
         EngineHost.PersistentDataFolder = folder;
     }
 
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        if (Directory.Exists(folder)) Directory.Delete(folder, true);
-    }
-
     void Boot(string gameId)
     {
         GameManager.SetGameId(gameId);
-        Assert.Equal(0, global::Boot.Run(global::Boot.FindRoot(AppContext.BaseDirectory), folder, 0, 1f / 60f));
+        Assert.Equal(0, Run(0));
     }
 
     static void Load(string gameId)
@@ -87,10 +79,10 @@ public class SaveTests : IDisposable
         // Continued from the main menu (its what's-new panel, open on a first visit, left open): the game scene's own managers load
         // the game as they start, before the clock is up.
         DataManager.get.money.SetMoney(1f);
-        global::Boot.Frames(600, 1f / 60f, () => Loader.LoadMainMenu());
+        Frames(600, () => Loader.LoadMainMenu());
         var menu = UnityEngine.Object.FindObjectOfType<UIMainMenu>();
         Assert.True(menu.newUpdateInfoGO.gameObject.activeSelf);
-        global::Boot.Frames(600, 1f / 60f, () => menu.but_continue.onClick.Invoke());
+        Frames(600, () => menu.but_continue.onClick.Invoke());
         Assert.Equal(nameof(SceneType.Home_Basic), UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.True(NorsatixController.Instance.IsInitialized);
         Assert.Equal((1234f, inventory, GameState.GameStateIdle, 0), (DataManager.get.money.GetMoney(), Inventory(), GameStateManager.get.currentState.name, global::Boot.Exceptions));

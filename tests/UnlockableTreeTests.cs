@@ -1,25 +1,14 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using UnlockableTrees;
 using Xunit;
+using static Play;
 
 public class UnlockableTreeTests : IDisposable
 {
     readonly DataManager data = LoadedGame.Start();
 
     public void Dispose() => LoadedGame.Stop();
-
-    // What the tree assets hold in their serialized fields.
-    static void Set(object target, string field, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
-    }
 
     [Fact]
     public void ScreenplayNodeIsBoughtWithTalentPointsAndRefusedWhenShort()

@@ -24,7 +24,6 @@ namespace UnityEngine.AddressableAssets
         private sealed class Location : IResourceLocation
         {
             public string PrimaryKey { get; set; }
-            public Type ResourceType { get; set; }
         }
 
         internal static string Key(object key) => key?.ToString();
@@ -37,7 +36,7 @@ namespace UnityEngine.AddressableAssets
             if (string.IsNullOrEmpty(path)) return false;
             bool found = type == typeof(SceneInstance) ? SceneName(path).Length > 0
                 : Resources.Load(path, type != null && typeof(Object).IsAssignableFrom(type) ? type : typeof(Object)) != null;
-            if (found) locations = new List<IResourceLocation> { new Location { PrimaryKey = path, ResourceType = type } };
+            if (found) locations = new List<IResourceLocation> { new Location { PrimaryKey = path } };
             return found;
         }
     }

@@ -75,7 +75,6 @@ namespace UnityEngine.ResourceManagement.ResourceLocations
     public interface IResourceLocation
     {
         string PrimaryKey { get; }
-        Type ResourceType { get; }
     }
 }
 

@@ -95,7 +95,7 @@ namespace UnityEngine.InputSystem
     {
         public Mouse()
         {
-            position = Add("position", new Vector2Control());
+            Add("position", new Vector2Control());
             delta = Add("delta", new Vector2Control());
             scroll = Add("scroll", new Vector2Control());
             leftButton = Add("leftButton", new ButtonControl());
@@ -103,7 +103,6 @@ namespace UnityEngine.InputSystem
             Add("middleButton", new ButtonControl());
         }
         public static Mouse current { get; private set; }
-        public Vector2Control position { get; }
         public Vector2Control delta { get; }
         public Vector2Control scroll { get; }
         public ButtonControl leftButton { get; }
@@ -178,10 +177,6 @@ namespace UnityEngine.InputSystem
     {
         readonly IInputInteraction m_Interaction;
         readonly object m_Value;
-        public InputInteractionContext(InputAction action, IInputInteraction interaction, object value)
-        {
-            this.action = action; m_Interaction = interaction; m_Value = value;
-        }
         public InputAction action { get; }
         public bool ControlIsActuated(float threshold = 0f)
         {

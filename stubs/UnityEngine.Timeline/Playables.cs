@@ -27,7 +27,6 @@ namespace UnityEngine.Playables
     public interface IExposedPropertyTable
     {
         Object GetReferenceValue(PropertyName id, out bool idValid);
-        void SetReferenceValue(PropertyName id, Object value);
     }
 
     public struct ExposedReference<T> where T : Object

@@ -1,4 +1,4 @@
-// Stand-in for Unity UI: Graphic and the drawn components (Image, RawImage, Text, Mask); nothing is drawn.
+// Stand-in for Unity UI: Graphic and the drawn components (Image, RawImage, Text); nothing is drawn.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -27,6 +27,4 @@ namespace UnityEngine.UI
         string m_Text = string.Empty;
         public virtual string text { get => m_Text; set => m_Text = value ?? string.Empty; }
     }
-
-    public class Mask : UIBehaviour { }
 }

@@ -34,8 +34,6 @@ namespace UnityEngine
 
     public class AnimatorOverrideController : RuntimeAnimatorController
     {
-        public AnimatorOverrideController() { }
-        public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public override AnimationClip[] animationClips => runtimeAnimatorController ? runtimeAnimatorController.animationClips : base.animationClips;
     }
@@ -85,7 +83,6 @@ namespace UnityEngine
         public Vector3 deltaPosition => Vector3.zero;
         public Vector3 rootPosition => transform.position;
         public Quaternion rootRotation => transform.rotation;
-        public Vector3 velocity => Vector3.zero;
         public RuntimeAnimatorController runtimeAnimatorController
         {
             get => controller;
@@ -112,7 +109,6 @@ namespace UnityEngine
         T Get<T>(int id) => values.TryGetValue(id, out object v) && v is T t ? t : default;
         public void SetBool(string name, bool value) => Set(StringToHash(name), name, value, AnimatorControllerParameterType.Bool);
         public void SetBool(int id, bool value) => Set(id, null, value, AnimatorControllerParameterType.Bool);
-        public bool GetBool(string name) => Get<bool>(StringToHash(name));
         public void SetTrigger(string name)
         {
             Set(StringToHash(name), name, true, AnimatorControllerParameterType.Trigger);

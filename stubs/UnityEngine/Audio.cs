@@ -26,7 +26,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         public float spatialBlend { get; set; }
-        public int priority { get; set; } = 128;
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
         public float pitch { get => m_Pitch; set { pos0 = time; startAt = Math.Max(Now, startAt); m_Pitch = value; } }
 

@@ -60,21 +60,12 @@ namespace UnityEngine
         public override bool keepWaiting => !predicate();
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal Func<AsyncOperation, bool> step;
-        internal float prog;
         bool done, fired;
         Action<AsyncOperation> handlers;
         public bool isDone => done;
-        public float progress => done ? 1f : prog;
         public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed
         {

@@ -77,11 +77,6 @@ namespace UnityEngine
             }
         }
 
-        public static void Run(int frames, float deltaTime = 1f / 60f)
-        {
-            for (int i = 0; i < frames && !QuitRequested; i++) Step(deltaTime);
-        }
-
         // Drops every object, scene, registered asset, coroutine and timer, resets Time and the in-memory PlayerPrefs.
         public static void Reset(string sceneName = "Main")
         {

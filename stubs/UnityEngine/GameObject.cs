@@ -14,10 +14,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -57,7 +53,7 @@ namespace UnityEngine
             }
             if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError($"AddComponent: '{type.Name}' is not a component that can be added."); return null; }
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                foreach (var req in new[] { r.m_Type0, r.m_Type1 })
                     if (req != null && !req.IsAbstract && GetComponent(req) is null) AddComponent(req);
             var c = (Component)Serializer.New(type);
             Lifecycle.Attach(this, c);
@@ -77,10 +73,8 @@ namespace UnityEngine
             return default;
         }
         public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
-        public bool TryGetComponent(Type type, out Component component) => (component = GetComponent(type)) is not null;
         public T[] GetComponents<T>() { var l = new List<T>(); GetComponents(l); return l.ToArray(); }
         public void GetComponents<T>(List<T> results) { results.Clear(); foreach (var c in comps) if (c is T t) results.Add(t); }
-        public Component[] GetComponents(Type type) => comps.FindAll(type.IsInstanceOfType).ToArray();
 
         static bool Walk(Transform t, bool inactive, Func<Component, bool> f)
         {
@@ -89,26 +83,19 @@ namespace UnityEngine
             for (int i = 0; i < t.kids.Count; i++) if (!Walk(t.kids[i], inactive, f)) return false;
             return true;
         }
-        List<T> InChildren<T>(bool inactive, bool first, List<T> l = null)
+        List<T> InChildren<T>(bool inactive, bool first)
         {
-            l ??= new List<T>();
-            if (!first) l.Clear();
+            var l = new List<T>();
             Walk(transform, inactive, c => { if (c is T t) l.Add(t); return !(first && l.Count > 0); });
             return l;
         }
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) { var l = InChildren<T>(includeInactive, true); return l.Count > 0 ? l[0] : default; }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => Array.Find(GetComponentsInChildren(type, includeInactive), _ => true);
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => InChildren<T>(includeInactive, false).ToArray();
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => InChildren(includeInactive, false, results);
-        public void GetComponentsInChildren<T>(List<T> results) => InChildren(false, false, results);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => InChildren<Component>(includeInactive, false).FindAll(type.IsInstanceOfType).ToArray();
 
         public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
         public T GetComponentInParent<T>(bool includeInactive) { var a = GetComponentsInParent<T>(includeInactive); return a.Length > 0 ? a[0] : default; }
-        public Component GetComponentInParent(Type type, bool includeInactive = false) => Array.Find(GetComponentsInParent<Component>(includeInactive), type.IsInstanceOfType);
-        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
         public T[] GetComponentsInParent<T>(bool includeInactive)
         {
             var l = new List<T>();
@@ -118,8 +105,6 @@ namespace UnityEngine
         }
 
         public static GameObject Find(string name) => Lifecycle.Find(name);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => EngineHost.objects.Find(g => g.activeInHierarchy && g.tagF == tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineHost.objects.FindAll(g => g.activeInHierarchy && g.tagF == tag).ToArray();
     }
 }

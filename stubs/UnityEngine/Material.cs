@@ -14,7 +14,6 @@ namespace UnityEngine
             CopyPropertiesFromMaterial(source);
         }
         public Shader shader { get; set; }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 
         public void CopyPropertiesFromMaterial(Material mat)
@@ -26,11 +25,7 @@ namespace UnityEngine
         public bool HasProperty(string name) => props.ContainsKey(name);
         T Get<T>(string name) => props.TryGetValue(name, out object v) && v is T t ? t : default;
         public void SetFloat(string name, float value) => props[name] = value;
-        public float GetFloat(string name) => props.TryGetValue(name, out object v) && v is int i ? i : Get<float>(name);
-        public void SetInt(string name, int value) => props[name] = value;
-        public int GetInt(string name) => props.TryGetValue(name, out object v) && v is float f ? (int)f : Get<int>(name);
         public void SetColor(string name, Color value) => props[name] = value;
-        public Color GetColor(string name) => Get<Color>(name);
         public void SetTexture(string name, Texture value) => props[name] = value;
         public Texture GetTexture(string name) => Get<Texture>(name);
     }

@@ -18,7 +18,6 @@ namespace UnityEngine
         public void StopAllCoroutines() => Coroutines.Stop(this, c => true);
 
         public void Invoke(string methodName, float time) => Coroutines.invokes.Add(new Invocation { target = this, method = methodName, at = Time.time + time });
-        public void CancelInvoke() => Coroutines.invokes.RemoveAll(i => ReferenceEquals(i.target, this));
         public void CancelInvoke(string methodName) => Coroutines.invokes.RemoveAll(i => ReferenceEquals(i.target, this) && i.method == methodName);
 
         public static void print(object message) => Debug.Log(message);

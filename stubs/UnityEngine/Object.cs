@@ -28,7 +28,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
 
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
         public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, false, position, rotation);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, false, position, rotation);
@@ -61,8 +60,6 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
-        public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
         public static Object FindObjectOfType(Type type, bool includeInactive)
         {
             var all = Lifecycle.FindAll(type, includeInactive);
@@ -70,7 +67,5 @@ namespace UnityEngine
         }
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => Lifecycle.FindAll(typeof(T), includeInactive).ConvertAll(o => (T)o).ToArray();
-        public static Object[] FindObjectsOfType(Type type) => FindObjectsOfType(type, false);
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive) => Lifecycle.FindAll(type, includeInactive).ToArray();
     }
 }

@@ -113,7 +113,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 

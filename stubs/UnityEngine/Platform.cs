@@ -40,7 +40,6 @@ namespace UnityEngine
         static int level = 5;
         public static string[] names { get; set; } = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
         public static int vSyncCount { get; set; } = 1;
-        public static int GetQualityLevel() => level;
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = Math.Clamp(index, 0, names.Length - 1);
     }
 
@@ -83,21 +82,19 @@ namespace UnityEngine
     public struct Touch
     {
         public int fingerId { get; set; }
-        public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
 
     public static class Input
     {
         static readonly Dictionary<KeyCode, int> held = new Dictionary<KeyCode, int>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static Touch[] touches = new Touch[0];
         public static Vector3 mousePosition { get; set; }
-        public static int touchCount => touches.Length;
-        public static Touch GetTouch(int index) => touches[index];
+        // No touch screen or axis is fed: the host sets keys only.
+        public static int touchCount => 0;
+        public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
         public static bool GetKey(KeyCode key) => held.ContainsKey(key);
         public static bool GetKeyDown(KeyCode key) => held.TryGetValue(key, out int frame) && frame == Time.frameCount;
-        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
+        public static float GetAxis(string axisName) => 0f;
 
         // The host sets input between frames: a key pressed now reads as pressed down during the next frame.
         public static void SetKey(KeyCode key, bool down)
@@ -105,7 +102,5 @@ namespace UnityEngine
             if (!down) held.Remove(key);
             else if (!held.ContainsKey(key)) held[key] = Time.frameCount + 1;
         }
-        public static void SetAxis(string axisName, float value) => axes[axisName] = value;
-        public static void SetTouches(params Touch[] current) => touches = current ?? new Touch[0];
     }
 }

@@ -48,7 +48,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => Prefs.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => Prefs.ContainsKey(key);
         public static void DeleteKey(string key) => Prefs.Remove(key);
         public static void DeleteAll() => Prefs.Clear();
 

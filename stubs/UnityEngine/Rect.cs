@@ -7,10 +7,7 @@ namespace UnityEngine
     {
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
-        public Vector2 position { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
         public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
-        public Vector2 center { get => new Vector2(x + width / 2f, y + height / 2f); set { x = value.x - width / 2f; y = value.y - height / 2f; } }
         public Vector2 min => new Vector2(xMin, yMin);
         public Vector2 max => new Vector2(xMax, yMax);
         public float xMin { get => Math.Min(x, x + width); set { float m = xMax; x = value; width = m - x; } }
@@ -39,7 +36,6 @@ namespace UnityEngine
         public int yMax { get => Math.Max(y, y + height); set => height = value - y; }
         public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
         public Vector2Int position { get => new Vector2Int(x, y); set { x = value.x; y = value.y; } }
-        public Vector2Int min => new Vector2Int(xMin, yMin);
         public Vector2Int max => new Vector2Int(xMax, yMax);
         public bool Contains(Vector2Int p) => p.x >= xMin && p.y >= yMin && p.x < xMax && p.y < yMax;
         public bool Overlaps(RectInt o) => o.xMin < xMax && o.xMax > xMin && o.yMin < yMax && o.yMax > yMin;

@@ -9,7 +9,6 @@ namespace UnityEngine
         [NonSerialized] readonly HashSet<Material> instanced = new HashSet<Material>();
         public bool enabled { get; set; } = true;
         public uint renderingLayerMask { get; set; } = 1;
-        public int sortingOrder { get; set; }
         public bool isVisible => false;
 
         public Material sharedMaterial
@@ -41,19 +40,8 @@ namespace UnityEngine
             set => sharedMaterials = value;
         }
 
-        Bounds m_LocalBounds;
-        public Bounds bounds
-        {
-            get
-            {
-                Bounds b = new Bounds(transform.TransformPoint(m_LocalBounds.center), Vector3.zero);
-                Vector3 e = m_LocalBounds.extents;
-                for (int i = 0; i < 8; i++)
-                    b.Encapsulate(transform.TransformPoint(m_LocalBounds.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
-                return b;
-            }
-        }
-        public Bounds localBounds { get => m_LocalBounds; set => m_LocalBounds = value; }
+        // No mesh is loaded, so a renderer's bounds are the point at its position.
+        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public class MeshRenderer : Renderer { }

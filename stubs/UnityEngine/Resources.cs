@@ -10,18 +10,9 @@ namespace UnityEngine
     {
         byte[] data = new byte[0];
         public TextAsset() { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text => Encoding.UTF8.GetString(data);
-        public byte[] bytes => data;
-        public long dataSize => data.Length;
         public override string ToString() => text;
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object loaded;
-        public Object asset => loaded;
     }
 
     public static class Resources
@@ -68,7 +59,6 @@ namespace UnityEngine
             foreach (var o in Found(path, false)) if (Pick(o, systemTypeInstance) is Object r) return r;
             return null;
         }
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
         public static T[] LoadAll<T>(string path) where T : Object => Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o);
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
@@ -76,9 +66,6 @@ namespace UnityEngine
             foreach (var o in Found(path, true)) if (Pick(o, systemTypeInstance) is Object r && !l.Contains(r)) l.Add(r);
             return l.ToArray();
         }
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type) => AsyncOperation.Queue(new ResourceRequest(), op => { ((ResourceRequest)op).loaded = Load(path, type); return true; });
 
         public static void UnloadAsset(Object assetToUnload)
         {

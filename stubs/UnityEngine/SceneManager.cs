@@ -15,7 +15,6 @@ namespace UnityEngine.SceneManagement
         public bool IsValid() => h != 0 && Index >= 0;
         public bool isLoaded => IsValid();
         public string name => Index >= 0 ? EngineHost.scenes[Index].name : null;
-        public int buildIndex => -1;
         public GameObject[] GetRootGameObjects()
         {
             int x = h;
@@ -56,11 +55,9 @@ namespace UnityEngine.SceneManagement
         }
 
         public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadSceneAsync(sceneName, mode);
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => AsyncOperation.Queue(new AsyncOperation(), op =>
         {
-            if (!op.allowSceneActivation) { op.prog = 0.9f; return false; }
+            if (!op.allowSceneActivation) return false;
             if (mode == LoadSceneMode.Single)
                 foreach (var s in EngineHost.scenes.ToArray()) if (s.handle != EngineHost.DontDestroyScene) Unload(new Scene(s.handle));
             var scene = new Scene(EngineHost.AddScene(sceneName));
@@ -74,7 +71,6 @@ namespace UnityEngine.SceneManagement
             return true;
         });
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
         public static AsyncOperation UnloadSceneAsync(Scene scene) => AsyncOperation.Queue(new AsyncOperation(), op =>
         {
             Unload(scene);

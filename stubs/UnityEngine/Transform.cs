@@ -31,7 +31,6 @@ namespace UnityEngine
             get => parentT is null ? lr : parentT.rotation * lr;
             set => lr = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentT is null ? ls : Vector3.Scale(parentT.lossyScale, ls);
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
         public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
@@ -49,7 +48,6 @@ namespace UnityEngine
             if (parentT is not null) p = parentT.InverseTransformPoint(p);
             return Div(Quaternion.Inverse(lr) * (p - localPosition), ls);
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
         static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
 
@@ -62,7 +60,6 @@ namespace UnityEngine
             var d = worldPosition - position;
             if (d.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(d, worldUp);
         }
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
             var q = Quaternion.Euler(eulers);
@@ -70,16 +67,6 @@ namespace UnityEngine
         }
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
         public void Rotate(float x, float y, float z, Space relativeTo) => Rotate(new Vector3(x, y, z), relativeTo);
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self) lr = lr * q; else rotation = q * rotation;
-        }
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space relativeTo) => position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-        public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
         public void SetParent(Transform p) => SetParent(p, true);
@@ -125,9 +112,7 @@ namespace UnityEngine
             parentT.kids.Remove(this);
             parentT.kids.Insert(System.Math.Clamp(index, 0, parentT.kids.Count), this);
         }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void DetachChildren() { foreach (var k in kids.ToArray()) k.SetParent(null); }
         List<GameObject> Roots() => EngineHost.objects.FindAll(g => g.transform.parentT is null && g.sceneHandle == go.sceneHandle);
         public IEnumerator GetEnumerator() { for (int i = 0; i < kids.Count; i++) yield return kids[i]; }
     }

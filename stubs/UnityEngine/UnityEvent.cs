@@ -10,8 +10,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     [Serializable]
     internal sealed class PersistentCall
@@ -67,28 +65,7 @@ namespace UnityEngine.Events
     }
 
     [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> d in Prepare(new object[] { arg0, arg1 })) d(arg0, arg1); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (UnityAction<T0, T1, T2> d in Prepare(new object[] { arg0, arg1, arg2 })) d(arg0, arg1, arg2); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2, T3> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) { foreach (UnityAction<T0, T1, T2, T3> d in Prepare(new object[] { arg0, arg1, arg2, arg3 })) d(arg0, arg1, arg2, arg3); }
-    }
+    public class UnityEvent<T0, T1, T2> : UnityEventBase { }
 }
 
 namespace UnityEditor.Events
@@ -101,7 +78,6 @@ namespace UnityEditor.Events
             if (!(call.Target is UnityEngine.Object o)) throw new ArgumentException("A persistent listener's target must be a UnityEngine.Object.");
             e.calls.Add(new PersistentCall { target = o, method = call.Method.Name });
         }
-        public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) => Add(unityEvent, call);
         public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call) => Add(unityEvent, call);
     }
 }

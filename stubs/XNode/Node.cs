@@ -83,12 +83,6 @@ namespace XNode
             return p != null && p.direction == direction ? p : null;
         }
 
-        public NodePort AddDynamicInput(Type type, ConnectionType connectionType = ConnectionType.Multiple, TypeConstraint typeConstraint = TypeConstraint.None, string fieldName = null)
-        {
-            if (fieldName == null) { int n = 0; while (PortMap.ContainsKey("dynamicInput " + n)) n++; fieldName = "dynamicInput " + n; }
-            return PortMap[fieldName] = new NodePort(fieldName, type, NodePort.IO.Input, connectionType, true, this);
-        }
-
         public T GetInputValue<T>(string fieldName, T fallback = default)
         {
             NodePort port = GetPort(fieldName);

@@ -56,7 +56,6 @@ namespace XNode
         public object GetOutputValue() => IsOutput ? node.GetValue(this) : null;
         public object GetInputValue() => IsInput ? Connection?.GetOutputValue() : null;
         public object[] GetInputValues() => IsInput ? connections.Where(c => c != null).Select(c => c.GetOutputValue()).ToArray() : new object[0];
-        public T GetInputValue<T>() => Convert(GetInputValue(), default(T));
 
         internal static T Convert<T>(object value, T fallback)
         {

@@ -50,8 +50,8 @@ namespace MelroTia.UI
 
             ClearButtonsListeners();
 
-            ManagerSingleton<InputManager>.get?.RemoveInputAction(InputManager.inputs.UI.Cancel, OnClickContinue);
-            ManagerSingleton<SoundManager>.get?.MusicEnabled = true;
+            ManagerSingleton<InputManager>.get.RemoveInputAction(InputManager.inputs.UI.Cancel, OnClickContinue);
+            ManagerSingleton<SoundManager>.get.MusicEnabled = true;
         }
 
         private void ClearButtonsListeners()

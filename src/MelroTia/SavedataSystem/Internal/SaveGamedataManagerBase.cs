@@ -144,10 +144,10 @@ namespace MelroTia.SavedataSystem.Internal
 			});
 		}
 
-		// No cloud storage on this platform: nothing is uploaded.
+		// No cloud storage on this platform: the save stays where SaveGamedata wrote it, and is kept when its data file is there.
 		public void SaveGameToCloud(string savegameId, Action<bool> onAction)
 		{
-			onAction?.Invoke(false);
+			onAction?.Invoke(GetSavegameMeta(savegameId)?.DataFileFound == true);
 		}
 
 		public void RemoveGamedata(string savegameId, Action onComplete)

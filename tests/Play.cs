@@ -1,0 +1,137 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using MelroTia.UI;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.Playables;
+using UnityEngine.Timeline;
+using XNode;
+using Xunit;
+
+// What the tests share to drive the booted game: its frames, the player's input, serialized fields, graph links, event listeners.
+static class Play
+{
+    public static DataManager Data => DataManager.get;
+    public static DB.DAO Db => DataManager.get.db;
+    public static string State => GameStateManager.get.currentState?.name;
+
+    // More frames of the booted game; first: what the player does before them.
+    public static void Frames(int n, Action first = null, float dt = 1f / 60f) => Boot.Frames(n, dt, first);
+
+    // Runs frames until the condition holds (the engine's loop: updates and coroutines).
+    public static void RunUntil(Func<bool> done, int frames = 600, float dt = 1f / 60f)
+    {
+        for (int n = 0; n < frames && !done(); n++) Boot.Frames(1, dt);
+        Assert.True(done());
+    }
+
+    // The game's day ends, as the night's processing ends it, within 300 frames.
+    public static void EndDay()
+    {
+        bool ended = false;
+        Frames(300, () => Data.ProcessEndDay(() => ended = true));
+        Assert.True(ended);
+    }
+
+    // A coroutine that waits for the routine (or a frame, for none), then acts.
+    public static IEnumerator Then(IEnumerator routine, Action after)
+    {
+        yield return routine;
+        after();
+    }
+
+    public static void Press(InputAction action)
+    {
+        action.Trigger(1f);
+        action.Trigger(0f);
+    }
+
+    // Yes to the question of an alert popup.
+    public static void Yes(UIAlertPopup popup) => Get<UIButtonBase>(Get<object>(popup, "m_successButton"), "Button").onClick.Invoke();
+
+    // A serialized field of the object's type or a base type, read as the screen shows it or set as the inspector would.
+    static FieldInfo Field(object o, string name)
+    {
+        for (var t = o.GetType(); t != null; t = t.BaseType)
+            if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return f;
+        throw new MissingFieldException(o.GetType().Name, name);
+    }
+
+    public static T Get<T>(object o, string name) => (T)Field(o, name).GetValue(o);
+
+    public static T Set<T>(object o, string name, T value)
+    {
+        Field(o, name).SetValue(o, value);
+        return value;
+    }
+
+    public static void Link(Node from, string output, Node to, string input) => from.GetOutputPort(output).Connect(to.GetInputPort(input));
+
+    // The player sitting at the computer, whose cutscene director holds the published video's result timelines (bad, normal, good).
+    public static TimelineReferences AtTheComputer(TimelineAsset timeline = null)
+    {
+        var pc = new GameObject("WorkbenchPC").AddComponent<PositionAnchor>();
+        var references = pc.gameObject.AddComponent<PlayableDirector>().gameObject.AddComponent<TimelineReferences>();
+        references.timelines = Enumerable.Range(0, 3).Select(_ => timeline ?? ScriptableObject.CreateInstance<TimelineAsset>()).ToList();
+        PlayerManager.get.CharacterBase.MoveToPositionAnchor(pc, null, true);
+        Frames(5);
+        return references;
+    }
+
+    // Keeps what the events it listens to broadcast.
+    public sealed class Listener : IGameEventListener
+    {
+        public readonly List<GameEventData> Heard = new();
+        public void OnBroadcast(GameEventData data) => Heard.Add(data);
+        public string GetObjectName() => "test";
+    }
+
+    public static T As<T>(this object data) => Assert.IsType<T>(data);
+}
+
+// A test class over a game the start boots: a fresh folder for its persistent data; the engine is reset after each test.
+public abstract class BootFixture : IDisposable
+{
+    protected readonly string folder;
+
+    protected BootFixture() => folder = Path.Combine(Path.GetTempPath(), GetType().Name + "-" + Guid.NewGuid().ToString("N"));
+
+    // The start's boot into the folder: 0 initialized and nothing threw, 1 never initialized, 2 an exception was logged.
+    protected int Run(int frames, float dt = 1f / 60f, Action assets = null) => Boot.Run(Boot.FindRoot(AppContext.BaseDirectory), folder, frames, dt, assets: assets);
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
+    }
+}
+
+// A game whose data is loaded from the shipped files, as the main menu has it, with a new save row.
+static class LoadedGame
+{
+    public static DataManager Start()
+    {
+        EngineHost.Reset("MainMenu");
+        EngineHost.StreamingAssetsFolder = Path.Combine(Boot.FindRoot(AppContext.BaseDirectory), "assets", "StreamingAssets");
+        ManagerSingleton<SoundManager>.get = new GameObject("SoundManager").AddComponent<SoundManager>();
+        DataManager data = new GameObject("DataManager").AddComponent<DataManager>();
+        data.modifiedVariableEvent = ScriptableObject.CreateInstance<ModifiedVariableEvent>();
+        bool done = false;
+        data.Initialize(() => done = true);
+        Assert.True(done);
+        data.saveGame = data.db.SaveGame.Initialize();
+        data.youtuber = data.db.Youtuber.GetByID(data.saveGame.youtuber);
+        return data;
+    }
+
+    public static void Stop()
+    {
+        ManagerSingleton<DataManager>.get = null;
+        ManagerSingleton<SoundManager>.get = null;
+        EngineHost.Reset();
+    }
+}
