@@ -127,7 +127,7 @@ public class AssetsManager : ManagerSingleton<AssetsManager>
     {
         Addressables.InitializeAsync().Completed += operation =>
         {
-            if (operation.Status == AsyncOperationStatus.Succeeded && ExistsKey<SceneInstance>(assetKey))
+            if (operation.Status == AsyncOperationStatus.Succeeded && Loader.ExistsKey<SceneInstance>(assetKey))
             {
                 StartCoroutine(cLoading(Addressables.LoadSceneAsync(assetKey, mode, activateOnLoad), onAction, onProgress));
             }
@@ -147,18 +147,6 @@ public class AssetsManager : ManagerSingleton<AssetsManager>
             return;
         }
         SceneManager.UnloadSceneAsync(scene.Scene).completed += operation => onComplete?.Invoke(true);
-    }
-
-    private static bool ExistsKey<T>(object key)
-    {
-        foreach (IResourceLocator locator in Addressables.ResourceLocators)
-        {
-            if (locator.Locate(key, typeof(T), out IList<IResourceLocation> locations))
-            {
-                return true;
-            }
-        }
-        return false;
     }
 
     private static IEnumerator cLoading<T>(AsyncOperationHandle<T> handle, Action<T> onAction, Action<float> onProgress)

@@ -37,7 +37,7 @@ public class Loader : MonoBehaviour
         });
     }
 
-    private static bool ExistsKey<T>(object key)
+    public static bool ExistsKey<T>(object key)
     {
         foreach (IResourceLocator resourceLocator in Addressables.ResourceLocators)
         {
