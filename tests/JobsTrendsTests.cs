@@ -22,7 +22,7 @@ public class JobsTrendsTests : BootFixture
         TrendName today = Data.saveGame.todayRandomNPCTrend;
         Assert.Contains(today, new[] { TrendName.Cats, TrendName.GalaxyDisco });
         Assert.Contains(Data.saveGame.todayRandomNPCScene, new[] { SceneType.Street_CityCenter, SceneType.Street_CityHall, SceneType.Street_CityPort });
-        Assert.InRange(Data.db.TrendData.GetByTrend(today).GetPopularity(), 1, 5);
+        Assert.InRange(Data.db.TrendData.GetByTrend(today).GetPopularity(false), 1, 5); // its forced quality, before the running variation
         Assert.Equal(posts + 1, Data.db.USocialPostDB.Fill().Count);
         // The newest: the boot may have posted an earlier NPC trend already.
         DB.USocialPostDB post = Data.db.USocialPostDB.Fill().FindAll(p => p.text == "_instalife_randomnpc_trend").MaxBy(p => p.id);
