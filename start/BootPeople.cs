@@ -1,7 +1,9 @@
 // The people of a new game as the project's prefabs and assets hold them: story NPCs, random passers-by, the city talents' handle,
 // the relations config, the kiss state and their dialogues.
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using MelroTia.Dialogues;
 using MelroTia.Paths;
 using UnityEngine;
@@ -31,6 +33,7 @@ public static partial class BootAssets
         random.AddComponent<PlayerVisibility>();
         Set(m.randomNPC, "RandomNPCBase", random.AddComponent<RandomCharacterController>());
         m.randomNPC.DefaultDialogue = Dialogue("RandomNPC");
+        Set(m.talentNPC, "_settings", Asset<MelroTia.TalentSettings>("TalentSettings"));
     }
 
     // A random passer-by's look (addressable under the key the random NPCs load): its definition on the model.
@@ -52,7 +55,8 @@ public static partial class BootAssets
         var handle = EngineHost.CreatePrefab("HandleCityTalents");
         Set(handle.AddComponent<RegisterObject>(), "_nameToRegister", "HandleCityTalents");
         Set(m, "_prefabHappns", new List<CysaniaHandle> { handle.AddComponent<CysaniaHandle>() });
-        Set(m.cityTalentsManager, "cityTalentsData", Asset<CityTalentsData>("CityTalentsData"));
+        var plan = Set(m.cityTalentsManager, "cityTalentsData", Asset<CityTalentsData>("CityTalentsData"));
+        Set(plan, "spawnPoints", Array.CreateInstance(typeof(CityTalentsData).GetNestedType("CityTalentsDataSpawnPoint", BindingFlags.NonPublic), 0));
     }
 
     // NPCManager.storyNPCs: one prefab per story character of the data.
