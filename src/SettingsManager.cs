@@ -27,7 +27,7 @@ public class SettingsManager : ManagerSingleton<SettingsManager>
             {
                 SettingsManager._gameSettings = Resources.Load<MelroTia.GameSettings>("GameSettings");
                 Debug.Log((object) ("<color=orange>GameSettings loaded: " + ((UnityEngine.Object) SettingsManager._gameSettings != (UnityEngine.Object) null).ToString() + "</color>"));
-                LocaleManager.ChangeLocaleLanguege(LocaleManager.currentLanguage);
+                LocaleManager.loadCurrentLocale();
             }
             return SettingsManager._gameSettings;
         }

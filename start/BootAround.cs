@@ -9,7 +9,10 @@ using MelroTia.Manager;
 using MelroTia.SavedataSystem;
 using MelroTia.UI;
 using TMPro;
+using UnityEditor.Events;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 using UnityEngine.Video;
 using Object = UnityEngine.Object;
 
@@ -28,17 +31,21 @@ public static partial class BootAssets
         State<GameStateUIGeneric>("GameStateUIMainMenuSettings", s => { UI(s, null); s.PlayerStateOnCancel = "GameStateUIMainMenu"; });
         State<GameStateUIGeneric>("GameStateUIMainMenu", s => s.LaunchScreen = MenuScreen());
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIMobileMenu").LaunchScreen = Screen<UIMobileMenu>();
-        Resources.Load<GameStateUIGeneric>("GameStates/GameStateCheats").LaunchScreen = Cheats();
+        var cheats = Resources.Load<GameStateUIGeneric>("GameStates/GameStateCheats");
+        UI(cheats, null);
+        cheats.LaunchScreen = Cheats();
         Cards();
         Phone();
         var settingsScreen = SettingsScreen();
         foreach (var n in new[] { "GameStateUISettings", "GameStateUIMainMenuSettings" }) Resources.Load<GameStateUIGeneric>("GameStates/" + n).LaunchScreen = settingsScreen;
     }
 
-    // The first scene of the build (the start begins behind it): the logos' video, then the title screen once the platform is prepared.
+    // The first scene of the build (the start begins behind it): the platform's object, the logos' video, then the title screen once the platform
+    // is prepared.
     public static void Splash()
     {
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += SceneLoaded;
+        new GameObject("SteamManager").AddComponent<SteamManager>();
         var logos = EngineHost.CreatePrefab("Splashscreen_logos").AddComponent<Splashscreen_logos>();
         Set(logos, "videoPlayer", Child<VideoPlayer>(logos, "Logos"));
         logos.settings = settings;
@@ -112,18 +119,57 @@ public static partial class BootAssets
         return screen;
     }
 
-    // The cheats console: a panel for each group of cheats, the player's progress making a box (a number to set or to add) for each stat.
+    // The cheats console: a tab for each panel of cheats (the player's progress, the game's setup, the network, the relations, the unlocks), the
+    // panels' buttons and toggles calling their cheats as the prefab wires them; the progress makes a box (a number to set or to add) for each
+    // stat, the relations a box for each contact (with where the contact is); cancel goes back to free roam.
     static UICheats Cheats()
     {
         var cheats = Screen<UICheats>();
-        cheats.cheatPanels = new[] { typeof(UICheatsPlayerProgress), typeof(UICheatsGameSetup), typeof(UICheatsLocation), typeof(UICheatsNetwork), typeof(UICheatsRelations), typeof(UICheatsUnlocks) }
-            .Select(t => Parts((Component)Child<RectTransform>(cheats, t.Name).gameObject.AddComponent(t), 2).gameObject).ToList();
-        Child<TextMeshProUGUI>(Get<UnityEngine.UI.Button>(cheats.GetComponentInChildren<UICheatsNetwork>(true), "_prefabButtonUpgrade"), "Label");
-        var progress = cheats.GetComponentInChildren<UICheatsPlayerProgress>(true);
+        var panels = new[] { typeof(UICheatsPlayerProgress), typeof(UICheatsGameSetup), typeof(UICheatsNetwork), typeof(UICheatsRelations), typeof(UICheatsUnlocks) }
+            .Select(t => Parts((Component)Child<RectTransform>(cheats, t.Name).gameObject.AddComponent(t), 2)).ToArray();
+        cheats.cheatPanels = panels.Select(p => p.gameObject).ToList();
+        Object.DestroyImmediate(cheats.firstSelected, true);
+        for (int i = 0; i < panels.Length; i++)
+        {
+            var tab = Child<Button>(cheats, "Tab" + panels[i].GetType().Name["UICheats".Length..]);
+            UnityEventTools.AddIntPersistentListener(tab.onClick, cheats.ActivatePanel, i);
+            if (i == 0) cheats.firstSelected = tab.gameObject;
+        }
+        var progress = (UICheatsPlayerProgress)panels[0];
         progress.playerProgresscheats = Enum.GetValues<CheatTemplate.CheatType>().Select(t => new CheatTemplate { type = t, showChangeButton = true }).ToArray();
         Object.DestroyImmediate(progress.numericCheat.gameObject, true);
         progress.numericCheat = Parts(Prefab<UICheatsBoxNumeric>("CheatNumeric"), 1);
+        Buttons(progress, progress.RecalculateRanking, progress.ResetTalentPoints, progress.ResetChallenges, progress.ResetTalentLevelSystem);
+        UnityEventTools.AddPersistentListener(progress.upgradeHouseLevelButton.AddComponent<Button>().onClick, progress.UpgradeHouseLevel);
+        var setup = (UICheatsGameSetup)panels[1];
+        Buttons(setup, setup.AdvanceSeason, setup.Teleport, setup.ChangeWeather, setup.ChangeBody);
+        foreach (var missions in new[] { setup.mainQuestDropdown, setup.secondaryQuestDropdown, setup.friendshipQuestDropdown })
+            UnityEventTools.AddObjectPersistentListener(Child<Button>(setup, "Load" + missions.name).onClick, setup.LoadMission, missions);
+        UnityEventTools.AddObjectPersistentListener(setup.talentsButton.onClick, setup.LoadTalents, setup.talentsDropdown);
+        UnityEventTools.AddPersistentListener(setup.stopTimeIndoorsToggle.onValueChanged, setup.ModifyTimeStoppedIndoors);
+        UnityEventTools.AddPersistentListener(setup.noLimitedGiftsToggle.onValueChanged, setup.SetUnlimitedItems);
+        var network = (UICheatsNetwork)panels[2];
+        Child<TextMeshProUGUI>(Get<Button>(network, "_prefabButtonUpgrade"), "Label");
+        UnityEventTools.AddBoolPersistentListener(Get<Button>(network, "_buttonImproveRoomLevel").onClick, network.UpgradeRoomLevel, true);
+        UnityEventTools.AddPersistentListener(Get<Button>(network, "_buttonHireCollaborator").onClick, network.HireCollaborator);
+        UnityEventTools.AddPersistentListener(Get<Button>(network, "_buttonAddBrandDealer").onClick, network.AddBrandDealer);
+        var relations = (UICheatsRelations)panels[3];
+        Object.DestroyImmediate(relations.relationCheat.gameObject, true);
+        var relation = relations.relationCheat = Parts(Prefab<UICheatsBoxRelation>("CheatRelation"), 2);
+        Buttons(relation, relation.Gift, relation.DecreaseRelationship, relation.IncreaseRelationship, relation.SetHater, relation.SkipMission);
+        UnityEventTools.AddPersistentListener(relation.marryButton.AddComponent<Button>().onClick, relation.SetMarry);
+        var unlocks = (UICheatsUnlocks)panels[4];
+        Buttons(unlocks, unlocks.UnlockAllFurniture, unlocks.UnlockAllClothes, unlocks.UnlockGames, unlocks.UnlockConsoles, unlocks.UnlockIngredients,
+            unlocks.UnlockAllDances, unlocks.UnlockMonocycle, unlocks.UnlockAllCards, unlocks.UnlockAllScreenplays, unlocks.UnlockPCComponents, unlocks.FixDron,
+            unlocks.GetUniqueItem, unlocks.JumpNextDay, unlocks.UnlockSpecialItems, unlocks.UnlockCard, unlocks.ActivateTrend, unlocks.ForceBrokenComputer,
+            unlocks.UnlockOnboardingFirstDay, unlocks.UnlockOnboarding);
         return cheats;
+    }
+
+    // A panel's buttons, one for each cheat, named by it and calling it.
+    static void Buttons(Component panel, params UnityAction[] cheats)
+    {
+        foreach (var cheat in cheats) UnityEventTools.AddPersistentListener(Child<Button>(panel, cheat.Method.Name).onClick, cheat);
     }
 
     // The recording's reaction cards, which the phone's card collection shows: two a new game starts with, one that comes with subscribers.

@@ -1,40 +1,25 @@
+using MelroTia.UI;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using Xunit;
 using static Play;
 
-public class InputTests
+// The player's actions through the start's InputManager: the callbacks the game registers run on them, and a popup freezes those under it.
+public class InputTests : BootFixture
 {
     [Fact]
-    public void RegisteredCallbackRunsOnTriggerButNotWhileFrozen()
+    public void APopupFreezesTheCallbacksUnderItUntilItCloses()
     {
-        EngineHost.Reset();
-        UIManager.get = new GameObject("UIManager").AddComponent<UIManager>();
-        InputManager manager = new GameObject("InputManager").AddComponent<InputManager>();
-        manager.Initialize(null);
-        EngineHost.Step();
-        try
-        {
-            // Initialize enables the asset's first map, UI, at the end of the frame.
-            Assert.Same(InputManager.inputs.asset.actionMaps[0], manager.ActiveMap);
-            InputAction submit = InputManager.inputs.UI.Submit;
-            int presses = 0;
-            manager.RegisterInputAction(submit, context => presses++);
-            Press(submit);
-            Assert.Equal(1, presses);
-
-            manager.FreezeInputActions();
-            Press(submit);
-            Assert.Equal(1, presses);
-
-            manager.UnfreezeInputActions();
-            Press(submit);
-            Assert.Equal(2, presses);
-        }
-        finally
-        {
-            manager.EndManager();
-            UIManager.get = null;
-        }
+        Assert.Equal(0, Run(60));
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowPause));
+        var pause = Assert.IsType<UIMobileMenu>(UIManager.get.currentScreen);
+        Frames(60, () => Get<UIButtonBase>(pause, "m_buttonExitGame").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
+        var popup = Object.FindObjectOfType<UIAlertPopup>();
+        Assert.True(popup.gameObject.activeSelf);
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel)); // the popup's cancel alone: the pause menu's waits under it
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.Equal("GameStateUIMobileMenu", State);
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel)); // the pause menu's again: back to free roam
+        Assert.Equal(GameState.GameStateIdle, State);
+        Assert.Equal(0, Boot.Exceptions);
     }
 }

@@ -24,6 +24,7 @@ public class JobsAroundTests : BootFixture
         Frames(30, () => Press(InputManager.inputs.Walking.ShowPause));
         Click(Get<UIButtonBase>(Assert.IsType<UIMobileMenu>(UIManager.get.currentScreen), "m_buttonExitGame"));
         Frames(600, Confirm);
+        Assert.Equal(0, Boot.Exceptions); // nothing threw on the way out
         var menu = Find<UIMainMenu>();
         Assert.True(NorsatixController.Instance.IsInitialized);
         if (menu.newUpdateInfoGO.gameObject.activeSelf) Frames(30, () => Press(InputManager.inputs.UI.CancelClick));
@@ -47,6 +48,17 @@ public class JobsAroundTests : BootFixture
         string bootId = GameManager.GameId;
         var menu = ToMainMenu();
         Assert.False(menu.newUpdateInfoGO.gameObject.activeSelf);
+        string Icons() => Get<UnityEngine.U2D.SpriteAtlas>(IconsManager.get, "currentGamepadIcons").name;
+        var pad = InputSystem.AddDevice<Gamepad>(new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" }); // plugged in, as the pad reports itself
+        try
+        {
+            Frames(10);
+            Assert.Equal("gamepadIconsPlaystation", Icons()); // the pad's buttons shown
+        }
+        finally { InputSystem.RemoveDevice(pad); }
+        Frames(10);
+        Assert.Equal("gamepadIconsKeyboard", Icons());
+        Assert.Equal(0, Boot.Exceptions);
         Click(menu.but_newgame, 600);
         Assert.Equal("GameStart", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.True(NorsatixController.Instance.IsInitialized);
@@ -92,14 +104,13 @@ public class JobsAroundTests : BootFixture
     }
 
     [Fact]
-    public void LogosTitleAndMainMenuWithoutSignIn()
+    public void LogosTitleAndMainMenuForAKeyboardPlayerOnAFirstStart()
     {
         string root = Boot.FindRoot(AppContext.BaseDirectory);
         EngineHost.Reset("Splashscreen_logos");
         (EngineHost.DataFolder, EngineHost.PersistentDataFolder) = (Path.Combine(root, "assets"), folder);
         (EngineHost.StreamingAssetsFolder, EngineHost.ResourcesFolder) = (Path.Combine(root, "assets", "StreamingAssets"), Path.Combine(root, "assets", "Resources"));
         var keyboard = InputSystem.AddDevice<Keyboard>();
-        Gamepad gamepad = null;
         try
         {
             BootAssets.Register();
@@ -107,24 +118,21 @@ public class JobsAroundTests : BootFixture
             Frames(120); // the logos (no video decoder here: their video ends at once), then the title
             var title = Find<Splashscreen>();
             Assert.Equal("Splashscreen", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.True(MelroTia.SteamHelper.IsInitialized); // the platform came up and its side joined
             var tap = Get<Inputs>(title, "inputs").UI.TapClick;
-            Frames(60, () => { tap.Trigger(1f, keyboard.TryGetChildControl("enter")); tap.Trigger(0f); });
-            Assert.Null(Find<UIMainMenu>()); // no sign-in service: the title does not take the keyboard for the controller
-            Assert.Equal(GameSettings.GameController.Controller, SettingsManager.GameSettings.CurrentController);
-            gamepad = InputSystem.AddDevice<Gamepad>();
-            gamepad.description = new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" }; // as the pad reports itself
-            Frames(600, () => { tap.Trigger(1f, gamepad.aButton); tap.Trigger(0f); });
+            Frames(600, () => { tap.Trigger(1f, keyboard.TryGetChildControl("enter")); tap.Trigger(0f); });
+            Assert.Equal(GameSettings.GameController.Keyboard, SettingsManager.GameSettings.CurrentController); // no pad: the keyboard plays
             var menu = Find<UIMainMenu>();
             Assert.True(NorsatixController.Instance.IsInitialized);
             Assert.Equal("v" + Application.version, menu.versionText.text);
             Assert.False(menu.but_continue.interactable); // no game saved yet
             Assert.True(menu.but_newgame.interactable);
             Assert.True(menu.newUpdateInfoGO.gameObject.activeSelf); // what's new, on the first start of this version
+            Assert.False(ReportLog.instance.exception_found);
         }
         finally
         {
             InputSystem.RemoveDevice(keyboard);
-            if (gamepad != null) InputSystem.RemoveDevice(gamepad);
         }
     }
 
@@ -136,8 +144,15 @@ public class JobsAroundTests : BootFixture
         return Assert.IsType<UISettings>(UIManager.get.currentScreen);
     }
 
+    // The program started anew in the same folder: the locale's statics as a new process has them, then the start's boot.
+    void Restart()
+    {
+        (LocaleManager.currentLanguage, LocaleManager.localLanguageLoaded, LocaleManager.isInitialized) = ("", false, false);
+        NewGame();
+    }
+
     [Fact]
-    public void LanguageChosenInSettingsTranslatesTextsAndNumbers()
+    public void LanguageChosenInSettingsTranslatesTextsAndNumbersAndIsKeptAcrossARestart()
     {
         NewGame();
         var label = new GameObject("Year");
@@ -159,10 +174,29 @@ public class JobsAroundTests : BootFixture
         Assert.Equal("Necesita 12.345 suscriptores", LocaleManager.getLiteral("_ui_album_card_needs_subs", LocaleManager.formatNumber(12345)));
         Assert.Equal("1.234,5", LocaleManager.formatNumber(1234.5f, 1));
         Assert.Equal("Port station", LocaleManager.getLiteral("_ui_common_port_station")); // not translated yet: the English text
-        language = Get<UISlider>(Settings().GetComponentInChildren<UISettingsGameplay>(), "_sliderLanguage");
-        Assert.Equal(1, (int)language.Slider.value); // the settings show the language chosen
-        LocaleManager.ChangeLocaleLanguege("en"); // the language is the process's: back to English for the next tests
+        try
+        {
+            Restart();
+            Assert.Equal("es", LocaleManager.currentLanguage);
+            Assert.Equal("1.234,5", LocaleManager.formatNumber(1234.5f, 1));
+            language = Get<UISlider>(Settings().GetComponentInChildren<UISettingsGameplay>(), "_sliderLanguage");
+            Assert.Equal(1, (int)language.Slider.value); // the settings show the language chosen
+        }
+        finally { (LocaleManager.currentLanguage, LocaleManager.localLanguageLoaded, LocaleManager.isInitialized) = ("", false, false); } // the next test's process
     }
+
+    // The cheats console, opened with its key by a player whose channel has the name it allows.
+    static UICheats Cheats()
+    {
+        DataManager.get.utubeChannel.name = "DEVCHANNEL";
+        Frames(3, () => Input.SetKey(KeyCode.F12, true));
+        Input.SetKey(KeyCode.F12, false);
+        return Assert.IsType<UICheats>(UIManager.get.currentScreen);
+    }
+
+    // A button of the console by name: a tab ("Tab" + panel) or a cheat of the panel on show.
+    static void Click(UICheats cheats, string button) =>
+        Frames(2, cheats.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == button).onClick.Invoke);
 
     [Fact]
     public void CheatsConsoleOnlyForTheDevelopersChannel()
@@ -172,11 +206,9 @@ public class JobsAroundTests : BootFixture
         Frames(3, () => Input.SetKey(KeyCode.F12, true));
         Input.SetKey(KeyCode.F12, false);
         Assert.Equal(GameState.GameStateIdle, GameStateManager.get.currentState.name); // not for a player's channel
-        data.utubeChannel.name = "DEVCHANNEL";
-        Frames(3, () => Input.SetKey(KeyCode.F12, true));
-        Input.SetKey(KeyCode.F12, false);
-        var cheats = Assert.IsType<UICheats>(UIManager.get.currentScreen);
-        Frames(2, () => cheats.ActivatePanel(0));
+        var cheats = Cheats();
+        Assert.DoesNotContain(cheats.cheatPanels, p => p.activeSelf);
+        Click(cheats, "TabPlayerProgress");
         var boxes = cheats.GetComponentsInChildren<UICheatsBoxNumeric>();
         var money = boxes.First(b => b.textName.text == "Money");
         float before = data.saveGame.money;
@@ -186,10 +218,19 @@ public class JobsAroundTests : BootFixture
         Assert.Equal(42f, data.saveGame.money);
         Frames(2, () => { money.inputField.text = "lots"; money.rightButton.onClick.Invoke(); }); // not a number: nothing
         Assert.Equal(42f, data.saveGame.money);
-        var subs = boxes.First(b => b.textName.text == "Subs");
-        int followers = data.utubeChannel.followers;
-        Frames(2, () => { subs.inputField.text = "1000"; subs.rightButton.onClick.Invoke(); });
-        Assert.Equal(followers + 1000, data.utubeChannel.followers);
+        foreach (var panel in new[] { "GameSetup", "Network", "Relations", "Unlocks" })
+        {
+            Click(cheats, "Tab" + panel);
+            Assert.Equal("UICheats" + panel, Assert.Single(cheats.cheatPanels, p => p.activeSelf).name);
+        }
+        Assert.NotEmpty(cheats.GetComponentsInChildren<UICheatsBoxRelation>(true)); // a box for each contact
+        Assert.Equal(0, data.db.Variable.GetVariable("intro_phone_app_newtube_installed"));
+        Click(cheats, "UnlockOnboarding"); // past the intro
+        Assert.Equal(1, data.db.Variable.GetVariable("intro_phone_app_newtube_installed"));
+        Assert.Equal(1, data.db.Variable.GetVariable("tutorial_setup_home_done"));
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Assert.Equal(GameState.GameStateIdle, GameStateManager.get.currentState.name);
+        Assert.Equal(0, Boot.Exceptions);
     }
 
     [Fact]
@@ -218,20 +259,22 @@ public class JobsAroundTests : BootFixture
     }
 
     [Fact]
-    public void AnalyticsEventsAreSentTogetherUnlessTheGameIsCheated()
+    public void TheNightSendsTheQueuedAnalyticsInOneReport()
     {
         NewGame();
-        var pending = (System.Collections.Generic.List<string>)typeof(AnalyticsTracker).GetField("pendingEvents", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-        pending?.Clear();
-        AnalyticsTracker.TrackEvent(AnalyticsCategoty.Interaction, "MobileApp", "Profile");
-        AnalyticsTracker.TrackEvent(AnalyticsCategoty.GameProgress, "Week_0001", "Money", 500);
-        pending = (System.Collections.Generic.List<string>)typeof(AnalyticsTracker).GetField("pendingEvents", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-        Assert.Equal(new[] { "Interaction,MobileApp,Profile,1", "GameProgress,Week_0001,Money,500" }, pending);
-        AnalyticsTracker.SendAllTrackEvents();
-        Assert.Empty(pending);
-        DataManager.get.saveGame.cheated = true;
-        AnalyticsTracker.TrackEvent(AnalyticsCategoty.Interaction, "MobileApp", "Profile");
-        Assert.Empty(pending);
+        var sent = new System.Collections.Generic.List<UnityEngine.Networking.UnityWebRequest>();
+        EngineHost.RequestSent += sent.Add;
+        var queue = (System.Collections.Generic.List<string>)typeof(AnalyticsTracker).GetField("pendingEvents", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        Assert.Contains("Features,SceneVisited,GameStart,1", queue); // what the player did
+        string played = string.Join("|", queue);
+        var cheats = Cheats();
+        Click(cheats, "TabUnlocks");
+        Click(cheats, "JumpNextDay");
+        RunUntil(() => sent.Exists(r => r.url.EndsWith("analytics.php")));
+        var form = System.Web.HttpUtility.ParseQueryString(System.Text.Encoding.UTF8.GetString(Assert.Single(sent, r => r.url.EndsWith("analytics.php")).uploadHandler.data));
+        Assert.Equal(Application.productName, form["game"]);
+        Assert.Equal(played, form["data"]); // the events of the day, in one report
+        Assert.Empty(queue);
     }
 
     // The player's choice on a slider, as the slider control reports it.

@@ -57,6 +57,7 @@ public class PreparePlatform : MonoBehaviour, IPreparePlatform
 
     public virtual void Init()
     {
+        SteamHelper.Init();
         StartCoroutine(Finish());
     }
 

@@ -1,11 +1,24 @@
-// Stand-in for the Steamworks sign-in and platform service: no Steam client unless a run sets SteamManager.Initialized; it then keeps the achievements it is given and answers stats requests through callbacks on the next frame.
+// Stand-in for the Steamworks sign-in and platform service: the platform is up while the first scene's SteamManager object lives (its client is
+// always there); it then keeps the achievements it is given and answers stats requests through callbacks that the SteamManager runs each frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class SteamManager
+// The platform object a first scene holds: it starts the platform's API when it wakes, stays across scenes and runs the API's callbacks.
+public class SteamManager : MonoBehaviour
 {
-    public static bool Initialized { get; set; }
+    static SteamManager instance;
+
+    public static bool Initialized => instance != null;
+
+    void Awake()
+    {
+        if (instance != null) { Destroy(gameObject); return; }
+        instance = this;
+        DontDestroyOnLoad(gameObject);
+    }
+
+    void Update() => Steamworks.SteamAPI.RunCallbacks();
 }
 
 namespace Steamworks
@@ -44,28 +57,13 @@ namespace Steamworks
     public static class SteamAPI
     {
         private static readonly Queue<Action> pending = new Queue<Action>();
-        private static SteamCallbackRunner runner;
 
-        internal static void Post(Action dispatch)
-        {
-            pending.Enqueue(dispatch);
-            if (runner == null)
-            {
-                var go = new GameObject("[Steamworks]");
-                UnityEngine.Object.DontDestroyOnLoad(go);
-                runner = go.AddComponent<SteamCallbackRunner>();
-            }
-        }
+        internal static void Post(Action dispatch) => pending.Enqueue(dispatch);
 
         public static void RunCallbacks()
         {
             for (int n = pending.Count; n > 0; n--) pending.Dequeue()();
         }
-    }
-
-    public class SteamCallbackRunner : MonoBehaviour
-    {
-        private void Update() => SteamAPI.RunCallbacks();
     }
 
     public static class SteamUser

@@ -36,7 +36,7 @@ namespace UnityEngine.InputSystem
         public int deviceId { get; internal set; }
         public string layout { get; }
         public bool enabled { get; internal set; } = true;
-        public InputDeviceDescription description { get; set; }
+        public InputDeviceDescription description { get; internal set; }
         public ReadOnlyArray<InputControl> allControls => new(m_Controls.ToArray());
 
         public InputControl TryGetChildControl(string path) =>
@@ -121,10 +121,10 @@ namespace UnityEngine.InputSystem
         public static event Action<InputDevice, InputDeviceChange> onDeviceChange;
         internal static void ClearEvents() => onDeviceChange = null;
 
-        // Host: plugs in a device; it becomes the current one of its kind.
-        public static TDevice AddDevice<TDevice>() where TDevice : InputDevice, new()
+        // Host: plugs in a device with the description it reports itself with; it becomes the current one of its kind.
+        public static TDevice AddDevice<TDevice>(InputDeviceDescription description = default) where TDevice : InputDevice, new()
         {
-            var device = new TDevice { deviceId = s_NextDeviceId++ };
+            var device = new TDevice { deviceId = s_NextDeviceId++, description = description };
             s_Devices.Add(device);
             device.MakeCurrent();
             onDeviceChange?.Invoke(device, InputDeviceChange.Added);

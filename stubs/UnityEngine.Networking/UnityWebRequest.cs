@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: UnityEngine.Networking. Nothing is sent anywhere: every request ends, on the next frame, with a connection error.
+// Stand-in for the Unity engine: UnityEngine.Networking. Nothing is sent anywhere (the host sees each request as it goes): every request ends,
+// on the next frame, with a connection error.
 using System;
 namespace UnityEngine.Networking
 {
@@ -21,16 +22,27 @@ namespace UnityEngine.Networking
         public Result result { get; private set; }
         public string error { get; private set; }
 
-        public static UnityWebRequest Post(string uri, WWWForm formData) =>
-            new UnityWebRequest { url = uri };
+        public UploadHandler uploadHandler { get; set; }
 
-        public UnityWebRequestAsyncOperation SendWebRequest() =>
-            AsyncOperation.Queue(new UnityWebRequestAsyncOperation { webRequest = this }, op =>
+        public static UnityWebRequest Post(string uri, WWWForm formData) =>
+            new UnityWebRequest { url = uri, uploadHandler = new UploadHandler { data = formData.data } };
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            EngineHost.Sent(this);
+            return AsyncOperation.Queue(new UnityWebRequestAsyncOperation { webRequest = this }, op =>
             {
                 result = Result.ConnectionError;
                 error = "Cannot connect to destination host";
                 return true;
             });
+        }
         public void Dispose() { }
+    }
+
+    // The body a request uploads.
+    public class UploadHandler
+    {
+        public byte[] data { get; internal set; }
     }
 }

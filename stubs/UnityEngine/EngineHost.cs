@@ -16,6 +16,10 @@ namespace UnityEngine
         public static SystemLanguage SystemLanguage = SystemLanguage.English;
         public static bool QuitRequested { get; internal set; }
 
+        // Each web request as the game sends it (nothing goes out).
+        public static event Action<Networking.UnityWebRequest> RequestSent;
+        internal static void Sent(Networking.UnityWebRequest request) => RequestSent?.Invoke(request);
+
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<MonoBehaviour> starts = new List<MonoBehaviour>();
@@ -97,6 +101,7 @@ namespace UnityEngine
             SceneManager.ClearEvents();
             InputSystem.InputSystem.ClearEvents();
             QuitRequested = false;
+            RequestSent = null;
         }
 
         internal static int AddScene(string name)

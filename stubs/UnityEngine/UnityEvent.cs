@@ -16,6 +16,8 @@ namespace UnityEngine.Events
     {
         public Object target;
         public string method;
+        public bool bound; // called with the argument the inspector gave it, not the event's
+        public object argument;
     }
 
     [Serializable]
@@ -39,9 +41,9 @@ namespace UnityEngine.Events
                 MethodInfo m = null;
                 for (var t = c.target.GetType(); t != null && m == null; t = t.BaseType)
                     foreach (var x in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (x.Name == c.method && (x.GetParameters().Length == args.Length || x.GetParameters().Length == 0)) { m = x; break; }
+                        if (x.Name == c.method && (c.bound ? x.GetParameters().Length == 1 : x.GetParameters().Length == args.Length || x.GetParameters().Length == 0)) { m = x; break; }
                 if (m == null) continue;
-                try { m.Invoke(c.target, m.GetParameters().Length == 0 ? null : args); }
+                try { m.Invoke(c.target, c.bound ? new[] { c.argument } : m.GetParameters().Length == 0 ? null : args); }
                 catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException ?? e).Throw(); }
             }
             return listeners.ToArray();
@@ -73,11 +75,15 @@ namespace UnityEditor.Events
     // The inspector's wiring of a persistent call (target object and method name), as a scene or prefab would hold it.
     public static class UnityEventTools
     {
-        static void Add(UnityEventBase e, Delegate call)
+        static void Add(UnityEventBase e, Delegate call, bool bound = false, object argument = null)
         {
             if (!(call.Target is UnityEngine.Object o)) throw new ArgumentException("A persistent listener's target must be a UnityEngine.Object.");
-            e.calls.Add(new PersistentCall { target = o, method = call.Method.Name });
+            e.calls.Add(new PersistentCall { target = o, method = call.Method.Name, bound = bound, argument = argument });
         }
+        public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) => Add(unityEvent, call);
         public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call) => Add(unityEvent, call);
+        public static void AddIntPersistentListener(UnityEventBase unityEvent, UnityAction<int> call, int argument) => Add(unityEvent, call, true, argument);
+        public static void AddBoolPersistentListener(UnityEventBase unityEvent, UnityAction<bool> call, bool argument) => Add(unityEvent, call, true, argument);
+        public static void AddObjectPersistentListener<T>(UnityEventBase unityEvent, UnityAction<T> call, T argument) where T : UnityEngine.Object => Add(unityEvent, call, true, argument);
     }
 }

@@ -49,6 +49,7 @@ namespace MelroTia.UI
             base.OnDisable();
 
             ClearButtonsListeners();
+            if (ManagerSingleton<InputManager>.get == null) return; // the managers end before the screen when leaving for the main menu
 
             ManagerSingleton<InputManager>.get.RemoveInputAction(InputManager.inputs.UI.Cancel, OnClickContinue);
             ManagerSingleton<SoundManager>.get.MusicEnabled = true;
