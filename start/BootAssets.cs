@@ -20,7 +20,8 @@ public static partial class BootAssets
 
     // The "NorsatixController" prefab's managers, in the order they initialize; a manager that joins the build joins here.
     // UIManager precedes InputManager (whose init ends through UIManager), DataManager precedes SceneManager (it ends only while
-    // no scene is set up), the spawner and the player precede GameStateManager (whose FinishInit enters the first state).
+    // no scene is set up), the clock precedes SceneManager (the scene's art, loaded then, finds it), the spawner and the player precede
+    // GameStateManager (whose FinishInit enters the first state).
     static List<ManagerBase> Managers() => new List<ManagerBase>
     {
         Manager<FileManager>(),
@@ -53,8 +54,8 @@ public static partial class BootAssets
             Streaming(m);
             Network(m.network);
         }),
-        Manager<SceneManager>(),
         Manager<TimeManager>(m => m.DayNightCalendar = dayLight),
+        Manager<SceneManager>(),
         Manager<WeatherManager>(Seasons),
         Manager<NotificationManager>(),
         Manager<MissionManager>(),
@@ -131,13 +132,14 @@ public static partial class BootAssets
         camera.gameObject.AddComponent<CinemachineBrain>();
         var cameras = new GameObject("CameraManager").AddComponent<CameraManager>();
         cameras.camera = camera;
-        cameras.cameras.Add(CameraType.FollowCam, new GameObject("FollowCam").AddComponent<CinemachineVirtualCamera>());
+        cameras.cameras.Add(CameraType.FollowCam, FollowCam());
         var action = new GameObject("ActionCam").AddComponent<CinemachineVirtualCamera>(); // an interaction's view, behind the player
         action.gameObject.AddComponent<CinemachineTransposer>().m_FollowOffset = new Vector3(0f, 1.5f, -3f);
         cameras.cameras.Add(CameraType.ActionCam, action);
         var anchor = new GameObject("PlayerStart").AddComponent<WalkPoint>();
         anchor.defaultAnchor = true;
         new GameObject("Loader").AddComponent<Loader>();
+        WorldPlaces(config);
     }
 
     // The player prefab: the character on its root, the model (animator, customizer, hooks) as its first child.

@@ -1,4 +1,4 @@
-// Days as the project's assets hold them: the day-light calendar, the weather settings, the faint state and GameStateDayEnds
+// Days as the project's assets hold them: the day-light calendar, the weather settings, the faint state, the bed and GameStateDayEnds
 // with its summary screen.
 using MelroTia.UI;
 using TMPro;
@@ -48,6 +48,7 @@ public static partial class BootAssets
             Set(s, "Definition", Animation("Faint", 2f));
         });
         Set(Resources.Load<GameStateSleepProgress>("GameStates/GameStateSleepProgress"), "TimeTask", 3f); // going to bed: three seconds of sleep bar
+        bed = Bed();
         var dayEnds = Resources.Load<GameStateDayEnds>("GameStates/GameStateDayEnds");
         dayEnds.IsFullScreenUI = true;
         dayEnds.LaunchScreen = DailySummary();
@@ -78,6 +79,22 @@ public static partial class BootAssets
         Set(summary, "_nextDayPanel", Child<RectTransform>(summary, "NextDayPanel").gameObject);
         Parts(summary, 0);
         return summary;
+    }
+
+    // The bed, an item prefab that the home scene holds: a bed workbench whose single bed (its cosmetic) is where the player goes to sleep:
+    // stepping onto it changes to the sleep state, once the intro has enabled the bed.
+    static Item bed;
+
+    static Item Bed()
+    {
+        var item = Prefab<Item>("workbench_bed");
+        JsonUtility.FromJsonOverwrite("""{"id": {"val": "workbench_bed"}, "itemType": "Workbench", "furnitureType": "WorkbenchBed"}""", item);
+        var single = EngineHost.CreatePrefab("single", EngineHost.CreatePrefab("Cosmetic", item.transform).transform);
+        single.AddComponent<BoxCollider>().isTrigger = true;
+        single.GetComponent<BoxCollider>().size = new Vector3(2f, 1f, 2f);
+        JsonUtility.FromJsonOverwrite("""{"_nextState": "GameStateSleepProgress", "globalVarCondition": {"activeConditionFlag": {"val": "intro_interactives_bed_enabled"}, "activeConditionFlagValidValue": 1}}""",
+            single.AddComponent<InteractiveGameState>());
+        return item;
     }
 
     static T Child<T>(Component parent, string name) where T : Component

@@ -1,9 +1,10 @@
 // The world of a new game as the project's scenes and assets hold them: the game states asked for by name, what each game scene holds
-// (config, cameras, spawn point, Loader), the world tooltips and the sounds.
+// (config, cameras, spawn point, Loader, doors, the metro, the bed, the day-night light of its art), the world tooltips and the sounds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Cinemachine;
 using MelroTia.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -53,6 +54,7 @@ public static partial class BootAssets
         {
             var button = Parts(EngineHost.CreatePrefab(scene.ToString(), map.transform).AddComponent<UITrainButton>(), 0);
             JsonUtility.FromJsonOverwrite($"{{\"wpName\": {{\"val\": \"{scene}_Metro\", \"scene\": \"{scene}\"}}}}", button);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UIButtonBase>(button, "UIButtonBase").onClick, button.OnClick);
             return button;
         }).ToArray());
         return map;
@@ -87,10 +89,86 @@ public static partial class BootAssets
     static AnimationClip Clip(string name, string endEvent) =>
         new AnimationClip { name = name, length = 0.3f, events = new[] { new UnityEngine.AnimationEvent { functionName = endEvent, time = 0.3f } } };
 
-    // Each game scene the game loads by name holds what the first one does (SceneManager.ApplyNewScene loads "Scenes/<SceneType>").
+    // Each game scene the game loads by name holds what the first one does (SceneManager.ApplyNewScene loads "Scenes/<SceneType>"); a scene's
+    // art, loaded beside it, holds its day-night light; the main menu scene holds its config with the menu's music.
     static void SceneLoaded(Scene scene, LoadSceneMode mode)
     {
         if (mode == LoadSceneMode.Single && Enum.TryParse<SceneType>(scene.name, out var type)) CreateScene(type);
+        else if (mode == LoadSceneMode.Additive && scene.name.EndsWith("_Art")) DayNight(scene);
+        else if (scene.name == "MainMenu") new GameObject("SceneConfig").AddComponent<SceneConfig>().musicClips = new List<NamedAudio> { Audio("menu", 90f, true) };
+    }
+
+    // The follow camera: its body follows the player, its aim looks at him (CameraManager sets both to the player).
+    static CinemachineVirtualCamera FollowCam()
+    {
+        var camera = new GameObject("FollowCam").AddComponent<CinemachineVirtualCamera>();
+        camera.gameObject.AddComponent<CinemachineTransposer>().m_FollowOffset = new Vector3(0f, 3f, -6f);
+        camera.gameObject.AddComponent<CinemachineComposer>();
+        return camera;
+    }
+
+    // The streets of the towns, with the point of each where the player comes out of a home in that town (named as ScenePaths names them).
+    static readonly (SceneType street, Town town, string homeEntrance)[] streets = { (SceneType.Street_CityCenter, Town.Center, "Home_StreetCenter_Enter"),
+        (SceneType.Street_CityPort, Town.Port, "Home_StreetPort_Enter"), (SceneType.Street_CityHall, Town.CityHall, "Home_StreetCityHall_Enter") };
+
+    // What the player uses in a scene. A street: the metro's ticket machine (stepping up to it opens the train map), the stop the train arrives
+    // at (named as the map's buttons name it), the door into the player's home (gone from the streets of the other towns) and the point the
+    // player comes out of the home at. The home: its door out to the street of its town, the point the player enters at and the bed.
+    static void WorldPlaces(SceneConfig config)
+    {
+        var scene = config.sceneType;
+        foreach (var (street, town, homeEntrance) in streets.Where(s => s.street == scene))
+        {
+            Point(scene + "_Metro", new Vector3(-6f, 0f, 0f));
+            Set(Place<InteractiveGameState>("TicketMachine", new Vector3(-6f, 0f, 3f)), "_nextState", "GameStateUITrainMap");
+            Point(homeEntrance, new Vector3(6f, 0f, 0f));
+            JsonUtility.FromJsonOverwrite($$"""{"_preferredWalkPoint": {"val": "{{Constants.Home_Basic_Exit}}", "scene": "Home_Basic"}, "isHomeEnter": true, "town": "{{town}}"}""",
+                Place<InteractiveSceneDoor>("HomeDoor", new Vector3(6f, 0f, 4f)));
+        }
+        if (scene == SceneType.Home_Basic)
+        {
+            Point(Constants.Home_Basic_Exit, new Vector3(0f, 0f, -4f));
+            var exits = string.Join(", ", streets.Select(s => $$$"""{"town": "{{{s.town}}}", "exitWalkPoint": {"val": "{{{s.homeEntrance}}}", "scene": "{{{s.street}}}"}}"""));
+            JsonUtility.FromJsonOverwrite($$$"""{"exitWalkpoints": [{{{exits}}}], "globalVarCondition": {"activeConditionFlag": {"val": "intro_interactives_home_exit_enabled"}, "activeConditionFlagValidValue": 1}}""",
+                Place<InteractiveExitHouse>("HomeExit", new Vector3(0f, 0f, -7f)));
+            UnityEngine.Object.Instantiate(bed).transform.position = new Vector3(0f, 0f, 3f);
+        }
+    }
+
+    static void Point(string name, Vector3 position) => new GameObject(name).AddComponent<WalkPoint>().transform.position = position;
+
+    // A scene interactive: its trigger, then the interactive on it.
+    static T Place<T>(string name, Vector3 position) where T : Interactive
+    {
+        var place = new GameObject(name);
+        place.transform.position = position;
+        place.AddComponent<BoxCollider>().isTrigger = true;
+        place.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 1f);
+        return place.AddComponent<T>();
+    }
+
+    // The day-night light of a scene's art: its animator fades from day to night and back (the clips animate DayToNight's fade), its calendar
+    // behaviour on the day-light calendar calls IsDay while the calendar is active and IsNight while it is not.
+    static void DayNight(Scene art)
+    {
+        var light = new GameObject("DayToNight");
+        light.SetActive(false);
+        SceneManager.MoveGameObjectToScene(light, art);
+        var clips = new[] { ("Day", 0f, 0f, 0f), ("Night", 0f, 1f, 1f), ("ToNight", 3f, 0f, 1f), ("ToDay", 3f, 1f, 0f) }.Select(c =>
+        {
+            var clip = new AnimationClip { name = c.Item1, length = c.Item2 };
+            clip.SetCurve("", typeof(DayToNight), nameof(DayToNight.dayToNigthFade), new AnimationCurve(new Keyframe(0f, c.Item3), new Keyframe(c.Item2, c.Item4)));
+            return clip;
+        });
+        light.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = "DayToNight", animationClips = clips.ToArray() };
+        var dayToNight = light.AddComponent<DayToNight>();
+        dayToNight.SunMoon = Child<Light>(dayToNight, "SunMoon");
+        (dayToNight.DayOnly, dayToNight.NightOnly) = (Child<Transform>(dayToNight, "DayOnly").gameObject, Child<Transform>(dayToNight, "NightOnly").gameObject);
+        var calendar = light.AddComponent<CalendarBehaviour>();
+        Set(calendar, "_calendarEvent", dayLight);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(calendar.ActionActive = new UnityEngine.Events.UnityEvent(), dayToNight.IsDay);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(calendar.ActionDeactive = new UnityEngine.Events.UnityEvent(), dayToNight.IsNight);
+        light.SetActive(true);
     }
 
     // A scene's art (a scene of its own, loaded beside it), style and sounds: streets are outdoors; each scene has its theme and its ambience.
@@ -99,7 +177,7 @@ public static partial class BootAssets
         var name = config.sceneType.ToString();
         config.sceneArt = name + "_Art";
         config.sceneStyle = name.StartsWith("Street_") ? SceneStyle.Outdoor : SceneStyle.Indoor;
-        config.musicClips = new List<NamedAudio> { Audio("theme_" + name, 120f, true) };
+        config.musicClips = new List<NamedAudio> { Audio("theme_" + name, 120f, true), Audio("night", 90f, true) };
         config.ambientClip = Audio("ambient_" + name, 60f, true);
     }
 
@@ -113,9 +191,12 @@ public static partial class BootAssets
         return list;
     }
 
-    // SoundManager's lists: the effects the game plays by name, the menu music, the weather ambiences.
+    // SoundManager's lists: the effects the game plays by name, the menu music, the weather ambiences; its music sources play through the
+    // music group, the ambience through the effects group.
     static void Sounds(SoundManager m)
     {
+        m.audioSource1.outputAudioMixerGroup = m.audioSource2.outputAudioMixerGroup = m.mixerGroupMusic;
+        m.audioSourceAmbient.outputAudioMixerGroup = m.mixerGroupFX;
         m.soundEffects = Audios("SoundEffects", new[] { "dialogue_open", "dialogue_response_show", "dialogue_response_select", "pop_up_item", "money_spend",
             "onSelectableFocus", "onSelectableClick", "housing_take_item", "housing_drop_item" }.Select(n => Audio(n, 0.5f)).ToArray());
         m.defaultMusicAudios = Audios("DefaultMusic", Audio("menu", 90f, true), Audio("night", 90f, true));
@@ -202,6 +283,17 @@ public static partial class BootAssets
         Set(hud.m_notificationHandler, "notificationQueueTypes", new List<NotificationQueueType> { NotificationQueueType.StartedQuest, NotificationQueueType.FinishedQuest,
             NotificationQueueType.ReactionObtained, NotificationQueueType.ScreenplayObtained, NotificationQueueType.GameError, NotificationQueueType.EnergyModified,
             NotificationQueueType.DroneTalk, NotificationQueueType.TTReward });
+        // The clock, money and energy panels answer their events.
+        var (date, money, energy) = (Get<UICommonDate>(hud, "m_datePanel"), Get<UICommonMoney>(hud, "m_moneyPanel"), Get<UICommonEnergy>(hud, "m_energyPanel"));
+        foreach (var (panel, e, call) in new (Component, GameEvent, UnityEngine.Events.UnityAction<GameEventData>)[] { (date, Asset<TimeEvent>("Minute"), date.MinuteEvent),
+            (money, Asset<GenericEvent>(EventName("moneyChangedEvent", typeof(GenericEvent))), money.OnMoneyUpdated),
+            (energy, Asset<EnergyEvent>(EventName("updatedEvent", typeof(EnergyEvent))), energy.OnEnergyUpdated),
+            (energy, Asset<EnergyEvent>(EventName("notEnoughEvent", typeof(EnergyEvent))), energy.OnEnergyNotEnough) })
+        {
+            var listener = Child<GameEventListener>(panel, e.name);
+            Set(listener, "_event", e);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(Set(listener, "_response", new UnityEventWithData()), call);
+        }
         return hud;
     }
 }

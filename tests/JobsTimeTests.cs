@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using MelroTia;
 using MelroTia.SavedataSystem.Internal;
 using MelroTia.UI;
+using UnityEngine;
 using Xunit;
 using static Play;
 
@@ -59,22 +60,43 @@ public class JobsTimeTests : BootFixture
         Assert.Equal(0, Boot.Exceptions);
     }
 
-    // Going to bed in the morning: the clock skips to the day's end first, so only the night's hours rest. Asleep out of home,
-    // a thief takes a cheap enough item from the bag rather than money.
+    // The first night out of home: a thief takes a cheap enough item from the bag rather than money. Then the bed at home, once the intro
+    // enables it: going to bed in the morning, the clock skips to the day's end first, so only the night's hours rest, and no thief comes.
+    // Each night ends in a summary and a save, past the first Saturday (the city talents plan the next week) to day 8.
     [Fact]
-    public void SleepingEarlySkipsTheRestOfTheDayAndRestsOnlyTheNightAndAThiefTakesFromTheBag()
+    public void TheBedAtHomeEndsEachDayAndTheDaysRunPastTheFirstSaturday()
     {
-        Data.db.Variable.SetVariable("intro_energy_consume_enabled", 1);
-        Data.energy.ModifyEnergy(-90f);
-        Assert.True(Data.energy.IsExhaust());
-        Assert.True(Data.db.Inventory.AddItem(new ItemID("food_pizza"), 1, InventorySpace.Bag, addNotification: false));
+        var pizza = new ItemID("food_pizza");
+        Assert.True(Data.db.Inventory.AddItem(pizza, 1, InventorySpace.Bag, addNotification: false));
         float money = Data.money.GetMoney();
-        GameStateManager.get.ChangeGameState("GameStateSleepProgress");
-        RunUntil(() => State == "GameStateDayEnds" && SaveGamedataManagerBase.get.GetSavegameMeta(GameManager.GameId) != null, dt: Dt);
-        Assert.Equal(1f, Clock.Time.Value);
-        Assert.Equal(34f, Data.energy.CurrentEnergy, 0.5f); // exhausted: 24 ten-minute rests of 1% of 100
+        Clock.TimeLeap(19.99f / 24f - Clock.Time.Value);
+        NextMorning(1f, Dt);
         Assert.Empty(Data.db.Inventory.GetInventoryByType(InventorySpace.Bag));
         Assert.Equal(money, Data.money.GetMoney());
+        Assert.Equal(GameObject.Find(Constants.Home_Basic_Exit).transform.position, SpawnerManager.get.Player.transform.position);
+
+        Reach("single", Dt);
+        Assert.Equal(GameState.GameStateIdle, State); // the bed waits for the intro
+        Reach(Constants.Home_Basic_Exit, Dt);
+        Data.db.Variable.SetVariable("intro_interactives_bed_enabled", 1);
+        Data.db.Variable.SetVariable("intro_energy_consume_enabled", 1);
+        Data.energy.ModifyEnergy(10f - Data.energy.CurrentEnergy);
+        Assert.True(Data.db.Inventory.AddItem(pizza, 1, InventorySpace.Bag, addNotification: false));
+        Reach("single", Dt);
+        Assert.Equal("GameStateSleepProgress", State);
+        NextMorning(2f, Dt);
+        Assert.Equal(34f, Data.energy.CurrentEnergy, 0.5f); // exhausted: 24 ten-minute rests of 1% of 100
+        Assert.False(Data.saveGame.theft_Asleep);
+        Assert.Single(Data.db.Inventory.GetInventoryByType(InventorySpace.Bag));
+        Assert.Equal(money, Data.money.GetMoney());
+
+        for (float day = 3f; day <= 7f; day++)
+        {
+            Reach("single", Dt);
+            NextMorning(day, Dt);
+        }
+        Assert.Equal("Monday 8, Spring, Year 1", Clock.Time.GetfullDateSeasonString());
+        Assert.Equal(0, Boot.Exceptions);
     }
 
     [Fact]
@@ -85,6 +107,10 @@ public class JobsTimeTests : BootFixture
         int Count(TimeManager.ETimeEvent e) => count[Clock.GetTimeEvent(e)];
         var night = new Counter(Clock.DayNightCalendar);
         Assert.Equal("Mon 1 Spring, 8:00am", Clock.Time.GetfullDateString());
+        var hour = UIManager.get.uiHUD.GetComponentInChildren<UICommonDate>().hourText;
+        var light = UnityEngine.Object.FindObjectOfType<DayToNight>();
+        Assert.Equal("8:00am", hour.text);
+        Assert.Equal(0f, light.dayToNigthFade);
         float t = Clock.Time.Value;
         Boot.Frames(42, Dt); // 4.2 s of 42 s a game hour: 6 minutes
         Assert.Equal(t + 4.2f / (42 * 24), Clock.Time.Value, 1e-5f);
@@ -104,10 +130,17 @@ public class JobsTimeTests : BootFixture
         Clock.TimeLeap(2.5f / 24f - Clock.Time.Value); // 10:30am
         Assert.Equal(1, Count(TimeManager.ETimeEvent.Hour));
         Assert.True(Clock.IsDayLight());
-        Clock.TimeLeap(10f / 24f); // 8pm: night falls
+        Assert.Equal("10:30am", hour.text); // the HUD's clock follows
+        Clock.TimeLeap(10f / 24f); // 8pm: night falls, and the scene's light turns to night
         Assert.Equal(2, Count(TimeManager.ETimeEvent.Hour));
         Assert.Equal(1, night[Clock.DayNightCalendar]);
         Assert.False(Clock.IsDayLight());
+        Clock.TimeScale = ETimeScale.X0;
+        Boot.Frames(40, Dt);
+        Clock.TimeScale = ETimeScale.X1;
+        Assert.Equal(1f, light.dayToNigthFade);
+        Assert.Equal(light.colorAmbientNight, RenderSettings.ambientLight);
+        Assert.True(light.NightOnly.activeSelf);
         Assert.Equal(0, Count(TimeManager.ETimeEvent.Day));
 
         Clock.TimeLeap(7f); // a week later, at the same hour and the same day of the week
@@ -120,6 +153,10 @@ public class JobsTimeTests : BootFixture
         Clock.TimeLeap(112f);
         Assert.Equal(1, Count(TimeManager.ETimeEvent.Year));
         Assert.Equal(1, Clock.Time.Year);
+        Clock.TimeLeap(0.5f); // the next morning: back to day
+        Boot.Frames(40, Dt);
+        Assert.Equal(0f, light.dayToNigthFade);
+        Assert.True(light.DayOnly.activeSelf);
     }
 
     [Fact]
@@ -187,6 +224,8 @@ public class JobsTimeTests : BootFixture
         Data.db.Variable.SetVariable("intro_energy_consume_enabled", 1);
         Assert.True(energy.ModifyEnergy(-85f));
         Assert.Equal(15f, energy.CurrentEnergy);
+        Boot.Frames(30, Dt);
+        Assert.Equal(15f, UIManager.get.uiHUD.GetComponentInChildren<UICommonEnergy>().slider.value); // the HUD's bar follows
         Assert.True(energy.IsExhaust());
         Assert.False(energy.ModifyEnergy(-20f));
         Assert.Equal(15f, energy.CurrentEnergy);
@@ -238,6 +277,8 @@ public class JobsTimeTests : BootFixture
         money.AddMoney(-100f);
         Assert.Equal(0f, money.GetMoney());
         Assert.Equal(3, changed[money.moneyChangedEvent]);
+        Boot.Frames(30, Dt);
+        Assert.Equal("0", UIManager.get.uiHUD.GetComponentInChildren<UICommonMoney>().moneyUpdater.numberText.text); // the HUD's money follows
 
         var tickets = Data.tubiTicketsManager;
         tickets.AddTubiTickets(300);

@@ -63,53 +63,58 @@ public class JobsWorldTests : BootFixture
         Assert.Equal(4, changes);
     }
 
-    [Fact]
-    public void WarpingOntoADoorTravelsToTheNextSceneAndSpawnsAtItsNamedAnchor()
+    // The player comes to a scene (the loading screen gone): its config, free roam, at the named point, the follow camera on him, the scene's music.
+    static void Arrived(SceneType scene, string point)
     {
-        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
-        {
-            if (scene.name == "Street_CityCenter") new GameObject("CityCenter_Metro").AddComponent<WalkPoint>().transform.position = new Vector3(5f, 0f, 5f);
-        };
-        var door = new GameObject("Door");
-        door.transform.position = new Vector3(0f, 0f, 4f);
-        door.AddComponent<BoxCollider>().isTrigger = true;
-        JsonUtility.FromJsonOverwrite("{\"_preferredWalkPoint\": {\"val\": \"CityCenter_Metro\", \"scene\": \"Street_CityCenter\"}}", door.AddComponent<InteractiveScene>());
-        var step = new GameObject("DoorStep").AddComponent<WalkPoint>();
-        step.transform.position = door.transform.position;
-        Seconds(0.1f);
-        Assert.Equal(SceneType.GameStart, GameSceneManager.get.currentScene);
-
-        InFrame(() => PlayerManager.get.WarpToWalkpoint(step, false));
-        Seconds(2f);
-        Assert.Equal(SceneType.Street_CityCenter, GameSceneManager.get.currentScene);
-        Assert.Equal(SceneType.Street_CityCenter, GameSceneManager.get.sceneConfig.sceneType);
-        Assert.Equal(SceneStyle.Outdoor, GameSceneManager.get.sceneConfig.sceneStyle);
-        Assert.Equal("GameStateIdle", States.currentState.name);
-        Assert.Equal(new Vector3(5f, 0f, 5f), SpawnerManager.get.Player.transform.position);
-        Assert.Same(SpawnerManager.get.Player, PlayerManager.get.Player);
-        Assert.Equal("", SpawnerManager.get.PreferredAnchor);
+        RunUntil(() => GameSceneManager.get.currentScene == scene && States.currentState.name == "GameStateIdle" && !UILoading.Get.IsActive);
+        Assert.Equal(scene, GameSceneManager.get.sceneConfig.sceneType);
+        var player = SpawnerManager.get.Player;
+        Assert.Same(player, PlayerManager.get.Player);
+        Assert.Equal(GameObject.Find(point).transform.position, player.transform.position);
         Assert.Equal(CameraType.FollowCam, CameraManager.get.currentCamera);
-        Assert.Equal("theme_Street_CityCenter", SoundManager.currentMusic);
+        var follow = CameraManager.get.cameras[CameraType.FollowCam];
+        Assert.Equal((player.transform, player.transform), (follow.Follow, follow.LookAt));
+        Assert.Equal("theme_" + scene, SoundManager.currentMusic);
     }
 
+    // From home (where the first night ends) out by its door, once the intro opens it, to the street of the home's town; there the ticket
+    // machine opens the train map, whose stop buttons take the player to another street's metro (the current stop can't be chosen, the
+    // stop is marked on the map); that street holds no door into the home. Back by the metro, in through the home's door.
     [Fact]
-    public void TheTrainMapTakesThePlayerToAnotherStreetAndMarksItsStop()
+    public void ThePlayerLeavesHomeByItsDoorRidesTheMetroAndComesBackIn()
     {
-        InFrame(() => States.ChangeGameState("GameStateUITrainMap"));
-        var map = Assert.IsType<UITrainMap>(UIManager.get.currentScreen);
-        var port = map.GetComponentsInChildren<UITrainButton>().Single(b => b.Scene == SceneType.Street_CityPort);
-        InFrame(port.OnClick);
-        Assert.Equal("GameStateChangeScene", States.currentState.name);
-        Assert.NotNull(DataManager.get.db.WorldMapData.GetByMap_Spot(EMapSpot.metro_port));
-        Seconds(2f);
-        Assert.Equal(SceneType.Street_CityPort, GameSceneManager.get.currentScene);
-        Assert.Equal("GameStateIdle", States.currentState.name);
+        TimeManager.get.TimeLeap(19.99f / 24f - TimeManager.get.Time.Value);
+        NextMorning(1f);
+        Reach("HomeExit");
+        Assert.Equal(SceneType.Home_Basic, GameSceneManager.get.currentScene); // the intro keeps the door shut
+        Reach(Constants.Home_Basic_Exit);
+        DataManager.get.db.Variable.SetVariable("intro_interactives_home_exit_enabled", 1);
+        Reach("HomeExit");
+        Assert.Equal(Town.Port, DataManager.get.saveGame.current_town);
+        Arrived(SceneType.Street_CityPort, "Home_StreetPort_Enter");
+        Assert.Equal(SceneStyle.Outdoor, GameSceneManager.get.sceneConfig.sceneStyle);
+        Assert.Equal("", SpawnerManager.get.PreferredAnchor);
 
-        InFrame(() => States.ChangeGameState("GameStateUITrainMap"));
-        map = Assert.IsType<UITrainMap>(UIManager.get.currentScreen);
-        Seconds(0.1f);
-        Assert.Equal(new[] { false, true, true }, map.GetComponentsInChildren<UITrainButton>().OrderBy(b => b.Scene != SceneType.Street_CityPort)
-            .Select(b => b.GetComponentInChildren<UIButtonBase>().enabled));
+        UITrainButton Stop(SceneType scene)
+        {
+            Reach("TicketMachine");
+            var map = Assert.IsType<UITrainMap>(UIManager.get.currentScreen);
+            Seconds(0.1f);
+            return map.GetComponentsInChildren<UITrainButton>().Single(b => b.Scene == scene);
+        }
+        var here = Stop(SceneType.Street_CityPort).GetComponentInChildren<UIButtonBase>();
+        Assert.False(here.enabled);
+        Stop(SceneType.Street_CityCenter).GetComponentInChildren<UIButtonBase>().onClick.Invoke();
+        Assert.Equal("GameStateChangeScene", States.currentState.name);
+        Assert.NotNull(DataManager.get.db.WorldMapData.GetByMap_Spot(EMapSpot.metro_center));
+        Arrived(SceneType.Street_CityCenter, "Street_CityCenter_Metro");
+        Assert.Null(GameObject.Find("HomeDoor"));
+
+        Stop(SceneType.Street_CityPort).GetComponentInChildren<UIButtonBase>().onClick.Invoke();
+        Arrived(SceneType.Street_CityPort, "Street_CityPort_Metro");
+        Reach("HomeDoor");
+        Arrived(SceneType.Home_Basic, Constants.Home_Basic_Exit);
+        Assert.Equal(0, Boot.Exceptions);
     }
 
     [Fact]
@@ -196,13 +201,19 @@ public class JobsWorldTests : BootFixture
         Assert.False(icon.gameObject.activeSelf);
     }
 
+    // The scene's music plays through the music group, its ambience through the effects group; at nightfall the scene's night music; the
+    // main menu's music in its scene.
     [Fact]
     public void SceneMusicPlaysEffectsAndStepsPlayOnceAndVolumesPersist()
     {
         var sound = SoundManager.get;
         Assert.Equal("theme_GameStart", SoundManager.currentMusic);
         Assert.True(sound.IsMusicPlaying());
+        Assert.Equal((sound.mixerGroupMusic, sound.mixerGroupMusic), (sound.audioSource1.outputAudioMixerGroup, sound.audioSource2.outputAudioMixerGroup));
         Assert.True(sound.audioSourceAmbient.isPlaying);
+        Assert.Equal(sound.mixerGroupFX, sound.audioSourceAmbient.outputAudioMixerGroup);
+        TimeManager.get.TimeLeap(12.5f / 24f - TimeManager.get.Time.Value); // 8:30pm
+        Assert.Equal("night", SoundManager.currentMusic);
 
         sound.PlaySound("pop_up_item");
         var effect = GameObject.Find("TempAudio").GetComponent<AudioSource>();
@@ -223,5 +234,11 @@ public class JobsWorldTests : BootFixture
         sound.LoadState();
         Assert.Equal(0.5f, sound.SoundVolume);
         Assert.False(sound.MusicEnabled);
+
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowPause)); // out to the main menu, whose scene has its own music
+        Frames(60, () => Get<UIButtonBase>(UIManager.get.currentScreen, "m_buttonExitGame").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
+        Frames(600, () => Yes(UnityEngine.Object.FindObjectOfType<UIAlertPopup>()));
+        Assert.Equal("GameStateUIMainMenu", States.currentState.name);
+        Assert.Equal("menu", SoundManager.currentMusic);
     }
 }

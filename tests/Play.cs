@@ -50,6 +50,27 @@ static class Play
         action.Trigger(0f);
     }
 
+    // The player walks up to a scene object: the engine puts him there (the stand-in's animator has no root motion to walk by), and the
+    // object's trigger meets him.
+    public static void Reach(string name, float dt = 1f / 60f)
+    {
+        SpawnerManager.get.Player.transform.position = GameObject.Find(name).transform.position;
+        Frames(2, dt: dt);
+    }
+
+    // The night's end as the player sees it: the summary shows the next day's panel, with the new day saved, and waits for the player; on
+    // Submit he wakes at home, once the loading screen is gone.
+    public static void NextMorning(float day, float dt = 1f / 60f)
+    {
+        RunUntil(() => State == "GameStateDayEnds" && MelroTia.SavedataSystem.Internal.SaveGamedataManagerBase.get.GetSavegameMeta(MelroTia.GameManager.GameId)?.GameTime == day, dt: dt);
+        var summary = Assert.IsType<UIDailySummary>(UIManager.get.currentScreen);
+        Assert.True(summary.transform.Find("NextDayPanel").gameObject.activeSelf);
+        RunUntil(() => InputManager.inputs.UI.enabled, dt: dt);
+        Press(InputManager.inputs.UI.Submit);
+        RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive, dt: dt);
+        Assert.Equal(SceneType.Home_Basic, MelroTia.Manager.SceneManager.get.currentScene);
+    }
+
     // Yes to the question of an alert popup.
     public static void Yes(UIAlertPopup popup) => Get<UIButtonBase>(Get<object>(popup, "m_successButton"), "Button").onClick.Invoke();
 

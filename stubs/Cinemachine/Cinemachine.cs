@@ -103,6 +103,17 @@ namespace Cinemachine
         }
     }
 
+    public class CinemachineComposer : CinemachineComponentBase
+    {
+        public override CinemachineCore.Stage Stage => CinemachineCore.Stage.Aim;
+
+        public override void MutateCameraState(ref CameraState curState, float deltaTime)
+        {
+            Transform lookAt = GetComponent<CinemachineVirtualCameraBase>()?.LookAt;
+            if (IsValid && lookAt != null && (lookAt.position - curState.CorrectedPosition).sqrMagnitude > 0f) curState.RawOrientation = Quaternion.LookRotation(lookAt.position - curState.CorrectedPosition, Vector3.up);
+        }
+    }
+
     // The brain follows the live camera of highest priority; a change of camera starts a blend of the default length.
     public class CinemachineBrain : MonoBehaviour
     {

@@ -2,7 +2,8 @@
 // a state's normalized time runs with Time.time over its clip's length (1 s when the controller holds no clip of that name).
 // No humanoid rig or IK pass exists, so bones are not found and IK goals are accepted and dropped.
 // The controller's first clip is its default state, entered when the animator's object becomes active; a trigger enters the clip of
-// its name, if the controller holds one; a clip's events are sent, as their time comes, to the scripts of the animator's object.
+// its name, if the controller holds one; a clip's events are sent, as their time comes, to the scripts of the animator's object, and its
+// curves set the fields they are bound to (a float field of a component under the animator's object) each frame while it plays.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -18,6 +19,8 @@ namespace UnityEngine
     {
         public float length { get; set; }
         public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+        internal readonly List<(string path, Type type, string field, AnimationCurve curve)> curves = new List<(string, Type, string, AnimationCurve)>();
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) => curves.Add((relativePath, type, propertyName, curve));
     }
 
     public sealed class AnimationEvent
@@ -142,7 +145,7 @@ namespace UnityEngine
             else if (!same || duration > 0f || fixedOffset != 0f) stateOffset = fixedOffset;
             else stateOffset = Elapsed();
             eventsDone = -1f;
-            if (Clip is AnimationClip c && c.events.Length > 0 && !playing.Contains(this)) playing.Add(this);
+            if (Clip is AnimationClip c && (c.events.Length > 0 || c.curves.Count > 0) && !playing.Contains(this)) playing.Add(this);
         }
 
         static readonly List<Animator> playing = new List<Animator>();
@@ -162,6 +165,9 @@ namespace UnityEngine
                 float t = a.Elapsed(), done = a.eventsDone;
                 a.eventsDone = t;
                 if (t >= clip.length) playing.Remove(a);
+                foreach (var (path, type, field, curve) in clip.curves)
+                    if ((string.IsNullOrEmpty(path) ? a.transform : a.transform.Find(path))?.gameObject.GetComponent(type) is Component target)
+                        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)?.SetValue(target, curve.Evaluate(Math.Min(t, clip.length)));
                 foreach (var e in clip.events)
                     if (e.time > done && e.time <= t)
                         foreach (var m in a.GetComponents<MonoBehaviour>()) Lifecycle.Send(m, e.functionName);
