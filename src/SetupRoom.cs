@@ -251,8 +251,8 @@ public class SetupRoom
             }
             if (indx != -1)
             {
+                repeat = this.roomItems[indx] == null;
                 this.roomItems.RemoveAt(indx);
-                repeat = true;
             }
         }
     }

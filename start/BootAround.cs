@@ -205,6 +205,7 @@ public static partial class BootAssets
             Set(alert, b, Activator.CreateInstance(data, button, Child<TextMeshProUGUI>(button, "Label")));
         }
         foreach (var type in new[] { PopupType.UIAlert, PopupType.UIConfirm }) Get<PopupPrefabsDictionary>(m.popups, "popupsList")[type] = alert;
+        HomePopups(m);
     }
 
     static T Get<T>(object o, string field)

@@ -1,7 +1,9 @@
 // Home things as the project's assets hold them: the DataManager prefab's inventory, house and drone settings, the item prefabs and the
 // house editor of the home scenes.
 using System;
+using System.Linq;
 using Cinemachine;
+using MelroTia.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -26,13 +28,40 @@ public static partial class BootAssets
     {
         JsonUtility.FromJsonOverwrite(HomeSettings, m);
         Set(m.drone, "_missionRepairDrone", Asset<MissionLogic>("MissionRepairDrone"));
+        Stores(m);
+    }
+
+    // What the scene named by its config holds of home things: stores, the city hall's desk, the gym, the minigames' places.
+    static void HomePlaces(SceneConfig config)
+    {
+        StorePlaces(config);
+        if (config.sceneType == SceneType.Street_CityHall)
+        {
+            var desk = Interactive<InteractiveContextualCustom>("CityHallDesk", new Vector3(10f, 0f, 0f), "_ui_shortcuts_upgrade_home");
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.Events.UnityEvent>(desk, "OnExecuteEvent"), desk.gameObject.AddComponent<CityHallOptions>().UpgradeHome);
+        }
+    }
+
+    // A scene's interactive where the player stands (its trigger), with the shortcut's literal.
+    static T Interactive<T>(string name, Vector3 position, string literal) where T : InteractiveContextual
+    {
+        var place = new GameObject(name);
+        place.transform.position = position;
+        place.AddComponent<BoxCollider>().isTrigger = true;
+        var interactive = place.AddComponent<T>();
+        Set(interactive, "literal", new LocaleKey { key = literal });
+        return interactive;
     }
 
     // The home things of the start: the item prefabs, the edit mode's selection, and the house editor each home scene holds.
     static void Home()
     {
         Items();
-        Set(Resources.Load<GameStateHouseEdit>("GameStates/GameStateHouseEdit"), "inventorySelectionData", Asset<UIInventorySelectionData>(nameof(UIInventorySelectionData)));
+        Inventory();
+        var edit = Resources.Load<GameStateHouseEdit>("GameStates/GameStateHouseEdit");
+        Set(edit, "inventorySelectionData", Asset<UIInventorySelectionData>(nameof(UIInventorySelectionData)));
+        edit.UIHousingHUDPrefab = HousingHUD();
+        Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIUpgradeHome").LaunchScreen = UpgradeHome();
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => { if (mode == LoadSceneMode.Single && scene.name.StartsWith("Home_")) HomeEditor(); };
     }
 
@@ -61,7 +90,42 @@ public static partial class BootAssets
         Set(e, "markerPref", marker);
         Set(e, "pickHomeItemPref", Prefab<PickHomeItem>("PickHomeItem"));
         Set(e, "HouseLevelTriggersPref_keyboard", Prefab<HouseLevelTriggers_keyboard>("HouseLevelTriggers"));
+        var purchased = editor.AddComponent<GameEventListener>(); // furniture bought for the house comes to the editor, to be placed
+        Set(purchased, "_event", Asset<FurniturePurchasedEvent>(EventName("moveFurnitureToEditorHouse", typeof(FurniturePurchasedEvent))));
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(Set(purchased, "_response", new UnityEventWithData()), e.NewFurniturePurchased);
         editor.SetActive(true);
+    }
+
+    // The edit mode's HUD: its shortcuts, the menu of what to add (copies of a menu button prefab), the money, the home points and the
+    // house's setup, all blank.
+    static UIHousingHUD HousingHUD()
+    {
+        var hud = Prefab<UIHousingHUD>(nameof(UIHousingHUD));
+        hud.gameObject.AddComponent<Canvas>();
+        hud.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(1920f, 1080f);
+        Shortcuts(hud, "m_shorcutsPanel");
+        hud.menu = Child<UICommonContextualMenu>(hud, "menu");
+        Set(hud.menu, "_button", Parts(Prefab<UICommonContextualMenuButton>("ContextualMenuButton")));
+        Parts(hud.menu, 0).gameObject.SetActive(false);
+        Events(Parts(hud));
+        var setup = hud.GetComponentInChildren<UICommonSetup>(true); // a star of each rank, E to S
+        var ranks = new[] { "E", "D", "C", "B", "A", "S" };
+        (setup.stars, setup.emptyStars, setup.blockedStars) = (Stars(setup, "Star"), Stars(setup, "EmptyStar"), Stars(setup, "BlockedStar"));
+        (setup.rankLetters, setup.rankColors) = (ranks, ranks.Select(_ => Color.white).ToArray());
+        return hud;
+    }
+
+    static GameObject[] Stars(Component setup, string name) => Enumerable.Range(0, 6).Select(i => EngineHost.CreatePrefab(name + i, setup.transform)).ToArray();
+
+    // The city hall's house upgrade screen: the current and next house, the price and the upgrade button.
+    static UIUpgradeHome UpgradeHome()
+    {
+        var screen = Prefab<UIUpgradeHome>(nameof(UIUpgradeHome));
+        screen.gameObject.AddComponent<Canvas>();
+        screen.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(1920f, 1080f);
+        Shortcuts(screen, "shortcuts");
+        Set(screen, "houseUpgradedDialog", Dialogue("HouseUpgraded"));
+        return Events(Parts(screen));
     }
 
     // Item prefabs, addressable as "Items/<id>": the item (values as in the item data), its cosmetic anchor and the action its type has

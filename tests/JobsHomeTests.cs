@@ -85,8 +85,24 @@ public class JobsHomeTests : BootFixture
             }
     }
 
-    // Inventory: the new game's clothes, computer part and render points; the bag and storage screen opened from free roam, with the
-    // item info, moving an item to storage, selling and eating.
+    // Clicks an inventory slot (the mouse selects it) and the action of its menu shown under the given literal.
+    static void Choose(UIInventoryItem slot, string key)
+    {
+        slot.button.onEnter.Invoke();
+        slot.button.onClick.Invoke();
+        Choose((Component)slot, key);
+    }
+
+    // Clicks the button of a menu shown under the given literal.
+    static void Choose(Component menu, string key)
+    {
+        var button = menu.GetComponentsInChildren<UICommonContextualMenuButton>().Single(b => Get<TMPro.TextMeshProUGUI>(b, "m_nameText").text == LocaleManager.getLiteral(key));
+        Get<UIButtonBase>(button, "m_button").onClick.Invoke();
+        Frames(2);
+    }
+
+    // Inventory: the new game's clothes, computer part and render points; the bag and storage screen opened by its shortcut, an item's
+    // info where the mouse points, an item moved to storage and back (not while the bag is full), sold and eaten through its menu.
     [Fact]
     public void NewGameInventoryIsShownMovedSoldAndEaten()
     {
@@ -101,123 +117,119 @@ public class JobsHomeTests : BootFixture
         Item pizza = Prefab("food_pizza"), cola = Prefab("food_cola");
         Assert.True(inventory.AddItem(pizza, 3));
         Assert.True(inventory.AddItem(cola));
-
-        var state = GameStateManager.get.GetGameState<GameStateUIStorage>("GameStateUIInventory");
-        var screen = Ui<UIStorage>();
-        var actions = screen.gameObject.AddComponent<InventoryItemActions>();
-        Set(actions, "inventory", screen);
-        Set(screen, "invItemActions", actions);
-        screen.data = (UIInventoryData)state.Data;
-        foreach (var e in new[] { "newItemEvent", "removedItemEvent", "inventoryUpdatedEvent" })
-            Set(screen, e == "newItemEvent" ? "addItemEvent" : e == "removedItemEvent" ? "removeItemEvent" : e, Get<ItemEvent>(inventory, e));
-        state.LaunchScreen = screen;
         Data.db.Variable.SetVariable("intro_shortcuts_inventory_active", 1);
-        GameStateManager.get.GetGameState<GameStateIdle>(GameState.GameStateIdle).OnShowInventory();
-        Frames(30);
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
 
-        Assert.Equal("GameStateUIInventory", GameStateManager.get.currentState.name);
+        Assert.Equal("GameStateUIInventory", State);
         var shown = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
         Assert.Equal((10, 40), (shown.slots.Count, shown.storage.Count));
         Assert.Equal(new[] { "food_pizza", "food_cola", null }, shown.slots.Take(3).Select(s => s.Item?.id.ToString()));
         Assert.Equal("3", shown.slots[0].itemCount.text);
 
-        // Pointing at the pizza shows its info; moving sends one to storage, and the screen follows.
+        // Pointing at the pizza shows its info; moving sends one to storage, and the screen follows; moved back, it is in the bag again.
         shown.slots[0].button.onEnter.Invoke();
         var info = Get<UIItemInfoPanel>(shown, "infoPanel");
         Assert.True(info.IsItem(pizza));
         Assert.Equal("x3", Get<TMPro.TextMeshProUGUI>(info, "bagNumTxt").text);
-        shown.MoveItem();
-        Frames(2);
+        Choose(shown.slots[0], "_ui_shortcuts_move");
         Assert.Equal("food_pizzax2,food_colax1", Items(InventorySpace.Bag));
         Assert.Equal("food_pizzax1", Items(InventorySpace.Storage));
         Assert.Equal("2", shown.slots[0].itemCount.text);
         Assert.Equal("food_pizza", shown.storage[0].Item.id.ToString());
+        Choose(shown.storage[0], "_ui_shortcuts_move");
+        Assert.Equal(("food_pizzax3,food_colax1", ""), (Items(InventorySpace.Bag), Items(InventorySpace.Storage)));
 
-        // The screen's actions on the cola: sell it for its sell price.
-        shown.slots[1].button.onEnter.Invoke();
-        var screenActions = Get<ItemActions>(shown, "invItemActions");
-        screenActions.LoadActions();
-        var sell = screenActions.ContextualMenuActions.Single(a => a.Label_Key == "_ui_inventory_sell_item");
+        // The cola is sold for its sell price, a pizza eaten.
         float money = Data.money.GetMoney();
-        int price = sell.GetPrice();
-        Assert.Equal((int)(Data.db.GameBalance.ItemSellPercentPrice.value * 0.01f * 3), price);
-        sell.ActionFunc();
+        int price = (int)(Data.db.GameBalance.ItemSellPercentPrice.value * 0.01f * 3);
+        Choose(shown.slots[1], "_ui_inventory_sell_item");
         Assert.Equal(money + price, Data.money.GetMoney());
-        Assert.Equal("food_pizzax2", Items(InventorySpace.Bag));
-
-        // A pizza is eaten through its own action.
-        var eat = pizza.GetComponent<ItemActionFood>();
-        eat.LoadActions();
-        eat.ContextualMenuActions.Single(a => a.Label_Key == "_ui_inventory_eat").ActionFunc();
+        Assert.Equal("food_pizzax3", Items(InventorySpace.Bag));
+        Choose(shown.slots[0], "_ui_shortcuts_move");
+        Choose(shown.slots[0], "_ui_inventory_eat");
         Assert.Equal("food_pizzax1", Items(InventorySpace.Bag));
-        Assert.Equal("GameStatePlayAnimEat", GameStateManager.get.currentState.name);
+        Assert.Equal("GameStatePlayAnimEat", State);
+
+        // A full bag takes nothing back from storage.
+        RunUntil(() => State == GameState.GameStateIdle, 300);
+        for (int i = 0; i < 9; i++) Assert.True(inventory.AddItem(cola, 10));
+        Assert.True(inventory.AddItem(pizza, 9));
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
+        shown = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
+        Choose(shown.storage[0], "_ui_shortcuts_move");
+        Assert.Equal("food_pizzax1", Items(InventorySpace.Storage));
         Assert.Equal(0, Boot.Exceptions);
     }
 
-    // The UIManager prefab's popups a street store shows: the shortcut buttons and the item info.
-    static void Popups()
+    // The edit mode's marker, moved cell by cell with the arrows.
+    static void Move(Vector2 direction, int cells)
     {
-        var popups = Get<SerializableDictionary<PopupType, UIPopup>>(UIManager.get.popups, "popupsList");
-        popups[PopupType.UIShortcutButtons] = Ui<UIShortcutsPopup>();
-        var info = Ui<UIItemInfo>();
-        popups[PopupType.UIItemInfo] = info;
+        for (int i = 0; i < cells; i++)
+        {
+            Frames(1, () => InputManager.inputs.UI.Navigate.Trigger(direction));
+            Frames(1, () => InputManager.inputs.UI.Navigate.Trigger(Vector2.zero));
+        }
     }
 
-    static StoreSettings FoodStore()
+    // The player travels to a scene (as a door or the train takes him), once it is set up and the loading screen is gone.
+    static void Travel(SceneType scene)
     {
-        var store = ScriptableObject.CreateInstance<StoreSettings>();
-        store.name = "StoreFood";
-        Set(store, "validItemsFilter", new ValidItemsFilter { validItemFilters = new[] { "food_pizza", "food_cola" }.Select(id => (ValidItemsFilter.ValidItemFilter)new ValidItemsFilter.ValidItemIDFilter { itemID = new ItemID(id) }).ToArray() });
-        return store;
+        var scenes = MelroTia.Manager.SceneManager.get;
+        scenes.LoadScene(scene);
+        RunUntil(() => scenes.currentScene == scene && NorsatixController.Instance.IsInitialized && !UILoading.Get.IsActive && State == GameState.GameStateIdle);
     }
 
-    // Stores: a street store puts the day's stock on its stands; a stand's item is bought through the drone's confirmation, the stand
-    // empties for the rest of the day and the next day brings the stock back.
+    // The player walks up to a scene object (into its trigger), or away.
+    static void Reach(Component place) => Walk(place.transform.position);
+
+    static void Walk(Vector3 to)
+    {
+        PlayerManager.get.Player.transform.position = to;
+        Frames(3);
+    }
+
+    // Stores: the city centre's food store puts the day's stock on its stands; a stand's item is bought through the drone's confirmation
+    // (not without the money), the stand empties for the rest of the day and the next day brings the stock back.
     [Fact]
     public void StoreStandsSellTheDayStockAndRestockTheNextDay()
     {
         Start();
-        Popups();
-        var store = FoodStore();
-        var go = new GameObject("Store");
-        go.SetActive(false);
-        var stands = Enumerable.Range(0, 3).Select(i =>
-        {
-            var stand = new GameObject("Stand" + i).AddComponent<InteractiveBuyItem>();
-            stand.transform.SetParent(go.transform);
-            var anchor = new GameObject("Anchor").transform;
-            anchor.SetParent(stand.transform);
-            Set(stand, "itemAnchor", anchor);
-            return stand;
-        }).ToArray();
-        var behaviour = go.AddComponent<StoreBehaviour>();
-        Set(behaviour, "_store", store);
-        Set(behaviour, "_anchors", stands);
-        go.SetActive(true);
-        Frames(3);
-
-        var shown = stands.Where(s => s.gameObject.activeSelf).Select(s => s.GetComponentInChildren<Item>().id.ToString()).OrderBy(x => x).ToArray();
-        Assert.Equal(new[] { "food_cola", "food_pizza" }, shown);
-        var stand = stands.First(s => s.gameObject.activeSelf && s.GetComponentInChildren<Item>().id.ToString() == "food_pizza");
-        stand.OnEnter();
-        var info = Assert.IsType<UIItemInfo>(UIManager.get.popups.GetPopup(PopupType.UIItemInfo));
-        Assert.True(info.IsThis(stand.GetComponentInChildren<Item>()));
+        Travel(SceneType.Street_CityCenter);
+        var stands = Object.FindObjectsOfType<InteractiveBuyItem>();
+        InteractiveBuyItem Stand(string id) => stands.Single(s => s.gameObject.activeSelf && s.GetComponentInChildren<Item>().id.ToString() == id);
+        Assert.Equal(new[] { "food_cola", "food_pizza" }, stands.Select(s => s.GetComponentInChildren<Item>().id.ToString()).OrderBy(x => x));
 
         float money = Data.money.GetMoney();
-        stand.OnExecute();
-        Assert.Equal("GameStateUIDialogue", GameStateManager.get.currentState.name);
+        var pizza = Stand("food_pizza");
+        Reach(pizza);
+        var info = Assert.IsType<UIItemInfo>(UIManager.get.popups.GetPopup(PopupType.UIItemInfo));
+        Assert.True(info.IsThis(pizza.GetComponentInChildren<Item>()));
+        Frames(2, () => Press(InputManager.inputs.Walking.Interact));
+        Assert.Equal("GameStateUIDialogue", State);
         var talk = (UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data;
-        talk.Answers[0].OnAction();
-        Frames(2);
+        Frames(2, () => talk.Answers[0].OnAction()); // yes (the talking screen's answer button)
         Assert.Equal(money - 12, Data.money.GetMoney());
         Assert.Equal("food_pizzax1", Items(InventorySpace.Bag));
-        Assert.False(stand.gameObject.activeSelf);
+        Assert.False(pizza.gameObject.activeSelf);
 
-        int day = (int)TimeManager.get.Time.Value;
-        var today = store.GetAvailableItems(TimeManager.get.Time, ESex.Male);
-        Assert.True(store.boughtItem[today.FindIndex(i => i.ToString() == "food_pizza")]);
-        Assert.False(store.boughtItem[today.FindIndex(i => i.ToString() == "food_cola")]);
-        store.GetAvailableItems(new GameDateTime(day + 1.5f), ESex.Male);
+        // Without the money the drone says so; with it the cola goes too, and the day's stock is sold out.
+        Data.money.SetMoney(1f);
+        var cola = Stand("food_cola");
+        Reach(cola);
+        Frames(2, () => Press(InputManager.inputs.Walking.Interact));
+        Assert.Contains(NotificationManager.get.GetNotifications(NotificationQueueType.GameError), n => n.text == LocaleManager.getLiteral("_error_not_enough_money"));
+        Assert.Equal((GameState.GameStateIdle, "food_pizzax1"), (State, Items(InventorySpace.Bag)));
+        Data.money.SetMoney(10f);
+        Walk(Vector3.zero);
+        Reach(cola);
+        Frames(2, () => Press(InputManager.inputs.Walking.Interact));
+        Frames(2, () => talk.Answers[0].OnAction());
+        Assert.Equal((7f, "food_pizzax1,food_colax1"), (Data.money.GetMoney(), Items(InventorySpace.Bag)));
+        var store = Data.storeCatalogues.GetInstance(Get<StoreSettings>(Object.FindObjectOfType<StoreBehaviour>(), "_store"));
+        store.GetAvailableItems(TimeManager.get.Time, ESex.Male);
+        Assert.Equal(new[] { true, true }, store.boughtItem);
+
+        store.GetAvailableItems(new GameDateTime(TimeManager.get.Time.Value + 1f), ESex.Male);
         Assert.Equal(new[] { false, false }, store.boughtItem);
         Assert.Equal(0, Boot.Exceptions);
     }
@@ -236,49 +248,66 @@ public class JobsHomeTests : BootFixture
         var sofa = Assert.Single(Data.inventory.GetInventory(InventorySpace.HomeSpace));
         Assert.Equal(("furniture_sofa", 8, 8), (sofa.id_item, sofa.x, sofa.y));
 
-        var scenes = MelroTia.Manager.SceneManager.get;
-        scenes.LoadScene(SceneType.Home_Basic);
-        RunUntil(() => scenes.currentScene == SceneType.Home_Basic && NorsatixController.Instance.IsInitialized && Data.homeSetupManager.isInitialized && !UILoading.Get.IsActive);
+        Travel(SceneType.Home_Basic);
+        RunUntil(() => Data.homeSetupManager.isInitialized);
         var editor = HouseEditor.Instance;
         var placed = editor.GetComponentsInChildren<Item>().Single();
         Assert.Equal(new Vector3(2f, 0f, 2f), placed.transform.localPosition);
         var home = Data.homeSetupManager;
         Assert.Equal((40, 50, 2), (home.GetSetupPoints(), home.GetUnclampedHomePoints(), home.GetCurrentRank(home.GetSetupPoints())));
 
-        // The edit mode from free roam: point at the sofa, grab it, move it two cells right and put it down; then put it away.
+        // The edit mode from free roam: a second sofa bought from the furniture catalogue is put down where the marker is, grabbed again,
+        // moved two cells right and put down; then put away. The catalogue had one sofa to sell.
         Data.db.Variable.SetVariable("intro_shortcuts_housing_active", 1);
-        GameStateManager.get.GetGameState<GameStateHouseEdit>("GameStateHouseEdit").UIHousingHUDPrefab = Ui<UIHousingHUD>();
-        GameStateManager.get.GetGameState<GameStateIdle>(GameState.GameStateIdle).OnHouseEdit();
-        Frames(5);
-        Assert.Equal("GameStateHouseEdit", GameStateManager.get.currentState.name);
-        Assert.IsType<UIHousingHUD>(UIManager.get.currentScreen);
-        editor.MoveMarkerToItemPosition_keyboard(placed);
-        Assert.True(editor.Select());
-        Assert.Same(placed, editor.SelectItem);
-        editor.MoveMarker(1, 0, 0f);
-        editor.MoveMarker(1, 0, 0f);
-        Assert.True(editor.Select());
+        Data.db.Variable.SetVariable("intro_interactives_home_exit_enabled", 1);
+        Data.db.Variable.SetVariable("intro_house_edit_enabled", 1);
+        Frames(5, () => Press(InputManager.inputs.Walking.HouseEdit));
+        Assert.Equal("GameStateHouseEdit", State);
+        var hud = Assert.IsType<UIHousingHUD>(UIManager.get.currentScreen);
+        Frames(2, () => Press(InputManager.inputs.UI.TapClick));
+        Choose(hud.menu, Constants._ui_shortcuts_furniture_purchase);
+        Assert.Equal("GameStateUIHousingDecoration", State);
+        var catalogue = Assert.IsType<UIHousingDecoration>(UIManager.get.currentScreen);
+        float money = Data.money.GetMoney();
+        Frames(10); // the screen takes input after its first tenth of a second
+        Frames(5, () => Get<UIButtonBase>(catalogue.GetComponentInChildren<UIHousingDecorationButton>(), "UIButtonBase").onClick.Invoke());
+        Assert.Equal(("GameStateHouseEdit", money - 200f), (State, Data.money.GetMoney()));
+        var bought = editor.SelectItem;
+        Assert.Equal("furniture_sofa", bought.id.ToString());
+        hud = Assert.IsType<UIHousingHUD>(UIManager.get.currentScreen);
+        Move(Vector2.right, 4);
+        Move(Vector2.up, 4);
+        Frames(2, () => Press(InputManager.inputs.UI.TapClick));
         Assert.Null(editor.SelectItem);
-        Assert.Equal((10, 8), (sofa.x, sofa.y));
-        Assert.Equal(new Vector3(2.5f, 0f, 2f), placed.transform.localPosition);
+        Assert.Equal(100, home.GetUnclampedHomePoints());
+        var placedInventory = Data.db.Inventory.GetByID(bought.idInventory);
+        int x = placedInventory.x;
+        Frames(2, () => Press(InputManager.inputs.UI.TapClick));
+        Assert.Same(bought, editor.SelectItem);
+        Move(Vector2.right, 2);
+        Frames(2, () => Press(InputManager.inputs.UI.TapClick));
+        Assert.Null(editor.SelectItem);
+        Assert.Equal(x + 2, Data.db.Inventory.GetByID(bought.idInventory).x);
 
-        editor.MoveMarkerToItemPosition_keyboard(placed);
-        editor.Select();
-        editor.StoreSelected();
-        Frames(2);
-        Assert.Equal("", Items(InventorySpace.HomeSpace));
-        Assert.Equal("furniture_sofax1", Items(InventorySpace.Storage));
-        Assert.Empty(editor.GetComponentsInChildren<Item>());
-        Assert.Equal(0, home.GetUnclampedHomePoints(false));
-        GameStateManager.get.ChangeGameState(GameState.GameStateIdle);
-        Frames(2);
-        Assert.Equal(GameState.GameStateIdle, GameStateManager.get.currentState.name);
+        Frames(2, () => Press(InputManager.inputs.UI.TapClick));
+        Frames(2, () => Press(InputManager.inputs.UI.AlternateButton2));
+        Assert.Equal(("furniture_sofax1", "furniture_sofax1"), (Items(InventorySpace.HomeSpace), Items(InventorySpace.FurnitureUnused)));
+        Assert.Equal(50, home.GetUnclampedHomePoints(false));
+        Frames(2, () => Press(InputManager.inputs.UI.TapClick));
+        Choose(hud.menu, Constants._ui_shortcuts_furniture_purchase);
+        catalogue = Assert.IsType<UIHousingDecoration>(UIManager.get.currentScreen);
+        Assert.True(catalogue.GetComponentInChildren<UIHousingDecorationButton>().IsLocked);
+        Frames(10);
+        Frames(2, () => Press(InputManager.inputs.UI.Cancel));
+        Assert.Equal("GameStateHouseEdit", State);
+        Frames(2, () => Press(InputManager.inputs.UI.CancelClick));
+        Assert.Equal(GameState.GameStateIdle, State);
 
-        // The city hall's upgrade screen: confirmed, the next house level is paid for; the house is that level from the next day on.
-        GameStateManager.get.GetGameState<GameStateUIGeneric>("GameStateUIUpgradeHome").LaunchScreen = Ui<UIUpgradeHome>();
+        // The city hall's desk opens the upgrade screen: confirmed, the next house level is paid for; the house is that level from the next day on.
         Data.money.SetMoney(15000f);
-        new GameObject("CityHall").AddComponent<CityHallOptions>().UpgradeHome();
-        Frames(2);
+        Travel(SceneType.Street_CityHall);
+        Reach(Object.FindObjectOfType<CityHallOptions>());
+        Frames(2, () => Press(InputManager.inputs.Walking.Interact));
         var upgrade = Assert.IsType<UIUpgradeHome>(UIManager.get.currentScreen);
         var buy = Get<UIButtonBase>(upgrade, "UIUpgradeHomeButton");
         Assert.True(buy.interactable);

@@ -1,0 +1,79 @@
+// The inventory as the project's prefabs hold it: the storage screen of the inventory states (bag and storage grids of item slots, each
+// slot's menu of actions, the item info panel, the screen's own actions), and the item info and shortcut popups.
+using MelroTia.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class BootAssets
+{
+    // The storage screen of every inventory state; it follows the inventory's item events.
+    static void Inventory()
+    {
+        var screen = Prefab<UIStorage>(nameof(UIStorage));
+        screen.gameObject.AddComponent<Canvas>();
+        screen.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(1920f, 1080f);
+        screen.data = (UIInventoryData)Resources.Load<GameStateUIStorage>("GameStates/GameStateUIInventory").Data;
+        Set(screen, "item", Slot());
+        foreach (var space in new[] { "m_mainStorage", "m_alternateStorage", "m_bagStorage" })
+        {
+            var grid = Child<RectTransform>(screen, space);
+            Set(screen, space, new UIInventoryBase.UIStorageSpace { gameObject = grid.gameObject, titleLocale = Child<LocaleTextReplacerTMP>(grid, "Title"),
+                icon = Child<Image>(grid, "Icon"), anchorGrid = Child<RectTransform>(grid, "Grid") });
+        }
+        var actions = screen.gameObject.AddComponent<InventoryItemActions>();
+        Set(actions, "inventory", screen);
+        Set(screen, "invItemActions", actions);
+        foreach (var (field, e) in new[] { ("addItemEvent", "newItemEvent"), ("removeItemEvent", "removedItemEvent"), ("inventoryUpdatedEvent", "inventoryUpdatedEvent") })
+            Set(screen, field, Asset<ItemEvent>(EventName(e, typeof(ItemEvent))));
+        Shortcuts(screen, "shortcuts");
+        Events(Parts(screen));
+        foreach (var n in new[] { "GameStateUIInventory", Constants.GameStateUIInventoryStorageSelect, Constants.GameStateUIInventoryHousingSelect })
+            Resources.Load<GameStateUIStorage>("GameStates/" + n).LaunchScreen = screen;
+    }
+
+    // An item slot: its images, count and button (a click selects it as the mouse does), and the menu of its actions, whose buttons are
+    // copies of a menu button prefab.
+    static UIInventoryItem Slot()
+    {
+        var slot = Prefab<UIInventoryItem>("InventoryItem");
+        slot.gameObject.AddComponent<RectTransform>();
+        slot.gameObject.AddComponent<CanvasGroup>();
+        var menu = Set(slot, "contextualMenu", Child<UICommonContextualMenu>(slot, "contextualMenu"));
+        Set(menu, "_button", Parts(Prefab<UICommonContextualMenuButton>("ContextualMenuButton")));
+        Parts(menu, 0);
+        menu.gameObject.SetActive(false);
+        Parts(slot, 1);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(slot.button.onClick, slot.OnClick_keyboard);
+        return slot;
+    }
+
+    // A screen's shortcuts bar, whose buttons are copies of a button prefab (its label and its icon).
+    static UICommonShortcuts Shortcuts(Component screen, string field)
+    {
+        var button = Prefab<UICommonShortcutsButton>("ShortcutButton");
+        Set(button, "_text", Child<TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
+        Parts(button, 0);
+        var shortcuts = Set(screen, field, Child<UICommonShortcuts>(screen, field));
+        Set(shortcuts, "buttonPrefabLeft", Set(shortcuts, "buttonPrefab", Set(shortcuts, "buttonPrefab_keyboard", button)));
+        return shortcuts;
+    }
+
+    // The UIManager prefab's item info popup (an item's info panel) and shortcut buttons popup (the four buttons an interactive shows).
+    static void HomePopups(UIManager m)
+    {
+        var popups = Get<PopupPrefabsDictionary>(m.popups, "popupsList");
+        var info = Prefab<UIItemInfo>("UIItemInfo");
+        info.gameObject.AddComponent<Canvas>();
+        popups[PopupType.UIItemInfo] = Parts(info);
+        var shortcuts = Prefab<UIShortcutsPopup>("UIShortcutsPopup");
+        shortcuts.gameObject.AddComponent<Canvas>();
+        foreach (var b in new[] { "buttonSouth", "buttonEast", "buttonNorth", "buttonWest" })
+        {
+            var button = Child<UICommonShortcutsButton>(shortcuts, b);
+            Set(button, "_text", Child<TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
+            Set(shortcuts, b, Parts(button, 0));
+        }
+        popups[PopupType.UIShortcutButtons] = Parts(shortcuts);
+    }
+}
