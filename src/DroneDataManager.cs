@@ -127,7 +127,7 @@ public class DroneDataManager
             ManagerSingleton<DataManager>.get.drone.LaunchRepairedEvent();
             if (ManagerSingleton<MissionManager>.get.IsActiveMission(_missionRepairDrone.name) && !ManagerSingleton<MissionManager>.get.IsCompletedMission(_missionRepairDrone))
             {
-                ManagerSingleton<MissionManager>.get.FinishMission(_missionRepairDrone);
+                ManagerSingleton<MissionManager>.get.FinishMission(ManagerSingleton<MissionManager>.get.GetOpenMissionByName(_missionRepairDrone.name));
             }
         }
     }

@@ -23,11 +23,11 @@ public static partial class BootAssets
          "drone": {"MemorySlotsLevels": [3, 6, 9]}}
         """;
 
-    // The DataManager prefab's home settings, and the drone's repair mission (a broken drone's mission when it broke in the rain).
+    // The DataManager prefab's home settings, the drone's repair mission and the stores.
     static void Home(DataManager m)
     {
         JsonUtility.FromJsonOverwrite(HomeSettings, m);
-        Set(m.drone, "_missionRepairDrone", Asset<MissionLogic>("MissionRepairDrone"));
+        Set(m.drone, "_missionRepairDrone", RepairDroneMission());
         Stores(m);
     }
 
@@ -35,6 +35,7 @@ public static partial class BootAssets
     static void HomePlaces(SceneConfig config)
     {
         StorePlaces(config);
+        DronePlaces(config);
         if (config.sceneType == SceneType.Street_CityHall)
         {
             var desk = Interactive<InteractiveContextualCustom>("CityHallDesk", new Vector3(10f, 0f, 0f), "_ui_shortcuts_upgrade_home");
@@ -58,6 +59,7 @@ public static partial class BootAssets
     {
         Items();
         Inventory();
+        DroneScreens();
         var edit = Resources.Load<GameStateHouseEdit>("GameStates/GameStateHouseEdit");
         Set(edit, "inventorySelectionData", Asset<UIInventorySelectionData>(nameof(UIInventorySelectionData)));
         edit.UIHousingHUDPrefab = HousingHUD();

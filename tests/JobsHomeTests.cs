@@ -179,6 +179,14 @@ public class JobsHomeTests : BootFixture
         RunUntil(() => scenes.currentScene == scene && NorsatixController.Instance.IsInitialized && !UILoading.Get.IsActive && State == GameState.GameStateIdle);
     }
 
+    // Whether the game tells the player the error (queued for the HUD, or on it).
+    static bool Told(string key)
+    {
+        Frames(2);
+        return NotificationManager.get.GetNotifications(NotificationQueueType.GameError).Exists(n => n.text == LocaleManager.getLiteral(key))
+            || UIManager.get.uiHUD.GetComponentInChildren<UICommonErrorMessage>(true).ErrorMessage == LocaleManager.getLiteral(key);
+    }
+
     // The player walks up to a scene object (into its trigger), or away.
     static void Reach(Component place) => Walk(place.transform.position);
 
@@ -217,7 +225,7 @@ public class JobsHomeTests : BootFixture
         var cola = Stand("food_cola");
         Reach(cola);
         Frames(2, () => Press(InputManager.inputs.Walking.Interact));
-        Assert.Contains(NotificationManager.get.GetNotifications(NotificationQueueType.GameError), n => n.text == LocaleManager.getLiteral("_error_not_enough_money"));
+        Assert.True(Told("_error_not_enough_money"));
         Assert.Equal((GameState.GameStateIdle, "food_pizzax1"), (State, Items(InventorySpace.Bag)));
         Data.money.SetMoney(10f);
         Walk(Vector3.zero);
@@ -322,79 +330,75 @@ public class JobsHomeTests : BootFixture
         Assert.Equal(0, Boot.Exceptions);
     }
 
-    // Drone: with none installed nothing records; a drone given is installed and flies with the player wearing its housing; a memory
-    // feature grows its memory; broken it records nothing until repaired; the drone app renames it; the drone store's housings, shut
-    // before the first developer day unless unlocked, sell a second housing, which replaces the first (back to the housing storage).
+    // The button of a drone screen's housing section that shows the given housing.
+    static UIButtonBase Housing(Component screen, string id) =>
+        screen.GetComponentsInChildren<UIButtonBase>().Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == new ItemID(id).Locale);
+
+    // Drone: with none installed nothing records; the drone store's counter, shut before the first developer day, sells a drone, which
+    // flies with the player wearing its housing; a memory feature grows its memory; the phone's drone app renames it; a second housing
+    // bought replaces the first, which the app puts back on.
     [Fact]
-    public void DroneIsInstalledUpgradedBrokenRepairedRenamedAndReHoused()
+    public void DroneIsBoughtAtItsStoreRenamedInItsAppAndReHoused()
     {
         Start();
         var drone = Data.drone;
-        Assert.True(drone.GetDrone() == null);
         Assert.False(drone.CanRecord(false));
+        Travel(SceneType.Street_CityCenter);
+        var counter = Object.FindObjectOfType<DroneStore>();
+        Reach(counter);
+        Frames(2, () => Press(InputManager.inputs.Walking.Interact));
+        Assert.Equal(GameState.GameStateIdle, State);
+        Assert.True(Told("_ui_dron_error_not_usable"));
 
-        drone.InstallDrone(Prefab("drone_basic"));
-        Assert.Equal("drone_basicx1", Items(InventorySpace.Drones));
-        drone.SpawnAndRefreshDrone();
-        Frames(3);
+        TimeManager.get.TimeLeap(1f); // the first developer day
+        Walk(Vector3.zero);
+        Reach(counter);
+        Frames(12, () => Press(InputManager.inputs.Walking.Interact));
+        var store = Assert.IsType<MelroTia.APP.UI.Store.UIDronStore>(UIManager.get.currentScreen);
+        float money = Data.money.GetMoney();
+        Housing(store, "drone_basic").onClick.Invoke();
+        Assert.Equal((money - 300f, "drone_basicx1"), (Data.money.GetMoney(), Items(InventorySpace.Drones)));
+        Frames(2, () => Press(InputManager.inputs.UI.CancelClick));
+        Assert.Equal(GameState.GameStateIdle, State);
+        Travel(SceneType.Street_CityPort);
         var dron = drone.GetDrone();
         Assert.Equal("drone_basic", dron.GetDroneItem().id.ToString());
         Assert.Same(dron.GetCosmetic().transform, dron.GetDroneItem().transform.parent);
         Assert.True(drone.CanRecord(false));
-
         Assert.Equal(3, drone.DroneUnlockedMemory);
         drone.AddFeature(Prefab("item_dronefeature_memory1"));
-        Assert.Equal(6, drone.DroneUnlockedMemory);
-        Assert.True(drone.IsFeatureUnlocked(DroneFeature.Memory1));
-        Assert.Equal("item_dronefeature_memory1x1", Items(InventorySpace.DroneFeature));
+        Assert.Equal((6, "item_dronefeature_memory1x1"), (drone.DroneUnlockedMemory, Items(InventorySpace.DroneFeature)));
 
-        drone.BreakDrone();
-        Assert.Equal((ItemState.Broken, 1), (drone.DroneState, Data.db.Variable.GetVariable("broken_drone")));
-        Assert.False(drone.CanRecord(false));
-        drone.RepairDrone();
-        Assert.Equal((ItemState.Fine, 0), (drone.DroneState, Data.db.Variable.GetVariable("broken_drone")));
-        Assert.True(drone.CanRecord(false));
-
-        // The drone app: its rename shortcut opens the name box; a name typed and confirmed is the drone's.
-        GameStateManager.get.GetGameState<GameStateUIGeneric>("GameStateUIDroneMemory").LaunchScreen = Ui<UIDron>();
-        GameStateManager.get.ChangeGameState("GameStateUIDroneMemory");
-        Frames(3);
+        // The drone app from the phone: its rename shortcut opens the name box; a name typed and confirmed is the drone's.
+        Data.db.Variable.SetVariable("intro_first_edition_complete", 1);
+        Frames(12, () => Press(InputManager.inputs.Walking.ShowMobile));
+        var phone = Assert.IsType<UIMobile>(UIManager.get.currentScreen);
+        Frames(12, () => phone.GetComponentsInChildren<UIMobileButton>().Single(b => b.name == "GameStateUIDroneMemory").bttn.onClick.Invoke());
+        Assert.Equal("GameStateUIDroneMemory", State);
         var app = Assert.IsType<UIDron>(UIManager.get.currentScreen);
         Assert.Equal(drone.DroneName, Get<TMPro.TextMeshProUGUI>(app, "dronName").text);
-        app.Shortcuts._buttons[InputManager.inputs.UI.AlternateButton1].OnClick();
-        Frames(2);
+        Frames(2, () => Press(InputManager.inputs.UI.AlternateButton1));
         var box = Get<UIAlertInputTextPopup>(app, "changeNamePopUp");
         Assert.True(box.gameObject.activeSelf);
         Get<TMPro.TMP_InputField>(box, "_inputField").text = "Sparky";
-        Get<UICommonShortcuts>(box, "_shortcuts")._buttons[InputManager.inputs.UI.KeyboardConfirm].OnClick();
+        Frames(2, () => Press(InputManager.inputs.UI.KeyboardConfirm));
         Assert.Equal("Sparky", drone.DroneName);
         Assert.Equal("Sparky", Get<TMPro.TextMeshProUGUI>(app, "dronName").text);
-        GameStateManager.get.ChangeGameState(GameState.GameStateIdle);
+        Frames(2, () => Press(InputManager.inputs.UI.CancelClick));
+        Assert.Equal(GameState.GameStateIdle, State);
 
-        // The drone store's housing section, bought from in store mode.
-        var store = Ui<MelroTia.APP.UI.Store.UIDronStore>();
-        var housings = EngineHost.CreatePrefab("Housings", store.transform).AddComponent<UIDronSectionSkin>();
-        var button = EngineHost.CreatePrefab("HousingButton").AddComponent<UIButtonBase>();
-        EngineHost.CreatePrefab("Label", button.transform).AddComponent<TMPro.TextMeshProUGUI>();
-        EngineHost.CreatePrefab("Icon", button.transform).AddComponent<UnityEngine.UI.Image>();
-        Set(housings, "_prefabButton", button);
-        Fill(housings, housings.transform, 5);
-        Set(store, "_storeSections", new System.Collections.Generic.List<MelroTia.APP.UI.Store.DroneStoreSection> { new() { Section = EDroneStoreSection.Housing, Behaviour = housings } });
-        GameStateManager.get.GetGameState<GameStateUIGeneric>("GameStateUIDroneStore").LaunchScreen = store;
-        var shop = new GameObject("DroneShop").AddComponent<DroneStore>();
-        JsonUtility.FromJsonOverwrite("""{"dronStoreActiveVar": {"val": "drone_store_active"}}""", shop);
-        shop.OpenHousingStore();
-        Assert.Equal(GameState.GameStateIdle, GameStateManager.get.currentState.name);
-        Data.db.Variable.SetVariable("drone_store_active", 1);
-        shop.OpenHousingStore();
-        Frames(3);
-        var shown = Assert.IsType<MelroTia.APP.UI.Store.UIDronStore>(UIManager.get.currentScreen);
-        var neon = shown.GetComponentsInChildren<UIButtonBase>().Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == new ItemID("drone_neon").Locale);
-        float money = Data.money.GetMoney();
-        Data.money.SetMoney(money + 800f);
-        neon.onClick.Invoke();
-        Assert.Equal(money, Data.money.GetMoney());
-        Assert.Equal(("drone_neonx1", "drone_basicx1"), (Items(InventorySpace.Drones), Items(InventorySpace.DroneHousing)));
+        // A second housing from the store replaces the first, which goes to the housings; the app puts the first back on.
+        Travel(SceneType.Street_CityCenter);
+        Reach(Object.FindObjectOfType<DroneStore>());
+        Frames(12, () => Press(InputManager.inputs.Walking.Interact));
+        Data.money.SetMoney(800f);
+        Housing(UIManager.get.currentScreen, "drone_neon").onClick.Invoke();
+        Assert.Equal((0f, "drone_neonx1", "drone_basicx1"), (Data.money.GetMoney(), Items(InventorySpace.Drones), Items(InventorySpace.DroneHousing)));
+        Frames(2, () => Press(InputManager.inputs.UI.CancelClick));
+        Frames(12, () => Press(InputManager.inputs.Walking.ShowMobile));
+        Frames(12, () => UIManager.get.currentScreen.GetComponentsInChildren<UIMobileButton>().Single(b => b.name == "GameStateUIDroneMemory").bttn.onClick.Invoke());
+        Housing(UIManager.get.currentScreen, "drone_basic").onClick.Invoke();
+        Assert.Equal(("drone_basicx1", "drone_neonx1"), (Items(InventorySpace.Drones), Items(InventorySpace.DroneHousing)));
         Assert.Equal(0, Boot.Exceptions);
     }
 

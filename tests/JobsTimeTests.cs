@@ -149,8 +149,22 @@ public class JobsTimeTests : BootFixture
         Assert.False(span.IsActiveIn(At(2, ESeasonOfYear.Spring, 0)));
     }
 
+    // The player goes to a scene (as a door takes him) and walks up to the object of the given kind there.
+    static T Reach<T>(SceneType scene) where T : UnityEngine.Component
+    {
+        RunUntil(() => !UILoading.Get.IsActive);
+        MelroTia.Manager.SceneManager.get.LoadScene(scene);
+        RunUntil(() => MelroTia.Manager.SceneManager.get.currentScene == scene && NorsatixController.Instance.IsInitialized && !UILoading.Get.IsActive && State == GameState.GameStateIdle);
+        var place = UnityEngine.Object.FindObjectOfType<T>();
+        PlayerManager.get.Player.transform.position = place.transform.position;
+        Frames(3);
+        return place;
+    }
+
+    // The first three days are sunny, then it rains every day until the drone breaks in the rain, which opens its repair mission;
+    // mended at its bench at home, the mission is done, and the weather is the season's.
     [Fact]
-    public void TheFirstDaysAreSunnyThenItRainsUntilTheDroneIsMendedThenTheSeasonsWeatherComes()
+    public void TheFirstDaysAreSunnyThenItRainsUntilTheDroneBreaksThenTheSeasonsWeatherComes()
     {
         var weather = WeatherManager.get;
         Assert.Equal(Weather.SunnyInPhiladelphia, Data.saveGame.weather);
@@ -159,17 +173,31 @@ public class JobsTimeTests : BootFixture
         Assert.Equal(Weather.SunnyInPhiladelphia, Data.saveGame.weather);
         Clock.TimeLeap(1f);
         weather.ProcessNewDay();
-        Assert.Equal(Weather.Rain, Data.saveGame.weather); // the rain that breaks the drone
+        Assert.Equal(Weather.Rain, Data.saveGame.weather);
+        Clock.TimeLeap(1f);
+        weather.ProcessNewDay();
+        Assert.Equal(Weather.Rain, Data.saveGame.weather); // forced while the drone is whole
 
-        Data.db.MissionState.Save(new DB.MissionState { mission_name = "MissionRepairDrone", complete = true });
+        Item drone = null;
+        DB.Inventory.LoadItemPrefab("drone_basic", i => drone = i);
+        Frames(1);
+        Data.drone.InstallDrone(drone); // as a mission gives it
+        Reach<WalkPoint>(SceneType.Street_CityCenter);
+        RunUntil(() => Data.drone.DroneState == ItemState.Broken, 300);
+        Assert.True(MissionManager.get.IsActiveMission("MissionRepairDrone"));
+        Reach<InteractiveContextualLogic>(SceneType.Home_Basic);
+        Frames(2, () => Press(InputManager.inputs.Walking.Interact));
+        Assert.Equal(ItemState.Fine, Data.drone.DroneState);
+        Assert.True(MissionManager.get.IsCompletedMission("MissionRepairDrone"));
+
         int rainy = 0;
-        for (int day = 3; day < 28; day++, Clock.TimeLeap(1f))
+        for (int day = 4; day < 28; day++, Clock.TimeLeap(1f))
         {
             weather.ProcessNewDay();
             Assert.Equal(Data.db.WeatherSeason.GetDayWeather(Clock.Time), Data.saveGame.weather);
             if (Data.saveGame.weather == Weather.Rain) rainy++;
         }
-        Assert.InRange(rainy, 3, 4); // four rainy days a spring, the first of them maybe among the sunny three
+        Assert.InRange(rainy, 2, 4); // four rainy days a spring, the first of them maybe among the sunny three or the forced ones
         weather.ProcessNewDay(); // summer: its table is made on its first day
         Assert.Equal(2, Data.db.WeatherSeason.Fill().FindAll(w => w.weather == Weather.ElectricStorm).Count);
         Assert.DoesNotContain(Data.db.WeatherSeason.Fill(), w => w.weather == Weather.Rain);

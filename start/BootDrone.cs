@@ -1,0 +1,85 @@
+// The drone as the project holds it: its repair mission, the drone store's screen and shop counter, the drone app (its screen and its
+// button on the phone) and the home's bench where a broken drone is repaired.
+using System.Collections.Generic;
+using System.Linq;
+using MelroTia.APP.UI.Store;
+using MelroTia.UI;
+using UnityEngine;
+
+public static partial class BootAssets
+{
+    // The drone's repair mission, under Resources "Missions/": opened when the drone breaks in bad weather, completed when it is
+    // repaired (both by the drone's own code). A new one for each boot.
+    static MissionLogic repairDrone;
+
+    static MissionLogic RepairDroneMission()
+    {
+        repairDrone = Asset<MissionLogic>("MissionRepairDrone");
+        repairDrone.missionType = MissionType.Secondary;
+        EngineHost.RegisterResource("Missions/" + repairDrone.name, repairDrone);
+        return repairDrone;
+    }
+
+    // The drone store (its housings to buy) and the drone app (the drone's name, to change, and its housings to wear), which the phone
+    // opens with its own button.
+    static void DroneScreens()
+    {
+        var store = Prefab<UIDronStore>(nameof(UIDronStore));
+        Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIDroneStore").LaunchScreen = DroneSections(store);
+        var app = Prefab<UIDron>(nameof(UIDron));
+        Set(app, "UISkin", Get<List<DroneStoreSection>>(DroneSections(app), "_storeSections")[0].Behaviour);
+        var popup = Set(app, "changeNamePopUp", Child<UIAlertInputTextPopup>(app, "changeNamePopUp"));
+        Shortcuts(popup, "_shortcuts");
+        Parts(popup, 1);
+        Events(Parts(app));
+        var state = Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIDroneMemory");
+        state.LaunchScreen = app;
+        var mobile = Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIMobile").LaunchScreen;
+        var menu = Get<UIMobileMenuPanel>(mobile, "m_menuPanel");
+        var button = Parts(Child<UIMobileButton>(menu, state.name), 1, new Dictionary<System.Type, Component> { [typeof(UIMobile)] = mobile });
+        Set(menu, "_buttons", Get<MobileButtonData[]>(menu, "_buttons").Append(new MobileButtonData { Button = button.bttn, UIMobileButton = button, GameStateUI = state.name,
+            appName = new LocaleKey { key = "_ui_mobile_app_drone" } }).ToArray());
+    }
+
+    // A drone screen's canvas, back shortcut and housing section: a button per housing (copies of a button prefab with its label and
+    // icon) and the drone's preview.
+    static T DroneSections<T>(T screen) where T : UIDronStore
+    {
+        screen.gameObject.AddComponent<Canvas>();
+        screen.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(1920f, 1080f);
+        Shortcuts(screen, "_shortcuts");
+        var housings = Child<UIDronSectionSkin>(screen, "Housings");
+        var button = Prefab<UIButtonBase>("HousingButton");
+        Child<TMPro.TextMeshProUGUI>(button, "Label");
+        Child<UnityEngine.UI.Image>(button, "Icon");
+        Set(housings, "_prefabButton", button);
+        var preview = Set(housings, "_preview", Child<UIDronRawImage>(housings, "Preview"));
+        Set(Parts(preview, 0), "_autoStart", false); // blank: no drone turning in a picture
+        Parts(housings, 2);
+        Set(screen, "_storeSections", new List<DroneStoreSection> { new() { Section = EDroneStoreSection.Housing, Behaviour = housings } });
+        return screen;
+    }
+
+    // What the scene holds of the drone: the drone store's counter in the city centre (its housings, open from the first developer
+    // day), the bench at home where a broken drone is mended.
+    static void DronePlaces(SceneConfig config)
+    {
+        if (config.sceneType == SceneType.Street_CityCenter)
+        {
+            var counter = Interactive<InteractiveContextualCustom>("DroneStore", new Vector3(-10f, 0f, 0f), "_ui_shortcuts_drone_store");
+            var store = counter.gameObject.AddComponent<DroneStore>();
+            JsonUtility.FromJsonOverwrite("""{"dronStoreActiveVar": {"val": "drone_store_active"}}""", store);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.Events.UnityEvent>(counter, "OnExecuteEvent"), store.OpenHousingStore);
+        }
+        else if (config.sceneType == SceneType.Home_Basic)
+        {
+            var repair = Asset<VisualLogic>("DroneRepair");
+            var entry = repair.AddNode<EntryInteractionNode>();
+            entry.interactionType = InteractionType.Interact;
+            var mend = repair.AddNode<DroneStateAction>();
+            mend.State = ItemState.Fine;
+            entry.GetOutputPort("next").Connect(mend.GetInputPort("Previous"));
+            Interactive<InteractiveContextualLogic>("DroneBench", new Vector3(-3f, 0f, 0f), "_ui_shortcuts_repair_drone").logic = repair;
+        }
+    }
+}
