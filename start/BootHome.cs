@@ -36,6 +36,7 @@ public static partial class BootAssets
     {
         StorePlaces(config);
         DronePlaces(config);
+        MinigamePlaces(config);
         if (config.sceneType == SceneType.Street_CityHall)
         {
             var desk = Interactive<InteractiveContextualCustom>("CityHallDesk", new Vector3(10f, 0f, 0f), "_ui_shortcuts_upgrade_home");
@@ -58,6 +59,7 @@ public static partial class BootAssets
     static void Home()
     {
         Items();
+        Cooking();
         Inventory();
         DroneScreens();
         var edit = Resources.Load<GameStateHouseEdit>("GameStates/GameStateHouseEdit");

@@ -171,29 +171,12 @@ public class JobsHomeTests : BootFixture
         }
     }
 
-    // The player travels to a scene (as a door or the train takes him), once it is set up and the loading screen is gone.
-    static void Travel(SceneType scene)
-    {
-        var scenes = MelroTia.Manager.SceneManager.get;
-        scenes.LoadScene(scene);
-        RunUntil(() => scenes.currentScene == scene && NorsatixController.Instance.IsInitialized && !UILoading.Get.IsActive && State == GameState.GameStateIdle);
-    }
-
     // Whether the game tells the player the error (queued for the HUD, or on it).
     static bool Told(string key)
     {
         Frames(2);
         return NotificationManager.get.GetNotifications(NotificationQueueType.GameError).Exists(n => n.text == LocaleManager.getLiteral(key))
             || UIManager.get.uiHUD.GetComponentInChildren<UICommonErrorMessage>(true).ErrorMessage == LocaleManager.getLiteral(key);
-    }
-
-    // The player walks up to a scene object (into its trigger), or away.
-    static void Reach(Component place) => Walk(place.transform.position);
-
-    static void Walk(Vector3 to)
-    {
-        PlayerManager.get.Player.transform.position = to;
-        Frames(3);
     }
 
     // Stores: the city centre's food store puts the day's stock on its stands; a stand's item is bought through the drone's confirmation

@@ -335,10 +335,35 @@ public class JobsProgressTests : BootFixture
         defenseData = new DefenseDataAFK { coldDownDuration = 1f, delayDuration = 0.1f, effectData = new DefenseEffectDataAFK { duration = 1f, percentValid = 0.5f } },
     };
 
-    // The arcade fight: a rival who cheats cannot be touched, a frozen one falls to three hits, a defence in time blocks a hit.
-    [Fact]
-    public void AfkFightEndsWithTheLastOneStandingAndATimelyDefenceBlocks()
+    static string Now => GameStateManager.get.currentState?.name;
+
+    // The player at a minigame's place in a scene: he travels there, walks up to it and, where it asks, interacts.
+    static T At<T>(SceneType scene, bool interact = true) where T : Component
     {
+        Travel(scene);
+        var place = UnityEngine.Object.FindObjectOfType<T>();
+        Reach(place.GetComponentInChildren<Interactive>() ?? (Component)place);
+        if (interact) Frames(2, () => Press(InputManager.inputs.Walking.Interact));
+        return place;
+    }
+
+    // The bar's fight arcade: the player plays the bot on the monitor until one is left standing, then is free again. A rival who cheats
+    // cannot be touched, a frozen one falls to three hits, a defence in time blocks a hit.
+    [Fact]
+    public void AfkFightIsPlayedAtTheBarUntilTheLastOneStandingAndATimelyDefenceBlocks()
+    {
+        Start();
+        var arcade = At<FightGameAFKController>(SceneType.Shop_Bar_Summoners);
+        Assert.Equal("GameStateMinigameAFK", Now);
+        var ended = new Listener();
+        Get<BoolEvent>(arcade, "onPlayer1Win").AddListener(ended);
+        var monitor = UnityEngine.Object.FindObjectOfType<UIMonitorAFK>();
+        for (int i = 0; i < 3000 && ended.Heard.Count == 0; i++) Frames(1, () => { if (i % 10 == 0) Press(InputManager.inputs.UI.TapClick); });
+        bool won = ended.Heard.Single().As<BoolEventData>().value;
+        Assert.Equal(LocaleManager.getLiteral("_ui_afk_win", won ? "1" : "2"), Get<TMPro.TextMeshProUGUI>(monitor, "messageEnd").text);
+        Frames(300);
+        Assert.Equal("GameStateIdle", Now);
+
         bool? Fight(bool rivalCheats, bool playerCheats, out int hits)
         {
             var game = new FightGameAFK(Fighter(), new AIDataAFK());
@@ -384,65 +409,41 @@ public class JobsProgressTests : BootFixture
     {
         Start();
         EnergyDataManager energy = DataManager.get.energy;
-        var gym = new GameObject("Gym").AddComponent<InteractiveExercise>();
         DataManager.get.db.Variable.SetVariable("intro_energy_consume_enabled", 1); // past the tutorial, exercise costs energy
         float before = energy.CurrentEnergy, max = energy.GetCurrentMaxEnergy();
         DataManager.get.saveGame.AmountOfExercises = energy.exercisesToLevelUp - 1;
-        gym.StartExerciseMinigame();
-        Assert.Equal("GameStateExerciseMinigame", GameStateManager.get.currentState.name);
+        var gym = At<InteractiveExercise>(SceneType.Shop_Gym_FitGym);
+        Assert.Equal("GameStateExerciseMinigame", Now);
         Assert.True(energy.CurrentEnergy < before);
         Steps(30);
         var screen = Assert.IsType<UIExercise>(UIManager.get.currentScreen);
         for (int i = 0; i < 20; i++) Press(InputManager.inputs.UI.TapClick);
         Assert.Equal(1f, screen.exerciseBarValue);
         Assert.Equal((0, max + energy.energyAugment), (energy.GetCurrentExercises(), energy.GetCurrentMaxEnergy()));
-        Steps(90);
-        Assert.Equal("GameStateIdle", GameStateManager.get.currentState.name);
+        Frames(90);
+        Assert.Equal("GameStateIdle", Now);
 
-        gym.StartExerciseMinigame();
+        Walk(Vector3.zero);
+        Reach(gym);
+        Frames(2, () => Press(InputManager.inputs.Walking.Interact));
         Steps(30);
         screen = Assert.IsType<UIExercise>(UIManager.get.currentScreen);
         Press(InputManager.inputs.UI.TapClick);
-        Steps(60 * 4);
+        Frames(60 * 4);
         Assert.True(screen.exerciseBarValue <= 0f);
-        Assert.Equal("GameStateIdle", GameStateManager.get.currentState.name);
+        Assert.Equal("GameStateIdle", Now);
         Assert.Equal(0, energy.GetCurrentExercises());
     }
 
-    // Darts: two presses aim and throw each of the six darts, which fly under gravity to the board; each scores by its distance from the centre.
+    // Darts: at the bar's darts spot, two presses aim and throw each of the six darts, which fly under gravity to the board; each
+    // scores by its distance from the centre.
     [Fact]
     public void DartsFlyToTheBoardAndScoreByTheirDistanceFromTheCentre()
     {
         Start();
-        Transform player = PlayerManager.get.Player.transform;
-        var room = new GameObject("DartsCorner").transform;
-        room.position = player.position;
-        var spot = new GameObject("DartsSpot");
-        spot.transform.SetParent(room, false);
-        spot.AddComponent<BoxCollider>().isTrigger = true;
-        Set(spot.AddComponent<InteractiveGameState>(), "_nextState", "GameStatePlayDarts");
-        var board = new GameObject("DartBoard");
-        board.transform.SetParent(room, false);
-        board.transform.position = player.position + new Vector3(0f, 1.5f, 0f);
-        Darts darts = board.AddComponent<Darts>();
-        var screen = BootAssets.Screen<UIMinigamesDarts>();
-        screen.dardos = Enumerable.Range(0, 6).Select(i => EngineHost.CreatePrefab("Dart" + i, screen.transform)).ToArray(); // the darts left, as icons
-        darts.uiPrefab = screen;
-        darts.soundManager = player.GetComponentInChildren<PlayerSoundManager>();
-        darts.dartStartPos = new GameObject("DartStart").transform;
-        darts.dartStartPos.SetParent(board.transform, false);
-        darts.dartStartPos.localPosition = new Vector3(0f, 0f, -2f);
-        darts.dartPrefab = EngineHost.CreatePrefab("Dart");
-        darts.dartPrefab.AddComponent<Rigidbody>();
-        darts.dartPrefab.AddComponent<BoxCollider>().size = new Vector3(0.02f, 0.02f, 0.15f);
-        darts.markBallPrefab = EngineHost.CreatePrefab("MarkBall");
-        darts.virtualCamera = new GameObject("DartsCam");
-        darts.pointLight = new GameObject("DartsLight");
-        darts.gameFinishEvent = Event<DartsGameFinishedEvent>("DartsGameFinished");
-        (darts.startingForceSpeed, darts.forceMagnitude, darts.startingAngle, darts.startOffset) = (5f, 2f, 5f, -0.18f);
-        (darts.anglePositionSpeed, darts.anglePositionAmplitude) = (3f, 6f);
-        Steps(2); // the player stands in the spot's trigger, whose state finds the board beside it
-        Assert.Equal("GameStatePlayDarts", GameStateManager.get.currentState.name);
+        At<InteractiveGameState>(SceneType.Shop_Bar_Summoners, interact: false); // the spot's state starts as the player steps on it
+        Assert.Equal("GameStatePlayDarts", Now);
+        var darts = UnityEngine.Object.FindObjectOfType<Darts>();
         Steps(2);
         var ui = Assert.IsType<UIMinigamesDarts>(UIManager.get.currentScreen);
         Assert.Equal("6 / 6", ui.darts.text); // darts left, the one in hand included
@@ -454,7 +455,7 @@ public class JobsProgressTests : BootFixture
             Press(InputManager.inputs.MinigameDarts.Interact); // throws
             Steps(60);
         }
-        var thrown = board.GetComponentsInChildren<Rigidbody>().Select(r => r.transform.localPosition).ToList();
+        var thrown = darts.GetComponentsInChildren<Rigidbody>().Select(r => r.transform.localPosition).ToList();
         Assert.Equal(6, thrown.Count);
         int expected = 0, bulls = 0;
         foreach (Vector3 p in thrown)
@@ -472,32 +473,25 @@ public class JobsProgressTests : BootFixture
         Steps(2);
         Press(InputManager.inputs.UI.Submit);
         Steps(2);
-        Assert.Equal("GameStateIdle", GameStateManager.get.currentState.name);
-        Assert.Empty(board.GetComponentsInChildren<Rigidbody>());
+        Assert.Equal("GameStateIdle", Now);
+        Assert.Empty(darts.GetComponentsInChildren<Rigidbody>());
     }
 
-    // The kitchen: ingredients picked from its workbench make the recipe they fit (or the plain dish); one cooking gives one dish.
+    // The kitchen at home: a food of its store starts the cooking; ingredients picked make the recipe they fit (or the plain dish); one
+    // cooking gives one dish.
     [Fact]
     public void CookingMakesOneDishOfTheRecipeTheIngredientsFit()
     {
-        Start(() =>
-        {
-            foreach (var (id, value) in new[] { ("food_pizza", 10), ("food_cola", 4) })
-                Resources.Load<GameObject>("Items/" + id).AddComponent<CookingItem>().value = value;
-            var book = EngineHost.CreatePrefab("recipe_pizza").AddComponent<Item>();
-            JsonUtility.FromJsonOverwrite("""{"id": {"val": "recipe_pizza"}, "itemType": "Recipe"}""", book);
-            CookingStyleItem style = book.gameObject.AddComponent<CookingStyleItem>();
-            var cheese = new Ingredient();
-            Set(cheese, "idealTrend", TrendName.PinneaplePizzaLover);
-            style.recipes = new[] { new Recipe { name = new LocaleKey { key = "_recipe_pizza" }, cookingStyle = style, ingredients = new[] { cheese },
-                TrendNames = new List<TrendName> { TrendName.PinneaplePizzaLover }, foodResult = Resources.Load<GameObject>("Items/food_pizza").GetComponent<ItemActionFood>() } };
-            EngineHost.RegisterResource("Items/recipe_pizza", book.gameObject);
-        });
+        Start();
         DB.InventoryDAO inventory = DataManager.get.db.Inventory;
         DataManager.get.db.WorkbenchConfig.SetConfigValue(WorkbenchParamKey.CookingStorageSpace, 6, true); // a kitchen with room for six
         foreach (string id in new[] { "food_pizza", "food_cola" }) inventory.AddItem(new ItemID(id), 1, InventorySpace.WorkbenchCooking);
         inventory.AddItem(new ItemID("recipe_pizza"), 1, InventorySpace.Bag);
-        GameStateManager.get.ChangeGameState("GameStateCookingSelectIngredients");
+        At<InteractiveContextualChangeState>(SceneType.Home_Basic);
+        Frames(30);
+        var kitchen = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
+        kitchen.storage[0].button.onEnter.Invoke();
+        kitchen.storage[0].button.onClick.Invoke(); // start cooking
         Steps(30);
         var state = Assert.IsType<GameStateCookingSelectIngredients>(GameStateManager.get.currentState);
         var ui = Assert.IsType<UICooking>(UIManager.get.currentScreen);
@@ -518,45 +512,31 @@ public class JobsProgressTests : BootFixture
 
         Press(InputManager.inputs.UI.AlternateButton1);
         Steps(2);
-        Assert.Equal("GameStateIdle", GameStateManager.get.currentState.name);
+        Assert.Equal("GameStateIdle", Now);
         Assert.Empty(inventory.FillData(i => i.space == InventorySpace.CurrentRecipe || i.space == InventorySpace.WorkbenchCooking));
         DB.Inventory dish = Assert.Single(inventory.FillData(i => i.space == InventorySpace.Bag && new ItemID(i.id_item).IsDynamicItem()));
         Assert.Equal("food_pizza", new ItemID(dish.id_item).GetPrefID());
         Assert.Equal(1, dish.amount);
     }
 
-    // The graffiti wall: without a spray, an error and back to free roam; with one, the player paints in the sprays' colours and uses a spray up.
+    // The graffiti wall of the city centre: without a spray, an error and back to free roam; with one, the player paints in the sprays'
+    // colours and uses a spray up.
     [Fact]
     public void GraffitiIsPaintedAtTheWallAndUsesUpASpray()
     {
         Start();
-        GameStateManager.get.ChangeGameState("GameStateGraffitiPaint");
-        Assert.Equal("GameStateIdle", GameStateManager.get.currentState.name);
+        var wall = At<GraffitiPainter>(SceneType.Street_CityCenter);
+        Frames(30);
+        Assert.Equal("GameStateIdle", Now);
         Assert.Contains(NotificationManager.get.GetNotifications(NotificationQueueType.GameError), n => n.text == LocaleManager.getLiteral("_error_no_graffiti_paint"));
 
-        var wall = new GameObject("GraffitiWall");
-        var spot = new GameObject("Painter");
-        spot.SetActive(false);
-        spot.transform.SetParent(wall.transform, false);
-        GraffitiPainter painter = spot.AddComponent<GraffitiPainter>();
-        (painter.emptyTexture, painter.brushTexture) = (new Texture2D(8, 8), new Texture2D(4, 4));
-        painter.quadRend = spot.AddComponent<MeshRenderer>();
-        painter.quadRend.material = new Material((Shader)null) { name = "Wall" };
-        painter.quadCursor = new GameObject("Cursor").transform;
-        painter.quadCursor.gameObject.AddComponent<MeshRenderer>().material = new Material((Shader)null) { name = "Cursor" };
-        painter.quadCursor.SetParent(spot.transform, false);
-        painter.graffityTrend = new GameObject("GraffitiTrend");
-        painter.EndGraffity = Event<GenericEvent>("EndGraffity");
-        spot.SetActive(true);
-        Steps(1);
-        PlayerManager.get.CharacterBase.currentPositionAnchor = wall.AddComponent<PositionAnchor>();
         DataManager.get.db.Inventory.AddItem(new ItemID("spray_red"), 2, InventorySpace.Bag);
         var state = Resources.Load<GameStateGraffitiPaint>("GameStates/GameStateGraffitiPaint");
         var painted = new Listener();
         Get<GameEvent>(state, "finishedPaintingEvent").AddListener(painted);
-
-        GameStateManager.get.ChangeGameState("GameStateGraffitiPaint");
-        Steps(2);
+        Walk(Vector3.zero);
+        Reach(wall.GetComponentInParent<Interactive>());
+        Frames(30, () => Press(InputManager.inputs.Walking.Interact));
         var ui = Assert.IsType<UIGrafiti>(UIManager.get.currentScreen);
         Assert.Equal(2, ui.GetComponentsInChildren<UIGrafitiToggle>().Length); // a spray opens every colour
         InputManager.inputs.UI.Point.Trigger(new Vector2(Screen.width * 0.3f, Screen.height * 0.5f));
@@ -567,25 +547,24 @@ public class JobsProgressTests : BootFixture
         Assert.True(ui.GetComponentsInChildren<UIGrafitiToggle>()[1].toggle.isOn);
         Press(InputManager.inputs.UI.Cancel);
         Steps(5);
-        Assert.Equal("GameStateIdle", GameStateManager.get.currentState.name);
+        Assert.Equal("GameStateIdle", Now);
         Assert.Single(painted.Heard);
         Assert.Equal(1, DataManager.get.db.Inventory.GetData(i => i.id_item == "spray_red" && i.space == InventorySpace.Bag).amount);
     }
 
-    // The beach dance: each round the dancer shows a sequence one step longer, which the player repeats; the last round won wins, a wrong step loses.
+    // The beach dance on the port's dance floor: each round the dancer shows a sequence one step longer, which the player repeats; the
+    // last round won wins, a wrong step loses; the dancer says which.
     [Fact]
     public void BeachDanceIsWonByRepeatingEachLongerSequenceAndLostByAWrongStep()
     {
         Start();
-        new GameObject("Port_DanceFloor").AddComponent<WalkPoint>();
         var pad = new Dictionary<Dance.ArrowType, InputAction> { [Dance.ArrowType.UP] = InputManager.inputs.UI.DPAdUp,
             [Dance.ArrowType.DOWN] = InputManager.inputs.UI.DPadDown, [Dance.ArrowType.LEFT] = InputManager.inputs.UI.DPadLeft, [Dance.ArrowType.RIGHT] = InputManager.inputs.UI.DpadRight };
         List<int> Play(int slipInRound)
         {
-            GameStateManager.get.ChangeGameState("GameStateUIBeachDanceGame");
             var ui = Assert.IsType<Dance>(UIManager.get.currentScreen);
             var lengths = new List<int>();
-            for (int f = 0; f < 30 * 120 && GameStateManager.get.currentState.name == "GameStateUIBeachDanceGame"; f++)
+            for (int f = 0; f < 30 * 120 && Now == "GameStateUIBeachDanceGame"; f++)
             {
                 if (!Get<bool>(ui, "inputActivated")) { EngineHost.Step(1f / 30f); continue; }
                 var shown = Get<List<Dance.ArrowType>>(ui, "actions"); // the steps the dancer has shown
@@ -594,13 +573,18 @@ public class JobsProgressTests : BootFixture
             }
             return lengths;
         }
+        var floor = At<InteractiveContextualChangeState>(SceneType.Street_CityPort);
+        Assert.Equal("GameStateUIBeachDanceGame", Now);
         var state = Resources.Load<GameStateUIBeachDanceGame>("GameStates/GameStateUIBeachDanceGame");
         List<int> won = Play(slipInRound: 0);
         Assert.Equal(Enumerable.Range(state.initialSequenceButtonActions, state.initialRounds + TimeManager.get.Time.Year), won);
         string Said() => ((UITalkingData)Assert.IsType<GameStateDialogue>(GameStateManager.get.currentState).Data).DialogueGraph.name;
         Assert.Equal("DialogueZiggyDanceWon", Said());
 
-        GameStateManager.get.ChangeGameState("GameStateIdle");
+        GameStateManager.get.ChangeGameState("GameStateIdle"); // the dancer's last word (the talking screen)
+        Walk(Vector3.zero);
+        Reach(floor);
+        Frames(2, () => Press(InputManager.inputs.Walking.Interact));
         Assert.Equal(new[] { state.initialSequenceButtonActions, state.initialSequenceButtonActions + 1 }, Play(slipInRound: 2));
         Assert.Equal("DialogueZiggyDanceLost", Said());
     }

@@ -149,18 +149,6 @@ public class JobsTimeTests : BootFixture
         Assert.False(span.IsActiveIn(At(2, ESeasonOfYear.Spring, 0)));
     }
 
-    // The player goes to a scene (as a door takes him) and walks up to the object of the given kind there.
-    static T Reach<T>(SceneType scene) where T : UnityEngine.Component
-    {
-        RunUntil(() => !UILoading.Get.IsActive);
-        MelroTia.Manager.SceneManager.get.LoadScene(scene);
-        RunUntil(() => MelroTia.Manager.SceneManager.get.currentScene == scene && NorsatixController.Instance.IsInitialized && !UILoading.Get.IsActive && State == GameState.GameStateIdle);
-        var place = UnityEngine.Object.FindObjectOfType<T>();
-        PlayerManager.get.Player.transform.position = place.transform.position;
-        Frames(3);
-        return place;
-    }
-
     // The first three days are sunny, then it rains every day until the drone breaks in the rain, which opens its repair mission;
     // mended at its bench at home, the mission is done, and the weather is the season's.
     [Fact]
@@ -182,10 +170,11 @@ public class JobsTimeTests : BootFixture
         DB.Inventory.LoadItemPrefab("drone_basic", i => drone = i);
         Frames(1);
         Data.drone.InstallDrone(drone); // as a mission gives it
-        Reach<WalkPoint>(SceneType.Street_CityCenter);
+        Travel(SceneType.Street_CityCenter);
         RunUntil(() => Data.drone.DroneState == ItemState.Broken, 300);
         Assert.True(MissionManager.get.IsActiveMission("MissionRepairDrone"));
-        Reach<InteractiveContextualLogic>(SceneType.Home_Basic);
+        Travel(SceneType.Home_Basic);
+        Reach(UnityEngine.Object.FindObjectOfType<InteractiveContextualLogic>());
         Frames(2, () => Press(InputManager.inputs.Walking.Interact));
         Assert.Equal(ItemState.Fine, Data.drone.DroneState);
         Assert.True(MissionManager.get.IsCompletedMission("MissionRepairDrone"));

@@ -91,6 +91,23 @@ static class Play
     }
 
     public static T As<T>(this object data) => Assert.IsType<T>(data);
+
+    // The player travels to a scene (as a door or the train takes him), once it is set up, the loading screen gone and he is free.
+    public static void Travel(SceneType scene)
+    {
+        RunUntil(() => !UILoading.Get.IsActive);
+        MelroTia.Manager.SceneManager.get.LoadScene(scene);
+        RunUntil(() => MelroTia.Manager.SceneManager.get.currentScene == scene && NorsatixController.Instance.IsInitialized && !UILoading.Get.IsActive && State == GameState.GameStateIdle);
+    }
+
+    // The player walks up to a scene object (into its trigger), or away.
+    public static void Reach(Component place) => Walk(place.transform.position);
+
+    public static void Walk(Vector3 to)
+    {
+        PlayerManager.get.Player.transform.position = to;
+        Frames(3);
+    }
 }
 
 // A test class over a game the start boots: a fresh folder for its persistent data; the engine is reset after each test.
