@@ -30,61 +30,6 @@ public class JobsHomeTests : BootFixture
 
     static string Items(InventorySpace space) => string.Join(",", Data.inventory.GetInventory(space).Select(i => i.id_item + "x" + i.amount));
 
-    // A UI prefab as the project holds it: a canvas, the component, and each serialized reference its code reads (a child with the
-    // field's component, a GameObject, a Transform; arrays of them, of texts and of colors: eight), in nested settings and in the game
-    // components it holds, to the given depth.
-    static T Ui<T>(int depth = 5) where T : Component
-    {
-        var root = EngineHost.CreatePrefab(typeof(T).Name);
-        root.AddComponent<RectTransform>();
-        root.AddComponent<Canvas>();
-        var c = root.AddComponent<T>();
-        Fill(c, root.transform, depth);
-        return c;
-    }
-
-    static void Fill(object o, Transform parent, int depth)
-    {
-        Component Part(string name, Type type)
-        {
-            var part = EngineHost.CreatePrefab(name, parent);
-            if (type == typeof(Transform)) return part.transform;
-            part.AddComponent<RectTransform>();
-            return type == typeof(GameObject) ? part.transform : part.AddComponent(type);
-        }
-        object Value(string name, Type type) => type == typeof(string) ? "" : type == typeof(Color) ? Color.white : type == typeof(GameObject) ? Part(name, type).gameObject : Part(name, type);
-        for (var t = o.GetType(); t != null && t.Assembly == typeof(DataManager).Assembly; t = t.BaseType)
-            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (f.IsInitOnly || !f.IsPublic && !f.IsDefined(typeof(SerializeField)) || f.IsDefined(typeof(HideInInspector))) continue;
-                var v = f.GetValue(o);
-                var type = f.FieldType;
-                if (v is Object u ? u : v != null && v is not Array { Length: 0 })
-                {
-                    if (v is not Object && type.IsDefined(typeof(SerializableAttribute)) && type.Assembly == t.Assembly && depth > 0)
-                    {
-                        Fill(v, parent, depth - 1);
-                        if (type.IsValueType) f.SetValue(o, v);
-                    }
-                    continue;
-                }
-                if (type.IsAbstract) type = type.Assembly.GetTypes().FirstOrDefault(d => d.IsSubclassOf(type) && !d.IsAbstract);
-                if (depth <= 0 || type == null) continue;
-                if (type.IsArray && type.GetElementType() is Type e && (e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e) || e == typeof(string) || e == typeof(Color)))
-                {
-                    var items = Array.CreateInstance(e, 8);
-                    for (int i = 0; i < items.Length; i++) items.SetValue(Value(f.Name + i, e), i);
-                    f.SetValue(o, items);
-                }
-                else if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
-                {
-                    var part = Value(f.Name, type);
-                    f.SetValue(o, part);
-                    if (type.Assembly == t.Assembly) Fill(part, ((Component)part).transform, depth - 1);
-                }
-            }
-    }
-
     // Clicks an inventory slot (the mouse selects it) and the action of its menu shown under the given literal.
     static void Choose(UIInventoryItem slot, string key)
     {
@@ -247,11 +192,12 @@ public class JobsHomeTests : BootFixture
         var home = Data.homeSetupManager;
         Assert.Equal((40, 50, 2), (home.GetSetupPoints(), home.GetUnclampedHomePoints(), home.GetCurrentRank(home.GetSetupPoints())));
 
-        // The edit mode from free roam: a second sofa bought from the furniture catalogue is put down where the marker is, grabbed again,
-        // moved two cells right and put down; then put away. The catalogue had one sofa to sell.
+        // The edit mode from free roam: a second sofa bought from the furniture catalogue (at its own discount) is put down where the
+        // marker is, grabbed again, moved two cells right and put down; then put away. The catalogue had one sofa to sell.
         Data.db.Variable.SetVariable("intro_shortcuts_housing_active", 1);
         Data.db.Variable.SetVariable("intro_interactives_home_exit_enabled", 1);
         Data.db.Variable.SetVariable("intro_house_edit_enabled", 1);
+        Data.db.ItemDiscounts.CreateSpecificItemDiscount(new ItemID("furniture_sofa"), 25f, (int)TimeManager.get.Time.Value + 5);
         Frames(5, () => Press(InputManager.inputs.Walking.HouseEdit));
         Assert.Equal("GameStateHouseEdit", State);
         var hud = Assert.IsType<UIHousingHUD>(UIManager.get.currentScreen);
@@ -259,10 +205,12 @@ public class JobsHomeTests : BootFixture
         Choose(hud.menu, Constants._ui_shortcuts_furniture_purchase);
         Assert.Equal("GameStateUIHousingDecoration", State);
         var catalogue = Assert.IsType<UIHousingDecoration>(UIManager.get.currentScreen);
+        var offer = catalogue.GetComponentInChildren<UIHousingDecorationButton>();
+        Assert.Equal(LocaleManager.formatNumber(150), Get<TMPro.TextMeshProUGUI>(offer, "_textPrice").text); // the sofa's own discount
         float money = Data.money.GetMoney();
         Frames(10); // the screen takes input after its first tenth of a second
-        Frames(5, () => Get<UIButtonBase>(catalogue.GetComponentInChildren<UIHousingDecorationButton>(), "UIButtonBase").onClick.Invoke());
-        Assert.Equal(("GameStateHouseEdit", money - 200f), (State, Data.money.GetMoney()));
+        Frames(5, () => Get<UIButtonBase>(offer, "UIButtonBase").onClick.Invoke());
+        Assert.Equal(("GameStateHouseEdit", money - 150f), (State, Data.money.GetMoney()));
         var bought = editor.SelectItem;
         Assert.Equal("furniture_sofa", bought.id.ToString());
         hud = Assert.IsType<UIHousingHUD>(UIManager.get.currentScreen);
@@ -424,10 +372,9 @@ public class JobsHomeTests : BootFixture
         Assert.Equal(0, Boot.Exceptions);
     }
 
-    // Home points: the points shown while an item is held (the house without it) count as the house's own do; the decoration
-    // catalogue shows an item's own discount, as buying it charges.
+    // Home points: the points shown while an item is held (the house without it) count as the house's own do.
     [Fact]
-    public void HeldItemPointsAndDecorationPricesMatchTheHouseAndTheCharge()
+    public void HeldItemPointsMatchTheHouses()
     {
         Start();
         var home = Data.homeSetupManager;
@@ -438,14 +385,6 @@ public class JobsHomeTests : BootFixture
         Assert.Equal(100, home.GetUnclampedHomePoints(false));
         Assert.Equal(50, home.CalculateScoreWithoutItem(sofa.id, Room.A, false));
         Assert.Equal(40, home.CalculateScoreWithoutItem(sofa.id, Room.A));
-
-        Data.db.ItemDiscounts.CreateSpecificItemDiscount(sofa.id, 25f, (int)TimeManager.get.Time.Value + 5);
-        var button = Ui<UIHousingDecorationButton>();
-        button.Init(Data.db.ItemData.GetByID("furniture_sofa"), null, null, null, null, false, null);
-        Assert.Equal(LocaleManager.formatNumber(150), Get<TMPro.TextMeshProUGUI>(button, "_textPrice").text);
-        Data.money.SetMoney(1000f);
-        Assert.True(Data.inventory.PurchaseFurniture(sofa));
-        Assert.Equal(850f, Data.money.GetMoney());
         Assert.Equal(0, Boot.Exceptions);
     }
 }
