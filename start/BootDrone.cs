@@ -34,11 +34,17 @@ public static partial class BootAssets
         Events(Parts(app));
         var state = Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIDroneMemory");
         state.LaunchScreen = app;
+        PhoneApp(state.name, "_ui_mobile_app_drone");
+    }
+
+    // One more app on the phone's menu: its button opens the app's state.
+    static void PhoneApp(string state, string name)
+    {
         var mobile = Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIMobile").LaunchScreen;
         var menu = Get<UIMobileMenuPanel>(mobile, "m_menuPanel");
-        var button = Parts(Child<UIMobileButton>(menu, state.name), 1, new Dictionary<System.Type, Component> { [typeof(UIMobile)] = mobile });
-        Set(menu, "_buttons", Get<MobileButtonData[]>(menu, "_buttons").Append(new MobileButtonData { Button = button.bttn, UIMobileButton = button, GameStateUI = state.name,
-            appName = new LocaleKey { key = "_ui_mobile_app_drone" } }).ToArray());
+        var button = Parts(Child<UIMobileButton>(menu, state), 1, new Dictionary<System.Type, Component> { [typeof(UIMobile)] = mobile });
+        Set(menu, "_buttons", Get<MobileButtonData[]>(menu, "_buttons").Append(new MobileButtonData { Button = button.bttn, UIMobileButton = button, GameStateUI = state,
+            appName = new LocaleKey { key = name } }).ToArray());
     }
 
     // A drone screen's canvas, back shortcut and housing section: a button per housing (copies of a button prefab with its label and

@@ -10,8 +10,8 @@ public static partial class BootAssets
     // The food store's settings, one asset for the DataManager and the store's scene object; a new one for each boot.
     static StoreSettings foodStore;
 
-    // The stores the DataManager keeps: the food store (its day's stock drawn from pizza and cola) and the house decoration catalogue
-    // (the sofa, once).
+    // The stores the DataManager keeps: the food store (its day's stock drawn from pizza and cola), the house decoration catalogue (the
+    // sofa, once) and the online catalogue (two pizzas a day, a tenth off and half off for its manager's friends; the cola, once).
     static void Stores(DataManager m)
     {
         foodStore = Asset<StoreSettings>("StoreFood");
@@ -19,9 +19,41 @@ public static partial class BootAssets
         var decoration = m.inventory.catalogueHosingDecoration;
         Set(decoration, "_catalogues", new[] { new StoreCatalogue.CatalogueItemData { StoreManager = YoutuberID.None, Filters = new List<StoreCatalogue.CatalogueItemData.FilterData>
             { new() { Filter = Only("furniture_sofa"), Stock = EStoreItemStock.Unique } } } });
-        Set(m.storeCatalogues, "storeCatalogues", new[] { decoration });
+        var online = Asset<StoreCatalogue>("StoreOnline");
+        online.title = new LocaleKey { key = "_ui_store_online_title" };
+        Set(online, "_catalogues", new[] { new StoreCatalogue.CatalogueItemData { StoreManager = YoutuberID.Blair, Filters = new List<StoreCatalogue.CatalogueItemData.FilterData>
+        {
+            new() { Filter = Only("food_pizza"), Stock = EStoreItemStock.Limited, DailyStock = 2, Supply = EStoreItemSupply.Random | EStoreItemSupply.RelationShip,
+                RandomDiscount = new Vector2Int(10, 10), Relationship = SocialRelationLevel.Friend, RelationDiscount = new Vector2Int(50, 50) },
+            new() { Filter = Only("food_cola"), Stock = EStoreItemStock.Unique },
+        } } });
+        Set(m.storeCatalogues, "storeCatalogues", new[] { decoration, online });
+        OnlineStore(online);
         Set(m.storeCatalogues, "storeSettings", new[] { foodStore });
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIHousingDecoration").LaunchScreen = Screen<UIHousingDecoration>();
+    }
+
+    // The phone's online store app: a button per catalogue (the online one), which opens that catalogue's store screen: its offers (copies
+    // of a button prefab with a label), the info panel and the back shortcut.
+    static void OnlineStore(StoreCatalogue online)
+    {
+        var selection = Screen<UIOnlineStoreSelection>();
+        Shortcuts(selection, "shortcuts");
+        var entry = Prefab<UIOnlineStoreBttn>("OnlineStoreButton");
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(entry.gameObject.AddComponent<UIButtonBase>().onClick, entry.OnClick);
+        Set(selection, "storeBttnPrefab", Parts(entry, 0));
+        Set(selection, "storeCatalogues", new List<StoreCatalogue> { online });
+        var state = Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIOnlineStoreSelection");
+        state.LaunchScreen = selection;
+        PhoneApp(state.name, "_ui_mobile_app_online_store");
+        var store = Prefab<UIOnlineStore>(nameof(UIOnlineStore));
+        store.gameObject.AddComponent<Canvas>();
+        store.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(1920f, 1080f);
+        var offer = Prefab<UIButtonBase>("OfferButton");
+        Child<TMPro.TextMeshProUGUI>(offer, "Label");
+        Set(store, "_prefabButton", offer);
+        Shortcuts(store, "_shortcuts");
+        Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIOnlineStore").LaunchScreen = Events(Parts(store));
     }
 
     static ValidItemsFilter Only(params string[] ids) =>

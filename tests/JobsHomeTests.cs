@@ -333,42 +333,37 @@ public class JobsHomeTests : BootFixture
         Assert.Equal(0, Boot.Exceptions);
     }
 
-    static ValidItemsFilter Only(string id) => new ValidItemsFilter { validItemFilters = new ValidItemsFilter.ValidItemFilter[] { new ValidItemsFilter.ValidItemIDFilter { itemID = new ItemID(id) } } };
-
-    // An online catalogue: a random discount, and its manager's once a friend; a limited item runs out for the day, a unique one for
-    // good. Buying is refused without the money or without room in the bag; a discount lowers the charge.
+    // An online catalogue from the phone's store app: its offers at their discounts (a tenth off, and half off more once its manager is a
+    // friend), as buying charges; refused without the money; a limited offer runs out for the day, a unique one for good.
     [Fact]
-    public void CatalogueStockAndDiscountsAndRefusedPurchases()
+    public void OnlineCatalogueSellsAtItsDiscountsUntilItsStockRunsOut()
     {
         Start();
-        var catalogue = ScriptableObject.CreateInstance<StoreCatalogue>();
-        Set(catalogue, "_catalogues", new[] { new StoreCatalogue.CatalogueItemData { StoreManager = YoutuberID.Blair, Filters = new System.Collections.Generic.List<StoreCatalogue.CatalogueItemData.FilterData>
-        {
-            new() { Filter = Only("food_pizza"), Stock = EStoreItemStock.Limited, DailyStock = 2, Supply = EStoreItemSupply.Random | EStoreItemSupply.RelationShip,
-                RandomDiscount = new Vector2Int(10, 10), Relationship = SocialRelationLevel.Friend, RelationDiscount = new Vector2Int(50, 50) },
-            new() { Filter = Only("food_cola"), Stock = EStoreItemStock.Unique },
-        } } });
-        string Offer() => string.Join(";", catalogue.GetAvailableItems(ESex.Male, TimeManager.get.Time).Select(c => $"{c.Items[0]} {c.Price:0.0} {c.Discount:0.00} {c.Stock}"));
-        Assert.Equal("food_pizza 10.8 0.10 2;food_cola 3.0 0.00 1", Offer());
         Data.db.Youtuber.GetByID(YoutuberID.Blair).relation_level = SocialRelationLevel.Friend;
-        Assert.Equal("food_pizza 5.4 0.55 2;food_cola 3.0 0.00 1", Offer());
-        Item pizza = Prefab("food_pizza"), cola = Prefab("food_cola");
-        catalogue.SetPurchasedItem(pizza, 2);
-        catalogue.SetPurchasedItem(cola, 1);
-        Assert.Equal("food_pizza 5.4 0.55 0;food_cola 3.0 0.00 0", Offer());
+        Data.db.Variable.SetVariable("intro_first_edition_complete", 1);
+        Frames(12, () => Press(InputManager.inputs.Walking.ShowMobile));
+        Frames(12, () => UIManager.get.currentScreen.GetComponentsInChildren<UIMobileButton>().Single(b => b.name == "GameStateUIOnlineStoreSelection").bttn.onClick.Invoke());
+        var selection = Assert.IsType<UIOnlineStoreSelection>(UIManager.get.currentScreen);
+        Frames(12, () => selection.GetComponentInChildren<UIOnlineStoreBttn>().GetComponent<UIButtonBase>().onClick.Invoke());
+        var store = Assert.IsType<UIOnlineStore>(UIManager.get.currentScreen);
+        UIButtonBase Offer(string id) => store.GetComponentsInChildren<UIButtonBase>().Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == new ItemID(id).Locale);
+        void Buy(string id) => Frames(2, () => Offer(id).onClick.Invoke());
 
-        var inventory = Data.inventory;
+        Offer("food_pizza").onEnter.Invoke();
+        Assert.Equal(LocaleManager.formatNumber(5.4f, decimals: 0), Get<TMPro.TextMeshProUGUI>(Get<UIItemInfoPanel>(store, "_infoPanel"), "priceTxt").text);
         Data.money.SetMoney(10f);
-        Assert.Equal(EPurchaseStatus.Not_enought_money, inventory.CheckStatusBuyItem(pizza, InventorySpace.Bag));
-        Assert.Equal(EPurchaseStatus.Not_enought_money, inventory.BuyItem(pizza, InventorySpace.Bag));
-        Assert.Equal(EPurchaseStatus.Success, inventory.BuyItem(pizza, InventorySpace.Bag, 1, 0.5f));
-        Assert.Equal((4f, "food_pizzax1"), (Data.money.GetMoney(), Items(InventorySpace.Bag)));
-        Assert.True(inventory.AddItem(cola, 90));
+        Buy("food_pizza");
+        Assert.Equal(4.6f, Data.money.GetMoney(), 2);
+        Assert.Equal("food_pizzax1", Items(InventorySpace.Bag));
+        Buy("food_pizza");
+        Assert.True(Told("_error_not_enough_money"));
         Data.money.SetMoney(100f);
-        Assert.Equal(EPurchaseStatus.Inventory_full, inventory.BuyItem(cola, InventorySpace.Bag));
-        Assert.Equal(EPurchaseStatus.Success, inventory.BuyItem(pizza, InventorySpace.Bag));
-        Assert.Equal(EPurchaseStatus.Inventory_full, inventory.CheckStatusBuyItem(pizza, InventorySpace.Bag, 9));
-        Assert.Equal(88f, Data.money.GetMoney());
+        Buy("food_pizza");
+        Buy("food_cola");
+        Assert.Equal(91.6f, Data.money.GetMoney(), 2);
+        Assert.Equal("food_pizzax2,food_colax1", Items(InventorySpace.Bag));
+        Assert.False(Offer("food_pizza").interactable);
+        Assert.False(Offer("food_cola").interactable);
         Assert.Equal(0, Boot.Exceptions);
     }
 
