@@ -47,7 +47,8 @@ public class JobsHomeTests : BootFixture
     }
 
     // Inventory: the new game's clothes, computer part and render points; the bag and storage screen opened by its shortcut, an item's
-    // info where the mouse points, an item moved to storage and back (not while the bag is full), sold and eaten through its menu.
+    // info where the mouse points, an item moved to storage and back (not while the bag is full), sold and eaten through its menu; the
+    // screen is left by cancelling.
     [Fact]
     public void NewGameInventoryIsShownMovedSoldAndEaten()
     {
@@ -103,6 +104,9 @@ public class JobsHomeTests : BootFixture
         shown = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
         Choose(shown.storage[0], "_ui_shortcuts_move");
         Assert.Equal("food_pizzax1", Items(InventorySpace.Storage));
+        Frames(2, () => Press(InputManager.inputs.UI.Cancel)); // the item's menu, still open when nothing moved
+        Frames(2, () => Press(InputManager.inputs.UI.Cancel));
+        Assert.Equal(GameState.GameStateIdle, State);
         Assert.Equal(0, Boot.Exceptions);
     }
 
