@@ -1,5 +1,5 @@
-// Home things as the project's assets hold them: the DataManager prefab's inventory, house and drone settings, the item prefabs and the
-// house editor of the home scenes.
+// Home things as the project's assets hold them: the DataManager prefab's inventory, house and drone settings, the item prefabs, the
+// house editor of the home scenes with its HUD, the city hall's desk and its upgrade screen; what each scene holds of home things.
 using System;
 using System.Linq;
 using Cinemachine;
@@ -31,7 +31,8 @@ public static partial class BootAssets
         Stores(m);
     }
 
-    // What the scene named by its config holds of home things: stores, the city hall's desk, the gym, the minigames' places.
+    // What the scene named by its config holds of home things: stores, the drone's places, the minigames' places, the city hall's desk
+    // (it opens the house upgrade screen).
     static void HomePlaces(SceneConfig config)
     {
         StorePlaces(config);
@@ -55,7 +56,8 @@ public static partial class BootAssets
         return interactive;
     }
 
-    // The home things of the start: the item prefabs, the edit mode's selection, and the house editor each home scene holds.
+    // The home things of the start: the item prefabs and the cooking's, the inventory and drone screens, the edit mode's selection and
+    // HUD, the upgrade screen, and the house editor each home scene holds.
     static void Home()
     {
         Items();
