@@ -140,6 +140,7 @@ public static partial class BootAssets
         anchor.defaultAnchor = true;
         new GameObject("Loader").AddComponent<Loader>();
         WorldPlaces(config);
+        HomePlaces(config);
     }
 
     // The player prefab: the character on its root, the model (animator, customizer, hooks) as its first child.
