@@ -19,14 +19,17 @@ public class GameStateStreamingResultScreen : GameStateUIGeneric
             if (stream.streamingScore <= ManagerSingleton<DataManager>.get.streaming.LowStreamingScore)
             {
                 ManagerSingleton<SoundManager>.get.PlaySound("video_result_bad");
+                ManagerSingleton<DataManager>.get.subs.RegisterAction(EngagementAction.StreamPoor);
             }
             else if (stream.streamingScore <= ManagerSingleton<DataManager>.get.streaming.MidStreamingScore)
             {
                 ManagerSingleton<SoundManager>.get.PlaySound("video_result_normal");
+                ManagerSingleton<DataManager>.get.subs.RegisterAction(EngagementAction.StreamMid);
             }
             else
             {
                 ManagerSingleton<SoundManager>.get.PlaySound("video_result_good");
+                ManagerSingleton<DataManager>.get.subs.RegisterAction(EngagementAction.StreamHigh);
             }
         }
     }

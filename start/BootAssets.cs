@@ -138,6 +138,7 @@ public static partial class BootAssets
         var anchor = new GameObject("PlayerStart").AddComponent<WalkPoint>();
         anchor.defaultAnchor = true;
         new GameObject("Loader").AddComponent<Loader>();
+        StreamPlaces(config);
     }
 
     // The player prefab: the character on its root, the model (animator, customizer, hooks) as its first child.

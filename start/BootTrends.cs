@@ -49,6 +49,41 @@ public static partial class BootAssets
         s.viewersCurve = new AnimationCurve(new Keyframe(0f, 0.2f), new Keyframe(0.5f, 0.8f), new Keyframe(1f, 1f));
         s.videoCreator = Child<StreamingVideoCreator>(m, "StreamingVideoCreator");
         Set(s.videoCreator, "captureCameraPrefab", Prefab<Camera>("StreamingCaptureCamera"));
+        // The screenplay trees hold the stream's screenplay, a tree of its own.
+        var node = Asset<UnlockableTrees.ScreenplayNodeData>("StreamIRLNode");
+        Set(node, "screenplayUnlock", Resources.Load<Screenplay>("Screenplays/StreamIRL"));
+        var tree = Asset<UnlockableTrees.ScreenplayTreeData>("StreamsTree");
+        Set(tree, "rootNodes", new UnlockableTrees.NodeData[] { node });
+        Set(m.ScreenplayTrees, "screenplayTrees", Get<UnlockableTrees.ScreenplayTreeData[]>(m.ScreenplayTrees, "screenplayTrees").Append(tree).ToArray());
+    }
+
+    static GameLogic streamResult;
+
+    // A stream's result paid: when the result screen closes (the stream's end), its donations go to the player's money. No node of the
+    // sources adds followers, so the subscribers the result shows are not added. The idle state's slot for that event is the same asset.
+    static void StreamResult()
+    {
+        var ended = Asset<StreamingEvent>("StreamingEnded");
+        Set(Resources.Load<GameStateIdle>("GameStates/GameStateIdle"), "onStreamingEnd", ended);
+        streamResult = Asset<GameLogic>("StreamResult");
+        var entry = streamResult.AddNode<EntryEventNode>();
+        entry.eventTriggered = ended;
+        var stream = streamResult.AddNode<ExposeStreamingParamsNode>();
+        var donations = streamResult.AddNode<FloatToIntOperatorNode>();
+        var pay = streamResult.AddNode<AddMoneyAction>();
+        entry.AddDynamicOutput(typeof(Streaming), fieldName: nameof(StreamingEventData.Streaming)).Connect(stream.GetInputPort(nameof(stream.Streaming)));
+        stream.GetOutputPort(nameof(stream.Donations)).Connect(donations.GetInputPort(nameof(donations.inputFloat)));
+        donations.GetOutputPort(nameof(donations.outputInt)).Connect(pay.GetInputPort(nameof(pay.amount)));
+        entry.GetOutputPort(nameof(entry.next)).Connect(pay.GetInputPort(nameof(pay.Previous)));
+    }
+
+    // What each game scene holds of this part: the stream result's logic and its listener.
+    static void StreamPlaces(SceneConfig config)
+    {
+        var logic = new GameObject("StreamResult");
+        logic.SetActive(false);
+        logic.AddComponent<VisualLogicListener>().logic = streamResult;
+        logic.SetActive(true);
     }
 
     // The IRL stream: its screenplay (an emoji for each arrow, 5 of each to fill; the completed emojis' score levels it up), the drone's
@@ -96,6 +131,7 @@ public static partial class BootAssets
         var result = Resources.Load<GameStateStreamingResultScreen>("GameStates/GameStateStreamingResultScreen");
         UI(result, Asset<UIStreamingResultData>(nameof(UIStreamingResultData)));
         result.LaunchScreen = Screen<UIScreen>();
+        StreamResult();
     }
 
     // The social app's editor: the photo just taken, its trends, its description and the publish shortcut (a shortcut button prefab). Art is blank.

@@ -53,7 +53,7 @@ public class JobsStreamTests : BootFixture
     public void StreamRunsFromItsShortcutThroughTheCombosToItsResult()
     {
         ReadyToStream();
-        float energy = Data.energy.CurrentEnergy;
+        (float energy, float money) = (Data.energy.CurrentEnergy, Data.money.GetMoney());
         int hudNotifications = NotificationManager.get.GetNotifications(NotificationQueueType.NotificationHUD).Count;
         var hud = GoLive();
 
@@ -79,26 +79,28 @@ public class JobsStreamTests : BootFixture
         Assert.InRange(info.finalRanking, 1, 7); // among the six rivals shown
         Assert.True(Data.energy.CurrentEnergy < energy);
 
-        // The request is met; the four full emojis' score (4 x 5) raises the screenplay to its second level.
+        // The request is met and the good stream engages the subscribers; the four full emojis' score (4 x 5) raises the screenplay to its second level.
         Assert.Equal(0f, Data.saveGame.streaming_request);
-        Assert.Equal(50, Data.subs.SubsEngagement);
+        Assert.Equal(50 + Data.db.SubsEngagement.GetByID(EngagementAction.StreamHigh).value, Data.subs.SubsEngagement);
         Assert.Equal(hudNotifications + 1, NotificationManager.get.GetNotifications(NotificationQueueType.NotificationHUD).Count);
         var discovery = Data.db.ScreenplayDiscovery.GetByID("StreamIRL");
         Assert.Equal((2, 0, 1), (discovery.level, discovery.accum_score, discovery.num_videos_total));
         Assert.True(Data.trends.HasTrendBeenUsedToday(TrendName.IRL));
 
-        // The result screen closes: back to free roam, the stream not kept.
+        // The result screen closes: back to free roam, the donations paid, the stream not kept.
+        Assert.Equal(money, Data.money.GetMoney());
         Frames(30);
         Press(InputManager.inputs.UI.Cancel);
         Frames(5);
         Assert.Equal("GameStateIdle", State);
+        Assert.Equal(money + donations, Data.money.GetMoney());
         Assert.True(info.isCanceled);
         Assert.Equal(0, Boot.Exceptions);
     }
 
     // A wrong arrow costs the comment's emoji a fifth of its count, the combo streak (back to x1) and energy; clips are kept as the stream
-    // goes on; a stream cut short (its cancel confirmed) fails the request: engagement is lost and the emojis filled so far count for
-    // the screenplay, short of a level.
+    // goes on; a stream cut short (its cancel confirmed) fails the request: engagement is lost, and moved as far as its score says; the
+    // emojis filled so far count for the screenplay, short of a level; its donations are paid.
     [Fact]
     public void WrongArrowsCostTheStreakAndAStreamCutShortFailsTheRequest()
     {
@@ -136,9 +138,16 @@ public class JobsStreamTests : BootFixture
         Streaming info = Data.streaming.GetLastStreamingInfo();
         Assert.True(info.streamingScore < 1f);
         Assert.Equal(0f, Data.saveGame.streaming_request);
-        Assert.Equal(45, Data.subs.SubsEngagement);
+        var grade = info.streamingScore <= Data.streaming.LowStreamingScore ? EngagementAction.StreamPoor
+            : info.streamingScore <= Data.streaming.MidStreamingScore ? EngagementAction.StreamMid : EngagementAction.StreamHigh;
+        Assert.Equal(45 + Data.db.SubsEngagement.GetByID(grade).value, Data.subs.SubsEngagement);
         var discovery = Data.db.ScreenplayDiscovery.GetByID("StreamIRL");
         Assert.Equal((1, info.numCompletedEmoji * 5, 1), (discovery.level, discovery.accum_score, discovery.num_videos_total));
+        float money = Data.money.GetMoney();
+        Frames(30);
+        Press(InputManager.inputs.UI.Cancel);
+        Frames(5);
+        Assert.Equal(money + info.donations, Data.money.GetMoney());
         Assert.Equal(0, Boot.Exceptions);
     }
 }

@@ -62,6 +62,13 @@ namespace XNode
         public IEnumerable<NodePort> Ports => PortMap.Values;
         public IEnumerable<NodePort> DynamicInputs => PortMap.Values.Where(p => p.IsDynamic && p.IsInput).ToList();
 
+        // A port of the node's own, not a field's (a graph asset keeps it with the node): an event entry's data fields are such outputs.
+        public NodePort AddDynamicOutput(Type type, ConnectionType connectionType = ConnectionType.Multiple, TypeConstraint typeConstraint = TypeConstraint.None, string fieldName = null)
+        {
+            fieldName ??= "dynamicOutput_" + PortMap.Count;
+            return PortMap[fieldName] = new NodePort(fieldName, type, NodePort.IO.Output, connectionType, true, this);
+        }
+
         protected virtual void Init() { }
         internal void CallInit() => Init();
 
