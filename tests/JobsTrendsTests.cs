@@ -88,7 +88,7 @@ public class JobsTrendsTests : BootFixture
         Assert.Equal(56, subs.SubsEngagement);
         Assert.True(subs.RegisterAction(EngagementAction.StreamingNotDone, 2f)); // no daily limit
         Assert.Equal(46, subs.SubsEngagement);
-        Assert.False(subs.RegisterAction(EngagementAction.VideoPublish)); // no row: nothing changes
+        Assert.False(subs.RegisterAction(EngagementAction.VideoHighQuality)); // no row: nothing changes
         Assert.Equal(46, subs.SubsEngagement);
 
         // The day ends: actions were done, so only a comment on one of them arrives; the next day starts afresh.
@@ -103,6 +103,15 @@ public class JobsTrendsTests : BootFixture
         subs.ProcessEndDay();
         Assert.Equal(0, subs.SubsEngagement);
         Assert.NotNull(Data.db.USocialPostDB.GetData(p => p.text == "_subsengagement_comment_nodailyaction_1" && p.youtuber == YoutuberID.Random && p.param2 == Data.youtuber.name));
+
+        // A video goes online, as the editor and the video workbench publish it, with the clickbait a publish screen would pick: the
+        // subscribers take in both.
+        Data.saveGame.subs_engagement = 50;
+        var video = new DB.Video { id_channel = Data.utubeChannel.id, state = VideoPublishState.Project, clickbait_id = 3 };
+        Data.db.Video.Save(video, true);
+        video.UpdateVideoToUploading(0, new List<DB.VideoClip>(), 1f, true);
+        Assert.Equal(50 + Data.db.SubsEngagement.GetByID(EngagementAction.VideoPublish).value + Data.db.SubsEngagement.GetByID(EngagementAction.VideoClickbaitHard).value,
+            subs.SubsEngagement);
     }
 
     [Fact]
