@@ -1,6 +1,6 @@
 // The assets of making videos as the project holds them: the recording's video data and item selection, shared by the capture states,
 // the capture camera, the drone's memory of projects, the video editor's data, the published video's result (its cutscene state and its
-// screen on the monitor, which the UI manager's monitor view shows) and the photo mode's movement limit.
+// screen on the monitor, which the UI manager's monitor view shows).
 using MelroTia.UI;
 using UnityEngine;
 
@@ -30,9 +30,6 @@ public static partial class BootAssets
         (reaction.StartDelay, reaction.UploadBarTime, reaction.LikesTime) = (0.5f, 2f, 3f);
         foreach (var n in new[] { "GameStateVideoEditionResult", "GameStatePublishVideo" }) Set(Resources.Load<GameStateVideoEditionResult>("GameStates/" + n), "monitorScreenUI", reaction);
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUICharCreation").EnableCancel = false; // a new character is not cancelled
-        var photo = Resources.Load<GameStateTakePhoto>("GameStates/GameStateTakePhoto");
-        UI(photo, null);
-        Set(photo, "_prefabMovementLimit", EngineHost.CreatePrefab("PhotoMovementLimit"));
     }
 
     // The UI manager's monitor view, off until a screen shows on a monitor: its camera renders the screen to the texture the monitors show.

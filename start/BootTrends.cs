@@ -1,4 +1,4 @@
-// Trends, streaming and the social app as the project's assets hold them: the random-NPC trend of the day, week curves of calendar trends, the point a discovered trend shows, popularity colours, streaming curves, the IRL stream and its screens, the post editor screen.
+// Trends, streaming and the social app as the project's assets hold them: the random-NPC trend of the day, week curves of calendar trends, the point a discovered trend shows, popularity colours, streaming curves, the IRL stream, its screens and its paid result, the post editor, the feed and photo mode.
 using System.Collections.Generic;
 using System.Linq;
 using MelroTia.UI;
@@ -134,7 +134,8 @@ public static partial class BootAssets
         StreamResult();
     }
 
-    // The social app's editor: the photo just taken, its trends, its description and the publish shortcut (a shortcut button prefab). Art is blank.
+    // The social app's editor: the photo just taken, its trends, its description and the publish shortcut (a shortcut button prefab), then
+    // the feed it publishes to; photo mode, whose photo the editor opens. Art is blank.
     static void SocialEditor()
     {
         var editor = Prefab<UIUSocialEditor>("UIUSocialEditor");
@@ -144,9 +145,32 @@ public static partial class BootAssets
         var button = Prefab<UICommonShortcutsButton>("ShortcutButton");
         Set(button, "_text", Child<TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
         Parts(button, depth: 0);
-        var shortcuts = (UICommonShortcuts)typeof(UIUSocialEditor).GetField("_shortcuts", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(editor);
-        Set(shortcuts, "buttonPrefab", Set(shortcuts, "buttonPrefab_keyboard", button));
+        Shortcuts(Get<UICommonShortcuts>(editor, "_shortcuts"), button);
         var state = Resources.Load<GameStateUIUSocialEditor>("GameStates/GameStateUIUSocialEditor");
         (state.LaunchScreen, state.Data, state.IsFullScreenUI) = (editor, data, true);
+        var feed = Screen<UIUSocial>(); // the posts, newest first, each with its likes and trends
+        Shortcuts(Get<UICommonShortcuts>(feed, "_shortcuts"), button);
+        var social = Resources.Load<GameStateUIUSocial>("GameStates/GameStateUIUSocial");
+        UI(social, null);
+        (social.LaunchScreen, social.IsFullScreenUI) = (feed, true);
+        Photo(data, button);
+    }
+
+    static void Shortcuts(UICommonShortcuts shortcuts, UICommonShortcutsButton button) => Set(shortcuts, "buttonPrefab", Set(shortcuts, "buttonPrefab_keyboard", button));
+
+    // Photo mode: the trends in frame, the shortcuts (shutter, pose, dance, looking at the camera), the info panel, the photo becoming the
+    // editor's post; the movement limit round the spot where it began: walls the navigation cannot cross.
+    static void Photo(UIUSocialData data, UICommonShortcutsButton button)
+    {
+        var screen = Screen<UIPhoto>();
+        Set(screen, "_socialData", data);
+        Shortcuts(Get<UICommonShortcuts>(screen, "_shortcuts"), button);
+        var photo = Resources.Load<GameStateTakePhoto>("GameStates/GameStateTakePhoto");
+        UI(photo, null);
+        photo.LaunchScreen = screen;
+        var limit = EngineHost.CreatePrefab("PhotoMovementLimit");
+        foreach (var side in new[] { Vector3.forward, -Vector3.forward, Vector3.right, -Vector3.right })
+            EngineHost.CreatePrefab("Wall", limit.transform).AddComponent<UnityEngine.AI.NavMeshObstacle>().transform.localPosition = side * 5f;
+        Set(photo, "_prefabMovementLimit", limit);
     }
 }

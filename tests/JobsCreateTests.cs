@@ -404,26 +404,58 @@ public class JobsCreateTests : BootFixture
         Assert.Equal(money, channel.money);
     }
 
+    // The photo shortcut in free roam (once the social app and the drone are there: the story's, not held), the shutter, the post's
+    // description typed in the editor (once left empty), the publish shortcut: the feed shows the post first, with its likes.
     [Fact]
-    public void PhotoModeTakesAPhotoThatOpensInTheSocialEditor()
+    public void PhotoIsTakenDescribedAndPublishedToTheFeed()
     {
         NewGame();
-        var states = GameStateManager.get;
-        var social = (UIUSocialData)states.GetGameState<GameStateUIGeneric>("GameStateUIUSocialEditor").Data;
-        states.GetGameState<GameStateTakePhoto>("GameStateTakePhoto").LaunchScreen = Part<UIPhoto>(social);
-        // A visual logic's photo action (the free-roam shortcut also needs the social app and the drone of the story).
-        var graph = ScriptableObject.CreateInstance<VisualLogic>();
-        graph.AddNode<TakePhotoAction>().ExecuteAction();
+        Db.Variable.SetVariable("intro_phone_app_instalife_installed", 1);
+        Inventory.LoadItemPrefab("drone_basic", DataManager.get.drone.InstallDrone);
+        Frames(1);
+        DataManager.get.drone.SpawnAndRefreshDrone();
+        Frames(60); // the loading screen goes
+        Press(InputManager.inputs.Walking.TakePhoto);
         Frames(30);
-        Assert.Equal("GameStateTakePhoto", states.currentState.name);
-        var screen = (UIPhoto)UIManager.get.currentScreen;
-        Assert.True(Get<GameObject>(screen, "_info").activeSelf);
-        Get<UICommonShortcuts>(screen, "_shortcuts")._buttons[InputManager.inputs.UI.Submit].OnClick();
+        Press(InputManager.inputs.UI.Cancel); // photo mode is left without a photo
         Frames(3);
-        Assert.Equal("GameStateUIUSocialEditor", states.currentState.name);
-        USocialPostDB post = Db.USocialPostDB.FillData(p => p.youtuber == YoutuberID.you && p.content_type == USocialContent.Selfie).Single();
-        Assert.Same(post, social.SelectedPost);
-        Assert.Contains(Directory.GetFiles(folder, "*", SearchOption.AllDirectories), f => f.Contains(post.ImageId));
+        Assert.Equal("GameStateIdle", GameStateManager.get.currentState.name);
+        foreach (var description in new[] { "Me at home", null })
+        {
+            Press(InputManager.inputs.Walking.TakePhoto);
+            Frames(30);
+            Assert.Equal("GameStateTakePhoto", GameStateManager.get.currentState.name);
+            var screen = (UIPhoto)UIManager.get.currentScreen;
+            Assert.True(Get<GameObject>(screen, "_info").activeSelf);
+            Press(InputManager.inputs.UI.Submit);
+            Frames(3);
+            Assert.Equal("GameStateUIUSocialEditor", GameStateManager.get.currentState.name);
+            var social = (UIUSocialData)GameStateManager.get.GetGameState<GameStateUIGeneric>("GameStateUIUSocialEditor").Data;
+            USocialPostDB post = social.SelectedPost;
+            Assert.Equal((YoutuberID.you, USocialContent.Selfie), (post.youtuber, post.content_type));
+            Assert.Contains(Directory.GetFiles(folder, "*", SearchOption.AllDirectories), f => f.Contains(post.ImageId));
+
+            Frames(90); // the photo, then the description with its shortcuts
+            var editor = (UIUSocialEditor)UIManager.get.currentScreen;
+            if (description != null)
+            {
+                Get<UIButtonBase>(editor, "descriptionButton").onClick.Invoke();
+                var field = Get<TMPro.TMP_InputField>(editor, "_inputField");
+                Assert.True(field.isFocused);
+                field.text = description;
+                field.DeactivateInputField(); // the player leaves the field
+            }
+            Press(InputManager.inputs.UI.TapClick);
+            Frames(10);
+            Assert.Equal("GameStateUIUSocial", GameStateManager.get.currentState.name);
+            Assert.Equal(description ?? "", post.text);
+            Assert.True(post.likes > 0);
+            var first = UIManager.get.currentScreen.GetComponentsInChildren<UIUSocialPostBox>()[0];
+            Assert.Equal((description ?? "", post.likes.ToString()), (Get<TMPro.TextMeshProUGUI>(first, "_text").text, Get<TMPro.TextMeshProUGUI>(first, "_likes").text));
+            Press(InputManager.inputs.UI.CancelClick);
+            Frames(3);
+            Assert.Equal("GameStateIdle", GameStateManager.get.currentState.name);
+        }
     }
 
     [Fact]

@@ -27,6 +27,7 @@ public class JobsTrendsTests : BootFixture
         // The newest: the boot may have posted an earlier NPC trend already.
         DB.USocialPostDB post = Data.db.USocialPostDB.Fill().FindAll(p => p.text == "_instalife_randomnpc_trend").MaxBy(p => p.id);
         Assert.Equal(USocialContent.Selfie, post.content_type);
+        Assert.InRange(post.likes, 50, 499); // estimated as a published post's: a passer-by has no channel
         Assert.Equal("{trend:" + today + "}", post.param1);
         Assert.Contains(Data.db.USocialTrend.FillByPost(post.id), t => t.trend == today);
 
@@ -178,7 +179,7 @@ public class JobsTrendsTests : BootFixture
         Press(InputManager.inputs.UI.TapClick);
         Frames(2);
 
-        Assert.Equal("GameStateUIUSocial", GameStateManager.get.previousState.name); // back to the feed (whose screen the start does not hold)
+        Assert.Equal("GameStateUIUSocial", GameStateManager.get.currentState.name); // back to the feed
         Assert.Equal(2, published.Heard.Count);
         Assert.Equal(5 + Data.utubeChannel.followers * 10 / 100 + 10, photo.likes); // the least, a share of the followers, a bonus for the party (cats are out)
         Assert.False(photo.show_gray_trends);

@@ -112,12 +112,20 @@ namespace DB
         static string Param(List<string> parameters, int index) => parameters != null && parameters.Count > index ? parameters[index] : null;
 
         // Saves a post with its trends (and the places those trends belong to), keeps the table
-        // within its size and tells the phone, unless the post waits for a later day.
+        // within its size and tells the phone, unless the post waits for a later day. Its likes are
+        // estimated as USocialPost.Publish does: a share of the author's followers, or a few hundred.
         USocialPostDB Post(USocialContent type, string key, List<string> parameters, YoutuberID author, float publishDate, IEnumerable<TrendName> trends)
         {
+            int likes = 0;
+            if (author != YoutuberID.you)
+            {
+                Channel channel = db.Channel.GetByOwner(author);
+                if (channel != null) likes = (int)UnityEngine.Random.Range(channel.followers * 0.2f, channel.followers * 0.8f);
+                if (likes == 0) likes = UnityEngine.Random.Range(50, 500);
+            }
             USocialPostDB post = new USocialPostDB
             {
-                content_type = type, text = key, youtuber = author, publish_date = publishDate,
+                content_type = type, text = key, youtuber = author, publish_date = publishDate, likes = likes,
                 param1 = Param(parameters, 0), param2 = Param(parameters, 1), param3 = Param(parameters, 2)
             };
             Save(post);

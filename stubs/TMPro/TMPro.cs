@@ -16,7 +16,7 @@ namespace TMPro
 
     public class TextMeshProUGUI : TMP_Text { }
 
-    public class TMP_InputField : Selectable
+    public class TMP_InputField : Selectable, IPointerClickHandler
     {
         public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
@@ -59,6 +59,7 @@ namespace TMPro
 
         public void MoveTextStart(bool shift) => caretPosition = 0;
         public override void OnSelect(BaseEventData eventData) { base.OnSelect(eventData); ActivateInputField(); }
+        public void OnPointerClick(PointerEventData eventData) => ActivateInputField(); // a click on the field begins an edit
         public override void OnDeselect(BaseEventData eventData) { DeactivateInputField(); base.OnDeselect(eventData); }
     }
 }
