@@ -169,7 +169,7 @@ public static partial class BootAssets
         App("GameStateUIFriendsList", friends, contacts);
         var deck = Screen<UIDeckCollection>();
         Options(deck);
-        Set(deck, "panels", new List<GameObject> { Child<RectTransform>(deck, "Cards").gameObject, Child<RectTransform>(deck, "Album").gameObject });
+        Set(deck, "panels", new List<GameObject> { Child<RectTransform>(deck, "Cards").gameObject, Album(deck) });
         App("GameStateUIReactionsDeck", deck, null, false); // the collection goes back itself
     }
 

@@ -13,6 +13,7 @@ public static partial class BootAssets
     {
         Set(m, "randomNPCTrends", new List<TrendName> { TrendName.Cats, TrendName.GalaxyDisco });
         Set(m, "randomNPCFrequency", 3);
+        m.DistanceActiveTrends = 3f; // how near a thing's trend is in frame
         Set(m, "randomNPCInstalifeMessage", new List<LocaleKey> { new LocaleKey { key = "_instalife_randomnpc_trend" } });
         var launch = Asset<TrendPopularityCurve>("ArmoredNucleus");
         launch.curves = new List<WeekSetup> { new WeekSetup { WeekSetupId = "launch", timeFrame = new TimeFrame(), curves = new List<CurveSetup> { new CurveSetup {
@@ -77,13 +78,49 @@ public static partial class BootAssets
         entry.GetOutputPort(nameof(entry.next)).Connect(pay.GetInputPort(nameof(pay.Previous)));
     }
 
-    // What each game scene holds of this part: the stream result's logic and its listener.
+    // Each street's own trend and the thing there that has one, beside the spot where the player arrives.
+    static readonly Dictionary<SceneType, (TrendName street, TrendName place)> streetTrends = new Dictionary<SceneType, (TrendName, TrendName)>
+    {
+        [SceneType.Street_CityCenter] = (TrendName.DownTown, TrendName.Fountain), [SceneType.Street_CityPort] = (TrendName.Port, TrendName.Beach),
+        [SceneType.Street_CityHall] = (TrendName.CityHall, TrendName.HallPlaza),
+    };
+
+    // What each game scene holds of this part: the stream result's logic and its listener; a street's trend and its place's interest object.
     static void StreamPlaces(SceneConfig config)
     {
         var logic = new GameObject("StreamResult");
         logic.SetActive(false);
         logic.AddComponent<VisualLogicListener>().logic = streamResult;
         logic.SetActive(true);
+        if (!streetTrends.TryGetValue(config.sceneType, out var trends)) return;
+        config.locationTrend = trends.street;
+        var place = new GameObject(trends.place.ToString());
+        place.transform.position = new Vector3(2f, 0f, 2f);
+        place.AddComponent<MeshRenderer>();
+        place.AddComponent<InterestObject>().trends = new List<TrendName> { trends.place };
+    }
+
+    // The card collection's album: a tab for each section of trends (locations, people, items, events, memes beside actions), each section
+    // making a photo box for every trend of its kind.
+    static GameObject Album(UIDeckCollection deck)
+    {
+        var album = Child<RectTransform>(deck, "Album");
+        Set(deck, "trendSections", new[] { (TrendType.Location, TrendSubType.None), (TrendType.People, TrendSubType.StoryNPC), (TrendType.Item, TrendSubType.None),
+            (TrendType.Event, TrendSubType.None), (TrendType.Meme, TrendSubType.None), (TrendType.Action, TrendSubType.None) }.Select(kind =>
+        {
+            var section = Parts(Child<UIAlbumTrendSection>(album, kind.Item1.ToString()), 2);
+            Set(section, "trendType", kind.Item1);
+            Set(section, "trendSubType", kind.Item2);
+            return section;
+        }).ToList());
+        var tabs = Get<UICommonTopNavigation>(deck, "topNavigation");
+        Set(tabs, "m_optionToggles", Enumerable.Range(0, 6).Select(i =>
+        {
+            var tab = EngineHost.CreatePrefab("Tab" + i, tabs.transform);
+            tab.AddComponent<RectTransform>();
+            return Parts(tab.AddComponent<UICommonToggle>(), 0).Toggle;
+        }).ToList());
+        return album.gameObject;
     }
 
     // The IRL stream: its screenplay (an emoji for each arrow, 5 of each to fill; the completed emojis' score levels it up), the drone's

@@ -411,9 +411,7 @@ public class JobsCreateTests : BootFixture
     {
         NewGame();
         Db.Variable.SetVariable("intro_phone_app_instalife_installed", 1);
-        Inventory.LoadItemPrefab("drone_basic", DataManager.get.drone.InstallDrone);
-        Frames(1);
-        DataManager.get.drone.SpawnAndRefreshDrone();
+        StoryDrone();
         Frames(60); // the loading screen goes
         Press(InputManager.inputs.Walking.TakePhoto);
         Frames(30);

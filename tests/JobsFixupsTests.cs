@@ -10,12 +10,14 @@ public class JobsFixupsTests : BootFixture
 {
     void NewGame() => Assert.Equal(0, Run(10));
 
-    // A discovered trend's point appears by the player once the social app is installed, once a day for a trend; capturing another
-    // trend leaves it, capturing its own removes it.
+    // A discovered trend's point (as a won minigame, a seat or a logic node shows it) appears by the player once the social app is
+    // installed, once a day for a trend; a photo there has its trend in frame, and once published the trend is captured and the point goes.
     [Fact]
-    public void TrendPointShowsByThePlayerUntilItsTrendIsCaptured()
+    public void TrendPointShowsByThePlayerUntilAPhotoCapturesItsTrend()
     {
         NewGame();
+        StoryDrone();
+        Frames(60); // the loading screen goes
         var trends = DataManager.get.trends;
         trends.ShowTrendActivePoint(TrendName.Cats);
         Assert.Empty(Object.FindObjectsOfType<TrendActivePoint>());
@@ -25,12 +27,17 @@ public class JobsFixupsTests : BootFixture
         var point = Assert.Single(Object.FindObjectsOfType<TrendActivePoint>());
         Assert.Equal(new[] { TrendName.Cats }, point.GetComponent<InterestObject>().trends);
         Assert.InRange(Vector3.Distance(PlayerManager.get.Player.transform.position, point.transform.position), 0.49f, 0.51f);
-        trends.AddDailyTrend(TrendName.GalaxyDisco);
-        Frames(1);
+        Frames(2);
+        Press(InputManager.inputs.Walking.TakePhoto);
+        Frames(30);
+        Assert.Equal(new[] { TrendName.Cats }, Get<UICommonTrendingPanel>(UIManager.get.currentScreen, "_trendsPanel").GetTrends());
+        Press(InputManager.inputs.UI.Submit);
+        Frames(90);
         Assert.True(point);
-        trends.AddDailyTrend(TrendName.Cats);
-        Frames(1);
+        Press(InputManager.inputs.UI.TapClick);
+        Frames(2);
         Assert.False(point);
+        Assert.Contains(TrendName.Cats, trends.DailyTrends);
         Assert.Equal(0, Boot.Exceptions);
     }
 

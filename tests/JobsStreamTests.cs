@@ -17,9 +17,7 @@ public class JobsStreamTests : BootFixture
         Frames(60); // the loading screen goes
         Data.db.Variable.SetVariable("intro_interactives_live_streaming_enabled", 1);
         Data.db.Variable.SetVariable("intro_energy_consume_enabled", 1);
-        Inventory.LoadItemPrefab("drone_basic", Data.drone.InstallDrone);
-        Frames(1);
-        Data.drone.SpawnAndRefreshDrone();
+        StoryDrone();
         Data.db.DroneFeatureUnlocked.Save(new DroneFeatureUnlocked { value = DroneFeature.Streaming });
         Data.db.ScreenplayDiscovery.Discover("StreamIRL");
         Data.saveGame.streaming_request = 60f;

@@ -54,6 +54,50 @@ public class JobsTrendsTests : BootFixture
         Assert.Equal(TrendInvestigationLevel.Intermediate, shooter.level);
     }
 
+    // The train to the port (the story's social app, phone and drone given): the street's trend and its beach's, shown over the beach as
+    // the player arrives beside it, are in the frame of a photo; published, it captures them and its picture fills their boxes in the
+    // album's tab of locations.
+    [Fact]
+    public void StreetTrendsShowAtTheirPlaceAndAPhotoOfThemFillsTheAlbum()
+    {
+        Data.db.Variable.SetVariable("intro_phone_app_instalife_installed", 1);
+        Data.db.Variable.SetVariable("intro_first_edition_complete", 1);
+        StoryDrone();
+        Frames(60);
+        GameStateManager.get.ChangeGameState("GameStateUITrainMap"); // as the metro's ticket machine opens it
+        Frames(2);
+        Frames(2, UIManager.get.currentScreen.GetComponentsInChildren<UITrainButton>().Single(b => b.Scene == SceneType.Street_CityPort).OnClick);
+        RunUntil(() => MelroTia.Manager.SceneManager.get.currentScene == SceneType.Street_CityPort && State == "GameStateIdle" && NorsatixController.Instance.IsInitialized);
+        Frames(2);
+        var beach = Object.FindObjectsOfType<InterestObject>().Single(o => o.trends.Contains(TrendName.Beach));
+        var shown = Object.FindObjectsOfType<UIWorldTooltipsTrend>().Single(t => t.isActiveAndEnabled);
+        Assert.Equal((TrendName.Beach, beach.transform.position), (Get<MelroTia.UI.UICommonTrendingPanelTrend>(shown, "trend").GetTrend(), shown.Position.PivotWorldPoint));
+
+        Frames(60); // the loading screen goes
+        Press(InputManager.inputs.Walking.TakePhoto);
+        Frames(30);
+        var frame = Get<MelroTia.UI.UICommonTrendingPanel>(UIManager.get.currentScreen, "_trendsPanel");
+        Assert.Equal(new[] { TrendName.Port, TrendName.Beach }, frame.GetTrends().OrderBy(t => t != TrendName.Port));
+        Press(InputManager.inputs.UI.Submit);
+        Frames(90);
+        DB.USocialPostDB post = Resources.Load<GameStateUIUSocialEditor>("GameStates/GameStateUIUSocialEditor").Data.As<MelroTia.UI.UIUSocialData>().SelectedPost;
+        Press(InputManager.inputs.UI.TapClick);
+        Frames(10);
+        Assert.Equal(new[] { TrendName.Port, TrendName.Beach }, Data.trends.DailyTrends);
+        Frames(30, () => Press(InputManager.inputs.UI.CancelClick));
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        var apps = Get<MobileButtonData[]>(Get<MelroTia.UI.UIMobileMenuPanel>(UIManager.get.currentScreen, "m_menuPanel"), "_buttons");
+        Frames(30, () => apps.Single(a => a.GameStateUI == "GameStateUIReactionsDeck").Button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
+        var deck = UIManager.get.currentScreen;
+        Frames(30, () => Get<List<UnityEngine.UI.Toggle>>(Get<MelroTia.UI.UICommonTopNavigation>(deck, "topNavigation"), "m_optionToggles")[1].isOn = true);
+        var boxes = deck.GetComponentsInChildren<UIAlbumTrend>().Where(b => b.trendData != null).ToList();
+        Assert.Equal(Data.db.TrendData.FillData(t => t.type == TrendType.Location).Count, boxes.Count);
+        var photos = boxes.Where(b => b.image.sprite != null).ToList(); // the trends photographed show the photo
+        Assert.Equal(new[] { TrendName.Port, TrendName.Beach }, photos.Select(b => b.trendData.trend).OrderBy(t => t != TrendName.Port));
+        Assert.All(photos, b => Assert.Equal("image_" + post.id, b.trendVariation.image_id));
+        Assert.Equal(0, Boot.Exceptions);
+    }
+
     [Fact]
     public void EndOfDayMovesTrendsAlongTheirCurvesAndPostsTheirNews()
     {

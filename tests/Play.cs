@@ -44,6 +44,14 @@ static class Play
         after();
     }
 
+    // The drone the story gives (its content is not held), flying by the player.
+    public static void StoryDrone()
+    {
+        DB.Inventory.LoadItemPrefab("drone_basic", Data.drone.InstallDrone);
+        Frames(1);
+        Data.drone.SpawnAndRefreshDrone();
+    }
+
     public static void Press(InputAction action)
     {
         action.Trigger(1f);

@@ -82,11 +82,22 @@ namespace UnityEngine
                 if (!t.go.Live) return;
                 if (!c.destroyed) Awaken(c);
             }
+            Seen(t.go, "OnBecameVisible");
             foreach (var k in t.kids.ToArray()) Activate(k);
+        }
+
+        // Nothing is drawn, so an enabled renderer counts as seen while its object is active: its object's behaviours hear when it
+        // becomes visible (the object goes on) and invisible (the object goes off or is destroyed).
+        static void Seen(GameObject g, string message)
+        {
+            if (g.comps.Exists(c => c is Renderer r && r.enabled))
+                foreach (var c in g.comps.ToArray())
+                    if (c is MonoBehaviour m && m.isOn) Send(m, message);
         }
 
         static void Deactivate(Transform t)
         {
+            Seen(t.go, "OnBecameInvisible");
             foreach (var c in t.go.comps.ToArray())
                 if (c is MonoBehaviour m)
                 {

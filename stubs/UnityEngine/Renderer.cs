@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: renderers and mesh filters. They keep materials and flags; nothing is drawn.
+// Stand-in for the Unity engine: renderers and mesh filters. They keep materials and flags; nothing is drawn, so every enabled renderer of an active object counts as seen.
 using System;
 using System.Collections.Generic;
 namespace UnityEngine
@@ -9,7 +9,7 @@ namespace UnityEngine
         [NonSerialized] readonly HashSet<Material> instanced = new HashSet<Material>();
         public bool enabled { get; set; } = true;
         public uint renderingLayerMask { get; set; } = 1;
-        public bool isVisible => false;
+        public bool isVisible => enabled && gameObject.activeInHierarchy; // nothing is drawn: an enabled renderer of an active object counts as seen
 
         public Material sharedMaterial
         {
