@@ -55,8 +55,9 @@ public class JobsTrendsTests : BootFixture
     }
 
     // The train to the port (the story's social app, phone and drone given): the street's trend and its beach's, shown over the beach as
-    // the player arrives beside it, are in the frame of a photo; published, it captures them and its picture fills their boxes in the
-    // album's tab of locations.
+    // the player arrives beside it, are in the frame of a photo; published, it captures them, gets its likes (the least, a share of the
+    // followers, a bonus for the beach in fashion, the port being out), engages the subscribers, and its picture fills their boxes in
+    // the album's tab of locations.
     [Fact]
     public void StreetTrendsShowAtTheirPlaceAndAPhotoOfThemFillsTheAlbum()
     {
@@ -74,6 +75,10 @@ public class JobsTrendsTests : BootFixture
         Assert.Equal((TrendName.Beach, beach.transform.position), (Get<MelroTia.UI.UICommonTrendingPanelTrend>(shown, "trend").GetTrend(), shown.Position.PivotWorldPoint));
 
         Frames(60); // the loading screen goes
+        Data.db.TrendData.GetByTrend(TrendName.Beach).SetPopularityProgress(3, 0f, 10f);
+        Data.db.TrendData.GetByTrend(TrendName.Port).SetPopularityProgress(0, 0f, 10f);
+        Data.db.TrendData.GetByTrend(TrendName.Port).GetVariation().increased_quality = 0;
+        Data.saveGame.subs_engagement = 50;
         Press(InputManager.inputs.Walking.TakePhoto);
         Frames(30);
         var frame = Get<MelroTia.UI.UICommonTrendingPanel>(UIManager.get.currentScreen, "_trendsPanel");
@@ -84,6 +89,9 @@ public class JobsTrendsTests : BootFixture
         Press(InputManager.inputs.UI.TapClick);
         Frames(10);
         Assert.Equal(new[] { TrendName.Port, TrendName.Beach }, Data.trends.DailyTrends);
+        Assert.Equal((5 + Data.utubeChannel.followers * 10 / 100 + 10, false), (post.likes, post.show_gray_trends));
+        Assert.Equal(52, Data.subs.SubsEngagement);
+        Assert.True(Data.trends.IsUsedTrendToday(TrendName.Beach));
         Frames(30, () => Press(InputManager.inputs.UI.CancelClick));
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
         var apps = Get<MobileButtonData[]>(Get<MelroTia.UI.UIMobileMenuPanel>(UIManager.get.currentScreen, "m_menuPanel"), "_buttons");
@@ -190,7 +198,7 @@ public class JobsTrendsTests : BootFixture
     }
 
     [Fact]
-    public void PostsArePublishedWithTheirTrendsAndThePlayersPhotoThroughTheEditor()
+    public void PostsArePublishedWithTheirTrendsAndLikes()
     {
         var published = new Listener();
         Data.PostPublishedEvent.AddListener(published);
@@ -206,29 +214,5 @@ public class JobsTrendsTests : BootFixture
         Assert.InRange(gigi.likes, followers > 0 ? (int)(followers * 0.2f) : 50, followers > 0 ? (int)(followers * 0.8f) : 500);
         Assert.Contains(Data.db.USocialTrend.FillByPost(gigi.id), t => t.trend == TrendName.Cats);
         Assert.Contains(NotificationManager.get.GetNotifications(NotificationQueueType.NotificationApp), n => n.extra_data == gigi.id.ToString());
-
-        // The player's photo, as the camera leaves it, is described and published in the editor.
-        var photo = new DB.USocialPostDB { youtuber = YoutuberID.you, content_type = USocialContent.Selfie, publish_date = TimeManager.get.Time.Value, viewed = true };
-        Data.db.USocialPostDB.Save(photo);
-        Data.db.TrendData.GetByTrend(TrendName.GalaxyDisco).SetPopularityProgress(3, 0f, 10f);
-        Data.db.TrendData.GetByTrend(TrendName.Cats).SetPopularityProgress(0, 0f, 10f);
-        Data.db.TrendData.GetByTrend(TrendName.Cats).GetVariation().increased_quality = 0;
-        foreach (var trend in new[] { TrendName.GalaxyDisco, TrendName.Cats })
-            Data.db.USocialTrend.Save(new DB.USocialTrend { post = photo.id, trend = trend }, true);
-        Resources.Load<GameStateUIUSocialEditor>("GameStates/GameStateUIUSocialEditor").Data.As<MelroTia.UI.UIUSocialData>().SelectedPost = photo;
-        Data.saveGame.subs_engagement = 50;
-        GameStateManager.get.ChangeGameState("GameStateUIUSocialEditor");
-        Frames(90); // the photo panel, then the description panel with its shortcuts
-        Assert.IsType<MelroTia.UI.UIUSocialEditor>(UIManager.get.currentScreen);
-        Press(InputManager.inputs.UI.TapClick);
-        Frames(2);
-
-        Assert.Equal("GameStateUIUSocial", GameStateManager.get.currentState.name); // back to the feed
-        Assert.Equal(2, published.Heard.Count);
-        Assert.Equal(5 + Data.utubeChannel.followers * 10 / 100 + 10, photo.likes); // the least, a share of the followers, a bonus for the party (cats are out)
-        Assert.False(photo.show_gray_trends);
-        Assert.Equal(52, Data.subs.SubsEngagement);
-        Assert.True(Data.trends.IsUsedTrendToday(TrendName.GalaxyDisco));
-        Assert.Equal("image_" + photo.id, Data.db.TrendData.GetByTrend(TrendName.GalaxyDisco).GetVariation().image_id);
     }
 }
