@@ -236,7 +236,7 @@ public class SubsManager : IGameEventListener
                         if(lastPublish != null)
                         {
                             List<VideoTrend> videoTrends = lastPublish.LoadTrends(ManagerSingleton<DataManager>.@get.db);
-                            parameters.Add(videoTrends[UnityEngine.Random.Range(0, videoTrends.Count)].trend.ToString());
+                            parameters.Add(videoTrends.Count > 0 ? videoTrends[UnityEngine.Random.Range(0, videoTrends.Count)].trend.ToString() : "");
                         }
                         else
                         {
