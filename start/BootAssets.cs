@@ -141,6 +141,7 @@ public static partial class BootAssets
         new GameObject("Loader").AddComponent<Loader>();
         WorldPlaces(config);
         HomePlaces(config);
+        StreamPlaces(config);
     }
 
     // The player prefab: the character on its root, the model (animator, customizer, hooks) as its first child.

@@ -1,4 +1,4 @@
-// Trends, streaming and the social app as the project's assets hold them: the random-NPC trend of the day, week curves of calendar trends, the point a discovered trend shows, popularity colours, streaming curves, the IRL stream and its screens, the post editor screen.
+// Trends, streaming and the social app as the project's assets hold them: the random-NPC trend of the day, week curves of calendar trends, the point a discovered trend shows, popularity colours, streaming curves, the IRL stream, its screens and its paid result, the post editor, the feed and photo mode.
 using System.Collections.Generic;
 using System.Linq;
 using MelroTia.UI;
@@ -13,6 +13,7 @@ public static partial class BootAssets
     {
         Set(m, "randomNPCTrends", new List<TrendName> { TrendName.Cats, TrendName.GalaxyDisco });
         Set(m, "randomNPCFrequency", 3);
+        m.DistanceActiveTrends = 3f; // how near a thing's trend is in frame
         Set(m, "randomNPCInstalifeMessage", new List<LocaleKey> { new LocaleKey { key = "_instalife_randomnpc_trend" } });
         var launch = Asset<TrendPopularityCurve>("ArmoredNucleus");
         launch.curves = new List<WeekSetup> { new WeekSetup { WeekSetupId = "launch", timeFrame = new TimeFrame(), curves = new List<CurveSetup> { new CurveSetup {
@@ -49,6 +50,77 @@ public static partial class BootAssets
         s.viewersCurve = new AnimationCurve(new Keyframe(0f, 0.2f), new Keyframe(0.5f, 0.8f), new Keyframe(1f, 1f));
         s.videoCreator = Child<StreamingVideoCreator>(m, "StreamingVideoCreator");
         Set(s.videoCreator, "captureCameraPrefab", Prefab<Camera>("StreamingCaptureCamera"));
+        // The screenplay trees hold the stream's screenplay, a tree of its own.
+        var node = Asset<UnlockableTrees.ScreenplayNodeData>("StreamIRLNode");
+        Set(node, "screenplayUnlock", Resources.Load<Screenplay>("Screenplays/StreamIRL"));
+        var tree = Asset<UnlockableTrees.ScreenplayTreeData>("StreamsTree");
+        Set(tree, "rootNodes", new UnlockableTrees.NodeData[] { node });
+        Set(m.ScreenplayTrees, "screenplayTrees", Get<UnlockableTrees.ScreenplayTreeData[]>(m.ScreenplayTrees, "screenplayTrees").Append(tree).ToArray());
+    }
+
+    static GameLogic streamResult;
+
+    // A stream's result paid: when the result screen closes (the stream's end), its donations go to the player's money. No node of the
+    // sources adds followers, so the subscribers the result shows are not added. The idle state's slot for that event is the same asset.
+    static void StreamResult()
+    {
+        var ended = Asset<StreamingEvent>("StreamingEnded");
+        Set(Resources.Load<GameStateIdle>("GameStates/GameStateIdle"), "onStreamingEnd", ended);
+        streamResult = Asset<GameLogic>("StreamResult");
+        var entry = streamResult.AddNode<EntryEventNode>();
+        entry.eventTriggered = ended;
+        var stream = streamResult.AddNode<ExposeStreamingParamsNode>();
+        var donations = streamResult.AddNode<FloatToIntOperatorNode>();
+        var pay = streamResult.AddNode<AddMoneyAction>();
+        entry.AddDynamicOutput(typeof(Streaming), fieldName: nameof(StreamingEventData.Streaming)).Connect(stream.GetInputPort(nameof(stream.Streaming)));
+        stream.GetOutputPort(nameof(stream.Donations)).Connect(donations.GetInputPort(nameof(donations.inputFloat)));
+        donations.GetOutputPort(nameof(donations.outputInt)).Connect(pay.GetInputPort(nameof(pay.amount)));
+        entry.GetOutputPort(nameof(entry.next)).Connect(pay.GetInputPort(nameof(pay.Previous)));
+    }
+
+    // Each street's own trend and the thing there that has one, beside the spot where the player arrives.
+    static readonly Dictionary<SceneType, (TrendName street, TrendName place)> streetTrends = new Dictionary<SceneType, (TrendName, TrendName)>
+    {
+        [SceneType.Street_CityCenter] = (TrendName.DownTown, TrendName.Fountain), [SceneType.Street_CityPort] = (TrendName.Port, TrendName.Beach),
+        [SceneType.Street_CityHall] = (TrendName.CityHall, TrendName.HallPlaza),
+    };
+
+    // What each game scene holds of this part: the stream result's logic and its listener; a street's trend and its place's interest object.
+    static void StreamPlaces(SceneConfig config)
+    {
+        var logic = new GameObject("StreamResult");
+        logic.SetActive(false);
+        logic.AddComponent<VisualLogicListener>().logic = streamResult;
+        logic.SetActive(true);
+        if (!streetTrends.TryGetValue(config.sceneType, out var trends)) return;
+        config.locationTrend = trends.street;
+        var place = new GameObject(trends.place.ToString());
+        place.transform.position = new Vector3(2f, 0f, 2f);
+        place.AddComponent<MeshRenderer>();
+        place.AddComponent<InterestObject>().trends = new List<TrendName> { trends.place };
+    }
+
+    // The card collection's album: a tab for each section of trends (locations, people, items, events, memes beside actions), each section
+    // making a photo box for every trend of its kind.
+    static GameObject Album(UIDeckCollection deck)
+    {
+        var album = Child<RectTransform>(deck, "Album");
+        Set(deck, "trendSections", new[] { (TrendType.Location, TrendSubType.None), (TrendType.People, TrendSubType.StoryNPC), (TrendType.Item, TrendSubType.None),
+            (TrendType.Event, TrendSubType.None), (TrendType.Meme, TrendSubType.None), (TrendType.Action, TrendSubType.None) }.Select(kind =>
+        {
+            var section = Parts(Child<UIAlbumTrendSection>(album, kind.Item1.ToString()), 2);
+            Set(section, "trendType", kind.Item1);
+            Set(section, "trendSubType", kind.Item2);
+            return section;
+        }).ToList());
+        var tabs = Get<UICommonTopNavigation>(deck, "topNavigation");
+        Set(tabs, "m_optionToggles", Enumerable.Range(0, 6).Select(i =>
+        {
+            var tab = EngineHost.CreatePrefab("Tab" + i, tabs.transform);
+            tab.AddComponent<RectTransform>();
+            return Parts(tab.AddComponent<UICommonToggle>(), 0).Toggle;
+        }).ToList());
+        return album.gameObject;
     }
 
     // The IRL stream: its screenplay (an emoji for each arrow, 5 of each to fill; the completed emojis' score levels it up), the drone's
@@ -96,9 +168,11 @@ public static partial class BootAssets
         var result = Resources.Load<GameStateStreamingResultScreen>("GameStates/GameStateStreamingResultScreen");
         UI(result, Asset<UIStreamingResultData>(nameof(UIStreamingResultData)));
         result.LaunchScreen = Screen<UIScreen>();
+        StreamResult();
     }
 
-    // The social app's editor: the photo just taken, its trends, its description and the publish shortcut (a shortcut button prefab). Art is blank.
+    // The social app's editor: the photo just taken, its trends, its description and the publish shortcut (a shortcut button prefab), then
+    // the feed it publishes to; photo mode, whose photo the editor opens. Art is blank.
     static void SocialEditor()
     {
         var editor = Prefab<UIUSocialEditor>("UIUSocialEditor");
@@ -108,9 +182,32 @@ public static partial class BootAssets
         var button = Prefab<UICommonShortcutsButton>("ShortcutButton");
         Set(button, "_text", Child<TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
         Parts(button, depth: 0);
-        var shortcuts = (UICommonShortcuts)typeof(UIUSocialEditor).GetField("_shortcuts", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(editor);
-        Set(shortcuts, "buttonPrefab", Set(shortcuts, "buttonPrefab_keyboard", button));
+        Shortcuts(Get<UICommonShortcuts>(editor, "_shortcuts"), button);
         var state = Resources.Load<GameStateUIUSocialEditor>("GameStates/GameStateUIUSocialEditor");
         (state.LaunchScreen, state.Data, state.IsFullScreenUI) = (editor, data, true);
+        var feed = Screen<UIUSocial>(); // the posts, newest first, each with its likes and trends
+        Shortcuts(Get<UICommonShortcuts>(feed, "_shortcuts"), button);
+        var social = Resources.Load<GameStateUIUSocial>("GameStates/GameStateUIUSocial");
+        UI(social, null);
+        (social.LaunchScreen, social.IsFullScreenUI) = (feed, true);
+        Photo(data, button);
+    }
+
+    static void Shortcuts(UICommonShortcuts shortcuts, UICommonShortcutsButton button) => Set(shortcuts, "buttonPrefab", Set(shortcuts, "buttonPrefab_keyboard", button));
+
+    // Photo mode: the trends in frame, the shortcuts (shutter, pose, dance, looking at the camera), the info panel, the photo becoming the
+    // editor's post; the movement limit round the spot where it began: walls the navigation cannot cross.
+    static void Photo(UIUSocialData data, UICommonShortcutsButton button)
+    {
+        var screen = Screen<UIPhoto>();
+        Set(screen, "_socialData", data);
+        Shortcuts(Get<UICommonShortcuts>(screen, "_shortcuts"), button);
+        var photo = Resources.Load<GameStateTakePhoto>("GameStates/GameStateTakePhoto");
+        UI(photo, null);
+        photo.LaunchScreen = screen;
+        var limit = EngineHost.CreatePrefab("PhotoMovementLimit");
+        foreach (var side in new[] { Vector3.forward, -Vector3.forward, Vector3.right, -Vector3.right })
+            EngineHost.CreatePrefab("Wall", limit.transform).AddComponent<UnityEngine.AI.NavMeshObstacle>().transform.localPosition = side * 5f;
+        Set(photo, "_prefabMovementLimit", limit);
     }
 }

@@ -27,6 +27,7 @@ public class JobsTrendsTests : BootFixture
         // The newest: the boot may have posted an earlier NPC trend already.
         DB.USocialPostDB post = Data.db.USocialPostDB.Fill().FindAll(p => p.text == "_instalife_randomnpc_trend").MaxBy(p => p.id);
         Assert.Equal(USocialContent.Selfie, post.content_type);
+        Assert.InRange(post.likes, 50, 499); // estimated as a published post's: a passer-by has no channel
         Assert.Equal("{trend:" + today + "}", post.param1);
         Assert.Contains(Data.db.USocialTrend.FillByPost(post.id), t => t.trend == today);
 
@@ -51,6 +52,58 @@ public class JobsTrendsTests : BootFixture
         Assert.Equal(TrendInvestigationLevel.Newbie, shooter.level);
         shooter.AddScore(1);
         Assert.Equal(TrendInvestigationLevel.Intermediate, shooter.level);
+    }
+
+    // The train to the port (the story's social app, phone and drone given): the street's trend and its beach's, shown over the beach as
+    // the player arrives beside it, are in the frame of a photo; published, it captures them, gets its likes (the least, a share of the
+    // followers, a bonus for the beach in fashion, the port being out), engages the subscribers, and its picture fills their boxes in
+    // the album's tab of locations.
+    [Fact]
+    public void StreetTrendsShowAtTheirPlaceAndAPhotoOfThemFillsTheAlbum()
+    {
+        Data.db.Variable.SetVariable("intro_phone_app_instalife_installed", 1);
+        Data.db.Variable.SetVariable("intro_first_edition_complete", 1);
+        StoryDrone();
+        Frames(60);
+        GameStateManager.get.ChangeGameState("GameStateUITrainMap"); // as the metro's ticket machine opens it
+        Frames(2);
+        Frames(2, UIManager.get.currentScreen.GetComponentsInChildren<UITrainButton>().Single(b => b.Scene == SceneType.Street_CityPort).OnClick);
+        RunUntil(() => MelroTia.Manager.SceneManager.get.currentScene == SceneType.Street_CityPort && State == "GameStateIdle" && NorsatixController.Instance.IsInitialized);
+        var beach = Object.FindObjectsOfType<InterestObject>().Single(o => o.trends.Contains(TrendName.Beach));
+        Reach(beach);
+        var shown = Object.FindObjectsOfType<UIWorldTooltipsTrend>().Single(t => t.isActiveAndEnabled);
+        Assert.Equal((TrendName.Beach, beach.transform.position), (Get<MelroTia.UI.UICommonTrendingPanelTrend>(shown, "trend").GetTrend(), shown.Position.PivotWorldPoint));
+
+        Frames(60); // the loading screen goes
+        Data.db.TrendData.GetByTrend(TrendName.Beach).SetPopularityProgress(3, 0f, 10f);
+        Data.db.TrendData.GetByTrend(TrendName.Port).SetPopularityProgress(0, 0f, 10f);
+        Data.db.TrendData.GetByTrend(TrendName.Port).GetVariation().increased_quality = 0;
+        Data.saveGame.subs_engagement = 50;
+        Press(InputManager.inputs.Walking.TakePhoto);
+        Frames(30);
+        var frame = Get<MelroTia.UI.UICommonTrendingPanel>(UIManager.get.currentScreen, "_trendsPanel");
+        Assert.Equal(new[] { TrendName.Port, TrendName.Beach }, frame.GetTrends().OrderBy(t => t != TrendName.Port));
+        Press(InputManager.inputs.UI.Submit);
+        Frames(90);
+        DB.USocialPostDB post = Resources.Load<GameStateUIUSocialEditor>("GameStates/GameStateUIUSocialEditor").Data.As<MelroTia.UI.UIUSocialData>().SelectedPost;
+        Press(InputManager.inputs.UI.TapClick);
+        Frames(10);
+        Assert.Equal(new[] { TrendName.Port, TrendName.Beach }, Data.trends.DailyTrends);
+        Assert.Equal((5 + Data.utubeChannel.followers * 10 / 100 + 10, false), (post.likes, post.show_gray_trends));
+        Assert.Equal(52, Data.subs.SubsEngagement);
+        Assert.True(Data.trends.IsUsedTrendToday(TrendName.Beach));
+        Frames(30, () => Press(InputManager.inputs.UI.CancelClick));
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        var apps = Get<MobileButtonData[]>(Get<MelroTia.UI.UIMobileMenuPanel>(UIManager.get.currentScreen, "m_menuPanel"), "_buttons");
+        Frames(30, () => apps.Single(a => a.GameStateUI == "GameStateUIReactionsDeck").Button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
+        var deck = UIManager.get.currentScreen;
+        Frames(30, () => Get<List<UnityEngine.UI.Toggle>>(Get<MelroTia.UI.UICommonTopNavigation>(deck, "topNavigation"), "m_optionToggles")[1].isOn = true);
+        var boxes = deck.GetComponentsInChildren<UIAlbumTrend>().Where(b => b.trendData != null).ToList();
+        Assert.Equal(Data.db.TrendData.FillData(t => t.type == TrendType.Location).Count, boxes.Count);
+        var photos = boxes.Where(b => b.image.sprite != null).ToList(); // the trends photographed show the photo
+        Assert.Equal(new[] { TrendName.Port, TrendName.Beach }, photos.Select(b => b.trendData.trend).OrderBy(t => t != TrendName.Port));
+        Assert.All(photos, b => Assert.Equal("image_" + post.id, b.trendVariation.image_id));
+        Assert.Equal(0, Boot.Exceptions);
     }
 
     [Fact]
@@ -88,7 +141,7 @@ public class JobsTrendsTests : BootFixture
         Assert.Equal(56, subs.SubsEngagement);
         Assert.True(subs.RegisterAction(EngagementAction.StreamingNotDone, 2f)); // no daily limit
         Assert.Equal(46, subs.SubsEngagement);
-        Assert.False(subs.RegisterAction(EngagementAction.VideoPublish)); // no row: nothing changes
+        Assert.False(subs.RegisterAction(EngagementAction.VideoHighQuality)); // no row: nothing changes
         Assert.Equal(46, subs.SubsEngagement);
 
         // The day ends: actions were done, so only a comment on one of them arrives; the next day starts afresh.
@@ -103,6 +156,17 @@ public class JobsTrendsTests : BootFixture
         subs.ProcessEndDay();
         Assert.Equal(0, subs.SubsEngagement);
         Assert.NotNull(Data.db.USocialPostDB.GetData(p => p.text == "_subsengagement_comment_nodailyaction_1" && p.youtuber == YoutuberID.Random && p.param2 == Data.youtuber.name));
+
+        // A video goes online (a stream's clips, as the video workbench publishes them: no trends), with the clickbait a publish screen
+        // would pick: the subscribers take in both, and the night's comment on it names no trend.
+        Data.saveGame.subs_engagement = 50;
+        var video = new DB.Video { id_channel = Data.utubeChannel.id, state = VideoPublishState.Project, screenplay = "StreamIRL", clickbait_id = 3 };
+        Data.db.Video.Save(video, true);
+        video.UpdateVideoToUploading(0, new List<DB.VideoClip>(), 1f, true);
+        Assert.Equal(50 + Data.db.SubsEngagement.GetByID(EngagementAction.VideoPublish).value + Data.db.SubsEngagement.GetByID(EngagementAction.VideoClickbaitHard).value,
+            subs.SubsEngagement);
+        subs.ProcessEndDay();
+        Assert.NotNull(Data.db.USocialPostDB.GetData(p => p.text.StartsWith("_subsengagement_comment_video") && p.param3 == ""));
     }
 
     [Fact]
@@ -136,7 +200,7 @@ public class JobsTrendsTests : BootFixture
     }
 
     [Fact]
-    public void PostsArePublishedWithTheirTrendsAndThePlayersPhotoThroughTheEditor()
+    public void PostsArePublishedWithTheirTrendsAndLikes()
     {
         var published = new Listener();
         Data.PostPublishedEvent.AddListener(published);
@@ -152,29 +216,5 @@ public class JobsTrendsTests : BootFixture
         Assert.InRange(gigi.likes, followers > 0 ? (int)(followers * 0.2f) : 50, followers > 0 ? (int)(followers * 0.8f) : 500);
         Assert.Contains(Data.db.USocialTrend.FillByPost(gigi.id), t => t.trend == TrendName.Cats);
         Assert.Contains(NotificationManager.get.GetNotifications(NotificationQueueType.NotificationApp), n => n.extra_data == gigi.id.ToString());
-
-        // The player's photo, as the camera leaves it, is described and published in the editor.
-        var photo = new DB.USocialPostDB { youtuber = YoutuberID.you, content_type = USocialContent.Selfie, publish_date = TimeManager.get.Time.Value, viewed = true };
-        Data.db.USocialPostDB.Save(photo);
-        Data.db.TrendData.GetByTrend(TrendName.GalaxyDisco).SetPopularityProgress(3, 0f, 10f);
-        Data.db.TrendData.GetByTrend(TrendName.Cats).SetPopularityProgress(0, 0f, 10f);
-        Data.db.TrendData.GetByTrend(TrendName.Cats).GetVariation().increased_quality = 0;
-        foreach (var trend in new[] { TrendName.GalaxyDisco, TrendName.Cats })
-            Data.db.USocialTrend.Save(new DB.USocialTrend { post = photo.id, trend = trend }, true);
-        Resources.Load<GameStateUIUSocialEditor>("GameStates/GameStateUIUSocialEditor").Data.As<MelroTia.UI.UIUSocialData>().SelectedPost = photo;
-        Data.saveGame.subs_engagement = 50;
-        GameStateManager.get.ChangeGameState("GameStateUIUSocialEditor");
-        Frames(90); // the photo panel, then the description panel with its shortcuts
-        Assert.IsType<MelroTia.UI.UIUSocialEditor>(UIManager.get.currentScreen);
-        Press(InputManager.inputs.UI.TapClick);
-        Frames(2);
-
-        Assert.Equal("GameStateUIUSocial", GameStateManager.get.previousState.name); // back to the feed (whose screen the start does not hold)
-        Assert.Equal(2, published.Heard.Count);
-        Assert.Equal(5 + Data.utubeChannel.followers * 10 / 100 + 10, photo.likes); // the least, a share of the followers, a bonus for the party (cats are out)
-        Assert.False(photo.show_gray_trends);
-        Assert.Equal(52, Data.subs.SubsEngagement);
-        Assert.True(Data.trends.IsUsedTrendToday(TrendName.GalaxyDisco));
-        Assert.Equal("image_" + photo.id, Data.db.TrendData.GetByTrend(TrendName.GalaxyDisco).GetVariation().image_id);
     }
 }
