@@ -105,6 +105,7 @@ public static partial class BootAssets
         Streams();
         SocialEditor();
         Around();
+        Quests();
         Set(Resources.Load<GameStateIdle>("GameStates/GameStateIdle"), "animationIdleBreaks", new List<AnimationDefinition> { new AnimationDefinition { animator = new RuntimeAnimatorController { name = "IdleBreaks" }, animation = "IdleBreak" } });
         var controller = Prefab<NorsatixController>("NorsatixController");
         Set(controller, "managers", Managers());
@@ -138,6 +139,7 @@ public static partial class BootAssets
         var anchor = new GameObject("PlayerStart").AddComponent<WalkPoint>();
         anchor.defaultAnchor = true;
         new GameObject("Loader").AddComponent<Loader>();
+        QuestPlaces(config);
     }
 
     // The player prefab: the character on its root, the model (animator, customizer, hooks) as its first child.

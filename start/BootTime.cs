@@ -21,7 +21,7 @@ public static partial class BootAssets
     // The DataManager prefab's day settings: the hackers' final mission (looked at each night), the drone's day-light calendar.
     static void Days(DataManager m)
     {
-        Set(m.hackerEffects, "finalMission", Asset<MissionLogic>("MissionHackersLeagueFinal"));
+        Set(m.hackerEffects, "finalMission", Resources.Load<MissionLogic>("Missions/MissionHackersLeagueFinal"));
         m.drone.DayNightCalendar = dayLight;
     }
 

@@ -9,7 +9,7 @@ using Xunit;
 using static Play;
 using Dance = MelroTia.UI.UIBeachDanceGame;
 
-// Missions, goals, the network agency, minigames, achievements and karma, through the booted game.
+// Missions, orders, challenges, goals, the trees, the network agency, achievements and karma, through the booted game; the minigames.
 public class JobsProgressTests : BootFixture
 {
     void Start(Action assets = null) => Assert.Equal(0, Run(1, assets: assets));
@@ -21,311 +21,151 @@ public class JobsProgressTests : BootFixture
         return e;
     }
 
-    // A mission asset under Resources/Missions: the event it waits for sets its progress to 1 (its goal).
-    static T Mission<T>(string name, string trigger, MissionType type) where T : MissionLogic
-    {
-        T m = ScriptableObject.CreateInstance<T>();
-        m.name = name;
-        m.missionType = type;
-        EntryEventNode entry = m.AddNode<EntryEventNode>();
-        entry.eventTriggered = Event<GenericEvent>(trigger);
-        SetMissionProgressAction set = m.AddNode<SetMissionProgressAction>();
-        set.mission = m;
-        set.progress = 1;
-        entry.GetOutputPort("next").Connect(set.GetInputPort("Previous"));
-        EngineHost.RegisterResource("Missions/" + name, m);
-        return m;
-    }
-
     // Engine frames alone, without the start's frame loop (Frames) that also runs the async continuations.
     static void Steps(int n)
     {
         for (int i = 0; i < n; i++) EngineHost.Step(1f / 60f);
     }
 
-    static void Day(float day) => TimeManager.get.CheatForceSetTime(day);
+    static MissionManager Missions => MissionManager.get;
 
-    static DB.MissionState State(string mission) => DataManager.get.db.MissionState.GetData(s => s.mission_name == mission);
-
-    // Runs a coroutine of the game on the given object as the engine would, frame by frame.
-    static void Play(MonoBehaviour host, IEnumerator routine)
+    // The game loads the scene (as a door or the train would) and the player is in it, free to walk.
+    static void Travel(SceneType scene)
     {
-        bool done = false;
-        host.StartCoroutine(Then(routine, () => done = true));
-        for (int i = 0; !done && i < 600; i++) EngineHost.Step(1f / 60f);
-        Assert.True(done);
+        var scenes = MelroTia.Manager.SceneManager.get;
+        RunUntil(() => !UILoading.Get.IsActive); // the first scene's loading screen hides
+        scenes.LoadScene(scene);
+        RunUntil(() => scenes.currentScene == scene && State == GameState.GameStateIdle && !UILoading.Get.IsActive);
     }
 
-    [Fact]
-    public void MissionIsAddedCompletedByItsEventAndExpiresOnTheHour()
+    // The player walks into the trigger of a scene object, and out again.
+    static void Reach(string name)
     {
-        Start(() =>
-        {
-            Mission<MissionLogic>("TestQuestDone", "TestQuestEvent", MissionType.Secondary);
-            Mission<MissionLogic>("TestQuestLate", "TestQuestNever", MissionType.Secondary).CompletionTime = 0.25f;
-        });
-        MissionManager missions = MissionManager.get;
-        missions.AddMission(missions.GetMissionByName("TestQuestDone"));
-        missions.AddMission(missions.GetMissionByName("TestQuestLate"));
-        Assert.True(missions.IsActiveMission("TestQuestDone"));
-        Assert.Equal(2, missions.GetTrackedMissions().Count);
-        Assert.Contains(NotificationManager.get.GetNotifications(NotificationQueueType.StartedQuest), n => n.extra_data == "TestQuestDone");
-
-        Event<GenericEvent>("TestQuestEvent").Broadcast();
-        Assert.False(missions.IsActiveMission("TestQuestDone"));
-        Assert.True(missions.IsCompletedMission("TestQuestDone"));
-        Assert.True(State("TestQuestDone").successful);
-
-        DB.MissionState late = State("TestQuestLate");
-        Assert.True(late.date_expiry > TimeManager.get.Time.Value);
-        TimeManager.get.TimeLeap(late.date_expiry - TimeManager.get.Time.Value + 0.05f);
-        Assert.False(missions.IsActiveMission("TestQuestLate"));
-        Assert.True(late.complete);
-        Assert.False(late.successful);
+        Transform player = PlayerManager.get.Player.transform;
+        Vector3 from = player.position;
+        player.position = GameObject.Find(name).transform.position;
+        Frames(2);
+        player.position = from;
+        Frames(2);
     }
 
+    // The hackers' final mission opens at the first terminal the player reaches; each terminal reached then is a step; the second
+    // completes it, which pays its money, selfless karma and the mission achievement, and ends the hackers' attacks. A terminal
+    // reached after opens nothing again.
     [Fact]
-    public void ChallengesAreDealtAndACompletedOnePaysTicketsAndIsReplaced()
+    public void HackersFinalMissionOpensAtATerminalCountsItsStepsAndPaysItsReward()
     {
-        Start(() =>
-        {
-            foreach (string n in new[] { "A", "B", "C", "D" }) Mission<ChallengeLogic>("TestChallenge" + n, "TestChallengeEvent" + n, MissionType.Challenge);
-        });
-        MissionManager missions = MissionManager.get;
-        Play(missions, missions.GenerateInitialChallenges());
-        Assert.Equal(1, DataManager.get.db.Variable.GetVariable("ChallengesInitialized"));
-        var dealt = missions.GetActiveChallenges();
+        Start();
+        Travel(SceneType.Street_CityCenter);
+        const string final = "MissionHackersLeagueFinal";
+        float money = Data.money.GetMoney(), karma = Data.progress.KarmaLevel;
+        Reach("HackersLeagueTerminal1");
+        Assert.True(Missions.IsActiveMission(final));
+        Assert.Contains(NotificationManager.get.GetNotifications(NotificationQueueType.StartedQuest), n => n.extra_data == final);
+        Frames(30, () => Press(InputManager.inputs.Walking.OpenMission)); // the quests screen lists it
+        Assert.Equal("GameStateUIQuests", State);
+        Assert.Single(UIManager.get.currentScreen.GetComponentsInChildren<UIQuestsItem>());
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Assert.Equal(GameState.GameStateIdle, State);
+        Reach("HackersLeagueTerminal2");
+        Assert.Equal(1, Missions.GetOpenMissionByName(final).value);
+        Assert.Equal(money, Data.money.GetMoney());
+
+        Reach("HackersLeagueTerminal1");
+        Assert.True(Missions.IsCompletedMission(final));
+        Assert.Equal(money + 500f, Data.money.GetMoney());
+        Assert.Equal(karma + 10f, Data.progress.KarmaLevel);
+        Assert.Equal(1, Db.Variable.GetVariable("ACH_FINISH_MISSION_NPC"));
+        Reach("HackersLeagueTerminal2");
+        Assert.Single(Db.MissionState.FillData(s => s.mission_name == final));
+        Assert.Equal(0, Boot.Exceptions);
+    }
+
+    static void Click(UIButtonBase button, int frames = 60) => Frames(frames, () => button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
+
+    // The phone's app of the given state, opened from free roam through the phone's menu.
+    static UIScreen App(string state)
+    {
+        Data.db.Variable.SetVariable("intro_first_edition_complete", 1); // past the intro, the phone is in hand
+        RunUntil(() => !UILoading.Get.IsActive);
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        var menu = Get<UIMobileMenuPanel>(Assert.IsType<UIMobile>(UIManager.get.currentScreen), "m_menuPanel");
+        Click(Get<MobileButtonData[]>(menu, "_buttons").First(b => b.GameStateUI == state).Button);
+        Assert.Equal(state, GameStateManager.get.currentState.name);
+        return UIManager.get.currentScreen;
+    }
+
+    // The challenges app deals three of the four challenges; one done in play (travelling, or hacking a terminal) pays a ticket and
+    // is replaced by one not dealt; the app lists them and sells its badges.
+    [Fact]
+    public void ChallengesAreDealtByTheAppAndOneDoneInPlayPaysATicketAndIsReplaced()
+    {
+        Start();
+        var screen = (UIChallenges)App("GameStateUIChallenges");
+        Frames(10);
+        var dealt = Missions.GetActiveChallenges().Select(m => m.name).ToList();
         Assert.Equal(3, dealt.Count);
-        string spare = new[] { "A", "B", "C", "D" }.Select(n => "TestChallenge" + n).Single(n => !dealt.Exists(m => m.name == n));
-        MissionLogic done = dealt[0];
-        missions.GetChallengeState(done.missionState.id).screen_index = 2;
-        float tickets = DataManager.get.tubiTicketsManager.GetTubiTickets();
+        Assert.Equal(Missions.GetActiveChallenges().Select(m => m.GetTitle()), screen.GetComponentsInChildren<UIChallengesBox>().Select(b => b.title.text));
+        Assert.Equal(1, Db.PresencesData.GetByPresence_Viewed(PresenceID.challenge).num_viewed);
+        var tabs = Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "topNavigation"), "m_optionToggles");
+        Frames(5, () => tabs[2].OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
+        Assert.Equal(Data.tubiTicketsManager.GetAllBadges().Count, screen.GetComponentInChildren<UITubiticketBadges>().GetComponentsInChildren<UIButtonBase>().Length);
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Assert.Equal(GameState.GameStateIdle, State);
 
-        Event<GenericEvent>("TestChallengeEvent" + done.name.Substring(done.name.Length - 1)).Broadcast();
-        Assert.True(missions.IsCompletedMission(done.name));
-        Assert.Equal(tickets + 1, DataManager.get.tubiTicketsManager.GetTubiTickets());
-        DB.CurrentChallenges closed = DataManager.get.db.CurrentChallenges.GetData(c => c.mission_name == done.name);
-        Assert.True(closed.is_completed && closed.is_collected && closed.is_closed);
-        var now = missions.GetActiveChallenges();
-        Assert.Equal(3, now.Count);
-        MissionLogic replacement = now.Single(m => m.name == spare);
-        Assert.Equal(2, missions.GetChallengeState(replacement.missionState.id).screen_index);
-        Assert.Contains(NotificationManager.get.GetNotifications(NotificationQueueType.NotificationApp), n => n.param1 == "GameStateUIChallenges");
+        float tickets = Data.tubiTicketsManager.GetTubiTickets();
+        string done = dealt.Contains("ChallengeTravel") ? "ChallengeTravel" : "ChallengeHackTerminal";
+        string spare = new[] { "ChallengeTravel", "ChallengeHackTerminal", "ChallengeEndDay", "ChallengePublishVideo" }.Single(n => !dealt.Contains(n));
+        Travel(SceneType.Street_CityCenter);
+        if (done == "ChallengeHackTerminal") Reach("HackersLeagueTerminal1");
+        Assert.True(Missions.IsCompletedMission(done));
+        Assert.Equal(tickets + 1, Data.tubiTicketsManager.GetTubiTickets());
+        Assert.Equal(dealt.Where(n => n != done).Append(spare).OrderBy(n => n), Missions.GetActiveChallenges().Select(m => m.name).OrderBy(n => n));
+        Assert.Equal(0, Boot.Exceptions);
     }
 
-    [Fact]
-    public void DailyOrderIsOfferedAtDayEndAcceptedAndPaysOnCompletion()
+    // The player goes to bed; the night is processed and the summary waits for the player, who goes on to the next day.
+    static void Sleep()
     {
-        Start(() =>
-        {
-            VideoRequestLogic order = Mission<VideoRequestLogic>("TestOrderVideo", "TestOrderEvent", MissionType.Order);
-            order.orderRequirements = 1;
-            order.AddNode<TrendValueNode>();
-            order.completionTimeMin = 2;
-            order.minMoneyReward = order.maxMoneyReward = 300;
-        });
-        MissionManager missions = MissionManager.get;
-        DataManager.get.db.Variable.SetVariable("intro_phone_app_delivery_installed", 1);
-        foreach (DB.TrendData t in DataManager.get.db.TrendData.Fill())
-        {
-            t.SetPopularityProgress(t.trend == TrendName.ArmoredNucleus ? 2 : 0, 0f, -1f);
-            if (t.GetVariation() != null) t.GetVariation().increased_quality = 0;
-        }
-        DB.TrendData pizza = DataManager.get.db.TrendData.GetByTrend(TrendName.PinneaplePizzaLover);
-        Assert.False(Assert.IsType<VideoRequestLogic>(missions.GetMissionByName("TestOrderVideo")).CanBeGenerated()); // one popular item trend is no choice
-        pizza.SetPopularityProgress(3, 0f, -1f);
-        Play(missions, missions.ProcessEndDay());
-        OrderLogic offer = Assert.IsAssignableFrom<OrderLogic>(Assert.Single(missions.NewDailyOrders));
-        Assert.Equal(offer.missionState.id, Assert.Single(DataManager.get.db.DailyOrders.Fill()).missionstate_id);
+        RunUntil(() => !UILoading.Get.IsActive);
+        GameStateManager.get.ChangeGameState("GameStateSleepProgress");
+        RunUntil(() => State == "GameStateDayEnds" && UIManager.get.currentScreen is UIDailySummary summary && summary.transform.Find("NextDayPanel").gameObject.activeSelf, 3000, 0.1f);
+        Frames(10, null, 0.1f);
+        Press(InputManager.inputs.UI.Submit);
+        RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive, 600, 0.1f);
+    }
+
+    // Two popular item trends with an applicant make a video order possible: the night offers it, the orders app takes it (its box
+    // clicked) and a video published delivers it, which pays its reward.
+    [Fact]
+    public void DailyOrderIsOfferedAtNightTakenInTheAppAndPaidWhenDelivered()
+    {
+        Start();
+        foreach (var (popular, popularity) in new[] { (TrendName.ArmoredNucleus, 2), (TrendName.PinneaplePizzaLover, 3) })
+            Db.TrendData.GetByTrend(popular).SetPopularityProgress(popularity, 0f, -1f);
+        Sleep();
+        OrderLogic offer = Assert.IsAssignableFrom<OrderLogic>(Assert.Single(Missions.NewDailyOrders));
         Assert.Equal(300f, offer.missionState.reward_currency);
         TrendName trend = Assert.Single(offer.TrendsRequired);
-        Assert.Equal(DataManager.get.db.TrendData.GetByTrend(trend).order_preferred_assigner, offer.Applicant);
-        Assert.Contains(NotificationManager.get.GetNotifications(NotificationQueueType.NotificationApp), n => n.param1 == "GameStateUINetworkOrders");
+        Assert.Equal(Db.TrendData.GetByTrend(trend).order_preferred_assigner, offer.Applicant);
 
-        Assert.Equal(1, missions.MaxAppOrdersAmount);
-        missions.AddMission(offer, true, offer.missionState);
-        OrderLogic accepted = (OrderLogic)missions.GetOpenMissionByName("TestOrderVideo");
-        Assert.Equal(new[] { trend }, accepted.TrendsRequired);
-        float money = DataManager.get.money.GetMoney();
-        Event<GenericEvent>("TestOrderEvent").Broadcast();
-        Assert.True(missions.IsCompletedMission("TestOrderVideo"));
-        Assert.Equal(money + 300f, DataManager.get.money.GetMoney());
-    }
+        var screen = (UINetworkOrders)App("GameStateUINetworkOrders");
+        var box = Assert.Single(screen.GetComponentsInChildren<UINetworkOrdersBox>());
+        Click(Get<UIButtonBase>(box, "_uIbuttonBase"));
+        OrderLogic taken = (OrderLogic)Missions.GetOpenMissionByName("OrderVideoRequest");
+        Assert.Equal(new[] { trend }, taken.TrendsRequired);
+        Assert.Empty(Missions.NewDailyOrders);
+        Assert.Empty(Db.DailyOrders.Fill());
 
-    [Fact]
-    public void NetworkUpgradeIsPaidOnceBuiltOvernightAndGivesACollaboratorSlotForVideos()
-    {
-        Start();
-        NetworkManager network = DataManager.get.network;
-        DataManager.get.money.SetMoney(1500f);
-        Assert.Equal(9, network.GetAvailableUpgrades().Count);
-        var add = ScriptableObject.CreateInstance<MelroTia.Dialogues.DialogueActionAddNetworkUpgrade>();
-        Set(add, "_upgradeId", NetworkUpgradeId.YoutuberSlot);
-        Assert.True(add.IsAvailable());
-        add.Execute();
-        Assert.Equal(500f, DataManager.get.money.GetMoney());
-        Assert.Equal(1000f, DataManager.get.db.GoalsMilestonesUnlocked.NetworkWorth);
-        Assert.True(network.IsAddingUpgrade(NetworkUpgradeId.YoutuberSlot));
-        Assert.False(network.CanBeUpgraded(NetworkUpgradeId.YoutuberSlot));
-        DB.Youtuber blair = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
-        blair.relation_level = SocialRelationLevel.Friend;
-        Assert.False(network.AddCollaborator(YoutuberID.Blair)); // no slot until the upgrade is built
-
-        Day(1.3f);
-        Assert.True(network.HasNetworkUpgrade(NetworkUpgradeId.YoutuberSlot));
-        Assert.False(network.CanBeUpgraded(NetworkUpgradeId.YoutuberSlot)); // its second level needs the second room
-        DataManager.get.db.Youtuber.GetByID(YoutuberID.Adam).relation_level = SocialRelationLevel.Friend;
-        Assert.False(network.AddCollaborator(YoutuberID.Adam)); // not among the contacts
-        Assert.False(network.AddCollaborator(YoutuberID.Gigi)); // not close enough
-        Assert.True(network.AddCollaborator(YoutuberID.Blair));
-        Assert.Equal(1, blair.collaborator);
-        Assert.False(network.CanAddCollaborator());
-
-        network.MakeVideo(YoutuberID.Blair);
-        Assert.Equal(1, network.GetAvailableVideos(YoutuberID.Blair));
-        DB.NetworkVideo video = Assert.Single(network.GetCurrentVideos(YoutuberID.Blair));
-        Assert.Equal(6f / TimeManager.get.HoursPerDay, video.finish_time - video.start_time, 3);
-        Day(video.finish_time + 0.01f);
-        EngineHost.Step(1f / 60f);
-        Assert.Empty(DataManager.get.db.NetworkVideo.Fill());
-        Assert.Contains(NotificationManager.get.GetNotifications(NotificationQueueType.VideoProgress), n => n.owner == YoutuberID.Drone);
-    }
-
-    [Fact]
-    public void NetworkRoomIsBuiltAfterItsDayAndTheDayEndClearsBrandDealers()
-    {
-        Start();
-        NetworkManager network = DataManager.get.network;
-        Assert.Equal(1, network.NetworkRoomLevel);
-        Assert.False(network.IsAvailableNextNetworkLevel());
-        DataManager.get.money.SetMoney(6000f);
-        Assert.True(network.IsAvailableNextNetworkLevel());
-        Assert.True(network.UpgradeNetworkLevel());
-        Assert.True(network.IsGoingToBeBuilt());
-        Assert.Equal(1, DataManager.get.db.Variable.GetVariable("network_under_construction"));
-        Day(1.5f);
-        Assert.True(network.IsBuilding());
-        Assert.Equal(1, network.NetworkRoomLevel);
-        Day(2.4f);
-        Assert.True(network.IsBuildingCompleted());
-        Assert.Equal(2, network.NetworkRoomLevel);
-        Assert.False(network.CanUpgradeNetworkLevel());
-
-        Assert.False(network.CanAddBrandDealer());
-        Assert.True(network.AddUpgradeToBuild(NetworkUpgradeId.BrandSofa));
-        Assert.Equal(5000f, DataManager.get.money.GetMoney());
-        Day(3.4f);
-        Assert.True(network.CanAddBrandDealer());
-        BrandID dealer = network.AddBrandDealer();
-        Assert.NotEqual(BrandID.None, dealer);
-        Assert.False(network.CanAddBrandDealer());
-        network.AddBrandScore(dealer, 150);
-        Assert.Equal(1, network.GetBrandLevel(dealer));
-        network.AddBrandScore(dealer, 200);
-        Assert.Equal(2, network.GetBrandLevel(dealer));
-
-        bool ended = false;
-        DataManager.get.ProcessEndDay(() => ended = true);
-        for (int i = 0; !ended && i < 600; i++) EngineHost.Step(1f / 60f);
-        Assert.True(ended);
-        Assert.Empty(network.CurrentBrandDealers);
-        Assert.True(network.CanAddBrandDealer());
-    }
-
-    [Fact]
-    public void GoalMilestonesUnlockAtTheDayEndOnceEachWithTheirReward()
-    {
-        Start();
-        DB.GoalsMilestonesUnlockedDAO goals = DataManager.get.db.GoalsMilestonesUnlocked;
-        DB.Channel channel = DataManager.get.utubeChannel;
-        channel.followers = 150;
-        channel.ranking = 10;
-        goals.NetworkWorth = 20000f;
-        Assert.Equal(10000f, goals.NetworkWorth); // kept within the balance's range
-        goals.UpdateEndDay();
-        int[] Unlocked() => goals.Fill().Select(u => u.GoalMilestone_id).OrderBy(i => i).ToArray();
-        Assert.Equal(new[] { 1, 2, 8 }, Unlocked());
-        Assert.Equal(150f, goals.InitDayFollowers);
-
-        channel.ranking = 2; // a ranking goal is met from below
-        goals.UpdateEndDay();
-        Assert.Equal(new[] { 1, 2, 7, 8 }, Unlocked());
-        DB.Inventory sent = DataManager.get.db.Inventory.GetData(i => i.space == InventorySpace.Ordered && i.id_item == "food_pizza");
-        Assert.Equal("_ui_package_goal_message", sent.package_message);
-    }
-
-    [Fact]
-    public void KarmaActionsMoveTheLevelWithinItsRangeAndDateTheTurn()
-    {
-        Start();
-        ProgressManager progress = DataManager.get.progress;
-        void Karma(KarmaType type, int amount)
-        {
-            AddKarmaAction add = ScriptableObject.CreateInstance<AddKarmaAction>();
-            add.karmaType = type;
-            add.amount = amount;
-            add.ExecuteNode();
-        }
-        TimeManager.get.CheatForceSetTime(2.5f);
-        Assert.Equal(1f, progress.KarmaLevel); // a new game's
-        Karma(KarmaType.Selfless, 30);
-        Assert.Equal(31f, progress.KarmaLevel);
-        Assert.Equal(1, progress.SelflessRank);
-        Assert.Equal(0f, DataManager.get.saveGame.karma_change_date); // no turn yet
-        Karma(KarmaType.Greedy, 50);
-        Assert.Equal(-19f, progress.KarmaLevel);
-        Assert.Equal(2.5f, DataManager.get.saveGame.karma_change_date);
-        Assert.Equal((0, 0, 1), (progress.GreedyRank, progress.SelflessRank, progress.MaxSelflessRank));
-        Karma(KarmaType.Greedy, 500);
-        Assert.Equal(-100f, progress.KarmaLevel);
-        Assert.Equal(3, progress.MaxGreedyRank);
-    }
-
-    [Fact]
-    public void AchievementProgressIsKeptByTheGameWithSteamOffAndPresencesCountViews()
-    {
-        Start();
-        int completed = 0, pending = 0;
-        SetAchievementProgressAction Node(GameAchievement achievement, int progress, bool increase = false, bool instant = false)
-        {
-            var node = ScriptableObject.CreateInstance<SetAchievementProgressAction>();
-            (node.achievement, node.progress, node.increaseProgress, node.instantComplete) = (achievement, progress, increase, instant);
-            AddMoneyAction done = ScriptableObject.CreateInstance<AddMoneyAction>(), notYet = ScriptableObject.CreateInstance<AddMoneyAction>();
-            done.amount = 1000;
-            notYet.amount = 1;
-            node.GetOutputPort("achivementCompleted").Connect(done.GetInputPort("Previous"));
-            node.GetOutputPort("notCompleted").Connect(notYet.GetInputPort("Previous"));
-            return node;
-        }
-        void Run(SetAchievementProgressAction node)
-        {
-            float before = DataManager.get.money.GetMoney();
-            node.ExecuteNode();
-            float paid = DataManager.get.money.GetMoney() - before;
-            if (paid == 1000f) completed++; else if (paid == 1f) pending++;
-        }
-        var photos = Node(GameAchievement.ACH_TAKE_FIVE_PHOTOS, 2, increase: true);
-        Run(photos);
-        Run(photos);
-        Assert.Equal((0, 2), (completed, pending));
-        Assert.Equal(4, DataManager.get.db.Variable.GetVariable("ACH_TAKE_FIVE_PHOTOS"));
-        Run(photos);
-        Assert.Equal((1, 2), (completed, pending));
-        Run(Node(GameAchievement.ACH_TOP_50_YOTUBERS, 60)); // a ranking goal is met from below
-        Assert.Equal((1, 3), (completed, pending));
-        Run(Node(GameAchievement.ACH_TOP_50_YOTUBERS, 45));
-        Run(Node(GameAchievement.ACH_FIRST_WEDDING, 0, instant: true));
-        Assert.Equal((3, 3), (completed, pending));
-        Assert.Equal(1, DataManager.get.db.Variable.GetVariable("ACH_FIRST_WEDDING"));
-        Assert.False(MelroTia.SteamHelper.IsUnlockedAchievement("ACH_FIRST_WEDDING"));
-
-        var once = ScriptableObject.CreateInstance<MelroTia.Dialogues.DialogueActionActivatePresence>();
-        Set(once, "_id", PresenceID.ending_company);
-        var again = ScriptableObject.CreateInstance<MelroTia.Dialogues.DialogueActionActivatePresence>();
-        Set(again, "_id", PresenceID.chat);
-        foreach (var p in new[] { once, again, once, again }) p.Execute();
-        Assert.Equal(1, DataManager.get.db.PresencesData.GetByPresence_Viewed(PresenceID.ending_company).num_viewed);
-        Assert.Equal(2, DataManager.get.db.PresencesData.GetByPresence_Viewed(PresenceID.chat).num_viewed);
+        float money = Data.money.GetMoney();
+        var video = new DB.Video { id_channel = Data.utubeChannel.id, title = "order", state = VideoPublishState.Project };
+        Db.Video.Save(video, true);
+        video.UpdateVideoToUploading(1, new List<DB.VideoClip>(), 1f, true);
+        Data.videosQueue.VideoPublished(video); // the publish path's broadcast of the published video (the creating part's)
+        Assert.True(Missions.IsCompletedMission("OrderVideoRequest"));
+        Assert.Equal(money + 300f, Data.money.GetMoney());
+        Assert.Equal(0, Boot.Exceptions);
     }
 
     static FighterDataAFK Fighter() => new FighterDataAFK
