@@ -147,13 +147,14 @@ public class UIDailySummaryGoal : MonoBehaviour
                         });
 
                         onGoalUnlocked?.Invoke(goal);
+                        goalsUnlock.UnlockMilestone(goal);
                     }
                     else
                     {
-                        ShowNext();
+                        goalsUnlock.UnlockMilestone(goal);
                         onGoalUnlocked?.Invoke(goal);
+                        ShowNext();
                     }
-                    goalsUnlock.UnlockMilestone(goal);
                 }
                 else
                 {

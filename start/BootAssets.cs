@@ -52,6 +52,7 @@ public static partial class BootAssets
             Trends(m.trends);
             Streaming(m);
             Network(m.network);
+            Trees(m);
         }),
         Manager<SceneManager>(),
         Manager<TimeManager>(m => m.DayNightCalendar = dayLight),

@@ -1,4 +1,4 @@
-// The network agency as the DataManager prefab holds it (who may join it as a collaborator), and the minigames' screens and dishes.
+// The network agency as the DataManager prefab holds it (who may join it as a collaborator, what is said on a badge given), and the minigames' screens and dishes.
 using System.Linq;
 using MelroTia.UI;
 using UnityEngine;
@@ -6,7 +6,12 @@ using UnityEngine.UI;
 
 public static partial class BootAssets
 {
-    static void Network(NetworkManager m) => Set(m, "_minLevelToBeCollaborator", SocialRelationLevel.Friend);
+    static void Network(NetworkManager m)
+    {
+        Set(m, "_minLevelToBeCollaborator", SocialRelationLevel.Friend);
+        (m.DialogueAddCollaborator, m.DialogueRejectCollaborator, m.DialogueDismissCollaborator, m.DialogueNeverBeCollaborator) =
+            (Dialogue("AddCollaborator"), Dialogue("RejectCollaborator"), Dialogue("DismissCollaborator"), Dialogue("NeverBeCollaborator"));
+    }
 
     // The gym's state shows the exercise screen (a bar the player fills by tapping, with its tooltip over the player); the kitchen's, the
     // cooking screen and the dish it makes of ingredients no recipe fits; the graffiti wall's, its sprays' colours and its colour picker;

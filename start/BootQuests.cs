@@ -18,7 +18,112 @@ public static partial class BootAssets
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIQuests").LaunchScreen = QuestsScreen();
         PhoneApp("GameStateUIChallenges", ChallengesScreen(), "_ui_mobile_app_challenges");
         PhoneApp("GameStateUINetworkOrders", OrdersScreen(), "_ui_mobile_app_delivery");
+        SkillTrees();
+        PhoneApp("GameStateUISkills", SkillsScreen(), "_ui_mobile_app_skills");
+        NetworkScreens();
         Presences();
+    }
+
+    // The network agency's terminals' screens: its upgrades (a box each, made from its prefab), its creators' videos, the cosmetics sold
+    // for tickets.
+    static void NetworkScreens()
+    {
+        var upgrades = Screen<UINetworkUpgrades>();
+        ShortcutButtons(Get<UICommonShortcuts>(upgrades, "_shortcuts"));
+        Get<UINetworkUpgradesBox>(upgrades, "_prefabBox").gameObject.AddComponent<UnityEngine.UI.Image>();
+        Set(upgrades, "_anchorBox", Child<RectTransform>(upgrades, "Boxes"));
+        var creators = Screen<UINetworkCreators>();
+        ShortcutButtons(Get<UICommonShortcuts>(creators, "_shortcuts"));
+        var tickets = Screen<UINetworkTubiticketsTerminal>();
+        ShortcutButtons(tickets.shortcuts);
+        Child<TMPro.TextMeshProUGUI>(Get<UIButtonBase>(Get<UITubiTicketsCosmetics>(tickets, "cosmeticsScreen"), "_prefabButton"), "Label");
+        foreach (var (state, screen) in new (string, UIScreen)[] { (NetworkTerminals[0], upgrades), (NetworkTerminals[1], creators), (NetworkTerminals[2], tickets) })
+            State<GameStateUIGeneric>(state, s => { UI(s, null); (s.LaunchScreen, s.IsFullScreenUI) = (screen, true); });
+    }
+
+    static readonly string[] NetworkTerminals = { "GameStateUINetworkUpgrades", "GameStateUINetworkCreators", "GameStateUINetworkTubiticketsTerminal" };
+
+    // The DataManager prefab's trees.
+    static void Trees(DataManager m)
+    {
+        Set(m.ScreenplayTrees, "screenplayTrees", new[] { screenplayTree });
+        Set(m.WorkbenchTrees, "workbenchTrees", new[] { workbenchTree });
+    }
+
+    static UnlockableTrees.ScreenplayTreeData screenplayTree;
+    static UnlockableTrees.WorkbenchTreeData workbenchTree;
+
+    // The skills' trees: the screenplays' (one node: the unboxing screenplay, learnt for 3 points, then its bonus level for 2) and the
+    // workbenches' (the gaming workbench for 1 point, then its first tier for 1 more); both tell the skills screen when a node is bought.
+    static void SkillTrees()
+    {
+        var changed = Asset<GenericEvent>(EventName("onTreeNodeChanged", typeof(GenericEvent)));
+        var unboxing = Asset<Screenplay>("Unboxing");
+        (unboxing.discoveryType, unboxing.channelType, unboxing.screenplayName) = (ScreenplayDiscoveryType.NeedsLearning, ChannelType.utube, new LocaleKey { key = "_screenplay_unboxing" });
+        EngineHost.RegisterResource("Screenplays/" + unboxing.name, unboxing);
+        var bonus = Asset<UnlockableTrees.ScreenplayEffectData>("UnboxingBonus");
+        JsonUtility.FromJsonOverwrite("""{"talentPointsCost": 2, "title": {"key": "_skills_unboxing_bonus"}, "description": {"key": "_skills_unboxing_bonus_description"}}""", bonus);
+        var node = Asset<UnlockableTrees.ScreenplayNodeData>("UnboxingNode");
+        JsonUtility.FromJsonOverwrite("""{"talentPointsCost": 3, "title": {"key": "_skills_unboxing"}, "description": {"key": "_skills_unboxing_description"}}""", node);
+        Set(node, "screenplayUnlock", unboxing);
+        Set(node, "bonusEffectsPerLvl", new UnlockableTrees.BaseUnlockEffectData[] { bonus });
+        screenplayTree = Asset<UnlockableTrees.ScreenplayTreeData>("ScreenplayTree");
+        Set(screenplayTree, "rootNodes", new UnlockableTrees.NodeData[] { node });
+        Set(screenplayTree, "onNodesChange", changed);
+
+        var tier = Asset<UnlockableTrees.WorkbenchNodeData>("GamingWorkbenchTier");
+        JsonUtility.FromJsonOverwrite("""{"talentPointsCost": 1, "title": {"key": "_skills_gaming_tier"}, "description": {"key": "_skills_gaming_tier_description"}}""", tier);
+        workbenchTree = Asset<UnlockableTrees.WorkbenchTreeData>("WorkbenchTreeGaming");
+        JsonUtility.FromJsonOverwrite("""{"workbenchID": {"val": "workbench_gaming"}, "unlockCondition": {"talentPointsCost": 1}, "title": {"key": "_skills_gaming_workbench"}, "description": {"key": "_skills_gaming_workbench_description"}}""", workbenchTree);
+        Set(workbenchTree, "rootNodes", new UnlockableTrees.NodeData[] { tier });
+        Set(workbenchTree, "onNodesChange", changed);
+    }
+
+    // The skills app: a tab per tree (screenplays, workbenches), each a panel of its nodes' buttons beside the selected node's details;
+    // the intro's first lesson points at the workbench.
+    static UISkills SkillsScreen()
+    {
+        var screen = Screen<UISkills>();
+        Tabs(Get<UICommonTopNavigation>(screen, "topNavigation"), 2);
+        var shortcuts = Get<UICommonShortcuts>(screen, "shortcuts");
+        ShortcutButtons(shortcuts);
+        var selector = Get<UISkillsTreePanelSelector>(screen, "uISkillsTreePanelSelector");
+        var shared = new Dictionary<System.Type, Component> { [typeof(UICommonShortcuts)] = shortcuts };
+
+        var details = Parts(Child<UIScreenplayTreeNodePanel>(selector, "ScreenplayTree"), 2, shared);
+        Set(details, "nodeBonusPanels", new[] { Parts(Child<UIScreenplayNodeBonusPanel>(details, "Bonus"), 1) });
+        var node = (UnlockableTrees.ScreenplayNodeData)screenplayTree.FirstRootNode();
+        var button = Parts(Child<UITreeNodeVerticalBttn>(details, node.name), 1);
+        Set(button, "nodeData", node);
+        Set(button, "effectsNodes", new[] { Parts(Child<UIUnlockablePanel>(button, "BonusLevel"), 1) });
+        var screenplays = TreePanel(details, screenplayTree, button);
+
+        var workbench = Parts(Child<UIWorkbenchTreeNodePanel>(selector, "WorkbenchTree"), 1, shared);
+        Set(workbench, "icons", new[] { Child<UnityEngine.UI.Image>(workbench, "Icon") });
+        Set(workbench, "unlockTypePanels", System.Enum.GetValues<UIWorkbenchTreeNodePanel.WorkbencUnlockType>().Select(t => new UIWorkbenchTreeNodePanel.WorkbenchUnlockTypeData
+            { unlockType = t, horizontalBonusPanel = Parts(Child<UIHorizontalBonusPanel>(workbench, t.ToString()), 0) }).ToList());
+        var root = Parts(Child<UITreeNodeHorizontalRootBttn>(workbench, workbenchTree.name), 1);
+        Set(root, "treeData", workbenchTree);
+        var tier = Parts(Child<UITreeNodeHorizontalTierBttn>(workbench, workbenchTree.FirstRootNode().name), 1);
+        Set(tier, "nodeData", workbenchTree.FirstRootNode());
+        var workbenches = TreePanel(workbench, workbenchTree, root, tier);
+
+        Set(selector, "panels", new[] { screenplays, workbenches });
+        Set(selector, "onTreeNodeChanged", Get<GenericEvent>(screenplayTree, "onNodesChange"));
+        screen.focusTutorialGO = root.gameObject;
+        Set(screen, "tutorialToggleIndex", 1);
+        return screen;
+    }
+
+    // A tree's panel of node buttons (the first one focused first), inside the details panel its selected node shows in.
+    static UITreePanel TreePanel(UITreeNodePanel details, UnlockableTrees.TreeData tree, params UITreeNodeBttn[] buttons)
+    {
+        var panel = Child<UITreePanel>(details, "Nodes");
+        foreach (var b in buttons) b.transform.SetParent(panel.transform, false);
+        Set(panel, "treeNodeBttns", buttons);
+        Set(panel, "initBttnFocus", buttons[0]);
+        Set(panel, "treeData", new[] { tree });
+        return panel;
     }
 
     // The states the platform's presence list names: the video editor, the stores, the dialogues and the challenges app.
@@ -190,9 +295,20 @@ public static partial class BootAssets
 
     static void LinkPorts(Node from, string output, Node to, string input) => from.GetOutputPort(output).Connect(to.GetInputPort(input));
 
-    // The scenes' progress objects: the hackers' terminals in the city centre, which the player reaches.
+    // The scenes' progress objects: the network agency's terminals, each opening its screen when the player reaches it; the hackers'
+    // terminals in the city centre.
     static void QuestPlaces(SceneConfig config)
     {
+        if (config.sceneType == SceneType.Shop_Network)
+            for (int i = 0; i < NetworkTerminals.Length; i++)
+            {
+                var terminal = new GameObject(NetworkTerminals[i].Replace("GameStateUI", ""));
+                terminal.SetActive(false);
+                terminal.transform.position = new Vector3(4f * i - 4f, 0f, 6f);
+                terminal.AddComponent<BoxCollider>().isTrigger = true;
+                Set(terminal.AddComponent<InteractiveGameState>(), "_nextState", NetworkTerminals[i]);
+                terminal.SetActive(true);
+            }
         if (config.sceneType != SceneType.Street_CityCenter) return;
         foreach (var (name, x) in new[] { ("HackersLeagueTerminal1", 10f), ("HackersLeagueTerminal2", -10f) })
         {

@@ -130,7 +130,7 @@ public class JobsProgressTests : BootFixture
     {
         RunUntil(() => !UILoading.Get.IsActive);
         GameStateManager.get.ChangeGameState("GameStateSleepProgress");
-        RunUntil(() => State == "GameStateDayEnds" && UIManager.get.currentScreen is UIDailySummary summary && summary.transform.Find("NextDayPanel").gameObject.activeSelf, 3000, 0.1f);
+        RunUntil(() => State == "GameStateDayEnds" && UIManager.get.currentScreen is UIDailySummary summary && summary.transform.Find("NextDayPanel")?.gameObject.activeSelf == true, 3000, 0.1f);
         Frames(10, null, 0.1f);
         Press(InputManager.inputs.UI.Submit);
         RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive, 600, 0.1f);
@@ -166,6 +166,150 @@ public class JobsProgressTests : BootFixture
         Assert.True(Missions.IsCompletedMission("OrderVideoRequest"));
         Assert.Equal(money + 300f, Data.money.GetMoney());
         Assert.Equal(0, Boot.Exceptions);
+    }
+
+    // Each night's summary animates the goals' bars and unlocks the goals met on the way: a new game's 10 followers meet only the
+    // first followers' goal; a channel grown to 25000 followers, first in the ranking, then meets those up to 10000 (not 100000)
+    // and the ranking's, whose reward is sent home.
+    [Fact]
+    public void OnlyTheGoalsMetAreUnlockedAtTheNightsEndWithTheirRewards()
+    {
+        Start();
+        int[] Unlocked() => Db.GoalsMilestonesUnlocked.Fill().Select(u => u.GoalMilestone_id).OrderBy(i => i).ToArray();
+        Sleep();
+        Assert.Equal(new[] { 1 }, Unlocked());
+        Data.utubeChannel.AddFollowers(25000 - Data.utubeChannel.followers);
+        Sleep();
+        Assert.Equal(new[] { 1, 2, 3, 4, 7 }, Unlocked());
+        DB.Inventory sent = Db.Inventory.GetData(i => i.space == InventorySpace.Ordered && i.id_item == "food_pizza");
+        Assert.Equal("_ui_package_goal_message", sent.package_message);
+    }
+
+    // The agency's upgrades terminal: the collaborator slot (1000) asked for with a new game's 500 is refused; once the hackers' mission
+    // has paid its 500 it is paid for, and it is built overnight.
+    [Fact]
+    public void NetworkUpgradeIsRefusedWithoutTheMoneyPaidWithItAndBuiltOvernight()
+    {
+        Start();
+        NetworkManager network = Data.network;
+        void AskForTheSlot()
+        {
+            Travel(SceneType.Shop_Network);
+            Reach("NetworkUpgrades");
+            Frames(30);
+            var screen = Assert.IsType<UINetworkUpgrades>(UIManager.get.currentScreen);
+            Assert.Equal(9, screen.GetComponentsInChildren<UINetworkUpgradesBox>().Length);
+            var slot = screen.GetComponentsInChildren<UINetworkUpgradesBox>().Single(b => b.Id == NetworkUpgradeId.YoutuberSlot);
+            Frames(5, () => slot.OnSelect(null));
+            Frames(5, () => Press(InputManager.inputs.UI.TapClick));
+            Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+            Assert.Equal(GameState.GameStateIdle, State);
+        }
+        Assert.Equal(500f, Data.money.GetMoney());
+        AskForTheSlot();
+        Assert.False(network.HasBeenUpgraded(NetworkUpgradeId.YoutuberSlot));
+        Assert.Equal(500f, Data.money.GetMoney());
+
+        Travel(SceneType.Street_CityCenter);
+        foreach (string terminal in new[] { "HackersLeagueTerminal1", "HackersLeagueTerminal2", "HackersLeagueTerminal1" }) Reach(terminal);
+        AskForTheSlot();
+        Assert.Equal(0f, Data.money.GetMoney());
+        Assert.True(network.IsAddingUpgrade(NetworkUpgradeId.YoutuberSlot));
+        Sleep();
+        Assert.True(network.HasNetworkUpgrade(NetworkUpgradeId.YoutuberSlot));
+        Assert.True(network.CanAddCollaborator());
+        Travel(SceneType.Shop_Network); // the agency's other terminals show their screens
+        foreach (var (terminal, screen) in new[] { ("NetworkCreators", typeof(UINetworkCreators)), ("NetworkTubiticketsTerminal", typeof(UINetworkTubiticketsTerminal)) })
+        {
+            Reach(terminal);
+            Frames(30);
+            Assert.IsType(screen, UIManager.get.currentScreen);
+            Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        }
+        Assert.Equal(0, Boot.Exceptions);
+    }
+
+    static void Day(float day) => TimeManager.get.CheatForceSetTime(day);
+
+    // The agency's second room is built the day after it is paid; brand dealers come with the brand sofa and leave at the night's end.
+    [Fact]
+    public void NetworkRoomIsBuiltAfterItsDayAndTheDayEndClearsBrandDealers()
+    {
+        Start();
+        NetworkManager network = DataManager.get.network;
+        Assert.Equal(1, network.NetworkRoomLevel);
+        Assert.False(network.IsAvailableNextNetworkLevel());
+        DataManager.get.money.SetMoney(6000f);
+        Assert.True(network.IsAvailableNextNetworkLevel());
+        Assert.True(network.UpgradeNetworkLevel());
+        Assert.True(network.IsGoingToBeBuilt());
+        Assert.Equal(1, DataManager.get.db.Variable.GetVariable("network_under_construction"));
+        Day(1.5f);
+        Assert.True(network.IsBuilding());
+        Assert.Equal(1, network.NetworkRoomLevel);
+        Day(2.4f);
+        Assert.True(network.IsBuildingCompleted());
+        Assert.Equal(2, network.NetworkRoomLevel);
+        Assert.False(network.CanUpgradeNetworkLevel());
+
+        Assert.False(network.CanAddBrandDealer());
+        Assert.True(network.AddUpgradeToBuild(NetworkUpgradeId.BrandSofa));
+        Assert.Equal(5000f, DataManager.get.money.GetMoney());
+        Day(3.4f);
+        Assert.True(network.CanAddBrandDealer());
+        BrandID dealer = network.AddBrandDealer();
+        Assert.NotEqual(BrandID.None, dealer);
+        Assert.False(network.CanAddBrandDealer());
+        network.AddBrandScore(dealer, 150);
+        Assert.Equal(1, network.GetBrandLevel(dealer));
+        network.AddBrandScore(dealer, 200);
+        Assert.Equal(2, network.GetBrandLevel(dealer));
+
+        bool ended = false;
+        DataManager.get.ProcessEndDay(() => ended = true);
+        for (int i = 0; !ended && i < 600; i++) EngineHost.Step(1f / 60f);
+        Assert.True(ended);
+        Assert.Empty(network.CurrentBrandDealers);
+        Assert.True(network.CanAddBrandDealer());
+    }
+
+    // Karma stays within its range; a turn from one side to the other is dated; ranks follow the level and the highest is kept.
+    [Fact]
+    public void KarmaMovesWithinItsRangeRanksAndDatesATurn()
+    {
+        Start();
+        ProgressManager progress = Data.progress;
+        Day(2.5f);
+        Assert.Equal(1f, progress.KarmaLevel); // a new game's
+        progress.AddKarmaSelfless(30);
+        Assert.Equal((31f, 1), (progress.KarmaLevel, progress.SelflessRank));
+        Assert.Equal(0f, Data.saveGame.karma_change_date); // no turn yet
+        progress.AddKarmaGreedy(50);
+        Assert.Equal((-19f, 2.5f), (progress.KarmaLevel, Data.saveGame.karma_change_date));
+        Assert.Equal((0, 0, 1), (progress.GreedyRank, progress.SelflessRank, progress.MaxSelflessRank));
+        progress.AddKarmaGreedy(500);
+        Assert.Equal((-100f, 3), (progress.KarmaLevel, progress.MaxGreedyRank));
+    }
+
+    // With the platform off the game keeps achievements' progress: added up, or set (a ranking's met from below), or completed at once;
+    // a presence that is not repeatable counts its first view only.
+    [Fact]
+    public void AchievementProgressIsKeptByTheGameWithThePlatformOffAndPresencesCountViews()
+    {
+        Start();
+        var achievements = AchievementsManagerBase<AchievementManagerStandalone>.Get;
+        Assert.False(achievements.UpdateAchievementProgress(GameAchievement.ACH_TAKE_FIVE_PHOTOS, 2));
+        Assert.False(achievements.UpdateAchievementProgress(GameAchievement.ACH_TAKE_FIVE_PHOTOS, 2));
+        Assert.Equal(4, Db.Variable.GetVariable("ACH_TAKE_FIVE_PHOTOS"));
+        Assert.True(achievements.UpdateAchievementProgress(GameAchievement.ACH_TAKE_FIVE_PHOTOS, 2));
+        Assert.False(achievements.SetAchievementProgress(GameAchievement.ACH_TOP_50_YOTUBERS, 60));
+        Assert.True(achievements.SetAchievementProgress(GameAchievement.ACH_TOP_50_YOTUBERS, 45));
+        Assert.False(MelroTia.SteamHelper.IsUnlockedAchievement("ACH_TOP_50_YOTUBERS"));
+
+        foreach (var p in new[] { PresenceID.ending_company, PresenceID.chat, PresenceID.ending_company, PresenceID.chat })
+            PresenceManagerBase<PresenceManagerStandalone>.Get.ActivatePresence(p);
+        Assert.Equal(1, Db.PresencesData.GetByPresence_Viewed(PresenceID.ending_company).num_viewed);
+        Assert.Equal(2, Db.PresencesData.GetByPresence_Viewed(PresenceID.chat).num_viewed);
     }
 
     static FighterDataAFK Fighter() => new FighterDataAFK

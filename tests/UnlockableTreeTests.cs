@@ -1,55 +1,81 @@
-using System;
-using UnityEngine;
-using UnlockableTrees;
+using System.Linq;
+using MelroTia.UI;
+using UnityEngine.EventSystems;
 using Xunit;
 using static Play;
 
-public class UnlockableTreeTests : IDisposable
+// The skills app's trees as the start holds them: their nodes bought with talent points through the app's buttons.
+public class UnlockableTreeTests : BootFixture
 {
-    readonly DataManager data = LoadedGame.Start();
+    public UnlockableTreeTests() => Assert.Equal(0, Run(1));
 
-    public void Dispose() => LoadedGame.Stop();
+    static void Click(UIButtonBase button) => Frames(60, () => button.OnPointerClick(new PointerEventData(null)));
 
-    [Fact]
-    public void ScreenplayNodeIsBoughtWithTalentPointsAndRefusedWhenShort()
+    // The skills app, opened from the phone's menu.
+    static UISkills Skills()
     {
-        Screenplay screenplay = ScriptableObject.CreateInstance<Screenplay>();
-        screenplay.name = "TestTreeScreenplay";
-        screenplay.discoveryType = ScreenplayDiscoveryType.NeedsLearning;
-        ScreenplayEffectData level = ScriptableObject.CreateInstance<ScreenplayEffectData>();
-        Set(level, "talentPointsCost", 2);
-        ScreenplayNodeData node = ScriptableObject.CreateInstance<ScreenplayNodeData>();
-        Set(node, "screenplayUnlock", screenplay);
-        Set(node, "talentPointsCost", 3);
-        Set(node, "bonusEffectsPerLvl", new BaseUnlockEffectData[] { level });
-        ScreenplayTreeData tree = ScriptableObject.CreateInstance<ScreenplayTreeData>();
-        Set(tree, "rootNodes", new NodeData[] { node });
-        Set(tree, "onNodesChange", ScriptableObject.CreateInstance<GenericEvent>());
-        tree.Init();
-        TalentPointsDataManager points = data.talentPoints;
+        Data.db.Variable.SetVariable("intro_first_edition_complete", 1); // past the intro, the phone is in hand
+        RunUntil(() => !UILoading.Get.IsActive);
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        var menu = Get<UIMobileMenuPanel>(Assert.IsType<UIMobile>(UIManager.get.currentScreen), "m_menuPanel");
+        Click(Get<MobileButtonData[]>(menu, "_buttons").First(b => b.GameStateUI == "GameStateUISkills").Button);
+        return Assert.IsType<UISkills>(UIManager.get.currentScreen);
+    }
 
-        points.SetTalentPoints(2);
-        Assert.True(node.CanPurchase);
-        Assert.Equal(ResultCanBuySmth.NoTalenPoints, node.CanAffortNextPurchase());
-        node.Purchase();
-        Assert.False(node.IsUnlocked);
-        Assert.Equal(2f, points.GetTalentPoints());
-        Assert.False(data.db.ScreenplayDiscovery.IsDiscovered(screenplay.name));
+    // A node's button clicked: bought once the confirmation is answered yes, or refused with an error for want of points.
+    static bool Buy(UITreeNodeBttn node)
+    {
+        int errors = NotificationManager.get.GetNotifications(NotificationQueueType.GameError).Count;
+        Click(Get<UIButtonBase>(node, "bttn"));
+        if (NotificationManager.get.GetNotifications(NotificationQueueType.GameError).Count > errors) return false;
+        Frames(30, () => Yes(Assert.IsType<UIAlertPopup>(UIManager.get.popups.GetPopup(PopupType.UIConfirm))));
+        return true;
+    }
 
-        points.SetTalentPoints(4);
-        Assert.Equal(ResultCanBuySmth.CanBuyIt, node.CanAffortNextPurchase());
-        node.Purchase();
-        Assert.True(node.IsUnlocked);
+    // The unboxing screenplay's node costs 3 points: refused with 2, learnt with 4 (the screenplay discovered), then its bonus level
+    // costs 2; after it nothing is left to buy.
+    [Fact]
+    public void ScreenplayNodeIsLearntWithTalentPointsAndRefusedWhenShort()
+    {
+        var node = Skills().GetComponentInChildren<UITreeNodeVerticalBttn>();
+        var data = (UnlockableTrees.ScreenplayNodeData)node.GetData();
+        var points = Data.talentPoints;
+        points.AddTalentPoints(2); // points published videos give (the publishing part's)
+        Assert.False(Buy(node));
+        Assert.False(data.IsUnlocked);
+        Assert.Null(Db.ScreenplayDiscovery.GetByID("Unboxing"));
+
+        points.AddTalentPoints(2);
+        Assert.True(Buy(node));
+        Assert.True(data.IsUnlocked);
+        Assert.NotNull(Db.ScreenplayDiscovery.GetByID("Unboxing"));
         Assert.Equal(1f, points.GetTalentPoints());
-        Assert.True(data.db.ScreenplayDiscovery.IsDiscovered(screenplay.name));
-
-        // Then its bonus level, which costs 2.
-        Assert.True(node.CanPurchase);
-        Assert.Equal(ResultCanBuySmth.NoTalenPoints, node.CanAffortNextPurchase());
+        Assert.False(Buy(node));
         points.AddTalentPoints(1);
-        node.Purchase();
-        Assert.Equal(0f, points.GetTalentPoints());
-        Assert.Equal(2, node.CurrentLvl);
-        Assert.False(node.CanPurchase);
+        Assert.True(Buy(node));
+        Assert.Equal((0f, 2), (points.GetTalentPoints(), data.CurrentLvl));
+        Assert.False(node.IsAnyPurchaseLeft());
+    }
+
+    // The gaming workbench costs a point a new game lacks; the intro's lesson on the app gives it, and the workbench is bought.
+    [Fact]
+    public void WorkbenchIsBoughtWithThePointTheIntroGivesAndRefusedBefore()
+    {
+        var screen = Skills();
+        var tabs = Get<System.Collections.Generic.List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "topNavigation"), "m_optionToggles");
+        Frames(5, () => tabs[1].OnPointerClick(new PointerEventData(null)));
+        var workbench = screen.GetComponentInChildren<UITreeNodeHorizontalRootBttn>();
+        var tree = (UnlockableTrees.WorkbenchTreeData)workbench.GetData();
+        Assert.False(Buy(workbench));
+        Assert.False(tree.IsBought);
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+
+        Db.Variable.SetVariable("intro_block_skills_app", 1); // the intro's lesson on the skills app
+        screen = Skills();
+        Assert.Equal(1f, Data.talentPoints.GetTalentPoints());
+        Assert.True(Buy(screen.GetComponentInChildren<UITreeNodeHorizontalRootBttn>()));
+        Assert.True(tree.IsBought);
+        Assert.Equal(0f, Data.talentPoints.GetTalentPoints());
     }
 }

@@ -431,9 +431,9 @@ namespace DB
 			return true;
 		}
 
-		void SpendMoneyInUpgrade(NetworkUpgradeId id)
+		bool SpendMoneyInUpgrade(NetworkUpgradeId id)
 		{
-			ManagerSingleton<DataManager>.get.money.SpendMoney(ManagerSingleton<DataManager>.get.network.RequiredNetworkUpgradeMoney(id));
+			return ManagerSingleton<DataManager>.get.money.SpendMoney(ManagerSingleton<DataManager>.get.network.RequiredNetworkUpgradeMoney(id));
 		}
 
 		public bool IsGoingToBeBuilt(NetworkUpgradeId id)
@@ -461,7 +461,8 @@ namespace DB
 			if(CanBeUpgraded(id) == false)
 				return false;
 
-			SpendMoneyInUpgrade(id);
+			if (!SpendMoneyInUpgrade(id))
+				return false;
 
 			int nextLevel = GetMaxUpgradeLevel(id) + 1;
 			float currentTime = ManagerSingleton<TimeManager>.get.Time.Value;
