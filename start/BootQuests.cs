@@ -12,7 +12,7 @@ public static partial class BootAssets
     static void Quests()
     {
         var hacked = Asset<GenericEvent>("HackersLeagueTerminalHacked");
-        Terminal = HackersLeague(hacked);
+        hackersTerminal = HackersLeague(hacked);
         Challenges(hacked);
         VideoOrder();
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIQuests").LaunchScreen = QuestsScreen();
@@ -214,7 +214,7 @@ public static partial class BootAssets
 
     // The hackers' final mission (its end stops the hackers' attacks): each hacked terminal is a step; once two are hacked it pays
     // its reward, selfless karma and the mission achievement. The terminals' logic opens it the first time the player reaches one.
-    static VisualLogic Terminal;
+    static VisualLogic hackersTerminal;
 
     static VisualLogic HackersLeague(GenericEvent hacked)
     {
@@ -255,7 +255,7 @@ public static partial class BootAssets
             Step(Mission<ChallengeLogic>(name, MissionType.Challenge), step);
     }
 
-    // The daily order: a video about one popular trend, paid 300 once published, within two days of being taken.
+    // The daily order: a video about one popular trend, paid 300 once published within the time it gives.
     static void VideoOrder()
     {
         var order = Mission<VideoRequestLogic>("OrderVideoRequest", MissionType.Order);
@@ -316,7 +316,7 @@ public static partial class BootAssets
             terminal.SetActive(false);
             terminal.transform.position = new Vector3(x, 0f, 10f);
             terminal.AddComponent<BoxCollider>().isTrigger = true;
-            terminal.AddComponent<InteractiveLogicInteraction>().logic = Terminal;
+            terminal.AddComponent<InteractiveLogicInteraction>().logic = hackersTerminal;
             terminal.SetActive(true);
         }
     }

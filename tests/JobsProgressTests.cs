@@ -50,8 +50,8 @@ public class JobsProgressTests : BootFixture
     }
 
     // The hackers' final mission opens at the first terminal the player reaches; each terminal reached then is a step; the second
-    // completes it, which pays its money, selfless karma and the mission achievement, and ends the hackers' attacks. A terminal
-    // reached after opens nothing again.
+    // completes it, which pays its money, selfless karma and the mission achievement. A terminal reached after opens
+    // nothing again.
     [Fact]
     public void HackersFinalMissionOpensAtATerminalCountsItsStepsAndPaysItsReward()
     {

@@ -55,6 +55,7 @@ public class UnlockableTreeTests : BootFixture
         Assert.True(Buy(node));
         Assert.Equal((0f, 2), (points.GetTalentPoints(), data.CurrentLvl));
         Assert.False(node.IsAnyPurchaseLeft());
+        Assert.Equal(0, Boot.Exceptions);
     }
 
     // The gaming workbench costs a point a new game lacks; the intro's lesson on the app gives it, and the workbench is bought.
@@ -77,5 +78,6 @@ public class UnlockableTreeTests : BootFixture
         Assert.True(Buy(screen.GetComponentInChildren<UITreeNodeHorizontalRootBttn>()));
         Assert.True(tree.IsBought);
         Assert.Equal(0f, Data.talentPoints.GetTalentPoints());
+        Assert.Equal(0, Boot.Exceptions);
     }
 }
