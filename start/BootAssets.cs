@@ -51,6 +51,7 @@ public static partial class BootAssets
             JsonUtility.FromJsonOverwrite("""{"energyExhaustValue": 20, "energyMax": 200, "energyBase": 100, "energyRecover": 2, "energyRecoverExhaust": 1}""", m.energy); // a new game's energy
             Relations(m.relations);
             Trends(m.trends);
+            Trees(m);
             Streaming(m);
             Network(m.network);
         }),
@@ -106,6 +107,7 @@ public static partial class BootAssets
         Streams();
         SocialEditor();
         Around();
+        Quests();
         Set(Resources.Load<GameStateIdle>("GameStates/GameStateIdle"), "animationIdleBreaks", new List<AnimationDefinition> { new AnimationDefinition { animator = new RuntimeAnimatorController { name = "IdleBreaks" }, animation = "IdleBreak" } });
         var controller = Prefab<NorsatixController>("NorsatixController");
         Set(controller, "managers", Managers());
@@ -142,6 +144,7 @@ public static partial class BootAssets
         WorldPlaces(config);
         HomePlaces(config);
         StreamPlaces(config);
+        QuestPlaces(config);
     }
 
     // The player prefab: the character on its root, the model (animator, customizer, hooks) as its first child.

@@ -60,11 +60,7 @@ static class Play
 
     // The player walks up to a scene object: the engine puts him there (the stand-in's animator has no root motion to walk by), and the
     // object's trigger meets him.
-    public static void Reach(string name, float dt = 1f / 60f)
-    {
-        SpawnerManager.get.Player.transform.position = GameObject.Find(name).transform.position;
-        Frames(2, dt: dt);
-    }
+    public static void Reach(string name, float dt = 1f / 60f) => Walk(GameObject.Find(name).transform.position, dt);
 
     // The night's end as the player sees it: the summary shows the next day's panel, with the new day saved, and waits for the player; on
     // Submit he wakes at home, once the loading screen is gone.
@@ -132,10 +128,10 @@ static class Play
     // The player walks up to a scene object (into its trigger), or away.
     public static void Reach(Component place) => Walk(place.transform.position);
 
-    public static void Walk(Vector3 to)
+    public static void Walk(Vector3 to, float dt = 1f / 60f)
     {
         PlayerManager.get.Player.transform.position = to;
-        Frames(3);
+        Frames(3, dt: dt);
     }
 }
 

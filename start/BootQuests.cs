@@ -1,0 +1,323 @@
+// Progress as the project's assets hold it: the missions under Missions/ (the hackers' final mission and the terminals that open it
+// and count its steps, a video order, the challenges), the quests, challenges and orders screens, the skills screen with its trees,
+// and the states whose presence the platform shows.
+using System.Collections.Generic;
+using System.Linq;
+using MelroTia.UI;
+using UnityEngine;
+using XNode;
+
+public static partial class BootAssets
+{
+    static void Quests()
+    {
+        var hacked = Asset<GenericEvent>("HackersLeagueTerminalHacked");
+        hackersTerminal = HackersLeague(hacked);
+        Challenges(hacked);
+        VideoOrder();
+        Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIQuests").LaunchScreen = QuestsScreen();
+        PhoneApp("GameStateUIChallenges", ChallengesScreen(), "_ui_mobile_app_challenges");
+        PhoneApp("GameStateUINetworkOrders", OrdersScreen(), "_ui_mobile_app_delivery");
+        SkillTrees();
+        PhoneApp("GameStateUISkills", SkillsScreen(), "_ui_mobile_app_skills");
+        NetworkScreens();
+        Presences();
+    }
+
+    // The network agency's terminals' screens: its upgrades (a box each, made from its prefab), its creators' videos, the cosmetics sold
+    // for tickets.
+    static void NetworkScreens()
+    {
+        var upgrades = Screen<UINetworkUpgrades>();
+        ShortcutButtons(Get<UICommonShortcuts>(upgrades, "_shortcuts"));
+        Get<UINetworkUpgradesBox>(upgrades, "_prefabBox").gameObject.AddComponent<UnityEngine.UI.Image>();
+        Set(upgrades, "_anchorBox", Child<RectTransform>(upgrades, "Boxes"));
+        var creators = Screen<UINetworkCreators>();
+        ShortcutButtons(Get<UICommonShortcuts>(creators, "_shortcuts"));
+        var tickets = Screen<UINetworkTubiticketsTerminal>();
+        ShortcutButtons(tickets.shortcuts);
+        Child<TMPro.TextMeshProUGUI>(Get<UIButtonBase>(Get<UITubiTicketsCosmetics>(tickets, "cosmeticsScreen"), "_prefabButton"), "Label");
+        foreach (var (state, screen) in new (string, UIScreen)[] { (NetworkTerminals[0], upgrades), (NetworkTerminals[1], creators), (NetworkTerminals[2], tickets) })
+            State<GameStateUIGeneric>(state, s => { UI(s, null); (s.LaunchScreen, s.IsFullScreenUI) = (screen, true); });
+    }
+
+    static readonly string[] NetworkTerminals = { "GameStateUINetworkUpgrades", "GameStateUINetworkCreators", "GameStateUINetworkTubiticketsTerminal" };
+
+    // The DataManager prefab's trees.
+    static void Trees(DataManager m)
+    {
+        Set(m.ScreenplayTrees, "screenplayTrees", new[] { screenplayTree });
+        Set(m.WorkbenchTrees, "workbenchTrees", new[] { workbenchTree });
+    }
+
+    static UnlockableTrees.ScreenplayTreeData screenplayTree;
+    static UnlockableTrees.WorkbenchTreeData workbenchTree;
+
+    // The skills' trees: the screenplays' (one node: the unboxing screenplay, learnt for 3 points, then its bonus level for 2) and the
+    // workbenches' (the gaming workbench for 1 point, then its first tier for 1 more); both tell the skills screen when a node is bought.
+    static void SkillTrees()
+    {
+        var changed = Asset<GenericEvent>(EventName("onTreeNodeChanged", typeof(GenericEvent)));
+        var unboxing = Asset<Screenplay>("Unboxing");
+        (unboxing.discoveryType, unboxing.channelType, unboxing.screenplayName) = (ScreenplayDiscoveryType.NeedsLearning, ChannelType.utube, new LocaleKey { key = "_screenplay_unboxing" });
+        EngineHost.RegisterResource("Screenplays/" + unboxing.name, unboxing);
+        var bonus = Asset<UnlockableTrees.ScreenplayEffectData>("UnboxingBonus");
+        JsonUtility.FromJsonOverwrite("""{"talentPointsCost": 2, "title": {"key": "_skills_unboxing_bonus"}, "description": {"key": "_skills_unboxing_bonus_description"}}""", bonus);
+        var node = Asset<UnlockableTrees.ScreenplayNodeData>("UnboxingNode");
+        JsonUtility.FromJsonOverwrite("""{"talentPointsCost": 3, "title": {"key": "_skills_unboxing"}, "description": {"key": "_skills_unboxing_description"}}""", node);
+        Set(node, "screenplayUnlock", unboxing);
+        Set(node, "bonusEffectsPerLvl", new UnlockableTrees.BaseUnlockEffectData[] { bonus });
+        screenplayTree = Asset<UnlockableTrees.ScreenplayTreeData>("ScreenplayTree");
+        Set(screenplayTree, "rootNodes", new UnlockableTrees.NodeData[] { node });
+        Set(screenplayTree, "onNodesChange", changed);
+
+        var tier = Asset<UnlockableTrees.WorkbenchNodeData>("GamingWorkbenchTier");
+        JsonUtility.FromJsonOverwrite("""{"talentPointsCost": 1, "title": {"key": "_skills_gaming_tier"}, "description": {"key": "_skills_gaming_tier_description"}}""", tier);
+        workbenchTree = Asset<UnlockableTrees.WorkbenchTreeData>("WorkbenchTreeGaming");
+        JsonUtility.FromJsonOverwrite("""{"workbenchID": {"val": "workbench_gaming"}, "unlockCondition": {"talentPointsCost": 1}, "title": {"key": "_skills_gaming_workbench"}, "description": {"key": "_skills_gaming_workbench_description"}}""", workbenchTree);
+        Set(workbenchTree, "rootNodes", new UnlockableTrees.NodeData[] { tier });
+        Set(workbenchTree, "onNodesChange", changed);
+    }
+
+    // The skills app: a tab per tree (screenplays, workbenches), each a panel of its nodes' buttons beside the selected node's details;
+    // the intro's first lesson points at the workbench.
+    static UISkills SkillsScreen()
+    {
+        var screen = Screen<UISkills>();
+        Tabs(Get<UICommonTopNavigation>(screen, "topNavigation"), 2);
+        var shortcuts = Get<UICommonShortcuts>(screen, "shortcuts");
+        ShortcutButtons(shortcuts);
+        var selector = Get<UISkillsTreePanelSelector>(screen, "uISkillsTreePanelSelector");
+        var shared = new Dictionary<System.Type, Component> { [typeof(UICommonShortcuts)] = shortcuts };
+
+        var details = Parts(Child<UIScreenplayTreeNodePanel>(selector, "ScreenplayTree"), 2, shared);
+        Set(details, "nodeBonusPanels", new[] { Parts(Child<UIScreenplayNodeBonusPanel>(details, "Bonus"), 1) });
+        var node = (UnlockableTrees.ScreenplayNodeData)screenplayTree.FirstRootNode();
+        var button = Parts(Child<UITreeNodeVerticalBttn>(details, node.name), 1);
+        Set(button, "nodeData", node);
+        Set(button, "effectsNodes", new[] { Parts(Child<UIUnlockablePanel>(button, "BonusLevel"), 1) });
+        var screenplays = TreePanel(details, screenplayTree, button);
+
+        var workbench = Parts(Child<UIWorkbenchTreeNodePanel>(selector, "WorkbenchTree"), 1, shared);
+        Set(workbench, "icons", new[] { Child<UnityEngine.UI.Image>(workbench, "Icon") });
+        Set(workbench, "unlockTypePanels", System.Enum.GetValues<UIWorkbenchTreeNodePanel.WorkbencUnlockType>().Select(t => new UIWorkbenchTreeNodePanel.WorkbenchUnlockTypeData
+            { unlockType = t, horizontalBonusPanel = Parts(Child<UIHorizontalBonusPanel>(workbench, t.ToString()), 0) }).ToList());
+        var root = Parts(Child<UITreeNodeHorizontalRootBttn>(workbench, workbenchTree.name), 1);
+        Set(root, "treeData", workbenchTree);
+        var tier = Parts(Child<UITreeNodeHorizontalTierBttn>(workbench, workbenchTree.FirstRootNode().name), 1);
+        Set(tier, "nodeData", workbenchTree.FirstRootNode());
+        var workbenches = TreePanel(workbench, workbenchTree, root, tier);
+
+        Set(selector, "panels", new[] { screenplays, workbenches });
+        Set(selector, "onTreeNodeChanged", Get<GenericEvent>(screenplayTree, "onNodesChange"));
+        screen.focusTutorialGO = root.gameObject;
+        Set(screen, "tutorialToggleIndex", 1);
+        return screen;
+    }
+
+    // A tree's panel of node buttons (the first one focused first), inside the details panel its selected node shows in.
+    static UITreePanel TreePanel(UITreeNodePanel details, UnlockableTrees.TreeData tree, params UITreeNodeBttn[] buttons)
+    {
+        var panel = Child<UITreePanel>(details, "Nodes");
+        foreach (var b in buttons) b.transform.SetParent(panel.transform, false);
+        Set(panel, "treeNodeBttns", buttons);
+        Set(panel, "initBttnFocus", buttons[0]);
+        Set(panel, "treeData", new[] { tree });
+        return panel;
+    }
+
+    // The states the platform's presence list names: the video editor, the stores, the dialogues and the challenges app.
+    static void Presences()
+    {
+        foreach (var (state, presence) in new[] { ("GameStateVideoEditor", PresenceID.TubiEditor), ("GameStateUIStore", PresenceID.shop),
+            ("GameStateUIDialogue", PresenceID.chat), ("GameStateUIChallenges", PresenceID.challenge) })
+        {
+            var s = Resources.Load<GameStateBase>("GameStates/" + state);
+            (s.activatePresence, s.presenceId) = (true, presence);
+        }
+    }
+
+    // The quests screen (opened from free roam or the HUD's quests): a tab per kind of mission, a box per mission (made from its
+    // box prefab) in progress or completed, the selected one's information.
+    static UIQuests QuestsScreen()
+    {
+        var screen = Screen<UIQuests>();
+        Tabs(Get<UICommonTopNavigation>(screen, "m_topNavigation"), 4);
+        ShortcutButtons(Get<UICommonShortcuts>(screen, "m_shortcuts"));
+        Object.DestroyImmediate(Get<UIQuestsItem>(screen, "m_questItem").gameObject, true);
+        var item = Prefab<UIQuestsItem>("QuestItem");
+        item.gameObject.AddComponent<RectTransform>();
+        item.gameObject.AddComponent<UISelectableAudio>();
+        Parts(item, 0);
+        Set(item, "_normalAnim", new RuntimeAnimatorController { name = "QuestNormal" });
+        Set(item, "_completedAnim", new RuntimeAnimatorController { name = "QuestCompleted" });
+        Set(screen, "m_questItem", item);
+        foreach (var sprites in new[] { "m_completedSprites", "m_activeSprites" }) Set(screen, sprites, new[] { new Sprite { name = sprites + "Back" }, new Sprite { name = sprites + "Selected" } });
+        Set(screen, "topNavig_newMission", Enumerable.Range(1, 4).Select(i => Child<RectTransform>(screen, "NewMission" + i).gameObject).ToArray());
+        return screen;
+    }
+
+    // The challenges app: the challenges dealt (a box each, made from its prefab), the cosmetics and the badges sold for tickets, a tab each.
+    static UIChallenges ChallengesScreen()
+    {
+        var screen = Screen<UIChallenges>();
+        Tabs(Get<UICommonTopNavigation>(screen, "topNavigation"), 3);
+        ShortcutButtons(Get<UICommonShortcuts>(screen, "shortcuts"));
+        Get<UIChallengesPanel>(screen, "challengesScreen").parentScreen = screen;
+        foreach (var shop in new MonoBehaviour[] { Get<UITubiticketBadges>(screen, "badgeScreen"), Get<UITubiTicketsCosmetics>(screen, "cosmeticsScreen") })
+            Child<TMPro.TextMeshProUGUI>(Get<UIButtonBase>(shop, "_prefabButton"), "Label");
+        return screen;
+    }
+
+    // The orders app: the day's orders offered and those taken, a box each (made from its prefab, its button taking the order), the
+    // selected one's trends and reward.
+    static UINetworkOrders OrdersScreen()
+    {
+        var screen = Screen<UINetworkOrders>();
+        ShortcutButtons(Get<UICommonShortcuts>(screen, "_shortcuts"));
+        var box = Get<UINetworkOrdersBox>(screen, "_prefabBox");
+        var button = Get<UIButtonBase>(box, "_uIbuttonBase");
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onEnter, box.OnSelect_keyboard);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, box.OnClick_keyboard);
+        return screen;
+    }
+
+    // A phone app: its state shows the screen, back to the phone on cancel; the phone's menu gets its button.
+    static void PhoneApp(string state, UIScreen screen, string name)
+    {
+        var s = Resources.Load<GameStateUIGeneric>("GameStates/" + state);
+        (s.LaunchScreen, s.PlayerStateOnCancel) = (screen, "back");
+        var mobile = (UIMobile)Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIMobile").LaunchScreen;
+        var menu = Get<UIMobileMenuPanel>(mobile, "m_menuPanel");
+        var button = Parts(Child<UIMobileButton>(menu, state), 1, new Dictionary<System.Type, Component> { [typeof(UIMobile)] = mobile });
+        Set(menu, "_buttons", Get<MobileButtonData[]>(menu, "_buttons").Append(new MobileButtonData { Button = button.bttn, UIMobileButton = button, GameStateUI = state, appName = new LocaleKey { key = name } }).ToArray());
+    }
+
+    // A top navigation's tabs: a toggle each, which selects its tab when clicked.
+    static void Tabs(UICommonTopNavigation navigation, int count) =>
+        Set(navigation, "m_optionToggles", Enumerable.Range(0, count).Select(i =>
+        {
+            var tab = Child<RectTransform>(navigation, "Tab" + i).gameObject;
+            var toggle = tab.AddComponent<UnityEngine.UI.Toggle>();
+            Parts(tab.AddComponent<UICommonToggle>(), 0);
+            return toggle;
+        }).ToList());
+
+    // A screen's shortcut bar: the button prefab it makes a shortcut of (its label and icon).
+    static void ShortcutButtons(UICommonShortcuts shortcuts)
+    {
+        var button = Prefab<UICommonShortcutsButton>("ShortcutButton");
+        Set(button, "_text", Child<TMPro.TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
+        Parts(button, 0);
+        Set(shortcuts, "buttonPrefab", Set(shortcuts, "buttonPrefab_keyboard", button));
+    }
+
+    // The hackers' final mission (its end stops the hackers' attacks): each hacked terminal is a step; once two are hacked it pays
+    // its reward, selfless karma and the mission achievement. The terminals' logic opens it the first time the player reaches one.
+    static VisualLogic hackersTerminal;
+
+    static VisualLogic HackersLeague(GenericEvent hacked)
+    {
+        var final = Mission<MissionLogic>("MissionHackersLeagueFinal", MissionType.Main, 2);
+        var done = final.AddNode<MissionCondition>();
+        done.mission = final;
+        LinkPorts(Step(final, hacked), "next", done, "Previous");
+        var money = final.AddNode<AddMoneyAction>();
+        money.amount = 500;
+        var karma = final.AddNode<AddKarmaAction>();
+        (karma.karmaType, karma.amount) = (KarmaType.Selfless, 10);
+        var achievement = final.AddNode<SetAchievementProgressAction>();
+        (achievement.achievement, achievement.progress, achievement.increaseProgress) = (GameAchievement.ACH_FINISH_MISSION_NPC, 1, true);
+        LinkPorts(done, "isComplete", money, "Previous");
+        LinkPorts(money, "next", karma, "Previous");
+        LinkPorts(karma, "next", achievement, "Previous");
+
+        var logic = Asset<VisualLogic>("HackersLeagueTerminal");
+        var reached = logic.AddNode<EntryInteractionNode>();
+        reached.interactionType = InteractionType.Enter;
+        var raise = logic.AddNode<RaiseEventAction>();
+        raise.gameEvent = hacked;
+        var state = logic.AddNode<MissionCondition>();
+        state.mission = final;
+        var open = logic.AddNode<CreateMissionAction>();
+        open.mission = final;
+        LinkPorts(reached, "next", raise, "Previous");
+        LinkPorts(raise, "next", state, "Previous");
+        LinkPorts(state, "notStarted", open, "Previous");
+        return logic;
+    }
+
+    // The challenges of the phone's app, one more than it deals: hack a terminal, travel, end a day, publish a video.
+    static void Challenges(GenericEvent hacked)
+    {
+        foreach (var (name, step) in new (string, GameEvent)[] { ("ChallengeHackTerminal", hacked), ("ChallengeTravel", Asset<GenericEvent>("SceneChanged")),
+            ("ChallengeEndDay", Asset<TimeEvent>("DayEnds")), ("ChallengePublishVideo", Asset<VideoStatusChangedEvent>(EventName("videoPublishedEvent", typeof(VideoStatusChangedEvent)))) })
+            Step(Mission<ChallengeLogic>(name, MissionType.Challenge), step);
+    }
+
+    // The daily order: a video about one popular trend, paid 300 once published within the time it gives.
+    static void VideoOrder()
+    {
+        var order = Mission<VideoRequestLogic>("OrderVideoRequest", MissionType.Order);
+        (order.orderType, order.channelType, order.orderRequirements, order.completionTimeMin) = (OrderType.VideoRequest, ChannelType.utube, 1, 2);
+        (order.minMoneyReward, order.maxMoneyReward) = (300, 300);
+        order.AddNode<TrendValueNode>();
+        Step(order, Asset<VideoStatusChangedEvent>(EventName("videoPublishedEvent", typeof(VideoStatusChangedEvent))));
+    }
+
+    // A mission asset under Missions/: its goal (the steps to complete it) and its texts' keys.
+    static T Mission<T>(string name, MissionType type, int goal = 1) where T : MissionLogic
+    {
+        var m = Asset<T>(name);
+        m.missionType = type;
+        m.defaultLocalVariables["goal"] = goal;
+        var key = "_mission_" + name.ToLowerInvariant();
+        JsonUtility.FromJsonOverwrite($$$"""{"localeGoal": {"key": "{{{key}}}_goal"}, "localeDescription": {"key": "{{{key}}}_description"}}""", m);
+        EngineHost.RegisterResource("Missions/" + name, m);
+        return m;
+    }
+
+    // A step of a mission: the event it waits for adds one to its progress (the mission completes at its goal); gives the setting node.
+    static SetMissionProgressAction Step(MissionLogic m, GameEvent step)
+    {
+        var entry = m.AddNode<EntryEventNode>();
+        entry.eventTriggered = step;
+        var progress = m.AddNode<MissionProgressValueNode>();
+        var add = m.AddNode<ArithmeticOpNode>();
+        add.inputBInt = 1;
+        var set = m.AddNode<SetMissionProgressAction>();
+        set.mission = m;
+        LinkPorts(progress, "progressValue", add, "inputAInt");
+        LinkPorts(add, "outputInt", set, "progress");
+        LinkPorts(entry, "next", set, "Previous");
+        return set;
+    }
+
+    static void LinkPorts(Node from, string output, Node to, string input) => from.GetOutputPort(output).Connect(to.GetInputPort(input));
+
+    // The scenes' progress objects: the network agency's terminals, each opening its screen when the player reaches it; the hackers'
+    // terminals in the city centre.
+    static void QuestPlaces(SceneConfig config)
+    {
+        if (config.sceneType == SceneType.Shop_Network)
+            for (int i = 0; i < NetworkTerminals.Length; i++)
+            {
+                var terminal = new GameObject(NetworkTerminals[i].Replace("GameStateUI", ""));
+                terminal.SetActive(false);
+                terminal.transform.position = new Vector3(4f * i - 4f, 0f, 6f);
+                terminal.AddComponent<BoxCollider>().isTrigger = true;
+                Set(terminal.AddComponent<InteractiveGameState>(), "_nextState", NetworkTerminals[i]);
+                terminal.SetActive(true);
+            }
+        if (config.sceneType != SceneType.Street_CityCenter) return;
+        foreach (var (name, x) in new[] { ("HackersLeagueTerminal1", 10f), ("HackersLeagueTerminal2", -10f) })
+        {
+            var terminal = new GameObject(name);
+            terminal.SetActive(false);
+            terminal.transform.position = new Vector3(x, 0f, 10f);
+            terminal.AddComponent<BoxCollider>().isTrigger = true;
+            terminal.AddComponent<InteractiveLogicInteraction>().logic = hackersTerminal;
+            terminal.SetActive(true);
+        }
+    }
+}
