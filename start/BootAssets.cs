@@ -34,6 +34,7 @@ public static partial class BootAssets
             Set(m, "_uiHUDPrefab", HUD());
             Set(m, "_prefabUICamera", Prefab<Camera>("UICamera"));
             Popups(m);
+            Shortcuts(m);
             Monitor(m);
         }),
         Manager<InputManager>(m => Set(m, "gameSettings", settings)),
@@ -65,7 +66,7 @@ public static partial class BootAssets
             Set(m, "dronPrefab", Drone());
             m.trendActivePointPrefab = TrendPoint();
         }),
-        Manager<PlayerManager>(m => Set(m, "animatorControllerFemale", Set(m, "animatorControllerMale", new RuntimeAnimatorController { name = "Player" }))),
+        Manager<PlayerManager>(m => Set(m, "animatorControllerFemale", Set(m, "animatorControllerMale", new RuntimeAnimatorController { name = "Player", animationClips = PlayerClips() }))),
         Manager<GameStateManager>(m => Set(m, "InitialGameState", InitialState)),
         Manager<SoundManager>(m =>
         {
@@ -137,7 +138,9 @@ public static partial class BootAssets
         cameras.cameras.Add(CameraType.ActionCam, action);
         var anchor = new GameObject("PlayerStart").AddComponent<WalkPoint>();
         anchor.defaultAnchor = true;
+        anchor.wpName.Set(anchor.name); // a walk point is named as its object (WalkPoint.OnValidate)
         new GameObject("Loader").AddComponent<Loader>();
+        PeoplePlaces(config);
     }
 
     // The player prefab: the character on its root, the model (animator, customizer, hooks) as its first child.
@@ -145,7 +148,8 @@ public static partial class BootAssets
     {
         var player = EngineHost.CreatePrefab("Player");
         player.AddComponent<CharacterBase>().thirdPersonControllerAnimator = new RuntimeAnimatorController { name = "ThirdPerson" };
-        player.AddComponent<CustomThirdPersonUserControl>();
+        Gifting(player.GetComponent<CharacterBase>());
+        Events(player.AddComponent<CustomThirdPersonUserControl>().GetComponent<ThirdPersonCharacter>()); // its walking (an interactor listens to its going off the walkable area)
         player.AddComponent<ActionCameraTarget>();
         var model = EngineHost.CreatePrefab("Model", player.transform);
         model.AddComponent<Animator>();

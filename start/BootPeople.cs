@@ -6,19 +6,48 @@ using System.Linq;
 using System.Reflection;
 using MelroTia.Dialogues;
 using MelroTia.Paths;
+using MelroTia.UI;
+using DB;
 using UnityEngine;
 using UnityEngine.AI;
 
 public static partial class BootAssets
 {
-    // The random passers-by's look, and the kiss state's animations.
+    // The random passers-by's look, the talking screen of dialogues, and the kiss state's animations.
     static void People()
     {
         EngineHost.RegisterResource("RandomNPCCosmetics", RandomNPCCosmetic());
+        Resources.Load<GameStateDialogue>("GameStates/GameStateUIDialogue").LaunchScreen = Talking();
         var kiss = Resources.Load<GameStateKiss>("GameStates/GameStateKiss");
         Set(kiss, "_lookAtWeightCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f)));
         foreach (var (field, anim) in new[] { ("_animPlayerPositiveKiss", "KissPositive"), ("_animPlayerNegativeKiss", "KissNegative"), ("_animYoutuberPositiveKiss", "KissedPositive"), ("_animYoutuberNegativeKiss", "KissedNegative") })
             Set(kiss, field, anim);
+    }
+
+    // The talking screen: the speaker's name and icon, the message, the answers' anchor and the answer box it copies there (a button
+    // whose click answers), all blank.
+    static UITalking Talking()
+    {
+        var talking = Screen<UITalking>();
+        var answer = Events(Get<UITalkingButton>(talking, "m_answerBox"));
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UIButtonBase>(answer, "button").onClick, answer.OnClick_keyboard);
+        return talking;
+    }
+
+    // The shortcuts popup an interactive shows while the player is near it: a button for each of the four interaction inputs (the one
+    // it names shows its label and answers its input), the relation with the NPC it belongs to; art is blank.
+    static void Shortcuts(UIManager m)
+    {
+        var shortcuts = Prefab<UIShortcutsPopup>("UIShortcutsPopup");
+        shortcuts.gameObject.AddComponent<Canvas>();
+        foreach (var field in new[] { "buttonSouth", "buttonEast", "buttonNorth", "buttonWest" })
+        {
+            var button = Set(shortcuts, field, Child<UICommonShortcutsButton>(shortcuts, field));
+            Set(button, "_text", Child<TMPro.TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
+            Parts(button, 0);
+        }
+        Parts(shortcuts, 1);
+        Get<PopupPrefabsDictionary>(m.popups, "popupsList")[PopupType.UIShortcutButtons] = shortcuts;
     }
 
     // NPCManager's prefab slots: the story NPCs, the random passers-by's base and their dialogue.
@@ -81,13 +110,14 @@ public static partial class BootAssets
         };
         c.youtuberID = id;
         string n = id.ToString();
-        (c.dialogueMeet, c.dialogueHater, c.dialogueDelivery) = (Dialogue(n + "Meet"), Dialogue(n + "Hater"), Dialogue(n + "Delivery"));
+        (c.dialogueMeet, c.dialogueHater, c.dialogueDelivery) = (id == YoutuberID.Blair ? CoffeeDialogue(n + "Meet") : Dialogue(n + "Meet"), Dialogue(n + "Hater"), Dialogue(n + "Delivery"));
         (c.dialogueGiftAwesome, c.dialogueGiftLike, c.dialogueGiftNeutral, c.dialogueGiftDislike, c.dialogueGiftDetest) =
             (Dialogue(n + "GiftAwesome"), Dialogue(n + "GiftLike"), Dialogue(n + "GiftNeutral"), Dialogue(n + "GiftDislike"), Dialogue(n + "GiftDetest"));
         var calendar = Asset<StoryNPCPathCalendar>(n + "Calendar");
         calendar.Season = ESeasonOfYear.ALL;
-        calendar.DefaultCalendar = new PathCalendar { CalendarId = n + "Default", Dialogue = Dialogue(n + "Talk") };
+        calendar.DefaultCalendar = new PathCalendar { CalendarId = n + "Default", Dialogue = Dialogue(n + "Talk"), WalkPoint = spots.TryGetValue(id, out var spot) ? Point(n + "_Spot", spot.scene) : null };
         Set(c, "_pathCalendars", new List<StoryNPCPathCalendar> { calendar });
+        Interactions(c);
         var model = EngineHost.CreatePrefab("Model", npc.transform);
         model.AddComponent<Animator>();
         model.AddComponent<IkControl>();
@@ -98,15 +128,120 @@ public static partial class BootAssets
         return c;
     }
 
-    // DataManager.relations: who may be invited home, and the answers to invitations, proposals and gifts.
+    // Where story NPCs spend their days (their calendars' walk point): Blair in the first scene, away from where the player starts.
+    static readonly Dictionary<YoutuberID, (SceneType scene, Vector3 position)> spots = new Dictionary<YoutuberID, (SceneType, Vector3)>
+    {
+        [YoutuberID.Blair] = (Enum.Parse<SceneType>(FirstScene), new Vector3(8f, 0f, 8f)),
+    };
+
+    static WalkPointName Point(string name, SceneType scene)
+    {
+        var point = new WalkPointName();
+        point.Set(name);
+        Set(point, "scene", scene);
+        return point;
+    }
+
+    // The people of a scene: the story NPCs' walk points.
+    static void PeoplePlaces(SceneConfig config)
+    {
+        foreach (var (id, spot) in spots)
+            if (spot.scene == config.sceneType)
+            {
+                var point = new GameObject(id + "_Spot").AddComponent<WalkPoint>();
+                point.wpName = Point(point.name, spot.scene);
+                point.transform.position = spot.position;
+            }
+    }
+
+    // What the player does with a story NPC once near it (a trigger around it): talk with empty hands, give what the hands hold, kiss
+    // from friends on; the NPC turns to the player on entering and walks on after. Its interactor brings the player before it first.
+    // Its taste: a gift for each reaction, any other item is neutral.
+    static void Interactions(StoryNPCController c)
+    {
+        var npc = c.gameObject;
+        npc.tag = "NPC";
+        var trigger = npc.AddComponent<BoxCollider>();
+        (trigger.isTrigger, trigger.size, trigger.center) = (true, new Vector3(2f, 2f, 2f), new Vector3(0f, 1f, 0f));
+        npc.AddComponent<MelroTia.StoryNPCInteractor>();
+        var interactive = npc.AddComponent<InteractiveMultipleContextualCustom>();
+        JsonUtility.FromJsonOverwrite("""
+            {"_actions": [{"ButtonId": {"Map": "Walking", "Action": "Interact"}, "Literal": {"key": "_ui_shortcuts_talk"}},
+                          {"ButtonId": {"Map": "Walking", "Action": "InteractionWest"}, "Literal": {"key": "_ui_shortcuts_gift"}, "onlyEmptyHands": false, "requiresItem": true},
+                          {"ButtonId": {"Map": "Walking", "Action": "InteractionNorth"}, "Literal": {"key": "_ui_shortcuts_kiss"}, "socialRelationRequired": true}]}
+            """, interactive);
+        (interactive._actions[2].youtuberID, interactive._actions[2].relationLevel) = (c.youtuberID, SocialRelationLevel.Friend | SocialRelationLevel.GoodFriend
+            | SocialRelationLevel.BestFriend | SocialRelationLevel.Lover | SocialRelationLevel.Mate | SocialRelationLevel.Married);
+        foreach (var (action, call) in new (int, UnityEngine.Events.UnityAction)[] { (0, c.OnInteractionTalk), (1, c.OnInteractionGift), (2, c.OnInteractionKiss) })
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(interactive._actions[action].OnExecuteEvent, call);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.Events.UnityEvent>(interactive, "OnEnterEvent"), c.OnInteractionEnter);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.Events.UnityEvent>(interactive, "OnExitEvent"), c.OnInteractionExit);
+        var gifts = Array.CreateInstance(typeof(StoryNPCGift).GetNestedType("GiftData", BindingFlags.NonPublic), 4);
+        foreach (var (i, level, item) in new[] { (0, GiftLevel.Awesome, "spray_red"), (1, GiftLevel.Like, "food_pizza"), (2, GiftLevel.Dislike, "food_cola"), (3, GiftLevel.Detest, "cloth_pants_basic") })
+        {
+            var gift = Activator.CreateInstance(gifts.GetType().GetElementType());
+            Set(gift, "Level", level);
+            Set(gift, "ValidItems", new ValidItemsFilter()).AddValidID(new ItemID(item));
+            gifts.SetValue(gift, i);
+        }
+        Set(npc.GetComponent<StoryNPCGift>(), "_gifts", gifts);
+    }
+
+    // The player's animations: standing, and the gift's hand-over, whose event gives what the hands hold to the one receiving it.
+    static AnimationClip[] PlayerClips() => new[] { new AnimationClip { name = "Grounded", length = 1f },
+        new AnimationClip { name = "GiftItem", length = 1f, events = new[] { new UnityEngine.AnimationEvent { functionName = "GiftItem", time = 0.5f } } } };
+
+    static void Gifting(CharacterBase player) =>
+        player.AnimGiftItem = new AnimationDefinition { animator = new RuntimeAnimatorController { name = "Player", animationClips = PlayerClips() }, animation = "GiftItem" };
+
+    // DataManager.relations: who may be invited home, the key items a story NPC takes as an invitation home, a proposal, a notice to
+    // leave home, a collaborator's badge or a delivered package (item prefabs of their own), and the answers to invitations, proposals
+    // and gifts.
     static void Relations(SocialRelationsManager r)
     {
         r.minLevelInviteHome = SocialRelationLevel.Lover;
+        (r.key_item_invite_home, r.key_item_marriage, r.key_item_kickout_home, r.key_item_collaborator, r.key_item_delivery_mission) =
+            (KeyItem("key_invite_home"), KeyItem("key_marriage_ring"), KeyItem("key_kickout_home"), KeyItem("key_collaborator_badge"), KeyItem("key_delivery_package"));
         (r.dialogueInviteHomeAccept, r.dialogueInviteHomeNotMe, r.dialogueInviteHomeNotEnoughRelation, r.dialogueInviteHomeAlreadyLiving) =
             (Dialogue("InviteHomeAccept"), Dialogue("InviteHomeNotMe"), Dialogue("InviteHomeNotEnoughRelation"), Dialogue("InviteHomeAlreadyLiving"));
         (r.dialogueInviteHomeAcceptMarriage, r.dialogueInviteHomeNotMarry, r.dialogueInviteHomeAlreadyLivingWithMe, r.dialogueInviteHomeAlreadyLivingWithMeMarried) =
             (Dialogue("InviteHomeAcceptMarriage"), Dialogue("InviteHomeNotMarry"), Dialogue("InviteHomeAlreadyLivingWithMe"), Dialogue("InviteHomeAlreadyLivingWithMeMarried"));
         (r.dialogueKickOutHome, r.dialogueEventGift, r.dialogueMissionGiftNotForMe) = (Dialogue("KickOutHome"), Dialogue("EventGift"), Dialogue("MissionGiftNotForMe"));
+    }
+
+    static ItemID KeyItem(string id) => NewItem(id, InventoryItemType.Key).id;
+
+    // A meeting that asks the player for a coffee: paying it (once, a variable keeps it) spends the money and thanks, a coffee paid before
+    // is remembered; leaving ends the talk.
+    static DialogueGraph CoffeeDialogue(string name)
+    {
+        var graph = Dialogue(name);
+        var key = "_dialogue_" + name.ToLowerInvariant();
+        var offer = graph.nodes.OfType<DialogueChatQuestion>().First();
+        var (pay, leave) = (Chat<DialogueChatAnswer>(graph, key + "_coffee"), Chat<DialogueChatAnswer>(graph, key + "_bye"));
+        var (thanks, already) = (Chat<DialogueChatQuestion>(graph, key + "_thanks"), Chat<DialogueChatQuestion>(graph, key + "_already"));
+        var paid = graph.AddNode<DialogueGetGlobalVariable>();
+        var remember = graph.AddNode<DialogueActionSetGlobalVariable>();
+        (paid.globalVar, remember.globalVar, remember.value) = (new GlobalVars(), new GlobalVars(), 1f);
+        paid.globalVar.Set(name + "CoffeePaid");
+        remember.globalVar.Set(name + "CoffeePaid");
+        var gate = graph.AddNode<DialogueConditionNumeric>();
+        gate.b = 1;
+        var spend = graph.AddNode<DialogueActionSpendMoney>();
+        spend.amount = 5;
+        foreach (var answer in new DialogueNode[] { pay, leave }) offer.GetOutputPort("_next").Connect(answer.GetInputPort("_previous"));
+        pay.GetOutputPort("_next").Connect(gate.GetInputPort("_previous"));
+        paid.GetOutputPort("value").Connect(gate.GetInputPort("a"));
+        foreach (var paying in new DialogueNode[] { spend, remember, thanks }) gate.GetOutputPort("A_Less_Than_B").Connect(paying.GetInputPort("_previous"));
+        gate.GetOutputPort("A_Equals_B").Connect(already.GetInputPort("_previous"));
+        return graph;
+    }
+
+    static T Chat<T>(DialogueGraph graph, string key) where T : DialogueChat
+    {
+        var chat = graph.AddNode<T>();
+        chat.Key = new LocaleKey { key = key };
+        return chat;
     }
 
     // A dialogue asset: its entry and one line, keyed by its name.

@@ -1,15 +1,42 @@
-using System;
+using System.Collections.Generic;
 using System.Linq;
+using MelroTia.UI;
+using TMPro;
 using MelroTia.Dialogues;
 using UnityEngine;
 using Xunit;
 using static Play;
 
-public class DialogueTests : IDisposable
+// Dialogues on the talking screen, from the start's graphs.
+public class DialogueTests : BootFixture
 {
-    readonly DataManager data = LoadedGame.Start();
-
-    public void Dispose() => LoadedGame.Stop();
+    // Blair's meeting, talked through the talking screen: she asks for a coffee; the answer paying it runs its action (the money is
+    // spent) while its condition holds (no coffee paid before, a variable keeps it); asked again, she remembers it and nothing is spent.
+    [Fact]
+    public void AnswerOnTheTalkingScreenRunsItsActionOnlyWhileItsConditionHolds()
+    {
+        Assert.Equal(0, Run(30));
+        StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
+        float money = DataManager.get.money.GetMoney();
+        JobsPeopleTests.WalkUpTo(blair);
+        List<string> Visit()
+        {
+            Frames(1, () => Press(InputManager.inputs.Walking.Interact));
+            RunUntil(() => UIManager.get.currentScreen is UITalking);
+            Assert.Equal(LocaleManager.getLiteral(DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair).name), Get<TextMeshProUGUI>(UIManager.get.currentScreen, "m_name").text);
+            var lines = JobsPeopleTests.Talk(0);
+            Assert.Equal("GameStateIdle", State);
+            return lines;
+        }
+        var first = Visit();
+        Assert.Contains(LocaleManager.getLiteral("_dialogue_blairmeet"), first);
+        Assert.Contains(LocaleManager.getLiteral("_dialogue_blairmeet_thanks"), first);
+        Assert.Equal(money - 5, DataManager.get.money.GetMoney());
+        Assert.Equal(1, DataManager.get.db.Variable.GetVariable("BlairMeetCoffeePaid"));
+        Assert.Contains(LocaleManager.getLiteral("_dialogue_blairmeet_already"), Visit());
+        Assert.Equal(money - 5, DataManager.get.money.GetMoney());
+        Assert.Equal(0, Boot.Exceptions);
+    }
 
     static T Chat<T>(DialogueGraph graph, string key) where T : DialogueChat
     {
@@ -18,78 +45,10 @@ public class DialogueTests : IDisposable
         return chat;
     }
 
-    // Entry -> offer -> (pay | leave); pay -> "paid before?" on a DB variable -> spend money and thank, or say so.
-    static DialogueGraph BuildShopDialogue(out DialogueActionSpendMoney spend)
-    {
-        DialogueGraph graph = ScriptableObject.CreateInstance<DialogueGraph>();
-        graph.name = "TestShopDialogue";
-        DialogueEntry entry = graph.AddNode<DialogueEntry>();
-        DialogueChatQuestion offer = Chat<DialogueChatQuestion>(graph, "_test_offer");
-        offer._sepeakerID = YoutuberID.Blair;
-        DialogueChatAnswer pay = Chat<DialogueChatAnswer>(graph, "_test_pay");
-        DialogueChatAnswer leave = Chat<DialogueChatAnswer>(graph, "_test_leave");
-        DialogueGetGlobalVariable paidBefore = graph.AddNode<DialogueGetGlobalVariable>();
-        paidBefore.globalVar = new GlobalVars();
-        paidBefore.globalVar.Set("TestShopPaid");
-        DialogueConditionNumeric gate = graph.AddNode<DialogueConditionNumeric>();
-        gate.b = 1;
-        spend = graph.AddNode<DialogueActionSpendMoney>();
-        spend.amount = 100;
-        DialogueChatQuestion thanks = Chat<DialogueChatQuestion>(graph, "_test_thanks");
-        DialogueChatQuestion already = Chat<DialogueChatQuestion>(graph, "_test_already");
-
-        Link(entry, "_next", offer, "_previous");
-        Link(offer, "_next", pay, "_previous");
-        Link(offer, "_next", leave, "_previous");
-        Link(pay, "_next", gate, "_previous");
-        Link(paidBefore, "value", gate, "a");
-        Link(gate, "A_Less_Than_B", spend, "_previous");
-        Link(gate, "A_Less_Than_B", thanks, "_previous");
-        Link(gate, "A_Equals_B", already, "_previous");
-        return graph;
-    }
-
-    [Fact]
-    public void TalkingDataWalksFromEntryThroughQuestionConditionAndMoneyAction()
-    {
-        DialogueGraph graph = BuildShopDialogue(out DialogueActionSpendMoney spend);
-        data.saveGame.money = 500;
-        UITalkingData talking = ScriptableObject.CreateInstance<UITalkingData>();
-        talking.DialogueGraph = graph;
-
-        talking.StartDialogue();
-        Assert.Equal(LocaleManager.getLiteral("_test_offer"), talking.Message);
-        Assert.Equal(LocaleManager.getLiteral(data.db.Youtuber.GetByID(YoutuberID.Blair).name), talking.ChatName);
-        Assert.Empty(talking.Answers);
-        Assert.False(talking.HasFinished(0));
-
-        Assert.Empty(talking.SelectStep(0));
-        Assert.Equal(new[] { LocaleManager.getLiteral("_test_pay"), LocaleManager.getLiteral("_test_leave") }, talking.Answers.Select(a => a.Text));
-        Assert.Equal("", talking.Message);
-
-        DialogueAction[] actions = talking.SelectStep(0);
-        Assert.Equal(new DialogueAction[] { spend }, actions);
-        Assert.Equal(LocaleManager.getLiteral("_test_thanks"), talking.Message);
-        Assert.Equal(500f, data.saveGame.money);
-        foreach (DialogueAction action in actions) action.Execute();
-        Assert.Equal(400f, data.saveGame.money);
-        Assert.True(talking.HasFinished(0));
-
-        // Once the variable says it was paid, the condition takes the other branch and no action comes.
-        data.db.Variable.SetVariable("TestShopPaid", 1);
-        talking.StartDialogue();
-        talking.SelectStep(0);
-        Assert.Empty(talking.SelectStep(0));
-        Assert.Equal(LocaleManager.getLiteral("_test_already"), talking.Message);
-        Assert.Equal(400f, data.saveGame.money);
-
-        talking.EndDialogue();
-        Assert.Empty(graph.AvailableChats);
-    }
-
     [Fact]
     public void SavedStateResumesAfterTheSaveNodeUntilReset()
     {
+        Assert.Equal(0, Run(1));
         DialogueGraph graph = ScriptableObject.CreateInstance<DialogueGraph>();
         graph.name = "TestSavedDialogue";
         DialogueEntry entry = graph.AddNode<DialogueEntry>();

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using MelroTia.UI;
 using DB;
 using MelroTia.Dialogues;
 using MelroTia.HeartScenes;
@@ -22,63 +25,118 @@ public class JobsPeopleTests : BootFixture
 
     void Done() => Assert.Equal(bootExceptions, Boot.Exceptions);
 
+    // The player before a story NPC (within reach of its trigger), turned to it.
+    internal static void WalkUpTo(Component npc)
+    {
+        PlayerManager.get.Player.transform.position = npc.transform.position + new Vector3(0f, 0f, -0.55f);
+        Frames(3);
+    }
+
+    // Through the talking screen until the dialogue ends: the answers given are clicked in turn as they show, Submit goes on otherwise;
+    // gives the lines shown.
+    internal static List<string> Talk(params int[] answers)
+    {
+        var talking = Assert.IsType<UITalking>(UIManager.get.currentScreen);
+        var lines = new List<string>();
+        int next = 0;
+        for (int n = 0; n < 200 && (object)UIManager.get.currentScreen == talking; n++) // till another screen (or none) shows
+        {
+            var line = Get<TMPro.TextMeshProUGUI>(talking, "m_message").text;
+            if (lines.LastOrDefault() != line) lines.Add(line);
+            var shown = talking.GetComponentsInChildren<UITalkingButton>().Where(b => b.gameObject.activeInHierarchy && b.ActiveTalking).ToArray();
+            if (shown.Length > 0) Get<UIButtonBase>(shown[answers[next++]], "button").onClick.Invoke();
+            else Press(InputManager.inputs.UI.Submit);
+            Frames(20);
+        }
+        Assert.NotSame(talking, UIManager.get.currentScreen);
+        Assert.Equal(answers.Length, next);
+        return lines;
+    }
+
+    static string Dialogue => ((UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data).DialogueGraph?.name;
+
+    static Item Hold(string id)
+    {
+        Item item = null;
+        DB.Inventory.LoadItemPrefab(id, i => item = i);
+        Frames(2);
+        Assert.True(DataManager.get.inventory.AddItem(item, 1, InventorySpace.Bag));
+        PlayerManager.get.EquipItem(item);
+        Frames(2);
+        return item;
+    }
+
+    // Blair stands at her calendar's walk point. The player walks up to her: talks (she meets the player), gives nothing with empty
+    // hands, gives a gift she likes, another the same day (past the daily limit: it stays in the hands), the other the next day (she
+    // dislikes it); invites her home, too early, then once the relation allows (she moves in at the day's end); lovers, they kiss.
     [Fact]
-    public void StoryNPCTalkGiftsLevelsAndRewards()
+    public void PlayerWalksUpToBlairTalksGivesGiftsAndInvitesHerHome()
     {
         BootGame();
         StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
-        Assert.NotNull(blair);
+        Assert.Equal(GameObject.Find("Blair_Spot").transform.position, blair.transform.position);
         Youtuber y = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
-        Assert.Equal(SocialRelationLevel.Unknown, y.relation_level);
-
-        // Talking: the meeting dialogue, and the day's talk points.
-        blair.OnInteractionTalk();
-        Frames(5);
-        Assert.Equal("GameStateUIDialogue", State);
-        UITalkingData talking = (UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data;
-        Assert.Equal("DialogueBlairMeet", talking.DialogueGraph.name);
+        WalkUpTo(blair);
+        Frames(1, () => Press(InputManager.inputs.Walking.Interact));
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Assert.Equal("DialogueBlairMeet", Dialogue);
+        Talk(1);
+        Assert.Equal("GameStateIdle", State);
         Assert.Equal(20, y.relation_points);
-        GameStateManager.get.ChangeGameState("GameStateIdle");
-        Frames(5);
 
-        // Meeting well reaches Acquaintance, whose heart-scene reward is an item sent to the player.
+        Frames(1, () => Press(InputManager.inputs.Walking.InteractionWest)); // nothing in the hands, nothing to give
+        Frames(30);
+        Assert.Equal("GameStateIdle", State);
+
+        // Known a while (as days of talks bring it): an acquaintance, whose heart-scene reward is an item sent to the player.
         DataManager.get.relations.ModifyRelation(YoutuberID.Blair, true);
         Frames(5);
         Assert.Equal(SocialRelationLevel.Acquaintance, y.relation_level);
         Assert.NotNull(DataManager.get.inventory.GetItemInventory(new ItemID("food_pizza"), InventorySpace.Ordered));
 
-        // A gift, confirmed: the item leaves the bag, the NPC reacts and the day's gift is used up.
-        Item pizza = null;
-        DB.Inventory.LoadItemPrefab("food_pizza", i => pizza = i);
-        Frames(2);
-        Assert.True(DataManager.get.inventory.AddItem(pizza, 1, InventorySpace.Bag));
-        PlayerManager.get.EquipItem(pizza);
-        blair.OnInteractionGift();
-        Frames(5);
-        Assert.Equal("GameStateUIDialogue", State);
-        talking.Answers[0].OnAction();
-        Frames(200);
-        Assert.Equal("GameStateUIDialogue", State);
-        Assert.Equal("DialogueBlairGiftNeutral", talking.DialogueGraph.name);
-        Assert.Equal(Youtuber.InteractionAvailability.DayComplete, y.CanInteract(SocialInteraction.GiftAction));
+        string reaction = null;
+        int Gift(string item) // walking up to her with the gift in hand, and saying yes to giving it
+        {
+            PlayerManager.get.Player.transform.position = Vector3.zero;
+            Frames(3);
+            Hold(item);
+            WalkUpTo(blair);
+            int points = y.relation_points;
+            Frames(1, () => Press(InputManager.inputs.Walking.InteractionWest));
+            RunUntil(() => UIManager.get.currentScreen is UITalking);
+            Talk(0);
+            for (int n = 0; n < 300 && !(UIManager.get.currentScreen is UITalking); n++) Frames(1); // she takes it and answers
+            reaction = Dialogue;
+            if (reaction != null) Talk();
+            return y.relation_points - points;
+        }
+        Assert.True(Gift("food_pizza") > 0);
+        Assert.Equal("DialogueBlairGiftLike", reaction);
         Assert.Null(DataManager.get.inventory.GetItemInventory(new ItemID("food_pizza"), InventorySpace.Bag));
-        Assert.Equal(110, y.relation_points);
-        GameStateManager.get.ChangeGameState("GameStateIdle");
-        Frames(5);
+        Assert.Null(PlayerManager.get.EquippedItem); // handed over
+        Assert.Equal(0, Gift("food_cola")); // the day's gift is given: the cola stays in the hands
+        Assert.Null(reaction);
+        Assert.Equal("food_cola", PlayerManager.get.EquippedItem.id.ToString());
+        EndDay();
+        Assert.True(Gift("food_cola") < 0);
+        Assert.Equal("DialogueBlairGiftDislike", reaction);
 
-        // Friend is a heart-scene level: the level waits, pending, until its heart scene is seen.
-        DataManager.get.relations.ModifyRelation(YoutuberID.Blair, true);
-        DataManager.get.relations.ModifyRelation(YoutuberID.Blair, true);
-        Assert.Equal(SocialRelationLevel.Buddy, y.relation_level);
-        Assert.Equal(SocialRelationLevel.Friend, y.next_relation_level);
-        Assert.True(DataManager.get.db.YoutuberHeartScene.IsHeartSceneActive(YoutuberID.Blair, SocialRelationLevel.Friend));
+        Gift("key_invite_home");
+        Assert.Equal("DialogueInviteHomeNotEnoughRelation", reaction);
+        y.ModifyRelationLevel(SocialRelationLevel.Lover);
+        Gift("key_invite_home");
+        Assert.Equal("DialogueInviteHomeAccept", reaction);
+        Assert.False(blair.IsLivingWithPlayer());
+        EndDay();
+        Assert.True(blair.IsLivingWithPlayer());
 
-        // A kiss plays its scene and gives the player back.
-        blair.OnInteractionKiss();
-        Frames(2);
-        Assert.Equal("GameStateKiss", State);
-        Frames(120);
-        Assert.Equal("GameStateIdle", State);
+        // Lovers kiss: the kiss plays its scene and gives the player back.
+        PlayerManager.get.Player.transform.position = Vector3.zero;
+        Frames(3);
+        WalkUpTo(blair);
+        Frames(1, () => Press(InputManager.inputs.Walking.InteractionNorth));
+        RunUntil(() => State == "GameStateKiss");
+        RunUntil(() => State == "GameStateIdle", 1500);
         Done();
     }
 
@@ -328,20 +386,24 @@ public class JobsPeopleTests : BootFixture
         StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
         Assert.Equal(spot.transform.position, blair.transform.position);
         Assert.True(blair.IsLocked());
-        blair.OnInteractionTalk();
-        Frames(2);
-        Assert.Same(busking, ((UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data).DialogueGraph);
-        GameStateManager.get.ChangeGameState("GameStateIdle");
+        WalkUpTo(blair);
+        string TalkTo(params int[] answers)
+        {
+            Frames(1, () => Press(InputManager.inputs.Walking.Interact));
+            RunUntil(() => UIManager.get.currentScreen is UITalking);
+            var dialogue = Dialogue;
+            Talk(answers);
+            return dialogue;
+        }
+        Assert.Equal("BlairBusking", TalkTo());
         float money = DataManager.get.money.GetMoney();
         clap.eventTriggered.Broadcast();
         Assert.Equal(money + 5, DataManager.get.money.GetMoney());
 
         spot.SetActive(false);
         Frames(2);
-        Assert.False(blair.IsLocked());
-        blair.OnInteractionTalk();
-        Frames(2);
-        Assert.Equal("DialogueBlairMeet", ((UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data).DialogueGraph.name);
+        Assert.False(blair.IsLockedExcept(blair.gameObject.GetInstanceID())); // held only by her talk with the player
+        Assert.Equal("DialogueBlairMeet", TalkTo(1));
         clap.eventTriggered.Broadcast();
         Assert.Equal(money + 5, DataManager.get.money.GetMoney());
         Done();

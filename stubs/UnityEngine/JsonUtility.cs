@@ -136,7 +136,8 @@ namespace UnityEngine
                 return list;
             }
             if (k != JsonValueKind.Object) return Skip;
-            var inst = existing ?? Serializer.New(t);
+            var inst = existing;
+            if (inst == null) Serializer.FillNulls(inst = Serializer.New(t)); // a new object as the serializer makes it, then the values read
             ReadObject(v, inst);
             return inst;
         }

@@ -86,12 +86,13 @@ namespace UnityEngine
         {
             foreach (var f in Fields(from.GetType()))
             {
-                var v = Copy(f.GetValue(from), f.FieldType, map, depth);
+                var v = Copy(f.GetValue(from), f.FieldType, map, depth, f.IsDefined(typeof(SerializeReference), true));
                 if (v != Skip) f.SetValue(to, v);
             }
         }
 
-        static object Copy(object v, Type declared, Dictionary<Object, Object> map, int depth)
+        // byReference: a [SerializeReference] field, whose objects (of any kind the declared type allows) are copied as they are.
+        static object Copy(object v, Type declared, Dictionary<Object, Object> map, int depth, bool byReference = false)
         {
             if (declared.IsPrimitive || declared.IsEnum || declared == typeof(string) || declared == typeof(decimal)) return v;
             if (typeof(Object).IsAssignableFrom(declared))
@@ -102,7 +103,7 @@ namespace UnityEngine
             var e = ListElement(declared);
             if (e != null)
             {
-                if (!Kept(e)) return Skip;
+                if (!Kept(e) && !byReference) return Skip;
                 var src = (IList)v;
                 IList dst = declared.IsArray ? Array.CreateInstance(e, src.Count) : (IList)New(declared);
                 for (int i = 0; i < src.Count; i++)

@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using MelroTia.Manager;
 
 namespace MelroTia.Paths
 {
     // Where a story NPC is by its path calendars, who holds it still, and the walks it is sent on.
-    public class WalkManager : MonoBehaviour
+    public class WalkManager : MonoBehaviour, IGameEventListener
     {
         private IStoryNPCWalkable _walkable;
         private readonly Dictionary<int, int> _locks = new Dictionary<int, int>();
@@ -23,6 +24,46 @@ namespace MelroTia.Paths
             _walkable = walkable;
             _locks.Clear();
             _walkPoint = null;
+            ManagerSingleton<SceneManager>.get?.changeSceneEvent?.AddListener(this);
+        }
+
+        private void Start()
+        {
+            StandAtWalkPoint();
+        }
+
+        private void OnDestroy()
+        {
+            ManagerSingleton<SceneManager>.get?.changeSceneEvent?.RemoveListener(this);
+        }
+
+        // A scene set up: the NPC nobody holds goes to its calendar's walk point when that point is in this scene, and out of sight
+        // when it is in another.
+        public void OnBroadcast(GameEventData data)
+        {
+            StandAtWalkPoint();
+        }
+
+        public string GetObjectName()
+        {
+            return name;
+        }
+
+        private void StandAtWalkPoint()
+        {
+            if (IsBusy() || ManagerSingleton<SceneManager>.get == null || GetScene() == SceneType.None)
+            {
+                return;
+            }
+            WalkPoint walkPoint = GetScene() == ManagerSingleton<SceneManager>.get.currentScene ? GetWalkpoint(GetCurrentWalkPointName()) : null;
+            if (walkPoint != null)
+            {
+                Walkable.WarpToWalkpoint(walkPoint, true, () => Walkable.ShowNPC(true));
+            }
+            else
+            {
+                Walkable.HideNPC(true);
+            }
         }
 
         public bool IsLockedExcept(int controllerId)
