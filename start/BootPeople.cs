@@ -5,23 +5,103 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using MelroTia.Dialogues;
+using MelroTia.HeartScenes;
 using MelroTia.Paths;
 using MelroTia.UI;
 using DB;
 using UnityEngine;
 using UnityEngine.AI;
+using UnityEngine.Playables;
+using UnityEngine.Timeline;
 
 public static partial class BootAssets
 {
-    // The random passers-by's look, the talking screen of dialogues, and the kiss state's animations.
+    // The random passers-by's look, the talking screen of dialogues (the heart scenes' and cutscenes' too), the cutscene, the heart
+    // scenes of each scene and the kiss state's animations.
     static void People()
     {
         EngineHost.RegisterResource("RandomNPCCosmetics", RandomNPCCosmetic());
-        Resources.Load<GameStateDialogue>("GameStates/GameStateUIDialogue").LaunchScreen = Talking();
+        var talking = Talking();
+        Resources.Load<GameStateDialogue>("GameStates/GameStateUIDialogue").LaunchScreen = talking;
+        Set(Resources.Load<GameStateHeartScene>("GameStates/GameStateHeartScene"), "LaunchTalkingScreen", talking);
+        Cutscene(talking);
+        heartScenes = new Dictionary<SceneType, HeartSceneGraph[]> { [SceneType.Home_Basic] = new[] { BlairFriendScene() } };
+        welcome = WelcomeLogic();
         var kiss = Resources.Load<GameStateKiss>("GameStates/GameStateKiss");
         Set(kiss, "_lookAtWeightCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f)));
         foreach (var (field, anim) in new[] { ("_animPlayerPositiveKiss", "KissPositive"), ("_animPlayerNegativeKiss", "KissNegative"), ("_animYoutuberPositiveKiss", "KissedPositive"), ("_animYoutuberNegativeKiss", "KissedNegative") })
             Set(kiss, field, anim);
+    }
+
+    static Dictionary<SceneType, HeartSceneGraph[]> heartScenes;
+
+    // Blair's heart scene on becoming a friend, at home where the player wakes up: she stands by and talks; the cutscene of their day
+    // follows.
+    static HeartSceneGraph BlairFriendScene()
+    {
+        var scene = Asset<HeartSceneGraph>("BlairFriendScene");
+        (scene.NPCHeartScene, scene.NPCHeartSceneRelationLevel, scene.exitGameState) = (YoutuberID.Blair, SocialRelationLevel.Friend, nameof(GameStateCutscene));
+        var entry = scene.AddNode<HeartSceneNodeEntry>();
+        var talk = scene.AddNode<HeartSceneNodeStepDialogue>();
+        talk.dialogue = Dialogue("BlairFriend");
+        var blair = scene.AddNode<HeartSceneNodeCharacterStoryNPC>();
+        blair.character = YoutuberID.Blair;
+        var spot = scene.AddNode<HeartSceneNodePosition>();
+        spot.charPosition = new Vector3(1f, 0f, 2f);
+        entry.GetOutputPort("next").Connect(talk.GetInputPort("prev"));
+        spot.GetOutputPort("output").Connect(blair.GetInputPort("characterPosition"));
+        blair.GetOutputPort("output").Connect(talk.GetInputPort("characters"));
+        return scene;
+    }
+
+    static VisualLogic welcome;
+
+    // Home's welcome: its logic counts the player's arrivals home (a local variable the save keeps) and shows the note left at home on
+    // the first arrival only.
+    static VisualLogic WelcomeLogic()
+    {
+        var logic = Asset<VisualLogic>("HomeWelcome");
+        logic._visualLogicID = logic.name;
+        logic.defaultLocalVariables.Add("arrivals", 0f);
+        logic.Init(); // as the asset loads, with its default variables
+        var arrivals = logic.AddNode<LocalVariableNode>();
+        arrivals.varName = "arrivals";
+        var one = logic.AddNode<IntValueNode>();
+        one.value = 1;
+        var plus = logic.AddNode<ArithmeticOpNode>();
+        var count = logic.AddNode<SetLocalVariableNode>();
+        count.varName = "arrivals";
+        var first = logic.AddNode<NumericCondition>();
+        first.b = 1;
+        var (show, hide) = (logic.AddNode<SetActiveObjectAction>(), logic.AddNode<SetActiveObjectAction>());
+        (show.gameObjectBindKey, show.active, hide.gameObjectBindKey) = ("note", true, "note");
+        logic.AddNode<EntryInitLogicNode>().GetOutputPort("next").Connect(count.GetInputPort("Previous"));
+        arrivals.GetOutputPort("value").Connect(plus.GetInputPort("inputAInt"));
+        one.GetOutputPort("value").Connect(plus.GetInputPort("inputBInt"));
+        plus.GetOutputPort("outputInt").Connect(count.GetInputPort("value"));
+        count.GetOutputPort("next").Connect(first.GetInputPort("Previous"));
+        arrivals.GetOutputPort("value").Connect(first.GetInputPort("a"));
+        first.GetOutputPort("A_Equals_B").Connect(show.GetInputPort("Previous"));
+        first.GetOutputPort("A_Greater_Than_B").Connect(hide.GetInputPort("Previous"));
+        return logic;
+    }
+
+    // The cutscene state: a director playing its timeline (a prop shown for two seconds) and the talking screen of its dialogues.
+    static void Cutscene(UITalking talking)
+    {
+        var prefab = EngineHost.CreatePrefab("Cutscene");
+        var director = prefab.AddComponent<PlayableDirector>();
+        director.playOnAwake = false;
+        var timeline = Asset<TimelineAsset>("Cutscene");
+        var clip = timeline.CreateTrack<ControlTrack>("Props").CreateClip<ControlPlayableAsset>();
+        clip.duration = 2d;
+        ((ControlPlayableAsset)clip.asset).sourceGameObject.exposedName = "Prop";
+        director.SetReferenceValue("Prop", EngineHost.CreatePrefab("Prop", prefab.transform));
+        director.playableAsset = timeline;
+        prefab.AddComponent<PlayableDirectorController>().playableDirector = director;
+        var cutscene = Resources.Load<GameStateCutscene>("GameStates/GameStateCutscene");
+        Set(cutscene, "cutscenePrefab", prefab.GetComponent<PlayableDirectorController>());
+        Set(cutscene, "LaunchTalkingScreen", talking);
     }
 
     // The talking screen: the speaker's name and icon, the message, the answers' anchor and the answer box it copies there (a button
@@ -142,9 +222,20 @@ public static partial class BootAssets
         return point;
     }
 
-    // The people of a scene: the story NPCs' walk points.
+    // The people of a scene: the story NPCs' walk points, its heart scenes; at home, the welcome note and its logic.
     static void PeoplePlaces(SceneConfig config)
     {
+        if (heartScenes.TryGetValue(config.sceneType, out var scenes)) config.heartScenes.AddRange(scenes);
+        if (config.sceneType == SceneType.Home_Basic)
+        {
+            var home = new GameObject("Welcome");
+            var note = new GameObject("Note");
+            note.transform.SetParent(home.transform);
+            note.SetActive(false);
+            var listener = home.AddComponent<VisualLogicListener>();
+            listener.gameObjectsBinding.Add("note", note);
+            listener.logic = welcome;
+        }
         foreach (var (id, spot) in spots)
             if (spot.scene == config.sceneType)
             {

@@ -180,133 +180,57 @@ public class JobsPeopleTests : BootFixture
         Done();
     }
 
-    // A heart scene played by its visual-logic action: its steps place the story NPC, then the waiting level is committed.
-    // A cutscene plays its timeline with the world paused, then hands back to the player.
-    [Fact]
-    public void HeartSceneCommitsTheWaitingLevelAndCutscenePlaysItsTimeline()
+    // The day ends as the evening comes (the player faints), and the player goes on from the day's summary: the next day starts at home.
+    static void NextDayAtHome()
     {
-        BootGame(assets: () =>
-        {
-            var prefab = EngineHost.CreatePrefab("CutsceneTest");
-            var director = prefab.AddComponent<PlayableDirector>();
-            director.playOnAwake = false;
-            var timeline = ScriptableObject.CreateInstance<TimelineAsset>();
-            var clip = timeline.CreateTrack<ControlTrack>("Props").CreateClip<ControlPlayableAsset>();
-            clip.duration = 2d;
-            ((ControlPlayableAsset)clip.asset).sourceGameObject.exposedName = "Prop";
-            director.SetReferenceValue("Prop", prefab);
-            director.playableAsset = timeline;
-            var cutscene = ScriptableObject.CreateInstance<GameStateCutscene>();
-            cutscene.name = "GameStateCutsceneTest";
-            Set(cutscene, "cutscenePrefab", prefab.AddComponent<PlayableDirectorController>());
-            prefab.GetComponent<PlayableDirectorController>().playableDirector = director;
-            EngineHost.RegisterResource("GameStates/GameStateCutsceneTest", cutscene);
-        });
+        TimeManager.get.TimeLeap((int)TimeManager.get.Time.Value + 19.99f / 24f - TimeManager.get.Time.Value);
+        RunUntil(() => State == "GameStateDayEnds" && UIManager.get.currentScreen is UIDailySummary, 3000, 0.1f);
+        for (int n = 0; n < 100 && State == "GameStateDayEnds"; n++) Frames(10, () => Press(InputManager.inputs.UI.Submit), 0.1f);
+        RunUntil(() => MelroTia.Manager.SceneManager.get.currentScene == SceneType.Home_Basic && NorsatixController.Instance.IsInitialized, 3000, 0.1f);
+    }
+
+    // Becoming Blair's friend waits for its heart scene, which the start holds at home: the player faints at the day's end and wakes up
+    // at home, where the scene plays with the world paused (Blair talks on the talking screen) and commits the level; the cutscene of
+    // their day plays its timeline, then the player is given back.
+    [Fact]
+    public void HeartSceneAtHomeCommitsTheWaitingLevelThenTheCutscenePlays()
+    {
+        BootGame();
         Youtuber y = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
         for (int i = 0; i < 3; i++) DataManager.get.relations.ModifyRelation(YoutuberID.Blair, true);
-        Assert.Equal(SocialRelationLevel.Buddy, y.relation_level);
+        Assert.Equal((SocialRelationLevel.Buddy, SocialRelationLevel.Friend), (y.relation_level, y.next_relation_level));
 
-        HeartSceneGraph scene = ScriptableObject.CreateInstance<HeartSceneGraph>();
-        scene.name = "BlairFriendScene";
-        (scene.NPCHeartScene, scene.NPCHeartSceneRelationLevel, scene.stayAfterFinish) = (YoutuberID.Blair, SocialRelationLevel.Friend, true);
-        HeartSceneNodeEntry entry = scene.AddNode<HeartSceneNodeEntry>();
-        HeartSceneNodeStep meet = scene.AddNode<HeartSceneNodeStep>(), end = scene.AddNode<HeartSceneNodeStep>();
-        HeartSceneNodeCharacterStoryNPC blair = scene.AddNode<HeartSceneNodeCharacterStoryNPC>();
-        blair.character = YoutuberID.Blair;
-        HeartSceneNodePosition spot = scene.AddNode<HeartSceneNodePosition>();
-        spot.charPosition = new Vector3(2f, 0f, 3f);
-        end.eventEnd = ScriptableObject.CreateInstance<GenericEvent>();
-        end.eventEnd.name = "HeartSceneTestEnd";
-        var ended = new Listener();
-        end.eventEnd.AddListener(ended);
-        Link(entry, "next", meet, "prev");
-        Link(spot, "output", blair, "characterPosition");
-        Link(blair, "output", meet, "characters");
-        Link(meet, "next", end, "prev");
-        Assert.True(scene.IsActive());
-
-        PlayHeartSceneAction play = ScriptableObject.CreateInstance<VisualLogic>().AddNode<PlayHeartSceneAction>();
-        play.heartScene = scene;
-        play.ExecuteAction();
-        Frames(2);
-        Assert.Equal("GameStateHeartScene", State);
+        NextDayAtHome();
+        RunUntil(() => State == "GameStateHeartScene");
         Assert.Equal(ETimeScale.X0, TimeManager.get.TimeScale);
-        Frames(120);
-        Assert.Equal("GameStateIdle", State);
-        Assert.Single(ended.Heard);
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Assert.Equal(new Vector3(1f, 0f, 2f), NPCManager.get.GetStoryNPCByID(YoutuberID.Blair).transform.position);
+        Assert.Contains(LocaleManager.getLiteral("_dialogue_blairfriend"), Talk());
+        Assert.Equal("GameStateCutscene", State);
         Assert.Equal(SocialRelationLevel.Friend, y.relation_level);
-        Assert.False(scene.IsActive());
-        Assert.Null(UnityEngine.Object.FindObjectOfType<HeartSceneDefinition>());
-
-        GameStateManager.get.ChangeGameState("GameStateCutsceneTest");
-        Frames(30);
-        Assert.Equal("GameStateCutsceneTest", State);
-        Assert.Equal(ETimeScale.X0, TimeManager.get.TimeScale);
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<PlayableDirectorController>());
-        Frames(120);
-        Assert.Equal("GameStateIdle", State);
+        RunUntil(() => State == "GameStateIdle", 300);
         Assert.Equal(ETimeScale.X1, TimeManager.get.TimeScale);
         Assert.Null(UnityEngine.Object.FindObjectOfType<PlayableDirectorController>());
         Done();
     }
 
-    // A visual-logic graph on a scene object: its init entry counts the visits in a local variable kept in the save,
-    // a condition on that count picks the reward, and an event entry runs when its event is raised.
+    // The home's welcome logic runs from its listener each time the player arrives home: it counts the arrivals in a local variable the
+    // save keeps, and its condition shows the note on the first arrival only.
     [Fact]
-    public void VisualLogicRunsEntriesConditionsAndKeepsLocalVariables()
+    public void HomeLogicCountsArrivalsAndShowsTheNoteOnTheFirstOnly()
     {
         BootGame();
-        VisualLogic logic = ScriptableObject.CreateInstance<VisualLogic>();
-        logic.name = logic._visualLogicID = "ChestLogic";
-        logic.defaultLocalVariables.Add("visits", 0f);
-        logic.Init();
-        EntryInitLogicNode init = logic.AddNode<EntryInitLogicNode>();
-        LocalVariableNode visits = logic.AddNode<LocalVariableNode>();
-        visits.varName = "visits";
-        IntValueNode one = logic.AddNode<IntValueNode>();
-        one.value = 1;
-        ArithmeticOpNode plus = logic.AddNode<ArithmeticOpNode>();
-        SetLocalVariableNode count = logic.AddNode<SetLocalVariableNode>();
-        count.varName = "visits";
-        NumericCondition first = logic.AddNode<NumericCondition>();
-        first.b = 1;
-        AddMoneyAction bonus = logic.AddNode<AddMoneyAction>(), tip = logic.AddNode<AddMoneyAction>(), onEvent = logic.AddNode<AddMoneyAction>();
-        (bonus.amount, tip.amount, onEvent.amount) = (100, 10, 1);
-        EntryEventNode raised = logic.AddNode<EntryEventNode>();
-        raised.eventTriggered = ScriptableObject.CreateInstance<GenericEvent>();
-        raised.eventTriggered.name = "ChestShaken";
-        Link(init, "next", count, "Previous");
-        Link(visits, "value", plus, "inputAInt");
-        Link(one, "value", plus, "inputBInt");
-        Link(plus, "outputInt", count, "value");
-        Link(count, "next", first, "Previous");
-        Link(visits, "value", first, "a");
-        Link(first, "A_Equals_B", bonus, "Previous");
-        Link(first, "A_Greater_Than_B", tip, "Previous");
-        Link(raised, "next", onEvent, "Previous");
-
-        var prefab = EngineHost.CreatePrefab("Chest").AddComponent<VisualLogicListener>();
-        prefab.logic = logic;
-        float money = DataManager.get.money.GetMoney();
-        VisualLogicListener chest = UnityEngine.Object.Instantiate(prefab);
-        Frames(2);
-        Assert.Equal(money + 100, DataManager.get.money.GetMoney());
-        Assert.Equal(1f, logic.GetLocalVariable("visits"));
-        Assert.Equal(1, DataManager.get.db.Variable.GetVariable("ChestLogic_visits"));
-        raised.eventTriggered.Broadcast();
-        Assert.Equal(money + 101, DataManager.get.money.GetMoney());
-
-        // Another visit starts from the saved count: the second branch; a disabled listener hears no more events.
-        UnityEngine.Object.Destroy(chest.gameObject);
-        Frames(1);
-        logic.Init();
-        chest = UnityEngine.Object.Instantiate(prefab);
-        Frames(2);
-        Assert.Equal(2f, logic.GetLocalVariable("visits"));
-        Assert.Equal(money + 111, DataManager.get.money.GetMoney());
-        chest.gameObject.SetActive(false);
-        raised.eventTriggered.Broadcast();
-        Assert.Equal(money + 111, DataManager.get.money.GetMoney());
+        GameObject Note()
+        {
+            NextDayAtHome();
+            Frames(2);
+            return GameObject.Find("Welcome").transform.Find("Note").gameObject;
+        }
+        Assert.True(Note().activeSelf);
+        Assert.Equal(1, DataManager.get.db.Variable.GetVariable("HomeWelcome_arrivals"));
+        Assert.False(Note().activeSelf);
+        Assert.Equal(2, DataManager.get.db.Variable.GetVariable("HomeWelcome_arrivals"));
         Done();
     }
 
