@@ -1,5 +1,7 @@
-// The people of a new game as the project's prefabs and assets hold them: story NPCs, random passers-by, the city talents' handle,
-// the relations config, the kiss state and their dialogues.
+// The people of a new game as the project's prefabs and assets hold them: story NPCs (what the player does with them, where they
+// stand, their tastes), talent NPCs and their visits, random passers-by and their spots, happenings, the city talents' handle and
+// plan, the relations config and its key items, the talking screen and the shortcuts popup, heart scenes, the cutscene, the home's
+// welcome logic, the kiss state and their dialogues.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,6 +29,7 @@ public static partial class BootAssets
         Cutscene(talking);
         heartScenes = new Dictionary<SceneType, HeartSceneGraph[]> { [SceneType.Home_Basic] = new[] { BlairFriendScene() } };
         welcome = WelcomeLogic();
+        blairVisit = Happening("BlairVisit", new Vector3(2f, 0f, 3f), MelroTia.NPCSpawn.NPCSpawner.NPCType.Story, YoutuberID.Blair, Dialogue("BlairVisit"), At(SceneType.Home_Basic, EDayOfWeek.Wednesday));
         var kiss = Resources.Load<GameStateKiss>("GameStates/GameStateKiss");
         Set(kiss, "_lookAtWeightCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f)));
         foreach (var (field, anim) in new[] { ("_animPlayerPositiveKiss", "KissPositive"), ("_animPlayerNegativeKiss", "KissNegative"), ("_animYoutuberPositiveKiss", "KissedPositive"), ("_animYoutuberNegativeKiss", "KissedNegative") })
@@ -55,6 +58,22 @@ public static partial class BootAssets
     }
 
     static VisualLogic welcome;
+    static CysaniaConfig blairVisit;
+
+    // Passers-by: up to two at the scene's two spots for them, away from where the player starts.
+    static void RandomNPCSpots(SceneConfig config)
+    {
+        (config.startingRandomNPCs, config.maxRandomNPCs) = (2, 2);
+        foreach (var (name, position) in new[] { ("NPCSpot1", new Vector3(-8f, 0f, 8f)), ("NPCSpot2", new Vector3(-10f, 0f, 10f)) })
+        {
+            var spot = new GameObject(name);
+            spot.transform.position = position;
+            spot.AddComponent<PositionAnchor>().stayTime = new Vector2(1f, 2f);
+            var point = spot.AddComponent<WalkPoint>();
+            point.wpName.Set(name);
+            (point.isForNPC, point.isFreeForNPC, point.eSeasonOfYear) = (true, true, ESeasonOfYear.ALL);
+        }
+    }
 
     // Home's welcome: its logic counts the player's arrivals home (a local variable the save keeps) and shows the note left at home on
     // the first arrival only.
@@ -130,7 +149,7 @@ public static partial class BootAssets
         Get<PopupPrefabsDictionary>(m.popups, "popupsList")[PopupType.UIShortcutButtons] = shortcuts;
     }
 
-    // NPCManager's prefab slots: the story NPCs, the random passers-by's base and their dialogue.
+    // NPCManager's prefab slots: the story NPCs, the random passers-by's base and their dialogue, the talent NPCs and their visits.
     static void NPCs(NPCManager m)
     {
         m.storyNPCs = StoryNPCs();
@@ -142,8 +161,60 @@ public static partial class BootAssets
         random.AddComponent<PlayerVisibility>();
         Set(m.randomNPC, "RandomNPCBase", random.AddComponent<RandomCharacterController>());
         m.randomNPC.DefaultDialogue = Dialogue("RandomNPC");
-        Set(m.talentNPC, "_settings", Asset<MelroTia.TalentSettings>("TalentSettings"));
+        Set(m.talentNPC, "_prefabs", new List<TalentNPCController> { TalentNPC(YoutuberID.Crainer) });
+        Talents(Set(m.talentNPC, "_settings", Asset<MelroTia.TalentSettings>("TalentSettings")));
     }
+
+    // A talent NPC's prefab: the character and its walking on the root, the model as its first child.
+    static TalentNPCController TalentNPC(YoutuberID id)
+    {
+        var npc = EngineHost.CreatePrefab(id.ToString());
+        npc.AddComponent<CharacterBase>().thirdPersonControllerAnimator = new RuntimeAnimatorController { name = "ThirdPerson" };
+        npc.AddComponent<ThirdPersonCharacter>();
+        npc.AddComponent<NavMeshAgent>();
+        npc.AddComponent<AICharacterControl>();
+        var talent = npc.AddComponent<TalentNPCController>();
+        Set(talent, "_talentId", id);
+        var model = EngineHost.CreatePrefab("Model", npc.transform);
+        model.AddComponent<Animator>();
+        model.AddComponent<IkControl>();
+        Hooks(model);
+        model.AddComponent<CharacterItemsPicker>();
+        model.AddComponent<PlayerVisibility>();
+        return talent;
+    }
+
+    // The talents' visits: one talent (Crainer) in the sequence, whose first visit comes on Thursdays while its intro mission is not
+    // done: its launcher (a happening) brings it to where the player wakes up and its logic starts the mission.
+    static void Talents(MelroTia.TalentSettings settings)
+    {
+        var intro = Asset<TalentMissionLogic>("TalentCrainerIntro");
+        EngineHost.RegisterResource("Missions/" + intro.name, intro);
+        var launcher = Happening("TalentLauncher_C1", new Vector3(-2f, 0f, 3f), MelroTia.NPCSpawn.NPCSpawner.NPCType.Talent, YoutuberID.Crainer);
+        launcher.logic = Asset<VisualLogic>("TalentCrainerArrives");
+        launcher.logic._visualLogicID = launcher.logic.name;
+        var start = launcher.logic.AddNode<CreateMissionAction>();
+        start.mission = intro;
+        launcher.logic.AddNode<EntryInitLogicNode>().GetOutputPort("next").Connect(start.GetInputPort("Previous"));
+        settings.Sequences = new[] { new MelroTia.TalentSettings.SequenceData { Sequence = new[] { ETalent.Crainer } } };
+        settings.Calendars = new[] { new MelroTia.TalentSettings.TalentMissionCalendar { AvailableFrame = new TimeFrame { _specifiedDay = true, _days = new[] { EDayOfWeek.Thursday } } } };
+        settings.TalentsData = new[] { new MelroTia.TalentSettings.TalentData { Id = ETalent.Crainer, Launcher = launcher, Missions = new TalentMissionLogic[] { intro } } };
+    }
+
+    // A happening's prefab: where it happens (its filters), and the spot of the NPC it brings there with the dialogue it is given.
+    static CysaniaConfig Happening(string name, Vector3 spot, MelroTia.NPCSpawn.NPCSpawner.NPCType type, YoutuberID npc, DialogueGraph dialogue = null, params CustomFilter.CustomCondition[] filters)
+    {
+        var happening = EngineHost.CreatePrefab(name).AddComponent<CysaniaConfig>();
+        Set(happening, "_filters", new CustomFilter { Filters = filters });
+        var spawner = EngineHost.CreatePrefab("Spot", happening.transform).AddComponent<MelroTia.NPCSpawn.NPCSpawner>();
+        spawner.transform.position = spot;
+        (spawner.Type, spawner.TalentId) = (type, npc);
+        if (dialogue != null) spawner.gameObject.AddComponent<MelroTia.NPCSpawn.SFDialogue>().Dialogue = dialogue;
+        return happening;
+    }
+
+    static CustomFilter.CustomCondition[] At(SceneType scene, params EDayOfWeek[] days) => days.Length == 0 ? new CustomFilter.CustomCondition[] { new CustomFilter.CustomConditionScene { Scene = scene } }
+        : new CustomFilter.CustomCondition[] { new CustomFilter.CustomConditionScene { Scene = scene }, new CustomFilter.CustomConditionTimeFrame { Time = new TimeFrame { _specifiedDay = true, _days = days } } };
 
     // A random passer-by's look (addressable under the key the random NPCs load): its definition on the model.
     static GameObject RandomNPCCosmetic()
@@ -157,15 +228,20 @@ public static partial class BootAssets
         return model;
     }
 
-    // CysaniaManager's happening handles: the city talents' one, found by its registered name; the city talents' weekly plan,
-    // whose spots (scenes and their happenings) are content the repository does not hold.
+    // CysaniaManager's happening handles: the city talents' one, found by its registered name; the city talents' weekly plan, whose one
+    // spot is in the city centre (a happening bringing the booked talent there).
     static void Happenings(CysaniaManager m)
     {
         var handle = EngineHost.CreatePrefab("HandleCityTalents");
         Set(handle.AddComponent<RegisterObject>(), "_nameToRegister", "HandleCityTalents");
         Set(m, "_prefabHappns", new List<CysaniaHandle> { handle.AddComponent<CysaniaHandle>() });
         var plan = Set(m.cityTalentsManager, "cityTalentsData", Asset<CityTalentsData>("CityTalentsData"));
-        Set(plan, "spawnPoints", Array.CreateInstance(typeof(CityTalentsData).GetNestedType("CityTalentsDataSpawnPoint", BindingFlags.NonPublic), 0));
+        var spots = Array.CreateInstance(typeof(CityTalentsData).GetNestedType("CityTalentsDataSpawnPoint", BindingFlags.NonPublic), 1);
+        var spot = Activator.CreateInstance(spots.GetType().GetElementType());
+        Set(spot, "scene", SceneType.Street_CityCenter);
+        Set(spot, "cysaniaConfigs", new List<CysaniaConfig> { Happening("CityTalentCenter", new Vector3(4f, 0f, -4f), MelroTia.NPCSpawn.NPCSpawner.NPCType.Talent, YoutuberID.Crainer, null, At(SceneType.Street_CityCenter)) });
+        spots.SetValue(spot, 0);
+        Set(plan, "spawnPoints", spots);
     }
 
     // NPCManager.storyNPCs: one prefab per story character of the data.
@@ -222,12 +298,15 @@ public static partial class BootAssets
         return point;
     }
 
-    // The people of a scene: the story NPCs' walk points, its heart scenes; at home, the welcome note and its logic.
+    // The people of a scene: the story NPCs' walk points, its heart scenes; in the first scene, passers-by; at home, Blair's visit on
+    // Wednesdays (a happening), the welcome note and its logic.
     static void PeoplePlaces(SceneConfig config)
     {
         if (heartScenes.TryGetValue(config.sceneType, out var scenes)) config.heartScenes.AddRange(scenes);
+        if (config.sceneType == Enum.Parse<SceneType>(FirstScene)) RandomNPCSpots(config);
         if (config.sceneType == SceneType.Home_Basic)
         {
+            config.cysaniaConfigs.Add(blairVisit);
             var home = new GameObject("Welcome");
             var note = new GameObject("Note");
             note.transform.SetParent(home.transform);

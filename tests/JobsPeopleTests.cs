@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using MelroTia.UI;
 using DB;
-using MelroTia.Dialogues;
-using MelroTia.HeartScenes;
-using UnityEngine.Playables;
-using UnityEngine.Timeline;
 using UnityEngine;
 using Xunit;
 using static Play;
@@ -17,9 +13,9 @@ public class JobsPeopleTests : BootFixture
     int bootExceptions;
 
     // A new game in the first scene, played on; Done checks that nothing threw since.
-    void BootGame(int frames = 30, Action assets = null)
+    void BootGame()
     {
-        Assert.NotEqual(1, Run(frames, assets: assets));
+        Assert.NotEqual(1, Run(30));
         bootExceptions = Boot.Exceptions;
     }
 
@@ -55,7 +51,7 @@ public class JobsPeopleTests : BootFixture
 
     static string Dialogue => ((UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data).DialogueGraph?.name;
 
-    static Item Hold(string id)
+    static void Hold(string id)
     {
         Item item = null;
         DB.Inventory.LoadItemPrefab(id, i => item = i);
@@ -63,7 +59,6 @@ public class JobsPeopleTests : BootFixture
         Assert.True(DataManager.get.inventory.AddItem(item, 1, InventorySpace.Bag));
         PlayerManager.get.EquipItem(item);
         Frames(2);
-        return item;
     }
 
     // Blair stands at her calendar's walk point. The player walks up to her: talks (she meets the player), gives nothing with empty
@@ -234,166 +229,68 @@ public class JobsPeopleTests : BootFixture
         Done();
     }
 
-    // Random passers-by fill the scene's free NPC spots at scene start and talk with the random NPCs' dialogue;
-    // a happening of the scene loads with the scene's happenings and runs its logic until the scene changes.
+    // Passers-by stand at the first scene's two spots for them from the start.
     [Fact]
-    public void RandomNPCsSpawnAtSpotsAndHappeningsLoadWithTheScene()
+    public void PassersByStandAtTheSpotsOfTheFirstScene()
     {
         BootGame();
-        var spot = new GameObject("NPCSpot");
-        spot.transform.position = new Vector3(5f, 0f, 5f);
-        spot.AddComponent<PositionAnchor>().stayTime = new Vector2(1f, 2f);
-        WalkPoint wp = spot.AddComponent<WalkPoint>();
-        (wp.isForNPC, wp.eSeasonOfYear) = (true, ESeasonOfYear.ALL);
-        wp.wpName = new WalkPointName();
-        wp.wpName.Set("NPCSpot");
-        SceneConfig config = MelroTia.Manager.SceneManager.get.sceneConfig;
-        (config.startingRandomNPCs, config.maxRandomNPCs) = (1, 2);
-        NPCManager.get.randomNPC.Init();
-        Frames(10);
-        RandomCharacterController passerBy = UnityEngine.Object.FindObjectOfType<RandomCharacterController>();
-        Assert.NotNull(passerBy);
-        Assert.Equal(spot.transform.position, passerBy.transform.position);
-        passerBy.OnInteractionTalk();
-        Frames(2);
-        Assert.Equal("GameStateUIDialogue", State);
-        Assert.Equal("DialogueRandomNPC", ((UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data).DialogueGraph.name);
-        GameStateManager.get.ChangeGameState("GameStateIdle");
-
-        // The happening: its filter names this scene; its logic pays the player when it starts.
-        VisualLogic logic = ScriptableObject.CreateInstance<VisualLogic>();
-        logic.name = logic._visualLogicID = "StreetPartyLogic";
-        Link(logic.AddNode<EntryInitLogicNode>(), "next", logic.AddNode<AddMoneyAction>(), "Previous");
-        logic.GetNodes<AddMoneyAction>()[0].amount = 50;
-        var happening = EngineHost.CreatePrefab("StreetParty").AddComponent<CysaniaConfig>();
-        happening.logic = logic;
-        Set(happening, "_filters", new CustomFilter { Filters = new CustomFilter.CustomCondition[] { new CustomFilter.CustomConditionScene { Scene = MelroTia.Manager.SceneManager.get.currentScene } } });
-        config.cysaniaConfigs.Add(happening);
-        float money = DataManager.get.money.GetMoney();
-        bool loaded = false;
-        CysaniaManager.get.LoadHappns(MelroTia.Manager.SceneManager.get.currentScene, () => loaded = true);
-        Frames(5);
-        Assert.True(loaded);
-        Assert.True(CysaniaManager.get.IsActiveCysania(happening));
-        Assert.Equal(money + 50, DataManager.get.money.GetMoney());
-        MelroTia.Manager.SceneManager.get.preChangeSceneEvent.Broadcast();
-        Frames(2);
-        Assert.False(CysaniaManager.get.IsActiveCysania(happening));
+        var spots = new[] { "NPCSpot1", "NPCSpot2" }.Select(n => GameObject.Find(n).transform.position).ToArray();
+        RunUntil(() => UnityEngine.Object.FindObjectsOfType<RandomCharacterController>().Length == 2);
+        Assert.All(UnityEngine.Object.FindObjectsOfType<RandomCharacterController>(), npc => Assert.Contains(npc.transform.position, spots));
         Done();
     }
 
-    // A spawn spot brings its story NPC there while it is enabled, with the spot's dialogue and logic; disabled, it lets the NPC go.
+    // Days at home: on Wednesday Blair comes by (a happening of the home scene brings her to its spot, with its dialogue); on Thursday
+    // she is gone, and the talent's first visit comes (its launcher brings the talent and starts its intro mission); one visit only.
     [Fact]
-    public void SpawnSpotLendsItsNPCDialogueAndLogicWhileEnabled()
+    public void BlairComesByOnWednesdaysAndTheTalentOnItsFirstThursday()
     {
         BootGame();
-        VisualLogic logic = ScriptableObject.CreateInstance<VisualLogic>();
-        logic.name = logic._visualLogicID = "BlairBusking";
-        EntryEventNode clap = logic.AddNode<EntryEventNode>();
-        clap.eventTriggered = ScriptableObject.CreateInstance<GenericEvent>();
-        clap.eventTriggered.name = "CrowdClaps";
-        Link(clap, "next", logic.AddNode<AddMoneyAction>(), "Previous");
-        logic.GetNodes<AddMoneyAction>()[0].amount = 5;
-        DialogueGraph busking = ScriptableObject.CreateInstance<DialogueGraph>();
-        busking.name = "BlairBusking";
-        Link(busking.AddNode<DialogueEntry>(), "_next", busking.AddNode<DialogueChatQuestion>(), "_previous");
-
-        var spot = new GameObject("BlairSpot");
-        spot.SetActive(false);
-        spot.transform.position = new Vector3(-3f, 0f, 7f);
-        var spawner = spot.AddComponent<MelroTia.NPCSpawn.NPCSpawner>();
-        (spawner.Type, spawner.TalentId) = (MelroTia.NPCSpawn.NPCSpawner.NPCType.Story, YoutuberID.Blair);
-        spot.AddComponent<MelroTia.NPCSpawn.SFDialogue>().Dialogue = busking;
-        spot.AddComponent<MelroTia.NPCSpawn.SFVisualLogic>().Logic = logic;
-        spot.SetActive(true);
-        Frames(3);
+        Assert.Equal(EDayOfWeek.Monday, (EDayOfWeek)TimeManager.get.Time.DayOfWeek);
         StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
-        Assert.Equal(spot.transform.position, blair.transform.position);
-        Assert.True(blair.IsLocked());
+        Vector3 visit = new Vector3(2f, 0f, 3f);
+        NextDayAtHome();
+        Assert.NotEqual(visit, blair.transform.position);
+        NextDayAtHome();
+        Assert.Equal(EDayOfWeek.Wednesday, (EDayOfWeek)TimeManager.get.Time.DayOfWeek);
+        RunUntil(() => blair.transform.position.Equals(visit));
         WalkUpTo(blair);
-        string TalkTo(params int[] answers)
-        {
-            Frames(1, () => Press(InputManager.inputs.Walking.Interact));
-            RunUntil(() => UIManager.get.currentScreen is UITalking);
-            var dialogue = Dialogue;
-            Talk(answers);
-            return dialogue;
-        }
-        Assert.Equal("BlairBusking", TalkTo());
-        float money = DataManager.get.money.GetMoney();
-        clap.eventTriggered.Broadcast();
-        Assert.Equal(money + 5, DataManager.get.money.GetMoney());
+        Frames(1, () => Press(InputManager.inputs.Walking.Interact));
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Assert.Equal("DialogueBlairVisit", Dialogue);
+        Talk();
 
-        spot.SetActive(false);
-        Frames(2);
-        Assert.False(blair.IsLockedExcept(blair.gameObject.GetInstanceID())); // held only by her talk with the player
-        Assert.Equal("DialogueBlairMeet", TalkTo(1));
-        clap.eventTriggered.Broadcast();
-        Assert.Equal(money + 5, DataManager.get.money.GetMoney());
+        NextDayAtHome();
+        RunUntil(() => UnityEngine.Object.FindObjectOfType<TalentNPCController>() != null);
+        Assert.Equal(new Vector3(-2f, 0f, 3f), NPCManager.get.GetTalentNPCByID(YoutuberID.Crainer).transform.position);
+        Assert.True(MissionManager.get.IsActiveMission("TalentCrainerIntro"));
+        Assert.False(blair.IsInscene(SceneType.Home_Basic)); // gone
+        Assert.False(blair.CharBase.playerVisibility.gameObject.activeSelf);
+        Assert.False(NPCManager.get.talentNPC.IsTalentUnlocked(YoutuberID.Crainer));
         Done();
     }
 
-    // A talent's visit starts with its launcher happening on the first day its calendar opens, while its missions are not done;
-    // once they are, the talent is unlocked and launches no more.
+    // City talents: a talent unlocked (its intro mission done, as a saved game holds it) launches no more visits; when a Saturday ends
+    // it is booked for a day of the next week, and on that day the city talents' handle holds the happening of its spot in the city.
     [Fact]
-    public void TalentLaunchesItsHappeningOnTheFirstDayOfItsCalendar()
+    public void UnlockedTalentIsBookedWhenASaturdayEndsAndComesOnItsDay()
     {
-        TalentMissionLogic intro = null;
-        BootGame(assets: () =>
-        {
-            intro = ScriptableObject.CreateInstance<TalentMissionLogic>();
-            EngineHost.RegisterResource("Missions/TalentIntro", intro);
-        });
-        VisualLogic logic = ScriptableObject.CreateInstance<VisualLogic>();
-        logic.name = logic._visualLogicID = "TalentArrives";
-        SetGlobalVariableNode arrived = logic.AddNode<SetGlobalVariableNode>();
-        (arrived.globalVar, arrived.value) = (new GlobalVars(), 1f);
-        arrived.globalVar.Set("TalentArrived");
-        Link(logic.AddNode<EntryInitLogicNode>(), "next", arrived, "Previous");
-        var launcher = EngineHost.CreatePrefab("TalentLauncher_T1_").AddComponent<CysaniaConfig>();
-        launcher.logic = logic;
-        TimeManager.get.Time.Value += 1f;
-        var today = (EDayOfWeek)TimeManager.get.Time.DayOfWeek;
-        var settings = ScriptableObject.CreateInstance<MelroTia.TalentSettings>();
-        settings.Sequences = new[] { new MelroTia.TalentSettings.SequenceData { Sequence = new[] { ETalent.Crainer } } };
-        settings.Calendars = new[] { new MelroTia.TalentSettings.TalentMissionCalendar { AvailableFrame = new TimeFrame { _specifiedDay = true, _days = new[] { today } } } };
-        settings.TalentsData = new[] { new MelroTia.TalentSettings.TalentData { Id = ETalent.Crainer, Launcher = launcher, Missions = new TalentMissionLogic[] { intro } } };
-        Set(NPCManager.get.talentNPC, "_settings", settings);
-
-        NPCManager.get.talentNPC.LaunchAvailableTalent();
-        Frames(3);
-        Assert.Equal(1, DataManager.get.db.Variable.GetVariable("TalentArrived"));
-        Assert.NotNull(UnityEngine.Object.FindObjectOfType<CysaniaConfig>());
-        Assert.False(NPCManager.get.talentNPC.IsTalentUnlocked(YoutuberID.Crainer));
-
-        DataManager.get.db.Variable.SetVariable("TalentArrived", 0);
-        DataManager.get.db.MissionState.Save(new DB.MissionState { mission_name = intro.name, complete = true });
-        NPCManager.get.talentNPC.LaunchAvailableTalent();
-        Frames(3);
-        Assert.Equal(0, DataManager.get.db.Variable.GetVariable("TalentArrived"));
+        BootGame();
+        DataManager.get.db.MissionState.Save(new DB.MissionState { mission_name = "TalentCrainerIntro", complete = true });
         Assert.True(NPCManager.get.talentNPC.IsTalentUnlocked(YoutuberID.Crainer));
-
-        // City talents: an unlocked talent is booked for a day of next week when a Saturday ends, and on that day
-        // its spot's happening joins the city talents' handle.
-        CityTalentsData plan = Get<CityTalentsData>(CysaniaManager.get.cityTalentsManager, "cityTalentsData");
-        Type spotType = typeof(CityTalentsData).GetNestedType("CityTalentsDataSpawnPoint", System.Reflection.BindingFlags.NonPublic);
-        object spot = Activator.CreateInstance(spotType);
-        Set(spot, "scene", MelroTia.Manager.SceneManager.get.currentScene);
-        Set(spot, "cysaniaConfigs", new System.Collections.Generic.List<CysaniaConfig> { launcher });
-        Array spots = Array.CreateInstance(spotType, 1);
-        spots.SetValue(spot, 0);
-        Set(plan, "spawnPoints", spots);
-        while (new GameDateTime((int)TimeManager.get.Time.Value - 1).DayOfWeek != (int)EDayOfWeek.Saturday) TimeManager.get.Time.Value += 1f;
-        bool ended = false;
-        NorsatixController.Instance.StartCoroutine(Then(CysaniaManager.get.ProcessEndDay(), () => ended = true));
-        Frames(5);
-        Assert.True(ended);
-        DB.CityTalents booked = DataManager.get.db.CityTalents.GetData(t => true);
-        Assert.Equal(YoutuberID.Crainer, booked.talent_id);
-        while (TimeManager.get.Time.DayOfWeek != (int)booked.day) TimeManager.get.Time.Value += 1f;
-        TimeManager.get.EventDayStarts.Broadcast(new TimeEventData(TimeManager.get.Time));
+        do
+        {
+            NextDayAtHome();
+            Frames(10);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<TalentNPCController>()); // no visit, on Thursday either
+        }
+        while ((EDayOfWeek)TimeManager.get.Time.DayOfWeek != EDayOfWeek.Sunday);
+        DB.CityTalents booked = Assert.Single(DataManager.get.db.CityTalents.Fill());
+        Assert.Equal((YoutuberID.Crainer, SceneType.Street_CityCenter), (booked.talent_id, booked.scene));
         CysaniaHandle handle = ReferencesManager.GetObject("HandleCityTalents").GetComponent<CysaniaHandle>();
-        Assert.Equal(new[] { launcher }, handle.Happns);
+        do NextDayAtHome(); while ((EDayOfWeek)TimeManager.get.Time.DayOfWeek != booked.day);
+        RunUntil(() => handle.Happns.Count > 0);
+        Assert.Equal(new[] { "CityTalentCenter" }, handle.Happns.Select(h => h.name));
         Done();
     }
 }

@@ -80,7 +80,7 @@ namespace MelroTia.NPCSpawn
                     if (story != null)
                     {
                         story.LockStoryNPC(GetInstanceID());
-                        story.WarpToPosition(transform.position, transform.rotation, () => Spawned(story.gameObject));
+                        story.WarpToPosition(transform.position, transform.rotation, () => story.ShowNPC(true, () => Spawned(story.gameObject)));
                     }
                     break;
                 case NPCType.Talent:
