@@ -6,7 +6,8 @@ using MelroTia.Manager;
 
 namespace MelroTia.Paths
 {
-    // Where a story NPC is by its path calendars, who holds it still, and the walks it is sent on.
+    // Where a story NPC is by its path calendars (it stands at its walk point when that scene is set up), who holds it still, and the
+    // walks it is sent on.
     public class WalkManager : MonoBehaviour, IGameEventListener
     {
         private IStoryNPCWalkable _walkable;
