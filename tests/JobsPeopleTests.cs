@@ -288,7 +288,7 @@ public class JobsPeopleTests : BootFixture
         DB.CityTalents booked = Assert.Single(DataManager.get.db.CityTalents.Fill());
         Assert.Equal((YoutuberID.Crainer, SceneType.Street_CityCenter), (booked.talent_id, booked.scene));
         CysaniaHandle handle = ReferencesManager.GetObject("HandleCityTalents").GetComponent<CysaniaHandle>();
-        do NextDayAtHome(); while ((EDayOfWeek)TimeManager.get.Time.DayOfWeek != booked.day);
+        while ((EDayOfWeek)TimeManager.get.Time.DayOfWeek != booked.day) NextDayAtHome(); // a booking for Sunday comes this very morning
         RunUntil(() => handle.Happns.Count > 0);
         Assert.Equal(new[] { "CityTalentCenter" }, handle.Happns.Select(h => h.name));
         Done();
