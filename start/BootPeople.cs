@@ -1,27 +1,155 @@
-// The people of a new game as the project's prefabs and assets hold them: story NPCs, random passers-by, the city talents' handle,
-// the relations config, the kiss state and their dialogues.
+// The people of a new game as the project's prefabs and assets hold them: story NPCs (what the player does with them, where they
+// stand, their tastes), talent NPCs and their visits, random passers-by and their spots, happenings, the city talents' handle and
+// plan, the relations config and its key items, the talking screen and the shortcuts popup, heart scenes, the cutscene, the home's
+// welcome logic, the kiss state and their dialogues.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using MelroTia.Dialogues;
+using MelroTia.HeartScenes;
 using MelroTia.Paths;
+using MelroTia.UI;
+using DB;
 using UnityEngine;
 using UnityEngine.AI;
+using UnityEngine.Playables;
+using UnityEngine.Timeline;
 
 public static partial class BootAssets
 {
-    // The random passers-by's look, and the kiss state's animations.
+    // The random passers-by's look, the talking screen of dialogues (the heart scenes' and cutscenes' too), the cutscene, the heart
+    // scenes of each scene and the kiss state's animations.
     static void People()
     {
         EngineHost.RegisterResource("RandomNPCCosmetics", RandomNPCCosmetic());
+        var talking = Talking();
+        Resources.Load<GameStateDialogue>("GameStates/GameStateUIDialogue").LaunchScreen = talking;
+        Set(Resources.Load<GameStateHeartScene>("GameStates/GameStateHeartScene"), "LaunchTalkingScreen", talking);
+        Cutscene(talking);
+        heartScenes = new Dictionary<SceneType, HeartSceneGraph[]> { [SceneType.Home_Basic] = new[] { BlairFriendScene() } };
+        welcome = WelcomeLogic();
+        blairVisit = Happening("BlairVisit", new Vector3(2f, 0f, 3f), MelroTia.NPCSpawn.NPCSpawner.NPCType.Story, YoutuberID.Blair, Dialogue("BlairVisit"), At(SceneType.Home_Basic, EDayOfWeek.Wednesday));
         var kiss = Resources.Load<GameStateKiss>("GameStates/GameStateKiss");
         Set(kiss, "_lookAtWeightCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f)));
         foreach (var (field, anim) in new[] { ("_animPlayerPositiveKiss", "KissPositive"), ("_animPlayerNegativeKiss", "KissNegative"), ("_animYoutuberPositiveKiss", "KissedPositive"), ("_animYoutuberNegativeKiss", "KissedNegative") })
             Set(kiss, field, anim);
     }
 
-    // NPCManager's prefab slots: the story NPCs, the random passers-by's base and their dialogue.
+    static Dictionary<SceneType, HeartSceneGraph[]> heartScenes;
+
+    // Blair's heart scene on becoming a friend, at home where the player wakes up: she stands by and talks; the cutscene of their day
+    // follows.
+    static HeartSceneGraph BlairFriendScene()
+    {
+        var scene = Asset<HeartSceneGraph>("BlairFriendScene");
+        (scene.NPCHeartScene, scene.NPCHeartSceneRelationLevel, scene.exitGameState) = (YoutuberID.Blair, SocialRelationLevel.Friend, nameof(GameStateCutscene));
+        var entry = scene.AddNode<HeartSceneNodeEntry>();
+        var talk = scene.AddNode<HeartSceneNodeStepDialogue>();
+        talk.dialogue = Dialogue("BlairFriend");
+        var blair = scene.AddNode<HeartSceneNodeCharacterStoryNPC>();
+        blair.character = YoutuberID.Blair;
+        var spot = scene.AddNode<HeartSceneNodePosition>();
+        spot.charPosition = new Vector3(1f, 0f, 2f);
+        entry.GetOutputPort("next").Connect(talk.GetInputPort("prev"));
+        spot.GetOutputPort("output").Connect(blair.GetInputPort("characterPosition"));
+        blair.GetOutputPort("output").Connect(talk.GetInputPort("characters"));
+        return scene;
+    }
+
+    static VisualLogic welcome;
+    static CysaniaConfig blairVisit;
+
+    // Passers-by: up to two at the scene's two spots for them, away from where the player starts.
+    static void RandomNPCSpots(SceneConfig config)
+    {
+        (config.startingRandomNPCs, config.maxRandomNPCs) = (2, 2);
+        foreach (var (name, position) in new[] { ("NPCSpot1", new Vector3(-8f, 0f, 8f)), ("NPCSpot2", new Vector3(-10f, 0f, 10f)) })
+        {
+            var spot = new GameObject(name);
+            spot.transform.position = position;
+            spot.AddComponent<PositionAnchor>().stayTime = new Vector2(1f, 2f);
+            var point = spot.AddComponent<WalkPoint>();
+            point.wpName.Set(name);
+            (point.isForNPC, point.isFreeForNPC, point.eSeasonOfYear) = (true, true, ESeasonOfYear.ALL);
+        }
+    }
+
+    // Home's welcome: its logic counts the player's arrivals home (a local variable the save keeps) and shows the note left at home on
+    // the first arrival only.
+    static VisualLogic WelcomeLogic()
+    {
+        var logic = Asset<VisualLogic>("HomeWelcome");
+        logic._visualLogicID = logic.name;
+        logic.defaultLocalVariables.Add("arrivals", 0f);
+        logic.Init(); // as the asset loads, with its default variables
+        var arrivals = logic.AddNode<LocalVariableNode>();
+        arrivals.varName = "arrivals";
+        var one = logic.AddNode<IntValueNode>();
+        one.value = 1;
+        var plus = logic.AddNode<ArithmeticOpNode>();
+        var count = logic.AddNode<SetLocalVariableNode>();
+        count.varName = "arrivals";
+        var first = logic.AddNode<NumericCondition>();
+        first.b = 1;
+        var (show, hide) = (logic.AddNode<SetActiveObjectAction>(), logic.AddNode<SetActiveObjectAction>());
+        (show.gameObjectBindKey, show.active, hide.gameObjectBindKey) = ("note", true, "note");
+        logic.AddNode<EntryInitLogicNode>().GetOutputPort("next").Connect(count.GetInputPort("Previous"));
+        arrivals.GetOutputPort("value").Connect(plus.GetInputPort("inputAInt"));
+        one.GetOutputPort("value").Connect(plus.GetInputPort("inputBInt"));
+        plus.GetOutputPort("outputInt").Connect(count.GetInputPort("value"));
+        count.GetOutputPort("next").Connect(first.GetInputPort("Previous"));
+        arrivals.GetOutputPort("value").Connect(first.GetInputPort("a"));
+        first.GetOutputPort("A_Equals_B").Connect(show.GetInputPort("Previous"));
+        first.GetOutputPort("A_Greater_Than_B").Connect(hide.GetInputPort("Previous"));
+        return logic;
+    }
+
+    // The cutscene state: a director playing its timeline (a prop shown for two seconds) and the talking screen of its dialogues.
+    static void Cutscene(UITalking talking)
+    {
+        var prefab = EngineHost.CreatePrefab("Cutscene");
+        var director = prefab.AddComponent<PlayableDirector>();
+        director.playOnAwake = false;
+        var timeline = Asset<TimelineAsset>("Cutscene");
+        var clip = timeline.CreateTrack<ControlTrack>("Props").CreateClip<ControlPlayableAsset>();
+        clip.duration = 2d;
+        ((ControlPlayableAsset)clip.asset).sourceGameObject.exposedName = "Prop";
+        director.SetReferenceValue("Prop", EngineHost.CreatePrefab("Prop", prefab.transform));
+        director.playableAsset = timeline;
+        prefab.AddComponent<PlayableDirectorController>().playableDirector = director;
+        var cutscene = Resources.Load<GameStateCutscene>("GameStates/GameStateCutscene");
+        Set(cutscene, "cutscenePrefab", prefab.GetComponent<PlayableDirectorController>());
+        Set(cutscene, "LaunchTalkingScreen", talking);
+    }
+
+    // The talking screen: the speaker's name and icon, the message, the answers' anchor and the answer box it copies there (a button
+    // whose click answers), all blank.
+    static UITalking Talking()
+    {
+        var talking = Screen<UITalking>();
+        var answer = Events(Get<UITalkingButton>(talking, "m_answerBox"));
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UIButtonBase>(answer, "button").onClick, answer.OnClick_keyboard);
+        return talking;
+    }
+
+    // The shortcuts popup an interactive shows while the player is near it: a button for each of the four interaction inputs (the one
+    // it names shows its label and answers its input), the relation with the NPC it belongs to; art is blank.
+    static void Shortcuts(UIManager m)
+    {
+        var shortcuts = Prefab<UIShortcutsPopup>("UIShortcutsPopup");
+        shortcuts.gameObject.AddComponent<Canvas>();
+        foreach (var field in new[] { "buttonSouth", "buttonEast", "buttonNorth", "buttonWest" })
+        {
+            var button = Set(shortcuts, field, Child<UICommonShortcutsButton>(shortcuts, field));
+            Set(button, "_text", Child<TMPro.TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
+            Parts(button, 0);
+        }
+        Parts(shortcuts, 1);
+        Get<PopupPrefabsDictionary>(m.popups, "popupsList")[PopupType.UIShortcutButtons] = shortcuts;
+    }
+
+    // NPCManager's prefab slots: the story NPCs, the random passers-by's base and their dialogue, the talent NPCs and their visits.
     static void NPCs(NPCManager m)
     {
         m.storyNPCs = StoryNPCs();
@@ -33,8 +161,60 @@ public static partial class BootAssets
         random.AddComponent<PlayerVisibility>();
         Set(m.randomNPC, "RandomNPCBase", random.AddComponent<RandomCharacterController>());
         m.randomNPC.DefaultDialogue = Dialogue("RandomNPC");
-        Set(m.talentNPC, "_settings", Asset<MelroTia.TalentSettings>("TalentSettings"));
+        Set(m.talentNPC, "_prefabs", new List<TalentNPCController> { TalentNPC(YoutuberID.Crainer) });
+        Talents(Set(m.talentNPC, "_settings", Asset<MelroTia.TalentSettings>("TalentSettings")));
     }
+
+    // A talent NPC's prefab: the character and its walking on the root, the model as its first child.
+    static TalentNPCController TalentNPC(YoutuberID id)
+    {
+        var npc = EngineHost.CreatePrefab(id.ToString());
+        npc.AddComponent<CharacterBase>().thirdPersonControllerAnimator = new RuntimeAnimatorController { name = "ThirdPerson" };
+        npc.AddComponent<ThirdPersonCharacter>();
+        npc.AddComponent<NavMeshAgent>();
+        npc.AddComponent<AICharacterControl>();
+        var talent = npc.AddComponent<TalentNPCController>();
+        Set(talent, "_talentId", id);
+        var model = EngineHost.CreatePrefab("Model", npc.transform);
+        model.AddComponent<Animator>();
+        model.AddComponent<IkControl>();
+        Hooks(model);
+        model.AddComponent<CharacterItemsPicker>();
+        model.AddComponent<PlayerVisibility>();
+        return talent;
+    }
+
+    // The talents' visits: one talent (Crainer) in the sequence, whose first visit comes on Thursdays while its intro mission is not
+    // done: its launcher (a happening) brings it to where the player wakes up and its logic starts the mission.
+    static void Talents(MelroTia.TalentSettings settings)
+    {
+        var intro = Asset<TalentMissionLogic>("TalentCrainerIntro");
+        EngineHost.RegisterResource("Missions/" + intro.name, intro);
+        var launcher = Happening("TalentLauncher_C1", new Vector3(-2f, 0f, 3f), MelroTia.NPCSpawn.NPCSpawner.NPCType.Talent, YoutuberID.Crainer);
+        launcher.logic = Asset<VisualLogic>("TalentCrainerArrives");
+        launcher.logic._visualLogicID = launcher.logic.name;
+        var start = launcher.logic.AddNode<CreateMissionAction>();
+        start.mission = intro;
+        launcher.logic.AddNode<EntryInitLogicNode>().GetOutputPort("next").Connect(start.GetInputPort("Previous"));
+        settings.Sequences = new[] { new MelroTia.TalentSettings.SequenceData { Sequence = new[] { ETalent.Crainer } } };
+        settings.Calendars = new[] { new MelroTia.TalentSettings.TalentMissionCalendar { AvailableFrame = new TimeFrame { _specifiedDay = true, _days = new[] { EDayOfWeek.Thursday } } } };
+        settings.TalentsData = new[] { new MelroTia.TalentSettings.TalentData { Id = ETalent.Crainer, Launcher = launcher, Missions = new TalentMissionLogic[] { intro } } };
+    }
+
+    // A happening's prefab: where it happens (its filters), and the spot of the NPC it brings there with the dialogue it is given.
+    static CysaniaConfig Happening(string name, Vector3 spot, MelroTia.NPCSpawn.NPCSpawner.NPCType type, YoutuberID npc, DialogueGraph dialogue = null, params CustomFilter.CustomCondition[] filters)
+    {
+        var happening = EngineHost.CreatePrefab(name).AddComponent<CysaniaConfig>();
+        Set(happening, "_filters", new CustomFilter { Filters = filters });
+        var spawner = EngineHost.CreatePrefab("Spot", happening.transform).AddComponent<MelroTia.NPCSpawn.NPCSpawner>();
+        spawner.transform.position = spot;
+        (spawner.Type, spawner.TalentId) = (type, npc);
+        if (dialogue != null) spawner.gameObject.AddComponent<MelroTia.NPCSpawn.SFDialogue>().Dialogue = dialogue;
+        return happening;
+    }
+
+    static CustomFilter.CustomCondition[] At(SceneType scene, params EDayOfWeek[] days) => days.Length == 0 ? new CustomFilter.CustomCondition[] { new CustomFilter.CustomConditionScene { Scene = scene } }
+        : new CustomFilter.CustomCondition[] { new CustomFilter.CustomConditionScene { Scene = scene }, new CustomFilter.CustomConditionTimeFrame { Time = new TimeFrame { _specifiedDay = true, _days = days } } };
 
     // A random passer-by's look (addressable under the key the random NPCs load): its definition on the model.
     static GameObject RandomNPCCosmetic()
@@ -48,15 +228,20 @@ public static partial class BootAssets
         return model;
     }
 
-    // CysaniaManager's happening handles: the city talents' one, found by its registered name; the city talents' weekly plan,
-    // whose spots (scenes and their happenings) are content the repository does not hold.
+    // CysaniaManager's happening handles: the city talents' one, found by its registered name; the city talents' weekly plan, whose one
+    // spot is in the city centre (a happening bringing the booked talent there).
     static void Happenings(CysaniaManager m)
     {
         var handle = EngineHost.CreatePrefab("HandleCityTalents");
         Set(handle.AddComponent<RegisterObject>(), "_nameToRegister", "HandleCityTalents");
         Set(m, "_prefabHappns", new List<CysaniaHandle> { handle.AddComponent<CysaniaHandle>() });
         var plan = Set(m.cityTalentsManager, "cityTalentsData", Asset<CityTalentsData>("CityTalentsData"));
-        Set(plan, "spawnPoints", Array.CreateInstance(typeof(CityTalentsData).GetNestedType("CityTalentsDataSpawnPoint", BindingFlags.NonPublic), 0));
+        var spots = Array.CreateInstance(typeof(CityTalentsData).GetNestedType("CityTalentsDataSpawnPoint", BindingFlags.NonPublic), 1);
+        var spot = Activator.CreateInstance(spots.GetType().GetElementType());
+        Set(spot, "scene", SceneType.Street_CityCenter);
+        Set(spot, "cysaniaConfigs", new List<CysaniaConfig> { Happening("CityTalentCenter", new Vector3(4f, 0f, -4f), MelroTia.NPCSpawn.NPCSpawner.NPCType.Talent, YoutuberID.Crainer, null, At(SceneType.Street_CityCenter)) });
+        spots.SetValue(spot, 0);
+        Set(plan, "spawnPoints", spots);
     }
 
     // NPCManager.storyNPCs: one prefab per story character of the data.
@@ -81,13 +266,14 @@ public static partial class BootAssets
         };
         c.youtuberID = id;
         string n = id.ToString();
-        (c.dialogueMeet, c.dialogueHater, c.dialogueDelivery) = (Dialogue(n + "Meet"), Dialogue(n + "Hater"), Dialogue(n + "Delivery"));
+        (c.dialogueMeet, c.dialogueHater, c.dialogueDelivery) = (id == YoutuberID.Blair ? CoffeeDialogue(n + "Meet") : Dialogue(n + "Meet"), Dialogue(n + "Hater"), Dialogue(n + "Delivery"));
         (c.dialogueGiftAwesome, c.dialogueGiftLike, c.dialogueGiftNeutral, c.dialogueGiftDislike, c.dialogueGiftDetest) =
             (Dialogue(n + "GiftAwesome"), Dialogue(n + "GiftLike"), Dialogue(n + "GiftNeutral"), Dialogue(n + "GiftDislike"), Dialogue(n + "GiftDetest"));
         var calendar = Asset<StoryNPCPathCalendar>(n + "Calendar");
         calendar.Season = ESeasonOfYear.ALL;
-        calendar.DefaultCalendar = new PathCalendar { CalendarId = n + "Default", Dialogue = Dialogue(n + "Talk") };
+        calendar.DefaultCalendar = new PathCalendar { CalendarId = n + "Default", Dialogue = Dialogue(n + "Talk"), WalkPoint = spots.TryGetValue(id, out var spot) ? Point(n + "_Spot", spot.scene) : null };
         Set(c, "_pathCalendars", new List<StoryNPCPathCalendar> { calendar });
+        Interactions(c);
         var model = EngineHost.CreatePrefab("Model", npc.transform);
         model.AddComponent<Animator>();
         model.AddComponent<IkControl>();
@@ -98,15 +284,134 @@ public static partial class BootAssets
         return c;
     }
 
-    // DataManager.relations: who may be invited home, and the answers to invitations, proposals and gifts.
+    // Where story NPCs spend their days (their calendars' walk point): Blair in the first scene, away from where the player starts.
+    static readonly Dictionary<YoutuberID, (SceneType scene, Vector3 position)> spots = new Dictionary<YoutuberID, (SceneType, Vector3)>
+    {
+        [YoutuberID.Blair] = (Enum.Parse<SceneType>(FirstScene), new Vector3(8f, 0f, 8f)),
+    };
+
+    static WalkPointName Point(string name, SceneType scene)
+    {
+        var point = new WalkPointName();
+        point.Set(name);
+        Set(point, "scene", scene);
+        return point;
+    }
+
+    // The people of a scene: the story NPCs' walk points, its heart scenes; in the first scene, passers-by; at home, Blair's visit on
+    // Wednesdays (a happening), the welcome note and its logic.
+    static void PeoplePlaces(SceneConfig config)
+    {
+        if (heartScenes.TryGetValue(config.sceneType, out var scenes)) config.heartScenes.AddRange(scenes);
+        if (config.sceneType == Enum.Parse<SceneType>(FirstScene)) RandomNPCSpots(config);
+        if (config.sceneType == SceneType.Home_Basic)
+        {
+            config.cysaniaConfigs.Add(blairVisit);
+            var home = new GameObject("Welcome");
+            var note = new GameObject("Note");
+            note.transform.SetParent(home.transform);
+            note.SetActive(false);
+            var listener = home.AddComponent<VisualLogicListener>();
+            listener.gameObjectsBinding.Add("note", note);
+            listener.logic = welcome;
+        }
+        foreach (var (id, spot) in spots)
+            if (spot.scene == config.sceneType)
+            {
+                var point = new GameObject(id + "_Spot").AddComponent<WalkPoint>();
+                point.wpName = Point(point.name, spot.scene);
+                point.transform.position = spot.position;
+            }
+    }
+
+    // What the player does with a story NPC once near it (a trigger around it): talk with empty hands, give what the hands hold, kiss
+    // from friends on; the NPC turns to the player on entering and walks on after. Its interactor brings the player before it first.
+    // Its taste: a gift for each reaction, any other item is neutral.
+    static void Interactions(StoryNPCController c)
+    {
+        var npc = c.gameObject;
+        npc.tag = "NPC";
+        var trigger = npc.AddComponent<BoxCollider>();
+        (trigger.isTrigger, trigger.size, trigger.center) = (true, new Vector3(2f, 2f, 2f), new Vector3(0f, 1f, 0f));
+        npc.AddComponent<MelroTia.StoryNPCInteractor>();
+        var interactive = npc.AddComponent<InteractiveMultipleContextualCustom>();
+        JsonUtility.FromJsonOverwrite("""
+            {"_actions": [{"ButtonId": {"Map": "Walking", "Action": "Interact"}, "Literal": {"key": "_ui_shortcuts_talk"}},
+                          {"ButtonId": {"Map": "Walking", "Action": "InteractionWest"}, "Literal": {"key": "_ui_shortcuts_gift"}, "onlyEmptyHands": false, "requiresItem": true},
+                          {"ButtonId": {"Map": "Walking", "Action": "InteractionNorth"}, "Literal": {"key": "_ui_shortcuts_kiss"}, "socialRelationRequired": true}]}
+            """, interactive);
+        (interactive._actions[2].youtuberID, interactive._actions[2].relationLevel) = (c.youtuberID, SocialRelationLevel.Friend | SocialRelationLevel.GoodFriend
+            | SocialRelationLevel.BestFriend | SocialRelationLevel.Lover | SocialRelationLevel.Mate | SocialRelationLevel.Married);
+        foreach (var (action, call) in new (int, UnityEngine.Events.UnityAction)[] { (0, c.OnInteractionTalk), (1, c.OnInteractionGift), (2, c.OnInteractionKiss) })
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(interactive._actions[action].OnExecuteEvent, call);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.Events.UnityEvent>(interactive, "OnEnterEvent"), c.OnInteractionEnter);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.Events.UnityEvent>(interactive, "OnExitEvent"), c.OnInteractionExit);
+        var gifts = Array.CreateInstance(typeof(StoryNPCGift).GetNestedType("GiftData", BindingFlags.NonPublic), 4);
+        foreach (var (i, level, item) in new[] { (0, GiftLevel.Awesome, "spray_red"), (1, GiftLevel.Like, "food_pizza"), (2, GiftLevel.Dislike, "food_cola"), (3, GiftLevel.Detest, "cloth_pants_basic") })
+        {
+            var gift = Activator.CreateInstance(gifts.GetType().GetElementType());
+            Set(gift, "Level", level);
+            Set(gift, "ValidItems", new ValidItemsFilter()).AddValidID(new ItemID(item));
+            gifts.SetValue(gift, i);
+        }
+        Set(npc.GetComponent<StoryNPCGift>(), "_gifts", gifts);
+    }
+
+    // The player's animations: standing, and the gift's hand-over, whose event gives what the hands hold to the one receiving it.
+    static AnimationClip[] PlayerClips() => new[] { new AnimationClip { name = "Grounded", length = 1f },
+        new AnimationClip { name = "GiftItem", length = 1f, events = new[] { new UnityEngine.AnimationEvent { functionName = "GiftItem", time = 0.5f } } } };
+
+    static void Gifting(CharacterBase player) =>
+        player.AnimGiftItem = new AnimationDefinition { animator = new RuntimeAnimatorController { name = "Player", animationClips = PlayerClips() }, animation = "GiftItem" };
+
+    // DataManager.relations: who may be invited home, the key items a story NPC takes as an invitation home, a proposal, a notice to
+    // leave home, a collaborator's badge or a delivered package (item prefabs of their own), and the answers to invitations, proposals
+    // and gifts.
     static void Relations(SocialRelationsManager r)
     {
         r.minLevelInviteHome = SocialRelationLevel.Lover;
+        (r.key_item_invite_home, r.key_item_marriage, r.key_item_kickout_home, r.key_item_collaborator, r.key_item_delivery_mission) =
+            (KeyItem("key_invite_home"), KeyItem("key_marriage_ring"), KeyItem("key_kickout_home"), KeyItem("key_collaborator_badge"), KeyItem("key_delivery_package"));
         (r.dialogueInviteHomeAccept, r.dialogueInviteHomeNotMe, r.dialogueInviteHomeNotEnoughRelation, r.dialogueInviteHomeAlreadyLiving) =
             (Dialogue("InviteHomeAccept"), Dialogue("InviteHomeNotMe"), Dialogue("InviteHomeNotEnoughRelation"), Dialogue("InviteHomeAlreadyLiving"));
         (r.dialogueInviteHomeAcceptMarriage, r.dialogueInviteHomeNotMarry, r.dialogueInviteHomeAlreadyLivingWithMe, r.dialogueInviteHomeAlreadyLivingWithMeMarried) =
             (Dialogue("InviteHomeAcceptMarriage"), Dialogue("InviteHomeNotMarry"), Dialogue("InviteHomeAlreadyLivingWithMe"), Dialogue("InviteHomeAlreadyLivingWithMeMarried"));
         (r.dialogueKickOutHome, r.dialogueEventGift, r.dialogueMissionGiftNotForMe) = (Dialogue("KickOutHome"), Dialogue("EventGift"), Dialogue("MissionGiftNotForMe"));
+    }
+
+    static ItemID KeyItem(string id) => NewItem(id, InventoryItemType.Key).id;
+
+    // A meeting that asks the player for a coffee: paying it (once, a variable keeps it) spends the money and thanks, a coffee paid before
+    // is remembered; leaving ends the talk.
+    static DialogueGraph CoffeeDialogue(string name)
+    {
+        var graph = Dialogue(name);
+        var key = "_dialogue_" + name.ToLowerInvariant();
+        var offer = graph.nodes.OfType<DialogueChatQuestion>().First();
+        var (pay, leave) = (Chat<DialogueChatAnswer>(graph, key + "_coffee"), Chat<DialogueChatAnswer>(graph, key + "_bye"));
+        var (thanks, already) = (Chat<DialogueChatQuestion>(graph, key + "_thanks"), Chat<DialogueChatQuestion>(graph, key + "_already"));
+        var paid = graph.AddNode<DialogueGetGlobalVariable>();
+        var remember = graph.AddNode<DialogueActionSetGlobalVariable>();
+        (paid.globalVar, remember.globalVar, remember.value) = (new GlobalVars(), new GlobalVars(), 1f);
+        paid.globalVar.Set(name + "CoffeePaid");
+        remember.globalVar.Set(name + "CoffeePaid");
+        var gate = graph.AddNode<DialogueConditionNumeric>();
+        gate.b = 1;
+        var spend = graph.AddNode<DialogueActionSpendMoney>();
+        spend.amount = 5;
+        foreach (var answer in new DialogueNode[] { pay, leave }) offer.GetOutputPort("_next").Connect(answer.GetInputPort("_previous"));
+        pay.GetOutputPort("_next").Connect(gate.GetInputPort("_previous"));
+        paid.GetOutputPort("value").Connect(gate.GetInputPort("a"));
+        foreach (var paying in new DialogueNode[] { spend, remember, thanks }) gate.GetOutputPort("A_Less_Than_B").Connect(paying.GetInputPort("_previous"));
+        gate.GetOutputPort("A_Equals_B").Connect(already.GetInputPort("_previous"));
+        return graph;
+    }
+
+    static T Chat<T>(DialogueGraph graph, string key) where T : DialogueChat
+    {
+        var chat = graph.AddNode<T>();
+        chat.Key = new LocaleKey { key = key };
+        return chat;
     }
 
     // A dialogue asset: its entry and one line, keyed by its name.

@@ -1,9 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using MelroTia.UI;
 using DB;
-using MelroTia.Dialogues;
-using MelroTia.HeartScenes;
-using UnityEngine.Playables;
-using UnityEngine.Timeline;
 using UnityEngine;
 using Xunit;
 using static Play;
@@ -14,71 +13,125 @@ public class JobsPeopleTests : BootFixture
     int bootExceptions;
 
     // A new game in the first scene, played on; Done checks that nothing threw since.
-    void BootGame(int frames = 30, Action assets = null)
+    void BootGame()
     {
-        Assert.NotEqual(1, Run(frames, assets: assets));
+        Assert.NotEqual(1, Run(30));
         bootExceptions = Boot.Exceptions;
     }
 
     void Done() => Assert.Equal(bootExceptions, Boot.Exceptions);
 
+    // The player before a story NPC (within reach of its trigger), turned to it.
+    internal static void WalkUpTo(Component npc)
+    {
+        PlayerManager.get.Player.transform.position = npc.transform.position + new Vector3(0f, 0f, -0.55f);
+        Frames(3);
+    }
+
+    // Through the talking screen until the dialogue ends: the answers given are clicked in turn as they show, Submit goes on otherwise;
+    // gives the lines shown.
+    internal static List<string> Talk(params int[] answers)
+    {
+        var talking = Assert.IsType<UITalking>(UIManager.get.currentScreen);
+        var lines = new List<string>();
+        int next = 0;
+        for (int n = 0; n < 200 && (object)UIManager.get.currentScreen == talking; n++) // till another screen (or none) shows
+        {
+            var line = Get<TMPro.TextMeshProUGUI>(talking, "m_message").text;
+            if (lines.LastOrDefault() != line) lines.Add(line);
+            var shown = talking.GetComponentsInChildren<UITalkingButton>().Where(b => b.gameObject.activeInHierarchy && b.ActiveTalking).ToArray();
+            if (shown.Length > 0) Get<UIButtonBase>(shown[answers[next++]], "button").onClick.Invoke();
+            else Press(InputManager.inputs.UI.Submit);
+            Frames(20);
+        }
+        Assert.NotSame(talking, UIManager.get.currentScreen);
+        Assert.Equal(answers.Length, next);
+        return lines;
+    }
+
+    static string Dialogue => ((UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data).DialogueGraph?.name;
+
+    static void Hold(string id)
+    {
+        Item item = null;
+        DB.Inventory.LoadItemPrefab(id, i => item = i);
+        Frames(2);
+        Assert.True(DataManager.get.inventory.AddItem(item, 1, InventorySpace.Bag));
+        PlayerManager.get.EquipItem(item);
+        Frames(2);
+    }
+
+    // Blair stands at her calendar's walk point. The player walks up to her: talks (she meets the player), gives nothing with empty
+    // hands, gives a gift she likes, another the same day (past the daily limit: it stays in the hands), the other the next day (she
+    // dislikes it); invites her home, too early, then once the relation allows (she moves in at the day's end); lovers, they kiss.
     [Fact]
-    public void StoryNPCTalkGiftsLevelsAndRewards()
+    public void PlayerWalksUpToBlairTalksGivesGiftsAndInvitesHerHome()
     {
         BootGame();
         StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
-        Assert.NotNull(blair);
+        Assert.Equal(GameObject.Find("Blair_Spot").transform.position, blair.transform.position);
         Youtuber y = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
-        Assert.Equal(SocialRelationLevel.Unknown, y.relation_level);
-
-        // Talking: the meeting dialogue, and the day's talk points.
-        blair.OnInteractionTalk();
-        Frames(5);
-        Assert.Equal("GameStateUIDialogue", State);
-        UITalkingData talking = (UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data;
-        Assert.Equal("DialogueBlairMeet", talking.DialogueGraph.name);
+        WalkUpTo(blair);
+        Frames(1, () => Press(InputManager.inputs.Walking.Interact));
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Assert.Equal("DialogueBlairMeet", Dialogue);
+        Talk(1);
+        Assert.Equal("GameStateIdle", State);
         Assert.Equal(20, y.relation_points);
-        GameStateManager.get.ChangeGameState("GameStateIdle");
-        Frames(5);
 
-        // Meeting well reaches Acquaintance, whose heart-scene reward is an item sent to the player.
+        Frames(1, () => Press(InputManager.inputs.Walking.InteractionWest)); // nothing in the hands, nothing to give
+        Frames(30);
+        Assert.Equal("GameStateIdle", State);
+
+        // Known a while (as days of talks bring it): an acquaintance, whose heart-scene reward is an item sent to the player.
         DataManager.get.relations.ModifyRelation(YoutuberID.Blair, true);
         Frames(5);
         Assert.Equal(SocialRelationLevel.Acquaintance, y.relation_level);
         Assert.NotNull(DataManager.get.inventory.GetItemInventory(new ItemID("food_pizza"), InventorySpace.Ordered));
 
-        // A gift, confirmed: the item leaves the bag, the NPC reacts and the day's gift is used up.
-        Item pizza = null;
-        DB.Inventory.LoadItemPrefab("food_pizza", i => pizza = i);
-        Frames(2);
-        Assert.True(DataManager.get.inventory.AddItem(pizza, 1, InventorySpace.Bag));
-        PlayerManager.get.EquipItem(pizza);
-        blair.OnInteractionGift();
-        Frames(5);
-        Assert.Equal("GameStateUIDialogue", State);
-        talking.Answers[0].OnAction();
-        Frames(200);
-        Assert.Equal("GameStateUIDialogue", State);
-        Assert.Equal("DialogueBlairGiftNeutral", talking.DialogueGraph.name);
-        Assert.Equal(Youtuber.InteractionAvailability.DayComplete, y.CanInteract(SocialInteraction.GiftAction));
+        string reaction = null;
+        int Gift(string item) // walking up to her with the gift in hand, and saying yes to giving it
+        {
+            PlayerManager.get.Player.transform.position = Vector3.zero;
+            Frames(3);
+            Hold(item);
+            WalkUpTo(blair);
+            int points = y.relation_points;
+            Frames(1, () => Press(InputManager.inputs.Walking.InteractionWest));
+            RunUntil(() => UIManager.get.currentScreen is UITalking);
+            Talk(0);
+            for (int n = 0; n < 300 && !(UIManager.get.currentScreen is UITalking); n++) Frames(1); // she takes it and answers
+            reaction = Dialogue;
+            if (reaction != null) Talk();
+            return y.relation_points - points;
+        }
+        Assert.True(Gift("food_pizza") > 0);
+        Assert.Equal("DialogueBlairGiftLike", reaction);
         Assert.Null(DataManager.get.inventory.GetItemInventory(new ItemID("food_pizza"), InventorySpace.Bag));
-        Assert.Equal(110, y.relation_points);
-        GameStateManager.get.ChangeGameState("GameStateIdle");
-        Frames(5);
+        Assert.Null(PlayerManager.get.EquippedItem); // handed over
+        Assert.Equal(0, Gift("food_cola")); // the day's gift is given: the cola stays in the hands
+        Assert.Null(reaction);
+        Assert.Equal("food_cola", PlayerManager.get.EquippedItem.id.ToString());
+        EndDay();
+        Assert.True(Gift("food_cola") < 0);
+        Assert.Equal("DialogueBlairGiftDislike", reaction);
 
-        // Friend is a heart-scene level: the level waits, pending, until its heart scene is seen.
-        DataManager.get.relations.ModifyRelation(YoutuberID.Blair, true);
-        DataManager.get.relations.ModifyRelation(YoutuberID.Blair, true);
-        Assert.Equal(SocialRelationLevel.Buddy, y.relation_level);
-        Assert.Equal(SocialRelationLevel.Friend, y.next_relation_level);
-        Assert.True(DataManager.get.db.YoutuberHeartScene.IsHeartSceneActive(YoutuberID.Blair, SocialRelationLevel.Friend));
+        Gift("key_invite_home");
+        Assert.Equal("DialogueInviteHomeNotEnoughRelation", reaction);
+        y.ModifyRelationLevel(SocialRelationLevel.Lover);
+        Gift("key_invite_home");
+        Assert.Equal("DialogueInviteHomeAccept", reaction);
+        Assert.False(blair.IsLivingWithPlayer());
+        EndDay();
+        Assert.True(blair.IsLivingWithPlayer());
 
-        // A kiss plays its scene and gives the player back.
-        blair.OnInteractionKiss();
-        Frames(2);
-        Assert.Equal("GameStateKiss", State);
-        Frames(120);
-        Assert.Equal("GameStateIdle", State);
+        // Lovers kiss: the kiss plays its scene and gives the player back.
+        PlayerManager.get.Player.transform.position = Vector3.zero;
+        Frames(3);
+        WalkUpTo(blair);
+        Frames(1, () => Press(InputManager.inputs.Walking.InteractionNorth));
+        RunUntil(() => State == "GameStateKiss");
+        RunUntil(() => State == "GameStateIdle", 1500);
         Done();
     }
 
@@ -122,292 +175,122 @@ public class JobsPeopleTests : BootFixture
         Done();
     }
 
-    // A heart scene played by its visual-logic action: its steps place the story NPC, then the waiting level is committed.
-    // A cutscene plays its timeline with the world paused, then hands back to the player.
-    [Fact]
-    public void HeartSceneCommitsTheWaitingLevelAndCutscenePlaysItsTimeline()
+    // The day ends as the evening comes (the player faints), and the player goes on from the day's summary: the next day starts at home.
+    static void NextDayAtHome()
     {
-        BootGame(assets: () =>
-        {
-            var prefab = EngineHost.CreatePrefab("CutsceneTest");
-            var director = prefab.AddComponent<PlayableDirector>();
-            director.playOnAwake = false;
-            var timeline = ScriptableObject.CreateInstance<TimelineAsset>();
-            var clip = timeline.CreateTrack<ControlTrack>("Props").CreateClip<ControlPlayableAsset>();
-            clip.duration = 2d;
-            ((ControlPlayableAsset)clip.asset).sourceGameObject.exposedName = "Prop";
-            director.SetReferenceValue("Prop", prefab);
-            director.playableAsset = timeline;
-            var cutscene = ScriptableObject.CreateInstance<GameStateCutscene>();
-            cutscene.name = "GameStateCutsceneTest";
-            Set(cutscene, "cutscenePrefab", prefab.AddComponent<PlayableDirectorController>());
-            prefab.GetComponent<PlayableDirectorController>().playableDirector = director;
-            EngineHost.RegisterResource("GameStates/GameStateCutsceneTest", cutscene);
-        });
+        TimeManager.get.TimeLeap((int)TimeManager.get.Time.Value + 19.99f / 24f - TimeManager.get.Time.Value);
+        RunUntil(() => State == "GameStateDayEnds" && UIManager.get.currentScreen is UIDailySummary, 3000, 0.1f);
+        for (int n = 0; n < 100 && State == "GameStateDayEnds"; n++) Frames(10, () => Press(InputManager.inputs.UI.Submit), 0.1f);
+        RunUntil(() => MelroTia.Manager.SceneManager.get.currentScene == SceneType.Home_Basic && NorsatixController.Instance.IsInitialized, 3000, 0.1f);
+    }
+
+    // Becoming Blair's friend waits for its heart scene, which the start holds at home: the player faints at the day's end and wakes up
+    // at home, where the scene plays with the world paused (Blair talks on the talking screen) and commits the level; the cutscene of
+    // their day plays its timeline, then the player is given back.
+    [Fact]
+    public void HeartSceneAtHomeCommitsTheWaitingLevelThenTheCutscenePlays()
+    {
+        BootGame();
         Youtuber y = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
         for (int i = 0; i < 3; i++) DataManager.get.relations.ModifyRelation(YoutuberID.Blair, true);
-        Assert.Equal(SocialRelationLevel.Buddy, y.relation_level);
+        Assert.Equal((SocialRelationLevel.Buddy, SocialRelationLevel.Friend), (y.relation_level, y.next_relation_level));
 
-        HeartSceneGraph scene = ScriptableObject.CreateInstance<HeartSceneGraph>();
-        scene.name = "BlairFriendScene";
-        (scene.NPCHeartScene, scene.NPCHeartSceneRelationLevel, scene.stayAfterFinish) = (YoutuberID.Blair, SocialRelationLevel.Friend, true);
-        HeartSceneNodeEntry entry = scene.AddNode<HeartSceneNodeEntry>();
-        HeartSceneNodeStep meet = scene.AddNode<HeartSceneNodeStep>(), end = scene.AddNode<HeartSceneNodeStep>();
-        HeartSceneNodeCharacterStoryNPC blair = scene.AddNode<HeartSceneNodeCharacterStoryNPC>();
-        blair.character = YoutuberID.Blair;
-        HeartSceneNodePosition spot = scene.AddNode<HeartSceneNodePosition>();
-        spot.charPosition = new Vector3(2f, 0f, 3f);
-        end.eventEnd = ScriptableObject.CreateInstance<GenericEvent>();
-        end.eventEnd.name = "HeartSceneTestEnd";
-        var ended = new Listener();
-        end.eventEnd.AddListener(ended);
-        Link(entry, "next", meet, "prev");
-        Link(spot, "output", blair, "characterPosition");
-        Link(blair, "output", meet, "characters");
-        Link(meet, "next", end, "prev");
-        Assert.True(scene.IsActive());
-
-        PlayHeartSceneAction play = ScriptableObject.CreateInstance<VisualLogic>().AddNode<PlayHeartSceneAction>();
-        play.heartScene = scene;
-        play.ExecuteAction();
-        Frames(2);
-        Assert.Equal("GameStateHeartScene", State);
+        NextDayAtHome();
+        RunUntil(() => State == "GameStateHeartScene");
         Assert.Equal(ETimeScale.X0, TimeManager.get.TimeScale);
-        Frames(120);
-        Assert.Equal("GameStateIdle", State);
-        Assert.Single(ended.Heard);
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Assert.Equal(new Vector3(1f, 0f, 2f), NPCManager.get.GetStoryNPCByID(YoutuberID.Blair).transform.position);
+        Assert.Contains(LocaleManager.getLiteral("_dialogue_blairfriend"), Talk());
+        Assert.Equal("GameStateCutscene", State);
         Assert.Equal(SocialRelationLevel.Friend, y.relation_level);
-        Assert.False(scene.IsActive());
-        Assert.Null(UnityEngine.Object.FindObjectOfType<HeartSceneDefinition>());
-
-        GameStateManager.get.ChangeGameState("GameStateCutsceneTest");
-        Frames(30);
-        Assert.Equal("GameStateCutsceneTest", State);
-        Assert.Equal(ETimeScale.X0, TimeManager.get.TimeScale);
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<PlayableDirectorController>());
-        Frames(120);
-        Assert.Equal("GameStateIdle", State);
+        RunUntil(() => State == "GameStateIdle", 300);
         Assert.Equal(ETimeScale.X1, TimeManager.get.TimeScale);
         Assert.Null(UnityEngine.Object.FindObjectOfType<PlayableDirectorController>());
         Done();
     }
 
-    // A visual-logic graph on a scene object: its init entry counts the visits in a local variable kept in the save,
-    // a condition on that count picks the reward, and an event entry runs when its event is raised.
+    // The home's welcome logic runs from its listener each time the player arrives home: it counts the arrivals in a local variable the
+    // save keeps, and its condition shows the note on the first arrival only.
     [Fact]
-    public void VisualLogicRunsEntriesConditionsAndKeepsLocalVariables()
+    public void HomeLogicCountsArrivalsAndShowsTheNoteOnTheFirstOnly()
     {
         BootGame();
-        VisualLogic logic = ScriptableObject.CreateInstance<VisualLogic>();
-        logic.name = logic._visualLogicID = "ChestLogic";
-        logic.defaultLocalVariables.Add("visits", 0f);
-        logic.Init();
-        EntryInitLogicNode init = logic.AddNode<EntryInitLogicNode>();
-        LocalVariableNode visits = logic.AddNode<LocalVariableNode>();
-        visits.varName = "visits";
-        IntValueNode one = logic.AddNode<IntValueNode>();
-        one.value = 1;
-        ArithmeticOpNode plus = logic.AddNode<ArithmeticOpNode>();
-        SetLocalVariableNode count = logic.AddNode<SetLocalVariableNode>();
-        count.varName = "visits";
-        NumericCondition first = logic.AddNode<NumericCondition>();
-        first.b = 1;
-        AddMoneyAction bonus = logic.AddNode<AddMoneyAction>(), tip = logic.AddNode<AddMoneyAction>(), onEvent = logic.AddNode<AddMoneyAction>();
-        (bonus.amount, tip.amount, onEvent.amount) = (100, 10, 1);
-        EntryEventNode raised = logic.AddNode<EntryEventNode>();
-        raised.eventTriggered = ScriptableObject.CreateInstance<GenericEvent>();
-        raised.eventTriggered.name = "ChestShaken";
-        Link(init, "next", count, "Previous");
-        Link(visits, "value", plus, "inputAInt");
-        Link(one, "value", plus, "inputBInt");
-        Link(plus, "outputInt", count, "value");
-        Link(count, "next", first, "Previous");
-        Link(visits, "value", first, "a");
-        Link(first, "A_Equals_B", bonus, "Previous");
-        Link(first, "A_Greater_Than_B", tip, "Previous");
-        Link(raised, "next", onEvent, "Previous");
-
-        var prefab = EngineHost.CreatePrefab("Chest").AddComponent<VisualLogicListener>();
-        prefab.logic = logic;
-        float money = DataManager.get.money.GetMoney();
-        VisualLogicListener chest = UnityEngine.Object.Instantiate(prefab);
-        Frames(2);
-        Assert.Equal(money + 100, DataManager.get.money.GetMoney());
-        Assert.Equal(1f, logic.GetLocalVariable("visits"));
-        Assert.Equal(1, DataManager.get.db.Variable.GetVariable("ChestLogic_visits"));
-        raised.eventTriggered.Broadcast();
-        Assert.Equal(money + 101, DataManager.get.money.GetMoney());
-
-        // Another visit starts from the saved count: the second branch; a disabled listener hears no more events.
-        UnityEngine.Object.Destroy(chest.gameObject);
-        Frames(1);
-        logic.Init();
-        chest = UnityEngine.Object.Instantiate(prefab);
-        Frames(2);
-        Assert.Equal(2f, logic.GetLocalVariable("visits"));
-        Assert.Equal(money + 111, DataManager.get.money.GetMoney());
-        chest.gameObject.SetActive(false);
-        raised.eventTriggered.Broadcast();
-        Assert.Equal(money + 111, DataManager.get.money.GetMoney());
-        Done();
-    }
-
-    // Random passers-by fill the scene's free NPC spots at scene start and talk with the random NPCs' dialogue;
-    // a happening of the scene loads with the scene's happenings and runs its logic until the scene changes.
-    [Fact]
-    public void RandomNPCsSpawnAtSpotsAndHappeningsLoadWithTheScene()
-    {
-        BootGame();
-        var spot = new GameObject("NPCSpot");
-        spot.transform.position = new Vector3(5f, 0f, 5f);
-        spot.AddComponent<PositionAnchor>().stayTime = new Vector2(1f, 2f);
-        WalkPoint wp = spot.AddComponent<WalkPoint>();
-        (wp.isForNPC, wp.eSeasonOfYear) = (true, ESeasonOfYear.ALL);
-        wp.wpName = new WalkPointName();
-        wp.wpName.Set("NPCSpot");
-        SceneConfig config = MelroTia.Manager.SceneManager.get.sceneConfig;
-        (config.startingRandomNPCs, config.maxRandomNPCs) = (1, 2);
-        NPCManager.get.randomNPC.Init();
-        Frames(10);
-        RandomCharacterController passerBy = UnityEngine.Object.FindObjectOfType<RandomCharacterController>();
-        Assert.NotNull(passerBy);
-        Assert.Equal(spot.transform.position, passerBy.transform.position);
-        passerBy.OnInteractionTalk();
-        Frames(2);
-        Assert.Equal("GameStateUIDialogue", State);
-        Assert.Equal("DialogueRandomNPC", ((UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data).DialogueGraph.name);
-        GameStateManager.get.ChangeGameState("GameStateIdle");
-
-        // The happening: its filter names this scene; its logic pays the player when it starts.
-        VisualLogic logic = ScriptableObject.CreateInstance<VisualLogic>();
-        logic.name = logic._visualLogicID = "StreetPartyLogic";
-        Link(logic.AddNode<EntryInitLogicNode>(), "next", logic.AddNode<AddMoneyAction>(), "Previous");
-        logic.GetNodes<AddMoneyAction>()[0].amount = 50;
-        var happening = EngineHost.CreatePrefab("StreetParty").AddComponent<CysaniaConfig>();
-        happening.logic = logic;
-        Set(happening, "_filters", new CustomFilter { Filters = new CustomFilter.CustomCondition[] { new CustomFilter.CustomConditionScene { Scene = MelroTia.Manager.SceneManager.get.currentScene } } });
-        config.cysaniaConfigs.Add(happening);
-        float money = DataManager.get.money.GetMoney();
-        bool loaded = false;
-        CysaniaManager.get.LoadHappns(MelroTia.Manager.SceneManager.get.currentScene, () => loaded = true);
-        Frames(5);
-        Assert.True(loaded);
-        Assert.True(CysaniaManager.get.IsActiveCysania(happening));
-        Assert.Equal(money + 50, DataManager.get.money.GetMoney());
-        MelroTia.Manager.SceneManager.get.preChangeSceneEvent.Broadcast();
-        Frames(2);
-        Assert.False(CysaniaManager.get.IsActiveCysania(happening));
-        Done();
-    }
-
-    // A spawn spot brings its story NPC there while it is enabled, with the spot's dialogue and logic; disabled, it lets the NPC go.
-    [Fact]
-    public void SpawnSpotLendsItsNPCDialogueAndLogicWhileEnabled()
-    {
-        BootGame();
-        VisualLogic logic = ScriptableObject.CreateInstance<VisualLogic>();
-        logic.name = logic._visualLogicID = "BlairBusking";
-        EntryEventNode clap = logic.AddNode<EntryEventNode>();
-        clap.eventTriggered = ScriptableObject.CreateInstance<GenericEvent>();
-        clap.eventTriggered.name = "CrowdClaps";
-        Link(clap, "next", logic.AddNode<AddMoneyAction>(), "Previous");
-        logic.GetNodes<AddMoneyAction>()[0].amount = 5;
-        DialogueGraph busking = ScriptableObject.CreateInstance<DialogueGraph>();
-        busking.name = "BlairBusking";
-        Link(busking.AddNode<DialogueEntry>(), "_next", busking.AddNode<DialogueChatQuestion>(), "_previous");
-
-        var spot = new GameObject("BlairSpot");
-        spot.SetActive(false);
-        spot.transform.position = new Vector3(-3f, 0f, 7f);
-        var spawner = spot.AddComponent<MelroTia.NPCSpawn.NPCSpawner>();
-        (spawner.Type, spawner.TalentId) = (MelroTia.NPCSpawn.NPCSpawner.NPCType.Story, YoutuberID.Blair);
-        spot.AddComponent<MelroTia.NPCSpawn.SFDialogue>().Dialogue = busking;
-        spot.AddComponent<MelroTia.NPCSpawn.SFVisualLogic>().Logic = logic;
-        spot.SetActive(true);
-        Frames(3);
-        StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
-        Assert.Equal(spot.transform.position, blair.transform.position);
-        Assert.True(blair.IsLocked());
-        blair.OnInteractionTalk();
-        Frames(2);
-        Assert.Same(busking, ((UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data).DialogueGraph);
-        GameStateManager.get.ChangeGameState("GameStateIdle");
-        float money = DataManager.get.money.GetMoney();
-        clap.eventTriggered.Broadcast();
-        Assert.Equal(money + 5, DataManager.get.money.GetMoney());
-
-        spot.SetActive(false);
-        Frames(2);
-        Assert.False(blair.IsLocked());
-        blair.OnInteractionTalk();
-        Frames(2);
-        Assert.Equal("DialogueBlairMeet", ((UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data).DialogueGraph.name);
-        clap.eventTriggered.Broadcast();
-        Assert.Equal(money + 5, DataManager.get.money.GetMoney());
-        Done();
-    }
-
-    // A talent's visit starts with its launcher happening on the first day its calendar opens, while its missions are not done;
-    // once they are, the talent is unlocked and launches no more.
-    [Fact]
-    public void TalentLaunchesItsHappeningOnTheFirstDayOfItsCalendar()
-    {
-        TalentMissionLogic intro = null;
-        BootGame(assets: () =>
+        GameObject Note()
         {
-            intro = ScriptableObject.CreateInstance<TalentMissionLogic>();
-            EngineHost.RegisterResource("Missions/TalentIntro", intro);
-        });
-        VisualLogic logic = ScriptableObject.CreateInstance<VisualLogic>();
-        logic.name = logic._visualLogicID = "TalentArrives";
-        SetGlobalVariableNode arrived = logic.AddNode<SetGlobalVariableNode>();
-        (arrived.globalVar, arrived.value) = (new GlobalVars(), 1f);
-        arrived.globalVar.Set("TalentArrived");
-        Link(logic.AddNode<EntryInitLogicNode>(), "next", arrived, "Previous");
-        var launcher = EngineHost.CreatePrefab("TalentLauncher_T1_").AddComponent<CysaniaConfig>();
-        launcher.logic = logic;
-        TimeManager.get.Time.Value += 1f;
-        var today = (EDayOfWeek)TimeManager.get.Time.DayOfWeek;
-        var settings = ScriptableObject.CreateInstance<MelroTia.TalentSettings>();
-        settings.Sequences = new[] { new MelroTia.TalentSettings.SequenceData { Sequence = new[] { ETalent.Crainer } } };
-        settings.Calendars = new[] { new MelroTia.TalentSettings.TalentMissionCalendar { AvailableFrame = new TimeFrame { _specifiedDay = true, _days = new[] { today } } } };
-        settings.TalentsData = new[] { new MelroTia.TalentSettings.TalentData { Id = ETalent.Crainer, Launcher = launcher, Missions = new TalentMissionLogic[] { intro } } };
-        Set(NPCManager.get.talentNPC, "_settings", settings);
+            NextDayAtHome();
+            Frames(2);
+            return GameObject.Find("Welcome").transform.Find("Note").gameObject;
+        }
+        Assert.True(Note().activeSelf);
+        Assert.Equal(1, DataManager.get.db.Variable.GetVariable("HomeWelcome_arrivals"));
+        Assert.False(Note().activeSelf);
+        Assert.Equal(2, DataManager.get.db.Variable.GetVariable("HomeWelcome_arrivals"));
+        Done();
+    }
 
-        NPCManager.get.talentNPC.LaunchAvailableTalent();
-        Frames(3);
-        Assert.Equal(1, DataManager.get.db.Variable.GetVariable("TalentArrived"));
-        Assert.NotNull(UnityEngine.Object.FindObjectOfType<CysaniaConfig>());
+    // Passers-by stand at the first scene's two spots for them from the start.
+    [Fact]
+    public void PassersByStandAtTheSpotsOfTheFirstScene()
+    {
+        BootGame();
+        var spots = new[] { "NPCSpot1", "NPCSpot2" }.Select(n => GameObject.Find(n).transform.position).ToArray();
+        RunUntil(() => UnityEngine.Object.FindObjectsOfType<RandomCharacterController>().Length == 2);
+        Assert.All(UnityEngine.Object.FindObjectsOfType<RandomCharacterController>(), npc => Assert.Contains(npc.transform.position, spots));
+        Done();
+    }
+
+    // Days at home: on Wednesday Blair comes by (a happening of the home scene brings her to its spot, with its dialogue); on Thursday
+    // she is gone, and the talent's first visit comes (its launcher brings the talent and starts its intro mission); one visit only.
+    [Fact]
+    public void BlairComesByOnWednesdaysAndTheTalentOnItsFirstThursday()
+    {
+        BootGame();
+        Assert.Equal(EDayOfWeek.Monday, (EDayOfWeek)TimeManager.get.Time.DayOfWeek);
+        StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
+        Vector3 visit = new Vector3(2f, 0f, 3f);
+        NextDayAtHome();
+        Assert.NotEqual(visit, blair.transform.position);
+        NextDayAtHome();
+        Assert.Equal(EDayOfWeek.Wednesday, (EDayOfWeek)TimeManager.get.Time.DayOfWeek);
+        RunUntil(() => blair.transform.position.Equals(visit));
+        WalkUpTo(blair);
+        Frames(1, () => Press(InputManager.inputs.Walking.Interact));
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Assert.Equal("DialogueBlairVisit", Dialogue);
+        Talk();
+
+        NextDayAtHome();
+        RunUntil(() => UnityEngine.Object.FindObjectOfType<TalentNPCController>() != null);
+        Assert.Equal(new Vector3(-2f, 0f, 3f), NPCManager.get.GetTalentNPCByID(YoutuberID.Crainer).transform.position);
+        Assert.True(MissionManager.get.IsActiveMission("TalentCrainerIntro"));
+        Assert.False(blair.IsInscene(SceneType.Home_Basic)); // gone
+        Assert.False(blair.CharBase.playerVisibility.gameObject.activeSelf);
         Assert.False(NPCManager.get.talentNPC.IsTalentUnlocked(YoutuberID.Crainer));
+        Done();
+    }
 
-        DataManager.get.db.Variable.SetVariable("TalentArrived", 0);
-        DataManager.get.db.MissionState.Save(new DB.MissionState { mission_name = intro.name, complete = true });
-        NPCManager.get.talentNPC.LaunchAvailableTalent();
-        Frames(3);
-        Assert.Equal(0, DataManager.get.db.Variable.GetVariable("TalentArrived"));
+    // City talents: a talent unlocked (its intro mission done, as a saved game holds it) launches no more visits; when a Saturday ends
+    // it is booked for a day of the next week, and on that day the city talents' handle holds the happening of its spot in the city.
+    [Fact]
+    public void UnlockedTalentIsBookedWhenASaturdayEndsAndComesOnItsDay()
+    {
+        BootGame();
+        DataManager.get.db.MissionState.Save(new DB.MissionState { mission_name = "TalentCrainerIntro", complete = true });
         Assert.True(NPCManager.get.talentNPC.IsTalentUnlocked(YoutuberID.Crainer));
-
-        // City talents: an unlocked talent is booked for a day of next week when a Saturday ends, and on that day
-        // its spot's happening joins the city talents' handle.
-        CityTalentsData plan = Get<CityTalentsData>(CysaniaManager.get.cityTalentsManager, "cityTalentsData");
-        Type spotType = typeof(CityTalentsData).GetNestedType("CityTalentsDataSpawnPoint", System.Reflection.BindingFlags.NonPublic);
-        object spot = Activator.CreateInstance(spotType);
-        Set(spot, "scene", MelroTia.Manager.SceneManager.get.currentScene);
-        Set(spot, "cysaniaConfigs", new System.Collections.Generic.List<CysaniaConfig> { launcher });
-        Array spots = Array.CreateInstance(spotType, 1);
-        spots.SetValue(spot, 0);
-        Set(plan, "spawnPoints", spots);
-        while (new GameDateTime((int)TimeManager.get.Time.Value - 1).DayOfWeek != (int)EDayOfWeek.Saturday) TimeManager.get.Time.Value += 1f;
-        bool ended = false;
-        NorsatixController.Instance.StartCoroutine(Then(CysaniaManager.get.ProcessEndDay(), () => ended = true));
-        Frames(5);
-        Assert.True(ended);
-        DB.CityTalents booked = DataManager.get.db.CityTalents.GetData(t => true);
-        Assert.Equal(YoutuberID.Crainer, booked.talent_id);
-        while (TimeManager.get.Time.DayOfWeek != (int)booked.day) TimeManager.get.Time.Value += 1f;
-        TimeManager.get.EventDayStarts.Broadcast(new TimeEventData(TimeManager.get.Time));
+        do
+        {
+            NextDayAtHome();
+            Frames(10);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<TalentNPCController>()); // no visit, on Thursday either
+        }
+        while ((EDayOfWeek)TimeManager.get.Time.DayOfWeek != EDayOfWeek.Sunday);
+        DB.CityTalents booked = Assert.Single(DataManager.get.db.CityTalents.Fill());
+        Assert.Equal((YoutuberID.Crainer, SceneType.Street_CityCenter), (booked.talent_id, booked.scene));
         CysaniaHandle handle = ReferencesManager.GetObject("HandleCityTalents").GetComponent<CysaniaHandle>();
-        Assert.Equal(new[] { launcher }, handle.Happns);
+        while ((EDayOfWeek)TimeManager.get.Time.DayOfWeek != booked.day) NextDayAtHome(); // a booking for Sunday comes this very morning
+        RunUntil(() => handle.Happns.Count > 0);
+        Assert.Equal(new[] { "CityTalentCenter" }, handle.Happns.Select(h => h.name));
         Done();
     }
 }
