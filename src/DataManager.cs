@@ -492,7 +492,7 @@ public class DataManager : ManagerSingleton<DataManager>, IGameEventListener
         var screenplays = Resources.LoadAll<Screenplay>("Screenplays");
         foreach (var sp in screenplays) {
             if (sp.discoveryType == ScreenplayDiscoveryType.AlwaysAvailable)
-                sp.Discover();
+                db.ScreenplayDiscovery.Discover(sp.name);
         }
     }
 

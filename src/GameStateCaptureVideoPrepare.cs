@@ -23,6 +23,7 @@ public class GameStateCaptureVideoPrepare : GameStateCaptureVideoBase
         if ((videoData.screenplays == null) || (videoData.screenplays.Count == 0))
         {
             GameStateManager.get.ChangeGameState("GameStateIdle");
+            return;
         }
 
         videoData.StartVideo();

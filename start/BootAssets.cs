@@ -25,7 +25,7 @@ public static partial class BootAssets
     {
         Manager<FileManager>(),
         Manager<SaveGamedataManager>(),
-        Manager<SettingsManager>(m => { m.scenePaths = Asset<ScenePaths>("ScenePaths"); m.trendingPopularityColors = TrendColors(); }),
+        Manager<SettingsManager>(m => { m.scenePaths = Asset<ScenePaths>("ScenePaths"); m.trendingPopularityColors = TrendColors(); m.clipQualityColors = ClipColors(); }),
         Manager<AssetsManager>(),
         Manager<UIManager>(m =>
         {
@@ -52,6 +52,7 @@ public static partial class BootAssets
             Trends(m.trends);
             Streaming(m);
             Network(m.network);
+            VideoSettings(m);
         }),
         Manager<SceneManager>(),
         Manager<TimeManager>(m => m.DayNightCalendar = dayLight),
@@ -105,6 +106,7 @@ public static partial class BootAssets
         Streams();
         SocialEditor();
         Around();
+        Videos();
         Set(Resources.Load<GameStateIdle>("GameStates/GameStateIdle"), "animationIdleBreaks", new List<AnimationDefinition> { new AnimationDefinition { animator = new RuntimeAnimatorController { name = "IdleBreaks" }, animation = "IdleBreak" } });
         var controller = Prefab<NorsatixController>("NorsatixController");
         Set(controller, "managers", Managers());

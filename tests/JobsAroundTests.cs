@@ -61,7 +61,7 @@ public class JobsAroundTests : BootFixture
         Assert.NotEmpty(data.db.YoutuberData.Fill()); // what the player has with each character
         Assert.Equal(new[] { "cloth_pants_basic", "cloth_shirt_basic" }, data.db.Inventory.Fill().Where(i => i.space == InventorySpace.CurrentDressing).Select(i => i.id_item).OrderBy(n => n));
         Assert.Equal(new[] { "Laugh", "Wow" }, data.db.ReactionUnlocked.GetAllUnlockedReactions().Select(r => r.name).OrderBy(n => n)); // the cards of the start
-        Assert.Equal(GameState.GameStateIdle, GameStateManager.get.currentState.name);
+        Assert.Equal("GameStateUISelectHome", GameStateManager.get.currentState.name); // its intro, where the home is chosen
     }
 
     [Fact]

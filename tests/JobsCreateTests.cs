@@ -9,52 +9,219 @@ using MelroTia.UI;
 using UnityEngine;
 using Xunit;
 using static Play;
+using static Creator;
 
 // Creating content: character creation, recording, editing and publishing videos, videos over time, photo mode.
 public class JobsCreateTests : BootFixture
 {
-    // A new game in free roam, with more content assets (exceptions of other parts in their first frames are theirs: the checks are on this part's results).
-    void NewGame(Action assets = null) => Assert.NotEqual(1, Run(2, assets: assets));
+    // A new game in free roam (exceptions of other parts in their first frames are theirs: the checks are on this part's results).
+    void NewGame() => Assert.NotEqual(1, Run(2));
 
-    static T Asset<T>(string path, Action<T> setup) where T : ScriptableObject
+    // A new game made by the player from the main menu, on its first morning at home.
+    void AtHome()
     {
-        var a = ScriptableObject.CreateInstance<T>();
-        a.name = path.Substring(path.LastIndexOf('/') + 1);
-        setup(a);
-        EngineHost.RegisterResource(path, a);
-        return a;
+        Assert.NotEqual(1, Run(60));
+        NewGameAtHome();
     }
 
-    // A screenplay of one level (three situations, a hand of three cards, one emoji to fill) with its cards and situations, content
-    // assets as the project holds them: each card gives 2 of the emoji, each situation adds 1 to it.
-    static Screenplay Screenplay()
+    // A new game from the main menu begins with the home choice, then the character's look, then the register: an empty name is refused;
+    // the register's end is the first night, and the next morning the player is at the chosen home, with its workbenches.
+    [Fact]
+    public void NewGameChoosesTheHomeCreatesTheCharacterAndAsksForItsName()
     {
-        var fun = Asset<Emoji>("Emojis/Fun", e => e.emojiName = new LocaleKey { key = "_emoji_fun" });
-        var screenplay = Asset<Screenplay>("Screenplays/TestGameplay", s =>
+        Assert.NotEqual(1, Run(60));
+        NewGameFromTheMenu();
+        Assert.Equal("GameStateUISelectHome", State);
+        ChooseHome(EMapSpot.home_port);
+        Assert.Equal(Town.Port, Data.saveGame.current_town);
+        Assert.Equal(new[] { "furniture_sofa", "workbench_pc", "workbench_postpo_audio", "workbench_postpo_edit" },
+            Data.inventory.GetInventory(InventorySpace.HomeSpace).Select(i => i.id_item).OrderBy(i => i));
+        Assert.Equal("GameStateUICharCreation", State);
+
+        // The look: the shirt of the start chosen among the tops, kept, and portrayed.
+        Dress();
+        Assert.Contains(Db.Inventory.FillData(i => i.space == InventorySpace.CurrentDressing && i.equiped), i => i.id_item == "cloth_shirt_basic");
+        Assert.True(PlayerManager.get.PlayerCustomizer.EquippedParts.ContainsKey(InventoryItemType.Torso));
+        Assert.Contains(Directory.GetFiles(folder, "*", SearchOption.AllDirectories), f => Path.GetFileName(f).StartsWith("portrait_oil"));
+
+        // The register: no name, no going on; then the name typed, a channel name drawn, the birthday's day moved on.
+        var register = Assert.IsType<UICharRegister>(UIManager.get.currentScreen);
+        Frames(5, () => Press(InputManager.inputs.UI.TapClick));
+        Assert.Equal("GameStateUICharRegister", State);
+        Frames(5, () => Get<TMPro.TMP_InputField>(register, "inputName").onEndEdit.Invoke("  Ana "));
+        Click(Get<UIButtonBase>(register, "randomChannelButton"));
+        Click(Get<UIButtonBase>(Get<UICommonDropdownList>(register, "birthday_day"), "m_buttonRight"));
+        Frames(5, () => Press(InputManager.inputs.UI.TapClick));
+        Assert.Equal("Ana", Data.youtuber.name);
+        Assert.False(string.IsNullOrEmpty(Data.utubeChannel.name));
+        Assert.Equal((2, ESeasonOfYear.Spring), (Data.youtuber.birthday_day, Data.youtuber.birthday_season));
+        ToTheNextMorning();
+        Assert.Equal(SceneType.Home_Basic, MelroTia.Manager.SceneManager.get.currentScene);
+        Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<InteractiveMultipleContextual>().Length); // the computer and the two desks
+    }
+
+    // At the home computer, with no drone nothing records; with one, the gameplay screenplay is recorded with the cards of the start (the
+    // closing situation has none: its countdown passes) and the project is kept.
+    [Fact]
+    public void VideoIsRecordedAtTheHomeComputerWithTheCardsOnceADroneFlies()
+    {
+        AtHome();
+        var pc = Computer();
+        Use(pc, 0);
+        Assert.Equal(GameState.GameStateIdle, State);
+        Assert.Contains(Db.Notification.Fill(), n => n.text == "_error_no_dron_to_record");
+
+        GiveDrone();
+        Video video = Record();
+        Assert.Equal((3, 2), (video.num_clips, video.score_recording)); // both emojis filled: the laughs of the opening card, the fun of the middle one
+        Assert.Equal(3, Db.VideoClip.FillData(c => c.video_id == video.id).Count);
+        Assert.Equal(1, Db.ScreenplayDiscovery.GetByID("Gameplay").num_videos_total);
+        Assert.Equal(GameState.GameStateIdle, State);
+    }
+
+    // The project's audio is post-produced at its desk in game time; the computer opens it in the video editor, its clips go to the
+    // timeline and it is published: the result's cutscene shows its scores and the talent points it gave, and the player goes on.
+    [Fact]
+    public void RecordedVideoIsPostProducedEditedAndPublishedWithItsTalentPoints()
+    {
+        AtHome();
+        GiveDrone();
+        Video video = Record();
+        int clipScores = video.videoClips.Sum(c => c.score);
+
+        var audio = Desk<WorkbenchEditAudioProgress>();
+        Use(audio.GetComponent<InteractiveMultipleContextualCustom>(), 0);
+        var selection = Assert.IsType<UIEditProjectSelection>(UIManager.get.currentScreen);
+        Click(Get<UIButtonBase>(Get<List<GameObject>>(Get<UIDronMemorySelection>(selection, "UIMemory"), "UIProjects").Single().GetComponent<UICommonProject>(), "openButton"));
+        Yes(Get<UIAlertPopup>(selection, "confirmPopUp"));
+        Frames(300);
+        Assert.Equal((GameState.GameStateIdle, VideoPublishState.EditingAudio), (State, video.state));
+        TimeManager.get.TimeLeap(video.end_edit_time - TimeManager.get.Time.Value + 0.001f);
+        Assert.Equal(VideoPublishState.EditAudioEnd, video.state);
+        Use(audio.GetComponent<InteractiveMultipleContextualCustom>(), 0, 300);
+        Assert.True(video.audio_postproduced);
+        Assert.Equal(VideoPublishState.Project, video.state);
+        Assert.True(Db.VideoClip.FillData(c => c.video_id == video.id).Sum(c => c.score) > clipScores);
+        Frames(30, () => Press(InputManager.inputs.UI.CancelClick)); // the desk's project list, left
+
+        Use(Computer(), 1);
+        var memory = Assert.IsType<UIDron>(UIManager.get.currentScreen);
+        Click(Get<UIButtonBase>(Get<List<GameObject>>(Get<UIDronMemorySelection>(memory, "UIMemory"), "UIProjects").Single().GetComponent<UICommonProject>(), "openButton"));
+        var editor = Assert.IsType<UIEditorVideo>(UIManager.get.currentScreen);
+        Frames(30);
+        foreach (var clip in Get<UIEditorVideoClipsPanel>(editor, "m_clipsPanel").GetComponentsInChildren<UIEditorVideoClip>()) Click(Get<UIButtonBase>(clip, "uiButton"));
+        Assert.Equal(3, Get<UIEditorVideoTimelinePanel>(editor, "m_timelinePanel").GetVideoClips().Count);
+        Frames(10, () => Press(InputManager.inputs.UI.AlternateButton1)); // publish
+        Assert.Equal("GameStatePublishVideo", State);
+        Assert.Equal((VideoPublishState.Published, 3), (video.state, video.num_clips_final));
+        Assert.Contains(video, Data.videosQueue.videosInProgress);
+        Assert.True(video.score > 0 && video.score_editor > 0);
+        Assert.Equal(video.score, (int)Data.talentPoints.GetTalentPoints()); // each point of the score a talent star, each star a point while the stars needed are one
+
+        // The result: shown by the cutscene's UI track, its bars and talent points by its signals; then the player goes on.
+        Frames(300);
+        var result = Assert.IsType<UIVideoResult>(UIManager.get.currentScreen);
+        Assert.True(result.gameObject.activeSelf);
+        Assert.Equal(video.score_editor.ToString(), Get<TMPro.TextMeshProUGUI>(result, "m_editingScoreText").text);
+        Assert.Equal(video.score, Get<UnityEngine.UI.Slider>(result, "m_sliderFinalScore").value, 2);
+        Assert.Equal(video.score.ToString(), Get<TMPro.TextMeshProUGUI>(result, "newSkillPointsText").text);
+        Assert.True(Get<GameObject>(result, "m_SkillsAnim").activeSelf); // the points given, counted up
+        Frames(10, () => Press(InputManager.inputs.UI.TapClick));
+        Assert.Equal(GameState.GameStateIdle, State);
+    }
+
+    // Published by the video desk (the clips the computer can render, the entry first), a video gains views and followers over hours and
+    // a night; the channel screen the phone opens lists it and ranks the channels by followers.
+    [Fact]
+    public void PublishedVideoGainsViewsFollowersAndRankOverHoursAndANight()
+    {
+        AtHome();
+        GiveDrone();
+        Video video = Record();
+        var result = (UIVideoResultData)GameStateManager.get.GetGameState<GameStateUIGeneric>("GameStatePublishVideo").Data;
+        PublishAtTheVideoDesk(video);
+        Assert.Equal(MonitorScreenID.VideoPostPro, GameStateManager.get.GetGameState<GameStateVideoEditionResult>("GameStateVideoEditionResult").screenID);
+        Assert.Equal(VideoPublishState.Published, video.state);
+        var editorData = (UIVideoEditorData)GameStateManager.get.GetGameState<GameStateUIGeneric>("GameStateVideoEditor").Data;
+        Assert.Equal(Math.Min(3, editorData.TotalRenderPoints / video.videoClips[0].GetRenderPointsCost(Db)), video.num_clips_final);
+        Assert.True(result.VideoClips[0].is_enter);
+        Frames(300);
+        Frames(10, () => Press(InputManager.inputs.UI.TapClick));
+        Channel channel = Data.utubeChannel;
+        int followers = channel.followers;
+
+        TimeManager.get.TimeLeap(3f / 24f);
+        int views = video.views;
+        Assert.True(views > 0 && channel.views >= views);
+        ToTheNextMorning(true);
+        Assert.True(video.views > views && channel.followers > followers);
+        Db.Channel.RecalculateRanking();
+        Assert.Equal(1 + Db.Channel.Fill().Count(c => c.followers > channel.followers), Db.Channel.GetRankingPos(YoutuberID.you));
+
+        Data.db.Variable.SetVariable("intro_first_edition_complete", 1); // past the intro, the phone is in hand (the cheats console's onboarding unlock: its button is around's)
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        var phone = Assert.IsType<UIMobile>(UIManager.get.currentScreen);
+        Click(Get<MobileButtonData[]>(Get<UIMobileMenuPanel>(phone, "m_menuPanel"), "_buttons").Single(a => a.GameStateUI == "GameStateUIUTube").Button);
+        var screen = Assert.IsType<UINewtube>(UIManager.get.currentScreen);
+        Assert.Equal(1, Get<UINewTubeMainPanel>(screen, "mainPanel").videoList.NumVideos);
+        Frames(10, () => Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "m_topNavigation"), "m_optionToggles")[1].isOn = true); // the ranking's tab
+        var ranks = Get<List<UINewtubeRank>>(Get<UINewtubeRankList>(screen, "rankPanel"), "rankingList");
+        Assert.Equal(Enumerable.Range(1, Db.Channel.Fill().Count), ranks.Select(r => r.Rank));
+        Assert.Equal(Db.Channel.GetRankingPos(YoutuberID.you), ranks.Single(r => r.IsPlayerRank()).Rank);
+    }
+
+    [Fact]
+    public void SituationsFillTheLevelWhenJustEnoughMiddleOnesExist()
+    {
+        NewGame();
+        var gameplay = Resources.Load<Screenplay>("Screenplays/Gameplay"); // two middle situations
+        var level = new ScreenplayLevel { level = 1, nReactEvts = 4 };
+        Assert.Equal(new[] { ReactionType.Start, ReactionType.Mid, ReactionType.Mid, ReactionType.End },
+            new ReactionEventsController().GenReactionEvents(gameplay, level).Select(e => e.reactionType));
+    }
+
+    // The queue test's projects: saved data of the player's channel, a video and its clips as the recording leaves them.
+    static Video Project(int clips, int clipScore)
+    {
+        var video = new Video { id_channel = DataManager.get.utubeChannel.id, title = "test", state = VideoPublishState.Project, score_recording = 3 };
+        Db.Video.Save(video, true);
+        for (int i = 0; i < clips; i++)
         {
-            s.screenplayName = new LocaleKey { key = "_screenplay_test" };
-            s.channelMode = ChannelMode.Gaming;
-            s.levels = new List<ScreenplayLevel> { new ScreenplayLevel { level = 1, energyCost = 10, timeCostHr = 2, reactTime = 4, nReactEvts = 3, cardsHand = 3,
-                emojisAmount = new[] { new EmojiAmount(fun, 6) }, subsEngagement = new SubsEngageIncrement() } };
-        });
-        var tier = Asset<ReactionTierData>("ReactionTiers/Common", t => t.tier = ReactionTier.Common);
-        foreach (var type in new[] { ReactionType.Start, ReactionType.Mid, ReactionType.End })
-            for (int i = 0; i < 3; i++)
-                Asset<Reaction>($"Reactions/{type}{i}", r =>
-                {
-                    (r.reactionName, r.reactionType, r.reactionTier) = (new LocaleKey { key = $"_reaction_{type}{i}" }, type, tier);
-                    (r.emojis, r.screenplaysValid) = (new[] { new EmojiAmount(fun, 2) }, new List<Screenplay> { screenplay });
-                });
-        foreach (var (type, i) in new[] { (ReactionType.Start, 0), (ReactionType.Mid, 0), (ReactionType.Mid, 1), (ReactionType.End, 0) })
-            Asset<ReactionEvent>($"ReactionEvents/{type}{i}", e =>
-            {
-                (e.reactionName, e.reactionType, e.screenplayLevelMax) = (new LocaleKey { key = $"_situation_{type}{i}" }, type, 5);
-                (e.emojies, e.screenplaysValid) = (new List<EmojiAmountOp> { new EmojiAmountOp(fun, 1, false) }, new List<Screenplay> { screenplay });
-            });
-        return screenplay;
+            var clip = new VideoClip { id = VideoClip.GetUniqueId(), video_id = video.id, score = clipScore, connections_in = "000", connections_out = "000", is_enter = i == 0, is_exit = i == clips - 1 };
+            Db.VideoClip.Save(clip, true);
+            for (int n = 0; n < VideoClip.NumImages; n++) clip.AddLoadedImage(n, new Texture2D(8, 4));
+            clip.SaveAllImages();
+        }
+        video.LoadClips(Db);
+        return video;
     }
 
-    // A prefab as the project would hold it: the component, and a plain object (laid out, animated) for each component, object or
+    // The queue credits only what ended videos earned: a video taken down for copyright earns nothing; an edit that ends leaves the
+    // queue with no money.
+    [Fact]
+    public void VideoTakenDownOrEditedEarnsNothing()
+    {
+        NewGame();
+        Channel channel = DataManager.get.utubeChannel;
+        var queue = DataManager.get.videosQueue;
+        Video pirate = Project(2, 5);
+        pirate.videoClips[1].state = VideoClipState.Copyright;
+        pirate.UpdateVideoToUploading(Video.GetVideoScore(pirate.videoClips, true), pirate.videoClips, 1f, true);
+        Video edit = Project(2, 5);
+        edit.StartEditingVideo(3, TimeManager.get.Time.Value, Db.GameBalance);
+        queue.videosInProgress.Add(edit);
+        float money = channel.money;
+        TimeManager.get.TimeLeap(0.001f);
+        Assert.True(pirate.copyright && pirate.copyright_takedown_time < pirate.endvideo_time);
+        TimeManager.get.TimeLeap(Math.Max(edit.end_edit_time, pirate.copyright_takedown_time) - TimeManager.get.Time.Value + 0.001f);
+        Assert.Equal(VideoPublishState.Ended, pirate.state);
+        Assert.Equal(0f, pirate.money);
+        Assert.Equal(VideoPublishState.EditVideoEnd, edit.state);
+        Assert.Empty(queue.videosInProgress);
+        Assert.Equal(money, channel.money);
+    }
+
+    // The photo test's own screen (the photo screen is the stream part's to hold in the start), built as a prefab would be: the component, and a plain object (laid out, animated) for each component, object or
     // transform its serialized fields name, as a child (a template field ("...Prefab") as a prefab of its own), their fields filled
     // the same way; lists of parts hold three; the project's events, and the shared assets given.
     static T Part<T>(params ScriptableObject[] shared) where T : Component => (T)Part(typeof(T), typeof(T).Name, null, 0, shared);
@@ -118,292 +285,6 @@ public class JobsCreateTests : BootFixture
 
     static Type Concrete(Type t) => !t.IsAbstract ? t : t.Assembly.GetTypes().FirstOrDefault(c => !c.IsAbstract && t.IsAssignableFrom(c));
 
-    // The screen shown as a game state shows it, after its first frames.
-    static T Show<T>(T prefab) where T : UIScreen
-    {
-        UIManager.get.ShowScreen(prefab);
-        Frames(3);
-        return (T)UIManager.get.currentScreen;
-    }
-
-    // A project video of the player's channel with its clips, saved as the recording leaves it.
-    static Video Project(int clips, int clipScore, string screenplay = null)
-    {
-        var video = new Video { id_channel = DataManager.get.utubeChannel.id, title = "test", state = VideoPublishState.Project, score_recording = 3, screenplay = screenplay, screenplay_name = screenplay };
-        Db.Video.Save(video, true);
-        for (int i = 0; i < clips; i++)
-        {
-            var clip = new VideoClip { id = VideoClip.GetUniqueId(), video_id = video.id, score = clipScore, connections_in = "000", connections_out = "000", is_enter = i == 0, is_exit = i == clips - 1 };
-            Db.VideoClip.Save(clip, true);
-            for (int n = 0; n < VideoClip.NumImages; n++) clip.AddLoadedImage(n, new Texture2D(8, 4));
-            clip.SaveAllImages();
-        }
-        video.LoadClips(Db);
-        return video;
-    }
-
-    // The published video's result at the computer: its screen, and the player sitting there.
-    static void ResultAtTheComputer()
-    {
-        var publish = GameStateManager.get.GetGameState<GameStateVideoEditionResult>("GameStatePublishVideo");
-        publish.LaunchScreen = Part<UIVideoResult>();
-        AtTheComputer();
-    }
-
-    [Fact]
-    public void RegisteredAndCreatedCharacterIsDressedAndPortrayed()
-    {
-        NewGame();
-        var states = GameStateManager.get;
-
-        // Registration: the player's name, a random channel name and the birthday.
-        var register = Part<UICharRegister>();
-        Set(register, "platormIcons", Enumerable.Range(0, 3).Select(i => new Sprite { name = "platform" + i }).ToList());
-        Set(register, "platormNames", Enumerable.Range(0, 3).Select(i => new LocaleKey { key = "_platform_" + i }).ToList());
-        Set(register, "openingAnimation", new AnimationClip { name = "Opening", length = 0.5f });
-        Set(register, "exitState", "GameStateUICharCreation");
-        Set(Get<UICommonDropdownList>(register, "birthday_day"), "items", Enumerable.Range(1, 28).Select(d => new UICommonDropdownList.UICommonDropdownListItem { text = d.ToString() }).ToList());
-        Set(Get<UICommonDropdownList>(register, "birthday_season"), "items", Enumerable.Range(0, 4).Select(d => new UICommonDropdownList.UICommonDropdownListItem { text = "_season_" + d }).ToList());
-        var creation = Part<UICharCreation>();
-        var section = Activator.CreateInstance(typeof(UICharCreation).GetNestedType("CharCreationButtonData", BindingFlags.NonPublic));
-        Fill(section, creation.transform, 1, new ScriptableObject[0]);
-        Set(section, "Type", InventoryItemType.Torso);
-        Set(section, "AssetsKey", "Items");
-        var sections = Array.CreateInstance(section.GetType(), 1);
-        sections.SetValue(section, 0);
-        Set(creation, "charCreationButtons", sections);
-        Set(creation, "destinationState", "GameStateIdle");
-        states.GetGameState<GameStateUIGeneric>("GameStateUICharCreation").LaunchScreen = creation;
-
-        UIManager.get.ShowScreen(register);
-        Frames(60);
-        var screen = (UICharRegister)UIManager.get.currentScreen;
-        Get<TMPro.TMP_InputField>(screen, "inputName").onEndEdit.Invoke("  Ana ");
-        Get<UIButtonBase>(screen, "randomChannelButton").onClick.Invoke();
-        Get<UIButtonBase>(Get<UICommonDropdownList>(screen, "birthday_day"), "m_buttonRight").onClick.Invoke();
-        Get<UIButtonBase>(Get<UICommonDropdownList>(screen, "birthday_season"), "m_buttonLeft").onClick.Invoke();
-        Get<UICommonShortcuts>(screen, "shortcuts")._buttons[InputManager.inputs.UI.TapClick].OnClick();
-        Frames(2);
-        Assert.Equal("Ana", DataManager.get.youtuber.name);
-        Assert.False(string.IsNullOrEmpty(DataManager.get.utubeChannel.name));
-        Assert.Equal(2, DataManager.get.youtuber.birthday_day);
-        Assert.Equal(ESeasonOfYear.Winter, DataManager.get.youtuber.birthday_season);
-        Assert.Equal("GameStateUICharCreation", states.currentState.name);
-
-        // Creation: the startup clothes on the model; a shirt is chosen and the look is kept, with the portrait.
-        Frames(30);
-        var create = (UICharCreation)UIManager.get.currentScreen;
-        Get<UIButtonBase>(Get<Array>(create, "charCreationButtons").GetValue(0), "Button").onClick.Invoke();
-        Frames(30);
-        var toggles = Get<Dictionary<InventoryItemType, List<UICharCreationItemToggle>>>(create, "instantiatedButtons")[InventoryItemType.Torso];
-        var shirt = toggles.Single(t => t.item != null && t.item.id.ToString() == "cloth_shirt_basic");
-        shirt.m_Toggle.isOn = true;
-        Frames(2);
-        Get<UICommonShortcuts>(create, "shortcuts")._buttons[InputManager.inputs.UI.Cancel].OnClick(); // back to the sections
-        Frames(2);
-        Get<UICommonShortcuts>(create, "shortcuts")._buttons[InputManager.inputs.UI.TapClick].OnClick();
-        Frames(2);
-        var popup = (UIAlertPopup)UIManager.get.popups.GetPopup(PopupType.UIConfirm);
-        Yes(popup);
-        Frames(60);
-        Assert.Equal("GameStateIdle", states.currentState.name);
-        Assert.Contains(Db.Inventory.FillData(i => i.space == InventorySpace.CurrentDressing && i.equiped), i => i.id_item == "cloth_shirt_basic");
-        Assert.True(PlayerManager.get.PlayerCustomizer.EquippedParts.ContainsKey(InventoryItemType.Torso));
-        Assert.Contains(Directory.GetFiles(folder, "*", SearchOption.AllDirectories), f => Path.GetFileName(f).StartsWith("portrait_oil"));
-    }
-
-    [Fact]
-    public void RecordingPlaysTheCardsAndSavesTheClips()
-    {
-        Screenplay screenplay = null;
-        NewGame(() => screenplay = Screenplay());
-        foreach (var card in Db.ReactionUnlocked.GetAllReactions()) Db.ReactionUnlocked.UnlockReaction(card);
-        Db.ScreenplayDiscovery.Discover(screenplay.name);
-        var prepare = GameStateManager.get.GetGameState<GameStateCaptureVideoPrepare>("GameStateCaptureVideoPrepare");
-        VideoCreationData data = prepare.videoData;
-        UICaptureVideo drone = Part<UICaptureVideo>(data, data.selectionData);
-        Set(drone.m_preparationPanel, "m_preparationButton", Part<UIScreenplayInfoPanel>().gameObject);
-        var hand = Get<UIReactionOptions>(drone.m_vodGamePanel, "UIReactionOptions");
-        foreach (var card in Get<UIReaction[]>(hand, "reactions")) Set(card, "bttn", card.gameObject.AddComponent<UIButtonBase>()); // a card is its button
-        Set(Get<UICardBender>(hand, "UiCardBender"), "cards", Get<UIReaction[]>(hand, "reactions").Select(r => r.GetComponent<RectTransform>()).ToArray());
-        foreach (var n in new[] { "GameStateCaptureVideoPrepare", "GameStateCaptureVideoPoses", "GameStateCaptureVideoResults" })
-            Set(GameStateManager.get.GetGameState(n), "iuDronPrefab", drone);
-
-        // The console's capture: the screenplays it offers, then the drone's preparation screen.
-        data.Reset();
-        data.screenplays = new List<Screenplay> { screenplay };
-        GameStateManager.get.ChangeGameState("GameStateCaptureVideoPrepare");
-        Frames(10);
-        var screen = (UICaptureVideo)UIManager.get.currentScreen;
-        Assert.True(screen.m_preparationPanel.gameObject.activeSelf);
-        Get<List<UIScreenplayInfoPanel>>(screen.m_preparationPanel, "menuItemsList").Single().OnClick();
-        Frames(2);
-        Assert.Equal("GameStateCaptureVideoPoses", GameStateManager.get.currentState.name);
-
-        // Each situation: the first card of the hand is played.
-        for (int n = 0; n < 3000 && GameStateManager.get.currentState.name == "GameStateCaptureVideoPoses"; n++)
-        {
-            var card = Get<UIReaction[]>(Get<UIReactionOptions>(((UICaptureVideo)UIManager.get.currentScreen).m_vodGamePanel, "UIReactionOptions"), "reactions")
-                .FirstOrDefault(r => r.gameObject.activeSelf && r.ReactionState != null);
-            if (card != null && Get<UIButtonBase>(card, "bttn").enabled) card.OnSelected();
-            Frames(1, dt: 0.05f);
-        }
-        Assert.Equal("GameStateCaptureVideoResults", GameStateManager.get.currentState.name);
-        Assert.Equal(3, data.clips.Count);
-        Assert.Equal(1, data.video.score_recording);
-        Assert.All(data.clips, c => Assert.True(c.score > 0));
-
-        // The project is kept: the video and its clips are saved.
-        var results = (UICaptureVideo)UIManager.get.currentScreen;
-        Get<UICommonShortcuts>(results.m_resultPanel, "_shortcuts")._buttons[InputManager.inputs.UI.Submit].OnClick();
-        Frames(2);
-        Assert.Equal("GameStateIdle", GameStateManager.get.currentState.name);
-        Video video = Db.Video.FillData(v => v.state == VideoPublishState.Project).Single();
-        Assert.Equal(3, video.num_clips);
-        Assert.Equal(3, Db.VideoClip.FillData(c => c.video_id == video.id).Count);
-        Assert.Equal(1, Db.ScreenplayDiscovery.GetByID(screenplay.name).num_videos_total);
-    }
-
-    [Fact]
-    public void SituationsFillTheLevelWhenJustEnoughMiddleOnesExist()
-    {
-        Screenplay screenplay = null;
-        NewGame(() => screenplay = Screenplay()); // two middle situations
-        var level = new ScreenplayLevel { level = 1, nReactEvts = 4 };
-        Assert.Equal(new[] { ReactionType.Start, ReactionType.Mid, ReactionType.Mid, ReactionType.End },
-            new ReactionEventsController().GenReactionEvents(screenplay, level).Select(e => e.reactionType));
-    }
-
-    [Fact]
-    public void ProjectIsPostProducedEditedAndPublished()
-    {
-        Screenplay screenplay = null;
-        NewGame(() => screenplay = Screenplay());
-        Video video = Project(3, 2, screenplay.name);
-        int clipScores = video.videoClips.Sum(c => c.score);
-        var states = GameStateManager.get;
-        var memory = (UIDronMemoryData)states.GetGameState<GameStateUIGeneric>("GameStateWorkEditAudio").Data;
-        var editorData = (UIVideoEditorData)states.GetGameState<GameStateUIGeneric>("GameStateVideoEditor").Data;
-        var minute = Get<TimeEvent>(TimeManager.get, "_eventMinute");
-
-        // The audio workbench at home (placed with its inventory id) opens the project selection; the project is post-produced in game time.
-        var selection = Part<UIEditProjectSelection>(memory, editorData);
-        Set(selection, "nextGameState", "GameStateIdle");
-        Set(selection, "editType", VideoPublishState.EditingAudio);
-        Set(Get<UIDronMemorySelection>(selection, "UIMemory"), "canOpenProjects", true);
-        states.GetGameState<GameStateUIGeneric>("GameStateWorkEditAudio").LaunchScreen = selection;
-        var workbench = UnityEngine.Object.Instantiate(Part<WorkbenchEditAudioProgress>(minute));
-        Set(workbench, "editState", VideoPublishState.EditingAudio);
-        Set(workbench, "completeState", VideoPublishState.EditAudioEnd);
-        workbench.Init(7);
-        workbench.Interact();
-        Frames(3);
-        var screen = (UIEditProjectSelection)UIManager.get.currentScreen;
-        Assert.Equal(7, screen.IdInv);
-        Get<UIButtonBase>(Get<List<GameObject>>(Get<UIDronMemorySelection>(screen, "UIMemory"), "UIProjects").Single().GetComponent<UICommonProject>(), "openButton").onClick.Invoke();
-        Frames(2);
-        Yes(Get<UIAlertPopup>(screen, "confirmPopUp"));
-        Frames(120);
-        Assert.Equal("GameStateIdle", states.currentState.name);
-        Assert.Equal(VideoPublishState.EditingAudio, video.state);
-        Assert.True(workbench.IsActive);
-        TimeManager.get.TimeLeap(video.end_edit_time - TimeManager.get.Time.Value + 0.001f);
-        Assert.Equal(VideoPublishState.EditAudioEnd, video.state);
-        workbench.Interact();
-        Assert.Equal(VideoPublishState.Project, video.state);
-        Assert.True(video.audio_postproduced);
-        Assert.True(Db.VideoClip.FillData(c => c.video_id == video.id).Sum(c => c.score) > clipScores);
-        Frames(240);
-
-        // The drone opens the project in the video editor: its clips go to the timeline and the video is published.
-        states.ChangeGameState("GameStateIdle");
-        var result = (UIVideoResultData)states.GetGameState<GameStateUIGeneric>("GameStatePublishVideo").Data;
-        var editor = Part<UIEditorVideo>(editorData, result);
-        Set(editor, "m_clipBox_keyboard", Set(editor, "m_clipBox", Part<UIEditorVideoClip>()));
-        states.GetGameState<GameStateUIGeneric>("GameStateVideoEditor").LaunchScreen = editor;
-        ResultAtTheComputer();
-        editorData.Video = video;
-        states.ChangeGameState("GameStateVideoEditor");
-        Frames(5);
-        var edit = (UIEditorVideo)UIManager.get.currentScreen;
-        foreach (var clip in editorData.Video.videoClips) edit.UseVideoClip(clip, true, true);
-        Get<UICommonShortcuts>(edit, "m_shortcuts")._buttons[InputManager.inputs.UI.AlternateButton1].OnClick();
-        if (states.currentState.name == "GameStateVideoEditor") Get<GenericEvent>(edit, "onPublishConfirmed").Broadcast(); // the publish dialogue's yes
-        Frames(2);
-        Assert.Equal("GameStatePublishVideo", states.currentState.name);
-        Assert.Equal(VideoPublishState.Published, video.state);
-        Assert.Contains(video, DataManager.get.videosQueue.videosInProgress);
-        Assert.Equal(3, video.num_clips_final);
-        Assert.True(video.score_editor > 0);
-
-        // The result: the scores shown; the player goes on.
-        var shown = (UIVideoResult)UIManager.get.currentScreen;
-        Assert.Same(video, shown.VideoData.Video);
-        Assert.Equal(video.score_editor.ToString(), Get<TMPro.TextMeshProUGUI>(shown, "m_editingScoreText").text);
-        shown.gameObject.SetActive(true); // the timeline's UI track, then its signal
-        shown.SetupTalentPointsSlider();
-        Frames(150);
-        Get<UICommonShortcuts>(shown, "m_shorcutsPanel")._buttons[InputManager.inputs.UI.TapClick].OnClick();
-        Frames(2);
-        Assert.Equal("GameStateIdle", states.currentState.name);
-    }
-
-    // The video workbench edits a project by itself: it cuts the clips the computer can render (the entry first, then the best next)
-    // and publishes the video.
-    [Fact]
-    public void VideoWorkbenchCutsAndPublishesAProject()
-    {
-        Screenplay screenplay = null;
-        NewGame(() => screenplay = Screenplay());
-        Video video = Project(3, 2, screenplay.name);
-        var states = GameStateManager.get;
-        var editorData = (UIVideoEditorData)states.GetGameState<GameStateUIGeneric>("GameStateVideoEditor").Data;
-        var result = (UIVideoResultData)states.GetGameState<GameStateUIGeneric>("GameStatePublishVideo").Data;
-        ResultAtTheComputer();
-        video.StartEditingVideo(5, TimeManager.get.Time.Value, Db.GameBalance);
-        DataManager.get.videosQueue.videosInProgress.Add(video);
-        var workbench = UnityEngine.Object.Instantiate(Part<WorkbenchEditVideoProgress>(Get<TimeEvent>(TimeManager.get, "_eventMinute"), editorData, result));
-        Set(workbench, "editState", VideoPublishState.EditingVideo);
-        Set(workbench, "completeState", VideoPublishState.EditVideoEnd);
-        workbench.Init(5);
-        Assert.True(workbench.IsActive);
-        TimeManager.get.TimeLeap(video.end_edit_time - TimeManager.get.Time.Value + 0.001f);
-        Assert.Equal(VideoPublishState.EditVideoEnd, video.state);
-        workbench.Interact();
-        Frames(2);
-        Assert.Equal("GameStatePublishVideo", states.currentState.name);
-        Assert.Equal(MonitorScreenID.VideoPostPro, states.GetGameState<GameStateVideoEditionResult>("GameStateVideoEditionResult").screenID);
-        Assert.Equal(VideoPublishState.Published, video.state);
-        int cost = video.videoClips[0].GetRenderPointsCost(Db);
-        Assert.Equal(Math.Min(3, editorData.TotalRenderPoints / cost), video.num_clips_final);
-        Assert.True(result.VideoClips[0].is_enter);
-    }
-
-    // The queue credits only what ended videos earned: a video taken down for copyright earns nothing; an edit that ends leaves the
-    // queue with no money.
-    [Fact]
-    public void VideoTakenDownOrEditedEarnsNothing()
-    {
-        NewGame();
-        Channel channel = DataManager.get.utubeChannel;
-        var queue = DataManager.get.videosQueue;
-        Video pirate = Project(2, 5);
-        pirate.videoClips[1].state = VideoClipState.Copyright;
-        pirate.UpdateVideoToUploading(Video.GetVideoScore(pirate.videoClips, true), pirate.videoClips, 1f, true);
-        Video edit = Project(2, 5);
-        edit.StartEditingVideo(3, TimeManager.get.Time.Value, Db.GameBalance);
-        queue.videosInProgress.Add(edit);
-        float money = channel.money;
-        TimeManager.get.TimeLeap(0.001f);
-        Assert.True(pirate.copyright && pirate.copyright_takedown_time < pirate.endvideo_time);
-        TimeManager.get.TimeLeap(Math.Max(edit.end_edit_time, pirate.copyright_takedown_time) - TimeManager.get.Time.Value + 0.001f);
-        Assert.Equal(VideoPublishState.Ended, pirate.state);
-        Assert.Equal(0f, pirate.money);
-        Assert.Equal(VideoPublishState.EditVideoEnd, edit.state);
-        Assert.Empty(queue.videosInProgress);
-        Assert.Equal(money, channel.money);
-    }
-
     [Fact]
     public void PhotoModeTakesAPhotoThatOpensInTheSocialEditor()
     {
@@ -426,42 +307,136 @@ public class JobsCreateTests : BootFixture
         Assert.Contains(Directory.GetFiles(folder, "*", SearchOption.AllDirectories), f => f.Contains(post.ImageId));
     }
 
-    [Fact]
-    public void PublishedVideoGainsViewsOverTimeAndRanksTheChannel()
+}
+
+// A new game made by the player from the main menu, and the player's videos at home: what the tests of creating content share.
+// Parts other helpers hold are pending here: the workbench's shortcut popup (home), the inventory's record shortcut (home's UIStorage)
+// and the way to a drone (home); the steps they take are marked.
+static class Creator
+{
+    public static void Click(UIButtonBase button, int frames = 60) => Frames(frames, () => button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
+
+    // From the pause menu to the main menu, whose new game loads the new game's first scene.
+    public static void NewGameFromTheMenu()
     {
-        Screenplay screenplay = null;
-        NewGame(() => screenplay = Screenplay());
-        Channel channel = DataManager.get.utubeChannel;
-        int followers = channel.followers, views = channel.views;
-        float money = channel.money;
-        Video video = Project(3, 5, screenplay.name);
-        video.UpdateVideoToUploading(Video.GetVideoScore(video.videoClips, true), video.videoClips, 1f, true);
-        Assert.Contains(video, DataManager.get.videosQueue.videosInProgress);
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowPause));
+        Click(Get<UIButtonBase>(Assert.IsType<UIMobileMenu>(UIManager.get.currentScreen), "m_buttonExitGame"));
+        Frames(600, () => Yes(UnityEngine.Object.FindObjectOfType<UIAlertPopup>()));
+        var menu = UnityEngine.Object.FindObjectOfType<UIMainMenu>();
+        if (menu.newUpdateInfoGO.gameObject.activeSelf) Frames(30, () => Press(InputManager.inputs.UI.CancelClick));
+        Click(menu.but_newgame, 600);
+    }
 
-        TimeManager.get.TimeLeap(0.01f);
-        Assert.Equal(VideoPublishState.Published, video.state);
-        Assert.True(video.views > 0 && video.endvideo_time > video.publish_time);
-        Assert.Equal(views + video.views, channel.views);
+    // The intro's film watched, the landlord's question answered yes, the home chosen and confirmed, his last words read.
+    public static void ChooseHome(EMapSpot spot)
+    {
+        var home = Assert.IsType<UISelectHome>(UIManager.get.currentScreen);
+        var landlord = Get<UISelectHomePanelDialogue>(home, "PanelDialogue");
+        RunUntil(() => Get<GameObject>(landlord, "buttonsPanel").activeSelf, 900);
+        Click(Get<UIButtonBase>(landlord, "m_firstButton"));
+        Click(Get<UISelectHomeButton[]>(home, "UISelectHomeButtons").Single(b => b.spot == spot).GetComponent<UIButtonBase>());
+        Yes((UIAlertPopup)UIManager.get.popups.GetPopup(PopupType.UIConfirm));
+        Frames(300);
+        Frames(60, () => Press(InputManager.inputs.UI.Submit));
+    }
 
-        TimeManager.get.TimeLeap(video.endvideo_time - TimeManager.get.Time.Value + 0.01f);
-        Assert.Equal(VideoPublishState.Ended, video.state);
-        Assert.DoesNotContain(video, DataManager.get.videosQueue.videosInProgress);
-        Assert.Equal(followers + video.followers, channel.followers);
-        Assert.Equal(money + video.money, channel.money, 2);
-        Db.Channel.RecalculateRanking();
-        Assert.Equal(1 + Db.Channel.Fill().Count(c => c.followers > channel.followers), Db.Channel.GetRankingPos(YoutuberID.you));
+    // The look: the tops' section opened, its shirt chosen, back to the sections, the look kept.
+    public static void Dress()
+    {
+        var create = Assert.IsType<UICharCreation>(UIManager.get.currentScreen);
+        Click(Get<UIButtonBase>(Get<Array>(create, "charCreationButtons").GetValue(0), "Button"));
+        var shirt = Get<Dictionary<InventoryItemType, List<UICharCreationItemToggle>>>(create, "instantiatedButtons")[InventoryItemType.Torso].Single(t => t.item != null);
+        Frames(5, () => shirt.m_Toggle.isOn = true);
+        Frames(5, () => Press(InputManager.inputs.UI.Cancel));
+        Frames(5, () => Press(InputManager.inputs.UI.TapClick));
+        Yes((UIAlertPopup)UIManager.get.popups.GetPopup(PopupType.UIConfirm));
+        Frames(120);
+    }
 
-        // The channel screen lists the published video and ranks the channels by followers.
-        UINewtube prefab = Part<UINewtube>();
-        Get<UINewtubeRankList>(prefab, "rankPanel").gameObject.SetActive(false); // the other tabs start hidden
-        Get<UINewtubeVideoList>(prefab, "videosPanel").gameObject.SetActive(false);
-        UINewtube screen = Show(prefab);
-        Assert.Equal(1, Get<UINewTubeMainPanel>(screen, "mainPanel").videoList.NumVideos);
-        screen.InitRankingPanel();
-        Frames(3);
-        var ranks = Get<List<UINewtubeRank>>(Get<UINewtubeRankList>(screen, "rankPanel"), "rankingList");
-        Assert.Equal(Db.Channel.Fill().Count, ranks.Count);
-        Assert.Equal(Enumerable.Range(1, ranks.Count), ranks.Select(r => r.Rank));
-        Assert.Equal(Db.Channel.GetRankingPos(YoutuberID.you), ranks.Single(r => r.IsPlayerRank()).Rank);
+    // The night's summary read through (after a faint, if the day ends awake), and the morning at home.
+    public static void ToTheNextMorning(bool awake = false)
+    {
+        if (awake) TimeManager.get.TimeLeap(19.99f / 24f - TimeManager.get.Time.Value % 1f);
+        RunUntil(() => UIManager.get.currentScreen is UIDailySummary summary && summary.transform.Find("NextDayPanel").gameObject.activeSelf, 3000);
+        Frames(60); // the summary takes input once its last panel is in
+        Frames(10, () => Press(InputManager.inputs.UI.Submit));
+        RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive, 3000);
+    }
+
+    // A new game from the main menu to its first morning at the chosen home, the character made.
+    public static void NewGameAtHome()
+    {
+        NewGameFromTheMenu();
+        ChooseHome(EMapSpot.home_center);
+        Dress();
+        var register = (UICharRegister)UIManager.get.currentScreen;
+        Frames(5, () => Get<TMPro.TMP_InputField>(register, "inputName").onEndEdit.Invoke("Ana"));
+        Frames(5, () => Get<TMPro.TMP_InputField>(register, "inputChannel").onEndEdit.Invoke("Ana Plays"));
+        Frames(5, () => Press(InputManager.inputs.UI.TapClick));
+        ToTheNextMorning();
+    }
+
+    public static InteractiveMultipleContextualPositionAnchor Computer() => UnityEngine.Object.FindObjectsOfType<InteractiveMultipleContextualPositionAnchor>().Single();
+
+    public static T Desk<T>() where T : WorkbenchEditProgress => UnityEngine.Object.FindObjectsOfType<T>().Single();
+
+    // The player walks up to a workbench (the engine's trigger) and takes one of its shortcuts, as the shortcut popup's button does (the
+    // popup is home's: pending here).
+    public static void Use(InteractiveMultipleContextual workbench, int action, int frames = 60)
+    {
+        Frames(10, () => PlayerManager.get.Player.transform.position = workbench.transform.position + new Vector3(0f, 0f, -0.5f));
+        Frames(frames, () => workbench.ExecuteInputAction(workbench._actions[action]));
+    }
+
+    // The drone, installed as home's ways to get one install it (pending here).
+    public static void GiveDrone()
+    {
+        Item drone = null;
+        DB.Inventory.LoadItemPrefab("drone_basic", i => drone = i);
+        Frames(5);
+        Data.drone.InstallDrone(drone);
+        Data.drone.SpawnAndRefreshDrone();
+        Frames(30);
+    }
+
+    // A video recorded at the computer: the recording opens the storage (its record shortcut is home's UIStorage: pending here, taken with
+    // no game), the gameplay screenplay is chosen, each situation answered with a card of the hand, and the project kept.
+    public static Video Record()
+    {
+        Use(Computer(), 0);
+        Assert.Equal("GameStateUIInventory", State);
+        Frames(10, () => GameStateManager.get.ChangeGameState("GameStateCaptureVideoPrepare"));
+        var screen = Assert.IsType<UICaptureVideo>(UIManager.get.currentScreen);
+        Click(Get<List<UIScreenplayInfoPanel>>(screen.m_preparationPanel, "menuItemsList").Single().GetComponent<UIButtonBase>());
+        Assert.Equal("GameStateCaptureVideoPoses", State);
+        for (int n = 0; n < 600 && State == "GameStateCaptureVideoPoses"; n++)
+        {
+            var card = Get<UIReaction[]>(Get<UIReactionOptions>(((UICaptureVideo)UIManager.get.currentScreen).m_vodGamePanel, "UIReactionOptions"), "reactions")
+                .FirstOrDefault(r => r.gameObject.activeSelf && r.ReactionState != null && Get<UIButtonBase>(r, "bttn").enabled);
+            if (card != null) Click(card.GetComponent<UIButtonBase>(), 40);
+            Frames(1, dt: 0.05f);
+        }
+        Assert.Equal("GameStateCaptureVideoResults", State);
+        Frames(20);
+        Frames(10, () => Press(InputManager.inputs.UI.Submit)); // keep the project
+        var video = Db.Video.FillData(v => v.state == VideoPublishState.Project).Single();
+        video.LoadClips(Db);
+        return video;
+    }
+
+    // A project edited at the video desk in game time and applied there: the desk publishes it.
+    public static void PublishAtTheVideoDesk(Video video)
+    {
+        var desk = Desk<WorkbenchEditVideoProgress>().GetComponent<InteractiveMultipleContextualCustom>();
+        Use(desk, 0);
+        var selection = Assert.IsType<UIEditProjectSelection>(UIManager.get.currentScreen);
+        Click(Get<UIButtonBase>(Get<List<GameObject>>(Get<UIDronMemorySelection>(selection, "UIMemory"), "UIProjects").Single().GetComponent<UICommonProject>(), "openButton"));
+        Yes(Get<UIAlertPopup>(selection, "confirmPopUp"));
+        Frames(300);
+        Assert.Equal(VideoPublishState.EditingVideo, video.state);
+        TimeManager.get.TimeLeap(video.end_edit_time - TimeManager.get.Time.Value + 0.001f);
+        Assert.Equal(VideoPublishState.EditVideoEnd, video.state);
+        Use(desk, 0, 5);
+        Assert.Equal("GameStatePublishVideo", State);
     }
 }

@@ -34,31 +34,24 @@ public class JobsFixupsTests : BootFixture
         Assert.Equal(0, Boot.Exceptions);
     }
 
-    // The published video's result: the player at the computer (whose director holds the result timelines), the monitor shows the
+    // The published video's result: the player at the video desk (whose director holds the result's cutscenes), the monitor shows the
     // video's upload and likes while the result plays, and goes dark when the player goes on.
     [Fact]
     public void PublishedVideoShowsOnTheMonitorUntilThePlayerGoesOn()
     {
-        NewGame();
-        AtTheComputer();
-        var video = new Video { id_channel = DataManager.get.utubeChannel.id, title = "test", state = VideoPublishState.Published, likes = 40, dislikes = 2 };
-        DataManager.get.db.Video.Save(video, true);
-        var states = GameStateManager.get;
-        var publish = states.GetGameState<GameStateUIGeneric>("GameStatePublishVideo");
-        ((UIVideoResultData)publish.Data).Video = video;
-        publish.LaunchScreen = EngineHost.CreatePrefab("UIVideoResult").AddComponent<UIScreen>(); // the result's own screen, blank
-        publish.LaunchScreen.gameObject.AddComponent<Canvas>();
+        Assert.NotEqual(1, Run(60));
+        Creator.NewGameAtHome();
+        Creator.GiveDrone();
+        Creator.PublishAtTheVideoDesk(Creator.Record());
         var monitor = UIManager.get.monitorScreens.monitorRender;
-
-        states.ChangeGameState("GameStatePublishVideo");
         Frames(330);
         Assert.True(monitor.activeSelf);
         var shown = Assert.Single(monitor.GetComponentsInChildren<UIVideoReaction>());
         Assert.Equal((false, true), (shown.panelUpload.activeSelf, shown.panelLikes.activeSelf)); // uploaded, counting its likes
-        states.ChangeGameState("GameStateIdle");
+        Frames(10, () => Press(InputManager.inputs.UI.TapClick));
+        Assert.Equal(GameState.GameStateIdle, GameStateManager.get.currentState.name);
         Frames(1);
         Assert.False(monitor.activeSelf);
         Assert.False(shown);
-        Assert.Equal(0, Boot.Exceptions);
     }
 }

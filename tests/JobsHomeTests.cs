@@ -233,14 +233,14 @@ public class JobsHomeTests : BootFixture
         Data.SetStartupPreference(EMapSpot.home_center, () => done = true);
         Frames(3);
         Assert.True(done);
-        var sofa = Assert.Single(Data.inventory.GetInventory(InventorySpace.HomeSpace));
+        var sofa = Data.inventory.GetInventory(InventorySpace.HomeSpace).Single(i => i.id_item == "furniture_sofa"); // beside the home's workbenches
         Assert.Equal(("furniture_sofa", 8, 8), (sofa.id_item, sofa.x, sofa.y));
 
         var scenes = MelroTia.Manager.SceneManager.get;
         scenes.LoadScene(SceneType.Home_Basic);
         RunUntil(() => scenes.currentScene == SceneType.Home_Basic && NorsatixController.Instance.IsInitialized && Data.homeSetupManager.isInitialized && !UILoading.Get.IsActive);
         var editor = HouseEditor.Instance;
-        var placed = editor.GetComponentsInChildren<Item>().Single();
+        var placed = editor.GetComponentsInChildren<Item>().Single(i => i.id.ToString() == "furniture_sofa");
         Assert.Equal(new Vector3(2f, 0f, 2f), placed.transform.localPosition);
         var home = Data.homeSetupManager;
         Assert.Equal((40, 50, 2), (home.GetSetupPoints(), home.GetUnclampedHomePoints(), home.GetCurrentRank(home.GetSetupPoints())));
@@ -266,9 +266,9 @@ public class JobsHomeTests : BootFixture
         editor.Select();
         editor.StoreSelected();
         Frames(2);
-        Assert.Equal("", Items(InventorySpace.HomeSpace));
+        Assert.Equal("workbench_pcx1,workbench_postpo_audiox1,workbench_postpo_editx1", Items(InventorySpace.HomeSpace)); // the workbenches stay
         Assert.Equal("furniture_sofax1", Items(InventorySpace.Storage));
-        Assert.Empty(editor.GetComponentsInChildren<Item>());
+        Assert.DoesNotContain(editor.GetComponentsInChildren<Item>(), i => i.id.ToString() == "furniture_sofa");
         Assert.Equal(0, home.GetUnclampedHomePoints(false));
         GameStateManager.get.ChangeGameState(GameState.GameStateIdle);
         Frames(2);

@@ -93,6 +93,7 @@ namespace UnityEngine.Playables
         internal PlayableNode root = new PlayableNode();
         internal readonly List<PlayableNode> nodes = new List<PlayableNode>();
         internal readonly List<(TimelineClip clip, TrackAsset track, Playable playable)> clips = new List<(TimelineClip, TrackAsset, Playable)>();
+        internal double notified = -1d;
     }
 
     public struct PlayableGraph
@@ -172,6 +173,15 @@ namespace UnityEngine.Playables
                 if (!playable.IsNull() && playable.GetPlayState() == PlayState.Playing && time >= clip.start && time <= clip.end)
                     playable.node.behaviour?.ProcessFrame(playable, new FrameData(), GetGenericBinding(track));
             }
+            if (playableAsset is TimelineAsset timeline) // the markers passed since the last frame notify the track's bound object
+                foreach (TrackAsset track in timeline.GetOutputTracks())
+                    for (int i = 0; i < track.GetMarkerCount(); i++)
+                        if (track.GetMarker(i) is INotification n && track.GetMarker(i).time > data.notified && track.GetMarker(i).time <= time)
+                            foreach (var receiver in Receivers(GetGenericBinding(track))) receiver.OnNotify(new Playable { node = data.root }, n, null);
+            data.notified = time;
         }
+
+        private static IEnumerable<INotificationReceiver> Receivers(Object bound) =>
+            bound is GameObject go ? go.GetComponents<INotificationReceiver>() : bound is Component c ? c.GetComponents<INotificationReceiver>() : new INotificationReceiver[0];
     }
 }

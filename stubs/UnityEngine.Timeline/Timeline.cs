@@ -31,6 +31,14 @@ namespace UnityEngine.Timeline
         public IMarker GetMarker(int idx) => markers[idx];
         internal double end => Math.Max(clips.Count > 0 ? clips.Max(c => c.end) : 0d, markers.Count > 0 ? markers.Max(m => m.time) : 0d);
 
+        public T CreateMarker<T>(double time) where T : Marker
+        {
+            var marker = CreateInstance<T>();
+            marker.time = time;
+            markers.Add(marker);
+            return marker;
+        }
+
         public TimelineClip CreateClip<T>() where T : PlayableAsset
         {
             var clip = new TimelineClip { asset = CreateInstance<T>(), start = end };
@@ -48,8 +56,6 @@ namespace UnityEngine.Timeline
         public ExposedReference<GameObject> sourceGameObject;
         public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => Playable.Null;
     }
-
-    public class SignalReceiver : MonoBehaviour { }
 
     public class TimelineAsset : PlayableAsset
     {

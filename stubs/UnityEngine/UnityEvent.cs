@@ -78,6 +78,7 @@ namespace UnityEditor.Events
             if (!(call.Target is UnityEngine.Object o)) throw new ArgumentException("A persistent listener's target must be a UnityEngine.Object.");
             e.calls.Add(new PersistentCall { target = o, method = call.Method.Name });
         }
+        public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) => Add(unityEvent, call);
         public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call) => Add(unityEvent, call);
     }
 }

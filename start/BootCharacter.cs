@@ -1,0 +1,145 @@
+// A new game's character as the project holds it: the first scene of a new game (GameStart, loaded by the main menu's new game) begins
+// with its intro (a film, which a key skips) and the home choice; the chosen home leads to the character's creation, then to the register (name, channel, birthday), whose end is
+// the first night, as the onboarding has it (the intro's own scenes are content the project does not hold). The dresser shows the
+// player's own clothes. Art is blank.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MelroTia.UI;
+using UnityEngine;
+using UnityEngine.Playables;
+using UnityEngine.SceneManagement;
+using UnityEngine.Timeline;
+using UnityEditor.Events;
+using Object = UnityEngine.Object;
+
+public static partial class BootAssets
+{
+    const string RegisterState = "GameStateUICharRegister";
+
+    static void Character()
+    {
+        var ended = Asset<GenericEvent>("IntroEnds"); // the intro's end, or its skip
+        var home = Resources.Load<GameStateUISelectHome>("GameStates/GameStateUISelectHome");
+        UI(home, null);
+        (home.LaunchScreen, home.launchEvent, home.IsFullScreenUI, home.EnableCancel) = (SelectHome(ended), ended, true, false);
+        var creation = Resources.Load<GameStateUIGeneric>("GameStates/GameStateUICharCreation");
+        creation.LaunchScreen = Creation("UICharCreation", true, RegisterState);
+        State<GameStateUIGeneric>(RegisterState, s => { UI(s, null); (s.LaunchScreen, s.IsFullScreenUI, s.EnableCancel) = (RegisterScreen(), true, false); });
+        Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIDresser").LaunchScreen = Creation("UIDresser", false, "None");
+        var logic = Asset<VisualLogic>("NewGameIntro");
+        var begin = logic.AddNode<EntryInitLogicNode>();
+        var choice = logic.AddNode<ChangeStateAction>();
+        choice.gameState = "GameStateUISelectHome";
+        begin.GetOutputPort("next").Connect(choice.GetInputPort("Previous"));
+        var film = Asset<TimelineAsset>("NewGameIntro"); // the intro's film (its art is blank): at its end, the home choice opens
+        film.CreateTrack<SignalTrack>("Signal Track").CreateMarker<SignalEmitter>(3d).asset = Asset<SignalAsset>("IntroEnds");
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (mode != LoadSceneMode.Single || scene.name != nameof(SceneType.GameStart)) return;
+            var intro = new GameObject("NewGameIntro");
+            intro.AddComponent<VisualLogicListener>().logic = logic;
+            var reaction = new UnityEngine.Events.UnityEvent();
+            UnityEventTools.AddPersistentListener(reaction, ended.Broadcast);
+            var receiver = intro.AddComponent<SignalReceiver>();
+            receiver.AddReaction(((SignalEmitter)film.GetOutputTracks().First().GetMarker(0)).asset, reaction);
+            var director = intro.AddComponent<PlayableDirector>();
+            director.playableAsset = film;
+            director.SetGenericBinding(film.GetOutputTracks().First(), receiver);
+        };
+    }
+
+    // The home choice: after the landlord's question (yes: the three homes to choose from; no: back to the main menu), a home confirmed
+    // is the player's, and the landlord's last words lead on; a key pressed during the intro offers to skip it.
+    static UISelectHome SelectHome(GenericEvent intro)
+    {
+        var screen = Screen<UISelectHome>();
+        Set(screen, "eventSkipIntro", intro);
+        Set(screen, "UISelectHomeButtons", new[] { EMapSpot.home_center, EMapSpot.home_port, EMapSpot.home_hall }.Select(spot =>
+        {
+            var button = Child<UISelectHomeButton>(screen, spot.ToString());
+            button.spot = spot;
+            UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<UIButtonBase>().onClick, button.OnClick);
+            return button;
+        }).ToArray());
+        Set(screen, "homeSprites", Enumerable.Range(0, 3).Select(i => new Sprite { name = "home" + i }).ToArray());
+        Set(screen, "homeStrings", new[] { "_ui_selecthome_center", "_ui_selecthome_port", "_ui_selecthome_hall" });
+        LocaleKey Key(string key) => new LocaleKey { key = key };
+        Set(screen, "PreSelectHomeDialogue", new List<UISelectHomeDialogue> { new UISelectHomeDialogue { title = Key("_ui_selecthome_landlord"), text = Key("_ui_selecthome_question"),
+            hasResponse = true, positiveResponse = Key("_common_yes"), negativeResponse = Key("_common_no") } });
+        Set(screen, "PostSelectHomeDialogue", new List<UISelectHomeDialogue> { new UISelectHomeDialogue { title = Key("_ui_selecthome_landlord"), text = Key("_ui_selecthome_welcome"),
+            positiveResponse = Key(""), negativeResponse = Key("") } });
+        var panel = Get<UISelectHomePanelDialogue>(screen, "PanelDialogue");
+        var answers = Get<GameObject>(panel, "buttonsPanel");
+        foreach (var (name, call) in new (string, UnityEngine.Events.UnityAction)[] { ("m_positiveButton", panel.OnButtonPositive), ("m_negativeButton", panel.OnButtonNegative) })
+        {
+            var button = EngineHost.CreatePrefab(name, answers.transform).AddComponent<UIButtonBase>();
+            UnityEventTools.AddPersistentListener(button.onClick, call);
+            Set(panel, name, Child<TMPro.TextMeshProUGUI>(button, "Label"));
+            if (name == "m_positiveButton") Set(panel, "m_firstButton", button);
+        }
+        RawImage(Get<UICharacterRawImage>(screen, "rawImage"));
+        Complete(screen);
+        return screen;
+    }
+
+    // A character's picture: its camera rig (the character under its anchor) renders to the raw image.
+    static void RawImage(UICharacterRawImage image)
+    {
+        Parts(image, 0);
+        Parts(Get<SteadyCamController>(image, "m_steadyCamController_prefab"), 0);
+    }
+
+    // The creation screen (a new character: the clothes of the start, kept as the player's own) or the dresser (the player's own clothes):
+    // a section per kind of clothes, each listing its items as toggles; the look confirmed is kept and portrayed.
+    static UICharCreation Creation(string name, bool newCharacter, string destination)
+    {
+        var screen = Screen<UICharCreation>();
+        screen.name = screen.gameObject.name = name;
+        Set(screen, "loadDefaultClothes", newCharacter);
+        Set(screen, "deletePrevClothes", newCharacter);
+        Set(screen, "enableCancel", !newCharacter);
+        Set(screen, "destinationState", destination);
+        var type = typeof(UICharCreation).GetNestedType("CharCreationButtonData", System.Reflection.BindingFlags.NonPublic);
+        var sections = Array.CreateInstance(type, 2);
+        foreach (var (kind, i) in new[] { (InventoryItemType.Torso, 0), (InventoryItemType.Legs, 1) })
+        {
+            var section = Activator.CreateInstance(type);
+            Set(section, "Type", kind);
+            Set(section, "AssetsKey", "Items");
+            Set(section, "Button", Child<UIButtonBase>(screen, kind.ToString()));
+            Set(section, "newClothIcon", EngineHost.CreatePrefab("New", Get<UIButtonBase>(section, "Button").transform));
+            Set(section, "animChangeClothes", Animation("ChangeClothes", 1f));
+            sections.SetValue(section, i);
+        }
+        Set(screen, "charCreationButtons", sections);
+        var toggle = Get<UICharCreationItemToggle>(screen, "itemButton_prefab");
+        Parts(toggle, 0);
+        Object.DestroyImmediate(toggle.item.gameObject, true);
+        foreach (var t in new[] { toggle, Get<UICharCreationItemToggle>(screen, "itemButtonMale"), Get<UICharCreationItemToggle>(screen, "itemButtonFemale") })
+            t.m_itemIcon.gameObject.AddComponent<CanvasGroup>(); // a locked item's icon fades
+        Get<Transform>(screen, "itemButton_container").gameObject.AddComponent<UnityEngine.UI.ToggleGroup>();
+        Set(screen, "m_oilPaintingFilter", new Material(Shader.Find("Unlit/Texture")) { name = "OilPainting" });
+        RawImage(Get<UICharacterRawImage>(screen, "characterRawImage"));
+        Complete(screen);
+        return screen;
+    }
+
+    // The register: the player's name (given by the platform's name, or typed, or drawn at random), the channel's name, the birthday's day
+    // and season, the platform the player prefers.
+    static UICharRegister RegisterScreen()
+    {
+        var screen = Screen<UICharRegister>();
+        Set(screen, "platormIcons", Enumerable.Range(0, 3).Select(i => new Sprite { name = "platform" + i }).ToList());
+        Set(screen, "platormNames", Enumerable.Range(0, 3).Select(i => new LocaleKey { key = "_platform_" + i }).ToList());
+        Set(screen, "openingAnimation", new AnimationClip { name = "Opening", length = 0.5f });
+        Set(screen, "exitState", "GameStateDayEnds");
+        foreach (var list in new[] { "birthday_day", "birthday_season" })
+            foreach (var arrow in new[] { "m_buttonLeft", "m_buttonRight" }) Set(Get<UICommonDropdownList>(screen, list), arrow, Child<UIButtonBase>(Get<UICommonDropdownList>(screen, list), arrow));
+        Set(Get<UICommonDropdownList>(screen, "birthday_day"), "items", Enumerable.Range(1, 28).Select(d => new UICommonDropdownList.UICommonDropdownListItem { text = d.ToString() }).ToList());
+        Set(Get<UICommonDropdownList>(screen, "birthday_season"), "items", new[] { "spring", "summer", "autumn", "winter" }
+            .Select(s => new UICommonDropdownList.UICommonDropdownListItem { text = "_season_" + s }).ToList());
+        Complete(screen);
+        return screen;
+    }
+}

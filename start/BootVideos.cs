@@ -1,0 +1,276 @@
+// Editing and publishing videos as the project holds them: the post-production desks' project selection, the computer's drone memory and
+// video editor, the published video's result (its cutscene at the computer: the result screen shown and its bars filled as the timeline's
+// signals say), the home's workbenches as items a new home comes with, the channel screen the phone opens, and the curves published videos
+// follow.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MelroTia.UI;
+using UnityEngine;
+using UnityEngine.Playables;
+using UnityEngine.Timeline;
+using UnityEngine.UI;
+using UnityEditor.Events;
+using Object = UnityEngine.Object;
+
+public static partial class BootAssets
+{
+    // The audio and video desks' project selection (a project picked is edited there in game time), the computer's pick of a project for the
+    // video editor, the editor (clips to the timeline, then the publish shortcut) and the published video's result.
+    static void Editing(UIDronMemoryData memory, UIVideoEditorData editorData, UIVideoResultData result)
+    {
+        signals.Clear();
+        foreach (var (state, edit) in new[] { ("GameStateWorkEditAudio", VideoPublishState.EditingAudio), ("GameStateWorkEditVideo", VideoPublishState.EditingVideo) })
+        {
+            var selection = Screen<UIEditProjectSelection>();
+            (selection.name, selection.gameObject.name) = ("UIEditProjectSelection" + edit, "UIEditProjectSelection" + edit);
+            Set(selection, "projectData", editorData);
+            Set(selection, "nextGameState", GameState.GameStateIdle);
+            Set(selection, "editType", edit);
+            Set(selection, "editLoc", new LocaleKey { key = "_ui_common_edit" });
+            Set(selection, "confirmTimeLoc", new LocaleKey { key = "_ui_edit_project_confirm_time" });
+            Set(selection, "animConfirmProject", Animation("ConfirmProject", 1f));
+            Memory(Get<UIDronMemorySelection>(selection, "UIMemory"), memory);
+            Alert(Get<UIAlertPopup>(selection, "confirmPopUp"));
+            Complete(selection);
+            Resources.Load<GameStateUIGeneric>("GameStates/" + state).LaunchScreen = selection;
+        }
+        var pick = Screen<UIDron>(); // the drone's memory seen from the computer: a project opened goes to the video editor
+        Memory(Get<UIDronMemorySelection>(pick, "UIMemory"), memory);
+        Set(pick, "UImainMenu", (GameObject)null);
+        Complete(pick);
+        Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIDroneMemorySelection").LaunchScreen = pick;
+        var editor = Screen<UIEditorVideo>();
+        editor.VideoData = editorData;
+        Set(editor, "videoResultData", result);
+        Object.DestroyImmediate(Get<UIEditorVideoClip>(editor, "m_clipBox_keyboard").gameObject, true);
+        var clip = Parts(Prefab<UIEditorVideoClip>("EditorClip"), 1); // a clip of the project, on the clips' grid or on the timeline
+        Clip(clip.GetComponent<UICommonClip>());
+        clip.gameObject.AddComponent<RectTransform>();
+        clip.gameObject.AddComponent<Canvas>();
+        Set(clip, "_usingCanvasGroup", new[] { clip.gameObject.AddComponent<CanvasGroup>(), Child<CanvasGroup>(clip, "Frame") }); // what dims while the clip is on the timeline
+        clip.Shortcuts.gameObject.AddComponent<Canvas>(); // the clip's own shortcuts, drawn over it
+        Complete(clip);
+        Set(editor, "m_clipBox", Set(editor, "m_clipBox_keyboard", clip));
+        Get<Animator>(editor.VideoAlert, "_animator").runtimeAnimatorController = new RuntimeAnimatorController { name = "VideoAlert",
+            parameters = new[] { new AnimatorControllerParameter { name = "show", type = AnimatorControllerParameterType.Trigger } } };
+        var timeline = Get<UIEditorVideoTimelinePanel>(editor, "m_timelinePanel");
+        Set(timeline, "m_clipsSlots", Enumerable.Range(0, 7).Select(i => Child<RectTransform>(timeline, "Slot" + i).transform).ToArray());
+        Complete(editor);
+        Set(editor, "onPublishButtonPressed", (IntEvent)null); // the publish shortcut publishes: no tutorial asks first
+        Resources.Load<GameStateVideoEditor>("GameStates/GameStateVideoEditor").LaunchScreen = editor;
+        var publish = Resources.Load<GameStateVideoEditionResult>("GameStates/GameStatePublishVideo");
+        publish.LaunchScreen = Result();
+        publish.IsFullScreenUI = true;
+    }
+
+    // A drone memory panel that opens the project clicked.
+    static void Memory(UIDronMemorySelection panel, UIDronMemoryData memory)
+    {
+        Set(panel, "data", memory);
+        Set(panel, "canOpenProjects", true);
+        Set(panel, "UIClips", Enumerable.Range(0, 3).Select(i => Parts(Child<UICommonClip>(panel, "Clip" + i), 1)).ToArray());
+        var project = Get<UICommonProject>(panel, "UIProjectPref");
+        Parts(project, 1);
+        foreach (var button in new[] { "openButton", "deleteButton_keyboard" }) Get<UIButtonBase>(project, button).gameObject.AddComponent<Image>();
+    }
+
+    // An alert inside a screen: its message and its two buttons with their labels.
+    static void Alert(UIAlertPopup alert)
+    {
+        Set(alert, "m_text", Child<TMPro.TextMeshProUGUI>(alert, "Message"));
+        var data = typeof(UIAlertPopup).GetNestedType("UIButtonData", System.Reflection.BindingFlags.NonPublic);
+        foreach (var b in new[] { "m_successButton", "m_cancelButton" })
+        {
+            var button = Child<UIButtonBase>(alert, b);
+            Set(alert, b, Activator.CreateInstance(data, button, Child<TMPro.TextMeshProUGUI>(button, "Label")));
+        }
+    }
+
+    // The published video's result screen: its scores, bars and talent points; its signal receiver fills the bars and counts the points
+    // as the result's timeline says.
+    static UIVideoResult Result()
+    {
+        var screen = Screen<UIVideoResult>();
+        Parts(Get<UIVideoResultSPText>(screen, "incrementValueShowPrefab"), 0);
+        foreach (var bar in new[] { "m_sliderRecording", "m_sliderEditing", "m_sliderTrends", "m_sliderItems", "m_sliderSetup" }) Get<Slider>(screen, bar).maxValue = 5f; // stars
+        Get<Slider>(screen, "m_sliderFinalScore").maxValue = 10f;
+        Complete(screen);
+        var receiver = screen.gameObject.AddComponent<SignalReceiver>();
+        foreach (var (signal, call) in ResultSignals(screen))
+        {
+            var reaction = new UnityEngine.Events.UnityEvent();
+            UnityEventTools.AddPersistentListener(reaction, call);
+            receiver.AddReaction(signal, reaction);
+        }
+        return screen;
+    }
+
+    static (SignalAsset, UnityEngine.Events.UnityAction)[] ResultSignals(UIVideoResult screen) => new (string, UnityEngine.Events.UnityAction)[] {
+        ("Recording", screen.SliderRecordingAnim), ("Editing", screen.SliderEditingAnim), ("Trends", screen.SliderTrendsAnim), ("Total", screen.SliderTotalScoreAnim),
+        ("TalentPoints", screen.SetupTalentPointsSlider) }.Select(s => (Signal(s.Item1), s.Item2)).ToArray();
+
+    static readonly Dictionary<string, SignalAsset> signals = new Dictionary<string, SignalAsset>();
+
+    static SignalAsset Signal(string name)
+    {
+        if (!signals.TryGetValue(name, out var signal)) signals[name] = signal = Asset<SignalAsset>("Result" + name);
+        return signal;
+    }
+
+    // The result's cutscene (bad, normal and good alike): the UI track shows the result screen, then signals its bars one by one and,
+    // last, the talent points.
+    static TimelineAsset ResultTimeline(string name)
+    {
+        var timeline = Asset<TimelineAsset>(name);
+        var ui = timeline.CreateTrack<ActivationTrack>("UI");
+        ui.CreateClip<ActivationPlayableAsset>().duration = 4d;
+        var names = new[] { "Recording", "Editing", "Trends", "Total", "TalentPoints" };
+        for (int i = 0; i < names.Length; i++) ui.CreateMarker<SignalEmitter>(0.5d + 0.5d * i).asset = Signal(names[i]);
+        return timeline;
+    }
+
+    // The home's workbenches, items a new home comes with (placed by the house editor): the computer (record a video, edit one in the
+    // video editor, work, its components), the audio post-production desk and the video editing desk (which publishes what it edits).
+    static void Workbenches(UIDronMemoryData memory, UIVideoEditorData editorData, UIVideoResultData result)
+    {
+        resultTimelines = new[] { "Bad", "Normal", "Good" }.Select(n => ResultTimeline("VideoResult" + n)).ToList();
+        var pc = Workbench("workbench_pc", DB.FurnitureItemType.WorkbenchPC, 3);
+        var actions = pc.gameObject.AddComponent<ItemActionWorkbenchPC>();
+        JsonUtility.FromJsonOverwrite("""{"DestinationCaptureState": "GameStateCapturableConsole", "DestinationWork": "GameStateWork", "DestinationStorage": "GameStateUIInventoryPC"}""", actions);
+        var anchor = Seat(pc, eAnchorsType.WorkbenchPC.ToString(), true);
+        Interactive(pc, anchor, ("InteractionSouth", "_ui_workbench_record", actions.StartVODCapture), ("InteractionEast", "_ui_workbench_edit_video", actions.EditVideo),
+            ("InteractionNorth", "_ui_workbench_work", actions.StartWork), ("InteractionWest", "_ui_workbench_manage_pc", actions.ManagePC));
+        var audio = Workbench("workbench_postpo_audio", DB.FurnitureItemType.WorkbenchPostpoAudio, 2);
+        Desk(audio.gameObject.AddComponent<WorkbenchEditAudioProgress>(), VideoPublishState.EditingAudio, VideoPublishState.EditAudioEnd, Seat(audio, "WorkbenchPostpoAudio", false));
+        var video = Workbench("workbench_postpo_edit", DB.FurnitureItemType.WorkbenchPostpoEdit, 2);
+        var cut = video.gameObject.AddComponent<WorkbenchEditVideoProgress>();
+        Set(cut, "videoResultData", result);
+        Set(cut, "videoEditorData", editorData);
+        Desk(cut, VideoPublishState.EditingVideo, VideoPublishState.EditVideoEnd, Seat(video, "WorkbenchPostpoEdit", true));
+    }
+
+    // Where the player sits at a workbench; at one that publishes, its director holds the result's cutscenes (bad, normal, good).
+    static PositionAnchor Seat(Component workbench, string name, bool publishes)
+    {
+        var anchor = EngineHost.CreatePrefab(name, workbench.transform).AddComponent<PositionAnchor>();
+        anchor.transform.localPosition = new Vector3(0f, 0f, -1f);
+        anchor.anchorPosition = anchor.transform;
+        if (!publishes) return anchor;
+        var director = anchor.playableDirector = anchor.gameObject.AddComponent<PlayableDirector>();
+        director.playOnAwake = false;
+        var references = director.gameObject.AddComponent<TimelineReferences>();
+        references.timelines = resultTimelines;
+        references.signalReceiver = director.gameObject.AddComponent<SignalReceiver>();
+        return anchor;
+    }
+
+    static List<TimelineAsset> resultTimelines;
+
+    static Item Workbench(string id, DB.FurnitureItemType type, int width)
+    {
+        var item = Prefab<Item>(id);
+        JsonUtility.FromJsonOverwrite($"{{\"id\": {{\"val\": \"{id}\"}}, \"itemType\": \"Workbench\", \"furnitureType\": \"{type}\", \"width\": {width}, \"height\": 1, \"price\": 500, \"homePoints\": 10}}", item);
+        EngineHost.CreatePrefab("Cosmetic", item.transform);
+        var trigger = item.gameObject.AddComponent<BoxCollider>();
+        (trigger.isTrigger, trigger.size) = (true, new Vector3(1.5f, 2f, 1.5f)); // the player reaches it standing in front of it
+        EngineHost.RegisterResource("Items/" + id, item.gameObject);
+        return item;
+    }
+
+    // The workbench's interactive: a shortcut per action, each calling its part of the workbench as the prefab wires it.
+    static T Interactive<T>(Component workbench, PositionAnchor anchor, params (string button, string label, UnityEngine.Events.UnityAction call)[] actions) where T : InteractiveMultipleContextual
+    {
+        var interactive = Events(workbench.gameObject.AddComponent<T>());
+        Set(interactive, "_positionAnchor", anchor);
+        interactive._actions = actions.Select(a =>
+        {
+            var action = new InteractiveMultipleContextual.ActionData { ButtonId = new InputActionKey { Map = "Walking", Action = a.button }, Literal = new LocaleKey { key = a.label },
+                useAnchor = anchor != null, OnExecuteEvent = new UnityEngine.Events.UnityEvent(), validItemsFilter = new ValidItemsFilter() };
+            UnityEventTools.AddPersistentListener(action.OnExecuteEvent, a.call);
+            return action;
+        }).ToArray();
+        return interactive;
+    }
+
+    static void Interactive(Component workbench, PositionAnchor anchor, params (string, string, UnityEngine.Events.UnityAction)[] actions) =>
+        Interactive<InteractiveMultipleContextualPositionAnchor>(workbench, anchor, actions);
+
+    // A post-production desk, where the player sits: its one shortcut opens a project, cancels its edit or applies it as the edit goes; a
+    // slider over it while it edits.
+    static void Desk(WorkbenchEditProgress desk, VideoPublishState edit, VideoPublishState complete, PositionAnchor seat)
+    {
+        Set(desk, "editState", edit);
+        Set(desk, "completeState", complete);
+        Set(desk, "timeEvent", Asset<TimeEvent>("Minute"));
+        Set(desk, "tooltipPos", EngineHost.CreatePrefab("Tooltip", desk.transform).transform);
+        foreach (var (f, key) in new[] { ("openLoc", "_ui_workbench_open_project"), ("cancelLoc", "_ui_workbench_cancel_edit"), ("applyLoc", "_ui_workbench_apply_edit") })
+            Set(desk, f, new LocaleKey { key = key });
+        Set(desk, "completedAudioProject", Animation("CompletedProject", 1f));
+        Events(desk);
+        Set(desk, "interact", Interactive<InteractiveMultipleContextualCustom>(desk, seat, ("InteractionSouth", "_ui_workbench_open_project", desk.Interact)));
+    }
+
+    // The DataManager prefab's video settings: the curves a published video's views follow (fast, steady, late), and the workbenches each
+    // startup home comes with, beside the rest of its furniture.
+    static void VideoSettings(DataManager m)
+    {
+        m.videosQueue.curves = Asset<VideoProgressCurves>("VideoProgressCurves");
+        m.videosQueue.curves.curves = new List<AnimationCurve> { new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.3f, 0.7f), new Keyframe(1f, 1f)),
+            new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)), new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.7f, 0.3f), new Keyframe(1f, 1f)) };
+        foreach (var town in new[] { "startupSetsCenter", "startupSetsPort", "startupSetsCityhall" })
+        {
+            var sets = Get<Array>(Get<object>(m.house, town), "startupSets");
+            for (int i = 0; i < sets.Length; i++)
+            {
+                var set = sets.GetValue(i);
+                Set(set, "startupFurniture", Get<StartupFurniture[]>(set, "startupFurniture").Concat(new[] { ("workbench_pc", 16, 4), ("workbench_postpo_audio", 24, 4),
+                    ("workbench_postpo_edit", 32, 4) }.Select(w => new StartupFurniture { item = new ItemID(w.Item1), x = w.Item2, y = w.Item3, variant = -1 })).ToArray());
+                sets.SetValue(set, i);
+            }
+        }
+    }
+
+    // The colours of a clip's qualities, from none to legendary.
+    static Color[] ClipColors() => new[] { Color.gray, Color.white, Color.green, Color.blue, Color.red, Color.yellow };
+
+    // After the phone and the cards are held: the cards' emojis, and the phone's channel app.
+    static void Videos()
+    {
+        Cards(Resources.Load<Screenplay>("Screenplays/Gameplay"));
+        var channel = Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIUTube");
+        UI(channel, null);
+        (channel.LaunchScreen, channel.IsFullScreenUI, channel.PlayerStateOnCancel) = (Channel(), true, "back");
+        var mobile = (UIMobile)Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIMobile").LaunchScreen;
+        var menu = Get<UIMobileMenuPanel>(mobile, "m_menuPanel");
+        var button = Parts(Child<UIMobileButton>(menu, "GameStateUIUTube"), 1, new Dictionary<Type, Component> { [typeof(UIMobile)] = mobile });
+        var app = new MobileButtonData { Button = button.bttn, UIMobileButton = button, GameStateUI = "GameStateUIUTube", appName = new LocaleKey { key = "_ui_mobile_app_newtube" } };
+        JsonUtility.FromJsonOverwrite("""{"varCondition": {"activeConditionFlag": {"val": "intro_phone_app_newtube_installed"}, "activeConditionFlagValidValue": 1}}""", app);
+        Set(menu, "_buttons", Get<MobileButtonData[]>(menu, "_buttons").Append(app).ToArray());
+    }
+
+    // The channel screen: its stats and videos, the channels' ranking and the other creators' videos, one tab each.
+    static UINewtube Channel()
+    {
+        var screen = Screen<UINewtube>();
+        var nav = Get<MelroTia.UI.UICommonTopNavigation>(screen, "m_topNavigation");
+        Set(nav, "m_optionToggles", Enumerable.Range(0, 3).Select(i =>
+        {
+            var toggle = Child<Toggle>(nav, "Tab" + i);
+            toggle.gameObject.AddComponent<RectTransform>();
+            Parts(toggle.gameObject.AddComponent<UICommonToggle>(), 0);
+            return toggle;
+        }).ToList());
+        var main = Get<UINewTubeMainPanel>(screen, "mainPanel");
+        main.videoList = Parts(Child<UINewtubeVideoList>(main, "Videos"), 1); // the channel's own videos, not the other creators' tab
+        Parts(Get<MelroTia.UI.UINewtubeVideoInfo>(Get<UINewtubeVideo>(main.videoList, "UINewtubeVideoPref"), "infoPanel"), 1);
+        Parts(main.statsBox, 1);
+        var ranking = Get<UINewtubeRankList>(screen, "rankPanel");
+        Parts(Get<UINewtubeRank>(ranking, "UINewtubeRankPref"), 1);
+        Get<ScrollRect>(ranking, "m_scroll").content = Get<Transform>(ranking, "ranksParent").gameObject.AddComponent<RectTransform>(); // the ranks scroll in their list
+        Get<UINewtubeRankList>(screen, "rankPanel").gameObject.SetActive(false);
+        Get<UINewtubeVideoList>(screen, "videosPanel").gameObject.SetActive(false);
+        Complete(screen);
+        return screen;
+    }
+}
