@@ -150,7 +150,7 @@ public class JobsCreateTests : BootFixture
         Channel channel = Data.utubeChannel;
         int followers = channel.followers;
 
-        TimeManager.get.TimeLeap(3f / 24f);
+        TimeManager.get.TimeLeap(19.5f / 24f - TimeManager.get.Time.Value % 1f); // the day's hours, until its evening
         int views = video.views;
         Assert.True(views > 0 && channel.views >= views);
         ToTheNextMorning(true);
