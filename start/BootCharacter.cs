@@ -1,7 +1,7 @@
-// A new game's character as the project holds it: the first scene of a new game (GameStart, loaded by the main menu's new game) begins
-// with its intro (a film, which a key skips) and the home choice; the chosen home leads to the character's creation, then to the register (name, channel, birthday), whose end is
-// the first night, as the onboarding has it (the intro's own scenes are content the project does not hold). The dresser shows the
-// player's own clothes. Art is blank.
+// A new game's character as the project holds it: the first scene a new game loads (GameStart, from the main menu's new game; the
+// start's own boot begins past it) plays its intro (a film, which a key skips), then the home choice; the chosen home leads to the
+// character's creation, then to the register (name, channel, birthday), whose end is the first night, as the onboarding has it (the
+// intro's own scenes are content the project does not hold). The dresser shows the player's own clothes. Art is blank.
 using System;
 using System.Collections.Generic;
 using System.Linq;
