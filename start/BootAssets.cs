@@ -26,7 +26,7 @@ public static partial class BootAssets
     {
         Manager<FileManager>(),
         Manager<SaveGamedataManager>(),
-        Manager<SettingsManager>(m => { m.scenePaths = Asset<ScenePaths>("ScenePaths"); m.trendingPopularityColors = TrendColors(); }),
+        Manager<SettingsManager>(m => { m.scenePaths = Asset<ScenePaths>("ScenePaths"); m.trendingPopularityColors = TrendColors(); m.clipQualityColors = ClipColors(); }),
         Manager<AssetsManager>(),
         Manager<UIManager>(m =>
         {
@@ -55,6 +55,7 @@ public static partial class BootAssets
             Trees(m);
             Streaming(m);
             Network(m.network);
+            VideoSettings(m);
         }),
         Manager<TimeManager>(m => m.DayNightCalendar = dayLight),
         Manager<SceneManager>(),
@@ -109,6 +110,7 @@ public static partial class BootAssets
         SocialEditor();
         Around();
         Quests();
+        Videos();
         Set(Resources.Load<GameStateIdle>("GameStates/GameStateIdle"), "animationIdleBreaks", new List<AnimationDefinition> { new AnimationDefinition { animator = new RuntimeAnimatorController { name = "IdleBreaks" }, animation = "IdleBreak" } });
         var controller = Prefab<NorsatixController>("NorsatixController");
         Set(controller, "managers", Managers());

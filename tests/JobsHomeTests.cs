@@ -185,13 +185,13 @@ public class JobsHomeTests : BootFixture
         Data.SetStartupPreference(EMapSpot.home_center, () => done = true);
         Frames(3);
         Assert.True(done);
-        var sofa = Assert.Single(Data.inventory.GetInventory(InventorySpace.HomeSpace));
+        var sofa = Data.inventory.GetInventory(InventorySpace.HomeSpace).Single(i => i.id_item == "furniture_sofa"); // beside the home's workbenches
         Assert.Equal(("furniture_sofa", 8, 8), (sofa.id_item, sofa.x, sofa.y));
 
         Travel(SceneType.Home_Basic);
         RunUntil(() => Data.homeSetupManager.isInitialized);
         var editor = HouseEditor.Instance;
-        var placed = editor.GetComponentsInChildren<Item>().Single();
+        var placed = editor.GetComponentsInChildren<Item>().Single(i => i.id.ToString() == "furniture_sofa");
         Assert.Equal(new Vector3(2f, 0f, 2f), placed.transform.localPosition);
         var home = Data.homeSetupManager;
         Assert.Equal((40, 50, 2), (home.GetSetupPoints(), home.GetUnclampedHomePoints(), home.GetCurrentRank(home.GetSetupPoints())));
@@ -234,7 +234,7 @@ public class JobsHomeTests : BootFixture
 
         Frames(2, () => Press(InputManager.inputs.UI.TapClick));
         Frames(2, () => Press(InputManager.inputs.UI.AlternateButton2));
-        Assert.Equal(("furniture_sofax1", "furniture_sofax1"), (Items(InventorySpace.HomeSpace), Items(InventorySpace.FurnitureUnused)));
+        Assert.Equal(("furniture_sofax1,workbench_pcx1,workbench_postpo_audiox1,workbench_postpo_editx1", "furniture_sofax1"), (Items(InventorySpace.HomeSpace), Items(InventorySpace.FurnitureUnused)));
         Assert.Equal(50, home.GetUnclampedHomePoints(false));
         Frames(2, () => Press(InputManager.inputs.UI.TapClick));
         Choose(hud.menu, Constants._ui_shortcuts_furniture_purchase);
