@@ -35,7 +35,6 @@ public static partial class BootAssets
             Set(m, "_uiHUDPrefab", HUD());
             Set(m, "_prefabUICamera", Prefab<Camera>("UICamera"));
             Popups(m);
-            Shortcuts(m);
             Monitor(m);
         }),
         Manager<InputManager>(m => Set(m, "gameSettings", settings)),

@@ -133,22 +133,6 @@ public static partial class BootAssets
         return talking;
     }
 
-    // The shortcuts popup an interactive shows while the player is near it: a button for each of the four interaction inputs (the one
-    // it names shows its label and answers its input), the relation with the NPC it belongs to; art is blank.
-    static void Shortcuts(UIManager m)
-    {
-        var shortcuts = Prefab<UIShortcutsPopup>("UIShortcutsPopup");
-        shortcuts.gameObject.AddComponent<Canvas>();
-        foreach (var field in new[] { "buttonSouth", "buttonEast", "buttonNorth", "buttonWest" })
-        {
-            var button = Set(shortcuts, field, Child<UICommonShortcutsButton>(shortcuts, field));
-            Set(button, "_text", Child<TMPro.TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
-            Parts(button, 0);
-        }
-        Parts(shortcuts, 1);
-        Get<PopupPrefabsDictionary>(m.popups, "popupsList")[PopupType.UIShortcutButtons] = shortcuts;
-    }
-
     // NPCManager's prefab slots: the story NPCs, the random passers-by's base and their dialogue, the talent NPCs and their visits.
     static void NPCs(NPCManager m)
     {
