@@ -283,6 +283,8 @@ public static partial class BootAssets
         Set(hud.m_notificationHandler, "notificationQueueTypes", new List<NotificationQueueType> { NotificationQueueType.StartedQuest, NotificationQueueType.FinishedQuest,
             NotificationQueueType.ReactionObtained, NotificationQueueType.ScreenplayObtained, NotificationQueueType.GameError, NotificationQueueType.EnergyModified,
             NotificationQueueType.DroneTalk, NotificationQueueType.TTReward });
+        // The energy notification's own bar (shown while it plays), beside the HUD's.
+        Parts(Set(hud.m_notificationHandler.energyMan, "m_handle", Child<UICommonEnergy>(hud.m_notificationHandler.energyMan, "m_handle")), 0).gameObject.SetActive(false);
         // The clock, money and energy panels answer their events.
         var (date, money, energy) = (Get<UICommonDate>(hud, "m_datePanel"), Get<UICommonMoney>(hud, "m_moneyPanel"), Get<UICommonEnergy>(hud, "m_energyPanel"));
         foreach (var (panel, e, call) in new (Component, GameEvent, UnityEngine.Events.UnityAction<GameEventData>)[] { (date, Asset<TimeEvent>("Minute"), date.MinuteEvent),

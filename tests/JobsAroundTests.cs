@@ -39,8 +39,6 @@ public class JobsAroundTests : BootFixture
         Yes(popup);
     }
 
-    static void Click(UIButtonBase button, int frames = 60) => Frames(frames, () => button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
-
     [Fact]
     public void NewGameFromTheMainMenu()
     {
@@ -185,19 +183,6 @@ public class JobsAroundTests : BootFixture
         finally { (LocaleManager.currentLanguage, LocaleManager.localLanguageLoaded, LocaleManager.isInitialized) = ("", false, false); } // the next test's process
     }
 
-    // The cheats console, opened with its key by a player whose channel has the name it allows.
-    static UICheats Cheats()
-    {
-        DataManager.get.utubeChannel.name = "DEVCHANNEL";
-        Frames(3, () => Input.SetKey(KeyCode.F12, true));
-        Input.SetKey(KeyCode.F12, false);
-        return Assert.IsType<UICheats>(UIManager.get.currentScreen);
-    }
-
-    // A button of the console by name: a tab ("Tab" + panel) or a cheat of the panel on show.
-    static void Click(UICheats cheats, string button) =>
-        Frames(2, cheats.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == button).onClick.Invoke);
-
     [Fact]
     public void CheatsConsoleOnlyForTheDevelopersChannel()
     {
@@ -323,7 +308,7 @@ public class JobsAroundTests : BootFixture
     {
         NewGame();
         var data = DataManager.get;
-        data.db.Variable.SetVariable("intro_first_edition_complete", 1); // past the intro, the phone is in hand
+        Onboarded();
         data.utubeChannel.AddFollowers(1234);
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
         var panel = App("GameStateUIProfile").GetComponentInChildren<UIProfilePlayerPanel>();

@@ -158,7 +158,7 @@ public class JobsCreateTests : BootFixture
         Db.Channel.RecalculateRanking();
         Assert.Equal(1 + Db.Channel.Fill().Count(c => c.followers > channel.followers), Db.Channel.GetRankingPos(YoutuberID.you));
 
-        Data.db.Variable.SetVariable("intro_first_edition_complete", 1); // past the intro, the phone is in hand (the cheats console's onboarding unlock: its button is around's)
+        Onboarded();
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
         var phone = Assert.IsType<UIMobile>(UIManager.get.currentScreen);
         Click(Get<MobileButtonData[]>(Get<UIMobileMenuPanel>(phone, "m_menuPanel"), "_buttons").Single(a => a.GameStateUI == "GameStateUIUTube").Button);
@@ -240,7 +240,7 @@ public class JobsCreateTests : BootFixture
     public void PhotoIsTakenDescribedAndPublishedToTheFeed()
     {
         NewGame();
-        Db.Variable.SetVariable("intro_phone_app_instalife_installed", 1);
+        Onboarded();
         StoryDrone();
         Frames(60); // the loading screen goes
         Press(InputManager.inputs.Walking.TakePhoto);
@@ -293,7 +293,6 @@ public class JobsCreateTests : BootFixture
 // and the way to a drone (home); the steps they take are marked.
 static class Creator
 {
-    public static void Click(UIButtonBase button, int frames = 60) => Frames(frames, () => button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
 
     // From the pause menu to the main menu, whose new game loads the new game's first scene.
     public static void NewGameFromTheMenu()

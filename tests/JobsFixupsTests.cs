@@ -21,7 +21,7 @@ public class JobsFixupsTests : BootFixture
         var trends = DataManager.get.trends;
         trends.ShowTrendActivePoint(TrendName.Cats);
         Assert.Empty(Object.FindObjectsOfType<TrendActivePoint>());
-        DataManager.get.db.Variable.SetVariable("intro_phone_app_instalife_installed", 1);
+        Onboarded();
         trends.ShowTrendActivePoint(TrendName.Cats);
         trends.ShowTrendActivePoint(TrendName.Cats);
         var point = Assert.Single(Object.FindObjectsOfType<TrendActivePoint>());

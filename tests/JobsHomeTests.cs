@@ -63,7 +63,7 @@ public class JobsHomeTests : BootFixture
         Item pizza = Prefab("food_pizza"), cola = Prefab("food_cola");
         Assert.True(inventory.AddItem(pizza, 3));
         Assert.True(inventory.AddItem(cola));
-        Data.db.Variable.SetVariable("intro_shortcuts_inventory_active", 1);
+        Onboarded();
         Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
 
         Assert.Equal("GameStateUIInventory", State);
@@ -198,9 +198,7 @@ public class JobsHomeTests : BootFixture
 
         // The edit mode from free roam: a second sofa bought from the furniture catalogue (at its own discount) is put down where the
         // marker is, grabbed again, moved two cells right and put down; then put away. The catalogue had one sofa to sell.
-        Data.db.Variable.SetVariable("intro_shortcuts_housing_active", 1);
-        Data.db.Variable.SetVariable("intro_interactives_home_exit_enabled", 1);
-        Data.db.Variable.SetVariable("intro_house_edit_enabled", 1);
+        Onboarded();
         Data.db.ItemDiscounts.CreateSpecificItemDiscount(new ItemID("furniture_sofa"), 25f, (int)TimeManager.get.Time.Value + 5);
         Frames(5, () => Press(InputManager.inputs.Walking.HouseEdit));
         Assert.Equal("GameStateHouseEdit", State);
@@ -305,7 +303,7 @@ public class JobsHomeTests : BootFixture
         Assert.Equal((6, "item_dronefeature_memory1x1"), (drone.DroneUnlockedMemory, Items(InventorySpace.DroneFeature)));
 
         // The drone app from the phone: its rename shortcut opens the name box; a name typed and confirmed is the drone's.
-        Data.db.Variable.SetVariable("intro_first_edition_complete", 1);
+        Onboarded();
         Frames(12, () => Press(InputManager.inputs.Walking.ShowMobile));
         var phone = Assert.IsType<UIMobile>(UIManager.get.currentScreen);
         Frames(12, () => phone.GetComponentsInChildren<UIMobileButton>().Single(b => b.name == "GameStateUIDroneMemory").bttn.onClick.Invoke());
@@ -344,7 +342,7 @@ public class JobsHomeTests : BootFixture
     {
         Start();
         Data.db.Youtuber.GetByID(YoutuberID.Blair).relation_level = SocialRelationLevel.Friend;
-        Data.db.Variable.SetVariable("intro_first_edition_complete", 1);
+        Onboarded();
         Frames(12, () => Press(InputManager.inputs.Walking.ShowMobile));
         Frames(12, () => UIManager.get.currentScreen.GetComponentsInChildren<UIMobileButton>().Single(b => b.name == "GameStateUIOnlineStoreSelection").bttn.onClick.Invoke());
         var selection = Assert.IsType<UIOnlineStoreSelection>(UIManager.get.currentScreen);

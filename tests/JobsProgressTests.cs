@@ -74,7 +74,7 @@ public class JobsProgressTests : BootFixture
     // The phone's app of the given state, opened from free roam through the phone's menu.
     static UIScreen App(string state)
     {
-        Data.db.Variable.SetVariable("intro_first_edition_complete", 1); // past the intro, the phone is in hand
+        Onboarded();
         RunUntil(() => !UILoading.Get.IsActive);
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
         var menu = Get<UIMobileMenuPanel>(Assert.IsType<UIMobile>(UIManager.get.currentScreen), "m_menuPanel");
@@ -381,7 +381,7 @@ public class JobsProgressTests : BootFixture
     {
         Start();
         EnergyDataManager energy = DataManager.get.energy;
-        DataManager.get.db.Variable.SetVariable("intro_energy_consume_enabled", 1); // past the tutorial, exercise costs energy
+        Onboarded();
         float before = energy.CurrentEnergy, max = energy.GetCurrentMaxEnergy();
         DataManager.get.saveGame.AmountOfExercises = energy.exercisesToLevelUp - 1;
         var gym = At<InteractiveExercise>(SceneType.Shop_Gym_FitGym);

@@ -15,8 +15,7 @@ public class JobsStreamTests : BootFixture
     static void ReadyToStream()
     {
         Frames(60); // the loading screen goes
-        Data.db.Variable.SetVariable("intro_interactives_live_streaming_enabled", 1);
-        Data.db.Variable.SetVariable("intro_energy_consume_enabled", 1);
+        Onboarded();
         StoryDrone();
         Data.db.DroneFeatureUnlocked.Save(new DroneFeatureUnlocked { value = DroneFeature.Streaming });
         Data.db.ScreenplayDiscovery.Discover("StreamIRL");

@@ -33,9 +33,9 @@ public class JobsTimeTests : BootFixture
     [Fact]
     public void ADayEndsInAFaintThenTheNightIsProcessedAndSavedAndTheNextMorningStarts()
     {
+        Onboarded();
         var states = new List<string>();
         GameStateManager.get.OnGameStateChanged += s => states.Add(s.name);
-        Data.db.Variable.SetVariable("intro_energy_consume_enabled", 1);
         Data.energy.ModifyEnergy(-50f);
         float money = Data.money.GetMoney();
         Clock.TimeLeap(19.99f / 24f - Clock.Time.Value);
@@ -78,8 +78,7 @@ public class JobsTimeTests : BootFixture
         Reach("single", Dt);
         Assert.Equal(GameState.GameStateIdle, State); // the bed waits for the intro
         Reach(Constants.Home_Basic_Exit, Dt);
-        Data.db.Variable.SetVariable("intro_interactives_bed_enabled", 1);
-        Data.db.Variable.SetVariable("intro_energy_consume_enabled", 1);
+        Onboarded();
         Data.energy.ModifyEnergy(10f - Data.energy.CurrentEnergy);
         Assert.True(Data.db.Inventory.AddItem(pizza, 1, InventorySpace.Bag, addNotification: false));
         Reach("single", Dt);
@@ -238,7 +237,7 @@ public class JobsTimeTests : BootFixture
         Assert.True(energy.ModifyEnergy(-30f)); // the intro has not enabled energy yet
         Assert.Equal(100f, energy.CurrentEnergy);
 
-        Data.db.Variable.SetVariable("intro_energy_consume_enabled", 1);
+        Onboarded();
         Assert.True(energy.ModifyEnergy(-85f));
         Assert.Equal(15f, energy.CurrentEnergy);
         Boot.Frames(30, Dt);

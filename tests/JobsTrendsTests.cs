@@ -61,8 +61,7 @@ public class JobsTrendsTests : BootFixture
     [Fact]
     public void StreetTrendsShowAtTheirPlaceAndAPhotoOfThemFillsTheAlbum()
     {
-        Data.db.Variable.SetVariable("intro_phone_app_instalife_installed", 1);
-        Data.db.Variable.SetVariable("intro_first_edition_complete", 1);
+        Onboarded();
         StoryDrone();
         Frames(60);
         GameStateManager.get.ChangeGameState("GameStateUITrainMap"); // as the metro's ticket machine opens it
@@ -95,7 +94,8 @@ public class JobsTrendsTests : BootFixture
         Frames(30, () => Press(InputManager.inputs.UI.CancelClick));
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
         var apps = Get<MobileButtonData[]>(Get<MelroTia.UI.UIMobileMenuPanel>(UIManager.get.currentScreen, "m_menuPanel"), "_buttons");
-        Frames(30, () => apps.Single(a => a.GameStateUI == "GameStateUIReactionsDeck").Button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
+        Click(apps.Single(a => a.GameStateUI == "GameStateUIReactionsDeck").Button, 0);
+        RunUntil(() => State == "GameStateUIReactionsDeck");
         var deck = UIManager.get.currentScreen;
         Frames(30, () => Get<List<UnityEngine.UI.Toggle>>(Get<MelroTia.UI.UICommonTopNavigation>(deck, "topNavigation"), "m_optionToggles")[1].isOn = true);
         var boxes = deck.GetComponentsInChildren<UIAlbumTrend>().Where(b => b.trendData != null).ToList();
@@ -179,7 +179,7 @@ public class JobsTrendsTests : BootFixture
         streaming.hourlyEvent.Broadcast();
         Assert.Equal(0f, Data.saveGame.streaming_request); // the app is not installed yet
 
-        Data.db.Variable.SetVariable("intro_phone_app_ulive_installed", 1);
+        Onboarded();
         int hours = 0;
         while (failed.Heard.Count == 0 && hours++ < 1000)
         {

@@ -88,7 +88,7 @@ public class JobsWorldTests : BootFixture
         Reach("HomeExit");
         Assert.Equal(SceneType.Home_Basic, GameSceneManager.get.currentScene); // the intro keeps the door shut
         Reach(Constants.Home_Basic_Exit);
-        DataManager.get.db.Variable.SetVariable("intro_interactives_home_exit_enabled", 1);
+        Onboarded();
         Reach("HomeExit");
         Assert.Equal(Town.Port, DataManager.get.saveGame.current_town);
         Arrived(SceneType.Street_CityPort, "Home_StreetPort_Enter");
@@ -125,7 +125,7 @@ public class JobsWorldTests : BootFixture
         int news() => NotificationManager.get.GetNotifications(NotificationQueueType.NotificationApp).Count(n => n.param1 == "GameStateUIWorldmap");
         map.AddMapSpot(EMapSpot.metro_center);
         Assert.Equal(0, news()); // no map app yet
-        db.Variable.SetVariable("intro_phone_app_map_installed", 1);
+        Onboarded();
         map.AddMapSpot(EMapSpot.metro_port);
         Assert.Equal(1, news());
         map.AddMapSpot(EMapSpot.metro_port);
@@ -164,7 +164,7 @@ public class JobsWorldTests : BootFixture
 
         InFrame(() => Press(InputManager.inputs.Walking.ShowInventory));
         Assert.Equal("GameStateIdle", States.currentState.name);
-        DataManager.get.db.Variable.SetVariable("intro_shortcuts_inventory_active", 1);
+        Onboarded();
         InFrame(() => Press(InputManager.inputs.Walking.ShowInventory));
         Assert.Equal("GameStateUIInventory", States.currentState.name);
         Assert.Equal(InventorySpace.Storage, ((UIInventoryData)((GameStateUIStorage)States.currentState).Data).space);

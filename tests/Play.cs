@@ -52,6 +52,34 @@ static class Play
         Data.drone.SpawnAndRefreshDrone();
     }
 
+    // The cheats console, opened with its key by a player whose channel has the name it allows.
+    public static UICheats Cheats()
+    {
+        DataManager.get.utubeChannel.name = "DEVCHANNEL";
+        Frames(3, () => Input.SetKey(KeyCode.F12, true));
+        Input.SetKey(KeyCode.F12, false);
+        return Assert.IsType<UICheats>(UIManager.get.currentScreen);
+    }
+
+    // A click on a button of a screen the game shows.
+    public static void Click(UIButtonBase button, int frames = 60) => Frames(frames, () => button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
+
+    // A button of the console by name: a tab ("Tab" + panel) or a cheat of the panel on show.
+    public static void Click(UICheats cheats, string button) =>
+        Frames(2, cheats.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == button).onClick.Invoke);
+
+    // Past the intro (its missions are content the project does not hold), the player's way: the cheats console's onboarding unlock.
+    public static void Onboarded()
+    {
+        RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive);
+        var cheats = Cheats();
+        Click(cheats, "TabUnlocks");
+        Click(cheats, "UnlockOnboarding");
+        Frames(30);
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Assert.Equal(GameState.GameStateIdle, State);
+    }
+
     public static void Press(InputAction action)
     {
         action.Trigger(1f);

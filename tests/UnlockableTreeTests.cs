@@ -14,7 +14,7 @@ public class UnlockableTreeTests : BootFixture
     // The skills app, opened from the phone's menu.
     static UISkills Skills()
     {
-        Data.db.Variable.SetVariable("intro_first_edition_complete", 1); // past the intro, the phone is in hand
+        Onboarded();
         RunUntil(() => !UILoading.Get.IsActive);
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
         var menu = Get<UIMobileMenuPanel>(Assert.IsType<UIMobile>(UIManager.get.currentScreen), "m_menuPanel");
