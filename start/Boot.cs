@@ -41,6 +41,7 @@ public static class Boot
             BootAssets.Register();
             assets?.Invoke(); // more project assets (a test's missions...), beside the start's
             RunInitializers(t => t != RuntimeInitializeLoadType.AfterSceneLoad);
+            BootAssets.Platform();
             BootAssets.CreateScene();
             RunInitializers(t => t == RuntimeInitializeLoadType.AfterSceneLoad);
             int n = 0;

@@ -52,6 +52,14 @@ public static partial class BootAssets
         Object.Instantiate(logos);
     }
 
+    // What the first scenes leave to the start's boot, which begins behind them: the platform's object (kept across scenes) and the platform
+    // prepared, as the logos prepare it.
+    public static void Platform()
+    {
+        new GameObject("SteamManager").AddComponent<SteamManager>();
+        PreparePlatform.Get.Init();
+    }
+
     static void Title()
     {
         var title = EngineHost.CreatePrefab("Splashscreen").AddComponent<Splashscreen>();

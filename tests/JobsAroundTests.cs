@@ -45,6 +45,7 @@ public class JobsAroundTests : BootFixture
         NewGame();
         string bootId = GameManager.GameId;
         var menu = ToMainMenu();
+        Assert.True(SteamHelper.IsInitialized); // the platform the first scenes left, kept across scenes
         Assert.False(menu.newUpdateInfoGO.gameObject.activeSelf);
         string Icons() => Get<UnityEngine.U2D.SpriteAtlas>(IconsManager.get, "currentGamepadIcons").name;
         var pad = InputSystem.AddDevice<Gamepad>(new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" }); // plugged in, as the pad reports itself
@@ -116,7 +117,7 @@ public class JobsAroundTests : BootFixture
             Frames(120); // the logos (no video decoder here: their video ends at once), then the title
             var title = Find<Splashscreen>();
             Assert.Equal("Splashscreen", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            Assert.True(MelroTia.SteamHelper.IsInitialized); // the platform came up and its side joined
+            Assert.True(SteamHelper.IsInitialized); // the platform came up and its side joined
             var tap = Get<Inputs>(title, "inputs").UI.TapClick;
             Frames(600, () => { tap.Trigger(1f, keyboard.TryGetChildControl("enter")); tap.Trigger(0f); });
             Assert.Equal(GameSettings.GameController.Keyboard, SettingsManager.GameSettings.CurrentController); // no pad: the keyboard plays
