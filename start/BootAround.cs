@@ -193,18 +193,21 @@ public static partial class BootAssets
         }
     }
 
-    // The phone: its menu of apps (the player's profile, the contacts, the card collection), each app's button opening the app's state; the
-    // contacts screen shows the friend list data its state loads.
+    // The phone: its menu of apps (the player's profile, the contacts, the card collection, the social feed once the intro installed it),
+    // each app's button opening the app's state; the contacts screen shows the friend list data its state loads.
     static void Phone()
     {
         var mobile = Screen<UIMobile>();
         var menu = Get<UIMobileMenuPanel>(mobile, "m_menuPanel");
         var known = new Dictionary<Type, Component> { [typeof(UIMobile)] = mobile };
-        Set(menu, "_buttons", new[] { ("GameStateUIProfile", "_ui_mobile_app_profile"), ("GameStateUIFriendsList", "_ui_mobile_app_friends"), ("GameStateUIReactionsDeck", "_ui_mobile_app_deck") }
+        Set(menu, "_buttons", new[] { ("GameStateUIProfile", "_ui_mobile_app_profile", ""), ("GameStateUIFriendsList", "_ui_mobile_app_friends", ""),
+            ("GameStateUIReactionsDeck", "_ui_mobile_app_deck", ""), ("GameStateUIUSocial", "_ui_mobile_app_instalife", "intro_phone_app_instalife_installed") }
             .Select(a =>
             {
                 var button = Parts(Child<UIMobileButton>(menu, a.Item1), 1, known);
-                return new MobileButtonData { Button = button.bttn, UIMobileButton = button, GameStateUI = a.Item1, appName = new LocaleKey { key = a.Item2 } };
+                var app = new MobileButtonData { Button = button.bttn, UIMobileButton = button, GameStateUI = a.Item1, appName = new LocaleKey { key = a.Item2 } };
+                JsonUtility.FromJsonOverwrite($$$"""{"varCondition": {"activeConditionFlag": {"val": "{{{a.Item3}}}"}, "activeConditionFlagValidValue": 1}}""", app);
+                return app;
             }).ToArray());
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIMobile").LaunchScreen = mobile;
         var profile = Screen<UIProfile>();

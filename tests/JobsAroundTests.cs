@@ -295,15 +295,6 @@ public class JobsAroundTests : BootFixture
         Assert.Equal(1f, SoundManager.get.GeneralVolume);
     }
 
-    // The phone's app of the given state, opened from the phone's menu.
-    static UIScreen App(string state)
-    {
-        var menu = Get<UIMobileMenuPanel>(Assert.IsType<UIMobile>(UIManager.get.currentScreen), "m_menuPanel");
-        Click(Get<MobileButtonData[]>(menu, "_buttons").First(b => b.GameStateUI == state).Button);
-        Assert.Equal(state, GameStateManager.get.currentState.name);
-        return UIManager.get.currentScreen;
-    }
-
     [Fact]
     public void PhoneShowsProfileCardCollectionAndContacts()
     {

@@ -235,7 +235,8 @@ public class JobsCreateTests : BootFixture
     }
 
     // The photo shortcut in free roam (once the social app and the drone are there: the story's, not held), the shutter, the post's
-    // description typed in the editor (once left empty), the publish shortcut: the feed shows the post first, with its likes.
+    // description typed in the editor (once left empty), the publish shortcut: the feed shows the post first, with its likes; the phone's
+    // social app shows the feed again.
     [Fact]
     public void PhotoIsTakenDescribedAndPublishedToTheFeed()
     {
@@ -284,6 +285,11 @@ public class JobsCreateTests : BootFixture
             Frames(3);
             Assert.Equal("GameStateIdle", GameStateManager.get.currentState.name);
         }
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        var feed = App("GameStateUIUSocial").GetComponentsInChildren<UIUSocialPostBox>();
+        Assert.Equal(new[] { "", "Me at home" }, feed.Take(2).Select(b => Get<TMPro.TextMeshProUGUI>(b, "_text").text));
+        Frames(3, () => Press(InputManager.inputs.UI.CancelClick));
+        Assert.Equal("GameStateUIMobile", GameStateManager.get.currentState.name);
     }
 
 }

@@ -161,6 +161,15 @@ static class Play
         PlayerManager.get.Player.transform.position = to;
         Frames(3, dt: dt);
     }
+
+    // The phone's app of the given state, opened from the phone's menu.
+    public static UIScreen App(string state)
+    {
+        var menu = Get<UIMobileMenuPanel>(Assert.IsType<UIMobile>(UIManager.get.currentScreen), "m_menuPanel");
+        Click(Get<MobileButtonData[]>(menu, "_buttons").First(b => b.GameStateUI == state).Button);
+        Assert.Equal(state, State);
+        return UIManager.get.currentScreen;
+    }
 }
 
 // A test class over a game the start boots: a fresh folder for its persistent data; the engine is reset after each test.
