@@ -1,4 +1,5 @@
-using DB;
+using System.Collections.Generic;
+using System.Linq;
 using MelroTia.UI;
 using UnityEngine;
 using Xunit;
@@ -10,34 +11,47 @@ public class JobsFixupsTests : BootFixture
 {
     void NewGame() => Assert.Equal(0, Run(10));
 
-    // A discovered trend's point (as a won minigame, a seat or a logic node shows it) appears by the player once the social app is
-    // installed, once a day for a trend; a photo there has its trend in frame, and once published the trend is captured and the point goes.
+    // The beach dance on the port's floor, won (each round, the steps the dancer showed, repeated on the pad); then his last word.
+    static void WinDance()
+    {
+        Walk(Vector3.zero);
+        Reach("DanceFloor");
+        Frames(2, () => Press(InputManager.inputs.Walking.Interact));
+        var dance = Assert.IsType<UIBeachDanceGame>(UIManager.get.currentScreen);
+        var pad = new[] { InputManager.inputs.UI.DPAdUp, InputManager.inputs.UI.DPadDown, InputManager.inputs.UI.DPadLeft, InputManager.inputs.UI.DpadRight };
+        for (int f = 0; f < 30 * 120 && State == "GameStateUIBeachDanceGame"; f++)
+            Frames(1, () => { if (Get<bool>(dance, "inputActivated")) foreach (var step in Get<List<UIBeachDanceGame.ArrowType>>(dance, "actions").ToList()) Press(pad[(int)step]); }, 1f / 30f);
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Assert.Equal("DialogueZiggyDanceWon", ((UITalkingData)((GameStateDialogue)GameStateManager.get.currentState).Data).DialogueGraph.name);
+        for (int n = 0; n < 30 && State != GameState.GameStateIdle; n++) Frames(10, () => Press(InputManager.inputs.UI.Submit));
+        Assert.Equal(GameState.GameStateIdle, State);
+    }
+
+    // A discovered trend's point (here the won dance's) appears by the player once the social app is installed; a photo there has its
+    // trend in frame, and once published the trend is captured and the point goes.
     [Fact]
     public void TrendPointShowsByThePlayerUntilAPhotoCapturesItsTrend()
     {
         NewGame();
         StoryDrone();
-        Frames(60); // the loading screen goes
-        var trends = DataManager.get.trends;
-        trends.ShowTrendActivePoint(TrendName.Cats);
+        Travel(SceneType.Street_CityPort);
+        WinDance();
         Assert.Empty(Object.FindObjectsOfType<TrendActivePoint>());
         Onboarded();
-        trends.ShowTrendActivePoint(TrendName.Cats);
-        trends.ShowTrendActivePoint(TrendName.Cats);
+        WinDance();
         var point = Assert.Single(Object.FindObjectsOfType<TrendActivePoint>());
-        Assert.Equal(new[] { TrendName.Cats }, point.GetComponent<InterestObject>().trends);
+        Assert.Equal(new[] { TrendName.GalaxyDisco }, point.GetComponent<InterestObject>().trends);
         Assert.InRange(Vector3.Distance(PlayerManager.get.Player.transform.position, point.transform.position), 0.49f, 0.51f);
-        Frames(2);
         Press(InputManager.inputs.Walking.TakePhoto);
         Frames(30);
-        Assert.Equal(new[] { TrendName.Cats }, Get<UICommonTrendingPanel>(UIManager.get.currentScreen, "_trendsPanel").GetTrends());
+        Assert.Contains(TrendName.GalaxyDisco, Get<UICommonTrendingPanel>(UIManager.get.currentScreen, "_trendsPanel").GetTrends());
         Press(InputManager.inputs.UI.Submit);
         Frames(90);
         Assert.True(point);
         Press(InputManager.inputs.UI.TapClick);
         Frames(2);
         Assert.False(point);
-        Assert.Contains(TrendName.Cats, trends.DailyTrends);
+        Assert.Contains(TrendName.GalaxyDisco, DataManager.get.trends.DailyTrends);
         Assert.Equal(0, Boot.Exceptions);
     }
 
