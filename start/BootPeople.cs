@@ -228,8 +228,8 @@ public static partial class BootAssets
         Set(plan, "spawnPoints", spots);
     }
 
-    // NPCManager.storyNPCs: one prefab per story character of the data.
-    static List<StoryNPCController> StoryNPCs() => new[] { YoutuberID.Blair, YoutuberID.Gigi, YoutuberID.Ziggy }.Select(StoryNPC).ToList();
+    // NPCManager.storyNPCs: one prefab per story character of the data (Xavier, the landlord, is the one the home choice portrays).
+    static List<StoryNPCController> StoryNPCs() => new[] { YoutuberID.Blair, YoutuberID.Gigi, YoutuberID.Ziggy, YoutuberID.Xavier }.Select(StoryNPC).ToList();
 
     // The character, its walking and its relation parts on the root, the model (animator, customizer, hooks) as its first child.
     static StoryNPCController StoryNPC(YoutuberID id)

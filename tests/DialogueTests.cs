@@ -18,13 +18,13 @@ public class DialogueTests : BootFixture
         Assert.Equal(0, Run(30));
         StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
         float money = DataManager.get.money.GetMoney();
-        JobsPeopleTests.WalkUpTo(blair);
+        WalkUpTo(blair);
         List<string> Visit()
         {
             Frames(1, () => Press(InputManager.inputs.Walking.Interact));
             RunUntil(() => UIManager.get.currentScreen is UITalking);
             Assert.Equal(LocaleManager.getLiteral(DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair).name), Get<TextMeshProUGUI>(UIManager.get.currentScreen, "m_name").text);
-            var lines = JobsPeopleTests.Talk(0);
+            var lines = Talk(0);
             Assert.Equal("GameStateIdle", State);
             return lines;
         }

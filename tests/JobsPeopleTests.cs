@@ -21,34 +21,6 @@ public class JobsPeopleTests : BootFixture
 
     void Done() => Assert.Equal(bootExceptions, Boot.Exceptions);
 
-    // The player before a story NPC (within reach of its trigger), turned to it.
-    internal static void WalkUpTo(Component npc)
-    {
-        PlayerManager.get.Player.transform.position = npc.transform.position + new Vector3(0f, 0f, -0.55f);
-        Frames(3);
-    }
-
-    // Through the talking screen until the dialogue ends: the answers given are clicked in turn as they show, Submit goes on otherwise;
-    // gives the lines shown.
-    internal static List<string> Talk(params int[] answers)
-    {
-        var talking = Assert.IsType<UITalking>(UIManager.get.currentScreen);
-        var lines = new List<string>();
-        int next = 0;
-        for (int n = 0; n < 200 && (object)UIManager.get.currentScreen == talking; n++) // till another screen (or none) shows
-        {
-            var line = Get<TMPro.TextMeshProUGUI>(talking, "m_message").text;
-            if (lines.LastOrDefault() != line) lines.Add(line);
-            var shown = talking.GetComponentsInChildren<UITalkingButton>().Where(b => b.gameObject.activeInHierarchy && b.ActiveTalking).ToArray();
-            if (shown.Length > 0) Get<UIButtonBase>(shown[answers[next++]], "button").onClick.Invoke();
-            else Press(InputManager.inputs.UI.Submit);
-            Frames(20);
-        }
-        Assert.NotSame(talking, UIManager.get.currentScreen);
-        Assert.Equal(answers.Length, next);
-        return lines;
-    }
-
     static string Dialogue => ((UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data).DialogueGraph?.name;
 
     static void Hold(string id)
@@ -133,6 +105,19 @@ public class JobsPeopleTests : BootFixture
         RunUntil(() => State == "GameStateKiss");
         RunUntil(() => State == "GameStateIdle", 1500);
         Done();
+    }
+
+    // A new game's home choice portrays the landlord (Xavier, a story NPC) while he asks and welcomes, without a throw.
+    [Fact]
+    public void HomeChoicePortraysTheLandlord()
+    {
+        Assert.NotEqual(1, Run(60));
+        Creator.NewGameFromTheMenu();
+        var portrait = Get<UICharacterRawImage>(Assert.IsType<UISelectHome>(UIManager.get.currentScreen), "rawImage");
+        int exceptions = Boot.Exceptions;
+        Creator.ChooseHome(EMapSpot.home_port);
+        Assert.NotNull(portrait.GetInstantiatedCharacter(YoutuberID.Xavier));
+        Assert.Equal(exceptions, Boot.Exceptions);
     }
 
     // Who may move in and marry: the configured level, one companion at a time; the move happens at the day's end.

@@ -161,6 +161,34 @@ static class Play
         PlayerManager.get.Player.transform.position = to;
         Frames(3, dt: dt);
     }
+
+    // The player before a story NPC (within reach of its trigger), turned to it.
+    public static void WalkUpTo(Component npc)
+    {
+        PlayerManager.get.Player.transform.position = npc.transform.position + new Vector3(0f, 0f, -0.55f);
+        Frames(3);
+    }
+
+    // Through the talking screen until the dialogue ends: the answers given are clicked in turn as they show, Submit goes on otherwise;
+    // gives the lines shown.
+    public static List<string> Talk(params int[] answers)
+    {
+        var talking = Assert.IsType<UITalking>(UIManager.get.currentScreen);
+        var lines = new List<string>();
+        int next = 0;
+        for (int n = 0; n < 200 && (object)UIManager.get.currentScreen == talking; n++) // till another screen (or none) shows
+        {
+            var line = Get<TMPro.TextMeshProUGUI>(talking, "m_message").text;
+            if (lines.LastOrDefault() != line) lines.Add(line);
+            var shown = talking.GetComponentsInChildren<UITalkingButton>().Where(b => b.gameObject.activeInHierarchy && b.ActiveTalking).ToArray();
+            if (shown.Length > 0) Get<UIButtonBase>(shown[answers[next++]], "button").onClick.Invoke();
+            else Press(InputManager.inputs.UI.Submit);
+            Frames(20);
+        }
+        Assert.NotSame(talking, UIManager.get.currentScreen);
+        Assert.Equal(answers.Length, next);
+        return lines;
+    }
 }
 
 // A test class over a game the start boots: a fresh folder for its persistent data; the engine is reset after each test.
