@@ -145,9 +145,8 @@ public class JobsHomeTests : BootFixture
         var info = Assert.IsType<UIItemInfo>(UIManager.get.popups.GetPopup(PopupType.UIItemInfo));
         Assert.True(info.IsThis(pizza.GetComponentInChildren<Item>()));
         Frames(2, () => Press(InputManager.inputs.Walking.Interact));
-        Assert.Equal("GameStateUIDialogue", State);
-        var talk = (UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data;
-        Frames(2, () => talk.Answers[0].OnAction()); // yes (the talking screen's answer button)
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Talk(0); // yes
         Assert.Equal(money - 12, Data.money.GetMoney());
         Assert.Equal("food_pizzax1", Items(InventorySpace.Bag));
         Assert.False(pizza.gameObject.activeSelf);
@@ -163,7 +162,8 @@ public class JobsHomeTests : BootFixture
         Walk(Vector3.zero);
         Reach(cola);
         Frames(2, () => Press(InputManager.inputs.Walking.Interact));
-        Frames(2, () => talk.Answers[0].OnAction());
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Talk(0);
         Assert.Equal((7f, "food_pizzax1,food_colax1"), (Data.money.GetMoney(), Items(InventorySpace.Bag)));
         var store = Data.storeCatalogues.GetInstance(Get<StoreSettings>(Object.FindObjectOfType<StoreBehaviour>(), "_store"));
         store.GetAvailableItems(TimeManager.get.Time, ESex.Male);

@@ -23,16 +23,6 @@ public class JobsPeopleTests : BootFixture
 
     static string Dialogue => ((UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data).DialogueGraph?.name;
 
-    static void Hold(string id)
-    {
-        Item item = null;
-        DB.Inventory.LoadItemPrefab(id, i => item = i);
-        Frames(2);
-        Assert.True(DataManager.get.inventory.AddItem(item, 1, InventorySpace.Bag));
-        PlayerManager.get.EquipItem(item);
-        Frames(2);
-    }
-
     // Blair stands at her calendar's walk point. The player walks up to her: talks (she meets the player), gives nothing with empty
     // hands, gives a gift she likes, another the same day (past the daily limit: it stays in the hands), the other the next day (she
     // dislikes it); invites her home, too early, then once the relation allows (she moves in at the day's end); lovers, they kiss.

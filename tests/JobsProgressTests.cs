@@ -174,7 +174,7 @@ public class JobsProgressTests : BootFixture
     }
 
     // The agency's upgrades terminal: the collaborator slot (1000) asked for with a new game's 500 is refused; once the hackers' mission
-    // has paid its 500 it is paid for, and it is built overnight.
+    // has paid its 500 it is paid for, and it is built overnight; then a friend given the collaborator's badge joins the agency.
     [Fact]
     public void NetworkUpgradeIsRefusedWithoutTheMoneyPaidWithItAndBuiltOvernight()
     {
@@ -206,6 +206,30 @@ public class JobsProgressTests : BootFixture
         Sleep();
         Assert.True(network.HasNetworkUpgrade(NetworkUpgradeId.YoutuberSlot));
         Assert.True(network.CanAddCollaborator());
+
+        // A collaborator's badge given to Blair, come by on Wednesday: refused while she is not a friend, taken from a good friend.
+        Sleep();
+        Assert.Equal(EDayOfWeek.Wednesday, (EDayOfWeek)TimeManager.get.Time.DayOfWeek);
+        StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
+        RunUntil(() => blair.IsInscene(SceneType.Home_Basic));
+        string GiveBadge()
+        {
+            Walk(Vector3.zero);
+            Hold("key_collaborator_badge");
+            WalkUpTo(blair);
+            Frames(1, () => Press(InputManager.inputs.Walking.InteractionWest));
+            RunUntil(() => UIManager.get.currentScreen is UITalking);
+            Talk(0); // yes, give it
+            RunUntil(() => UIManager.get.currentScreen is UITalking);
+            string answer = ((UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data).DialogueGraph.name;
+            Talk();
+            return answer;
+        }
+        Assert.Equal("DialogueRejectCollaborator", GiveBadge());
+        Data.db.Youtuber.GetByID(YoutuberID.Blair).ModifyRelationLevel(SocialRelationLevel.GoodFriend); // past the friends' heart scene
+        Assert.Equal("DialogueAddCollaborator", GiveBadge());
+        Assert.True(network.IsCollaborator(YoutuberID.Blair));
+        Assert.Equal(1, Data.db.Inventory.GetData(i => i.id_item == "key_collaborator_badge" && i.space == InventorySpace.Bag).amount); // the refused one
         Travel(SceneType.Shop_Network); // the agency's other terminals show their screens
         foreach (var (terminal, screen) in new[] { ("NetworkCreators", typeof(UINetworkCreators)), ("NetworkTubiticketsTerminal", typeof(UINetworkTubiticketsTerminal)) })
         {
@@ -553,7 +577,9 @@ public class JobsProgressTests : BootFixture
         string Said() => ((UITalkingData)Assert.IsType<GameStateDialogue>(GameStateManager.get.currentState).Data).DialogueGraph.name;
         Assert.Equal("DialogueZiggyDanceWon", Said());
 
-        GameStateManager.get.ChangeGameState("GameStateIdle"); // the dancer's last word (the talking screen)
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Talk(); // the dancer's last word
+        Assert.Equal("GameStateIdle", Now);
         Walk(Vector3.zero);
         Reach(floor);
         Frames(2, () => Press(InputManager.inputs.Walking.Interact));

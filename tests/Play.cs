@@ -189,6 +189,17 @@ static class Play
         Assert.Equal(answers.Length, next);
         return lines;
     }
+
+    // An item in the bag and in the player's hands.
+    public static void Hold(string id)
+    {
+        Item item = null;
+        DB.Inventory.LoadItemPrefab(id, i => item = i);
+        Frames(2);
+        Assert.True(DataManager.get.inventory.AddItem(item, 1, InventorySpace.Bag));
+        PlayerManager.get.EquipItem(item);
+        Frames(2);
+    }
 }
 
 // A test class over a game the start boots: a fresh folder for its persistent data; the engine is reset after each test.
