@@ -149,7 +149,8 @@ public static partial class BootAssets
         Talents(Set(m.talentNPC, "_settings", Asset<MelroTia.TalentSettings>("TalentSettings")));
     }
 
-    // A talent NPC's prefab: the character and its walking on the root, the model as its first child.
+    // A talent NPC's prefab: the character, its walking and what the player does with it (talk, give) on the root, the model as its first
+    // child.
     static TalentNPCController TalentNPC(YoutuberID id)
     {
         var npc = EngineHost.CreatePrefab(id.ToString());
@@ -159,6 +160,7 @@ public static partial class BootAssets
         npc.AddComponent<AICharacterControl>();
         var talent = npc.AddComponent<TalentNPCController>();
         Set(talent, "_talentId", id);
+        Approach<MelroTia.TalentNPCInteractor>(npc, talent.OnInteractionEnter, talent.OnInteractionExit, talent.OnInteractionTalk, talent.OnInteractionGift);
         var model = EngineHost.CreatePrefab("Model", npc.transform);
         model.AddComponent<Animator>();
         model.AddComponent<IkControl>();
@@ -213,7 +215,7 @@ public static partial class BootAssets
     }
 
     // CysaniaManager's happening handles: the city talents' one, found by its registered name; the city talents' weekly plan, whose one
-    // spot is in the city centre (a happening bringing the booked talent there).
+    // spot is in the city centre (a happening whose city talent part brings the talent booked there).
     static void Happenings(CysaniaManager m)
     {
         var handle = EngineHost.CreatePrefab("HandleCityTalents");
@@ -223,7 +225,11 @@ public static partial class BootAssets
         var spots = Array.CreateInstance(typeof(CityTalentsData).GetNestedType("CityTalentsDataSpawnPoint", BindingFlags.NonPublic), 1);
         var spot = Activator.CreateInstance(spots.GetType().GetElementType());
         Set(spot, "scene", SceneType.Street_CityCenter);
-        Set(spot, "cysaniaConfigs", new List<CysaniaConfig> { Happening("CityTalentCenter", new Vector3(4f, 0f, -4f), MelroTia.NPCSpawn.NPCSpawner.NPCType.Talent, YoutuberID.Crainer, null, At(SceneType.Street_CityCenter)) });
+        var center = Happening("CityTalentCenter", new Vector3(4f, 0f, -4f), MelroTia.NPCSpawn.NPCSpawner.NPCType.Talent, YoutuberID.None, null, At(SceneType.Street_CityCenter));
+        var spawner = center.GetComponentInChildren<MelroTia.NPCSpawn.NPCSpawner>();
+        spawner.enabled = false; // until the city talent's part gives it the talent booked in the scene
+        Set(center.gameObject.AddComponent<CityTalentCysania>(), "talentSpawner", spawner);
+        Set(spot, "cysaniaConfigs", new List<CysaniaConfig> { center });
         spots.SetValue(spot, 0);
         Set(plan, "spawnPoints", spots);
     }
@@ -308,28 +314,14 @@ public static partial class BootAssets
             }
     }
 
-    // What the player does with a story NPC once near it (a trigger around it): talk with empty hands, give what the hands hold, kiss
-    // from friends on; the NPC turns to the player on entering and walks on after. Its interactor brings the player before it first.
+    // What the player does with a story NPC once near it: talk with empty hands, give what the hands hold, kiss from friends on.
     // Its taste: a gift for each reaction, any other item is neutral.
     static void Interactions(StoryNPCController c)
     {
         var npc = c.gameObject;
-        npc.tag = "NPC";
-        var trigger = npc.AddComponent<BoxCollider>();
-        (trigger.isTrigger, trigger.size, trigger.center) = (true, new Vector3(2f, 2f, 2f), new Vector3(0f, 1f, 0f));
-        npc.AddComponent<MelroTia.StoryNPCInteractor>();
-        var interactive = npc.AddComponent<InteractiveMultipleContextualCustom>();
-        JsonUtility.FromJsonOverwrite("""
-            {"_actions": [{"ButtonId": {"Map": "Walking", "Action": "Interact"}, "Literal": {"key": "_ui_shortcuts_talk"}},
-                          {"ButtonId": {"Map": "Walking", "Action": "InteractionWest"}, "Literal": {"key": "_ui_shortcuts_gift"}, "onlyEmptyHands": false, "requiresItem": true},
-                          {"ButtonId": {"Map": "Walking", "Action": "InteractionNorth"}, "Literal": {"key": "_ui_shortcuts_kiss"}, "socialRelationRequired": true}]}
-            """, interactive);
+        var interactive = Approach<MelroTia.StoryNPCInteractor>(npc, c.OnInteractionEnter, c.OnInteractionExit, c.OnInteractionTalk, c.OnInteractionGift, c.OnInteractionKiss);
         (interactive._actions[2].youtuberID, interactive._actions[2].relationLevel) = (c.youtuberID, SocialRelationLevel.Friend | SocialRelationLevel.GoodFriend
             | SocialRelationLevel.BestFriend | SocialRelationLevel.Lover | SocialRelationLevel.Mate | SocialRelationLevel.Married);
-        foreach (var (action, call) in new (int, UnityEngine.Events.UnityAction)[] { (0, c.OnInteractionTalk), (1, c.OnInteractionGift), (2, c.OnInteractionKiss) })
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(interactive._actions[action].OnExecuteEvent, call);
-        UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.Events.UnityEvent>(interactive, "OnEnterEvent"), c.OnInteractionEnter);
-        UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.Events.UnityEvent>(interactive, "OnExitEvent"), c.OnInteractionExit);
         var gifts = Array.CreateInstance(typeof(StoryNPCGift).GetNestedType("GiftData", BindingFlags.NonPublic), 4);
         foreach (var (i, level, item) in new[] { (0, GiftLevel.Awesome, "spray_red"), (1, GiftLevel.Like, "food_pizza"), (2, GiftLevel.Dislike, "food_cola"), (3, GiftLevel.Detest, "cloth_pants_basic") })
         {
@@ -339,6 +331,30 @@ public static partial class BootAssets
             gifts.SetValue(gift, i);
         }
         Set(npc.GetComponent<StoryNPCGift>(), "_gifts", gifts);
+    }
+
+    // An NPC the player comes near (a trigger around it): its actions (talk, give what the hands hold, kiss), as many as the calls
+    // given, each joined to its call; the NPC turns to the player on entering and walks on after. Its interactor brings the player
+    // before it first.
+    static InteractiveMultipleContextualCustom Approach<TInteractor>(GameObject npc, UnityEngine.Events.UnityAction enter, UnityEngine.Events.UnityAction exit,
+        params UnityEngine.Events.UnityAction[] calls) where TInteractor : Component
+    {
+        npc.tag = "NPC";
+        var trigger = npc.AddComponent<BoxCollider>();
+        (trigger.isTrigger, trigger.size, trigger.center) = (true, new Vector3(2f, 2f, 2f), new Vector3(0f, 1f, 0f));
+        npc.AddComponent<TInteractor>();
+        var interactive = npc.AddComponent<InteractiveMultipleContextualCustom>();
+        JsonUtility.FromJsonOverwrite("""
+            {"_actions": [{"ButtonId": {"Map": "Walking", "Action": "Interact"}, "Literal": {"key": "_ui_shortcuts_talk"}},
+                          {"ButtonId": {"Map": "Walking", "Action": "InteractionWest"}, "Literal": {"key": "_ui_shortcuts_gift"}, "onlyEmptyHands": false, "requiresItem": true},
+                          {"ButtonId": {"Map": "Walking", "Action": "InteractionNorth"}, "Literal": {"key": "_ui_shortcuts_kiss"}, "socialRelationRequired": true}]}
+            """, interactive);
+        interactive._actions = interactive._actions.Take(calls.Length).ToArray();
+        for (int i = 0; i < calls.Length; i++)
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(interactive._actions[i].OnExecuteEvent, calls[i]);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.Events.UnityEvent>(interactive, "OnEnterEvent"), enter);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.Events.UnityEvent>(interactive, "OnExitEvent"), exit);
+        return interactive;
     }
 
     // The player's animations: standing, and the gift's hand-over, whose event gives what the hands hold to the one receiving it.

@@ -246,7 +246,8 @@ public class JobsPeopleTests : BootFixture
     }
 
     // City talents: a talent unlocked (its intro mission done, as a saved game holds it) launches no more visits; when a Saturday ends
-    // it is booked for a day of the next week, and on that day the city talents' handle holds the happening of its spot in the city.
+    // it is booked for a day of the next week, and on that day the city talents' handle holds the happening of its spot in the city,
+    // which brings it there.
     [Fact]
     public void UnlockedTalentIsBookedWhenASaturdayEndsAndComesOnItsDay()
     {
@@ -266,6 +267,20 @@ public class JobsPeopleTests : BootFixture
         while ((EDayOfWeek)TimeManager.get.Time.DayOfWeek != booked.day) NextDayAtHome(); // a booking for Sunday comes this very morning
         RunUntil(() => handle.Happns.Count > 0);
         Assert.Equal(new[] { "CityTalentCenter" }, handle.Happns.Select(h => h.name));
+
+        // In the city centre he stands at the happening's spot; the player walks up to him and gives him a collaborator's badge (he is
+        // never one).
+        Travel(SceneType.Street_CityCenter);
+        var spot = Get<MelroTia.NPCSpawn.NPCSpawner>(UnityEngine.Object.FindObjectOfType<CityTalentCysania>(), "talentSpawner");
+        RunUntil(() => spot.GetNPCSpawnedCharacterBase() != null);
+        var talent = spot.GetNPCSpawnedCharacterBase().GetComponent<TalentNPCController>();
+        Assert.Equal((YoutuberID.Crainer, spot.transform.position), (talent.Id, talent.transform.position));
+        Hold("key_collaborator_badge");
+        WalkUpTo(talent);
+        Frames(1, () => Press(InputManager.inputs.Walking.InteractionWest));
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Assert.Equal("DialogueNeverBeCollaborator", Dialogue);
+        Talk();
         Done();
     }
 }
