@@ -21,45 +21,7 @@ public class JobsPeopleTests : BootFixture
 
     void Done() => Assert.Equal(bootExceptions, Boot.Exceptions);
 
-    // The player before a story NPC (within reach of its trigger), turned to it.
-    internal static void WalkUpTo(Component npc)
-    {
-        PlayerManager.get.Player.transform.position = npc.transform.position + new Vector3(0f, 0f, -0.55f);
-        Frames(3);
-    }
-
-    // Through the talking screen until the dialogue ends: the answers given are clicked in turn as they show, Submit goes on otherwise;
-    // gives the lines shown.
-    internal static List<string> Talk(params int[] answers)
-    {
-        var talking = Assert.IsType<UITalking>(UIManager.get.currentScreen);
-        var lines = new List<string>();
-        int next = 0;
-        for (int n = 0; n < 200 && (object)UIManager.get.currentScreen == talking; n++) // till another screen (or none) shows
-        {
-            var line = Get<TMPro.TextMeshProUGUI>(talking, "m_message").text;
-            if (lines.LastOrDefault() != line) lines.Add(line);
-            var shown = talking.GetComponentsInChildren<UITalkingButton>().Where(b => b.gameObject.activeInHierarchy && b.ActiveTalking).ToArray();
-            if (shown.Length > 0) Get<UIButtonBase>(shown[answers[next++]], "button").onClick.Invoke();
-            else Press(InputManager.inputs.UI.Submit);
-            Frames(20);
-        }
-        Assert.NotSame(talking, UIManager.get.currentScreen);
-        Assert.Equal(answers.Length, next);
-        return lines;
-    }
-
     static string Dialogue => ((UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data).DialogueGraph?.name;
-
-    static void Hold(string id)
-    {
-        Item item = null;
-        DB.Inventory.LoadItemPrefab(id, i => item = i);
-        Frames(2);
-        Assert.True(DataManager.get.inventory.AddItem(item, 1, InventorySpace.Bag));
-        PlayerManager.get.EquipItem(item);
-        Frames(2);
-    }
 
     // Blair stands at her calendar's walk point. The player walks up to her: talks (she meets the player), gives nothing with empty
     // hands, gives a gift she likes, another the same day (past the daily limit: it stays in the hands), the other the next day (she
@@ -133,6 +95,19 @@ public class JobsPeopleTests : BootFixture
         RunUntil(() => State == "GameStateKiss");
         RunUntil(() => State == "GameStateIdle", 1500);
         Done();
+    }
+
+    // A new game's home choice portrays the landlord (Xavier, a story NPC) while he asks and welcomes, without a throw.
+    [Fact]
+    public void HomeChoicePortraysTheLandlord()
+    {
+        Assert.NotEqual(1, Run(60));
+        Creator.NewGameFromTheMenu();
+        var portrait = Get<UICharacterRawImage>(Assert.IsType<UISelectHome>(UIManager.get.currentScreen), "rawImage");
+        int exceptions = Boot.Exceptions;
+        Creator.ChooseHome(EMapSpot.home_port);
+        Assert.NotNull(portrait.GetInstantiatedCharacter(YoutuberID.Xavier));
+        Assert.Equal(exceptions, Boot.Exceptions);
     }
 
     // Who may move in and marry: the configured level, one companion at a time; the move happens at the day's end.
@@ -271,7 +246,8 @@ public class JobsPeopleTests : BootFixture
     }
 
     // City talents: a talent unlocked (its intro mission done, as a saved game holds it) launches no more visits; when a Saturday ends
-    // it is booked for a day of the next week, and on that day the city talents' handle holds the happening of its spot in the city.
+    // it is booked for a day of the next week, and on that day the city talents' handle holds the happening of its spot in the city,
+    // which brings it there.
     [Fact]
     public void UnlockedTalentIsBookedWhenASaturdayEndsAndComesOnItsDay()
     {
@@ -291,6 +267,20 @@ public class JobsPeopleTests : BootFixture
         while ((EDayOfWeek)TimeManager.get.Time.DayOfWeek != booked.day) NextDayAtHome(); // a booking for Sunday comes this very morning
         RunUntil(() => handle.Happns.Count > 0);
         Assert.Equal(new[] { "CityTalentCenter" }, handle.Happns.Select(h => h.name));
+
+        // In the city centre he stands at the happening's spot; the player walks up to him and gives him a collaborator's badge (he is
+        // never one).
+        Travel(SceneType.Street_CityCenter);
+        var spot = Get<MelroTia.NPCSpawn.NPCSpawner>(UnityEngine.Object.FindObjectOfType<CityTalentCysania>(), "talentSpawner");
+        RunUntil(() => spot.GetNPCSpawnedCharacterBase() != null);
+        var talent = spot.GetNPCSpawnedCharacterBase().GetComponent<TalentNPCController>();
+        Assert.Equal((YoutuberID.Crainer, spot.transform.position), (talent.Id, talent.transform.position));
+        Hold("key_collaborator_badge");
+        WalkUpTo(talent);
+        Frames(1, () => Press(InputManager.inputs.Walking.InteractionWest));
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Assert.Equal("DialogueNeverBeCollaborator", Dialogue);
+        Talk();
         Done();
     }
 }
