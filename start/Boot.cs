@@ -33,42 +33,33 @@ public static class Boot
         Initialized = false;
         Exceptions = 0;
         Application.logMessageReceived += OnLog;
-        var old = SynchronizationContext.Current;
-        context = new FrameContext();
+        context = new FrameContext(); // the thread that boots is the main thread: its context, from here on, as the engine's is
         SynchronizationContext.SetSynchronizationContext(context);
-        try
+        BootAssets.Register();
+        assets?.Invoke(); // more project assets (a test's missions...), beside the start's
+        RunInitializers(t => t != RuntimeInitializeLoadType.AfterSceneLoad);
+        BootAssets.CreateScene();
+        RunInitializers(t => t == RuntimeInitializeLoadType.AfterSceneLoad);
+        int n = 0;
+        for (; !Initialized && n < maxBootFrames && !EngineHost.QuitRequested; n++) Frame(context, dt);
+        if (!Initialized)
         {
-            BootAssets.Register();
-            assets?.Invoke(); // more project assets (a test's missions...), beside the start's
-            RunInitializers(t => t != RuntimeInitializeLoadType.AfterSceneLoad);
-            BootAssets.CreateScene();
-            RunInitializers(t => t == RuntimeInitializeLoadType.AfterSceneLoad);
-            int n = 0;
-            for (; !Initialized && n < maxBootFrames && !EngineHost.QuitRequested; n++) Frame(context, dt);
-            if (!Initialized)
-            {
-                Console.Error.WriteLine($"Boot: not initialized after {n} frames");
-                return 1;
-            }
-            Console.WriteLine($"Boot: initialized after {n} frames ({Time.time:0.00} s)");
-            for (n = 0; n < frames && !EngineHost.QuitRequested; n++) Frame(context, dt);
-            if (quit) Application.Quit();
-            Console.WriteLine($"Boot: {n} more frames run, {BootAssets.Summary()}, {Exceptions} exceptions logged");
-            return Exceptions == 0 ? 0 : 2;
+            Console.Error.WriteLine($"Boot: not initialized after {n} frames");
+            return 1;
         }
-        finally
-        {
-            SynchronizationContext.SetSynchronizationContext(old);
-        }
+        Console.WriteLine($"Boot: initialized after {n} frames ({Time.time:0.00} s)");
+        for (n = 0; n < frames && !EngineHost.QuitRequested; n++) Frame(context, dt);
+        if (quit) Application.Quit();
+        Console.WriteLine($"Boot: {n} more frames run, {BootAssets.Summary()}, {Exceptions} exceptions logged");
+        return Exceptions == 0 ? 0 : 2;
     }
 
     // More frames after Run(..., quit: false), as the player goes on playing; first: what the player does before them (on the main thread, as input would).
     public static void Frames(int frames, float dt, Action first = null)
     {
-        var old = SynchronizationContext.Current;
         SynchronizationContext.SetSynchronizationContext(context ??= new FrameContext()); // a run that began without the boot (the first scenes) gets it here
-        try { first?.Invoke(); for (int n = 0; n < frames && !EngineHost.QuitRequested; n++) Frame(context, dt); }
-        finally { SynchronizationContext.SetSynchronizationContext(old); }
+        first?.Invoke();
+        for (int n = 0; n < frames && !EngineHost.QuitRequested; n++) Frame(context, dt);
     }
 
     static void OnLog(string text, string stackTrace, LogType type)
@@ -87,11 +78,12 @@ public static class Boot
     static void Frame(FrameContext context, float dt)
     {
         EngineHost.Step(dt);
-        context.Pump(dt);
+        context.Pump();
     }
 
     // Unity's synchronization context: continuations of the game's async methods run on the main thread, once a frame.
-    // While one of them waits, a frame lasts at least its length in real time, as it would in the player.
+    // The game awaits only delays shorter than a frame (the loading screen's): the frame that started one waits for it, up to a second of
+    // real time, so a loaded machine plays the same frames as an idle one.
     sealed class FrameContext : SynchronizationContext
     {
         readonly BlockingCollection<(SendOrPostCallback d, object s)> queue = new();
@@ -102,9 +94,9 @@ public static class Boot
         public override void OperationStarted() => Interlocked.Increment(ref pending);
         public override void OperationCompleted() => Interlocked.Decrement(ref pending);
 
-        public void Pump(float dt)
+        public void Pump()
         {
-            var end = DateTime.UtcNow.AddSeconds(dt);
+            var end = DateTime.UtcNow.AddSeconds(1);
             while (queue.TryTake(out var w) || Volatile.Read(ref pending) > 0 && queue.TryTake(out w, Math.Max(0, (int)(end - DateTime.UtcNow).TotalMilliseconds)))
             {
                 try { w.d(w.s); }

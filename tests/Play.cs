@@ -167,6 +167,7 @@ static class Play
 public abstract class BootFixture : IDisposable
 {
     protected readonly string folder;
+    readonly System.Threading.SynchronizationContext runner = System.Threading.SynchronizationContext.Current; // the test runner's, before the game's
 
     protected BootFixture() => folder = Path.Combine(Path.GetTempPath(), GetType().Name + "-" + Guid.NewGuid().ToString("N"));
 
@@ -175,6 +176,7 @@ public abstract class BootFixture : IDisposable
 
     public void Dispose()
     {
+        System.Threading.SynchronizationContext.SetSynchronizationContext(runner); // the boot made the test's thread the game's main thread
         EngineHost.Reset();
         if (Directory.Exists(folder)) Directory.Delete(folder, true);
     }
