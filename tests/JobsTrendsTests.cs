@@ -27,13 +27,15 @@ public class JobsTrendsTests : BootFixture
         // The newest: the boot may have posted an earlier NPC trend already.
         DB.USocialPostDB post = Data.db.USocialPostDB.Fill().FindAll(p => p.text == "_instalife_randomnpc_trend").MaxBy(p => p.id);
         Assert.Equal(USocialContent.Selfie, post.content_type);
-        Assert.InRange(post.likes, 50, 499); // estimated as a published post's: a passer-by has no channel
+        var rival = Data.db.Channel.GetByOwner(YoutuberID.Random); // passers-by share their id with the rivals: the first rival's channel
+        Assert.InRange(post.likes, (int)(rival.followers * 0.2f), (int)(rival.followers * 0.8f)); // estimated as a published post's: a share of the author's followers
         Assert.Equal("{trend:" + today + "}", post.param1);
         Assert.Contains(Data.db.USocialTrend.FillByPost(post.id), t => t.trend == today);
 
-        // Capturing the trend today tells the HUD once; a used trend is not captured again.
+        // Capturing the trend today tells the HUD once: as in fashion, or grey where the running variation took its quality to nothing.
+        // A used trend is not captured again.
         var captured = new Listener();
-        Get<TrendEvent>(trends, "dailyTrendCaptureEvent").AddListener(captured);
+        Get<TrendEvent>(trends, DB.TrendData.GetPopularity(today) > 0 ? "dailyTrendCaptureEvent" : "dailyGrayTrendCaptureEvent").AddListener(captured);
         trends.AddDailyTrend(today, today);
         Assert.Equal(today, Assert.Single(captured.Heard).As<TrendEventData>().trend);
         trends.UsedDailyTrends(new List<TrendName> { today });
