@@ -34,7 +34,7 @@ public class GameStateVideoEditionResult : GameStateUIGeneric
         if (Data != null) {
             Data.LoadGameData(ManagerSingleton<DataManager>.get.db);
         }
-        if (Data is UIVideoResultData published) ManagerSingleton<DataManager>.get.talentPoints.UpdateTalentPoints(published.Video.score); // the published video's score gives its talent stars before its result shows them
+        if (Data is UIVideoResultData published) { ManagerSingleton<DataManager>.get.talentPoints.UpdateTalentPoints(published.Video.score); ManagerSingleton<DataManager>.get.videosQueue.VideoPublished(published.Video); } // the published video's score gives its talent stars before its result shows them; the queue tells of it
         
         base.OnEnterImpl();
         var uiVideoResult = ManagerSingleton<UIManager>.get.currentScreen as UIVideoResult;

@@ -53,8 +53,9 @@ public static partial class BootAssets
     static UnlockableTrees.ScreenplayTreeData screenplayTree;
     static UnlockableTrees.WorkbenchTreeData workbenchTree;
 
-    // The skills' trees: the screenplays' (one node: the unboxing screenplay, learnt for 3 points, then its bonus level for 2) and the
-    // workbenches' (the gaming workbench for 1 point, then its first tier for 1 more); both tell the skills screen when a node is bought.
+    // The skills' trees: the screenplays' (the unboxing screenplay, learnt for 3 points, then its bonus level for 2; the gameplay one, which
+    // recording looks up) and the workbenches' (the gaming workbench for 1 point, then its first tier for 1 more); both tell the skills
+    // screen when a node is bought.
     static void SkillTrees()
     {
         var changed = Asset<GenericEvent>(EventName("onTreeNodeChanged", typeof(GenericEvent)));
@@ -67,8 +68,10 @@ public static partial class BootAssets
         JsonUtility.FromJsonOverwrite("""{"talentPointsCost": 3, "title": {"key": "_skills_unboxing"}, "description": {"key": "_skills_unboxing_description"}}""", node);
         Set(node, "screenplayUnlock", unboxing);
         Set(node, "bonusEffectsPerLvl", new UnlockableTrees.BaseUnlockEffectData[] { bonus });
+        var gameplay = Asset<UnlockableTrees.ScreenplayNodeData>("GameplayNode"); // the recording's screenplay, known from the start
+        Set(gameplay, "screenplayUnlock", Resources.Load<Screenplay>("Screenplays/Gameplay"));
         screenplayTree = Asset<UnlockableTrees.ScreenplayTreeData>("ScreenplayTree");
-        Set(screenplayTree, "rootNodes", new UnlockableTrees.NodeData[] { node });
+        Set(screenplayTree, "rootNodes", new UnlockableTrees.NodeData[] { node, gameplay });
         Set(screenplayTree, "onNodesChange", changed);
 
         var tier = Asset<UnlockableTrees.WorkbenchNodeData>("GamingWorkbenchTier");

@@ -71,7 +71,7 @@ public class JobsCreateTests : BootFixture
         Assert.Equal(GameState.GameStateIdle, State);
         Assert.Contains(Db.Notification.Fill(), n => n.text == "_error_no_dron_to_record");
 
-        GiveDrone();
+        BuyDrone();
         Video video = Record();
         Assert.Equal((3, 2), (video.num_clips, video.score_recording)); // both emojis filled: the laughs of the opening card, the fun of the middle one
         Assert.Equal(3, Db.VideoClip.FillData(c => c.video_id == video.id).Count);
@@ -85,7 +85,7 @@ public class JobsCreateTests : BootFixture
     public void RecordedVideoIsPostProducedEditedAndPublishedWithItsTalentPoints()
     {
         AtHome();
-        GiveDrone();
+        BuyDrone();
         Video video = Record();
         int clipScores = video.videoClips.Sum(c => c.score);
 
@@ -136,7 +136,7 @@ public class JobsCreateTests : BootFixture
     public void PublishedVideoGainsViewsFollowersAndRankOverHoursAndANight()
     {
         AtHome();
-        GiveDrone();
+        BuyDrone();
         Video video = Record();
         var result = (UIVideoResultData)GameStateManager.get.GetGameState<GameStateUIGeneric>("GameStatePublishVideo").Data;
         PublishAtTheVideoDesk(video);
@@ -175,7 +175,7 @@ public class JobsCreateTests : BootFixture
     public void CaptureWithNoScreenplayGoesBackToFreeRoam()
     {
         NewGame();
-        GiveDrone();
+        BuyDrone();
         Frames(70, () => GameStateManager.get.ChangeGameState("GameStateCapturableCooking")); // as the cooking screen's record shortcut (home's)
         Assert.Equal("GameStateUIInventory", State);
         Frames(10, () => GameStateManager.get.ChangeGameState("GameStateCaptureVideoPrepare")); // as the storage's record shortcut (home's)
@@ -234,14 +234,14 @@ public class JobsCreateTests : BootFixture
         Assert.Equal(money, channel.money);
     }
 
-    // The photo shortcut in free roam (once the social app and the drone are there: the story's, not held), the shutter, the post's
-    // description typed in the editor (once left empty), the publish shortcut: the feed shows the post first, with its likes.
+    // The photo shortcut in free roam (once the social app and the drone are there), the shutter, the post's description typed in the
+    // editor (once left empty), the publish shortcut: the feed shows the post first, with its likes.
     [Fact]
     public void PhotoIsTakenDescribedAndPublishedToTheFeed()
     {
         NewGame();
         Onboarded();
-        StoryDrone();
+        BuyDrone();
         Frames(60); // the loading screen goes
         Press(InputManager.inputs.Walking.TakePhoto);
         Frames(30);
@@ -289,8 +289,6 @@ public class JobsCreateTests : BootFixture
 }
 
 // A new game made by the player from the main menu, and the player's videos at home: what the tests of creating content share.
-// Parts other helpers hold are pending here: the workbench's shortcut popup (home), the inventory's record shortcut (home's UIStorage)
-// and the way to a drone (home); the steps they take are marked.
 static class Creator
 {
 
@@ -358,27 +356,18 @@ static class Creator
 
     public static T Desk<T>() where T : WorkbenchEditProgress => UnityEngine.Object.FindObjectsOfType<T>().Single();
 
-    // The player walks up to a workbench (the engine's trigger) and takes one of its shortcuts, as the shortcut popup's button does (the
-    // popup is home's: pending here).
+    // The player walks up to a workbench (the engine's trigger) and takes one of its shortcuts, as the shortcut popup's button does. Its
+    // key is not pressed: an interactive left while the walking map is off enables its conflicting actions again, so the map counts as
+    // enabled and InputManager.EnableActionMap does not enable the rest, the shortcut's among them (at times, as the frames fall).
     public static void Use(InteractiveMultipleContextual workbench, int action, int frames = 60)
     {
         Frames(10, () => PlayerManager.get.Player.transform.position = workbench.transform.position + new Vector3(0f, 0f, -0.5f));
         Frames(frames, () => workbench.ExecuteInputAction(workbench._actions[action]));
     }
 
-    // The drone, installed as home's ways to get one install it (pending here).
-    public static void GiveDrone()
-    {
-        Item drone = null;
-        DB.Inventory.LoadItemPrefab("drone_basic", i => drone = i);
-        Frames(5);
-        Data.drone.InstallDrone(drone);
-        Data.drone.SpawnAndRefreshDrone();
-        Frames(30);
-    }
-
-    // A video recorded at the computer: the recording opens the storage (its record shortcut is home's UIStorage: pending here, taken with
-    // no game), the gameplay screenplay is chosen, each situation answered with a card of the hand, and the project kept.
+    // A video recorded at the computer: the recording opens the storage (its record shortcut needs an item to record with, which a new
+    // game lacks: taken with none), the gameplay screenplay is chosen, each situation answered with a card of the hand, and the project
+    // kept.
     public static Video Record()
     {
         Use(Computer(), 0);

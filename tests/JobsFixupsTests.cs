@@ -16,7 +16,7 @@ public class JobsFixupsTests : BootFixture
     public void TrendPointShowsByThePlayerUntilAPhotoCapturesItsTrend()
     {
         NewGame();
-        StoryDrone();
+        BuyDrone();
         Frames(60); // the loading screen goes
         var trends = DataManager.get.trends;
         trends.ShowTrendActivePoint(TrendName.Cats);
@@ -48,7 +48,7 @@ public class JobsFixupsTests : BootFixture
     {
         Assert.NotEqual(1, Run(60));
         Creator.NewGameAtHome();
-        Creator.GiveDrone();
+        BuyDrone();
         Creator.PublishAtTheVideoDesk(Creator.Record());
         var monitor = UIManager.get.monitorScreens.monitorRender;
         Frames(330);

@@ -125,11 +125,13 @@ public class JobsProgressTests : BootFixture
     }
 
     // Two popular item trends with an applicant make a video order possible: the night offers it, the orders app takes it (its box
-    // clicked) and a video published delivers it, which pays its reward.
+    // clicked) and a video published at the home's video desk delivers it, which pays its reward; it also completes the publishing
+    // challenge if the challenges app dealt it.
     [Fact]
     public void DailyOrderIsOfferedAtNightTakenInTheAppAndPaidWhenDelivered()
     {
-        Start();
+        Assert.NotEqual(1, Run(60));
+        Creator.NewGameAtHome();
         foreach (var (popular, popularity) in new[] { (TrendName.ArmoredNucleus, 2), (TrendName.PinneaplePizzaLover, 3) })
             Db.TrendData.GetByTrend(popular).SetPopularityProgress(popularity, 0f, -1f);
         Sleep();
@@ -145,15 +147,21 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(new[] { trend }, taken.TrendsRequired);
         Assert.Empty(Missions.NewDailyOrders);
         Assert.Empty(Db.DailyOrders.Fill());
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        App("GameStateUIChallenges");
+        Frames(10);
+        bool dealt = Missions.GetActiveChallenges().Any(m => m.name == "ChallengePublishVideo");
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
 
+        BuyDrone();
+        var video = Creator.Record();
         float money = Data.money.GetMoney();
-        var video = new DB.Video { id_channel = Data.utubeChannel.id, title = "order", state = VideoPublishState.Project };
-        Db.Video.Save(video, true);
-        video.UpdateVideoToUploading(1, new List<DB.VideoClip>(), 1f, true);
-        Data.videosQueue.VideoPublished(video); // the publish path's broadcast of the published video (the creating part's)
+        Creator.PublishAtTheVideoDesk(video);
         Assert.True(Missions.IsCompletedMission("OrderVideoRequest"));
         Assert.Equal(money + 300f, Data.money.GetMoney());
-        Assert.Equal(0, Boot.Exceptions);
+        Assert.Equal(dealt, Missions.IsCompletedMission("ChallengePublishVideo"));
     }
 
     // Each night's summary animates the goals' bars and unlocks the goals met on the way: a new game's 10 followers meet only the

@@ -16,7 +16,7 @@ public class JobsStreamTests : BootFixture
     {
         Frames(60); // the loading screen goes
         Onboarded();
-        StoryDrone();
+        BuyDrone();
         Data.db.DroneFeatureUnlocked.Save(new DroneFeatureUnlocked { value = DroneFeature.Streaming });
         Data.db.ScreenplayDiscovery.Discover("StreamIRL");
         Data.saveGame.streaming_request = 60f;

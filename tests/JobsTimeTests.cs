@@ -202,10 +202,7 @@ public class JobsTimeTests : BootFixture
         weather.ProcessNewDay();
         Assert.Equal(Weather.Rain, Data.saveGame.weather); // forced while the drone is whole
 
-        Item drone = null;
-        DB.Inventory.LoadItemPrefab("drone_basic", i => drone = i);
-        Frames(1);
-        Data.drone.InstallDrone(drone); // as a mission gives it
+        BuyDrone();
         Travel(SceneType.Street_CityCenter);
         RunUntil(() => Data.drone.DroneState == ItemState.Broken, 300);
         Assert.True(MissionManager.get.IsActiveMission("MissionRepairDrone"));

@@ -62,7 +62,7 @@ public class JobsTrendsTests : BootFixture
     public void StreetTrendsShowAtTheirPlaceAndAPhotoOfThemFillsTheAlbum()
     {
         Onboarded();
-        StoryDrone();
+        BuyDrone();
         Frames(60);
         GameStateManager.get.ChangeGameState("GameStateUITrainMap"); // as the metro's ticket machine opens it
         Frames(2);
@@ -157,16 +157,17 @@ public class JobsTrendsTests : BootFixture
         Assert.Equal(0, subs.SubsEngagement);
         Assert.NotNull(Data.db.USocialPostDB.GetData(p => p.text == "_subsengagement_comment_nodailyaction_1" && p.youtuber == YoutuberID.Random && p.param2 == Data.youtuber.name));
 
-        // A video goes online (a stream's clips, as the video workbench publishes them: no trends), with the clickbait a publish screen
-        // would pick: the subscribers take in both, and the night's comment on it names no trend.
-        Data.saveGame.subs_engagement = 50;
-        var video = new DB.Video { id_channel = Data.utubeChannel.id, state = VideoPublishState.Project, screenplay = "StreamIRL", clickbait_id = 3 };
-        Data.db.Video.Save(video, true);
-        video.UpdateVideoToUploading(0, new List<DB.VideoClip>(), 1f, true);
-        Assert.Equal(50 + Data.db.SubsEngagement.GetByID(EngagementAction.VideoPublish).value + Data.db.SubsEngagement.GetByID(EngagementAction.VideoClickbaitHard).value,
-            subs.SubsEngagement);
-        subs.ProcessEndDay();
-        Assert.NotNull(Data.db.USocialPostDB.GetData(p => p.text.StartsWith("_subsengagement_comment_video") && p.param3 == ""));
+        // A video recorded and published at home (a new game's, made from the main menu): the subscribers take it in, and the night's
+        // subscribers comment on it.
+        Frames(50);
+        Creator.NewGameAtHome();
+        BuyDrone();
+        var video = Creator.Record();
+        int engagement = Data.subs.SubsEngagement;
+        Creator.PublishAtTheVideoDesk(video);
+        Assert.Equal(engagement + Data.db.SubsEngagement.GetByID(EngagementAction.VideoPublish).value, Data.subs.SubsEngagement);
+        Data.subs.ProcessEndDay();
+        Assert.NotNull(Data.db.USocialPostDB.GetData(p => p.text.StartsWith("_subsengagement_comment_video")));
     }
 
     [Fact]

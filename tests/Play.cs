@@ -44,14 +44,6 @@ static class Play
         after();
     }
 
-    // The drone the story gives (its content is not held), flying by the player.
-    public static void StoryDrone()
-    {
-        DB.Inventory.LoadItemPrefab("drone_basic", Data.drone.InstallDrone);
-        Frames(1);
-        Data.drone.SpawnAndRefreshDrone();
-    }
-
     // The cheats console, opened with its key by a player whose channel has the name it allows.
     public static UICheats Cheats()
     {
@@ -160,6 +152,21 @@ static class Play
     {
         PlayerManager.get.Player.transform.position = to;
         Frames(3, dt: dt);
+    }
+
+    // The drone bought as a player buys one: its basic housing at the drone store's counter in the city centre, which opens on the first
+    // developer day (the player waits for it); then home.
+    public static void BuyDrone()
+    {
+        float opens = Db.GameBalance.FirstDeveloperDay.value - TimeManager.get.Time.Value;
+        if (opens > 0f) TimeManager.get.TimeLeap(opens);
+        Travel(SceneType.Street_CityCenter);
+        Reach(UnityEngine.Object.FindObjectOfType<DroneStore>());
+        Frames(12, () => Press(InputManager.inputs.Walking.Interact));
+        var store = Assert.IsType<MelroTia.APP.UI.Store.UIDronStore>(UIManager.get.currentScreen);
+        Click(store.GetComponentsInChildren<UIButtonBase>().Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == new ItemID("drone_basic").Locale), 2);
+        Frames(2, () => Press(InputManager.inputs.UI.CancelClick));
+        Travel(SceneType.Home_Basic);
     }
 }
 

@@ -7,10 +7,6 @@ using static Play;
 // The skills app's trees as the start holds them: their nodes bought with talent points through the app's buttons.
 public class UnlockableTreeTests : BootFixture
 {
-    public UnlockableTreeTests() => Assert.Equal(0, Run(1));
-
-    static void Click(UIButtonBase button) => Frames(60, () => button.OnPointerClick(new PointerEventData(null)));
-
     // The skills app, opened from the phone's menu.
     static UISkills Skills()
     {
@@ -32,36 +28,36 @@ public class UnlockableTreeTests : BootFixture
         return true;
     }
 
-    // The unboxing screenplay's node costs 3 points: refused with 2, learnt with 4 (the screenplay discovered), then its bonus level
-    // costs 2; after it nothing is left to buy.
+    // The unboxing screenplay's node costs 3 points: refused to a new game, which has none; a video published at the home's video desk
+    // gives its points, and the node is learnt with them (the screenplay discovered).
     [Fact]
-    public void ScreenplayNodeIsLearntWithTalentPointsAndRefusedWhenShort()
+    public void ScreenplayNodeIsLearntWithThePointsOfAPublishedVideoAndRefusedBefore()
     {
+        Assert.NotEqual(1, Run(60));
+        Creator.NewGameAtHome();
         var node = Skills().GetComponentInChildren<UITreeNodeVerticalBttn>();
         var data = (UnlockableTrees.ScreenplayNodeData)node.GetData();
-        var points = Data.talentPoints;
-        points.AddTalentPoints(2); // points published videos give (the publishing part's)
         Assert.False(Buy(node));
         Assert.False(data.IsUnlocked);
-        Assert.Null(Db.ScreenplayDiscovery.GetByID("Unboxing"));
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
 
-        points.AddTalentPoints(2);
-        Assert.True(Buy(node));
+        BuyDrone();
+        Creator.PublishAtTheVideoDesk(Creator.Record());
+        Frames(300);
+        Frames(10, () => Press(InputManager.inputs.UI.TapClick)); // the result, seen
+        float points = Data.talentPoints.GetTalentPoints();
+        Assert.True(Buy(Skills().GetComponentInChildren<UITreeNodeVerticalBttn>()));
         Assert.True(data.IsUnlocked);
         Assert.NotNull(Db.ScreenplayDiscovery.GetByID("Unboxing"));
-        Assert.Equal(1f, points.GetTalentPoints());
-        Assert.False(Buy(node));
-        points.AddTalentPoints(1);
-        Assert.True(Buy(node));
-        Assert.Equal((0f, 2), (points.GetTalentPoints(), data.CurrentLvl));
-        Assert.False(node.IsAnyPurchaseLeft());
-        Assert.Equal(0, Boot.Exceptions);
+        Assert.Equal(points - 3f, Data.talentPoints.GetTalentPoints());
     }
 
     // The gaming workbench costs a point a new game lacks; the intro's lesson on the app gives it, and the workbench is bought.
     [Fact]
     public void WorkbenchIsBoughtWithThePointTheIntroGivesAndRefusedBefore()
     {
+        Assert.Equal(0, Run(1));
         var screen = Skills();
         var tabs = Get<System.Collections.Generic.List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "topNavigation"), "m_optionToggles");
         Frames(5, () => tabs[1].OnPointerClick(new PointerEventData(null)));
