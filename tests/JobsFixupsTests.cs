@@ -33,7 +33,7 @@ public class JobsFixupsTests : BootFixture
     public void TrendPointShowsByThePlayerUntilAPhotoCapturesItsTrend()
     {
         NewGame();
-        StoryDrone();
+        BuyDrone();
         Travel(SceneType.Street_CityPort);
         WinDance();
         Assert.Empty(Object.FindObjectsOfType<TrendActivePoint>());
@@ -62,7 +62,7 @@ public class JobsFixupsTests : BootFixture
     {
         Assert.NotEqual(1, Run(60));
         Creator.NewGameAtHome();
-        Creator.GiveDrone();
+        BuyDrone();
         Creator.PublishAtTheVideoDesk(Creator.Record());
         var monitor = UIManager.get.monitorScreens.monitorRender;
         Frames(330);
