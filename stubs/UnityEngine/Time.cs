@@ -25,9 +25,11 @@ namespace UnityEngine
             realtimeSinceStartup += delta;
         }
 
+        // A new start; the real time goes on, as the process's clock does: a wait the game keeps in a static from before (Yielder's
+        // WaitForSecondsRealtime, due at a real time) is not stretched by the reset.
         internal static void Reset()
         {
-            time = dt = unscaledDeltaTime = unscaledTime = realtimeSinceStartup = fixedTime = 0f;
+            time = dt = unscaledDeltaTime = unscaledTime = fixedTime = 0f;
             timeScale = 1f; fixedDeltaTime = 0.02f; frameCount = 0; inFixed = false;
         }
     }
