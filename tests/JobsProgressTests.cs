@@ -126,7 +126,7 @@ public class JobsProgressTests : BootFixture
 
     // Two popular item trends with an applicant make a video order possible: the night offers it, the orders app takes it (its box
     // clicked) and a video published at the home's video desk delivers it, which pays its reward; it also completes the publishing
-    // challenge if the challenges app dealt it.
+    // challenge if it is dealt (the challenges app deals them; each one met is replaced by a new draw).
     [Fact]
     public void DailyOrderIsOfferedAtNightTakenInTheAppAndPaidWhenDelivered()
     {
@@ -151,13 +151,13 @@ public class JobsProgressTests : BootFixture
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         App("GameStateUIChallenges");
         Frames(10);
-        bool dealt = Missions.GetActiveChallenges().Any(m => m.name == "ChallengePublishVideo");
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
 
         BuyDrone();
         var video = Creator.Record();
         float money = Data.money.GetMoney();
+        bool dealt = Missions.GetActiveChallenges().Any(m => m.name == "ChallengePublishVideo"); // by the app, or in place of one met since (the travels')
         Creator.PublishAtTheVideoDesk(video);
         Assert.True(Missions.IsCompletedMission("OrderVideoRequest"));
         Assert.Equal(money + 300f, Data.money.GetMoney());
