@@ -115,6 +115,7 @@ public static partial class BootAssets
         Set(controller, "managers", Managers());
         EngineHost.RegisterResource("NorsatixController", controller.gameObject);
         Home();
+        RecordWith();
     }
 
     // The first scene: its config, the main camera and its virtual cameras (following the player, an interaction's), the player's spawn point and the Loader; each game scene loaded later holds the same.
@@ -149,6 +150,7 @@ public static partial class BootAssets
         StreamPlaces(config);
         QuestPlaces(config);
         PeoplePlaces(config);
+        GamesShopPlaces(config);
     }
 
     // The player prefab: the character on its root, the model (animator, customizer, hooks) as its first child.

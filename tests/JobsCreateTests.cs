@@ -76,6 +76,7 @@ public class JobsCreateTests : BootFixture
         Assert.Equal((3, 2), (video.num_clips, video.score_recording)); // both emojis filled: the laughs of the opening card, the fun of the middle one
         Assert.Equal(3, Db.VideoClip.FillData(c => c.video_id == video.id).Count);
         Assert.Equal(1, Db.ScreenplayDiscovery.GetByID("Gameplay").num_videos_total);
+        Assert.Equal(1, Db.ItemUseData.Get("game_armored_nucleus").num_videos); // recorded with the game bought at the games shop
         Assert.Equal(GameState.GameStateIdle, State);
     }
 
@@ -370,14 +371,23 @@ static class Creator
         Frames(frames, () => workbench.ExecuteInputAction(workbench._actions[action]));
     }
 
-    // A video recorded at the computer: the recording opens the storage (its record shortcut needs an item to record with, which a new
-    // game lacks: taken with none), the gameplay screenplay is chosen, each situation answered with a card of the hand, and the project
-    // kept.
+    // A video recorded at the computer with a game bought at the games shop (its price given to the player): the recording opens the
+    // storage, where the game is picked and its record action taken; the gameplay screenplay is chosen, each situation answered with a
+    // card of the hand, and the project kept.
     public static Video Record()
     {
+        Data.money.AddMoney(60f); // the game's price: what a new game has left after the drone and its first night's costs is at times less
+        Travel(SceneType.Shop_Games_Play);
+        Reach(UnityEngine.Object.FindObjectOfType<InteractiveBuyItem>());
+        Frames(2, () => Press(InputManager.inputs.Walking.Interact));
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Talk(0); // yes
+        Travel(SceneType.Home_Basic);
         Use(Computer(), 0);
-        Assert.Equal("GameStateUIInventory", State);
-        Frames(10, () => GameStateManager.get.ChangeGameState("GameStateCaptureVideoPrepare"));
+        var game = Assert.IsType<UIStorage>(UIManager.get.currentScreen).slots.Single(s => s.Item?.itemType == InventoryItemType.VideoGame);
+        Frames(2, () => { game.button.onEnter.Invoke(); game.button.onClick.Invoke(); });
+        var record = game.GetComponentsInChildren<UICommonContextualMenuButton>().Single(b => Get<TMPro.TextMeshProUGUI>(b, "m_nameText").text == LocaleManager.getLiteral("_ui_shortcuts_place_object"));
+        Frames(10, () => Get<UIButtonBase>(record, "m_button").onClick.Invoke());
         var screen = Assert.IsType<UICaptureVideo>(UIManager.get.currentScreen);
         Click(Get<List<UIScreenplayInfoPanel>>(screen.m_preparationPanel, "menuItemsList").Single().GetComponent<UIButtonBase>());
         Assert.Equal("GameStateCaptureVideoPoses", State);
