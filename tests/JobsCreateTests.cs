@@ -371,12 +371,16 @@ static class Creator
         Frames(frames, () => workbench.ExecuteInputAction(workbench._actions[action]));
     }
 
-    // A video recorded at the computer with a game bought at the games shop (its price given to the player): the recording opens the
+    // A video recorded at the computer with a game bought at the games shop (its price given by the cheats console): the recording opens the
     // storage, where the game is picked and its record action taken; the gameplay screenplay is chosen, each situation answered with a
     // card of the hand, and the project kept.
     public static Video Record()
     {
-        Data.money.AddMoney(60f); // the game's price: what a new game has left after the drone and its first night's costs is at times less
+        var cheats = Cheats(); // the game's price, through the developers' console: a new game has at times less left after the drone and its first night
+        Click(cheats, "TabPlayerProgress");
+        var money = cheats.GetComponentsInChildren<UICheatsBoxNumeric>().First(b => b.textName.text == "Money");
+        Frames(2, () => { money.inputField.text = "60"; money.rightButton.onClick.Invoke(); });
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Travel(SceneType.Shop_Games_Play);
         Reach(UnityEngine.Object.FindObjectOfType<InteractiveBuyItem>());
         Frames(2, () => Press(InputManager.inputs.Walking.Interact));
