@@ -376,11 +376,7 @@ static class Creator
     // card of the hand, and the project kept.
     public static Video Record()
     {
-        var cheats = Cheats(); // the game's price, through the developers' console: a new game has at times less left after the drone and its first night
-        Click(cheats, "TabPlayerProgress");
-        var money = cheats.GetComponentsInChildren<UICheatsBoxNumeric>().First(b => b.textName.text == "Money");
-        Frames(2, () => { money.inputField.text = "60"; money.rightButton.onClick.Invoke(); });
-        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Money(MathF.Ceiling(Data.money.GetMoney()) + 60f); // the game's price: a new game has at times less left after the drone and its first night
         Travel(SceneType.Shop_Games_Play);
         Reach(UnityEngine.Object.FindObjectOfType<InteractiveBuyItem>());
         Frames(2, () => Press(InputManager.inputs.Walking.Interact));

@@ -152,13 +152,13 @@ public class JobsHomeTests : BootFixture
         Assert.False(pizza.gameObject.activeSelf);
 
         // Without the money the drone says so; with it the cola goes too, and the day's stock is sold out.
-        Data.money.SetMoney(1f);
+        Money(1f);
         var cola = Stand("food_cola");
         Reach(cola);
         Frames(2, () => Press(InputManager.inputs.Walking.Interact));
         Assert.True(Told("_error_not_enough_money"));
         Assert.Equal((GameState.GameStateIdle, "food_pizzax1"), (State, Items(InventorySpace.Bag)));
-        Data.money.SetMoney(10f);
+        Money(10f);
         Walk(Vector3.zero);
         Reach(cola);
         Frames(2, () => Press(InputManager.inputs.Walking.Interact));
@@ -240,7 +240,7 @@ public class JobsHomeTests : BootFixture
         Assert.Equal(GameState.GameStateIdle, State);
 
         // The city hall's desk opens the upgrade screen: confirmed, the next house level is paid for; the house is that level from the next day on.
-        Data.money.SetMoney(15000f);
+        Money(15000f);
         Travel(SceneType.Street_CityHall);
         Reach(Object.FindObjectOfType<CityHallOptions>());
         Frames(2, () => Press(InputManager.inputs.Walking.Interact));

@@ -53,6 +53,16 @@ static class Play
         return Assert.IsType<UICheats>(UIManager.get.currentScreen);
     }
 
+    // The player's money, as the developers' console sets it.
+    public static void Money(float value)
+    {
+        var cheats = Cheats();
+        Click(cheats, "TabPlayerProgress");
+        var money = cheats.GetComponentsInChildren<UICheatsBoxNumeric>().First(b => b.textName.text == "Money");
+        Frames(2, () => { money.inputField.text = value.ToString(System.Globalization.CultureInfo.InvariantCulture); money.leftButton.onClick.Invoke(); });
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+    }
+
     // A click on a button of a screen the game shows.
     public static void Click(UIButtonBase button, int frames = 60) => Frames(frames, () => button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
 
