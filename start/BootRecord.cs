@@ -18,21 +18,6 @@ public static partial class BootAssets
     // The games shop: a stand showing the day's game to buy.
     static void GamesShopPlaces(SceneConfig config)
     {
-        if (config.sceneType != SceneType.Shop_Games_Play) return;
-        var store = new GameObject("StoreGames");
-        store.SetActive(false);
-        var stand = new GameObject("Stand");
-        stand.transform.SetParent(store.transform, false);
-        stand.transform.localPosition = new Vector3(5f, 0f, 0f);
-        stand.AddComponent<BoxCollider>().isTrigger = true;
-        var buy = stand.AddComponent<InteractiveBuyItem>();
-        Set(buy, "literal", new LocaleKey { key = "_ui_shortcuts_buy" });
-        var anchor = new GameObject("ItemAnchor").transform;
-        anchor.SetParent(stand.transform, false);
-        Set(buy, "itemAnchor", anchor);
-        var behaviour = store.AddComponent<StoreBehaviour>();
-        Set(behaviour, "_store", gamesStore);
-        Set(behaviour, "_anchors", new[] { buy });
-        store.SetActive(true);
+        if (config.sceneType == SceneType.Shop_Games_Play) Store("StoreGames", gamesStore, new Vector3(5f, 0f, 0f), 1);
     }
 }

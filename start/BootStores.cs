@@ -59,14 +59,19 @@ public static partial class BootAssets
     static ValidItemsFilter Only(params string[] ids) =>
         new ValidItemsFilter { validItemFilters = ids.Select(id => (ValidItemsFilter.ValidItemFilter)new ValidItemsFilter.ValidItemIDFilter { itemID = new ItemID(id) }).ToArray() };
 
-    // The food store of the city centre: two stands along the street, each showing an item of the day's stock to buy.
+    // The food store of the city centre: two stands along the street.
     static void StorePlaces(SceneConfig config)
     {
-        if (config.sceneType != SceneType.Street_CityCenter) return;
-        var store = new GameObject("StoreFood");
+        if (config.sceneType == SceneType.Street_CityCenter) Store("StoreFood", foodStore, new Vector3(10f, 0f, 0f), 2);
+    }
+
+    // A store of the given settings: its stands in a row, each showing an item of the day's stock to buy.
+    static void Store(string name, StoreSettings settings, Vector3 position, int count)
+    {
+        var store = new GameObject(name);
         store.SetActive(false);
-        store.transform.position = new Vector3(10f, 0f, 0f);
-        var stands = Enumerable.Range(0, 2).Select(i =>
+        store.transform.position = position;
+        var stands = Enumerable.Range(0, count).Select(i =>
         {
             var stand = new GameObject("Stand" + i);
             stand.transform.SetParent(store.transform, false);
@@ -80,7 +85,7 @@ public static partial class BootAssets
             return buy;
         }).ToArray();
         var behaviour = store.AddComponent<StoreBehaviour>();
-        Set(behaviour, "_store", foodStore);
+        Set(behaviour, "_store", settings);
         Set(behaviour, "_anchors", stands);
         store.SetActive(true);
     }
