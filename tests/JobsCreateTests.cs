@@ -161,9 +161,7 @@ public class JobsCreateTests : BootFixture
 
         Onboarded();
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
-        var phone = Assert.IsType<UIMobile>(UIManager.get.currentScreen);
-        Click(Get<MobileButtonData[]>(Get<UIMobileMenuPanel>(phone, "m_menuPanel"), "_buttons").Single(a => a.GameStateUI == "GameStateUIUTube").Button);
-        var screen = Assert.IsType<UINewtube>(UIManager.get.currentScreen);
+        var screen = Assert.IsType<UINewtube>(App("GameStateUIUTube"));
         Assert.Equal(1, Get<UINewTubeMainPanel>(screen, "mainPanel").videoList.NumVideos);
         Frames(10, () => Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "m_topNavigation"), "m_optionToggles")[1].isOn = true); // the ranking's tab
         var ranks = Get<List<UINewtubeRank>>(Get<UINewtubeRankList>(screen, "rankPanel"), "rankingList");

@@ -69,7 +69,6 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(0, Boot.Exceptions);
     }
 
-    static void Click(UIButtonBase button, int frames = 60) => Frames(frames, () => button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
 
     // The phone's app of the given state, opened from free roam through the phone's menu.
     static UIScreen App(string state)
@@ -77,10 +76,7 @@ public class JobsProgressTests : BootFixture
         Onboarded();
         RunUntil(() => !UILoading.Get.IsActive);
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
-        var menu = Get<UIMobileMenuPanel>(Assert.IsType<UIMobile>(UIManager.get.currentScreen), "m_menuPanel");
-        Click(Get<MobileButtonData[]>(menu, "_buttons").First(b => b.GameStateUI == state).Button);
-        Assert.Equal(state, GameStateManager.get.currentState.name);
-        return UIManager.get.currentScreen;
+        return Play.App(state);
     }
 
     // The challenges app deals three of the four challenges; one done in play (travelling, or hacking a terminal) pays a ticket and

@@ -95,10 +95,7 @@ public class JobsTrendsTests : BootFixture
         Assert.True(Data.trends.IsUsedTrendToday(TrendName.Beach));
         Frames(30, () => Press(InputManager.inputs.UI.CancelClick));
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
-        var apps = Get<MobileButtonData[]>(Get<MelroTia.UI.UIMobileMenuPanel>(UIManager.get.currentScreen, "m_menuPanel"), "_buttons");
-        Click(apps.Single(a => a.GameStateUI == "GameStateUIReactionsDeck").Button, 0);
-        RunUntil(() => State == "GameStateUIReactionsDeck");
-        var deck = UIManager.get.currentScreen;
+        var deck = App("GameStateUIReactionsDeck");
         Frames(30, () => Get<List<UnityEngine.UI.Toggle>>(Get<MelroTia.UI.UICommonTopNavigation>(deck, "topNavigation"), "m_optionToggles")[1].isOn = true);
         var boxes = deck.GetComponentsInChildren<UIAlbumTrend>().Where(b => b.trendData != null).ToList();
         Assert.Equal(Data.db.TrendData.FillData(t => t.type == TrendType.Location).Count, boxes.Count);

@@ -13,9 +13,7 @@ public class UnlockableTreeTests : BootFixture
         Onboarded();
         RunUntil(() => !UILoading.Get.IsActive);
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
-        var menu = Get<UIMobileMenuPanel>(Assert.IsType<UIMobile>(UIManager.get.currentScreen), "m_menuPanel");
-        Click(Get<MobileButtonData[]>(menu, "_buttons").First(b => b.GameStateUI == "GameStateUISkills").Button);
-        return Assert.IsType<UISkills>(UIManager.get.currentScreen);
+        return Assert.IsType<UISkills>(App("GameStateUISkills"));
     }
 
     // A node's button clicked: bought once the confirmation is answered yes, or refused with an error for want of points.
