@@ -20,12 +20,13 @@ public static partial class BootAssets
         return repairDrone;
     }
 
-    // The drone store (its housings to buy) and the drone app (the drone's name, to change, and its housings to wear), which the phone
-    // opens with its own button.
+    // The drone store (its housings and its features to buy) and the drone app (the drone's name, to change, and its housings to wear),
+    // which the phone opens with its own button.
     static void DroneScreens()
     {
         var store = Prefab<UIDronStore>(nameof(UIDronStore));
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIDroneStore").LaunchScreen = DroneSections(store);
+        FeatureSection(store);
         var app = Prefab<UIDron>(nameof(UIDron));
         Set(app, "UISkin", Get<List<DroneStoreSection>>(DroneSections(app), "_storeSections")[0].Behaviour);
         var popup = Set(app, "changeNamePopUp", Child<UIAlertInputTextPopup>(app, "changeNamePopUp"));
@@ -66,8 +67,17 @@ public static partial class BootAssets
         return screen;
     }
 
-    // What the scene holds of the drone: the drone store's counter in the city centre (its housings, open from the first developer
-    // day), the bench at home where a broken drone is mended.
+    // The drone store's feature section: a box per feature (a copy of a box prefab, its icon greyed or not), the focused one's name, text
+    // and price.
+    static void FeatureSection(UIDronStore store)
+    {
+        var features = Parts(Child<UIDronSectionMod>(store, "Features"), 2);
+        Get<UnityEngine.UI.Image>(Get<UIDronModBox>(features, "_prefabBox"), "_icon").sprite = new Sprite { name = "Feature" };
+        Get<List<DroneStoreSection>>(store, "_storeSections").Add(new() { Section = EDroneStoreSection.Feature, Behaviour = features });
+    }
+
+    // What the scene holds of the drone: the drone store's counter in the city centre (its housings and, at its side, its features, open
+    // from the first developer day), the bench at home where a broken drone is mended.
     static void DronePlaces(SceneConfig config)
     {
         if (config.sceneType == SceneType.Street_CityCenter)
@@ -76,6 +86,8 @@ public static partial class BootAssets
             var store = counter.gameObject.AddComponent<DroneStore>();
             JsonUtility.FromJsonOverwrite("""{"dronStoreActiveVar": {"val": "drone_store_active"}}""", store);
             UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.Events.UnityEvent>(counter, "OnExecuteEvent"), store.OpenHousingStore);
+            var features = Interactive<InteractiveContextualCustom>("DroneFeatureStore", new Vector3(-10f, 0f, -3f), "_ui_shortcuts_drone_store");
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.Events.UnityEvent>(features, "OnExecuteEvent"), store.OpenFeatureStore);
         }
         else if (config.sceneType == SceneType.Home_Basic)
         {

@@ -135,7 +135,7 @@ public static partial class BootAssets
     }
 
     // Item prefabs, addressable as "Items/<id>": the item (values as in the item data), its cosmetic anchor and the action its type has
-    // (a drone housing: its model's animator).
+    // (a drone housing: its model's animator); a drone feature's icon, which its box in the drone store shows.
     static void Items()
     {
         foreach (var (item, action, values) in new (string, Type, string)[]
@@ -149,12 +149,14 @@ public static partial class BootAssets
             ("""{"id": {"val": "cloth_pants_basic"}, "itemType": "Legs", "price": 20}""", typeof(ItemActionClothes), """{"sex": 3}"""),
             ("""{"id": {"val": "drone_basic"}, "itemType": "Drone", "price": 300}""", typeof(Animator), null),
             ("""{"id": {"val": "drone_neon"}, "itemType": "Drone", "price": 800}""", typeof(Animator), null),
+            ("""{"id": {"val": "item_dronefeature_streaming"}, "itemType": "DroneFeature", "droneFeature": "Streaming", "price": 800}""", null, null),
             ("""{"id": {"val": "item_dronefeature_memory1"}, "itemType": "DroneFeature", "droneFeature": "Memory1", "price": 500}""", null, null),
         })
         {
             var prefab = EngineHost.CreatePrefab("Item").AddComponent<Item>();
             JsonUtility.FromJsonOverwrite(item, prefab);
             prefab.name = prefab.id.ToString();
+            if (prefab.itemType == InventoryItemType.DroneFeature) prefab.icon = new Sprite { name = prefab.name };
             EngineHost.CreatePrefab("Cosmetic", prefab.transform);
             if (action != null) JsonUtility.FromJsonOverwrite(values ?? "{}", prefab.gameObject.AddComponent(action));
             EngineHost.RegisterResource("Items/" + prefab.name, prefab.gameObject);

@@ -134,14 +134,18 @@ public static partial class BootAssets
         irl.levels = Enumerable.Range(1, 2).Select(l => new ScreenplayLevel { level = l, energyCost = 10, numRequiredScore = l == 1 ? 0 : 20,
             emojisAmount = emojis.Select(e => new EmojiAmount(e, 5)).ToArray(), subsEngagement = new SubsEngageIncrement() }).ToList();
         EngineHost.RegisterResource("Screenplays/" + irl.name, irl);
-        Set(Resources.Load<GameStateStremable>("GameStates/GameStateStremableIRL"), "screenplays", new List<Screenplay> { irl });
+        var streamable = Resources.Load<GameStateStremable>("GameStates/GameStateStremableIRL");
+        Set(streamable, "screenplays", new List<Screenplay> { irl });
+        Set(streamable, "unlockScreenplays", true); // the IRL screenplay is there from the first stream on
         var prepare = Resources.Load<GameStatePrepareStream>("GameStates/GameStatePrepareStream");
         var drone = Screen<UICaptureVideo>();
         drone.videoData = prepare.videoData;
         var panel = Events(drone.m_preparationPanel);
         Set(panel, "videoData", prepare.videoData);
         Set(panel, "selectionData", prepare.selectionData);
-        Set(panel, "m_preparationButton", Parts(Prefab<UIScreenplayInfoPanel>("ScreenplayButton"), 0).gameObject);
+        var choice = Parts(Prefab<UIScreenplayInfoPanel>("ScreenplayButton"), 0); // a screenplay's button: clicked, it is streamed
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(choice.gameObject.AddComponent<UIButtonBase>().onClick, choice.OnClick);
+        Set(panel, "m_preparationButton", choice.gameObject);
         var scroll = Get<UICommonScrollRect_keyboard>(panel, "uiCommonScrollRect_Keyboard");
         Get<ScrollRect>(scroll, "scrollRect").content = Child<RectTransform>(scroll, "Content");
         foreach (var button in new[] { "bttnBack", "bttnNext" }) Get<Button>(scroll, button).targetGraphic = Get<Button>(scroll, button).gameObject.AddComponent<Image>();
@@ -195,12 +199,21 @@ public static partial class BootAssets
 
     static void Shortcuts(UICommonShortcuts shortcuts, UICommonShortcutsButton button) => Set(shortcuts, "buttonPrefab", Set(shortcuts, "buttonPrefab_keyboard", button));
 
-    // Photo mode: the trends in frame, the shortcuts (shutter, pose, dance, looking at the camera), the info panel, the photo becoming the
-    // editor's post; the movement limit round the spot where it began: walls the navigation cannot cross.
+    // Photo mode: the trends in frame, the shortcuts (shutter, pose, dance, looking at the camera), the poses a new game has (each an
+    // animation of the poses' animator), the info panel, the photo becoming the editor's post; the movement limit round the spot where it
+    // began: walls the navigation cannot cross.
     static void Photo(UIUSocialData data, UICommonShortcutsButton button)
     {
         var screen = Screen<UIPhoto>();
         Set(screen, "_socialData", data);
+        var poses = new[] { "PoseVictory", "PoseWink", "PoseCool" };
+        var animator = new RuntimeAnimatorController { name = "Poses", animationClips = poses.Append("Grounded").Select(p => new AnimationClip { name = p, length = 1f }).ToArray() };
+        Set(screen, "_poses", poses.Select(p =>
+        {
+            var pose = Asset<MelroTia.Dialogues.DialogueEmotion>(p);
+            Set(pose, "animationDefinition", new AnimationDefinition { animator = animator, animation = p });
+            return pose;
+        }).ToArray());
         Shortcuts(Get<UICommonShortcuts>(screen, "_shortcuts"), button);
         var photo = Resources.Load<GameStateTakePhoto>("GameStates/GameStateTakePhoto");
         UI(photo, null);

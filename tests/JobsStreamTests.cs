@@ -3,37 +3,58 @@ using System.Linq;
 using DB;
 using MelroTia.UI;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 using static Play;
 
-// A live stream in a booted new game: from the streaming shortcut through the drone's screenplays and the combo minigame to its result.
+// A live stream in a new game started in the main menu: the drone's streaming feature bought at the drone store, the streaming shortcut,
+// the drone's screenplays and the combo minigame to its result.
 public class JobsStreamTests : BootFixture
 {
-    public JobsStreamTests() => Assert.NotEqual(1, Run(10));
+    public JobsStreamTests() => Assert.NotEqual(1, Run(60));
 
-    // The player may stream (the story's live-streaming intro, the drone and its streaming feature, the IRL screenplay) and is asked to.
+    // The player may stream (the story's live-streaming intro, the drone and its streaming feature) and is asked to, as the hours go by.
     static void ReadyToStream()
     {
-        Frames(60); // the loading screen goes
+        Creator.NewGameAtHome();
         Onboarded();
         BuyDrone();
-        Data.db.DroneFeatureUnlocked.Save(new DroneFeatureUnlocked { value = DroneFeature.Streaming });
-        Data.db.ScreenplayDiscovery.Discover("StreamIRL");
-        Data.saveGame.streaming_request = 60f;
-        Data.saveGame.subs_engagement = 50;
-        Frames(3);
+        BuyStreaming();
+        RunUntil(() => Data.saveGame.streaming_request > 0f, 3000);
     }
 
-    // The streaming shortcut, then the drone's screenplay: the stream's HUD.
+    // The streaming feature, at the drone store's feature counter: its box clicked without the money is refused; with it, it is bought.
+    static void BuyStreaming()
+    {
+        Travel(SceneType.Street_CityCenter);
+        float price = Db.ItemData.GetByID("item_dronefeature_streaming").price;
+        foreach (bool enough in new[] { false, true })
+        {
+            if (enough) Money(Data.money.GetMoney() + price);
+            float money = Data.money.GetMoney();
+            Walk(Vector3.zero);
+            Reach("DroneFeatureStore");
+            Frames(12, () => Press(InputManager.inputs.Walking.Interact));
+            var store = Assert.IsType<MelroTia.APP.UI.Store.UIDronStore>(UIManager.get.currentScreen);
+            var box = store.GetComponentsInChildren<UIDronModBox>().Single(b => b.Data.id == "item_dronefeature_streaming");
+            Frames(2, () => { box.OnPointerEnter(new PointerEventData(null)); box.OnPointerUp(new PointerEventData(null)); });
+            Assert.Equal(enough, Data.drone.IsFeatureUnlocked(DroneFeature.Streaming));
+            Assert.Equal(enough ? money - price : money, Data.money.GetMoney());
+            Frames(2, () => Press(InputManager.inputs.UI.CancelClick));
+        }
+        Travel(SceneType.Home_Basic);
+    }
+
+    // The streaming shortcut, then the drone's screenplay clicked: the stream's HUD.
     static UIStreaming GoLive()
     {
         Press(InputManager.inputs.Walking.StartStreaming);
         Frames(10);
         Assert.Equal("GameStatePrepareStream", State);
         var drone = (UICaptureVideo)UIManager.get.currentScreen;
-        Get<List<UIScreenplayInfoPanel>>(drone.m_preparationPanel, "menuItemsList").Single().OnClick();
+        Click(Get<List<UIScreenplayInfoPanel>>(drone.m_preparationPanel, "menuItemsList").Single().GetComponent<UIButtonBase>(), 1);
+        RunUntil(() => State == "GameStateChannelStream", 60); // the button's click animation
         Frames(2);
-        Assert.Equal("GameStateChannelStream", State);
         return (UIStreaming)UIManager.get.currentScreen;
     }
 
@@ -50,7 +71,7 @@ public class JobsStreamTests : BootFixture
     public void StreamRunsFromItsShortcutThroughTheCombosToItsResult()
     {
         ReadyToStream();
-        (float energy, float money) = (Data.energy.CurrentEnergy, Data.money.GetMoney());
+        (float energy, float money, int engagement) = (Data.energy.CurrentEnergy, Data.money.GetMoney(), Data.subs.SubsEngagement);
         int hudNotifications = NotificationManager.get.GetNotifications(NotificationQueueType.NotificationHUD).Count;
         var hud = GoLive();
 
@@ -78,7 +99,7 @@ public class JobsStreamTests : BootFixture
 
         // The request is met and the good stream engages the subscribers; the four full emojis' score (4 x 5) raises the screenplay to its second level.
         Assert.Equal(0f, Data.saveGame.streaming_request);
-        Assert.Equal(50 + Data.db.SubsEngagement.GetByID(EngagementAction.StreamHigh).value, Data.subs.SubsEngagement);
+        Assert.Equal(engagement + Data.db.SubsEngagement.GetByID(EngagementAction.StreamHigh).value, Data.subs.SubsEngagement);
         Assert.Equal(hudNotifications + 1, NotificationManager.get.GetNotifications(NotificationQueueType.NotificationHUD).Count);
         var discovery = Data.db.ScreenplayDiscovery.GetByID("StreamIRL");
         Assert.Equal((2, 0, 1), (discovery.level, discovery.accum_score, discovery.num_videos_total));
@@ -102,6 +123,7 @@ public class JobsStreamTests : BootFixture
     public void WrongArrowsCostTheStreakAndAStreamCutShortFailsTheRequest()
     {
         ReadyToStream();
+        int engagement = Data.subs.SubsEngagement;
         var hud = GoLive();
         var stream = (GameStateChannelStream)GameStateManager.get.currentState;
         UIStreamingPulsationBox due = null;
@@ -137,7 +159,8 @@ public class JobsStreamTests : BootFixture
         Assert.Equal(0f, Data.saveGame.streaming_request);
         var grade = info.streamingScore <= Data.streaming.LowStreamingScore ? EngagementAction.StreamPoor
             : info.streamingScore <= Data.streaming.MidStreamingScore ? EngagementAction.StreamMid : EngagementAction.StreamHigh;
-        Assert.Equal(45 + Data.db.SubsEngagement.GetByID(grade).value, Data.subs.SubsEngagement);
+        Assert.Equal(engagement + Data.db.SubsEngagement.GetByID(EngagementAction.StreamingNotDone).value + Data.db.SubsEngagement.GetByID(grade).value,
+            Data.subs.SubsEngagement);
         var discovery = Data.db.ScreenplayDiscovery.GetByID("StreamIRL");
         Assert.Equal((1, info.numCompletedEmoji * 5, 1), (discovery.level, discovery.accum_score, discovery.num_videos_total));
         float money = Data.money.GetMoney();
