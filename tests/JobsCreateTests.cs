@@ -233,12 +233,13 @@ public class JobsCreateTests : BootFixture
         Assert.Equal(money, channel.money);
     }
 
-    // The photo shortcut in free roam (once the social app and the drone are there), the shutter, the post's description typed in the
-    // editor (once left empty), the publish shortcut: the feed shows the post first, with its likes; the phone's social app shows the feed again.
+    // The photo shortcut in free roam (once the social app and the drone are there), a pose (once), the shutter, the post's description typed
+    // in the editor (once left empty), the publish shortcut: the feed shows the post first, with its likes; the phone's social app shows the
+    // feed again, with the promotion of the game out on the first morning, which reads the game's name.
     [Fact]
     public void PhotoIsTakenDescribedAndPublishedToTheFeed()
     {
-        NewGame();
+        AtHome();
         Onboarded();
         BuyDrone();
         Frames(60); // the loading screen goes
@@ -254,6 +255,11 @@ public class JobsCreateTests : BootFixture
             Assert.Equal("GameStateTakePhoto", GameStateManager.get.currentState.name);
             var screen = (UIPhoto)UIManager.get.currentScreen;
             Assert.True(Get<GameObject>(screen, "_info").activeSelf);
+            if (description != null)
+            {
+                Frames(2, () => Press(InputManager.inputs.UI.AlternateButton1)); // the first pose
+                Assert.True(PlayerManager.get.animator.GetCurrentAnimatorStateInfo(0).IsName(screen.Poses[0].name));
+            }
             Press(InputManager.inputs.UI.Submit);
             Frames(3);
             Assert.Equal("GameStateUIUSocialEditor", GameStateManager.get.currentState.name);
@@ -286,6 +292,7 @@ public class JobsCreateTests : BootFixture
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
         var feed = App("GameStateUIUSocial").GetComponentsInChildren<UIUSocialPostBox>();
         Assert.Equal(new[] { "", "Me at home" }, feed.Take(2).Select(b => Get<TMPro.TextMeshProUGUI>(b, "_text").text));
+        Assert.Contains(feed, b => Get<TMPro.TextMeshProUGUI>(b, "_text").text == LocaleManager.getLiteral("_instalife_publication_promotion", new ItemID("game_armored_nucleus").Locale));
         Frames(3, () => Press(InputManager.inputs.UI.CancelClick));
         Assert.Equal("GameStateUIMobile", GameStateManager.get.currentState.name);
     }

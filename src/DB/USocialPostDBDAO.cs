@@ -151,7 +151,7 @@ namespace DB
         public void PostPromotion(ItemData item, BrandID brand)
         {
             Youtuber author = db.Youtuber.GetByBrand(db.Brand.GetByID(brand));
-            Post(USocialContent.Promotion, "_instalife_publication_promotion", new List<string> { "{key:" + item.NameLocale + "}" },
+            Post(USocialContent.Promotion, "_instalife_publication_promotion", new List<string> { LocaleManager.getLiteral(item.NameLocale) },
                 author != null ? author.id : YoutuberID.Random, Now, new[] { item.trend_0, item.trend_1, item.trend_2 });
         }
 
