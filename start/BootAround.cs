@@ -95,6 +95,14 @@ public static partial class BootAssets
         menu.loadGamePanel.slotTemplate = Parts(Prefab<LoadGameSlot>("LoadGameSlot"));
         menu.loadGamePanel.gameObject.SetActive(false);
         menu.newUpdateInfoGO.gameObject.SetActive(false);
+        var column = new[] { menu.but_continue, menu.but_newgame, menu.but_loading, menu.but_settings, menu.but_exitGame }; // top to bottom, as the pad moves
+        for (int i = 0; i < column.Length; i++) column[i].transform.localPosition = new Vector3(0f, -100f * i, 0f);
+        foreach (var (e, call) in new (string, UnityAction)[] { ("deviceLostEvent", menu.OnPCControllerLost), ("deviceRegainedEvent", menu.OnPcControllerReconected) }) // the pad lost and regained
+        {
+            var listener = Child<GameEventListener>(menu, e);
+            Set(listener, "_event", Asset<GenericEvent>(EventName(e, typeof(GameEvent))));
+            UnityEventTools.AddVoidPersistentListener(Set(listener, "_response", new UnityEventWithData()), call);
+        }
         return menu;
     }
 

@@ -30,7 +30,7 @@ public static partial class BootAssets
         Manager<AssetsManager>(),
         Manager<UIManager>(m =>
         {
-            Set(m, "_prefabEventSystem", Prefab<EventSystem>("EventSystem"));
+            Set(m, "_prefabEventSystem", EventSystemPrefab());
             Set(m, "_prefabTooltips", Tooltips());
             Set(m, "_uiHUDPrefab", HUD());
             Set(m, "_prefabUICamera", Prefab<Camera>("UICamera"));
@@ -197,6 +197,15 @@ public static partial class BootAssets
         setup?.Invoke(m);
         Events(m);
         return m;
+    }
+
+    // The EventSystem: its input module (the UI actions reach the selection) and the game's UIEventSystem, which points it at the game's actions.
+    static EventSystem EventSystemPrefab()
+    {
+        var events = Prefab<EventSystem>("EventSystem");
+        events.gameObject.AddComponent<UnityEngine.InputSystem.UI.InputSystemUIInputModule>();
+        Set(Events(events.gameObject.AddComponent<UIEventSystem>()), "_eventSystem", events);
+        return events;
     }
 
     static T Prefab<T>(string name) where T : Component => EngineHost.CreatePrefab(name).AddComponent<T>();

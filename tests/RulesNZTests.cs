@@ -124,10 +124,7 @@ public class RulesNZTests : BootFixture
     public void MouseWhileWalkingPointsWithTheWalkingMap()
     {
         BootGame();
-        EventSystem events = UIManager.get.EventSystem;
-        var module = events.gameObject.AddComponent<InputSystemUIInputModule>();
-        events.gameObject.AddComponent<UIEventSystem>();
-        EventSystem.current = events;
+        var module = (InputSystemUIInputModule)EventSystem.current.currentInputModule; // the start's EventSystem
         UIManager.get.DisableMouse();
         Assert.True(InputManager.get.ControllerActive);
         Assert.DoesNotContain("UI", InputManager.get.ActiveMap.name);

@@ -52,6 +52,15 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem) { }
     }
 
+    public enum MoveDirection { Left, Up, Right, Down, None }
+
+    public class AxisEventData : BaseEventData
+    {
+        public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public Vector2 moveVector { get; set; }
+        public MoveDirection moveDir { get; set; }
+    }
+
     public class PointerEventData : BaseEventData
     {
         public enum InputButton { Left, Right, Middle }
@@ -68,6 +77,8 @@ namespace UnityEngine.EventSystems
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
     public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
+    public interface ICancelHandler : IEventSystemHandler { void OnCancel(BaseEventData eventData); }
+    public interface IMoveHandler : IEventSystemHandler { void OnMove(AxisEventData eventData); }
 
     public static class ExecuteEvents
     {
@@ -75,6 +86,9 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
         public static EventFunction<ISelectHandler> selectHandler { get; } = (h, d) => h.OnSelect(d);
         public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, d) => h.OnDeselect(d);
+        public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, d) => h.OnSubmit(d);
+        public static EventFunction<ICancelHandler> cancelHandler { get; } = (h, d) => h.OnCancel(d);
+        public static EventFunction<IMoveHandler> moveHandler { get; } = (h, d) => h.OnMove((AxisEventData)d);
 
         // Runs the functor on every active component of the target that implements T.
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler

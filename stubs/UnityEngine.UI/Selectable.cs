@@ -25,7 +25,7 @@ namespace UnityEngine.UI
         public static ColorBlock defaultColorBlock => new ColorBlock { fadeDuration = 0.1f };
     }
 
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler, IMoveHandler
     {
         protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
         bool m_Interactable = true;
@@ -95,6 +95,38 @@ namespace UnityEngine.UI
         public virtual void OnPointerExit(PointerEventData eventData) { isPointerInside = false; OnSetProperty(); }
         public virtual void OnSelect(BaseEventData eventData) { hasSelection = true; OnSetProperty(); }
         public virtual void OnDeselect(BaseEventData eventData) { hasSelection = false; OnSetProperty(); }
+
+        // A move from the selection selects the neighbour that way: the explicit one, or the nearest selectable in that direction.
+        public virtual void OnMove(AxisEventData eventData)
+        {
+            Selectable next = eventData.moveDir switch
+            {
+                MoveDirection.Left => FindSelectableOnLeft(), MoveDirection.Right => FindSelectableOnRight(),
+                MoveDirection.Up => FindSelectableOnUp(), MoveDirection.Down => FindSelectableOnDown(), _ => null
+            };
+            if (next != null && next.IsActive() && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(next.gameObject, eventData);
+        }
+        public virtual Selectable FindSelectableOnLeft() => navigation.mode == Navigation.Mode.Explicit ? navigation.selectOnLeft : (navigation.mode & Navigation.Mode.Horizontal) != 0 ? FindSelectable(Vector3.left) : null;
+        public virtual Selectable FindSelectableOnRight() => navigation.mode == Navigation.Mode.Explicit ? navigation.selectOnRight : (navigation.mode & Navigation.Mode.Horizontal) != 0 ? FindSelectable(Vector3.right) : null;
+        public virtual Selectable FindSelectableOnUp() => navigation.mode == Navigation.Mode.Explicit ? navigation.selectOnUp : (navigation.mode & Navigation.Mode.Vertical) != 0 ? FindSelectable(Vector3.up) : null;
+        public virtual Selectable FindSelectableOnDown() => navigation.mode == Navigation.Mode.Explicit ? navigation.selectOnDown : (navigation.mode & Navigation.Mode.Vertical) != 0 ? FindSelectable(-Vector3.up) : null;
+
+        // The enabled, interactable, navigable selectable scoring best that way: nearest and most in line (no rects: their positions).
+        public Selectable FindSelectable(Vector3 dir)
+        {
+            Selectable best = null;
+            float bestScore = 0f;
+            foreach (Selectable sel in FindObjectsOfType<Selectable>())
+            {
+                if (sel == this || !sel.isActiveAndEnabled || !sel.IsInteractable() || sel.navigation.mode == Navigation.Mode.None) continue;
+                Vector3 v = sel.transform.position - transform.position;
+                float dot = Vector3.Dot(dir, v);
+                if (dot <= 0f || dot / v.sqrMagnitude <= bestScore) continue;
+                bestScore = dot / v.sqrMagnitude;
+                best = sel;
+            }
+            return best;
+        }
     }
 
     public class Button : Selectable, IPointerClickHandler, ISubmitHandler
