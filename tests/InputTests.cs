@@ -1,5 +1,7 @@
 using MelroTia.UI;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.InputSystem;
 using Xunit;
 using static Play;
 
@@ -21,5 +23,51 @@ public class InputTests : BootFixture
         Frames(30, () => Press(InputManager.inputs.UI.Cancel)); // the pause menu's again: back to free roam
         Assert.Equal(GameState.GameStateIdle, State);
         Assert.Equal(0, Boot.Exceptions);
+    }
+
+    // A pad player in the main menu: the pad's actions reach the selected button through the start's EventSystem, before and after the pad
+    // is unplugged and plugged in again.
+    [Fact]
+    public void APadPlaysTheMainMenuThroughTheEventSystemAcrossAPadChange()
+    {
+        Assert.Equal(0, Run(60));
+        Frames(10, () => DataManager.get.DoAutoSaveGame(ok => { })); // a game saved, for the list of saves
+        Gamepad Plug() => InputSystem.AddDevice<Gamepad>(new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" });
+        var pad = Plug();
+        try
+        {
+            Frames(30, () => Press(InputManager.inputs.Walking.ShowPause));
+            Click(Get<UIButtonBase>(UIManager.get.currentScreen, "m_buttonExitGame"));
+            Frames(600, () => Yes(Object.FindObjectOfType<UIAlertPopup>()));
+            var menu = Assert.IsType<UIMainMenu>(UIManager.get.currentScreen);
+            Frames(30, () => Press(InputManager.inputs.UI.CancelClick)); // past what's new
+            Assert.True(InputManager.get.ControllerActive); // the settings' controller, a pad plugged in
+            GameObject Selected() => EventSystem.current.currentSelectedGameObject;
+            void Move(float x, float y, int times = 1)
+            {
+                for (int i = 0; i < times; i++) Frames(5, () => { InputManager.inputs.UI.Navigate.Trigger(new Vector2(x, y)); InputManager.inputs.UI.Navigate.Trigger(Vector2.zero); });
+            }
+            Assert.Same(menu.but_continue.gameObject, Selected());
+            Move(0f, -1f, 2);
+            Assert.Same(menu.but_loading.gameObject, Selected());
+            Frames(60, () => Press(InputManager.inputs.UI.Submit)); // the list of saves
+            Assert.True(menu.loadGamePanel.gameObject.activeSelf);
+            InputSystem.RemoveDevice(pad);
+            Frames(30);
+            pad = Plug();
+            Frames(30);
+            Frames(30, () => Press(InputManager.inputs.UI.Cancel)); // closed again
+            Assert.False(menu.loadGamePanel.gameObject.activeSelf);
+            Move(0f, -1f, 4);
+            Frames(60, () => Press(InputManager.inputs.UI.Submit)); // exit: asked first
+            var question = Object.FindObjectOfType<UIAlertPopup>();
+            Assert.True(question.gameObject.activeSelf);
+            Move(1f, 0f);
+            Frames(60, () => Press(InputManager.inputs.UI.Submit)); // no
+            Assert.False(question.gameObject.activeSelf);
+            Assert.Same(menu.but_exitGame.gameObject, Selected());
+            Assert.Equal(0, Boot.Exceptions);
+        }
+        finally { InputSystem.RemoveDevice(pad); }
     }
 }
