@@ -37,11 +37,14 @@ public static partial class BootAssets
             ("GameStateWorkEditAudio", null), ("GameStateWorkEditVideo", null), ("GameStateUIHousingDecoration", null), ("GameStateUIHousingWorkbenches", null) })
             State<GameStateUIGeneric>(n, s => { UI(s, data == null ? null : Events((UIGenericData)ScriptableObject.CreateInstance(data))); s.PreviousStateOnCancel = true; });
         // Full-screen menus and the phone's apps (the phone opens "GameStateUI" + app name).
-        foreach (var n in new[] { "GameStateUIMobile", "GameStateUIMobileMenu", "GameStateUISettings", "GameStateUIWorldMap", "GameStateUIWorldmap", "GameStateUIUpgradeHome",
+        foreach (var n in new[] { "GameStateUIMobile", "GameStateUIMobileMenu", "GameStateUISettings", "GameStateUIUpgradeHome",
             "GameStateUICharCreation", "GameStateUIDresser", "GameStateUIHairDresser", "GameStateExerciseMinigame", "GameStateUIUTube", "GameStateUIUTubeBroken",
             "GameStateUIChallenges", "GameStateUINetworkOrders", "GameStateUIReactionsDeck", "GameStateUIDroneMemory", "GameStateUIStreamingApp",
             "GameStateUIOnlineStoreSelection", "GameStateUISkills", "GameStateUIProfile" })
             State<GameStateUIGeneric>(n, s => { UI(s, null); s.IsFullScreenUI = true; });
+        // The world map's state (the shortcut's and the phone app's "GameStateUIWorldmap": resources are found by name whatever its case): the
+        // plainest screen (no world map screen is among the sources), Cancel back to where the player was.
+        State<GameStateUIGeneric>("GameStateUIWorldMap", s => { UI(s, null); (s.IsFullScreenUI, s.PreviousStateOnCancel, s.LaunchScreen) = (true, true, Screen<UIScreen>()); });
         State<GameStateCaptureVideoPrepare>("GameStateCaptureClip");
         // The metro's ticket machine opens the train map: a button per street stop.
         State<GameStateUIGeneric>("GameStateUITrainMap", s => { UI(s, null); s.LaunchScreen = TrainMap(); });
@@ -111,12 +114,30 @@ public static partial class BootAssets
     static readonly (SceneType street, Town town, string homeEntrance)[] streets = { (SceneType.Street_CityCenter, Town.Center, "Home_StreetCenter_Enter"),
         (SceneType.Street_CityPort, Town.Port, "Home_StreetPort_Enter"), (SceneType.Street_CityHall, Town.CityHall, "Home_StreetCityHall_Enter") };
 
+    // The shops, each with the street it opens onto and its door's place along that street.
+    static readonly (SceneType shop, SceneType street, float x)[] shops = { (SceneType.Shop_Games_Play, SceneType.Street_CityCenter, -6f),
+        (SceneType.Shop_Gym_FitGym, SceneType.Street_CityCenter, 0f), (SceneType.Shop_Bar_Summoners, SceneType.Street_CityCenter, 6f), (SceneType.Shop_Network, SceneType.Street_CityPort, 0f) };
+
     // What the player uses in a scene. A street: the metro's ticket machine (stepping up to it opens the train map), the stop the train arrives
     // at (named as the map's buttons name it), the door into the player's home (gone from the streets of the other towns) and the point the
-    // player comes out of the home at. The home: its door out to the street of its town, the point the player enters at and the bed.
+    // player comes out of the home at; the door into each of its shops (the network's of its own kind) and the point the player comes out of
+    // it at. A shop: the point the player enters at and its door out to its street. The home: its door out to the street of its town, the
+    // point the player enters at and the bed.
     static void WorldPlaces(SceneConfig config)
     {
         var scene = config.sceneType;
+        foreach (var (shop, street, x) in shops)
+            if (scene == street)
+            {
+                Point(shop + "_Exit", new Vector3(x, 0f, -9f));
+                var (name, at) = (shop + "Door", new Vector3(x, 0f, -12f));
+                Door(shop == SceneType.Shop_Network ? Place<InteractiveSceneNetworkDoor>(name, at) : Place<InteractiveSceneDoor>(name, at), shop + "_Enter", shop);
+            }
+            else if (scene == shop)
+            {
+                Point(shop + "_Enter", new Vector3(0f, 0f, -4f));
+                Door(Place<InteractiveSceneDoor>("ShopExit", new Vector3(0f, 0f, -7f)), shop + "_Exit", street);
+            }
         foreach (var (street, town, homeEntrance) in streets.Where(s => s.street == scene))
         {
             Point(scene + "_Metro", new Vector3(-6f, 0f, 0f));
@@ -134,6 +155,9 @@ public static partial class BootAssets
             UnityEngine.Object.Instantiate(bed).transform.position = new Vector3(0f, 0f, 3f);
         }
     }
+
+    static void Door(InteractiveSceneDoor door, string walkPoint, SceneType scene) =>
+        JsonUtility.FromJsonOverwrite($$$"""{"_preferredWalkPoint": {"val": "{{{walkPoint}}}", "scene": "{{{scene}}}"}}""", door);
 
     static void Point(string name, Vector3 position) => new GameObject(name).AddComponent<WalkPoint>().transform.position = position;
 

@@ -79,7 +79,8 @@ public class JobsWorldTests : BootFixture
 
     // From home (where the first night ends) out by its door, once the intro opens it, to the street of the home's town; there the ticket
     // machine opens the train map, whose stop buttons take the player to another street's metro (the current stop can't be chosen, the
-    // stop is marked on the map); that street holds no door into the home. Back by the metro, in through the home's door.
+    // stop is marked on the map); that street holds no door into the home, but one into each of its shops, and each shop one back out.
+    // Back by the metro, into the network agency and out; the world map shortcut opens its screen, Cancel returns; in through the home's door.
     [Fact]
     public void ThePlayerLeavesHomeByItsDoorRidesTheMetroAndComesBackIn()
     {
@@ -102,16 +103,31 @@ public class JobsWorldTests : BootFixture
             Seconds(0.1f);
             return map.GetComponentsInChildren<UITrainButton>().Single(b => b.Scene == scene);
         }
-        var here = Stop(SceneType.Street_CityPort).GetComponentInChildren<UIButtonBase>();
-        Assert.False(here.enabled);
-        Stop(SceneType.Street_CityCenter).GetComponentInChildren<UIButtonBase>().onClick.Invoke();
+        Click(Stop(SceneType.Street_CityPort).GetComponentInChildren<UIButtonBase>(), 2);
+        Assert.Equal("GameStateUITrainMap", States.currentState.name); // the current stop's button refuses
+        Click(Stop(SceneType.Street_CityCenter).GetComponentInChildren<UIButtonBase>(), 35);
         Assert.Equal("GameStateChangeScene", States.currentState.name);
         Assert.NotNull(DataManager.get.db.WorldMapData.GetByMap_Spot(EMapSpot.metro_center));
         Arrived(SceneType.Street_CityCenter, "Street_CityCenter_Metro");
         Assert.Null(GameObject.Find("HomeDoor"));
+        void InAndOut(SceneType shop, SceneType street)
+        {
+            Reach(shop + "Door");
+            Arrived(shop, shop + "_Enter");
+            Reach("ShopExit");
+            Arrived(street, shop + "_Exit");
+        }
+        foreach (var shop in new[] { SceneType.Shop_Games_Play, SceneType.Shop_Gym_FitGym, SceneType.Shop_Bar_Summoners }) InAndOut(shop, SceneType.Street_CityCenter);
 
-        Stop(SceneType.Street_CityPort).GetComponentInChildren<UIButtonBase>().onClick.Invoke();
+        Click(Stop(SceneType.Street_CityPort).GetComponentInChildren<UIButtonBase>());
         Arrived(SceneType.Street_CityPort, "Street_CityPort_Metro");
+        InAndOut(SceneType.Shop_Network, SceneType.Street_CityPort);
+        Press(InputManager.inputs.Walking.ShowMap);
+        Assert.Equal("GameStateUIWorldMap", States.currentState.name);
+        Assert.NotNull(UIManager.get.currentScreen);
+        Seconds(0.2f);
+        Press(InputManager.inputs.UI.Cancel);
+        Assert.Equal("GameStateIdle", States.currentState.name);
         Reach("HomeDoor");
         Arrived(SceneType.Home_Basic, Constants.Home_Basic_Exit);
         Assert.Equal(0, Boot.Exceptions);

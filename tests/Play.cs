@@ -147,12 +147,44 @@ static class Play
 
     public static T As<T>(this object data) => Assert.IsType<T>(data);
 
-    // The player travels to a scene (as a door or the train takes him), once it is set up, the loading screen gone and he is free.
+    // The shops the start holds and the street each opens onto.
+    static readonly Dictionary<SceneType, SceneType> shops = new() { [SceneType.Shop_Games_Play] = SceneType.Street_CityCenter,
+        [SceneType.Shop_Gym_FitGym] = SceneType.Street_CityCenter, [SceneType.Shop_Bar_Summoners] = SceneType.Street_CityCenter, [SceneType.Shop_Network] = SceneType.Street_CityPort };
+
+    // The player travels to a scene the way he goes, each leg once the scene is set up, the loading screen gone and he is free: out of the
+    // first scene (which no door leaves) by its night, to the morning at home; out of home by its door, past the intro (the console's
+    // onboarding unlock) where it keeps the door shut; out of a shop by its door; between streets by the metro's ticket machine and a stop
+    // clicked on the train map; into the home or a shop by its door in its street.
     public static void Travel(SceneType scene)
     {
-        RunUntil(() => !UILoading.Get.IsActive);
-        MelroTia.Manager.SceneManager.get.LoadScene(scene);
-        RunUntil(() => MelroTia.Manager.SceneManager.get.currentScene == scene && NorsatixController.Instance.IsInitialized && !UILoading.Get.IsActive && State == GameState.GameStateIdle);
+        var scenes = MelroTia.Manager.SceneManager.get;
+        for (int legs = 0; legs < 5 && (scenes.currentScene != scene || !NorsatixController.Instance.IsInitialized || UILoading.Get.IsActive || State != GameState.GameStateIdle); legs++)
+        {
+            RunUntil(() => NorsatixController.Instance.IsInitialized && !UILoading.Get.IsActive && State == GameState.GameStateIdle);
+            SceneType here = scenes.currentScene, street = shops.TryGetValue(scene, out var s) ? s : scene != SceneType.Home_Basic ? scene
+                : Data.saveGame.current_town switch { Town.Port => SceneType.Street_CityPort, Town.CityHall => SceneType.Street_CityHall, _ => SceneType.Street_CityCenter };
+            if (here == Enum.Parse<SceneType>(BootAssets.FirstScene))
+            {
+                TimeManager.get.TimeLeap(19.99f / 24f - TimeManager.get.Time.Value % 1f);
+                NextMorning(MathF.Floor(TimeManager.get.Time.Value) + 1f);
+            }
+            else if (here == SceneType.Home_Basic)
+            {
+                if (Db.Variable.GetVariable("intro_interactives_home_exit_enabled") != 1) Onboarded();
+                Reach("HomeExit");
+            }
+            else if (shops.ContainsKey(here)) Reach("ShopExit");
+            else if (here != street)
+            {
+                Reach("TicketMachine");
+                var map = Assert.IsType<UITrainMap>(UIManager.get.currentScreen);
+                Frames(10); // the map takes input
+                Click(map.GetComponentsInChildren<UITrainButton>().Single(b => b.Scene == street).GetComponentInChildren<UIButtonBase>());
+            }
+            else Reach(scene == SceneType.Home_Basic ? "HomeDoor" : scene + "Door");
+            RunUntil(() => scenes.currentScene != here);
+        }
+        RunUntil(() => scenes.currentScene == scene && NorsatixController.Instance.IsInitialized && !UILoading.Get.IsActive && State == GameState.GameStateIdle);
     }
 
     // The player walks up to a scene object (into its trigger), or away.
