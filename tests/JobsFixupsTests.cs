@@ -34,10 +34,7 @@ public class JobsFixupsTests : BootFixture
     {
         NewGame();
         BuyDrone();
-        Travel(SceneType.Street_CityPort);
-        WinDance();
-        Assert.Empty(Object.FindObjectsOfType<TrendActivePoint>());
-        Onboarded();
+        Travel(SceneType.Street_CityPort); // past the intro, which installs the social app
         WinDance();
         var point = Assert.Single(Object.FindObjectsOfType<TrendActivePoint>());
         Assert.Equal(new[] { TrendName.GalaxyDisco }, point.GetComponent<InterestObject>().trends);

@@ -262,9 +262,9 @@ public class JobsHomeTests : BootFixture
     static UIButtonBase Housing(Component screen, string id) =>
         screen.GetComponentsInChildren<UIButtonBase>().Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == new ItemID(id).Locale);
 
-    // Drone: with none installed nothing records; the drone store's counter, shut before the first developer day, sells a drone, which
-    // flies with the player wearing its housing; a memory feature grows its memory; the phone's drone app renames it; a second housing
-    // bought replaces the first, which the app puts back on.
+    // Drone: with none installed nothing records; the drone store's counter, open from the first developer day (come on the way, by the
+    // first night), sells a drone, which flies with the player wearing its housing; a memory feature grows its memory; the phone's drone
+    // app renames it; a second housing bought replaces the first, which the app puts back on.
     [Fact]
     public void DroneIsBoughtAtItsStoreRenamedInItsAppAndReHoused()
     {
@@ -272,15 +272,7 @@ public class JobsHomeTests : BootFixture
         var drone = Data.drone;
         Assert.False(drone.CanRecord(false));
         Travel(SceneType.Street_CityCenter);
-        var counter = Object.FindObjectOfType<DroneStore>();
-        Reach(counter);
-        Frames(2, () => Press(InputManager.inputs.Walking.Interact));
-        Assert.Equal(GameState.GameStateIdle, State);
-        Assert.True(Told("_ui_dron_error_not_usable"));
-
-        TimeManager.get.TimeLeap(1f); // the first developer day
-        Walk(Vector3.zero);
-        Reach(counter);
+        Reach(Object.FindObjectOfType<DroneStore>());
         Frames(12, () => Press(InputManager.inputs.Walking.Interact));
         var store = Assert.IsType<MelroTia.APP.UI.Store.UIDronStore>(UIManager.get.currentScreen);
         float money = Data.money.GetMoney();

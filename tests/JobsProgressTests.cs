@@ -85,6 +85,7 @@ public class JobsProgressTests : BootFixture
     public void ChallengesAreDealtByTheAppAndOneDoneInPlayPaysATicketAndIsReplaced()
     {
         Start();
+        Travel(SceneType.Home_Basic); // past the first night, which can meet a challenge
         var screen = (UIChallenges)App("GameStateUIChallenges");
         Frames(10);
         var dealt = Missions.GetActiveChallenges().Select(m => m.name).ToList();
@@ -185,6 +186,8 @@ public class JobsProgressTests : BootFixture
     {
         Start();
         NetworkManager network = Data.network;
+        Travel(SceneType.Shop_Network);
+        Money(500f); // a new game's 500, less what its first night on the way took
         void AskForTheSlot()
         {
             Travel(SceneType.Shop_Network);
@@ -213,7 +216,6 @@ public class JobsProgressTests : BootFixture
         Assert.True(network.CanAddCollaborator());
 
         // A collaborator's badge given to Blair, come by on Wednesday: refused while she is not a friend, taken from a good friend.
-        Sleep();
         Assert.Equal(EDayOfWeek.Wednesday, (EDayOfWeek)TimeManager.get.Time.DayOfWeek);
         StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
         RunUntil(() => blair.IsInscene(SceneType.Home_Basic));
@@ -484,6 +486,7 @@ public class JobsProgressTests : BootFixture
     public void CookingMakesOneDishOfTheRecipeTheIngredientsFit()
     {
         Start();
+        Travel(SceneType.Home_Basic); // past the first night, whose thief takes a cheap item from the bag
         DB.InventoryDAO inventory = DataManager.get.db.Inventory;
         DataManager.get.db.WorkbenchConfig.SetConfigValue(WorkbenchParamKey.CookingStorageSpace, 6, true); // a kitchen with room for six
         foreach (string id in new[] { "food_pizza", "food_cola" }) inventory.AddItem(new ItemID(id), 1, InventorySpace.WorkbenchCooking);
@@ -529,7 +532,7 @@ public class JobsProgressTests : BootFixture
         var wall = At<GraffitiPainter>(SceneType.Street_CityCenter);
         Frames(30);
         Assert.Equal("GameStateIdle", Now);
-        Assert.Contains(NotificationManager.get.GetNotifications(NotificationQueueType.GameError), n => n.text == LocaleManager.getLiteral("_error_no_graffiti_paint"));
+        Assert.Equal(LocaleManager.getLiteral("_error_no_graffiti_paint"), UIManager.get.uiHUD.GetComponentInChildren<MelroTia.UI.UICommonErrorMessage>(true).ErrorMessage); // on the HUD
 
         DataManager.get.db.Inventory.AddItem(new ItemID("spray_red"), 2, InventorySpace.Bag);
         var state = Resources.Load<GameStateGraffitiPaint>("GameStates/GameStateGraffitiPaint");

@@ -56,7 +56,7 @@ public class JobsTrendsTests : BootFixture
         Assert.Equal(TrendInvestigationLevel.Intermediate, shooter.level);
     }
 
-    // The train to the port (the story's social app, phone and drone given): the street's trend and its beach's, shown over the beach as
+    // Out to the port (the story's social app, phone and drone given): the street's trend and its beach's, shown over the beach as
     // the player arrives beside it, are in the frame of a photo; published, it captures them, gets its likes (the least, a share of the
     // followers, a bonus for the beach in fashion, the port being out), engages the subscribers, and its picture fills their boxes in
     // the album's tab of locations.
@@ -66,10 +66,7 @@ public class JobsTrendsTests : BootFixture
         Onboarded();
         BuyDrone();
         Frames(60);
-        GameStateManager.get.ChangeGameState("GameStateUITrainMap"); // as the metro's ticket machine opens it
-        Frames(2);
-        Frames(2, UIManager.get.currentScreen.GetComponentsInChildren<UITrainButton>().Single(b => b.Scene == SceneType.Street_CityPort).OnClick);
-        RunUntil(() => MelroTia.Manager.SceneManager.get.currentScene == SceneType.Street_CityPort && State == "GameStateIdle" && NorsatixController.Instance.IsInitialized);
+        Travel(SceneType.Street_CityPort);
         var beach = Object.FindObjectsOfType<InterestObject>().Single(o => o.trends.Contains(TrendName.Beach));
         Reach(beach);
         var shown = Object.FindObjectsOfType<UIWorldTooltipsTrend>().Single(t => t.isActiveAndEnabled);

@@ -59,7 +59,7 @@ static class Play
         var cheats = Cheats();
         Click(cheats, "TabPlayerProgress");
         var money = cheats.GetComponentsInChildren<UICheatsBoxNumeric>().First(b => b.textName.text == "Money");
-        Frames(2, () => { money.inputField.text = value.ToString(System.Globalization.CultureInfo.InvariantCulture); money.leftButton.onClick.Invoke(); });
+        Frames(10, () => { money.inputField.text = value.ToString(System.Globalization.CultureInfo.InvariantCulture); money.leftButton.onClick.Invoke(); });
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
     }
 
@@ -158,7 +158,7 @@ static class Play
     public static void Travel(SceneType scene)
     {
         var scenes = MelroTia.Manager.SceneManager.get;
-        for (int legs = 0; legs < 5 && (scenes.currentScene != scene || !NorsatixController.Instance.IsInitialized || UILoading.Get.IsActive || State != GameState.GameStateIdle); legs++)
+        for (int legs = 0; legs < 5 && scenes.currentScene != scene; legs++)
         {
             RunUntil(() => NorsatixController.Instance.IsInitialized && !UILoading.Get.IsActive && State == GameState.GameStateIdle);
             SceneType here = scenes.currentScene, street = shops.TryGetValue(scene, out var s) ? s : scene != SceneType.Home_Basic ? scene
