@@ -59,12 +59,14 @@ public static partial class BootAssets
 
     static VisualLogic welcome;
     static CysaniaConfig blairVisit;
+    static DialogueGraph passersByTalk;
 
-    // Passers-by: up to two at the scene's two spots for them, away from where the player starts.
+    // Passers-by: up to two at the scene's two spots for them, away from where the player arrives, and what they say.
     static void RandomNPCSpots(SceneConfig config)
     {
         (config.startingRandomNPCs, config.maxRandomNPCs) = (2, 2);
-        foreach (var (name, position) in new[] { ("NPCSpot1", new Vector3(-8f, 0f, 8f)), ("NPCSpot2", new Vector3(-10f, 0f, 10f)) })
+        config.dialogueRandomNPC = passersByTalk;
+        foreach (var (name, position) in new[] { ("NPCSpot1", new Vector3(-8f, 0f, -10f)), ("NPCSpot2", new Vector3(-12f, 0f, -10f)) })
         {
             var spot = new GameObject(name);
             spot.transform.position = position;
@@ -143,8 +145,9 @@ public static partial class BootAssets
         random.AddComponent<NavMeshAgent>();
         random.AddComponent<AICharacterControl>();
         random.AddComponent<PlayerVisibility>();
-        Set(m.randomNPC, "RandomNPCBase", random.AddComponent<RandomCharacterController>());
-        m.randomNPC.DefaultDialogue = Dialogue("RandomNPC");
+        var passerBy = Set(m.randomNPC, "RandomNPCBase", random.AddComponent<RandomCharacterController>());
+        Approach(random, null, passerBy.OnInteractionEnter, passerBy.OnInteractionExit, passerBy.OnInteractionTalk);
+        m.randomNPC.DefaultDialogue = passersByTalk = Dialogue("RandomNPC");
         Set(m.talentNPC, "_prefabs", new List<TalentNPCController> { TalentNPC(YoutuberID.Crainer) });
         Talents(Set(m.talentNPC, "_settings", Asset<MelroTia.TalentSettings>("TalentSettings")));
     }
@@ -160,7 +163,8 @@ public static partial class BootAssets
         npc.AddComponent<AICharacterControl>();
         var talent = npc.AddComponent<TalentNPCController>();
         Set(talent, "_talentId", id);
-        Approach<MelroTia.TalentNPCInteractor>(npc, talent.OnInteractionEnter, talent.OnInteractionExit, talent.OnInteractionTalk, talent.OnInteractionGift);
+        (talent.DialogueGiftNeutral, talent.DialogueHater) = (Dialogue(id + "GiftNeutral"), Dialogue(id + "Hater"));
+        Approach(npc, typeof(MelroTia.TalentNPCInteractor), talent.OnInteractionEnter, talent.OnInteractionExit, talent.OnInteractionTalk, talent.OnInteractionGift);
         var model = EngineHost.CreatePrefab("Model", npc.transform);
         model.AddComponent<Animator>();
         model.AddComponent<IkControl>();
@@ -171,12 +175,18 @@ public static partial class BootAssets
     }
 
     // The talents' visits: one talent (Crainer) in the sequence, whose first visit comes on Thursdays while its intro mission is not
-    // done: its launcher (a happening) brings it to where the player wakes up and its logic starts the mission.
+    // done: its launcher (a happening) brings it to where the player wakes up and its logic starts the mission, which his dialogue there
+    // completes.
     static void Talents(MelroTia.TalentSettings settings)
     {
         var intro = Asset<TalentMissionLogic>("TalentCrainerIntro");
+        intro.youtuberGiver = YoutuberID.Crainer;
         EngineHost.RegisterResource("Missions/" + intro.name, intro);
-        var launcher = Happening("TalentLauncher_C1", new Vector3(-2f, 0f, 3f), MelroTia.NPCSpawn.NPCSpawner.NPCType.Talent, YoutuberID.Crainer);
+        var meet = Dialogue(intro.name);
+        var complete = meet.AddNode<DialogueActionCompleteMission>();
+        Set(complete, "mission", intro);
+        meet.nodes.OfType<DialogueChatQuestion>().First().GetOutputPort("_next").Connect(complete.GetInputPort("_previous"));
+        var launcher = Happening("TalentLauncher_C1", new Vector3(-2f, 0f, 3f), MelroTia.NPCSpawn.NPCSpawner.NPCType.Talent, YoutuberID.Crainer, meet);
         launcher.logic = Asset<VisualLogic>("TalentCrainerArrives");
         launcher.logic._visualLogicID = launcher.logic.name;
         var start = launcher.logic.AddNode<CreateMissionAction>();
@@ -215,7 +225,7 @@ public static partial class BootAssets
     }
 
     // CysaniaManager's happening handles: the city talents' one, found by its registered name; the city talents' weekly plan, whose one
-    // spot is in the city centre (a happening whose city talent part brings the talent booked there).
+    // spot is in the city centre (a happening whose city talent part brings the talent booked there, with what he says).
     static void Happenings(CysaniaManager m)
     {
         var handle = EngineHost.CreatePrefab("HandleCityTalents");
@@ -225,7 +235,7 @@ public static partial class BootAssets
         var spots = Array.CreateInstance(typeof(CityTalentsData).GetNestedType("CityTalentsDataSpawnPoint", BindingFlags.NonPublic), 1);
         var spot = Activator.CreateInstance(spots.GetType().GetElementType());
         Set(spot, "scene", SceneType.Street_CityCenter);
-        var center = Happening("CityTalentCenter", new Vector3(4f, 0f, -4f), MelroTia.NPCSpawn.NPCSpawner.NPCType.Talent, YoutuberID.None, null, At(SceneType.Street_CityCenter));
+        var center = Happening("CityTalentCenter", new Vector3(4f, 0f, -4f), MelroTia.NPCSpawn.NPCSpawner.NPCType.Talent, YoutuberID.None, Dialogue("CityTalent"), At(SceneType.Street_CityCenter));
         var spawner = center.GetComponentInChildren<MelroTia.NPCSpawn.NPCSpawner>();
         spawner.enabled = false; // until the city talent's part gives it the talent booked in the scene
         Set(center.gameObject.AddComponent<CityTalentCysania>(), "talentSpawner", spawner);
@@ -262,7 +272,10 @@ public static partial class BootAssets
         var calendar = Asset<StoryNPCPathCalendar>(n + "Calendar");
         calendar.Season = ESeasonOfYear.ALL;
         calendar.DefaultCalendar = new PathCalendar { CalendarId = n + "Default", Dialogue = Dialogue(n + "Talk"), WalkPoint = spots.TryGetValue(id, out var spot) ? Point(n + "_Spot", spot.scene) : null };
-        Set(c, "_pathCalendars", new List<StoryNPCPathCalendar> { calendar });
+        var home = Asset<StoryNPCPathCalendar>(n + "CalendarHome"); // living with the player: at home, before the other
+        (home.Season, home.IsLivingWithPlayer, home.Priority) = (ESeasonOfYear.ALL, TripleBool.True, 1);
+        home.DefaultCalendar = new PathCalendar { CalendarId = n + "Home", Dialogue = calendar.DefaultCalendar.Dialogue, WalkPoint = Point("Companion_Spot", SceneType.Home_Basic) };
+        Set(c, "_pathCalendars", new List<StoryNPCPathCalendar> { calendar, home });
         Interactions(c);
         var model = EngineHost.CreatePrefab("Model", npc.transform);
         model.AddComponent<Animator>();
@@ -274,10 +287,13 @@ public static partial class BootAssets
         return c;
     }
 
-    // Where story NPCs spend their days (their calendars' walk point): Blair in the first scene, away from where the player starts.
+    // Where story NPCs spend their days (their calendars' walk point): in the streets, away from where the player arrives.
     static readonly Dictionary<YoutuberID, (SceneType scene, Vector3 position)> spots = new Dictionary<YoutuberID, (SceneType, Vector3)>
     {
-        [YoutuberID.Blair] = (Enum.Parse<SceneType>(FirstScene), new Vector3(8f, 0f, 8f)),
+        [YoutuberID.Blair] = (SceneType.Street_CityCenter, new Vector3(8f, 0f, 8f)),
+        [YoutuberID.Gigi] = (SceneType.Street_CityCenter, new Vector3(-4f, 0f, -8f)),
+        [YoutuberID.Ziggy] = (SceneType.Street_CityPort, new Vector3(8f, 0f, 8f)),
+        [YoutuberID.Xavier] = (SceneType.Street_CityHall, new Vector3(-8f, 0f, 8f)),
     };
 
     static WalkPointName Point(string name, SceneType scene)
@@ -288,15 +304,18 @@ public static partial class BootAssets
         return point;
     }
 
-    // The people of a scene: the story NPCs' walk points, its heart scenes; in the first scene, passers-by; at home, Blair's visit on
-    // Wednesdays (a happening), the welcome note and its logic.
+    // The people of a scene: the story NPCs' walk points, its heart scenes; in the streets, passers-by; in the city hall's, the key items'
+    // store; at home, Blair's visit on Wednesdays (a happening), the welcome note and its logic, the companion's room and the package point.
     static void PeoplePlaces(SceneConfig config)
     {
         if (heartScenes.TryGetValue(config.sceneType, out var scenes)) config.heartScenes.AddRange(scenes);
-        if (config.sceneType == Enum.Parse<SceneType>(FirstScene)) RandomNPCSpots(config);
+        if (streets.Any(s => s.street == config.sceneType)) RandomNPCSpots(config);
+        if (config.sceneType == SceneType.Street_CityHall) Store("StoreKeys", keysStore, new Vector3(10f, 0f, -8f), 3);
         if (config.sceneType == SceneType.Home_Basic)
         {
             config.cysaniaConfigs.Add(blairVisit);
+            CompanionRoom();
+            PackagePoint();
             var home = new GameObject("Welcome");
             var note = new GameObject("Note");
             note.transform.SetParent(home.transform);
@@ -319,7 +338,7 @@ public static partial class BootAssets
     static void Interactions(StoryNPCController c)
     {
         var npc = c.gameObject;
-        var interactive = Approach<MelroTia.StoryNPCInteractor>(npc, c.OnInteractionEnter, c.OnInteractionExit, c.OnInteractionTalk, c.OnInteractionGift, c.OnInteractionKiss);
+        var interactive = Approach(npc, typeof(MelroTia.StoryNPCInteractor), c.OnInteractionEnter, c.OnInteractionExit, c.OnInteractionTalk, c.OnInteractionGift, c.OnInteractionKiss);
         (interactive._actions[2].youtuberID, interactive._actions[2].relationLevel) = (c.youtuberID, SocialRelationLevel.Friend | SocialRelationLevel.GoodFriend
             | SocialRelationLevel.BestFriend | SocialRelationLevel.Lover | SocialRelationLevel.Mate | SocialRelationLevel.Married);
         var gifts = Array.CreateInstance(typeof(StoryNPCGift).GetNestedType("GiftData", BindingFlags.NonPublic), 4);
@@ -334,15 +353,15 @@ public static partial class BootAssets
     }
 
     // An NPC the player comes near (a trigger around it): its actions (talk, give what the hands hold, kiss), as many as the calls
-    // given, each joined to its call; the NPC turns to the player on entering and walks on after. Its interactor brings the player
-    // before it first.
-    static InteractiveMultipleContextualCustom Approach<TInteractor>(GameObject npc, UnityEngine.Events.UnityAction enter, UnityEngine.Events.UnityAction exit,
-        params UnityEngine.Events.UnityAction[] calls) where TInteractor : Component
+    // given, each joined to its call; the NPC turns to the player on entering and walks on after. Its interactor (a passer-by has none)
+    // brings the player before it first.
+    static InteractiveMultipleContextualCustom Approach(GameObject npc, Type interactor, UnityEngine.Events.UnityAction enter, UnityEngine.Events.UnityAction exit,
+        params UnityEngine.Events.UnityAction[] calls)
     {
         npc.tag = "NPC";
         var trigger = npc.AddComponent<BoxCollider>();
         (trigger.isTrigger, trigger.size, trigger.center) = (true, new Vector3(2f, 2f, 2f), new Vector3(0f, 1f, 0f));
-        npc.AddComponent<TInteractor>();
+        if (interactor != null) npc.AddComponent(interactor);
         var interactive = npc.AddComponent<InteractiveMultipleContextualCustom>();
         JsonUtility.FromJsonOverwrite("""
             {"_actions": [{"ButtonId": {"Map": "Walking", "Action": "Interact"}, "Literal": {"key": "_ui_shortcuts_talk"}},
@@ -365,13 +384,14 @@ public static partial class BootAssets
         player.AnimGiftItem = new AnimationDefinition { animator = new RuntimeAnimatorController { name = "Player", animationClips = PlayerClips() }, animation = "GiftItem" };
 
     // DataManager.relations: who may be invited home, the key items a story NPC takes as an invitation home, a proposal, a notice to
-    // leave home, a collaborator's badge or a delivered package (item prefabs of their own), and the answers to invitations, proposals
-    // and gifts.
+    // leave home, a collaborator's badge or a delivered package (item prefabs of their own; invitation, ring and badge sold at their store), and the
+    // answers to invitations, proposals and gifts.
     static void Relations(SocialRelationsManager r)
     {
         r.minLevelInviteHome = SocialRelationLevel.Lover;
         (r.key_item_invite_home, r.key_item_marriage, r.key_item_kickout_home, r.key_item_collaborator, r.key_item_delivery_mission) =
             (KeyItem("key_invite_home"), KeyItem("key_marriage_ring"), KeyItem("key_kickout_home"), KeyItem("key_collaborator_badge"), KeyItem("key_delivery_package"));
+        KeysStore();
         (r.dialogueInviteHomeAccept, r.dialogueInviteHomeNotMe, r.dialogueInviteHomeNotEnoughRelation, r.dialogueInviteHomeAlreadyLiving) =
             (Dialogue("InviteHomeAccept"), Dialogue("InviteHomeNotMe"), Dialogue("InviteHomeNotEnoughRelation"), Dialogue("InviteHomeAlreadyLiving"));
         (r.dialogueInviteHomeAcceptMarriage, r.dialogueInviteHomeNotMarry, r.dialogueInviteHomeAlreadyLivingWithMe, r.dialogueInviteHomeAlreadyLivingWithMeMarried) =
@@ -380,6 +400,62 @@ public static partial class BootAssets
     }
 
     static ItemID KeyItem(string id) => NewItem(id, InventoryItemType.Key).id;
+
+    // The key items' store (its settings; its stands in the city hall's street): the invitation home, the ring and the collaborator's badge.
+    static StoreSettings keysStore;
+
+    static void KeysStore()
+    {
+        keysStore = Asset<StoreSettings>("StoreKeys");
+        Set(keysStore, "validItemsFilter", Only("key_invite_home", "key_marriage_ring", "key_collaborator_badge"));
+    }
+
+    // The companion's room at home: empty, or furnished while someone lives with the player (its initializer shows one), where the
+    // companion stays (a walk point).
+    static void CompanionRoom()
+    {
+        var spot = new GameObject("Companion_Spot").AddComponent<WalkPoint>();
+        spot.wpName = Point(spot.name, SceneType.Home_Basic);
+        spot.transform.position = new Vector3(-5f, 0f, -2f);
+        var rooms = new GameObject("CompanionRoom");
+        rooms.SetActive(false);
+        var init = rooms.AddComponent<CompanionRoomInitializer>();
+        foreach (var (field, name) in new[] { ("emptyCompanionRoom", "EmptyRoom"), ("companionRoom", "Room") })
+        {
+            var room = new GameObject(name);
+            room.transform.SetParent(rooms.transform);
+            Set(init, field, room);
+        }
+        rooms.SetActive(true);
+    }
+
+    // The point at home where what is sent to the player arrives: the box (its animator) and the item rising from it (its anchor and
+    // animator), their sounds, and the interactive that opens it, shown while a package waits.
+    static void PackagePoint()
+    {
+        var point = new GameObject("OpenPackagePoint");
+        point.SetActive(false);
+        var open = Events(point.AddComponent<OpenPackagePoint>());
+        var interactive = Interactive<InteractiveContextualCustom>("Package", new Vector3(4f, 0f, -4f), "_ui_shortcuts_open_package");
+        interactive.transform.SetParent(point.transform);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.Events.UnityEvent>(interactive, "OnExecuteEvent"), open.OpenPackage);
+        var box = new GameObject("Box");
+        box.transform.SetParent(point.transform);
+        box.transform.position = interactive.transform.position;
+        var anchor = new GameObject("ItemAnchor");
+        anchor.transform.SetParent(box.transform, false);
+        var sounds = point.AddComponent<PlayerSoundManager>();
+        sounds.audiosList = Audios("PackageSounds", Audio("received", 1f), Audio("open", 1f));
+        sounds.audioSourcePrefab = EngineHost.CreatePrefab("AudioSource");
+        sounds.audioSourcePrefab.AddComponent<AudioSource>();
+        Set(open, "interactive", interactive);
+        Set(open, "packagePoint", box);
+        Set(open, "soundManager", sounds);
+        Set(open, "boxAnimator", box.AddComponent<Animator>());
+        Set(open, "itemAnimator", anchor.AddComponent<Animator>());
+        Set(open, "itemAnchor", anchor.transform);
+        point.SetActive(true);
+    }
 
     // A meeting that asks the player for a coffee: paying it (once, a variable keeps it) spends the money and thanks, a coffee paid before
     // is remembered; leaving ends the talk.

@@ -16,6 +16,7 @@ public class DialogueTests : BootFixture
     public void AnswerOnTheTalkingScreenRunsItsActionOnlyWhileItsConditionHolds()
     {
         Assert.Equal(0, Run(30));
+        Travel(SceneType.Street_CityCenter); // where she spends her days
         StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
         float money = DataManager.get.money.GetMoney();
         WalkUpTo(blair);

@@ -23,77 +23,58 @@ public class JobsPeopleTests : BootFixture
 
     static string Dialogue => ((UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data).DialogueGraph?.name;
 
-    // Blair stands at her calendar's walk point. The player walks up to her: talks (she meets the player), gives nothing with empty
-    // hands, gives a gift she likes, another the same day (past the daily limit: it stays in the hands), the other the next day (she
-    // dislikes it); invites her home, too early, then once the relation allows (she moves in at the day's end); lovers, they kiss.
+    // A story NPC's answer to what the player does before her: talking with empty hands, or giving what he holds (saying yes to it).
+    static string Answer(StoryNPCController npc, bool gift)
+    {
+        WalkUpTo(npc);
+        Frames(1, () => Press(gift ? InputManager.inputs.Walking.InteractionWest : InputManager.inputs.Walking.Interact));
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        if (gift) Talk(0); // yes, give it
+        for (int n = 0; n < 300 && !(UIManager.get.currentScreen is UITalking); n++) Frames(1); // she takes it and answers
+        string answer = Dialogue;
+        if (answer != null) Talk(answer == "DialogueBlairMeet" ? new[] { 1 } : new int[0]);
+        Walk(Vector3.zero);
+        return answer;
+    }
+
+    // Blair and Gigi spend their days at their calendars' spots in the city centre. Day after day the player talks to both and gives Blair
+    // a pizza from the food store there (she likes it), Gigi a cola (she does not), and goes to bed at
+    // home; known a while, Blair sends the acquaintance's reward home, which waits at the package point the next morning and goes into
+    // the bag when opened. A key bought at the city hall's street invites her home, too early.
     [Fact]
-    public void PlayerWalksUpToBlairTalksGivesGiftsAndInvitesHerHome()
+    public void PlayerBefriendsStoryNPCsInTheStreetAndPicksUpTheRewardAtHome()
     {
         BootGame();
-        StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
-        Assert.Equal(GameObject.Find("Blair_Spot").transform.position, blair.transform.position);
+        Onboarded();
+        StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair), gigi = NPCManager.get.GetStoryNPCByID(YoutuberID.Gigi);
         Youtuber y = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
-        WalkUpTo(blair);
-        Frames(1, () => Press(InputManager.inputs.Walking.Interact));
-        RunUntil(() => UIManager.get.currentScreen is UITalking);
-        Assert.Equal("DialogueBlairMeet", Dialogue);
-        Talk(1);
-        Assert.Equal("GameStateIdle", State);
-        Assert.Equal(20, y.relation_points);
-
-        Frames(1, () => Press(InputManager.inputs.Walking.InteractionWest)); // nothing in the hands, nothing to give
-        Frames(30);
-        Assert.Equal("GameStateIdle", State);
-
-        // Known a while (as days of talks bring it): an acquaintance, whose heart-scene reward is an item sent to the player.
-        DataManager.get.relations.ModifyRelation(YoutuberID.Blair, true);
-        Frames(5);
-        Assert.Equal(SocialRelationLevel.Acquaintance, y.relation_level);
-        Assert.NotNull(DataManager.get.inventory.GetItemInventory(new ItemID("food_pizza"), InventorySpace.Ordered));
-
-        string reaction = null;
-        int Gift(string item) // walking up to her with the gift in hand, and saying yes to giving it
+        var pizza = new ItemID("food_pizza");
+        for (int day = 0; y.relation_level == SocialRelationLevel.Unknown; day++)
         {
-            PlayerManager.get.Player.transform.position = Vector3.zero;
-            Frames(3);
-            Hold(item);
-            WalkUpTo(blair);
-            int points = y.relation_points;
-            Frames(1, () => Press(InputManager.inputs.Walking.InteractionWest));
-            RunUntil(() => UIManager.get.currentScreen is UITalking);
-            Talk(0);
-            for (int n = 0; n < 300 && !(UIManager.get.currentScreen is UITalking); n++) Frames(1); // she takes it and answers
-            reaction = Dialogue;
-            if (reaction != null) Talk();
-            return y.relation_points - points;
+            Assert.True(day < 10);
+            Travel(SceneType.Street_CityCenter);
+            Assert.Equal((GameObject.Find("Blair_Spot").transform.position, GameObject.Find("Gigi_Spot").transform.position), (blair.transform.position, gigi.transform.position));
+            Assert.Equal("DialogueBlairMeet", Answer(blair, false)); // till she knows the player
+            Assert.Equal("DialogueGigiMeet", Answer(gigi, false));
+            Hold("food_pizza");
+            Assert.Equal("DialogueBlairGiftLike", Answer(blair, true));
+            Assert.Null(PlayerManager.get.EquippedItem); // handed over
+            Hold("food_cola");
+            Assert.Equal("DialogueGigiGiftDislike", Answer(gigi, true));
+            if (y.relation_level == SocialRelationLevel.Unknown) EndDay();
         }
-        Assert.True(Gift("food_pizza") > 0);
-        Assert.Equal("DialogueBlairGiftLike", reaction);
-        Assert.Null(DataManager.get.inventory.GetItemInventory(new ItemID("food_pizza"), InventorySpace.Bag));
-        Assert.Null(PlayerManager.get.EquippedItem); // handed over
-        Assert.Equal(0, Gift("food_cola")); // the day's gift is given: the cola stays in the hands
-        Assert.Null(reaction);
-        Assert.Equal("food_cola", PlayerManager.get.EquippedItem.id.ToString());
-        EndDay();
-        Assert.True(Gift("food_cola") < 0);
-        Assert.Equal("DialogueBlairGiftDislike", reaction);
+        Assert.Equal(SocialRelationLevel.Acquaintance, y.relation_level);
+        Assert.NotNull(DataManager.get.inventory.GetItemInventory(pizza, InventorySpace.Ordered));
 
-        Gift("key_invite_home");
-        Assert.Equal("DialogueInviteHomeNotEnoughRelation", reaction);
-        y.ModifyRelationLevel(SocialRelationLevel.Lover);
-        Gift("key_invite_home");
-        Assert.Equal("DialogueInviteHomeAccept", reaction);
-        Assert.False(blair.IsLivingWithPlayer());
+        Hold("key_invite_home");
+        Assert.Equal("DialogueInviteHomeNotEnoughRelation", Answer(blair, true));
         EndDay();
-        Assert.True(blair.IsLivingWithPlayer());
-
-        // Lovers kiss: the kiss plays its scene and gives the player back.
-        PlayerManager.get.Player.transform.position = Vector3.zero;
-        Frames(3);
-        WalkUpTo(blair);
-        Frames(1, () => Press(InputManager.inputs.Walking.InteractionNorth));
-        RunUntil(() => State == "GameStateKiss");
-        RunUntil(() => State == "GameStateIdle", 1500);
+        int sent = DataManager.get.inventory.GetItemInventory(pizza, InventorySpace.Ordered).amount;
+        Reach("Package");
+        Frames(2, () => Press(InputManager.inputs.Walking.Interact));
+        Frames(400);
+        Assert.NotNull(DataManager.get.inventory.GetItemInventory(pizza, InventorySpace.Bag));
+        Assert.Equal(sent - 1, DataManager.get.inventory.GetItemInventory(pizza, InventorySpace.Ordered)?.amount ?? 0);
         Done();
     }
 

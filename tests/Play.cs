@@ -29,12 +29,16 @@ static class Play
         Assert.True(done());
     }
 
-    // The game's day ends, as the night's processing ends it, within 300 frames.
+    // The day ends as the player ends it: at home (he goes there first), he steps onto the bed (which the intro enables, past it as the
+    // console's onboarding unlock takes him), sleeps and goes on from the night's summary to the next morning.
     public static void EndDay()
     {
-        bool ended = false;
-        Frames(300, () => Data.ProcessEndDay(() => ended = true));
-        Assert.True(ended);
+        if (MelroTia.Manager.SceneManager.get.currentScene != SceneType.Home_Basic) Travel(SceneType.Home_Basic);
+        if (Db.Variable.GetVariable("intro_interactives_bed_enabled") != 1) Onboarded();
+        float day = MathF.Floor(TimeManager.get.Time.Value) + 1f;
+        Reach("single");
+        Assert.Equal("GameStateSleepProgress", State);
+        NextMorning(day);
     }
 
     // A coroutine that waits for the routine (or a frame, for none), then acts.
@@ -201,15 +205,29 @@ static class Play
         return lines;
     }
 
-    // An item in the bag and in the player's hands.
+    // An item in the player's hands (unless there already): bought, unless the bag has one, at the stand that shows it (the food store's in the city centre, the
+    // key items' in the city hall's street; the player goes there and back), then taken from the bag on the inventory screen.
     public static void Hold(string id)
     {
-        Item item = null;
-        DB.Inventory.LoadItemPrefab(id, i => item = i);
-        Frames(2);
-        Assert.True(DataManager.get.inventory.AddItem(item, 1, InventorySpace.Bag));
-        PlayerManager.get.EquipItem(item);
-        Frames(2);
+        if (PlayerManager.get.EquippedItem?.id.ToString() == id) return;
+        var scene = MelroTia.Manager.SceneManager.get.currentScene;
+        if (Data.inventory.GetItemInventory(new ItemID(id), InventorySpace.Bag) == null)
+        {
+            InteractiveBuyItem Stand() => UnityEngine.Object.FindObjectsOfType<InteractiveBuyItem>().FirstOrDefault(s => s.gameObject.activeSelf && s.GetComponentInChildren<Item>()?.id.ToString() == id);
+            if (Stand() == null) Travel(id.StartsWith("key_") ? SceneType.Street_CityHall : SceneType.Street_CityCenter);
+            Walk(Vector3.zero);
+            Reach(Stand());
+            Frames(2, () => Press(InputManager.inputs.Walking.Interact));
+            RunUntil(() => UIManager.get.currentScreen is UITalking);
+            Talk(0); // yes
+            if (MelroTia.Manager.SceneManager.get.currentScene != scene) Travel(scene);
+        }
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
+        var slot = Assert.IsType<UIStorage>(UIManager.get.currentScreen).slots.First(s => s.Item?.id.ToString() == id);
+        Frames(2, () => { slot.button.onEnter.Invoke(); slot.button.onClick.Invoke(); });
+        var take = slot.GetComponentsInChildren<UICommonContextualMenuButton>().Single(b => Get<TMPro.TextMeshProUGUI>(b, "m_nameText").text == LocaleManager.getLiteral("_ui_inventory_take"));
+        Frames(10, () => Get<UIButtonBase>(take, "m_button").onClick.Invoke());
+        Assert.Equal(id, PlayerManager.get.EquippedItem?.id.ToString());
     }
 
     // The drone bought as a player buys one: its basic housing at the drone store's counter in the city centre, which opens on the first

@@ -14,7 +14,7 @@ public class RulesMelroTiaTests : BootFixture
         StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
         ThirdPersonCharacter character = PlayerManager.get.ThirdPersonCharacter;
         character.playerOutOfBoundsEvent = ScriptableObject.CreateInstance<NavmeshAgentEvent>(); // as the player prefab holds it
-        var interactor = blair.gameObject.AddComponent<MelroTia.StoryNPCInteractor>(); // as the story NPC prefab holds it
+        var interactor = blair.GetComponent<MelroTia.StoryNPCInteractor>(); // the story NPC prefab's
         Vector3 npc = blair.transform.position;
         foreach (float start in new[] { 3f, 0.2f })
         {
