@@ -1,7 +1,7 @@
 // The people of a new game as the project's prefabs and assets hold them: story NPCs (what the player does with them, where they
 // stand, their tastes), talent NPCs and their visits, random passers-by and their spots, happenings, the city talents' handle and
-// plan, the relations config and its key items, the talking screen and the shortcuts popup, heart scenes, the cutscene, the home's
-// welcome logic, the kiss state and their dialogues.
+// plan, the relations config, its key items and their store, the talking screen and the shortcuts popup, heart scenes, the cutscene,
+// the home's welcome logic, companion's room and package point, the kiss state and their dialogues.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -384,8 +384,8 @@ public static partial class BootAssets
         player.AnimGiftItem = new AnimationDefinition { animator = new RuntimeAnimatorController { name = "Player", animationClips = PlayerClips() }, animation = "GiftItem" };
 
     // DataManager.relations: who may be invited home, the key items a story NPC takes as an invitation home, a proposal, a notice to
-    // leave home, a collaborator's badge or a delivered package (item prefabs of their own; invitation, ring and badge sold at their store), and the
-    // answers to invitations, proposals and gifts.
+    // leave home, a collaborator's badge or a delivered package (item prefabs of their own; invitation, ring and badge sold at their
+    // store), and the answers to invitations, proposals and gifts.
     static void Relations(SocialRelationsManager r)
     {
         r.minLevelInviteHome = SocialRelationLevel.Lover;

@@ -91,7 +91,8 @@ public class JobsPeopleTests : BootFixture
         Assert.Equal(exceptions, Boot.Exceptions);
     }
 
-    // Who may move in and marry: the configured level, one companion at a time; the move happens at the day's end.
+    // Who may move in and marry: the configured level, one companion at a time; the move happens at the day's end, and the companion
+    // stays at home, in the room furnished for her.
     [Fact]
     public void InvitingHomeMarryingDivorceAndKickingOut()
     {
@@ -110,6 +111,9 @@ public class JobsPeopleTests : BootFixture
         Assert.False(NPCManager.get.GetStoryNPCByID(YoutuberID.Blair).IsLivingWithPlayer());
         DataManager.get.ProcessYoutubersNPC(TimeManager.get.Time);
         Assert.True(NPCManager.get.GetStoryNPCByID(YoutuberID.Blair).IsLivingWithPlayer());
+        Travel(SceneType.Home_Basic); // she stays at home, in her room
+        Assert.Equal(GameObject.Find("Companion_Spot").transform.position, NPCManager.get.GetStoryNPCByID(YoutuberID.Blair).transform.position);
+        Assert.True(GameObject.Find("CompanionRoom").transform.Find("Room").gameObject.activeSelf);
 
         Assert.Equal(YoutuberDAO.InviteHomeResponse.NotEnoughRelation, db.MarryYoutuber(YoutuberID.Blair));
         blair.ModifyRelationLevel(SocialRelationLevel.Mate);
@@ -148,7 +152,11 @@ public class JobsPeopleTests : BootFixture
     {
         BootGame();
         Youtuber y = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
-        for (int i = 0; i < 3; i++) DataManager.get.relations.ModifyRelation(YoutuberID.Blair, true);
+        var cheats = Cheats(); // known a while, as the developers' console raises it
+        Click(cheats, "TabRelations");
+        var box = cheats.GetComponentsInChildren<UICheatsBoxRelation>().First(b => b.textName.text == LocaleManager.getLiteral(y.name));
+        for (int i = 0; i < 6; i++) Frames(2, box.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == "IncreaseRelationship").onClick.Invoke);
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal((SocialRelationLevel.Buddy, SocialRelationLevel.Friend), (y.relation_level, y.next_relation_level));
 
         NextDayAtHome();
@@ -185,14 +193,20 @@ public class JobsPeopleTests : BootFixture
         Done();
     }
 
-    // Passers-by stand at the first scene's two spots for them from the start.
+    // Passers-by stand at a street's two spots for them; the player walks up to one and talks to it.
     [Fact]
-    public void PassersByStandAtTheSpotsOfTheFirstScene()
+    public void PassersByStandAtTheSpotsOfAStreetAndTalk()
     {
         BootGame();
+        Travel(SceneType.Street_CityPort);
         var spots = new[] { "NPCSpot1", "NPCSpot2" }.Select(n => GameObject.Find(n).transform.position).ToArray();
         RunUntil(() => UnityEngine.Object.FindObjectsOfType<RandomCharacterController>().Length == 2);
         Assert.All(UnityEngine.Object.FindObjectsOfType<RandomCharacterController>(), npc => Assert.Contains(npc.transform.position, spots));
+        WalkUpTo(UnityEngine.Object.FindObjectsOfType<RandomCharacterController>()[0]);
+        Frames(1, () => Press(InputManager.inputs.Walking.Interact));
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Assert.Equal("DialogueRandomNPC", Dialogue);
+        Talk();
         Done();
     }
 
@@ -226,14 +240,20 @@ public class JobsPeopleTests : BootFixture
         Done();
     }
 
-    // City talents: a talent unlocked (its intro mission done, as a saved game holds it) launches no more visits; when a Saturday ends
-    // it is booked for a day of the next week, and on that day the city talents' handle holds the happening of its spot in the city,
-    // which brings it there.
+    // City talents: on his first Thursday visit the talent talks to the player, which completes his intro mission and unlocks him; he
+    // launches no more visits. When a Saturday ends he is booked for a day of the next week, and on that day the city talents' handle holds
+    // the happening of his spot in the city, which brings him there.
     [Fact]
     public void UnlockedTalentIsBookedWhenASaturdayEndsAndComesOnItsDay()
     {
         BootGame();
-        DataManager.get.db.MissionState.Save(new DB.MissionState { mission_name = "TalentCrainerIntro", complete = true });
+        while ((EDayOfWeek)TimeManager.get.Time.DayOfWeek != EDayOfWeek.Thursday) NextDayAtHome();
+        RunUntil(() => NPCManager.get.GetTalentNPCByID(YoutuberID.Crainer) != null);
+        WalkUpTo(NPCManager.get.GetTalentNPCByID(YoutuberID.Crainer));
+        Frames(1, () => Press(InputManager.inputs.Walking.Interact));
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Assert.Equal("DialogueTalentCrainerIntro", Dialogue);
+        Talk();
         Assert.True(NPCManager.get.talentNPC.IsTalentUnlocked(YoutuberID.Crainer));
         do
         {
@@ -249,19 +269,23 @@ public class JobsPeopleTests : BootFixture
         RunUntil(() => handle.Happns.Count > 0);
         Assert.Equal(new[] { "CityTalentCenter" }, handle.Happns.Select(h => h.name));
 
-        // In the city centre he stands at the happening's spot; the player walks up to him and gives him a collaborator's badge (he is
-        // never one).
+        // In the city centre he stands at the happening's spot; the player walks up to him, talks, gives him a pizza bought there (he
+        // answers as to any gift) and a collaborator's badge bought at the city hall's street (he is never one).
         Travel(SceneType.Street_CityCenter);
         var spot = Get<MelroTia.NPCSpawn.NPCSpawner>(UnityEngine.Object.FindObjectOfType<CityTalentCysania>(), "talentSpawner");
         RunUntil(() => spot.GetNPCSpawnedCharacterBase() != null);
         var talent = spot.GetNPCSpawnedCharacterBase().GetComponent<TalentNPCController>();
         Assert.Equal((YoutuberID.Crainer, spot.transform.position), (talent.Id, talent.transform.position));
-        Hold("key_collaborator_badge");
-        WalkUpTo(talent);
-        Frames(1, () => Press(InputManager.inputs.Walking.InteractionWest));
-        RunUntil(() => UIManager.get.currentScreen is UITalking);
-        Assert.Equal("DialogueNeverBeCollaborator", Dialogue);
-        Talk();
+        foreach (var (item, answer) in new[] { (null, "DialogueCityTalent"), ("food_pizza", "DialogueCrainerGiftNeutral"), ("key_collaborator_badge", "DialogueNeverBeCollaborator") })
+        {
+            if (item != null) Hold(item);
+            WalkUpTo(talent);
+            Frames(1, () => Press(item == null ? InputManager.inputs.Walking.Interact : InputManager.inputs.Walking.InteractionWest));
+            RunUntil(() => UIManager.get.currentScreen is UITalking);
+            Assert.Equal(answer, Dialogue);
+            Talk();
+            Walk(Vector3.zero);
+        }
         Done();
     }
 }

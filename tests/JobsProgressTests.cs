@@ -234,7 +234,7 @@ public class JobsProgressTests : BootFixture
         Data.db.Youtuber.GetByID(YoutuberID.Blair).ModifyRelationLevel(SocialRelationLevel.GoodFriend); // past the friends' heart scene
         Assert.Equal("DialogueAddCollaborator", GiveBadge());
         Assert.True(network.IsCollaborator(YoutuberID.Blair));
-        Assert.Equal(1, Data.db.Inventory.GetData(i => i.id_item == "key_collaborator_badge" && i.space == InventorySpace.Bag).amount); // the refused one
+        Assert.Null(Data.db.Inventory.GetData(i => i.id_item == "key_collaborator_badge" && i.space == InventorySpace.Bag)); // the refused one, given
         Travel(SceneType.Shop_Network); // the agency's other terminals show their screens
         foreach (var (terminal, screen) in new[] { ("NetworkCreators", typeof(UINetworkCreators)), ("NetworkTubiticketsTerminal", typeof(UINetworkTubiticketsTerminal)) })
         {

@@ -206,7 +206,8 @@ static class Play
     }
 
     // An item in the player's hands (unless there already): bought, unless the bag has one, at the stand that shows it (the food store's in the city centre, the
-    // key items' in the city hall's street; the player goes there and back), then taken from the bag on the inventory screen.
+    // key items' in the city hall's street; the player goes there and back), then taken from the bag on the inventory screen (which the
+    // intro enables, past it as the console's onboarding unlock takes him).
     public static void Hold(string id)
     {
         if (PlayerManager.get.EquippedItem?.id.ToString() == id) return;
@@ -222,6 +223,7 @@ static class Play
             Talk(0); // yes
             if (MelroTia.Manager.SceneManager.get.currentScene != scene) Travel(scene);
         }
+        if (Db.Variable.GetVariable("intro_shortcuts_inventory_active") != 1) Onboarded();
         Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
         var slot = Assert.IsType<UIStorage>(UIManager.get.currentScreen).slots.First(s => s.Item?.id.ToString() == id);
         Frames(2, () => { slot.button.onEnter.Invoke(); slot.button.onClick.Invoke(); });
