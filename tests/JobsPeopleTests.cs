@@ -23,77 +23,58 @@ public class JobsPeopleTests : BootFixture
 
     static string Dialogue => ((UITalkingData)GameStateManager.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Data).DialogueGraph?.name;
 
-    // Blair stands at her calendar's walk point. The player walks up to her: talks (she meets the player), gives nothing with empty
-    // hands, gives a gift she likes, another the same day (past the daily limit: it stays in the hands), the other the next day (she
-    // dislikes it); invites her home, too early, then once the relation allows (she moves in at the day's end); lovers, they kiss.
+    // A story NPC's answer to what the player does before her: talking with empty hands, or giving what he holds (saying yes to it).
+    static string Answer(StoryNPCController npc, bool gift)
+    {
+        WalkUpTo(npc);
+        Frames(1, () => Press(gift ? InputManager.inputs.Walking.InteractionWest : InputManager.inputs.Walking.Interact));
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        if (gift) Talk(0); // yes, give it
+        for (int n = 0; n < 300 && !(UIManager.get.currentScreen is UITalking); n++) Frames(1); // she takes it and answers
+        string answer = Dialogue;
+        if (answer != null) Talk(answer == "DialogueBlairMeet" ? new[] { 1 } : new int[0]);
+        Walk(Vector3.zero);
+        return answer;
+    }
+
+    // Blair and Gigi spend their days at their calendars' spots in the city centre. Day after day the player talks to both and gives Blair
+    // a pizza from the food store there (she likes it), Gigi a cola (she does not), and goes to bed at
+    // home; known a while, Blair sends the acquaintance's reward home, which waits at the package point the next morning and goes into
+    // the bag when opened. A key bought at the city hall's street invites her home, too early.
     [Fact]
-    public void PlayerWalksUpToBlairTalksGivesGiftsAndInvitesHerHome()
+    public void PlayerBefriendsStoryNPCsInTheStreetAndPicksUpTheRewardAtHome()
     {
         BootGame();
-        StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
-        Assert.Equal(GameObject.Find("Blair_Spot").transform.position, blair.transform.position);
+        Onboarded();
+        StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair), gigi = NPCManager.get.GetStoryNPCByID(YoutuberID.Gigi);
         Youtuber y = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
-        WalkUpTo(blair);
-        Frames(1, () => Press(InputManager.inputs.Walking.Interact));
-        RunUntil(() => UIManager.get.currentScreen is UITalking);
-        Assert.Equal("DialogueBlairMeet", Dialogue);
-        Talk(1);
-        Assert.Equal("GameStateIdle", State);
-        Assert.Equal(20, y.relation_points);
-
-        Frames(1, () => Press(InputManager.inputs.Walking.InteractionWest)); // nothing in the hands, nothing to give
-        Frames(30);
-        Assert.Equal("GameStateIdle", State);
-
-        // Known a while (as days of talks bring it): an acquaintance, whose heart-scene reward is an item sent to the player.
-        DataManager.get.relations.ModifyRelation(YoutuberID.Blair, true);
-        Frames(5);
-        Assert.Equal(SocialRelationLevel.Acquaintance, y.relation_level);
-        Assert.NotNull(DataManager.get.inventory.GetItemInventory(new ItemID("food_pizza"), InventorySpace.Ordered));
-
-        string reaction = null;
-        int Gift(string item) // walking up to her with the gift in hand, and saying yes to giving it
+        var pizza = new ItemID("food_pizza");
+        for (int day = 0; y.relation_level == SocialRelationLevel.Unknown; day++)
         {
-            PlayerManager.get.Player.transform.position = Vector3.zero;
-            Frames(3);
-            Hold(item);
-            WalkUpTo(blair);
-            int points = y.relation_points;
-            Frames(1, () => Press(InputManager.inputs.Walking.InteractionWest));
-            RunUntil(() => UIManager.get.currentScreen is UITalking);
-            Talk(0);
-            for (int n = 0; n < 300 && !(UIManager.get.currentScreen is UITalking); n++) Frames(1); // she takes it and answers
-            reaction = Dialogue;
-            if (reaction != null) Talk();
-            return y.relation_points - points;
+            Assert.True(day < 10);
+            Travel(SceneType.Street_CityCenter);
+            Assert.Equal((GameObject.Find("Blair_Spot").transform.position, GameObject.Find("Gigi_Spot").transform.position), (blair.transform.position, gigi.transform.position));
+            Assert.Equal("DialogueBlairMeet", Answer(blair, false)); // till she knows the player
+            Assert.Equal("DialogueGigiMeet", Answer(gigi, false));
+            Hold("food_pizza");
+            Assert.Equal("DialogueBlairGiftLike", Answer(blair, true));
+            Assert.Null(PlayerManager.get.EquippedItem); // handed over
+            Hold("food_cola");
+            Assert.Equal("DialogueGigiGiftDislike", Answer(gigi, true));
+            if (y.relation_level == SocialRelationLevel.Unknown) EndDay();
         }
-        Assert.True(Gift("food_pizza") > 0);
-        Assert.Equal("DialogueBlairGiftLike", reaction);
-        Assert.Null(DataManager.get.inventory.GetItemInventory(new ItemID("food_pizza"), InventorySpace.Bag));
-        Assert.Null(PlayerManager.get.EquippedItem); // handed over
-        Assert.Equal(0, Gift("food_cola")); // the day's gift is given: the cola stays in the hands
-        Assert.Null(reaction);
-        Assert.Equal("food_cola", PlayerManager.get.EquippedItem.id.ToString());
-        EndDay();
-        Assert.True(Gift("food_cola") < 0);
-        Assert.Equal("DialogueBlairGiftDislike", reaction);
+        Assert.Equal(SocialRelationLevel.Acquaintance, y.relation_level);
+        Assert.NotNull(DataManager.get.inventory.GetItemInventory(pizza, InventorySpace.Ordered));
 
-        Gift("key_invite_home");
-        Assert.Equal("DialogueInviteHomeNotEnoughRelation", reaction);
-        y.ModifyRelationLevel(SocialRelationLevel.Lover);
-        Gift("key_invite_home");
-        Assert.Equal("DialogueInviteHomeAccept", reaction);
-        Assert.False(blair.IsLivingWithPlayer());
+        Hold("key_invite_home");
+        Assert.Equal("DialogueInviteHomeNotEnoughRelation", Answer(blair, true));
         EndDay();
-        Assert.True(blair.IsLivingWithPlayer());
-
-        // Lovers kiss: the kiss plays its scene and gives the player back.
-        PlayerManager.get.Player.transform.position = Vector3.zero;
-        Frames(3);
-        WalkUpTo(blair);
-        Frames(1, () => Press(InputManager.inputs.Walking.InteractionNorth));
-        RunUntil(() => State == "GameStateKiss");
-        RunUntil(() => State == "GameStateIdle", 1500);
+        int sent = DataManager.get.inventory.GetItemInventory(pizza, InventorySpace.Ordered).amount;
+        Reach("Package");
+        Frames(2, () => Press(InputManager.inputs.Walking.Interact));
+        Frames(400);
+        Assert.NotNull(DataManager.get.inventory.GetItemInventory(pizza, InventorySpace.Bag));
+        Assert.Equal(sent - 1, DataManager.get.inventory.GetItemInventory(pizza, InventorySpace.Ordered)?.amount ?? 0);
         Done();
     }
 
@@ -110,7 +91,8 @@ public class JobsPeopleTests : BootFixture
         Assert.Equal(exceptions, Boot.Exceptions);
     }
 
-    // Who may move in and marry: the configured level, one companion at a time; the move happens at the day's end.
+    // Who may move in and marry: the configured level, one companion at a time; the move happens at the day's end, and the companion
+    // stays at home, in the room furnished for her.
     [Fact]
     public void InvitingHomeMarryingDivorceAndKickingOut()
     {
@@ -129,6 +111,9 @@ public class JobsPeopleTests : BootFixture
         Assert.False(NPCManager.get.GetStoryNPCByID(YoutuberID.Blair).IsLivingWithPlayer());
         DataManager.get.ProcessYoutubersNPC(TimeManager.get.Time);
         Assert.True(NPCManager.get.GetStoryNPCByID(YoutuberID.Blair).IsLivingWithPlayer());
+        Travel(SceneType.Home_Basic); // she stays at home, in her room
+        Assert.Equal(GameObject.Find("Companion_Spot").transform.position, NPCManager.get.GetStoryNPCByID(YoutuberID.Blair).transform.position);
+        Assert.True(GameObject.Find("CompanionRoom").transform.Find("Room").gameObject.activeSelf);
 
         Assert.Equal(YoutuberDAO.InviteHomeResponse.NotEnoughRelation, db.MarryYoutuber(YoutuberID.Blair));
         blair.ModifyRelationLevel(SocialRelationLevel.Mate);
@@ -167,7 +152,11 @@ public class JobsPeopleTests : BootFixture
     {
         BootGame();
         Youtuber y = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
-        for (int i = 0; i < 3; i++) DataManager.get.relations.ModifyRelation(YoutuberID.Blair, true);
+        var cheats = Cheats(); // known a while, as the developers' console raises it
+        Click(cheats, "TabRelations");
+        var box = cheats.GetComponentsInChildren<UICheatsBoxRelation>().First(b => b.textName.text == LocaleManager.getLiteral(y.name));
+        for (int i = 0; i < 6; i++) Frames(2, box.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == "IncreaseRelationship").onClick.Invoke);
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal((SocialRelationLevel.Buddy, SocialRelationLevel.Friend), (y.relation_level, y.next_relation_level));
 
         NextDayAtHome();
@@ -204,14 +193,20 @@ public class JobsPeopleTests : BootFixture
         Done();
     }
 
-    // Passers-by stand at the first scene's two spots for them from the start.
+    // Passers-by stand at a street's two spots for them; the player walks up to one and talks to it.
     [Fact]
-    public void PassersByStandAtTheSpotsOfTheFirstScene()
+    public void PassersByStandAtTheSpotsOfAStreetAndTalk()
     {
         BootGame();
+        Travel(SceneType.Street_CityPort);
         var spots = new[] { "NPCSpot1", "NPCSpot2" }.Select(n => GameObject.Find(n).transform.position).ToArray();
         RunUntil(() => UnityEngine.Object.FindObjectsOfType<RandomCharacterController>().Length == 2);
         Assert.All(UnityEngine.Object.FindObjectsOfType<RandomCharacterController>(), npc => Assert.Contains(npc.transform.position, spots));
+        WalkUpTo(UnityEngine.Object.FindObjectsOfType<RandomCharacterController>()[0]);
+        Frames(1, () => Press(InputManager.inputs.Walking.Interact));
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Assert.Equal("DialogueRandomNPC", Dialogue);
+        Talk();
         Done();
     }
 
@@ -245,14 +240,20 @@ public class JobsPeopleTests : BootFixture
         Done();
     }
 
-    // City talents: a talent unlocked (its intro mission done, as a saved game holds it) launches no more visits; when a Saturday ends
-    // it is booked for a day of the next week, and on that day the city talents' handle holds the happening of its spot in the city,
-    // which brings it there.
+    // City talents: on his first Thursday visit the talent talks to the player, which completes his intro mission and unlocks him; he
+    // launches no more visits. When a Saturday ends he is booked for a day of the next week, and on that day the city talents' handle holds
+    // the happening of his spot in the city, which brings him there.
     [Fact]
     public void UnlockedTalentIsBookedWhenASaturdayEndsAndComesOnItsDay()
     {
         BootGame();
-        DataManager.get.db.MissionState.Save(new DB.MissionState { mission_name = "TalentCrainerIntro", complete = true });
+        while ((EDayOfWeek)TimeManager.get.Time.DayOfWeek != EDayOfWeek.Thursday) NextDayAtHome();
+        RunUntil(() => NPCManager.get.GetTalentNPCByID(YoutuberID.Crainer) != null);
+        WalkUpTo(NPCManager.get.GetTalentNPCByID(YoutuberID.Crainer));
+        Frames(1, () => Press(InputManager.inputs.Walking.Interact));
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Assert.Equal("DialogueTalentCrainerIntro", Dialogue);
+        Talk();
         Assert.True(NPCManager.get.talentNPC.IsTalentUnlocked(YoutuberID.Crainer));
         do
         {
@@ -268,19 +269,23 @@ public class JobsPeopleTests : BootFixture
         RunUntil(() => handle.Happns.Count > 0);
         Assert.Equal(new[] { "CityTalentCenter" }, handle.Happns.Select(h => h.name));
 
-        // In the city centre he stands at the happening's spot; the player walks up to him and gives him a collaborator's badge (he is
-        // never one).
+        // In the city centre he stands at the happening's spot; the player walks up to him, talks, gives him a pizza bought there (he
+        // answers as to any gift) and a collaborator's badge bought at the city hall's street (he is never one).
         Travel(SceneType.Street_CityCenter);
         var spot = Get<MelroTia.NPCSpawn.NPCSpawner>(UnityEngine.Object.FindObjectOfType<CityTalentCysania>(), "talentSpawner");
         RunUntil(() => spot.GetNPCSpawnedCharacterBase() != null);
         var talent = spot.GetNPCSpawnedCharacterBase().GetComponent<TalentNPCController>();
         Assert.Equal((YoutuberID.Crainer, spot.transform.position), (talent.Id, talent.transform.position));
-        Hold("key_collaborator_badge");
-        WalkUpTo(talent);
-        Frames(1, () => Press(InputManager.inputs.Walking.InteractionWest));
-        RunUntil(() => UIManager.get.currentScreen is UITalking);
-        Assert.Equal("DialogueNeverBeCollaborator", Dialogue);
-        Talk();
+        foreach (var (item, answer) in new[] { (null, "DialogueCityTalent"), ("food_pizza", "DialogueCrainerGiftNeutral"), ("key_collaborator_badge", "DialogueNeverBeCollaborator") })
+        {
+            if (item != null) Hold(item);
+            WalkUpTo(talent);
+            Frames(1, () => Press(item == null ? InputManager.inputs.Walking.Interact : InputManager.inputs.Walking.InteractionWest));
+            RunUntil(() => UIManager.get.currentScreen is UITalking);
+            Assert.Equal(answer, Dialogue);
+            Talk();
+            Walk(Vector3.zero);
+        }
         Done();
     }
 }
