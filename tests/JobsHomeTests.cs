@@ -251,6 +251,8 @@ public class JobsHomeTests : BootFixture
         Frames(2);
         var confirm = (UIAlertPopup)UIManager.get.popups.GetPopup(PopupType.UIConfirm);
         Yes(confirm);
+        Frames(2);
+        Talk();
         Assert.Equal(5000f, Data.money.GetMoney());
         Assert.Equal((HouseLevel.HouseB, HouseLevel.HouseC, HouseLevel.HouseA), (Data.house.CurrentLevel, Data.house.NextLevel, Data.saveGame.house_level));
         EndDay();
