@@ -21,6 +21,7 @@ public static partial class BootAssets
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateExerciseMinigame").LaunchScreen = Screen<UIExercise>();
         var cooking = Resources.Load<GameStateCookingSelectIngredients>("GameStates/GameStateCookingSelectIngredients");
         cooking.LaunchScreen = Screen<UICooking>();
+        UI(cooking, null); // Cancel leaves the cooking for free roam
         cooking.defFoodResult = NewItem("food_dish", InventoryItemType.Food).gameObject.AddComponent<ItemActionFood>(); // what a cook makes when no recipe fits
         cooking.defFoodResult.energyIncrement = 20;
         var graffiti = Resources.Load<GameStateGraffitiPaint>("GameStates/GameStateGraffitiPaint");

@@ -258,14 +258,20 @@ public static partial class BootAssets
             Step(Mission<ChallengeLogic>(name, MissionType.Challenge), step);
     }
 
-    // The daily order: a video about one popular trend, paid 300 once published within the time it gives.
+    // The daily order: a video about one popular trend, paid 300 once a video with that trend is published within the time it gives.
     static void VideoOrder()
     {
         var order = Mission<VideoRequestLogic>("OrderVideoRequest", MissionType.Order);
         (order.orderType, order.channelType, order.orderRequirements, order.completionTimeMin) = (OrderType.VideoRequest, ChannelType.utube, 1, 2);
         (order.minMoneyReward, order.maxMoneyReward) = (300, 300);
-        order.AddNode<TrendValueNode>();
-        Step(order, Asset<VideoStatusChangedEvent>(EventName("videoPublishedEvent", typeof(VideoStatusChangedEvent))));
+        var trend = order.AddNode<TrendValueNode>();
+        var video = order.AddNode<ExposeVideoParamsNode>();
+        var check = order.AddNode<TrendListCondition>();
+        var set = Step(order, Asset<VideoStatusChangedEvent>(EventName("videoPublishedEvent", typeof(VideoStatusChangedEvent))), check);
+        order.nodes.OfType<EntryEventNode>().Single().AddDynamicOutput(typeof(DB.Video), fieldName: nameof(VideoStatusChangedEventData.video)).Connect(video.GetInputPort(nameof(video.video)));
+        LinkPorts(video, nameof(video.trends), check, nameof(check.trends));
+        LinkPorts(trend, nameof(trend.value), check, nameof(check.requiredTags));
+        LinkPorts(check, nameof(check.allTrends), set, "Previous");
     }
 
     // A mission asset under Missions/: its goal (the steps to complete it) and its texts' keys.
@@ -280,8 +286,9 @@ public static partial class BootAssets
         return m;
     }
 
-    // A step of a mission: the event it waits for adds one to its progress (the mission completes at its goal); gives the setting node.
-    static SetMissionProgressAction Step(MissionLogic m, GameEvent step)
+    // A step of a mission: the event it waits for (through the gate, where one is given) adds one to its progress (the mission completes
+    // at its goal); gives the setting node.
+    static SetMissionProgressAction Step(MissionLogic m, GameEvent step, Node gate = null)
     {
         var entry = m.AddNode<EntryEventNode>();
         entry.eventTriggered = step;
@@ -292,7 +299,7 @@ public static partial class BootAssets
         set.mission = m;
         LinkPorts(progress, "progressValue", add, "inputAInt");
         LinkPorts(add, "outputInt", set, "progress");
-        LinkPorts(entry, "next", set, "Previous");
+        LinkPorts(entry, "next", gate ?? set, "Previous");
         return set;
     }
 

@@ -121,7 +121,8 @@ public class JobsProgressTests : BootFixture
     }
 
     // Two popular item trends with an applicant make a video order possible: the night offers it, the orders app takes it (its box
-    // clicked) and a video published at the home's video desk delivers it, which pays its reward; it also completes the publishing
+    // clicked) and a video published at the home's video desk delivers it if the video has its trend, which pays its reward (one without
+    // it leaves the order open); it also completes the publishing
     // challenge if it is dealt (the challenges app deals them; each one met is replaced by a new draw).
     [Fact]
     public void DailyOrderIsOfferedAtNightTakenInTheAppAndPaidWhenDelivered()
@@ -154,9 +155,10 @@ public class JobsProgressTests : BootFixture
         var video = Creator.Record();
         float money = Data.money.GetMoney();
         bool dealt = Missions.GetActiveChallenges().Any(m => m.name == "ChallengePublishVideo"); // by the app, or in place of one met since (the travels')
+        bool ofTheTrend = video.LoadTrends(Db).Any(t => t.trend == trend); // the game's trends: the order's or the other popular one
         Creator.PublishAtTheVideoDesk(video);
-        Assert.True(Missions.IsCompletedMission("OrderVideoRequest"));
-        Assert.Equal(money + 300f, Data.money.GetMoney());
+        Assert.Equal(ofTheTrend, Missions.IsCompletedMission("OrderVideoRequest"));
+        Assert.Equal(money + (ofTheTrend ? 300f : 0f), Data.money.GetMoney());
         Assert.Equal(dealt, Missions.IsCompletedMission("ChallengePublishVideo"));
         Assert.Equal(0, Boot.Exceptions);
     }
