@@ -3,8 +3,10 @@
 // and the states whose presence the platform shows.
 using System.Collections.Generic;
 using System.Linq;
+using MelroTia.Dialogues;
 using MelroTia.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using XNode;
 
 public static partial class BootAssets
@@ -20,7 +22,10 @@ public static partial class BootAssets
         PhoneApp("GameStateUINetworkOrders", OrdersScreen(), "_ui_mobile_app_delivery");
         SkillTrees();
         PhoneApp("GameStateUISkills", SkillsScreen(), "_ui_mobile_app_skills");
+        State<GameStateUIGeneric>("GameStateUIGoals", s => { UI(s, null); s.IsFullScreenUI = true; });
+        PhoneApp("GameStateUIGoals", GoalsScreen(), "_ui_mobile_app_goals");
         NetworkScreens();
+        networkCoach = NetworkCoachDialogue();
         Presences();
     }
 
@@ -39,6 +44,51 @@ public static partial class BootAssets
         Child<TMPro.TextMeshProUGUI>(Get<UIButtonBase>(Get<UITubiTicketsCosmetics>(tickets, "cosmeticsScreen"), "_prefabButton"), "Label");
         foreach (var (state, screen) in new (string, UIScreen)[] { (NetworkTerminals[0], upgrades), (NetworkTerminals[1], creators), (NetworkTerminals[2], tickets) })
             State<GameStateUIGeneric>(state, s => { UI(s, null); (s.LaunchScreen, s.IsFullScreenUI) = (screen, true); });
+    }
+
+    // The goals app: a bar per kind of goal (followers, trend ranking, the network's and the setup's worth), a mark per goal of its kind.
+    static UIGoals GoalsScreen()
+    {
+        var screen = Screen<UIGoals>();
+        foreach (var (field, goals) in new[] { ("sliderSubs", 6), ("sliderRank", 1), ("sliderNetwork", 1), ("sliderSetup", 3) })
+        {
+            var bar = Get<object>(screen, field);
+            var panel = Child<RectTransform>(screen, field);
+            Set(bar, "localeKey", new LocaleKey { key = "_ui_goals_" + field.Substring(6).ToLowerInvariant() });
+            foreach (var text in new[] { "title", "value", "remainMessage" }) Set(bar, text, Child<TMPro.TextMeshProUGUI>(panel, text));
+            Set(bar, "valueFormat", "");
+            Set(bar, "button", Parts(Child<UIButtonBase>(panel, "Button"), 1));
+            Set(bar, "slide", Child<Slider>(panel, "Slide"));
+            var marks = System.Array.CreateInstance(Get<System.Array>(bar, "goals").GetType().GetElementType(), goals);
+            for (int i = 0; i < goals; i++)
+            {
+                object mark = marks.GetValue(i);
+                Set(mark, "enable", Child<TMPro.TextMeshProUGUI>(panel, "Met" + i).gameObject);
+                Set(mark, "diasable", Child<TMPro.TextMeshProUGUI>(panel, "Ahead" + i).gameObject);
+                Set(mark, "messageLocaleKey", new LocaleKey { key = "_ui_goal_remain" });
+                marks.SetValue(mark, i);
+            }
+            Set(bar, "goals", marks);
+        }
+        return screen;
+    }
+
+    // The network agency's coach: asked at the agency, he has its brand sofa built (which adds to the network's worth) or its next room.
+    static DialogueGraph networkCoach;
+
+    static DialogueGraph NetworkCoachDialogue()
+    {
+        var graph = Dialogue("NetworkCoach");
+        var offer = graph.nodes.OfType<DialogueChatQuestion>().First();
+        var sofa = graph.AddNode<DialogueActionAddNetworkUpgrade>();
+        Set(sofa, "_upgradeId", NetworkUpgradeId.BrandSofa);
+        foreach (var (answer, action) in new (string, DialogueAction)[] { ("_sofa", sofa), ("_room", graph.AddNode<DialogueActionUpgradeNetworkLevel>()), ("_bye", null) })
+        {
+            var chat = Chat<DialogueChatAnswer>(graph, "_dialogue_networkcoach" + answer);
+            offer.GetOutputPort("_next").Connect(chat.GetInputPort("_previous"));
+            if (action != null) chat.GetOutputPort("_next").Connect(action.GetInputPort("_previous"));
+        }
+        return graph;
     }
 
     static readonly string[] NetworkTerminals = { "GameStateUINetworkUpgrades", "GameStateUINetworkCreators", "GameStateUINetworkTubiticketsTerminal" };
@@ -319,6 +369,12 @@ public static partial class BootAssets
                 Set(terminal.AddComponent<InteractiveGameState>(), "_nextState", NetworkTerminals[i]);
                 terminal.SetActive(true);
             }
+        if (config.sceneType == SceneType.Shop_Network)
+        {
+            var coach = Interactive<InteractiveContextualMultipleDialogue>("NetworkCoach", new Vector3(-8f, 0f, 0f), "_ui_shortcuts_talk");
+            Set(coach, "_dialogue", networkCoach);
+            Set(coach, "character", YoutuberID.Xavier);
+        }
         if (config.sceneType != SceneType.Street_CityCenter) return;
         foreach (var (name, x) in new[] { ("HackersLeagueTerminal1", 10f), ("HackersLeagueTerminal2", -10f) })
         {

@@ -248,6 +248,41 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(0, Boot.Exceptions);
     }
 
+    // The agency's coach has its brand sofa built, which adds its price to the network's worth, and its next room; after the night the
+    // goals app shows the network's goal met (beside the followers' bar), and the room is built the day after it is paid.
+    [Fact]
+    public void NetworkCoachBuildsTheSofaAndTheRoomAndTheGoalsAppShowsTheNetworksWorth()
+    {
+        Start();
+        Onboarded();
+        Money(6000f);
+        NetworkManager network = Data.network;
+        Travel(SceneType.Shop_Network);
+        void Ask(int answer)
+        {
+            Walk(Vector3.zero);
+            Reach("NetworkCoach");
+            Frames(2, () => Press(InputManager.inputs.Walking.Interact));
+            RunUntil(() => UIManager.get.currentScreen is UITalking);
+            Talk(answer);
+        }
+        Ask(0); // the sofa
+        Assert.Equal((5000f, 1000f), (Data.money.GetMoney(), Db.GoalsMilestonesUnlocked.NetworkWorth));
+        Ask(1); // the room
+        Assert.True(network.IsGoingToBeBuilt());
+        Assert.Equal(0f, Data.money.GetMoney());
+        Sleep();
+        Assert.True(network.CanAddBrandDealer());
+        Assert.Contains(8, Db.GoalsMilestonesUnlocked.Fill().Select(u => u.GoalMilestone_id));
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        var goals = Assert.IsType<UIGoals>(Play.App("GameStateUIGoals"));
+        string Shown(string bar) => Get<TMPro.TextMeshProUGUI>(Get<object>(goals, bar), "value").text;
+        Assert.Equal(("1.000", "10"), (Shown("sliderNetwork"), Shown("sliderSubs")));
+        Sleep();
+        Assert.Equal(2, network.NetworkRoomLevel);
+        Assert.Equal(0, Boot.Exceptions);
+    }
+
     static void Day(float day) => TimeManager.get.CheatForceSetTime(day);
 
     // The agency's second room is built the day after it is paid; brand dealers come with the brand sofa and leave at the night's end.
