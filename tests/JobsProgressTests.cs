@@ -557,8 +557,8 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(1, dish.amount);
     }
 
-    // The graffiti wall of the city centre: without a spray, an error and back to free roam; with one, the player paints in the sprays'
-    // colours and uses a spray up.
+    // The graffiti wall of the city centre: without a spray, an error and back to free roam; with one bought in the online store, the
+    // player paints in the sprays' colours and uses a spray up.
     [Fact]
     public void GraffitiIsPaintedAtTheWallAndUsesUpASpray()
     {
@@ -568,7 +568,13 @@ public class JobsProgressTests : BootFixture
         Assert.Equal("GameStateIdle", Now);
         Assert.Contains(NotificationManager.get.GetNotifications(NotificationQueueType.GameError), n => n.text == LocaleManager.getLiteral("_error_no_graffiti_paint"));
 
-        DataManager.get.db.Inventory.AddItem(new ItemID("spray_red"), 2, InventorySpace.Bag);
+        Onboarded(); // two red sprays bought in the phone's online store
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        Click(Play.App("GameStateUIOnlineStoreSelection").GetComponentInChildren<UIOnlineStoreBttn>().GetComponent<UIButtonBase>());
+        UIButtonBase Spray() => UIManager.get.currentScreen.GetComponentsInChildren<UIButtonBase>().Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == new ItemID("spray_red").Locale);
+        Click(Spray());
+        Click(Spray()); // the offers shown anew after a purchase
+        for (int i = 0; i < 3 && Now != "GameStateIdle"; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         var state = Resources.Load<GameStateGraffitiPaint>("GameStates/GameStateGraffitiPaint");
         var painted = new Listener();
         Get<GameEvent>(state, "finishedPaintingEvent").AddListener(painted);
