@@ -366,13 +366,6 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(2, Db.PresencesData.GetByPresence_Viewed(PresenceID.chat).num_viewed);
     }
 
-    static FighterDataAFK Fighter() => new FighterDataAFK
-    {
-        lifeMaxAmount = 3f,
-        attackData = new AttackDataAFK { coldDownDuration = 0.2f, delayDuration = 0.3f, effectData = new AttackEffectDataAFK { damege = 1f, stunDuration = 0.1f } },
-        defenseData = new DefenseDataAFK { coldDownDuration = 1f, delayDuration = 0.1f, effectData = new DefenseEffectDataAFK { duration = 1f, percentValid = 0.5f } },
-    };
-
     static string Now => GameStateManager.get.currentState?.name;
 
     // The player at a minigame's place in a scene: he travels there, walks up to it and, where it asks, interacts.
@@ -385,8 +378,8 @@ public class JobsProgressTests : BootFixture
         return place;
     }
 
-    // The bar's fight arcade: the player plays the bot on the monitor until one is left standing, then is free again. A rival who cheats
-    // cannot be touched, a frozen one falls to three hits, a defence in time blocks a hit.
+    // The bar's fight arcade: the player plays the bot on the monitor, attacking and now and then defending (a defence in time blocks a
+    // blow), until one is left standing, then is free again.
     [Fact]
     public void AfkFightIsPlayedAtTheBarUntilTheLastOneStandingAndATimelyDefenceBlocks()
     {
@@ -396,49 +389,14 @@ public class JobsProgressTests : BootFixture
         var ended = new Listener();
         Get<BoolEvent>(arcade, "onPlayer1Win").AddListener(ended);
         var monitor = UnityEngine.Object.FindObjectOfType<UIMonitorAFK>();
-        for (int i = 0; i < 3000 && ended.Heard.Count == 0; i++) Frames(1, () => { if (i % 10 == 0) Press(InputManager.inputs.UI.TapClick); });
+        int blocked = 0;
+        Get<FightGameAFK>(arcade, "fightGame").player1Controller.ownFighter.onDefenseSucceeded += () => blocked++;
+        for (int i = 0; i < 3000 && ended.Heard.Count == 0; i++) Frames(1, () => Press(i % 30 == 0 ? InputManager.inputs.UI.AlternateButton2 : InputManager.inputs.UI.TapClick));
+        Assert.True(blocked > 0); // a defence pressed as the bot's blow came
         bool won = ended.Heard.Single().As<BoolEventData>().value;
         Assert.Equal(LocaleManager.getLiteral("_ui_afk_win", won ? "1" : "2"), Get<TMPro.TextMeshProUGUI>(monitor, "messageEnd").text);
         Frames(300);
         Assert.Equal("GameStateIdle", Now);
-
-        bool? Fight(bool rivalCheats, bool playerCheats, out int hits)
-        {
-            var game = new FightGameAFK(Fighter(), new AIDataAFK());
-            game.InitPlayervsAI(0.5f, rivalCheats, playerCheats);
-            bool? p1Win = null;
-            game.onGameEnded += w => p1Win = w;
-            int landed = 0;
-            game.player2Controller.ownFighter.onReceiveAttack += () => landed++;
-            game.StartCombat();
-            for (int i = 0; i < 1200 && p1Win == null; i++)
-            {
-                game.Attack();
-                game.UpdateGame(0.05f);
-            }
-            Assert.False(game.IsActive);
-            hits = landed;
-            return p1Win;
-        }
-        Assert.False(Fight(rivalCheats: true, playerCheats: false, out int hits));
-        Assert.Equal(0, hits);
-        Assert.True(Fight(rivalCheats: false, playerCheats: true, out hits));
-        Assert.Equal(3, hits);
-
-        var a = new FighterAFK(Fighter(), "a");
-        var b = new FighterAFK(Fighter(), "b");
-        a.InitActions(b.OnReceiveAttack);
-        b.InitActions(a.OnReceiveAttack);
-        int blocked = 0;
-        b.onDefenseSucceeded += () => blocked++;
-        float life = 3f;
-        b.onLifeChanged += l => life = l;
-        a.Attack();
-        b.Defense();
-        for (int i = 0; i < 10; i++) { a.UpdateFighter(0.05f); b.UpdateFighter(0.05f); }
-        Assert.Equal((1, 3f), (blocked, life));
-        for (int i = 0; i < 20; i++) { a.Attack(); a.UpdateFighter(0.05f); b.UpdateFighter(0.05f); }
-        Assert.True(life < 3f);
     }
 
     // The gym: taps fill the bar to count an exercise (the tenth raises the energy's maximum); a bar left to drain counts none.

@@ -126,12 +126,13 @@ static class Play
 
     public static void Link(Node from, string output, Node to, string input) => from.GetOutputPort(output).Connect(to.GetInputPort(input));
 
-    // The player sitting at the computer, whose cutscene director holds the published video's result timelines (bad, normal, good).
+    // The player sitting at the home's computer, whose cutscene director holds the published video's result timelines (bad, normal, good;
+    // the given one for all three, where one is given).
     public static TimelineReferences AtTheComputer(TimelineAsset timeline = null)
     {
-        var pc = new GameObject("WorkbenchPC").AddComponent<PositionAnchor>();
-        var references = pc.gameObject.AddComponent<PlayableDirector>().gameObject.AddComponent<TimelineReferences>();
-        references.timelines = Enumerable.Range(0, 3).Select(_ => timeline ?? ScriptableObject.CreateInstance<TimelineAsset>()).ToList();
+        var pc = UnityEngine.Object.FindObjectsOfType<PositionAnchor>().Single(a => a.name == eAnchorsType.WorkbenchPC.ToString());
+        var references = pc.GetComponent<TimelineReferences>();
+        if (timeline != null) references.timelines = Enumerable.Repeat(timeline, 3).ToList();
         PlayerManager.get.CharacterBase.MoveToPositionAnchor(pc, null, true);
         Frames(5);
         return references;

@@ -71,7 +71,8 @@ public class RulesALTests : BootFixture
     [Fact]
     public void ResultTimelineGivesEveryZoomSignalItsDuration()
     {
-        Start();
+        Assert.NotEqual(1, Run(60));
+        Creator.NewGameAtHome(); // the home's computer
         var timeline = ScriptableObject.CreateInstance<TimelineAsset>();
         timeline.CreateTrack<ControlTrack>("Body").CreateClip<ControlPlayableAsset>(); // five seconds
         var zoom = timeline.CreateTrack<ControlTrack>("Signal Track Zoom");
@@ -80,9 +81,6 @@ public class RulesALTests : BootFixture
         var references = AtTheComputer(timeline);
 
         var publish = GameStateManager.get.GetGameState<GameStateVideoEditionResult>("GameStatePublishVideo");
-        var screen = EngineHost.CreatePrefab("UIVideoResult");
-        screen.AddComponent<Canvas>();
-        publish.LaunchScreen = screen.AddComponent<UIScreen>();
         var video = new DB.Video { id_channel = DataManager.get.utubeChannel.id, title = "test", state = VideoPublishState.Published, score = 3 };
         DataManager.get.db.Video.Save(video, true);
         ((UIVideoResultData)publish.Data).Video = video;
