@@ -1,5 +1,5 @@
 // The minigames' places as the project's scenes hold them: the bar's darts corner and fight arcade, the gym's machine, the port's dance
-// floor, the city centre's graffiti wall and the home's kitchen; and the cooking's ingredients and recipe.
+// floor, the city centre's graffiti wall; and the cooking's kitchen workbench, ingredients and recipe.
 using System.Linq;
 using MelroTia.UI;
 using UnityEngine;
@@ -7,9 +7,16 @@ using UnityEngine;
 public static partial class BootAssets
 {
     // Ingredients (pizza and cola, each with its cooking value) and the pizza recipe book: its cooking style's one recipe wants an
-    // ingredient of the pineapple pizza trend and makes a pizza. The kitchen's inventory offers its food to cook.
+    // ingredient of the pineapple pizza trend and makes a pizza. The kitchen's inventory offers its food to cook. The kitchen is a
+    // workbench (bought in the skills app, put down at home): its shortcuts cook, or put the food the player holds in its storage.
     static void Cooking()
     {
+        var workbench = Workbench("workbench_cooking", DB.FurnitureItemType.WorkbenchCooking, 2);
+        var store = workbench.gameObject.AddComponent<ItemActionWorkbench>();
+        JsonUtility.FromJsonOverwrite("""{"spaceForEquippedItemStore1": "WorkbenchCooking", "equippedItemTypeStore1": "Food", "spaceForEquippedItemStore2": "WorkbenchCooking", "equippedItemTypeStore2": "Ingredient"}""", store);
+        var actions = Interactive<InteractiveMultipleContextualCustom>(workbench, null, ("InteractionSouth", "_ui_shortcuts_cook", workbench.gameObject.AddComponent<ItemActionWorkbenchCooking>().ShowStorage),
+            ("InteractionEast", "_ui_workbench_store_food", store.StoreEquippedItem));
+        (actions._actions[1].onlyEmptyHands, actions._actions[1].requiresItem) = (false, true); // with the food in hand
         foreach (var (id, value) in new[] { ("food_pizza", 10), ("food_cola", 4) })
             Resources.Load<GameObject>("Items/" + id).AddComponent<CookingItem>().value = value;
         var style = NewItem("recipe_pizza", InventoryItemType.Recipe).gameObject.AddComponent<CookingStyleItem>();
@@ -40,9 +47,6 @@ public static partial class BootAssets
                 break;
             case SceneType.Street_CityCenter:
                 GraffitiWall(new Vector3(0f, 0f, 10f));
-                break;
-            case SceneType.Home_Basic:
-                Set(Interactive<InteractiveContextualChangeState>("Kitchen", new Vector3(3f, 0f, 0f), "_ui_shortcuts_cook"), "destinationState", "GameStateUIInventoryCooking");
                 break;
         }
     }

@@ -97,15 +97,15 @@ public static partial class BootAssets
     static void Trees(DataManager m)
     {
         Set(m.ScreenplayTrees, "screenplayTrees", new[] { screenplayTree });
-        Set(m.WorkbenchTrees, "workbenchTrees", new[] { workbenchTree });
+        Set(m.WorkbenchTrees, "workbenchTrees", new[] { workbenchTree, cookingTree });
     }
 
     static UnlockableTrees.ScreenplayTreeData screenplayTree;
-    static UnlockableTrees.WorkbenchTreeData workbenchTree;
+    static UnlockableTrees.WorkbenchTreeData workbenchTree, cookingTree;
 
     // The skills' trees: the screenplays' (the unboxing screenplay, learnt for 3 points, then its bonus level for 2; the gameplay one, which
-    // recording looks up) and the workbenches' (the gaming workbench for 1 point, then its first tier for 1 more); both tell the skills
-    // screen when a node is bought.
+    // recording looks up) and the workbenches' (the gaming workbench for 1 point, then its first tier for 1 more; the kitchen for 100, with
+    // room for six foods); both tell the skills screen when a node is bought.
     static void SkillTrees()
     {
         var changed = Asset<GenericEvent>(EventName("onTreeNodeChanged", typeof(GenericEvent)));
@@ -130,6 +130,12 @@ public static partial class BootAssets
         JsonUtility.FromJsonOverwrite("""{"workbenchID": {"val": "workbench_gaming"}, "unlockCondition": {"talentPointsCost": 1}, "title": {"key": "_skills_gaming_workbench"}, "description": {"key": "_skills_gaming_workbench_description"}}""", workbenchTree);
         Set(workbenchTree, "rootNodes", new UnlockableTrees.NodeData[] { tier });
         Set(workbenchTree, "onNodesChange", changed);
+
+        cookingTree = Asset<UnlockableTrees.WorkbenchTreeData>("WorkbenchTreeCooking");
+        JsonUtility.FromJsonOverwrite("""{"workbenchID": {"val": "workbench_cooking"}, "unlockCondition": {"moneyCost": 100}, "title": {"key": "_skills_cooking_workbench"}, "description": {"key": "_skills_cooking_workbench_description"}}""", cookingTree);
+        cookingTree.parameters[WorkbenchParamKey.CookingStorageSpace] = 6;
+        Set(cookingTree, "rootNodes", new UnlockableTrees.NodeData[0]);
+        Set(cookingTree, "onNodesChange", changed);
     }
 
     // The skills app: a tab per tree (screenplays, workbenches), each a panel of its nodes' buttons beside the selected node's details;
@@ -159,7 +165,10 @@ public static partial class BootAssets
         Set(root, "treeData", workbenchTree);
         var tier = Parts(Child<UITreeNodeHorizontalTierBttn>(workbench, workbenchTree.FirstRootNode().name), 1);
         Set(tier, "nodeData", workbenchTree.FirstRootNode());
-        var workbenches = TreePanel(workbench, workbenchTree, root, tier);
+        var kitchen = Parts(Child<UITreeNodeHorizontalRootBttn>(workbench, cookingTree.name), 1);
+        Set(kitchen, "treeData", cookingTree);
+        var workbenches = TreePanel(workbench, workbenchTree, root, tier, kitchen);
+        Set(workbenches, "treeData", new UnlockableTrees.TreeData[] { workbenchTree, cookingTree });
 
         Set(selector, "panels", new[] { screenplays, workbenches });
         Set(selector, "onTreeNodeChanged", Get<GenericEvent>(screenplayTree, "onNodesChange"));

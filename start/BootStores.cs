@@ -12,7 +12,7 @@ public static partial class BootAssets
 
     // The stores the DataManager keeps: the food store (its day's stock drawn from pizza and cola), the house decoration catalogue (the
     // sofa, once) and the online catalogue (two pizzas a day, a tenth off and half off for its manager's friends; the graffiti sprays; the
-    // cola, once).
+    // pizza recipe and the cola, once).
     static void Stores(DataManager m)
     {
         foodStore = Asset<StoreSettings>("StoreFood");
@@ -27,6 +27,7 @@ public static partial class BootAssets
             new() { Filter = Only("food_pizza"), Stock = EStoreItemStock.Limited, DailyStock = 2, Supply = EStoreItemSupply.Random | EStoreItemSupply.RelationShip,
                 RandomDiscount = new Vector2Int(10, 10), Relationship = SocialRelationLevel.Friend, RelationDiscount = new Vector2Int(50, 50) },
             new() { Filter = Only("spray_red", "spray_blue"), Stock = EStoreItemStock.Limitless },
+            new() { Filter = Only("recipe_pizza"), Stock = EStoreItemStock.Unique },
             new() { Filter = Only("food_cola"), Stock = EStoreItemStock.Unique },
         } } });
         Set(m.storeCatalogues, "storeCatalogues", new[] { decoration, online });

@@ -473,22 +473,62 @@ public class JobsProgressTests : BootFixture
         Assert.Empty(darts.GetComponentsInChildren<Rigidbody>());
     }
 
-    // The kitchen at home: a food of its store starts the cooking; ingredients picked make the recipe they fit (or the plain dish); one
-    // cooking gives one dish.
+    // The kitchen: bought in the skills app (room for six foods) and put down at home in the edit mode; the pizza, the cola and the pizza
+    // recipe bought in the online store; each food taken in hand from the bag and put in the kitchen. A food of its store starts the
+    // cooking, which Cancel leaves; ingredients picked make the recipe they fit (or the plain dish); one cooking gives one dish.
     [Fact]
-    public void CookingMakesOneDishOfTheRecipeTheIngredientsFit()
+    public void KitchenIsBoughtStockedAndCooksOneDishOfTheRecipeTheIngredientsFit()
     {
-        Start();
+        Assert.NotEqual(1, Run(60));
+        Creator.NewGameAtHome();
+        Onboarded();
         DB.InventoryDAO inventory = DataManager.get.db.Inventory;
-        DataManager.get.db.WorkbenchConfig.SetConfigValue(WorkbenchParamKey.CookingStorageSpace, 6, true); // a kitchen with room for six
-        foreach (string id in new[] { "food_pizza", "food_cola" }) inventory.AddItem(new ItemID(id), 1, InventorySpace.WorkbenchCooking);
-        inventory.AddItem(new ItemID("recipe_pizza"), 1, InventorySpace.Bag);
-        At<InteractiveContextualChangeState>(SceneType.Home_Basic);
-        Frames(30);
-        var kitchen = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
-        kitchen.storage[0].button.onEnter.Invoke();
-        kitchen.storage[0].button.onClick.Invoke(); // start cooking
-        Steps(30);
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        var skills = Play.App("GameStateUISkills");
+        Frames(5, () => Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(skills, "topNavigation"), "m_optionToggles")[1].OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
+        var tree = skills.GetComponentsInChildren<UITreeNodeHorizontalRootBttn>().Single(b => b.GetData().name == "WorkbenchTreeCooking");
+        Click(Get<UIButtonBase>(tree, "bttn"));
+        Frames(30, () => Yes(Assert.IsType<UIAlertPopup>(UIManager.get.popups.GetPopup(PopupType.UIConfirm))));
+        Assert.Equal(6, inventory.GetCurrentStorageSize(InventorySpace.WorkbenchCooking));
+        Frames(5, () => tree.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null))); // installed: the edit mode has it to put down
+        RunUntil(() => State == "GameStateHouseEdit");
+        foreach (var step in Enumerable.Repeat(Vector2.up, 47)) // the marker moved to the back wall, which the kitchen faces
+        {
+            Frames(1, () => InputManager.inputs.UI.Navigate.Trigger(step));
+            Frames(1, () => InputManager.inputs.UI.Navigate.Trigger(Vector2.zero));
+        }
+        Frames(2, () => Press(InputManager.inputs.UI.TapClick));
+        Frames(2, () => Press(InputManager.inputs.UI.CancelClick));
+        Assert.Equal(GameState.GameStateIdle, State);
+
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        Click(Play.App("GameStateUIOnlineStoreSelection").GetComponentInChildren<UIOnlineStoreBttn>().GetComponent<UIButtonBase>());
+        foreach (string id in new[] { "food_pizza", "food_cola", "recipe_pizza" })
+            Click(UIManager.get.currentScreen.GetComponentsInChildren<UIButtonBase>().Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == new ItemID(id).Locale));
+        for (int i = 0; i < 3 && Now != "GameStateIdle"; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        var workbench = UnityEngine.Object.FindObjectsOfType<Item>().Single(i => i.id.ToString() == "workbench_cooking").GetComponent<InteractiveMultipleContextual>();
+        foreach (string id in new[] { "food_pizza", "food_cola" })
+        {
+            Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
+            var slot = ((UIStorage)UIManager.get.currentScreen).slots.Single(s => s.Item?.id.ToString() == id);
+            Frames(2, () => { slot.button.onEnter.Invoke(); slot.button.onClick.Invoke(); });
+            var take = slot.GetComponentsInChildren<UICommonContextualMenuButton>().Single(b => Get<TMPro.TextMeshProUGUI>(b, "m_nameText").text == LocaleManager.getLiteral("_ui_inventory_take"));
+            Frames(30, () => Get<UIButtonBase>(take, "m_button").onClick.Invoke());
+            Creator.Use(workbench, 1); // into the kitchen
+        }
+        Assert.Equal("food_pizzax1,food_colax1", string.Join(",", Data.inventory.GetInventory(InventorySpace.WorkbenchCooking).Select(i => i.id_item + "x" + i.amount)));
+        void Cook()
+        {
+            Creator.Use(workbench, 0);
+            var kitchen = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
+            kitchen.storage[0].button.onEnter.Invoke();
+            kitchen.storage[0].button.onClick.Invoke(); // start cooking
+            Steps(30);
+        }
+        Cook();
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel)); // left: back to free roam
+        Assert.Equal("GameStateIdle", Now);
+        Cook();
         var state = Assert.IsType<GameStateCookingSelectIngredients>(GameStateManager.get.currentState);
         var ui = Assert.IsType<UICooking>(UIManager.get.currentScreen);
         var boxes = ui.GetComponentsInChildren<UICookingItem>().Where(b => b.CookingItem != null).ToList();
