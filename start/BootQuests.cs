@@ -1,6 +1,6 @@
 // Progress as the project's assets hold it: the missions under Missions/ (the hackers' final mission and the terminals that open it
-// and count its steps, a video order, the challenges), the quests, challenges and orders screens, the skills screen with its trees,
-// and the states whose presence the platform shows.
+// and count its steps, a video order, the challenges), the quests, challenges, orders and goals screens, the skills screen with its
+// trees, the network agency's coach, and the states whose presence the platform shows.
 using System.Collections.Generic;
 using System.Linq;
 using MelroTia.Dialogues;
