@@ -378,8 +378,8 @@ public class JobsProgressTests : BootFixture
         return place;
     }
 
-    // The bar's fight arcade: the player plays the bot on the monitor, attacking and now and then defending (a defence in time blocks a
-    // blow), until one is left standing, then is free again.
+    // The bar's fight arcade: the player plays the bot on the monitor until one is left standing, then is free again: a defence pressed
+    // as the bot's blow comes blocks it; then he attacks.
     [Fact]
     public void AfkFightIsPlayedAtTheBarUntilTheLastOneStandingAndATimelyDefenceBlocks()
     {
@@ -389,10 +389,19 @@ public class JobsProgressTests : BootFixture
         var ended = new Listener();
         Get<BoolEvent>(arcade, "onPlayer1Win").AddListener(ended);
         var monitor = UnityEngine.Object.FindObjectOfType<UIMonitorAFK>();
+        var game = Get<FightGameAFK>(arcade, "fightGame");
         int blocked = 0;
-        Get<FightGameAFK>(arcade, "fightGame").player1Controller.ownFighter.onDefenseSucceeded += () => blocked++;
-        for (int i = 0; i < 3000 && ended.Heard.Count == 0; i++) Frames(1, () => Press(i % 30 == 0 ? InputManager.inputs.UI.AlternateButton2 : InputManager.inputs.UI.TapClick));
-        Assert.True(blocked > 0); // a defence pressed as the bot's blow came
+        bool windingUp = false; // the bot's blow, as the monitor shows it coming
+        game.player1Controller.ownFighter.onDefenseSucceeded += () => blocked++;
+        game.player2Controller.ownFighter.ActionAttack.onStartPerformAction += () => windingUp = true;
+        for (int i = 0; i < 3000 && ended.Heard.Count == 0; i++)
+            Frames(1, () =>
+            {
+                if (blocked == 0 && windingUp) Press(InputManager.inputs.UI.AlternateButton2); // defended first, then attacking
+                else if (blocked > 0 && i % 10 == 0) Press(InputManager.inputs.UI.TapClick);
+                windingUp = false;
+            });
+        Assert.True(blocked > 0);
         bool won = ended.Heard.Single().As<BoolEventData>().value;
         Assert.Equal(LocaleManager.getLiteral("_ui_afk_win", won ? "1" : "2"), Get<TMPro.TextMeshProUGUI>(monitor, "messageEnd").text);
         Frames(300);
