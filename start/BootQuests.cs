@@ -1,10 +1,12 @@
 // Progress as the project's assets hold it: the missions under Missions/ (the hackers' final mission and the terminals that open it
-// and count its steps, a video order, the challenges), the quests, challenges and orders screens, the skills screen with its trees,
-// and the states whose presence the platform shows.
+// and count its steps, a video order, the challenges), the quests, challenges, orders and goals screens, the skills screen with its
+// trees, the network agency's coach, and the states whose presence the platform shows.
 using System.Collections.Generic;
 using System.Linq;
+using MelroTia.Dialogues;
 using MelroTia.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using XNode;
 
 public static partial class BootAssets
@@ -20,7 +22,10 @@ public static partial class BootAssets
         PhoneApp("GameStateUINetworkOrders", OrdersScreen(), "_ui_mobile_app_delivery");
         SkillTrees();
         PhoneApp("GameStateUISkills", SkillsScreen(), "_ui_mobile_app_skills");
+        State<GameStateUIGeneric>("GameStateUIGoals", s => { UI(s, null); s.IsFullScreenUI = true; });
+        PhoneApp("GameStateUIGoals", GoalsScreen(), "_ui_mobile_app_goals");
         NetworkScreens();
+        networkCoach = NetworkCoachDialogue();
         Presences();
     }
 
@@ -41,21 +46,66 @@ public static partial class BootAssets
             State<GameStateUIGeneric>(state, s => { UI(s, null); (s.LaunchScreen, s.IsFullScreenUI) = (screen, true); });
     }
 
+    // The goals app: a bar per kind of goal (followers, trend ranking, the network's and the setup's worth), a mark per goal of its kind.
+    static UIGoals GoalsScreen()
+    {
+        var screen = Screen<UIGoals>();
+        foreach (var (field, goals) in new[] { ("sliderSubs", 6), ("sliderRank", 1), ("sliderNetwork", 1), ("sliderSetup", 3) })
+        {
+            var bar = Get<object>(screen, field);
+            var panel = Child<RectTransform>(screen, field);
+            Set(bar, "localeKey", new LocaleKey { key = "_ui_goals_" + field.Substring(6).ToLowerInvariant() });
+            foreach (var text in new[] { "title", "value", "remainMessage" }) Set(bar, text, Child<TMPro.TextMeshProUGUI>(panel, text));
+            Set(bar, "valueFormat", "");
+            Set(bar, "button", Parts(Child<UIButtonBase>(panel, "Button"), 1));
+            Set(bar, "slide", Child<Slider>(panel, "Slide"));
+            var marks = System.Array.CreateInstance(Get<System.Array>(bar, "goals").GetType().GetElementType(), goals);
+            for (int i = 0; i < goals; i++)
+            {
+                object mark = marks.GetValue(i);
+                Set(mark, "enable", Child<TMPro.TextMeshProUGUI>(panel, "Met" + i).gameObject);
+                Set(mark, "diasable", Child<TMPro.TextMeshProUGUI>(panel, "Ahead" + i).gameObject);
+                Set(mark, "messageLocaleKey", new LocaleKey { key = "_ui_goal_remain" });
+                marks.SetValue(mark, i);
+            }
+            Set(bar, "goals", marks);
+        }
+        return screen;
+    }
+
+    // The network agency's coach: asked at the agency, he has its brand sofa built (which adds to the network's worth) or its next room.
+    static DialogueGraph networkCoach;
+
+    static DialogueGraph NetworkCoachDialogue()
+    {
+        var graph = Dialogue("NetworkCoach");
+        var offer = graph.nodes.OfType<DialogueChatQuestion>().First();
+        var sofa = graph.AddNode<DialogueActionAddNetworkUpgrade>();
+        Set(sofa, "_upgradeId", NetworkUpgradeId.BrandSofa);
+        foreach (var (answer, action) in new (string, DialogueAction)[] { ("_sofa", sofa), ("_room", graph.AddNode<DialogueActionUpgradeNetworkLevel>()), ("_bye", null) })
+        {
+            var chat = Chat<DialogueChatAnswer>(graph, "_dialogue_networkcoach" + answer);
+            offer.GetOutputPort("_next").Connect(chat.GetInputPort("_previous"));
+            if (action != null) chat.GetOutputPort("_next").Connect(action.GetInputPort("_previous"));
+        }
+        return graph;
+    }
+
     static readonly string[] NetworkTerminals = { "GameStateUINetworkUpgrades", "GameStateUINetworkCreators", "GameStateUINetworkTubiticketsTerminal" };
 
     // The DataManager prefab's trees.
     static void Trees(DataManager m)
     {
         Set(m.ScreenplayTrees, "screenplayTrees", new[] { screenplayTree });
-        Set(m.WorkbenchTrees, "workbenchTrees", new[] { workbenchTree });
+        Set(m.WorkbenchTrees, "workbenchTrees", new[] { workbenchTree, cookingTree });
     }
 
     static UnlockableTrees.ScreenplayTreeData screenplayTree;
-    static UnlockableTrees.WorkbenchTreeData workbenchTree;
+    static UnlockableTrees.WorkbenchTreeData workbenchTree, cookingTree;
 
     // The skills' trees: the screenplays' (the unboxing screenplay, learnt for 3 points, then its bonus level for 2; the gameplay one, which
-    // recording looks up) and the workbenches' (the gaming workbench for 1 point, then its first tier for 1 more); both tell the skills
-    // screen when a node is bought.
+    // recording looks up) and the workbenches' (the gaming workbench for 1 point, then its first tier for 1 more; the kitchen for 100, with
+    // room for six foods); both tell the skills screen when a node is bought.
     static void SkillTrees()
     {
         var changed = Asset<GenericEvent>(EventName("onTreeNodeChanged", typeof(GenericEvent)));
@@ -80,6 +130,12 @@ public static partial class BootAssets
         JsonUtility.FromJsonOverwrite("""{"workbenchID": {"val": "workbench_gaming"}, "unlockCondition": {"talentPointsCost": 1}, "title": {"key": "_skills_gaming_workbench"}, "description": {"key": "_skills_gaming_workbench_description"}}""", workbenchTree);
         Set(workbenchTree, "rootNodes", new UnlockableTrees.NodeData[] { tier });
         Set(workbenchTree, "onNodesChange", changed);
+
+        cookingTree = Asset<UnlockableTrees.WorkbenchTreeData>("WorkbenchTreeCooking");
+        JsonUtility.FromJsonOverwrite("""{"workbenchID": {"val": "workbench_cooking"}, "unlockCondition": {"moneyCost": 100}, "title": {"key": "_skills_cooking_workbench"}, "description": {"key": "_skills_cooking_workbench_description"}}""", cookingTree);
+        cookingTree.parameters[WorkbenchParamKey.CookingStorageSpace] = 6;
+        Set(cookingTree, "rootNodes", new UnlockableTrees.NodeData[0]);
+        Set(cookingTree, "onNodesChange", changed);
     }
 
     // The skills app: a tab per tree (screenplays, workbenches), each a panel of its nodes' buttons beside the selected node's details;
@@ -109,7 +165,10 @@ public static partial class BootAssets
         Set(root, "treeData", workbenchTree);
         var tier = Parts(Child<UITreeNodeHorizontalTierBttn>(workbench, workbenchTree.FirstRootNode().name), 1);
         Set(tier, "nodeData", workbenchTree.FirstRootNode());
-        var workbenches = TreePanel(workbench, workbenchTree, root, tier);
+        var kitchen = Parts(Child<UITreeNodeHorizontalRootBttn>(workbench, cookingTree.name), 1);
+        Set(kitchen, "treeData", cookingTree);
+        var workbenches = TreePanel(workbench, workbenchTree, root, tier, kitchen);
+        Set(workbenches, "treeData", new UnlockableTrees.TreeData[] { workbenchTree, cookingTree });
 
         Set(selector, "panels", new[] { screenplays, workbenches });
         Set(selector, "onTreeNodeChanged", Get<GenericEvent>(screenplayTree, "onNodesChange"));
@@ -258,14 +317,20 @@ public static partial class BootAssets
             Step(Mission<ChallengeLogic>(name, MissionType.Challenge), step);
     }
 
-    // The daily order: a video about one popular trend, paid 300 once published within the time it gives.
+    // The daily order: a video about one popular trend, paid 300 once a video with that trend is published within the time it gives.
     static void VideoOrder()
     {
         var order = Mission<VideoRequestLogic>("OrderVideoRequest", MissionType.Order);
         (order.orderType, order.channelType, order.orderRequirements, order.completionTimeMin) = (OrderType.VideoRequest, ChannelType.utube, 1, 2);
         (order.minMoneyReward, order.maxMoneyReward) = (300, 300);
-        order.AddNode<TrendValueNode>();
-        Step(order, Asset<VideoStatusChangedEvent>(EventName("videoPublishedEvent", typeof(VideoStatusChangedEvent))));
+        var trend = order.AddNode<TrendValueNode>();
+        var video = order.AddNode<ExposeVideoParamsNode>();
+        var check = order.AddNode<TrendListCondition>();
+        var set = Step(order, Asset<VideoStatusChangedEvent>(EventName("videoPublishedEvent", typeof(VideoStatusChangedEvent))), check);
+        order.nodes.OfType<EntryEventNode>().Single().AddDynamicOutput(typeof(DB.Video), fieldName: nameof(VideoStatusChangedEventData.video)).Connect(video.GetInputPort(nameof(video.video)));
+        LinkPorts(video, nameof(video.trends), check, nameof(check.trends));
+        LinkPorts(trend, nameof(trend.value), check, nameof(check.requiredTags));
+        LinkPorts(check, nameof(check.allTrends), set, "Previous");
     }
 
     // A mission asset under Missions/: its goal (the steps to complete it) and its texts' keys.
@@ -280,8 +345,9 @@ public static partial class BootAssets
         return m;
     }
 
-    // A step of a mission: the event it waits for adds one to its progress (the mission completes at its goal); gives the setting node.
-    static SetMissionProgressAction Step(MissionLogic m, GameEvent step)
+    // A step of a mission: the event it waits for (through the gate, where one is given) adds one to its progress (the mission completes
+    // at its goal); gives the setting node.
+    static SetMissionProgressAction Step(MissionLogic m, GameEvent step, Node gate = null)
     {
         var entry = m.AddNode<EntryEventNode>();
         entry.eventTriggered = step;
@@ -292,7 +358,7 @@ public static partial class BootAssets
         set.mission = m;
         LinkPorts(progress, "progressValue", add, "inputAInt");
         LinkPorts(add, "outputInt", set, "progress");
-        LinkPorts(entry, "next", set, "Previous");
+        LinkPorts(entry, "next", gate ?? set, "Previous");
         return set;
     }
 
@@ -312,6 +378,12 @@ public static partial class BootAssets
                 Set(terminal.AddComponent<InteractiveGameState>(), "_nextState", NetworkTerminals[i]);
                 terminal.SetActive(true);
             }
+        if (config.sceneType == SceneType.Shop_Network)
+        {
+            var coach = Interactive<InteractiveContextualMultipleDialogue>("NetworkCoach", new Vector3(-8f, 0f, 0f), "_ui_shortcuts_talk");
+            Set(coach, "_dialogue", networkCoach);
+            Set(coach, "character", YoutuberID.Xavier);
+        }
         if (config.sceneType != SceneType.Street_CityCenter) return;
         foreach (var (name, x) in new[] { ("HackersLeagueTerminal1", 10f), ("HackersLeagueTerminal2", -10f) })
         {

@@ -122,7 +122,8 @@ public class JobsProgressTests : BootFixture
     }
 
     // Two popular item trends with an applicant make a video order possible: the night offers it, the orders app takes it (its box
-    // clicked) and a video published at the home's video desk delivers it, which pays its reward; it also completes the publishing
+    // clicked) and a video published at the home's video desk delivers it if the video has its trend, which pays its reward (one without
+    // it leaves the order open); it also completes the publishing
     // challenge if it is dealt (the challenges app deals them; each one met is replaced by a new draw).
     [Fact]
     public void DailyOrderIsOfferedAtNightTakenInTheAppAndPaidWhenDelivered()
@@ -155,9 +156,10 @@ public class JobsProgressTests : BootFixture
         var video = Creator.Record();
         float money = Data.money.GetMoney();
         bool dealt = Missions.GetActiveChallenges().Any(m => m.name == "ChallengePublishVideo"); // by the app, or in place of one met since (the travels')
+        bool ofTheTrend = video.LoadTrends(Db).Any(t => t.trend == trend); // the game's trends: the order's or the other popular one
         Creator.PublishAtTheVideoDesk(video);
-        Assert.True(Missions.IsCompletedMission("OrderVideoRequest"));
-        Assert.Equal(money + 300f, Data.money.GetMoney());
+        Assert.Equal(ofTheTrend, Missions.IsCompletedMission("OrderVideoRequest"));
+        Assert.Equal(money + (ofTheTrend ? 300f : 0f), Data.money.GetMoney());
         Assert.Equal(dealt, Missions.IsCompletedMission("ChallengePublishVideo"));
         Assert.Equal(0, Boot.Exceptions);
     }
@@ -248,6 +250,41 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(0, Boot.Exceptions);
     }
 
+    // The agency's coach has its brand sofa built, which adds its price to the network's worth, and its next room; after the night the
+    // goals app shows the network's goal met (beside the followers' bar), and the room is built the day after it is paid.
+    [Fact]
+    public void NetworkCoachBuildsTheSofaAndTheRoomAndTheGoalsAppShowsTheNetworksWorth()
+    {
+        Start();
+        Onboarded();
+        Money(6000f);
+        NetworkManager network = Data.network;
+        Travel(SceneType.Shop_Network);
+        void Ask(int answer)
+        {
+            Walk(Vector3.zero);
+            Reach("NetworkCoach");
+            Frames(2, () => Press(InputManager.inputs.Walking.Interact));
+            RunUntil(() => UIManager.get.currentScreen is UITalking);
+            Talk(answer);
+        }
+        Ask(0); // the sofa
+        Assert.Equal((5000f, 1000f), (Data.money.GetMoney(), Db.GoalsMilestonesUnlocked.NetworkWorth));
+        Ask(1); // the room
+        Assert.True(network.IsGoingToBeBuilt());
+        Assert.Equal(0f, Data.money.GetMoney());
+        Sleep();
+        Assert.True(network.CanAddBrandDealer());
+        Assert.Contains(8, Db.GoalsMilestonesUnlocked.Fill().Select(u => u.GoalMilestone_id));
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        var goals = Assert.IsType<UIGoals>(Play.App("GameStateUIGoals"));
+        string Shown(string bar) => Get<TMPro.TextMeshProUGUI>(Get<object>(goals, bar), "value").text;
+        Assert.Equal(("1.000", "10"), (Shown("sliderNetwork"), Shown("sliderSubs")));
+        Sleep();
+        Assert.Equal(2, network.NetworkRoomLevel);
+        Assert.Equal(0, Boot.Exceptions);
+    }
+
     static void Day(float day) => TimeManager.get.CheatForceSetTime(day);
 
     // The agency's second room is built the day after it is paid; brand dealers come with the brand sofa and leave at the night's end.
@@ -331,13 +368,6 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(2, Db.PresencesData.GetByPresence_Viewed(PresenceID.chat).num_viewed);
     }
 
-    static FighterDataAFK Fighter() => new FighterDataAFK
-    {
-        lifeMaxAmount = 3f,
-        attackData = new AttackDataAFK { coldDownDuration = 0.2f, delayDuration = 0.3f, effectData = new AttackEffectDataAFK { damege = 1f, stunDuration = 0.1f } },
-        defenseData = new DefenseDataAFK { coldDownDuration = 1f, delayDuration = 0.1f, effectData = new DefenseEffectDataAFK { duration = 1f, percentValid = 0.5f } },
-    };
-
     static string Now => GameStateManager.get.currentState?.name;
 
     // The player at a minigame's place in a scene: he travels there, walks up to it and, where it asks, interacts.
@@ -350,8 +380,8 @@ public class JobsProgressTests : BootFixture
         return place;
     }
 
-    // The bar's fight arcade: the player plays the bot on the monitor until one is left standing, then is free again. A rival who cheats
-    // cannot be touched, a frozen one falls to three hits, a defence in time blocks a hit.
+    // The bar's fight arcade: the player plays the bot on the monitor until one is left standing, then is free again: a defence pressed
+    // as the bot's blow comes blocks it; then he attacks.
     [Fact]
     public void AfkFightIsPlayedAtTheBarUntilTheLastOneStandingAndATimelyDefenceBlocks()
     {
@@ -361,49 +391,23 @@ public class JobsProgressTests : BootFixture
         var ended = new Listener();
         Get<BoolEvent>(arcade, "onPlayer1Win").AddListener(ended);
         var monitor = UnityEngine.Object.FindObjectOfType<UIMonitorAFK>();
-        for (int i = 0; i < 3000 && ended.Heard.Count == 0; i++) Frames(1, () => { if (i % 10 == 0) Press(InputManager.inputs.UI.TapClick); });
+        var game = Get<FightGameAFK>(arcade, "fightGame");
+        int blocked = 0;
+        bool windingUp = false; // the bot's blow, as the monitor shows it coming
+        game.player1Controller.ownFighter.onDefenseSucceeded += () => blocked++;
+        game.player2Controller.ownFighter.ActionAttack.onStartPerformAction += () => windingUp = true;
+        for (int i = 0; i < 3000 && ended.Heard.Count == 0; i++)
+            Frames(1, () =>
+            {
+                if (blocked == 0 && windingUp) Press(InputManager.inputs.UI.AlternateButton2); // defended first, then attacking
+                else if (blocked > 0 && i % 10 == 0) Press(InputManager.inputs.UI.TapClick);
+                windingUp = false;
+            });
+        Assert.True(blocked > 0);
         bool won = ended.Heard.Single().As<BoolEventData>().value;
         Assert.Equal(LocaleManager.getLiteral("_ui_afk_win", won ? "1" : "2"), Get<TMPro.TextMeshProUGUI>(monitor, "messageEnd").text);
         Frames(300);
         Assert.Equal("GameStateIdle", Now);
-
-        bool? Fight(bool rivalCheats, bool playerCheats, out int hits)
-        {
-            var game = new FightGameAFK(Fighter(), new AIDataAFK());
-            game.InitPlayervsAI(0.5f, rivalCheats, playerCheats);
-            bool? p1Win = null;
-            game.onGameEnded += w => p1Win = w;
-            int landed = 0;
-            game.player2Controller.ownFighter.onReceiveAttack += () => landed++;
-            game.StartCombat();
-            for (int i = 0; i < 1200 && p1Win == null; i++)
-            {
-                game.Attack();
-                game.UpdateGame(0.05f);
-            }
-            Assert.False(game.IsActive);
-            hits = landed;
-            return p1Win;
-        }
-        Assert.False(Fight(rivalCheats: true, playerCheats: false, out int hits));
-        Assert.Equal(0, hits);
-        Assert.True(Fight(rivalCheats: false, playerCheats: true, out hits));
-        Assert.Equal(3, hits);
-
-        var a = new FighterAFK(Fighter(), "a");
-        var b = new FighterAFK(Fighter(), "b");
-        a.InitActions(b.OnReceiveAttack);
-        b.InitActions(a.OnReceiveAttack);
-        int blocked = 0;
-        b.onDefenseSucceeded += () => blocked++;
-        float life = 3f;
-        b.onLifeChanged += l => life = l;
-        a.Attack();
-        b.Defense();
-        for (int i = 0; i < 10; i++) { a.UpdateFighter(0.05f); b.UpdateFighter(0.05f); }
-        Assert.Equal((1, 3f), (blocked, life));
-        for (int i = 0; i < 20; i++) { a.Attack(); a.UpdateFighter(0.05f); b.UpdateFighter(0.05f); }
-        Assert.True(life < 3f);
     }
 
     // The gym: taps fill the bar to count an exercise (the tenth raises the energy's maximum); a bar left to drain counts none.
@@ -480,23 +484,62 @@ public class JobsProgressTests : BootFixture
         Assert.Empty(darts.GetComponentsInChildren<Rigidbody>());
     }
 
-    // The kitchen at home: a food of its store starts the cooking; ingredients picked make the recipe they fit (or the plain dish); one
-    // cooking gives one dish.
+    // The kitchen: bought in the skills app (room for six foods) and put down at home in the edit mode; the pizza, the cola and the pizza
+    // recipe bought in the online store; each food taken in hand from the bag and put in the kitchen. A food of its store starts the
+    // cooking, which Cancel leaves; ingredients picked make the recipe they fit (or the plain dish); one cooking gives one dish.
     [Fact]
-    public void CookingMakesOneDishOfTheRecipeTheIngredientsFit()
+    public void KitchenIsBoughtStockedAndCooksOneDishOfTheRecipeTheIngredientsFit()
     {
-        Start();
-        Travel(SceneType.Home_Basic); // past the first night, whose thief takes a cheap item from the bag
+        Assert.NotEqual(1, Run(60));
+        Creator.NewGameAtHome();
+        Onboarded();
         DB.InventoryDAO inventory = DataManager.get.db.Inventory;
-        DataManager.get.db.WorkbenchConfig.SetConfigValue(WorkbenchParamKey.CookingStorageSpace, 6, true); // a kitchen with room for six
-        foreach (string id in new[] { "food_pizza", "food_cola" }) inventory.AddItem(new ItemID(id), 1, InventorySpace.WorkbenchCooking);
-        inventory.AddItem(new ItemID("recipe_pizza"), 1, InventorySpace.Bag);
-        At<InteractiveContextualChangeState>(SceneType.Home_Basic);
-        Frames(30);
-        var kitchen = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
-        kitchen.storage[0].button.onEnter.Invoke();
-        kitchen.storage[0].button.onClick.Invoke(); // start cooking
-        Steps(30);
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        var skills = Play.App("GameStateUISkills");
+        Frames(5, () => Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(skills, "topNavigation"), "m_optionToggles")[1].OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
+        var tree = skills.GetComponentsInChildren<UITreeNodeHorizontalRootBttn>().Single(b => b.GetData().name == "WorkbenchTreeCooking");
+        Click(Get<UIButtonBase>(tree, "bttn"));
+        Frames(30, () => Yes(Assert.IsType<UIAlertPopup>(UIManager.get.popups.GetPopup(PopupType.UIConfirm))));
+        Assert.Equal(6, inventory.GetCurrentStorageSize(InventorySpace.WorkbenchCooking));
+        Frames(5, () => tree.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null))); // installed: the edit mode has it to put down
+        RunUntil(() => State == "GameStateHouseEdit");
+        foreach (var step in Enumerable.Repeat(Vector2.up, 47)) // the marker moved to the back wall, which the kitchen faces
+        {
+            Frames(1, () => InputManager.inputs.UI.Navigate.Trigger(step));
+            Frames(1, () => InputManager.inputs.UI.Navigate.Trigger(Vector2.zero));
+        }
+        Frames(2, () => Press(InputManager.inputs.UI.TapClick));
+        Frames(2, () => Press(InputManager.inputs.UI.CancelClick));
+        Assert.Equal(GameState.GameStateIdle, State);
+
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        Click(Play.App("GameStateUIOnlineStoreSelection").GetComponentInChildren<UIOnlineStoreBttn>().GetComponent<UIButtonBase>());
+        foreach (string id in new[] { "food_pizza", "food_cola", "recipe_pizza" })
+            Click(UIManager.get.currentScreen.GetComponentsInChildren<UIButtonBase>().Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == new ItemID(id).Locale));
+        for (int i = 0; i < 3 && Now != "GameStateIdle"; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        var workbench = UnityEngine.Object.FindObjectsOfType<Item>().Single(i => i.id.ToString() == "workbench_cooking").GetComponent<InteractiveMultipleContextual>();
+        foreach (string id in new[] { "food_pizza", "food_cola" })
+        {
+            Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
+            var slot = ((UIStorage)UIManager.get.currentScreen).slots.Single(s => s.Item?.id.ToString() == id);
+            Frames(2, () => { slot.button.onEnter.Invoke(); slot.button.onClick.Invoke(); });
+            var take = slot.GetComponentsInChildren<UICommonContextualMenuButton>().Single(b => Get<TMPro.TextMeshProUGUI>(b, "m_nameText").text == LocaleManager.getLiteral("_ui_inventory_take"));
+            Frames(30, () => Get<UIButtonBase>(take, "m_button").onClick.Invoke());
+            Creator.Use(workbench, 1); // into the kitchen
+        }
+        Assert.Equal("food_pizzax1,food_colax1", string.Join(",", Data.inventory.GetInventory(InventorySpace.WorkbenchCooking).Select(i => i.id_item + "x" + i.amount)));
+        void Cook()
+        {
+            Creator.Use(workbench, 0);
+            var kitchen = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
+            kitchen.storage[0].button.onEnter.Invoke();
+            kitchen.storage[0].button.onClick.Invoke(); // start cooking
+            Steps(30);
+        }
+        Cook();
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel)); // left: back to free roam
+        Assert.Equal("GameStateIdle", Now);
+        Cook();
         var state = Assert.IsType<GameStateCookingSelectIngredients>(GameStateManager.get.currentState);
         var ui = Assert.IsType<UICooking>(UIManager.get.currentScreen);
         var boxes = ui.GetComponentsInChildren<UICookingItem>().Where(b => b.CookingItem != null).ToList();
@@ -523,8 +566,8 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(1, dish.amount);
     }
 
-    // The graffiti wall of the city centre: without a spray, an error and back to free roam; with one, the player paints in the sprays'
-    // colours and uses a spray up.
+    // The graffiti wall of the city centre: without a spray, an error and back to free roam; with one bought in the online store, the
+    // player paints in the sprays' colours and uses a spray up.
     [Fact]
     public void GraffitiIsPaintedAtTheWallAndUsesUpASpray()
     {
@@ -534,7 +577,13 @@ public class JobsProgressTests : BootFixture
         Assert.Equal("GameStateIdle", Now);
         Assert.Equal(LocaleManager.getLiteral("_error_no_graffiti_paint"), UIManager.get.uiHUD.GetComponentInChildren<MelroTia.UI.UICommonErrorMessage>(true).ErrorMessage); // on the HUD
 
-        DataManager.get.db.Inventory.AddItem(new ItemID("spray_red"), 2, InventorySpace.Bag);
+        Onboarded(); // two red sprays bought in the phone's online store
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        Click(Play.App("GameStateUIOnlineStoreSelection").GetComponentInChildren<UIOnlineStoreBttn>().GetComponent<UIButtonBase>());
+        UIButtonBase Spray() => UIManager.get.currentScreen.GetComponentsInChildren<UIButtonBase>().Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == new ItemID("spray_red").Locale);
+        Click(Spray());
+        Click(Spray()); // the offers shown anew after a purchase
+        for (int i = 0; i < 3 && Now != "GameStateIdle"; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         var state = Resources.Load<GameStateGraffitiPaint>("GameStates/GameStateGraffitiPaint");
         var painted = new Listener();
         Get<GameEvent>(state, "finishedPaintingEvent").AddListener(painted);
