@@ -256,10 +256,9 @@ public class JobsProgressTests : BootFixture
     public void NetworkCoachBuildsTheSofaAndTheRoomAndTheGoalsAppShowsTheNetworksWorth()
     {
         Start();
-        Onboarded();
-        Money(6000f);
         NetworkManager network = Data.network;
         Travel(SceneType.Shop_Network);
+        Money(6000f);
         void Ask(int answer)
         {
             Walk(Vector3.zero);
