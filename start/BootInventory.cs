@@ -59,7 +59,8 @@ public static partial class BootAssets
         return shortcuts;
     }
 
-    // The UIManager prefab's item info popup (an item's info panel) and shortcut buttons popup (the four buttons an interactive shows).
+    // The UIManager prefab's item info popup (an item's info panel) and shortcut buttons popup (the four buttons an interactive shows, each
+    // taking its action when clicked, as its key does).
     static void HomePopups(UIManager m)
     {
         var popups = Get<PopupPrefabsDictionary>(m.popups, "popupsList");
@@ -72,6 +73,7 @@ public static partial class BootAssets
         {
             var button = Child<UICommonShortcutsButton>(shortcuts, b);
             Set(button, "_text", Child<TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<UIButtonBase>().onClick, button.OnClick);
             Set(shortcuts, b, Parts(button, 0));
         }
         popups[PopupType.UIShortcutButtons] = Parts(shortcuts);

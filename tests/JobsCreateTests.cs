@@ -360,13 +360,12 @@ static class Creator
 
     public static T Desk<T>() where T : WorkbenchEditProgress => UnityEngine.Object.FindObjectsOfType<T>().Single();
 
-    // The player walks up to a workbench (the engine's trigger) and takes one of its shortcuts, as the shortcut popup's button does. Its
-    // key is not pressed: an interactive left while the walking map is off enables its conflicting actions again, so the map counts as
-    // enabled and InputManager.EnableActionMap does not enable the rest, the shortcut's among them (at times, as the frames fall).
+    // The player walks up to a workbench (the engine's trigger) and clicks one of its shortcuts on the shortcut popup.
     public static void Use(InteractiveMultipleContextual workbench, int action, int frames = 60)
     {
         Frames(10, () => PlayerManager.get.Player.transform.position = workbench.transform.position + new Vector3(0f, 0f, -0.5f));
-        Frames(frames, () => workbench.ExecuteInputAction(workbench._actions[action]));
+        var popup = (UIShortcutsPopup)UIManager.get.popups.GetPopup(PopupType.UIShortcutButtons);
+        Click(popup._buttons[InputManager.GetInputAction(workbench._actions[action].ButtonId)].GetComponent<UIButtonBase>(), frames);
     }
 
     // A video recorded at the computer with a game bought at the games shop (its price given by the cheats console): the recording opens the
@@ -416,7 +415,7 @@ static class Creator
         Assert.Equal(VideoPublishState.EditingVideo, video.state);
         TimeManager.get.TimeLeap(video.end_edit_time - TimeManager.get.Time.Value + 0.001f);
         Assert.Equal(VideoPublishState.EditVideoEnd, video.state);
-        Use(desk, 0, 5);
+        Use(desk, 0, 35); // the click, then the publish
         Assert.Equal("GameStatePublishVideo", State);
     }
 }
