@@ -154,7 +154,7 @@ public static partial class BootAssets
     static PositionAnchor Seat(Component workbench, string name, bool publishes)
     {
         var anchor = EngineHost.CreatePrefab(name, workbench.transform).AddComponent<PositionAnchor>();
-        anchor.transform.localPosition = new Vector3(0f, 0f, -1f);
+        anchor.transform.localPosition = new Vector3(0f, 0f, -0.5f); // inside the workbench's trigger
         anchor.anchorPosition = anchor.transform;
         if (!publishes) return anchor;
         var director = anchor.playableDirector = anchor.gameObject.AddComponent<PlayableDirector>();
