@@ -68,7 +68,7 @@ public static partial class BootAssets
             Set(m, "dronPrefab", Drone());
             m.trendActivePointPrefab = TrendPoint();
         }),
-        Manager<PlayerManager>(m => Set(m, "animatorControllerFemale", Set(m, "animatorControllerMale", new RuntimeAnimatorController { name = "Player", animationClips = PlayerClips() }))),
+        Manager<PlayerManager>(m => Set(m, "animatorControllerFemale", Set(m, "animatorControllerMale", playerAnimator))), // the player prefab's own controller
         Manager<GameStateManager>(m => Set(m, "InitialGameState", InitialState)),
         Manager<SoundManager>(m =>
         {
@@ -85,6 +85,7 @@ public static partial class BootAssets
     };
 
     static GameSettings settings;
+    static RuntimeAnimatorController playerAnimator; // the player's walking controller, one for the prefab and PlayerManager
 
     // Assets Resources.Load finds by name.
     public static void Register()
@@ -157,7 +158,7 @@ public static partial class BootAssets
     static GameObject Player()
     {
         var player = EngineHost.CreatePrefab("Player");
-        player.AddComponent<CharacterBase>().thirdPersonControllerAnimator = new RuntimeAnimatorController { name = "ThirdPerson" };
+        player.AddComponent<CharacterBase>().thirdPersonControllerAnimator = playerAnimator = new RuntimeAnimatorController { name = "Player", animationClips = PlayerClips() };
         Gifting(player.GetComponent<CharacterBase>());
         Events(player.AddComponent<CustomThirdPersonUserControl>().GetComponent<ThirdPersonCharacter>()); // its walking (an interactor listens to its going off the walkable area)
         player.AddComponent<ActionCameraTarget>();
