@@ -23,7 +23,7 @@ public static partial class BootAssets
         State<GameStateStremable>("GameStateStremableCooking", s => Set(s, "gameStateStorage", "GameStateUIInventoryCooking"));
         State<GameStateStremable>("GameStateStremableIRL", s => Set(s, "gameStateStorage", GameState.None));
         foreach (var n in new[] { "GameStateWork", "GameStatePlayConsole" })
-            State<GameStateWorkProgress>(n, s => { s.gameStateStorage = "GameStateUIInventory"; Set(s, "TimeTask", 60f); Set(s, "EnergyCost", 10f); });
+            State<GameStateWorkProgress>(n, s => { s.gameStateStorage = n == "GameStateWork" ? GameState.None : "GameStateUIInventory"; Set(s, "TimeTask", 60f); Set(s, "EnergyCost", 10f); }); // work picks no item; playing the console, the storage's game
         var inventory = Asset<UIInventoryData>(nameof(UIInventoryData));
         foreach (var (n, space) in new[] { ("GameStateUIInventory", InventorySpace.Storage), ("GameStateUIInventoryPC", InventorySpace.WorkbenchComputer),
             ("GameStateUIInventoryCooking", InventorySpace.WorkbenchCooking), ("GameStateUIInventoryFashion", InventorySpace.WorkbenchDressing),

@@ -225,6 +225,25 @@ public class JobsTimeTests : BootFixture
         Assert.DoesNotContain(Data.db.WeatherSeason.Fill(), w => w.weather == Weather.Rain);
     }
 
+    // Work at the home computer (its north shortcut) runs for its time and costs its energy; with less energy left than it costs, the
+    // computer refuses it and the HUD says why.
+    [Fact]
+    public void WorkAtTheHomeComputerCostsEnergyAndIsRefusedWhenEnergyIsShort()
+    {
+        RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive);
+        Creator.NewGameAtHome();
+        Onboarded();
+        Creator.Use(Creator.Computer(), 2);
+        Assert.Equal("GameStateWork", State);
+        RunUntil(() => State == GameState.GameStateIdle, 700, Dt);
+        Assert.Equal(90f, Data.energy.CurrentEnergy);
+        Frames(30, () => Press(InputManager.inputs.Walking.Cancel)); // up from the computer
+        Data.energy.ModifyEnergy(-85f);
+        Creator.Use(Creator.Computer(), 2);
+        Assert.Equal((GameState.GameStateIdle, 5f), (State, Data.energy.CurrentEnergy));
+        Assert.Equal("_error_message_not_enough_energy", Get<UICommonErrorMessage>(UIManager.get.uiHUD, "m_errorsPanel").ErrorMessage);
+    }
+
     [Fact]
     public void EnergyIsSpentOnceTheIntroEnablesItExhaustsRestsAndGrowsWithExercise()
     {
