@@ -61,7 +61,8 @@ public class JobsCreateTests : BootFixture
     }
 
     // At the home computer, with no drone nothing records; with one, the gameplay screenplay is recorded with the cards of the start (the
-    // closing situation has none: its countdown passes) and the project is kept.
+    // closing situation has none: its countdown passes) and the project is kept. After a second recording the player gets up, walks,
+    // opens the phone and the inventory.
     [Fact]
     public void VideoIsRecordedAtTheHomeComputerWithTheCardsOnceADroneFlies()
     {
@@ -78,6 +79,20 @@ public class JobsCreateTests : BootFixture
         Assert.Equal(1, Db.ScreenplayDiscovery.GetByID("Gameplay").num_videos_total);
         Assert.Equal(1, Db.ItemUseData.Get("game_armored_nucleus").num_videos); // recorded with the game bought at the games shop
         Assert.Equal(GameState.GameStateIdle, State);
+
+        Record(false);
+        Onboarded();
+        Frames(30, () => Press(InputManager.inputs.Walking.Cancel)); // up from the computer
+        InputManager.inputs.Walking.Move.Trigger(new Vector2(0f, -1f));
+        Frames(30);
+        Assert.True(PlayerManager.get.animator.GetFloat("Forward") > 0.5f);
+        InputManager.inputs.Walking.Move.Trigger(Vector2.zero);
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        Assert.Equal("GameStateUIMobile", State);
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Walk(Computer().transform.position + new Vector3(0f, 0f, -3f)); // away from the computer, at which the phone and inventory keys are off
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
+        Assert.Equal("GameStateUIInventory", State);
     }
 
     // The project's audio is post-produced at its desk in game time; the computer opens it in the video editor, its clips go to the
@@ -368,10 +383,8 @@ static class Creator
         Click(popup._buttons[InputManager.GetInputAction(workbench._actions[action].ButtonId)].GetComponent<UIButtonBase>(), frames);
     }
 
-    // A video recorded at the computer with a game bought at the games shop (its price given by the cheats console): the recording opens the
-    // storage, where the game is picked and its record action taken; the gameplay screenplay is chosen, each situation answered with a
-    // card of the hand, and the project kept.
-    public static Video Record()
+    // The game bought at the games shop (its price given by the cheats console), then home.
+    public static void BuyTheGame()
     {
         Money(MathF.Ceiling(Data.money.GetMoney()) + 60f); // the game's price: a new game has at times less left after the drone and its first night
         Travel(SceneType.Shop_Games_Play);
@@ -380,6 +393,14 @@ static class Creator
         RunUntil(() => UIManager.get.currentScreen is UITalking);
         Talk(0); // yes
         Travel(SceneType.Home_Basic);
+    }
+
+    // A video recorded at the computer with the game bought at the games shop (first bought there, unless bought before): the recording
+    // opens the storage, where the game is picked and its record action taken; the gameplay screenplay is chosen, each situation answered
+    // with a card of the hand, and the project kept.
+    public static Video Record(bool buy = true)
+    {
+        if (buy) BuyTheGame();
         Use(Computer(), 0);
         var game = Assert.IsType<UIStorage>(UIManager.get.currentScreen).slots.Single(s => s.Item?.itemType == InventoryItemType.VideoGame);
         Frames(2, () => { game.button.onEnter.Invoke(); game.button.onClick.Invoke(); });
@@ -398,7 +419,7 @@ static class Creator
         Assert.Equal("GameStateCaptureVideoResults", State);
         Frames(20);
         Frames(10, () => Press(InputManager.inputs.UI.Submit)); // keep the project
-        var video = Db.Video.FillData(v => v.state == VideoPublishState.Project).Single();
+        var video = Db.Video.FillData(v => v.state == VideoPublishState.Project).MaxBy(v => v.id);
         video.LoadClips(Db);
         return video;
     }
