@@ -96,7 +96,8 @@ public class JobsCreateTests : BootFixture
     }
 
     // The project's audio is post-produced at its desk in game time; the computer opens it in the video editor, its clips go to the
-    // timeline and it is published: the result's cutscene shows its scores and the talent points it gave, and the player goes on.
+    // timeline and it is published: the result's cutscene shows its scores and the talent points it gave, and the player goes on; online,
+    // the video keeps that score.
     [Fact]
     public void RecordedVideoIsPostProducedEditedAndPublishedWithItsTalentPoints()
     {
@@ -144,6 +145,10 @@ public class JobsCreateTests : BootFixture
         Assert.True(Get<GameObject>(result, "m_SkillsAnim").activeSelf); // the points given, counted up
         Frames(10, () => Press(InputManager.inputs.UI.TapClick));
         Assert.Equal(GameState.GameStateIdle, State);
+        int score = video.score;
+        TimeManager.get.TimeLeap(1f / 24f); // an hour online: the queue launched it with the score its result showed
+        Assert.True(video.endvideo_time > video.publish_time);
+        Assert.Equal(score, video.score);
     }
 
     // Published by the video desk (the clips the computer can render, the entry first), a video gains views and followers over hours and

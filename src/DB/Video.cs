@@ -491,8 +491,8 @@ namespace DB
             _end_edit_time = time + editTime;
         }
 
-        // The edited video goes online: its life (length, views, followers, money) starts with the
-        // next status update.
+        // The edited video goes online with its final score, the one its result shows: its life
+        // (length, views, followers, money) starts with the next status update.
         public void UpdateVideoToUploading(int videoScore, List<VideoClip> clips, float connectionRate, bool connected)
         {
             _score_editor = videoScore;
@@ -503,6 +503,7 @@ namespace DB
             _not_monetizable = clips.Exists(c => c.state == VideoClipState.NotMonetization);
             if (string.IsNullOrEmpty(_miniature_id) && clips.Count > 0) _miniature_id = clips[0].GetTextureId(0);
             if (Db != null) _score_trending = GetTrendScore(Db.VideoTrend.GetVideoTrendsPopularity(_id));
+            if (Db != null) _score = GetFinalScore(Db);
             _state = VideoPublishState.Published;
             _publish_time = _lastupdate_time = ManagerSingleton<TimeManager>.get != null ? ManagerSingleton<TimeManager>.get.Time.Value : 0f;
             _endvideo_time = 0f;
@@ -578,7 +579,6 @@ namespace DB
         // Fixes the video's life from its score, the channel's followers and the balance table.
         void Launch(Channel channel, GameBalanceDAO balance, VideoProgressCurves curves)
         {
-            if (Db != null) _score = GetFinalScore(Db);
             float duration = Math.Max(1f, balance.VideoScoreDurationBaseDays.value + _score * balance.TimePublishedPerScore.value / 100f);
             _endvideo_time = _publish_time + duration;
             _copyright_takedown_time = _publish_time + duration * UnityEngine.Random.Range(0.2f, 0.6f);
