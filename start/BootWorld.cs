@@ -285,9 +285,11 @@ public static partial class BootAssets
             NotificationQueueType.DroneTalk, NotificationQueueType.TTReward });
         // The energy notification's own bar (shown while it plays), beside the HUD's.
         Parts(Set(hud.m_notificationHandler.energyMan, "m_handle", Child<UICommonEnergy>(hud.m_notificationHandler.energyMan, "m_handle")), 0).gameObject.SetActive(false);
-        // The clock, money and energy panels answer their events.
+        // The clock, money, energy and followers panels answer their events.
         var (date, money, energy) = (Get<UICommonDate>(hud, "m_datePanel"), Get<UICommonMoney>(hud, "m_moneyPanel"), Get<UICommonEnergy>(hud, "m_energyPanel"));
+        var followers = Get<UICommonFollowers>(hud, "m_followersPanel");
         foreach (var (panel, e, call) in new (Component, GameEvent, UnityEngine.Events.UnityAction<GameEventData>)[] { (date, Asset<TimeEvent>("Minute"), date.MinuteEvent),
+            (followers, Asset<GenericEvent>(EventName("channelStatsChanged", typeof(GenericEvent))), followers.OnChannelUpdated),
             (money, Asset<GenericEvent>(EventName("moneyChangedEvent", typeof(GenericEvent))), money.OnMoneyUpdated),
             (energy, Asset<EnergyEvent>(EventName("updatedEvent", typeof(EnergyEvent))), energy.OnEnergyUpdated),
             (energy, Asset<EnergyEvent>(EventName("notEnoughEvent", typeof(EnergyEvent))), energy.OnEnergyNotEnough) })

@@ -152,11 +152,13 @@ public class JobsCreateTests : BootFixture
     }
 
     // Published by the video desk (the clips the computer can render, the entry first), a video gains views and followers over hours and
-    // a night; the channel screen the phone opens lists it and ranks the channels by followers.
+    // a night, and over the next day's hours (the HUD's followers follow); the channel screen the phone opens lists it and ranks the
+    // channels by followers.
     [Fact]
     public void PublishedVideoGainsViewsFollowersAndRankOverHoursAndANight()
     {
         AtHome();
+        Onboarded();
         BuyDrone();
         Video video = Record();
         var result = (UIVideoResultData)GameStateManager.get.GetGameState<GameStateUIGeneric>("GameStatePublishVideo").Data;
@@ -176,10 +178,14 @@ public class JobsCreateTests : BootFixture
         Assert.True(views > 0 && channel.views >= views);
         ToTheNextMorning(true);
         Assert.True(video.views > views && channel.followers > followers);
+        followers = channel.followers;
+        TimeManager.get.TimeLeap(19.5f / 24f - TimeManager.get.Time.Value % 1f); // the next day's hours: the HUD's followers count up as they grow
+        Frames(120);
+        Assert.True(channel.followers > followers);
+        Assert.Equal(LocaleManager.formatNumber(channel.followers), UIManager.get.uiHUD.GetComponentInChildren<UICommonFollowers>().moneyUpdater.numberText.text);
         Db.Channel.RecalculateRanking();
         Assert.Equal(1 + Db.Channel.Fill().Count(c => c.followers > channel.followers), Db.Channel.GetRankingPos(YoutuberID.you));
 
-        Onboarded();
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
         var screen = Assert.IsType<UINewtube>(App("GameStateUIUTube"));
         Assert.Equal(1, Get<UINewTubeMainPanel>(screen, "mainPanel").videoList.NumVideos);
