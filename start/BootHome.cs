@@ -60,6 +60,7 @@ public static partial class BootAssets
     // HUD, the upgrade screen, and the house editor each home scene holds.
     static void Home()
     {
+        OnlineStore(onlineStore); // the phone's online store app, once
         Items();
         Cooking();
         Inventory();

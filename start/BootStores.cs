@@ -10,6 +10,9 @@ public static partial class BootAssets
     // The food store's settings, one asset for the DataManager and the store's scene object; a new one for each boot.
     static StoreSettings foodStore;
 
+    // The online catalogue, whose phone app the boot registers once (the main menu's managers make their stores again).
+    static StoreCatalogue onlineStore;
+
     // The stores the DataManager keeps: the food store (its day's stock drawn from pizza and cola), the house decoration catalogue (the
     // sofa, once) and the online catalogue (two pizzas a day, a tenth off and half off for its manager's friends; the cola, once).
     static void Stores(DataManager m)
@@ -19,7 +22,7 @@ public static partial class BootAssets
         var decoration = m.inventory.catalogueHosingDecoration;
         Set(decoration, "_catalogues", new[] { new StoreCatalogue.CatalogueItemData { StoreManager = YoutuberID.None, Filters = new List<StoreCatalogue.CatalogueItemData.FilterData>
             { new() { Filter = Only("furniture_sofa"), Stock = EStoreItemStock.Unique } } } });
-        var online = Asset<StoreCatalogue>("StoreOnline");
+        var online = onlineStore = Asset<StoreCatalogue>("StoreOnline");
         online.title = new LocaleKey { key = "_ui_store_online_title" };
         Set(online, "_catalogues", new[] { new StoreCatalogue.CatalogueItemData { StoreManager = YoutuberID.Blair, Filters = new List<StoreCatalogue.CatalogueItemData.FilterData>
         {
@@ -28,7 +31,6 @@ public static partial class BootAssets
             new() { Filter = Only("food_cola"), Stock = EStoreItemStock.Unique },
         } } });
         Set(m.storeCatalogues, "storeCatalogues", new[] { decoration, online });
-        OnlineStore(online);
         Set(m.storeCatalogues, "storeSettings", new[] { foodStore });
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIHousingDecoration").LaunchScreen = Screen<UIHousingDecoration>();
     }

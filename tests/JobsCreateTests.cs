@@ -187,6 +187,8 @@ public class JobsCreateTests : BootFixture
         Assert.Equal(1 + Db.Channel.Fill().Count(c => c.followers > channel.followers), Db.Channel.GetRankingPos(YoutuberID.you));
 
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        var apps = Get<MobileButtonData[]>(Get<UIMobileMenuPanel>(UIManager.get.currentScreen, "m_menuPanel"), "_buttons").Select(b => b.GameStateUI);
+        Assert.Equal(apps.Distinct(), apps); // each app once, after the main menu's visit
         var screen = Assert.IsType<UINewtube>(App("GameStateUIUTube"));
         Assert.Equal(1, Get<UINewTubeMainPanel>(screen, "mainPanel").videoList.NumVideos);
         Frames(10, () => Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "m_topNavigation"), "m_optionToggles")[1].isOn = true); // the ranking's tab
