@@ -263,7 +263,9 @@ public static partial class BootAssets
         }).ToList());
         var main = Get<UINewTubeMainPanel>(screen, "mainPanel");
         main.videoList = Parts(Child<UINewtubeVideoList>(main, "Videos"), 1); // the channel's own videos, not the other creators' tab
-        Parts(Get<MelroTia.UI.UINewtubeVideoInfo>(Get<UINewtubeVideo>(main.videoList, "UINewtubeVideoPref"), "infoPanel"), 1);
+        var info = Parts(Get<MelroTia.UI.UINewtubeVideoInfo>(Get<UINewtubeVideo>(main.videoList, "UINewtubeVideoPref"), "infoPanel"), 1);
+        foreach (var bar in new[] { "m_sliderRecording", "m_sliderEditing", "m_sliderTrends", "m_sliderItemScore" }) Get<Slider>(info, bar).maxValue = 5f; // stars, as the result's
+        Get<Slider>(info, "m_sliderFinalScore").maxValue = Get<Slider>(Get<UINewtubeVideo>(main.videoList, "UINewtubeVideoPref"), "m_sliderFinalScore").maxValue = 10f; // its and the video's
         Parts(main.statsBox, 1);
         var ranking = Get<UINewtubeRankList>(screen, "rankPanel");
         Parts(Get<UINewtubeRank>(ranking, "UINewtubeRankPref"), 1);

@@ -218,13 +218,16 @@ public static partial class BootAssets
         EngineHost.CreatePrefab("Anchor", hooks.itemEquippedTransform);
     }
 
-    // The player's own sounds (steps, played by the walk animation's events), each on a pooled source.
+    // The player's own sounds (steps, played by the walk animation's events), each on a pooled source, through the effects group (the
+    // mixer's group of that name, which the SoundManager holds).
     static void PlayerSounds(GameObject model)
     {
         var sounds = model.AddComponent<PlayerSoundManager>();
         sounds.audiosList = Audios("PlayerSounds", Enumerable.Range(1, 6).Select(i => Audio("step" + i, 0.3f)).ToArray());
         sounds.audioSourcePrefab = EngineHost.CreatePrefab("AudioSource");
         sounds.audioSourcePrefab.AddComponent<AudioSource>().spatialBlend = 1f;
+        sounds.audioSourcePrefab.GetComponent<AudioSource>().outputAudioMixerGroup = new UnityEngine.Audio.AudioMixerGroup { name = "FX" };
+        sounds.audioSourcePrefab.AddComponent<AudioSourceMixerReplacer>();
     }
 
     // The world tooltips canvas, with one widget prefab of each kind: the widget follows its point through UIWorldPosition,

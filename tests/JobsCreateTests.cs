@@ -190,7 +190,9 @@ public class JobsCreateTests : BootFixture
         var apps = Get<MobileButtonData[]>(Get<UIMobileMenuPanel>(UIManager.get.currentScreen, "m_menuPanel"), "_buttons").Select(b => b.GameStateUI);
         Assert.Equal(apps.Distinct(), apps); // each app once, after the main menu's visit
         var screen = Assert.IsType<UINewtube>(App("GameStateUIUTube"));
-        Assert.Equal(1, Get<UINewTubeMainPanel>(screen, "mainPanel").videoList.NumVideos);
+        var list = Get<UINewTubeMainPanel>(screen, "mainPanel").videoList;
+        Assert.Equal(1, list.NumVideos);
+        Assert.Equal(video.score, Get<UnityEngine.UI.Slider>(Get<MelroTia.UI.UINewtubeVideoInfo>(list.GetComponentsInChildren<UINewtubeVideo>().Last(), "infoPanel"), "m_sliderFinalScore").value);
         Frames(10, () => Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "m_topNavigation"), "m_optionToggles")[1].isOn = true); // the ranking's tab
         var ranks = Get<List<UINewtubeRank>>(Get<UINewtubeRankList>(screen, "rankPanel"), "rankingList");
         Assert.Equal(Enumerable.Range(1, Db.Channel.Fill().Count), ranks.Select(r => r.Rank));

@@ -201,8 +201,8 @@ public class JobsWorldTests : BootFixture
         Assert.False(icon.gameObject.activeSelf);
     }
 
-    // The scene's music plays through the music group, its ambience through the effects group; at nightfall the scene's night music; the
-    // main menu's music in its scene.
+    // The scene's music plays through the music group, its ambience and the player's steps through the effects group; at nightfall the
+    // scene's night music; the main menu's music in its scene.
     [Fact]
     public void SceneMusicPlaysEffectsAndStepsPlayOnceAndVolumesPersist()
     {
@@ -223,7 +223,8 @@ public class JobsWorldTests : BootFixture
 
         var steps = PlayerManager.get.CharacterBase.soundManager;
         steps.Step();
-        Assert.Single(steps.GetComponentsInChildren<AudioSource>(), s => s.isPlaying && s.name.StartsWith("AudioSource_step"));
+        Frames(1);
+        Assert.Single(steps.GetComponentsInChildren<AudioSource>(), s => s.isPlaying && s.name.StartsWith("AudioSource_step") && s.outputAudioMixerGroup == sound.mixerGroupFX);
 
         sound.MusicVolume = 0f;
         Assert.False(sound.MusicEnabled);
