@@ -27,6 +27,7 @@ public static partial class BootAssets
         creation.LaunchScreen = Creation("UICharCreation", true, RegisterState);
         State<GameStateUIGeneric>(RegisterState, s => { UI(s, null); (s.LaunchScreen, s.IsFullScreenUI, s.EnableCancel) = (RegisterScreen(), true, false); });
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIDresser").LaunchScreen = Creation("UIDresser", false, "None");
+        Wardrobe();
         var logic = Asset<VisualLogic>("NewGameIntro");
         var begin = logic.AddNode<EntryInitLogicNode>();
         var choice = logic.AddNode<ChangeStateAction>();
@@ -47,6 +48,13 @@ public static partial class BootAssets
             director.playableAsset = film;
             director.SetGenericBinding(film.GetOutputTracks().First(), receiver);
         };
+    }
+
+    // The wardrobe, a workbench a new home comes with (as the computer and the desks): its shortcut opens the dresser.
+    static void Wardrobe()
+    {
+        var wardrobe = Workbench("workbench_fashion", DB.FurnitureItemType.WorkbenchFashion, 2);
+        Interactive<InteractiveMultipleContextualCustom>(wardrobe, null, ("InteractionSouth", "_ui_shortcuts_show_clothes", wardrobe.gameObject.AddComponent<ItemActionWorkbenchFashion>().OpenDresser));
     }
 
     // The home choice: after the landlord's question (yes: the three homes to choose from; no: back to the main menu), a home confirmed

@@ -225,7 +225,7 @@ public static partial class BootAssets
             {
                 var set = sets.GetValue(i);
                 Set(set, "startupFurniture", Get<StartupFurniture[]>(set, "startupFurniture").Concat(new[] { ("workbench_pc", 16, 4), ("workbench_postpo_audio", 24, 4),
-                    ("workbench_postpo_edit", 32, 4) }.Select(w => new StartupFurniture { item = new ItemID(w.Item1), x = w.Item2, y = w.Item3, variant = -1 })).ToArray());
+                    ("workbench_postpo_edit", 32, 4), ("workbench_fashion", 40, 0) }.Select(w => new StartupFurniture { item = new ItemID(w.Item1), x = w.Item2, y = w.Item3, variant = -1 })).ToArray());
                 sets.SetValue(set, i);
             }
         }

@@ -25,7 +25,8 @@ public class JobsCreateTests : BootFixture
     }
 
     // A new game from the main menu begins with the home choice, then the character's look, then the register: an empty name is refused;
-    // the register's end is the first night, and the next morning the player is at the chosen home, with its workbenches.
+    // the register's end is the first night, and the next morning the player is at the chosen home, with its workbenches; at its wardrobe
+    // the dresser shows the player's own clothes, and the look chosen there is kept (a new game owns one top: the shirt is chosen again).
     [Fact]
     public void NewGameChoosesTheHomeCreatesTheCharacterAndAsksForItsName()
     {
@@ -34,7 +35,7 @@ public class JobsCreateTests : BootFixture
         Assert.Equal("GameStateUISelectHome", State);
         ChooseHome(EMapSpot.home_port);
         Assert.Equal(Town.Port, Data.saveGame.current_town);
-        Assert.Equal(new[] { "furniture_sofa", "workbench_pc", "workbench_postpo_audio", "workbench_postpo_edit" },
+        Assert.Equal(new[] { "furniture_sofa", "workbench_fashion", "workbench_pc", "workbench_postpo_audio", "workbench_postpo_edit" },
             Data.inventory.GetInventory(InventorySpace.HomeSpace).Select(i => i.id_item).OrderBy(i => i));
         Assert.Equal("GameStateUICharCreation", State);
 
@@ -57,7 +58,13 @@ public class JobsCreateTests : BootFixture
         Assert.Equal((2, ESeasonOfYear.Spring), (Data.youtuber.birthday_day, Data.youtuber.birthday_season));
         ToTheNextMorning();
         Assert.Equal(SceneType.Home_Basic, MelroTia.Manager.SceneManager.get.currentScene);
-        Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<InteractiveMultipleContextual>().Count(i => i.GetComponentInParent<Item>() != null)); // the computer and the two desks
+        Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<InteractiveMultipleContextual>().Count(i => i.GetComponentInParent<Item>() != null)); // the computer, the two desks, the wardrobe
+
+        Use(UnityEngine.Object.FindObjectOfType<ItemActionWorkbenchFashion>().GetComponent<InteractiveMultipleContextual>(), 0);
+        Assert.Equal("GameStateUIDresser", State);
+        Dress();
+        Assert.Equal(GameState.GameStateIdle, State);
+        Assert.True(PlayerManager.get.PlayerCustomizer.EquippedParts.ContainsKey(InventoryItemType.Torso));
     }
 
     // At the home computer, with no drone nothing records; with one, the gameplay screenplay is recorded with the cards of the start (the
