@@ -227,7 +227,7 @@ public class JobsHomeTests : BootFixture
 
         Frames(2, () => Press(InputManager.inputs.UI.TapClick));
         Frames(2, () => Press(InputManager.inputs.UI.AlternateButton2));
-        Assert.Equal(("furniture_sofax1,workbench_pcx1,workbench_postpo_audiox1,workbench_postpo_editx1", "furniture_sofax1"), (Items(InventorySpace.HomeSpace), Items(InventorySpace.FurnitureUnused)));
+        Assert.Equal(("furniture_sofax1,workbench_pcx1,workbench_postpo_audiox1,workbench_postpo_editx1,workbench_fashionx1", "furniture_sofax1"), (Items(InventorySpace.HomeSpace), Items(InventorySpace.FurnitureUnused)));
         Assert.Equal(50, home.GetUnclampedHomePoints(false));
         Frames(2, () => Press(InputManager.inputs.UI.TapClick));
         Choose(hud.menu, Constants._ui_shortcuts_furniture_purchase);
