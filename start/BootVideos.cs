@@ -154,7 +154,7 @@ public static partial class BootAssets
     static PositionAnchor Seat(Component workbench, string name, bool publishes)
     {
         var anchor = EngineHost.CreatePrefab(name, workbench.transform).AddComponent<PositionAnchor>();
-        anchor.transform.localPosition = new Vector3(0f, 0f, -1f);
+        anchor.transform.localPosition = new Vector3(0f, 0f, -0.5f); // inside the workbench's trigger
         anchor.anchorPosition = anchor.transform;
         if (!publishes) return anchor;
         var director = anchor.playableDirector = anchor.gameObject.AddComponent<PlayableDirector>();
@@ -225,7 +225,7 @@ public static partial class BootAssets
             {
                 var set = sets.GetValue(i);
                 Set(set, "startupFurniture", Get<StartupFurniture[]>(set, "startupFurniture").Concat(new[] { ("workbench_pc", 16, 4), ("workbench_postpo_audio", 24, 4),
-                    ("workbench_postpo_edit", 32, 4) }.Select(w => new StartupFurniture { item = new ItemID(w.Item1), x = w.Item2, y = w.Item3, variant = -1 })).ToArray());
+                    ("workbench_postpo_edit", 32, 4), ("workbench_fashion", 40, 0) }.Select(w => new StartupFurniture { item = new ItemID(w.Item1), x = w.Item2, y = w.Item3, variant = -1 })).ToArray());
                 sets.SetValue(set, i);
             }
         }
@@ -263,7 +263,9 @@ public static partial class BootAssets
         }).ToList());
         var main = Get<UINewTubeMainPanel>(screen, "mainPanel");
         main.videoList = Parts(Child<UINewtubeVideoList>(main, "Videos"), 1); // the channel's own videos, not the other creators' tab
-        Parts(Get<MelroTia.UI.UINewtubeVideoInfo>(Get<UINewtubeVideo>(main.videoList, "UINewtubeVideoPref"), "infoPanel"), 1);
+        var info = Parts(Get<MelroTia.UI.UINewtubeVideoInfo>(Get<UINewtubeVideo>(main.videoList, "UINewtubeVideoPref"), "infoPanel"), 1);
+        foreach (var bar in new[] { "m_sliderRecording", "m_sliderEditing", "m_sliderTrends", "m_sliderItemScore" }) Get<Slider>(info, bar).maxValue = 5f; // stars, as the result's
+        Get<Slider>(info, "m_sliderFinalScore").maxValue = Get<Slider>(Get<UINewtubeVideo>(main.videoList, "UINewtubeVideoPref"), "m_sliderFinalScore").maxValue = 10f; // its and the video's
         Parts(main.statsBox, 1);
         var ranking = Get<UINewtubeRankList>(screen, "rankPanel");
         Parts(Get<UINewtubeRank>(ranking, "UINewtubeRankPref"), 1);

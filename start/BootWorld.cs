@@ -23,7 +23,7 @@ public static partial class BootAssets
         State<GameStateStremable>("GameStateStremableCooking", s => Set(s, "gameStateStorage", "GameStateUIInventoryCooking"));
         State<GameStateStremable>("GameStateStremableIRL", s => Set(s, "gameStateStorage", GameState.None));
         foreach (var n in new[] { "GameStateWork", "GameStatePlayConsole" })
-            State<GameStateWorkProgress>(n, s => { s.gameStateStorage = "GameStateUIInventory"; Set(s, "TimeTask", 60f); Set(s, "EnergyCost", 10f); });
+            State<GameStateWorkProgress>(n, s => { s.gameStateStorage = n == "GameStateWork" ? GameState.None : "GameStateUIInventory"; Set(s, "TimeTask", 60f); Set(s, "EnergyCost", 10f); }); // work picks no item; playing the console, the storage's game
         var inventory = Asset<UIInventoryData>(nameof(UIInventoryData));
         foreach (var (n, space) in new[] { ("GameStateUIInventory", InventorySpace.Storage), ("GameStateUIInventoryPC", InventorySpace.WorkbenchComputer),
             ("GameStateUIInventoryCooking", InventorySpace.WorkbenchCooking), ("GameStateUIInventoryFashion", InventorySpace.WorkbenchDressing),
@@ -242,13 +242,16 @@ public static partial class BootAssets
         EngineHost.CreatePrefab("Anchor", hooks.itemEquippedTransform);
     }
 
-    // The player's own sounds (steps, played by the walk animation's events), each on a pooled source.
+    // The player's own sounds (steps, played by the walk animation's events), each on a pooled source, through the effects group (the
+    // mixer's group of that name, which the SoundManager holds).
     static void PlayerSounds(GameObject model)
     {
         var sounds = model.AddComponent<PlayerSoundManager>();
         sounds.audiosList = Audios("PlayerSounds", Enumerable.Range(1, 6).Select(i => Audio("step" + i, 0.3f)).ToArray());
         sounds.audioSourcePrefab = EngineHost.CreatePrefab("AudioSource");
         sounds.audioSourcePrefab.AddComponent<AudioSource>().spatialBlend = 1f;
+        sounds.audioSourcePrefab.GetComponent<AudioSource>().outputAudioMixerGroup = new UnityEngine.Audio.AudioMixerGroup { name = "FX" };
+        sounds.audioSourcePrefab.AddComponent<AudioSourceMixerReplacer>();
     }
 
     // The world tooltips canvas, with one widget prefab of each kind: the widget follows its point through UIWorldPosition,
@@ -309,9 +312,11 @@ public static partial class BootAssets
             NotificationQueueType.DroneTalk, NotificationQueueType.TTReward });
         // The energy notification's own bar (shown while it plays), beside the HUD's.
         Parts(Set(hud.m_notificationHandler.energyMan, "m_handle", Child<UICommonEnergy>(hud.m_notificationHandler.energyMan, "m_handle")), 0).gameObject.SetActive(false);
-        // The clock, money and energy panels answer their events.
+        // The clock, money, energy and followers panels answer their events.
         var (date, money, energy) = (Get<UICommonDate>(hud, "m_datePanel"), Get<UICommonMoney>(hud, "m_moneyPanel"), Get<UICommonEnergy>(hud, "m_energyPanel"));
+        var followers = Get<UICommonFollowers>(hud, "m_followersPanel");
         foreach (var (panel, e, call) in new (Component, GameEvent, UnityEngine.Events.UnityAction<GameEventData>)[] { (date, Asset<TimeEvent>("Minute"), date.MinuteEvent),
+            (followers, Asset<GenericEvent>(EventName("channelStatsChanged", typeof(GenericEvent))), followers.OnChannelUpdated),
             (money, Asset<GenericEvent>(EventName("moneyChangedEvent", typeof(GenericEvent))), money.OnMoneyUpdated),
             (energy, Asset<EnergyEvent>(EventName("updatedEvent", typeof(EnergyEvent))), energy.OnEnergyUpdated),
             (energy, Asset<EnergyEvent>(EventName("notEnoughEvent", typeof(EnergyEvent))), energy.OnEnergyNotEnough) })

@@ -25,7 +25,8 @@ public class JobsCreateTests : BootFixture
     }
 
     // A new game from the main menu begins with the home choice, then the character's look, then the register: an empty name is refused;
-    // the register's end is the first night, and the next morning the player is at the chosen home, with its workbenches.
+    // the register's end is the first night, and the next morning the player is at the chosen home, with its workbenches; at its wardrobe
+    // the dresser shows the player's own clothes, and the look chosen there is kept (a new game owns one top: the shirt is chosen again).
     [Fact]
     public void NewGameChoosesTheHomeCreatesTheCharacterAndAsksForItsName()
     {
@@ -34,7 +35,7 @@ public class JobsCreateTests : BootFixture
         Assert.Equal("GameStateUISelectHome", State);
         ChooseHome(EMapSpot.home_port);
         Assert.Equal(Town.Port, Data.saveGame.current_town);
-        Assert.Equal(new[] { "furniture_sofa", "workbench_pc", "workbench_postpo_audio", "workbench_postpo_edit" },
+        Assert.Equal(new[] { "furniture_sofa", "workbench_fashion", "workbench_pc", "workbench_postpo_audio", "workbench_postpo_edit" },
             Data.inventory.GetInventory(InventorySpace.HomeSpace).Select(i => i.id_item).OrderBy(i => i));
         Assert.Equal("GameStateUICharCreation", State);
 
@@ -57,11 +58,18 @@ public class JobsCreateTests : BootFixture
         Assert.Equal((2, ESeasonOfYear.Spring), (Data.youtuber.birthday_day, Data.youtuber.birthday_season));
         ToTheNextMorning();
         Assert.Equal(SceneType.Home_Basic, MelroTia.Manager.SceneManager.get.currentScene);
-        Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<InteractiveMultipleContextual>().Count(i => i.GetComponentInParent<Item>() != null)); // the computer and the two desks
+        Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<InteractiveMultipleContextual>().Count(i => i.GetComponentInParent<Item>() != null)); // the computer, the two desks, the wardrobe
+
+        Use(UnityEngine.Object.FindObjectOfType<ItemActionWorkbenchFashion>().GetComponent<InteractiveMultipleContextual>(), 0);
+        Assert.Equal("GameStateUIDresser", State);
+        Dress();
+        Assert.Equal(GameState.GameStateIdle, State);
+        Assert.True(PlayerManager.get.PlayerCustomizer.EquippedParts.ContainsKey(InventoryItemType.Torso));
     }
 
     // At the home computer, with no drone nothing records; with one, the gameplay screenplay is recorded with the cards of the start (the
-    // closing situation has none: its countdown passes) and the project is kept.
+    // closing situation has none: its countdown passes) and the project is kept. After a second recording the player gets up, walks,
+    // opens the phone and the inventory.
     [Fact]
     public void VideoIsRecordedAtTheHomeComputerWithTheCardsOnceADroneFlies()
     {
@@ -78,10 +86,25 @@ public class JobsCreateTests : BootFixture
         Assert.Equal(1, Db.ScreenplayDiscovery.GetByID("Gameplay").num_videos_total);
         Assert.Equal(1, Db.ItemUseData.Get("game_armored_nucleus").num_videos); // recorded with the game bought at the games shop
         Assert.Equal(GameState.GameStateIdle, State);
+
+        Record(false);
+        Onboarded();
+        Frames(30, () => Press(InputManager.inputs.Walking.Cancel)); // up from the computer
+        InputManager.inputs.Walking.Move.Trigger(new Vector2(0f, -1f));
+        Frames(30);
+        Assert.True(PlayerManager.get.animator.GetFloat("Forward") > 0.5f);
+        InputManager.inputs.Walking.Move.Trigger(Vector2.zero);
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        Assert.Equal("GameStateUIMobile", State);
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Walk(Computer().transform.position + new Vector3(0f, 0f, -3f)); // away from the computer, at which the phone and inventory keys are off
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
+        Assert.Equal("GameStateUIInventory", State);
     }
 
     // The project's audio is post-produced at its desk in game time; the computer opens it in the video editor, its clips go to the
-    // timeline and it is published: the result's cutscene shows its scores and the talent points it gave, and the player goes on.
+    // timeline and it is published: the result's cutscene shows its scores and the talent points it gave, and the player goes on; online,
+    // the video keeps that score.
     [Fact]
     public void RecordedVideoIsPostProducedEditedAndPublishedWithItsTalentPoints()
     {
@@ -129,14 +152,20 @@ public class JobsCreateTests : BootFixture
         Assert.True(Get<GameObject>(result, "m_SkillsAnim").activeSelf); // the points given, counted up
         Frames(10, () => Press(InputManager.inputs.UI.TapClick));
         Assert.Equal(GameState.GameStateIdle, State);
+        int score = video.score;
+        TimeManager.get.TimeLeap(1f / 24f); // an hour online: the queue launched it with the score its result showed
+        Assert.True(video.endvideo_time > video.publish_time);
+        Assert.Equal(score, video.score);
     }
 
     // Published by the video desk (the clips the computer can render, the entry first), a video gains views and followers over hours and
-    // a night; the channel screen the phone opens lists it and ranks the channels by followers.
+    // a night, and over the next day's hours (the HUD's followers follow); the channel screen the phone opens lists it and ranks the
+    // channels by followers.
     [Fact]
     public void PublishedVideoGainsViewsFollowersAndRankOverHoursAndANight()
     {
         AtHome();
+        Onboarded();
         BuyDrone();
         Video video = Record();
         var result = (UIVideoResultData)GameStateManager.get.GetGameState<GameStateUIGeneric>("GameStatePublishVideo").Data;
@@ -156,13 +185,21 @@ public class JobsCreateTests : BootFixture
         Assert.True(views > 0 && channel.views >= views);
         ToTheNextMorning(true);
         Assert.True(video.views > views && channel.followers > followers);
+        followers = channel.followers;
+        TimeManager.get.TimeLeap(19.5f / 24f - TimeManager.get.Time.Value % 1f); // the next day's hours: the HUD's followers count up as they grow
+        Frames(120);
+        Assert.True(channel.followers > followers);
+        Assert.Equal(LocaleManager.formatNumber(channel.followers), UIManager.get.uiHUD.GetComponentInChildren<UICommonFollowers>().moneyUpdater.numberText.text);
         Db.Channel.RecalculateRanking();
         Assert.Equal(1 + Db.Channel.Fill().Count(c => c.followers > channel.followers), Db.Channel.GetRankingPos(YoutuberID.you));
 
-        Onboarded();
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        var apps = Get<MobileButtonData[]>(Get<UIMobileMenuPanel>(UIManager.get.currentScreen, "m_menuPanel"), "_buttons").Select(b => b.GameStateUI);
+        Assert.Equal(apps.Distinct(), apps); // each app once, after the main menu's visit
         var screen = Assert.IsType<UINewtube>(App("GameStateUIUTube"));
-        Assert.Equal(1, Get<UINewTubeMainPanel>(screen, "mainPanel").videoList.NumVideos);
+        var list = Get<UINewTubeMainPanel>(screen, "mainPanel").videoList;
+        Assert.Equal(1, list.NumVideos);
+        Assert.Equal(video.score, Get<UnityEngine.UI.Slider>(Get<MelroTia.UI.UINewtubeVideoInfo>(list.GetComponentsInChildren<UINewtubeVideo>().Last(), "infoPanel"), "m_sliderFinalScore").value);
         Frames(10, () => Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "m_topNavigation"), "m_optionToggles")[1].isOn = true); // the ranking's tab
         var ranks = Get<List<UINewtubeRank>>(Get<UINewtubeRankList>(screen, "rankPanel"), "rankingList");
         Assert.Equal(Enumerable.Range(1, Db.Channel.Fill().Count), ranks.Select(r => r.Rank));
@@ -367,19 +404,16 @@ static class Creator
 
     public static T Desk<T>() where T : WorkbenchEditProgress => UnityEngine.Object.FindObjectsOfType<T>().Single();
 
-    // The player walks up to a workbench (the engine's trigger) and takes one of its shortcuts, as the shortcut popup's button does. Its
-    // key is not pressed: an interactive left while the walking map is off enables its conflicting actions again, so the map counts as
-    // enabled and InputManager.EnableActionMap does not enable the rest, the shortcut's among them (at times, as the frames fall).
+    // The player walks up to a workbench (the engine's trigger) and clicks one of its shortcuts on the shortcut popup.
     public static void Use(InteractiveMultipleContextual workbench, int action, int frames = 60)
     {
         Frames(10, () => PlayerManager.get.Player.transform.position = workbench.transform.position + new Vector3(0f, 0f, -0.5f));
-        Frames(frames, () => workbench.ExecuteInputAction(workbench._actions[action]));
+        var popup = (UIShortcutsPopup)UIManager.get.popups.GetPopup(PopupType.UIShortcutButtons);
+        Click(popup._buttons[InputManager.GetInputAction(workbench._actions[action].ButtonId)].GetComponent<UIButtonBase>(), frames);
     }
 
-    // A video recorded at the computer with a game bought at the games shop (its price given by the cheats console): the recording opens the
-    // storage, where the game is picked and its record action taken; the gameplay screenplay is chosen, each situation answered with a
-    // card of the hand, and the project kept.
-    public static Video Record()
+    // The game bought at the games shop (its price given by the cheats console), then home.
+    public static void BuyTheGame()
     {
         Money(MathF.Ceiling(Data.money.GetMoney()) + 60f); // the game's price: a new game has at times less left after the drone and its first night
         Travel(SceneType.Shop_Games_Play);
@@ -388,6 +422,14 @@ static class Creator
         RunUntil(() => UIManager.get.currentScreen is UITalking);
         Talk(0); // yes
         Travel(SceneType.Home_Basic);
+    }
+
+    // A video recorded at the computer with the game bought at the games shop (first bought there, unless bought before): the recording
+    // opens the storage, where the game is picked and its record action taken; the gameplay screenplay is chosen, each situation answered
+    // with a card of the hand, and the project kept.
+    public static Video Record(bool buy = true)
+    {
+        if (buy) BuyTheGame();
         Use(Computer(), 0);
         var game = Assert.IsType<UIStorage>(UIManager.get.currentScreen).slots.Single(s => s.Item?.itemType == InventoryItemType.VideoGame);
         Frames(2, () => { game.button.onEnter.Invoke(); game.button.onClick.Invoke(); });
@@ -406,7 +448,7 @@ static class Creator
         Assert.Equal("GameStateCaptureVideoResults", State);
         Frames(20);
         Frames(10, () => Press(InputManager.inputs.UI.Submit)); // keep the project
-        var video = Db.Video.FillData(v => v.state == VideoPublishState.Project).Single();
+        var video = Db.Video.FillData(v => v.state == VideoPublishState.Project).MaxBy(v => v.id);
         video.LoadClips(Db);
         return video;
     }
@@ -423,7 +465,7 @@ static class Creator
         Assert.Equal(VideoPublishState.EditingVideo, video.state);
         TimeManager.get.TimeLeap(video.end_edit_time - TimeManager.get.Time.Value + 0.001f);
         Assert.Equal(VideoPublishState.EditVideoEnd, video.state);
-        Use(desk, 0, 5);
+        Use(desk, 0, 35); // the click, then the publish
         Assert.Equal("GameStatePublishVideo", State);
     }
 }
