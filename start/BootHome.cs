@@ -18,7 +18,7 @@ public static partial class BootAssets
                    "startupSetsPort": {"startupSets": [{"startupFurniture": [{"x": 8, "y": 8, "variant": -1, "item": {"val": "furniture_sofa"}}]}]},
                    "startupSetsCityhall": {"startupSets": [{"startupFurniture": [{"x": 8, "y": 8, "variant": -1, "item": {"val": "furniture_sofa"}}]}]},
                    "priceChangeHomeLocation": 5000,
-                   "houseRequeriments": [{"level": "HouseA", "money": 10000, "numWorkbenches": 4}, {"level": "HouseB", "money": 50000, "numWorkbenches": 5},
+                   "houseRequeriments": [{"level": "HouseA", "money": 10000, "numWorkbenches": 5}, {"level": "HouseB", "money": 50000, "numWorkbenches": 6},
                                          {"level": "HouseC", "money": 150000, "numWorkbenches": 7}, {"level": "HouseD", "numWorkbenches": 9}]},
          "drone": {"MemorySlotsLevels": [3, 6, 9]}}
         """;

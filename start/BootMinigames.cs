@@ -8,7 +8,7 @@ public static partial class BootAssets
 {
     // Ingredients (pizza and cola, each with its cooking value) and the pizza recipe book: its cooking style's one recipe wants an
     // ingredient of the pineapple pizza trend and makes a pizza. The kitchen's inventory offers its food to cook. The kitchen is a
-    // workbench (bought in the skills app, put down at home, where the first house has room for a fourth workbench): its shortcuts cook,
+    // workbench (bought in the skills app, put down at home, where the first house has room for a fifth workbench): its shortcuts cook,
     // or put the food the player holds in its storage.
     static void Cooking()
     {
