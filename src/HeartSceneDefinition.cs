@@ -1,7 +1,8 @@
 /*
  * Runs one relationship scene. When initialized, it hands itself to the heart-scene game state and
  * switches to that state. LaunchHeartScene then asks the assigned graph to show the scene and to
- * call Finish at the end. Finish releases the scene's drone and returns control to the player. For
+ * call Finish at the end. Finish releases the scene's drone, shows the player that the entry hid and
+ * returns control to him. For
  * the scene's NPC it commits the new relationship level when the scene counts as viewed, unpins
  * the pinned post and drops pending delayed posts. It then picks the next game state or scene and
  * destroys its own game object last, so each instance runs once.
@@ -60,6 +61,7 @@ public class HeartSceneDefinition : NorsatixInitializer
             Destroy(heartSceneGraph.heartDron.gameObject, Dron.goUpDuration);
         }
         PlayerManager.get.CustomThirdPersonUserControl.SetControlledByPlayer();
+        PlayerManager.get.CharacterBase.VanishOrShow(false);
 
         if (heartSceneGraph != null && heartSceneGraph.NPCHeartScene != YoutuberID.None)
         {

@@ -135,6 +135,52 @@ public class JobsPeopleTests : BootFixture
         Done();
     }
 
+    // A story NPC's relation as the developers' console raises it, click by click, to the level: past a level that waits for its heart scene
+    // by the console's skip, or up to that wait.
+    static void Raise(YoutuberID id, SocialRelationLevel level, bool skip = true)
+    {
+        Youtuber y = DataManager.get.db.Youtuber.GetByID(id);
+        var cheats = Cheats();
+        Click(cheats, "TabRelations");
+        var box = cheats.GetComponentsInChildren<UICheatsBoxRelation>().First(b => b.textName.text == LocaleManager.getLiteral(y.name));
+        for (int n = 0; n < 50 && y.relation_level < level && (skip || y.next_relation_level < level); n++)
+            Click(box.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == (y.next_relation_level == SocialRelationLevel.Unknown ? "IncreaseRelationship" : "SkipMission")));
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+    }
+
+    // Raised to lover by the developers' console (the friends' heart scene it skipped still plays the next morning), Blair takes the
+    // invitation home bought at the city hall's street's key store and moves in at the day's end, into the room furnished for her; raised
+    // to mate, she takes the ring bought there too and marries the player, who kisses her at home.
+    [Fact]
+    public void PlayerInvitesBlairHomeMarriesAndKissesHer()
+    {
+        BootGame();
+        StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
+        Youtuber y = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
+        Raise(YoutuberID.Blair, SocialRelationLevel.Lover);
+        Assert.Equal(SocialRelationLevel.Lover, y.relation_level);
+        NextDayAtHome();
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Talk();
+        RunUntil(() => State == "GameStateIdle", 300);
+        Travel(SceneType.Street_CityCenter);
+        Hold("key_invite_home");
+        Assert.Equal("DialogueInviteHomeAccept", Answer(blair, true));
+        EndDay();
+        Assert.True(blair.IsLivingWithPlayer() && blair.IsInscene(SceneType.Home_Basic)); // on a Wednesday, at her visit's spot
+        Assert.True(GameObject.Find("CompanionRoom").transform.Find("Room").gameObject.activeSelf);
+
+        Raise(YoutuberID.Blair, SocialRelationLevel.Mate);
+        Hold("key_marriage_ring");
+        Assert.Equal("DialogueInviteHomeAcceptMarriage", Answer(blair, true));
+        Assert.Equal((SocialRelationLevel.Married, MaritalStatus.Married), (y.relation_level, y.marital_status));
+        WalkUpTo(blair);
+        Frames(1, () => Press(InputManager.inputs.Walking.InteractionNorth));
+        RunUntil(() => State == "GameStateKiss");
+        RunUntil(() => State == "GameStateIdle");
+        Done();
+    }
+
     // The day ends as the evening comes (the player faints), and the player goes on from the day's summary: the next day starts at home.
     static void NextDayAtHome()
     {
@@ -152,11 +198,7 @@ public class JobsPeopleTests : BootFixture
     {
         BootGame();
         Youtuber y = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
-        var cheats = Cheats(); // known a while, as the developers' console raises it
-        Click(cheats, "TabRelations");
-        var box = cheats.GetComponentsInChildren<UICheatsBoxRelation>().First(b => b.textName.text == LocaleManager.getLiteral(y.name));
-        for (int i = 0; i < 6; i++) Frames(2, box.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == "IncreaseRelationship").onClick.Invoke);
-        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Raise(YoutuberID.Blair, SocialRelationLevel.Friend, false); // known a while
         Assert.Equal((SocialRelationLevel.Buddy, SocialRelationLevel.Friend), (y.relation_level, y.next_relation_level));
 
         NextDayAtHome();

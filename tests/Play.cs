@@ -70,6 +70,9 @@ static class Play
     // A click on a button of a screen the game shows.
     public static void Click(UIButtonBase button, int frames = 60) => Frames(frames, () => button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
 
+    // A click on a button of the developers' console (a disabled one refuses).
+    public static void Click(UnityEngine.UI.Button button, int frames = 2) => Frames(frames, () => button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
+
     // A button of the console by name: a tab ("Tab" + panel) or a cheat of the panel on show.
     public static void Click(UICheats cheats, string button) =>
         Frames(2, cheats.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == button).onClick.Invoke);
