@@ -210,7 +210,7 @@ public class JobsPeopleTests : BootFixture
         Assert.Equal("GameStateCutscene", State);
         Assert.Equal(SocialRelationLevel.Friend, y.relation_level);
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<PlayableDirectorController>());
-        RunUntil(() => State == "GameStateIdle", 300);
+        RunUntil(() => State == "GameStateIdle" && PlayerManager.get.playerVisibility.gameObject.activeSelf, 300); // shown again
         Assert.Equal(ETimeScale.X1, TimeManager.get.TimeScale);
         Assert.Null(UnityEngine.Object.FindObjectOfType<PlayableDirectorController>());
         Done();
