@@ -26,7 +26,8 @@ public static partial class BootAssets
         var creation = Resources.Load<GameStateUIGeneric>("GameStates/GameStateUICharCreation");
         creation.LaunchScreen = Creation("UICharCreation", true, RegisterState);
         State<GameStateUIGeneric>(RegisterState, s => { UI(s, null); (s.LaunchScreen, s.IsFullScreenUI, s.EnableCancel) = (RegisterScreen(), true, false); });
-        Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIDresser").LaunchScreen = Creation("UIDresser", false, "None");
+        var dresser = Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIDresser");
+        (dresser.LaunchScreen, dresser.EnableCancel) = (Creation("UIDresser", false, "None"), false); // its screen's Cancel goes back to the sections, or leaves
         Wardrobe();
         var logic = Asset<VisualLogic>("NewGameIntro");
         var begin = logic.AddNode<EntryInitLogicNode>();

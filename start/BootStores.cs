@@ -15,7 +15,7 @@ public static partial class BootAssets
 
     // The stores the DataManager keeps: the food store (its day's stock drawn from pizza and cola), the house decoration catalogue (the
     // sofa, once) and the online catalogue (two pizzas a day, a tenth off and half off for its manager's friends; the graffiti sprays; the
-    // pizza recipe and the cola, once).
+    // pizza recipe, the cola and the striped shirt, once).
     static void Stores(DataManager m)
     {
         foodStore = Asset<StoreSettings>("StoreFood");
@@ -32,6 +32,7 @@ public static partial class BootAssets
             new() { Filter = Only("spray_red", "spray_blue"), Stock = EStoreItemStock.Limitless },
             new() { Filter = Only("recipe_pizza"), Stock = EStoreItemStock.Unique },
             new() { Filter = Only("food_cola"), Stock = EStoreItemStock.Unique },
+            new() { Filter = Only("cloth_shirt_striped"), Stock = EStoreItemStock.Unique },
         } } });
         Set(m.storeCatalogues, "storeCatalogues", new[] { decoration, online });
         Set(m.storeCatalogues, "storeSettings", new[] { foodStore });

@@ -25,8 +25,8 @@ public class JobsCreateTests : BootFixture
     }
 
     // A new game from the main menu begins with the home choice, then the character's look, then the register: an empty name is refused;
-    // the register's end is the first night, and the next morning the player is at the chosen home, with its workbenches; at its wardrobe
-    // the dresser shows the player's own clothes, and the look chosen there is kept (a new game owns one top: the shirt is chosen again).
+    // the register's end is the first night, and the next morning the player is at the chosen home, with its workbenches; a striped shirt
+    // bought at the phone's online store joins the player's clothes, and at the wardrobe the dresser shows it: the look chosen there is kept.
     [Fact]
     public void NewGameChoosesTheHomeCreatesTheCharacterAndAsksForItsName()
     {
@@ -60,11 +60,17 @@ public class JobsCreateTests : BootFixture
         Assert.Equal(SceneType.Home_Basic, MelroTia.Manager.SceneManager.get.currentScene);
         Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<InteractiveMultipleContextual>().Count(i => i.GetComponentInParent<Item>() != null)); // the computer, the two desks, the wardrobe
 
+        Onboarded();
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        Click(App("GameStateUIOnlineStoreSelection").GetComponentInChildren<UIOnlineStoreBttn>().GetComponent<UIButtonBase>());
+        Click(UIManager.get.currentScreen.GetComponentsInChildren<UIButtonBase>().Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == new ItemID("cloth_shirt_striped").Locale));
+        for (int i = 0; i < 3 && State != GameState.GameStateIdle; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Use(UnityEngine.Object.FindObjectOfType<ItemActionWorkbenchFashion>().GetComponent<InteractiveMultipleContextual>(), 0);
         Assert.Equal("GameStateUIDresser", State);
-        Dress();
+        Dress("cloth_shirt_striped");
         Assert.Equal(GameState.GameStateIdle, State);
-        Assert.True(PlayerManager.get.PlayerCustomizer.EquippedParts.ContainsKey(InventoryItemType.Torso));
+        Assert.Equal(new[] { "cloth_pants_basic", "cloth_shirt_striped" }, Db.Inventory.FillData(i => i.space == InventorySpace.CurrentDressing && i.equiped).Select(i => i.id_item).OrderBy(i => i));
+        Assert.Equal("cloth_shirt_striped", PlayerManager.get.PlayerCustomizer.EquippedParts[InventoryItemType.Torso].ID.ToString());
     }
 
     // At the home computer, with no drone nothing records; with one, the gameplay screenplay is recorded with the cards of the start (the
@@ -309,7 +315,7 @@ public class JobsCreateTests : BootFixture
             var editor = (UIUSocialEditor)UIManager.get.currentScreen;
             if (description != null)
             {
-                Get<UIButtonBase>(editor, "descriptionButton").onClick.Invoke();
+                Click(Get<UIButtonBase>(editor, "descriptionButton"), 40);
                 var field = Get<TMPro.TMP_InputField>(editor, "_inputField");
                 Assert.True(field.isFocused);
                 field.text = description;
@@ -364,12 +370,12 @@ static class Creator
         Frames(60, () => Press(InputManager.inputs.UI.Submit));
     }
 
-    // The look: the tops' section opened, its shirt chosen, back to the sections, the look kept.
-    public static void Dress()
+    // The look: the tops' section opened, the shirt chosen, back to the sections, the look kept.
+    public static void Dress(string top = "cloth_shirt_basic")
     {
         var create = Assert.IsType<UICharCreation>(UIManager.get.currentScreen);
         Click(Get<UIButtonBase>(Get<Array>(create, "charCreationButtons").GetValue(0), "Button"));
-        var shirt = Get<Dictionary<InventoryItemType, List<UICharCreationItemToggle>>>(create, "instantiatedButtons")[InventoryItemType.Torso].Single(t => t.item != null);
+        var shirt = Get<Dictionary<InventoryItemType, List<UICharCreationItemToggle>>>(create, "instantiatedButtons")[InventoryItemType.Torso].Single(t => t.item?.id.ToString() == top);
         Frames(5, () => shirt.m_Toggle.isOn = true);
         Frames(5, () => Press(InputManager.inputs.UI.Cancel));
         Frames(5, () => Press(InputManager.inputs.UI.TapClick));
@@ -432,9 +438,10 @@ static class Creator
         if (buy) BuyTheGame();
         Use(Computer(), 0);
         var game = Assert.IsType<UIStorage>(UIManager.get.currentScreen).slots.Single(s => s.Item?.itemType == InventoryItemType.VideoGame);
-        Frames(2, () => { game.button.onEnter.Invoke(); game.button.onClick.Invoke(); });
+        Frames(2, () => game.button.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null)));
+        Click(game.button, 40);
         var record = game.GetComponentsInChildren<UICommonContextualMenuButton>().Single(b => Get<TMPro.TextMeshProUGUI>(b, "m_nameText").text == LocaleManager.getLiteral("_ui_shortcuts_place_object"));
-        Frames(10, () => Get<UIButtonBase>(record, "m_button").onClick.Invoke());
+        Click(Get<UIButtonBase>(record, "m_button"), 40);
         var screen = Assert.IsType<UICaptureVideo>(UIManager.get.currentScreen);
         Click(Get<List<UIScreenplayInfoPanel>>(screen.m_preparationPanel, "menuItemsList").Single().GetComponent<UIButtonBase>());
         Assert.Equal("GameStateCaptureVideoPoses", State);

@@ -1,4 +1,5 @@
-// Stand-in for the Addressables package: keys resolve against the engine's Resources (registered assets and the Resources folder);
+// Stand-in for the Addressables package: keys resolve against the engine's Resources (registered assets and the Resources folder; a
+// label, to the assets registered under it);
 // scene keys name scenes, which the engine's SceneManagement stand-in loads by name.
 using System;
 using System.Collections.Generic;
@@ -37,6 +38,13 @@ namespace UnityEngine.AddressableAssets
             bool found = type == typeof(SceneInstance) ? SceneName(path).Length > 0
                 : Resources.Load(path, type != null && typeof(Object).IsAssignableFrom(type) ? type : typeof(Object)) != null;
             if (found) locations = new List<IResourceLocation> { new Location { PrimaryKey = path } };
+            else if (type != typeof(SceneInstance)) // a label: the assets registered under it, as under a folder
+            {
+                var under = new List<IResourceLocation>();
+                foreach (string asset in EngineHost.resources.Keys)
+                    if (asset.StartsWith(Resources.Norm(path) + "/", StringComparison.OrdinalIgnoreCase)) under.Add(new Location { PrimaryKey = asset });
+                if (found = under.Count > 0) locations = under;
+            }
             return found;
         }
     }
