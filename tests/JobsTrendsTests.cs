@@ -56,6 +56,18 @@ public class JobsTrendsTests : BootFixture
         Assert.Equal(TrendInvestigationLevel.Intermediate, shooter.level);
     }
 
+    // A discovered trend's point shows by the player only once the social app is installed (past the intro), once a day for a trend.
+    [Fact]
+    public void TrendPointWaitsForTheSocialApp()
+    {
+        Data.trends.ShowTrendActivePoint(TrendName.Cats);
+        Assert.Empty(Object.FindObjectsOfType<TrendActivePoint>());
+        Onboarded();
+        Data.trends.ShowTrendActivePoint(TrendName.Cats);
+        Data.trends.ShowTrendActivePoint(TrendName.Cats);
+        Assert.Single(Object.FindObjectsOfType<TrendActivePoint>());
+    }
+
     // Out to the port (the story's social app, phone and drone given): the street's trend and its beach's, shown over the beach as
     // the player arrives beside it, are in the frame of a photo; published, it captures them, gets its likes (the least, a share of the
     // followers, a bonus for the beach in fashion, the port being out), engages the subscribers, and its picture fills their boxes in
@@ -105,16 +117,12 @@ public class JobsTrendsTests : BootFixture
     [Fact]
     public void EndOfDayMovesTrendsAlongTheirCurvesAndPostsTheirNews()
     {
-        TimeManager.get.Time.Value = 1.9f; // the launch day of the calendar game, as the day ends
-        bool ended = false;
-        Data.ProcessEndDay(() => ended = true);
-        RunUntil(() => ended);
+        EndDay(); // the first night (out of the first scene) brings the launch day of the calendar game; the player sleeps the second
 
         DB.TrendData launch = Data.db.TrendData.GetByTrend(TrendName.ArmoredNucleus);
         DB.TrendVariation v = launch.GetVariation();
         Assert.Equal("launch", v.current_curve_setup);
-        Assert.Equal(1, v.days_offset);
-        Assert.Equal(5, v.current_quality); // first day of its launch week
+        Assert.Equal((1, 4), (v.days_offset, v.current_quality)); // launched on the week's second day, now on the second day of its curve
         DB.USocialPostDB news = Data.db.USocialPostDB.GetData(p => p.text == "_instalife_armorednucleus_launch");
         Assert.Equal(YoutuberID.Blair, news.youtuber);
         Assert.Contains(Data.db.USocialTrend.FillByPost(news.id), t => t.trend == TrendName.ArmoredNucleus);
@@ -152,9 +160,13 @@ public class JobsTrendsTests : BootFixture
         subs.ProcessEndDay();
         Assert.Equal(0, subs.SubsEngagement);
         Assert.NotNull(Data.db.USocialPostDB.GetData(p => p.text == "_subsengagement_comment_nodailyaction_1" && p.youtuber == YoutuberID.Random && p.param2 == Data.youtuber.name));
+    }
 
-        // A video recorded and published at home (a new game's, made from the main menu): the subscribers take it in, and the night's
-        // subscribers comment on it.
+    // A video recorded and published at home (a new game's, made from the main menu): the subscribers take it in, and after the night
+    // in bed they comment on it.
+    [Fact]
+    public void PublishedVideoEngagesTheSubscribersWhoCommentOnItAtNight()
+    {
         Frames(50);
         Creator.NewGameAtHome();
         BuyDrone();
@@ -162,7 +174,9 @@ public class JobsTrendsTests : BootFixture
         int engagement = Data.subs.SubsEngagement;
         Creator.PublishAtTheVideoDesk(video);
         Assert.Equal(engagement + Data.db.SubsEngagement.GetByID(EngagementAction.VideoPublish).value, Data.subs.SubsEngagement);
-        Data.subs.ProcessEndDay();
+        Frames(300);
+        Frames(10, () => Press(InputManager.inputs.UI.TapClick)); // the result read
+        EndDay();
         Assert.NotNull(Data.db.USocialPostDB.GetData(p => p.text.StartsWith("_subsengagement_comment_video")));
     }
 
