@@ -33,8 +33,8 @@ public class JobsHomeTests : BootFixture
     // Clicks an inventory slot (the mouse selects it) and the action of its menu shown under the given literal.
     static void Choose(UIInventoryItem slot, string key)
     {
-        slot.button.onEnter.Invoke();
-        slot.button.onClick.Invoke();
+        slot.button.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null));
+        Click(slot.button);
         Choose((Component)slot, key);
     }
 
@@ -42,13 +42,12 @@ public class JobsHomeTests : BootFixture
     static void Choose(Component menu, string key)
     {
         var button = menu.GetComponentsInChildren<UICommonContextualMenuButton>().Single(b => Get<TMPro.TextMeshProUGUI>(b, "m_nameText").text == LocaleManager.getLiteral(key));
-        Get<UIButtonBase>(button, "m_button").onClick.Invoke();
-        Frames(2);
+        Click(Get<UIButtonBase>(button, "m_button"));
     }
 
-    // Inventory: the new game's clothes, computer part and render points; the bag and storage screen opened by its shortcut, an item's
-    // info where the mouse points, an item moved to storage and back (not while the bag is full), sold and eaten through its menu; the
-    // screen is left by cancelling.
+    // Inventory: the new game's clothes, computer part and render points; two pizzas and a cola bought in the phone's online store; the
+    // bag and storage screen opened by its shortcut, an item's info where the mouse points, an item moved to storage and back, sold and
+    // eaten through its menu.
     [Fact]
     public void NewGameInventoryIsShownMovedSoldAndEaten()
     {
@@ -60,48 +59,60 @@ public class JobsHomeTests : BootFixture
         Assert.Equal(("hw_cpu_basic", 19f), (cpu.id_item, cpu.obsolescence_date));
         Assert.Equal(Data.db.GameBalance.RenderPointsBase.value + 10, inventory.RenderPoints);
 
-        Item pizza = Prefab("food_pizza"), cola = Prefab("food_cola");
-        Assert.True(inventory.AddItem(pizza, 3));
-        Assert.True(inventory.AddItem(cola));
         Onboarded();
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        Click(App("GameStateUIOnlineStoreSelection").GetComponentInChildren<UIOnlineStoreBttn>().GetComponent<UIButtonBase>());
+        foreach (string id in new[] { "food_pizza", "food_pizza", "food_cola" })
+            Click(UIManager.get.currentScreen.GetComponentsInChildren<UIButtonBase>().Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == new ItemID(id).Locale));
+        for (int i = 0; i < 3 && State != GameState.GameStateIdle; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
 
         Assert.Equal("GameStateUIInventory", State);
         var shown = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
         Assert.Equal((10, 40), (shown.slots.Count, shown.storage.Count));
         Assert.Equal(new[] { "food_pizza", "food_cola", null }, shown.slots.Take(3).Select(s => s.Item?.id.ToString()));
-        Assert.Equal("3", shown.slots[0].itemCount.text);
+        Assert.Equal("2", shown.slots[0].itemCount.text);
 
         // Pointing at the pizza shows its info; moving sends one to storage, and the screen follows; moved back, it is in the bag again.
-        shown.slots[0].button.onEnter.Invoke();
+        shown.slots[0].button.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null));
         var info = Get<UIItemInfoPanel>(shown, "infoPanel");
-        Assert.True(info.IsItem(pizza));
-        Assert.Equal("x3", Get<TMPro.TextMeshProUGUI>(info, "bagNumTxt").text);
+        Assert.True(info.IsItem(Prefab("food_pizza")));
+        Assert.Equal("x2", Get<TMPro.TextMeshProUGUI>(info, "bagNumTxt").text);
         Choose(shown.slots[0], "_ui_shortcuts_move");
-        Assert.Equal("food_pizzax2,food_colax1", Items(InventorySpace.Bag));
+        Assert.Equal("food_pizzax1,food_colax1", Items(InventorySpace.Bag));
         Assert.Equal("food_pizzax1", Items(InventorySpace.Storage));
-        Assert.Equal("2", shown.slots[0].itemCount.text);
+        Assert.Equal("", shown.slots[0].itemCount.text); // one: no count
         Assert.Equal("food_pizza", shown.storage[0].Item.id.ToString());
         Choose(shown.storage[0], "_ui_shortcuts_move");
-        Assert.Equal(("food_pizzax3,food_colax1", ""), (Items(InventorySpace.Bag), Items(InventorySpace.Storage)));
+        Assert.Equal(("food_pizzax2,food_colax1", ""), (Items(InventorySpace.Bag), Items(InventorySpace.Storage)));
 
         // The cola is sold for its sell price, a pizza eaten.
         float money = Data.money.GetMoney();
         int price = (int)(Data.db.GameBalance.ItemSellPercentPrice.value * 0.01f * 3);
         Choose(shown.slots[1], "_ui_inventory_sell_item");
         Assert.Equal(money + price, Data.money.GetMoney());
-        Assert.Equal("food_pizzax3", Items(InventorySpace.Bag));
+        Assert.Equal("food_pizzax2", Items(InventorySpace.Bag));
         Choose(shown.slots[0], "_ui_shortcuts_move");
         Choose(shown.slots[0], "_ui_inventory_eat");
-        Assert.Equal("food_pizzax1", Items(InventorySpace.Bag));
+        Assert.Equal(("", "food_pizzax1"), (Items(InventorySpace.Bag), Items(InventorySpace.Storage)));
         Assert.Equal("GameStatePlayAnimEat", State);
-
-        // A full bag takes nothing back from storage.
         RunUntil(() => State == GameState.GameStateIdle, 300);
+        Assert.Equal(0, Boot.Exceptions);
+    }
+
+    // A full bag takes nothing back from storage: the item's menu stays open, and the screen is left by cancelling.
+    [Fact]
+    public void AFullBagTakesNothingBackFromStorage()
+    {
+        Start();
+        var inventory = Data.inventory;
+        Item pizza = Prefab("food_pizza"), cola = Prefab("food_cola");
+        Assert.True(inventory.AddItem(pizza, 1, InventorySpace.Storage));
         for (int i = 0; i < 9; i++) Assert.True(inventory.AddItem(cola, 10));
-        Assert.True(inventory.AddItem(pizza, 9));
+        Assert.True(inventory.AddItem(pizza, 10));
+        Onboarded();
         Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
-        shown = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
+        var shown = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
         Choose(shown.storage[0], "_ui_shortcuts_move");
         Assert.Equal("food_pizzax1", Items(InventorySpace.Storage));
         Frames(2, () => Press(InputManager.inputs.UI.Cancel)); // the item's menu, still open when nothing moved
@@ -206,7 +217,7 @@ public class JobsHomeTests : BootFixture
         Assert.Equal(LocaleManager.formatNumber(150), Get<TMPro.TextMeshProUGUI>(offer, "_textPrice").text); // the sofa's own discount
         float money = Data.money.GetMoney();
         Frames(10); // the screen takes input after its first tenth of a second
-        Frames(5, () => Get<UIButtonBase>(offer, "UIButtonBase").onClick.Invoke());
+        Click(Get<UIButtonBase>(offer, "UIButtonBase"));
         Assert.Equal(("GameStateHouseEdit", money - 150f), (State, Data.money.GetMoney()));
         var bought = editor.SelectItem;
         Assert.Equal("furniture_sofa", bought.id.ToString());
@@ -247,8 +258,7 @@ public class JobsHomeTests : BootFixture
         var upgrade = Assert.IsType<UIUpgradeHome>(UIManager.get.currentScreen);
         var buy = Get<UIButtonBase>(upgrade, "UIUpgradeHomeButton");
         Assert.True(buy.interactable);
-        buy.onClick.Invoke();
-        Frames(2);
+        Click(buy);
         var confirm = (UIAlertPopup)UIManager.get.popups.GetPopup(PopupType.UIConfirm);
         Yes(confirm);
         Frames(2);
@@ -264,21 +274,34 @@ public class JobsHomeTests : BootFixture
     static UIButtonBase Housing(Component screen, string id) =>
         screen.GetComponentsInChildren<UIButtonBase>().Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == new ItemID(id).Locale);
 
-    // Drone: with none installed nothing records; the drone store's counter, open from the first developer day (come on the way, by the
-    // first night), sells a drone, which flies with the player wearing its housing; a memory feature grows its memory; the phone's drone
-    // app renames it; a second housing bought replaces the first, which the app puts back on.
+    // Drone: with none installed nothing records; the drone store's counter, shut on the first day (come by the developers' console's
+    // teleport) and open from the first developer day (after the night), sells a drone, which flies with the player wearing its housing;
+    // a memory feature grows its memory; the phone's drone app renames it; a second housing bought replaces the first, which the app puts
+    // back on.
     [Fact]
     public void DroneIsBoughtAtItsStoreRenamedInItsAppAndReHoused()
     {
         Start();
         var drone = Data.drone;
         Assert.False(drone.CanRecord(false));
+        Onboarded();
+        var cheats = Cheats();
+        Click(cheats, "TabGameSetup");
+        var scenes = cheats.GetComponentInChildren<UICheatsGameSetup>().scenesDropDown;
+        scenes.value = scenes.options.FindIndex(o => o.text == nameof(SceneType.Street_CityCenter));
+        Click(cheats, "Teleport");
+        RunUntil(() => MelroTia.Manager.SceneManager.get.currentScene == SceneType.Street_CityCenter && State == GameState.GameStateIdle && !UILoading.Get.IsActive);
+        Reach(Object.FindObjectOfType<DroneStore>());
+        Frames(2, () => Press(InputManager.inputs.Walking.Interact));
+        Assert.Equal(GameState.GameStateIdle, State);
+        Assert.True(Told("_ui_dron_error_not_usable"));
+        EndDay();
         Travel(SceneType.Street_CityCenter);
         Reach(Object.FindObjectOfType<DroneStore>());
         Frames(12, () => Press(InputManager.inputs.Walking.Interact));
         var store = Assert.IsType<MelroTia.APP.UI.Store.UIDronStore>(UIManager.get.currentScreen);
         float money = Data.money.GetMoney();
-        Housing(store, "drone_basic").onClick.Invoke();
+        Click(Housing(store, "drone_basic"));
         Assert.Equal((money - 300f, "drone_basicx1"), (Data.money.GetMoney(), Items(InventorySpace.Drones)));
         Frames(2, () => Press(InputManager.inputs.UI.CancelClick));
         Assert.Equal(GameState.GameStateIdle, State);
@@ -292,12 +315,8 @@ public class JobsHomeTests : BootFixture
         Assert.Equal((6, "item_dronefeature_memory1x1"), (drone.DroneUnlockedMemory, Items(InventorySpace.DroneFeature)));
 
         // The drone app from the phone: its rename shortcut opens the name box; a name typed and confirmed is the drone's.
-        Onboarded();
         Frames(12, () => Press(InputManager.inputs.Walking.ShowMobile));
-        var phone = Assert.IsType<UIMobile>(UIManager.get.currentScreen);
-        Frames(12, () => phone.GetComponentsInChildren<UIMobileButton>().Single(b => b.name == "GameStateUIDroneMemory").bttn.onClick.Invoke());
-        Assert.Equal("GameStateUIDroneMemory", State);
-        var app = Assert.IsType<UIDron>(UIManager.get.currentScreen);
+        var app = Assert.IsType<UIDron>(App("GameStateUIDroneMemory"));
         Assert.Equal(drone.DroneName, Get<TMPro.TextMeshProUGUI>(app, "dronName").text);
         Frames(2, () => Press(InputManager.inputs.UI.AlternateButton1));
         var box = Get<UIAlertInputTextPopup>(app, "changeNamePopUp");
@@ -310,16 +329,15 @@ public class JobsHomeTests : BootFixture
         Assert.Equal(GameState.GameStateIdle, State);
 
         // A second housing from the store replaces the first, which goes to the housings; the app puts the first back on.
+        Money(800f);
         Travel(SceneType.Street_CityCenter);
         Reach(Object.FindObjectOfType<DroneStore>());
         Frames(12, () => Press(InputManager.inputs.Walking.Interact));
-        Data.money.SetMoney(800f);
-        Housing(UIManager.get.currentScreen, "drone_neon").onClick.Invoke();
+        Click(Housing(UIManager.get.currentScreen, "drone_neon"));
         Assert.Equal((0f, "drone_neonx1", "drone_basicx1"), (Data.money.GetMoney(), Items(InventorySpace.Drones), Items(InventorySpace.DroneHousing)));
         Frames(2, () => Press(InputManager.inputs.UI.CancelClick));
         Frames(12, () => Press(InputManager.inputs.Walking.ShowMobile));
-        Frames(12, () => UIManager.get.currentScreen.GetComponentsInChildren<UIMobileButton>().Single(b => b.name == "GameStateUIDroneMemory").bttn.onClick.Invoke());
-        Housing(UIManager.get.currentScreen, "drone_basic").onClick.Invoke();
+        Click(Housing(App("GameStateUIDroneMemory"), "drone_basic"));
         Assert.Equal(("drone_basicx1", "drone_neonx1"), (Items(InventorySpace.Drones), Items(InventorySpace.DroneHousing)));
         Assert.Equal(0, Boot.Exceptions);
     }
@@ -330,25 +348,35 @@ public class JobsHomeTests : BootFixture
     public void OnlineCatalogueSellsAtItsDiscountsUntilItsStockRunsOut()
     {
         Start();
-        Data.db.Youtuber.GetByID(YoutuberID.Blair).relation_level = SocialRelationLevel.Friend;
         Onboarded();
-        Frames(12, () => Press(InputManager.inputs.Walking.ShowMobile));
-        Frames(12, () => UIManager.get.currentScreen.GetComponentsInChildren<UIMobileButton>().Single(b => b.name == "GameStateUIOnlineStoreSelection").bttn.onClick.Invoke());
-        var selection = Assert.IsType<UIOnlineStoreSelection>(UIManager.get.currentScreen);
-        Frames(12, () => selection.GetComponentInChildren<UIOnlineStoreBttn>().GetComponent<UIButtonBase>().onClick.Invoke());
-        var store = Assert.IsType<UIOnlineStore>(UIManager.get.currentScreen);
+        var cheats = Cheats(); // a friend, as the developers' console makes her
+        Click(cheats, "TabRelations");
+        var blair = cheats.GetComponentsInChildren<UICheatsBoxRelation>().First(b => b.textName.text == LocaleManager.getLiteral(Data.db.Youtuber.GetByID(YoutuberID.Blair).name));
+        foreach (string cheat in Enumerable.Repeat("IncreaseRelationship", 6).Append("SkipMission"))
+            Frames(2, blair.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == cheat).onClick.Invoke);
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Assert.Equal(SocialRelationLevel.Friend, Data.db.Youtuber.GetByID(YoutuberID.Blair).relation_level);
+        UIOnlineStore store = null;
+        void Open(float money) // with the money, from free roam
+        {
+            for (int i = 0; i < 3 && State != GameState.GameStateIdle; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+            Money(money);
+            Frames(12, () => Press(InputManager.inputs.Walking.ShowMobile));
+            Click(App("GameStateUIOnlineStoreSelection").GetComponentInChildren<UIOnlineStoreBttn>().GetComponent<UIButtonBase>());
+            store = Assert.IsType<UIOnlineStore>(UIManager.get.currentScreen);
+        }
         UIButtonBase Offer(string id) => store.GetComponentsInChildren<UIButtonBase>().Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == new ItemID(id).Locale);
-        void Buy(string id) => Frames(2, () => Offer(id).onClick.Invoke());
+        void Buy(string id) => Click(Offer(id));
 
-        Offer("food_pizza").onEnter.Invoke();
+        Open(10f);
+        Offer("food_pizza").OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null));
         Assert.Equal(LocaleManager.formatNumber(5.4f, decimals: 0), Get<TMPro.TextMeshProUGUI>(Get<UIItemInfoPanel>(store, "_infoPanel"), "priceTxt").text);
-        Data.money.SetMoney(10f);
         Buy("food_pizza");
         Assert.Equal(4.6f, Data.money.GetMoney(), 2);
         Assert.Equal("food_pizzax1", Items(InventorySpace.Bag));
         Buy("food_pizza");
         Assert.True(Told("_error_not_enough_money"));
-        Data.money.SetMoney(100f);
+        Open(100f);
         Buy("food_pizza");
         Buy("food_cola");
         Assert.Equal(91.6f, Data.money.GetMoney(), 2);
