@@ -110,17 +110,6 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(0, Boot.Exceptions);
     }
 
-    // The player goes to bed; the night is processed and the summary waits for the player, who goes on to the next day.
-    static void Sleep()
-    {
-        RunUntil(() => !UILoading.Get.IsActive);
-        GameStateManager.get.ChangeGameState("GameStateSleepProgress");
-        RunUntil(() => State == "GameStateDayEnds" && UIManager.get.currentScreen is UIDailySummary summary && summary.transform.Find("NextDayPanel")?.gameObject.activeSelf == true, 3000, 0.1f);
-        Frames(10, null, 0.1f);
-        Press(InputManager.inputs.UI.Submit);
-        RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive, 600, 0.1f);
-    }
-
     // Two popular item trends with an applicant make a video order possible: the night offers it, the orders app takes it (its box
     // clicked) and a video published at the home's video desk delivers it if the video has its trend, which pays its reward (one without
     // it leaves the order open); it also completes the publishing
@@ -132,7 +121,7 @@ public class JobsProgressTests : BootFixture
         Creator.NewGameAtHome();
         foreach (var (popular, popularity) in new[] { (TrendName.ArmoredNucleus, 2), (TrendName.PinneaplePizzaLover, 3) })
             Db.TrendData.GetByTrend(popular).SetPopularityProgress(popularity, 0f, -1f);
-        Sleep();
+        EndDay();
         OrderLogic offer = Assert.IsAssignableFrom<OrderLogic>(Assert.Single(Missions.NewDailyOrders));
         Assert.Equal(300f, offer.missionState.reward_currency);
         TrendName trend = Assert.Single(offer.TrendsRequired);
@@ -172,10 +161,10 @@ public class JobsProgressTests : BootFixture
     {
         Start();
         int[] Unlocked() => Db.GoalsMilestonesUnlocked.Fill().Select(u => u.GoalMilestone_id).OrderBy(i => i).ToArray();
-        Sleep();
+        EndDay();
         Assert.Equal(new[] { 1 }, Unlocked());
         Data.utubeChannel.AddFollowers(25000 - Data.utubeChannel.followers);
-        Sleep();
+        EndDay();
         Assert.Equal(new[] { 1, 2, 3, 4, 7 }, Unlocked());
         DB.Inventory sent = Db.Inventory.GetData(i => i.space == InventorySpace.Ordered && i.id_item == "food_pizza");
         Assert.Equal("_ui_package_goal_message", sent.package_message);
@@ -213,7 +202,7 @@ public class JobsProgressTests : BootFixture
         AskForTheSlot();
         Assert.Equal(0f, Data.money.GetMoney());
         Assert.True(network.IsAddingUpgrade(NetworkUpgradeId.YoutuberSlot));
-        Sleep();
+        EndDay();
         Assert.True(network.HasNetworkUpgrade(NetworkUpgradeId.YoutuberSlot));
         Assert.True(network.CanAddCollaborator());
 
@@ -235,7 +224,13 @@ public class JobsProgressTests : BootFixture
             return answer;
         }
         Assert.Equal("DialogueRejectCollaborator", GiveBadge());
-        Data.db.Youtuber.GetByID(YoutuberID.Blair).ModifyRelationLevel(SocialRelationLevel.GoodFriend); // past the friends' heart scene
+        var cheats = Cheats(); // a good friend, as the developers' console makes her: points raised till a level waits, which is committed
+        Click(cheats, "TabRelations");
+        DB.Youtuber y = Db.Youtuber.GetByID(YoutuberID.Blair);
+        var box = cheats.GetComponentsInChildren<UICheatsBoxRelation>().First(b => b.textName.text == LocaleManager.getLiteral(y.name));
+        void Cheat(string name) => Frames(2, box.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == name).onClick.Invoke);
+        for (int i = 0; i < 40 && y.relation_level != SocialRelationLevel.GoodFriend; i++) Cheat(y.next_relation_level == SocialRelationLevel.Unknown ? "IncreaseRelationship" : "SkipMission");
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal("DialogueAddCollaborator", GiveBadge());
         Assert.True(network.IsCollaborator(YoutuberID.Blair));
         Assert.Null(Data.db.Inventory.GetData(i => i.id_item == "key_collaborator_badge" && i.space == InventorySpace.Bag)); // the refused one, given
@@ -272,14 +267,15 @@ public class JobsProgressTests : BootFixture
         Ask(1); // the room
         Assert.True(network.IsGoingToBeBuilt());
         Assert.Equal(0f, Data.money.GetMoney());
-        Sleep();
+        EndDay();
         Assert.True(network.CanAddBrandDealer());
         Assert.Contains(8, Db.GoalsMilestonesUnlocked.Fill().Select(u => u.GoalMilestone_id));
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
         var goals = Assert.IsType<UIGoals>(Play.App("GameStateUIGoals"));
         string Shown(string bar) => Get<TMPro.TextMeshProUGUI>(Get<object>(goals, bar), "value").text;
         Assert.Equal(("1.000", "10"), (Shown("sliderNetwork"), Shown("sliderSubs")));
-        Sleep();
+        for (int i = 0; i < 2; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        EndDay();
         Assert.Equal(2, network.NetworkRoomLevel);
         Assert.Equal(0, Boot.Exceptions);
     }
@@ -521,9 +517,10 @@ public class JobsProgressTests : BootFixture
         {
             Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
             var slot = ((UIStorage)UIManager.get.currentScreen).slots.Single(s => s.Item?.id.ToString() == id);
-            Frames(2, () => { slot.button.onEnter.Invoke(); slot.button.onClick.Invoke(); });
+            slot.button.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null));
+            Click(slot.button);
             var take = slot.GetComponentsInChildren<UICommonContextualMenuButton>().Single(b => Get<TMPro.TextMeshProUGUI>(b, "m_nameText").text == LocaleManager.getLiteral("_ui_inventory_take"));
-            Frames(30, () => Get<UIButtonBase>(take, "m_button").onClick.Invoke());
+            Click(Get<UIButtonBase>(take, "m_button"));
             Creator.Use(workbench, 1); // into the kitchen
         }
         Assert.Equal("food_pizzax1,food_colax1", string.Join(",", Data.inventory.GetInventory(InventorySpace.WorkbenchCooking).Select(i => i.id_item + "x" + i.amount)));
@@ -531,9 +528,8 @@ public class JobsProgressTests : BootFixture
         {
             Creator.Use(workbench, 0);
             var kitchen = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
-            kitchen.storage[0].button.onEnter.Invoke();
-            kitchen.storage[0].button.onClick.Invoke(); // start cooking
-            Steps(30);
+            kitchen.storage[0].button.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null));
+            Click(kitchen.storage[0].button); // start cooking
         }
         Cook();
         Frames(30, () => Press(InputManager.inputs.UI.Cancel)); // left: back to free roam
