@@ -21,6 +21,10 @@ public static partial class BootAssets
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateExerciseMinigame").LaunchScreen = Screen<UIExercise>();
         var cooking = Resources.Load<GameStateCookingSelectIngredients>("GameStates/GameStateCookingSelectIngredients");
         cooking.LaunchScreen = Screen<UICooking>();
+        var ingredient = Get<UICookingItem>(cooking.LaunchScreen, "UIICookingItemPref"); // each ingredient's box: pointed at or selected, it is the one to add
+        var box = ingredient.gameObject.AddComponent<UIButtonBase>();
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(box.onEnter, ingredient.OnEnterItem);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(box.onExit, ingredient.OnExitItem);
         UI(cooking, null); // Cancel leaves the cooking for free roam
         cooking.defFoodResult = NewItem("food_dish", InventoryItemType.Food).gameObject.AddComponent<ItemActionFood>(); // what a cook makes when no recipe fits
         cooking.defFoodResult.energyIncrement = 20;

@@ -541,7 +541,7 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(2, boxes.Count);
         void Pick(string id)
         {
-            boxes.Single(b => b.CookingItem.Item.id.ToString() == id).OnEnterItem();
+            boxes.Single(b => b.CookingItem.Item.id.ToString() == id).GetComponent<UIButtonBase>().OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null));
             Press(InputManager.inputs.UI.Submit);
         }
         Pick("food_cola");
