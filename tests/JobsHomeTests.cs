@@ -180,8 +180,9 @@ public class JobsHomeTests : BootFixture
         store.GetAvailableItems(TimeManager.get.Time, ESex.Male);
         Assert.Equal(new[] { true, true }, store.boughtItem);
 
-        store.GetAvailableItems(new GameDateTime(TimeManager.get.Time.Value + 1f), ESex.Male);
-        Assert.Equal(new[] { false, false }, store.boughtItem);
+        EndDay();
+        Travel(SceneType.Street_CityCenter);
+        Assert.Equal(new[] { true, true }, Object.FindObjectsOfType<InteractiveBuyItem>().Select(s => s.gameObject.activeSelf));
         Assert.Equal(0, Boot.Exceptions);
     }
 
@@ -276,8 +277,8 @@ public class JobsHomeTests : BootFixture
 
     // Drone: with none installed nothing records; the drone store's counter, shut on the first day (come by the developers' console's
     // teleport) and open from the first developer day (after the night), sells a drone, which flies with the player wearing its housing;
-    // a memory feature grows its memory; the phone's drone app renames it; a second housing bought replaces the first, which the app puts
-    // back on.
+    // the phone's drone app renames it; a memory feature bought grows its memory; a second housing bought replaces the first, which the
+    // app puts back on.
     [Fact]
     public void DroneIsBoughtAtItsStoreRenamedInItsAppAndReHoused()
     {
@@ -311,8 +312,6 @@ public class JobsHomeTests : BootFixture
         Assert.Same(dron.GetCosmetic().transform, dron.GetDroneItem().transform.parent);
         Assert.True(drone.CanRecord(false));
         Assert.Equal(3, drone.DroneUnlockedMemory);
-        drone.AddFeature(Prefab("item_dronefeature_memory1"));
-        Assert.Equal((6, "item_dronefeature_memory1x1"), (drone.DroneUnlockedMemory, Items(InventorySpace.DroneFeature)));
 
         // The drone app from the phone: its rename shortcut opens the name box; a name typed and confirmed is the drone's.
         Frames(12, () => Press(InputManager.inputs.Walking.ShowMobile));
@@ -328,9 +327,17 @@ public class JobsHomeTests : BootFixture
         Frames(2, () => Press(InputManager.inputs.UI.CancelClick));
         Assert.Equal(GameState.GameStateIdle, State);
 
-        // A second housing from the store replaces the first, which goes to the housings; the app puts the first back on.
-        Money(800f);
+        // A memory feature from the feature counter; a second housing from the store replaces the first, which goes to the housings; the
+        // app puts the first back on.
+        Money(1300f);
         Travel(SceneType.Street_CityCenter);
+        Reach("DroneFeatureStore");
+        Frames(12, () => Press(InputManager.inputs.Walking.Interact));
+        var memory = UIManager.get.currentScreen.GetComponentsInChildren<UIDronModBox>().Single(b => b.Data.id == "item_dronefeature_memory1");
+        Frames(2, () => { memory.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null)); memory.OnPointerUp(new UnityEngine.EventSystems.PointerEventData(null)); });
+        Assert.Equal((6, "item_dronefeature_memory1x1"), (drone.DroneUnlockedMemory, Items(InventorySpace.DroneFeature)));
+        Frames(2, () => Press(InputManager.inputs.UI.CancelClick));
+        Walk(Vector3.zero);
         Reach(Object.FindObjectOfType<DroneStore>());
         Frames(12, () => Press(InputManager.inputs.Walking.Interact));
         Click(Housing(UIManager.get.currentScreen, "drone_neon"));
