@@ -163,7 +163,11 @@ public class JobsProgressTests : BootFixture
         int[] Unlocked() => Db.GoalsMilestonesUnlocked.Fill().Select(u => u.GoalMilestone_id).OrderBy(i => i).ToArray();
         EndDay();
         Assert.Equal(new[] { 1 }, Unlocked());
-        Data.utubeChannel.AddFollowers(25000 - Data.utubeChannel.followers);
+        var cheats = Cheats(); // the channel grown, as the developers' console sets its followers
+        Click(cheats, "TabPlayerProgress");
+        var subs = cheats.GetComponentsInChildren<UICheatsBoxNumeric>().First(b => b.textName.text == "Subs");
+        Frames(10, () => { subs.inputField.text = "25000"; subs.leftButton.onClick.Invoke(); });
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         EndDay();
         Assert.Equal(new[] { 1, 2, 3, 4, 7 }, Unlocked());
         DB.Inventory sent = Db.Inventory.GetData(i => i.space == InventorySpace.Ordered && i.id_item == "food_pizza");
