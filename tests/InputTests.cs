@@ -31,7 +31,7 @@ public class InputTests : BootFixture
     public void APadPlaysTheMainMenuThroughTheEventSystemAcrossAPadChange()
     {
         Assert.Equal(0, Run(60));
-        Frames(10, () => DataManager.get.DoAutoSaveGame(ok => { })); // a game saved, for the list of saves
+        EndDay(); // a game saved, for the list of saves
         Gamepad Plug() => InputSystem.AddDevice<Gamepad>(new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" });
         var pad = Plug();
         try

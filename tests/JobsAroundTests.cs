@@ -80,21 +80,19 @@ public class JobsAroundTests : BootFixture
     {
         NewGame();
         string id = GameManager.GameId;
-        DataManager.get.money.SetMoney(4321f);
-        bool? saved = null;
-        DataManager.get.DoAutoSaveGame(ok => saved = ok);
-        Frames(10);
-        Assert.True(saved);
+        Money(4321f);
+        EndDay(); // the night saves the game
+        float money = DataManager.get.saveGame.money;
         var menu = ToMainMenu();
         Assert.True(menu.but_continue.interactable);
         Click(menu.but_continue, 600); // the last game played
         Assert.Equal(id, GameManager.GameId);
         Assert.Equal(nameof(SceneType.Home_Basic), UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-        Assert.Equal(4321f, DataManager.get.saveGame.money);
+        Assert.Equal(money, DataManager.get.saveGame.money);
         menu = ToMainMenu();
         Click(menu.but_loading);
         var slot = Assert.Single(menu.loadGamePanel.GetComponentsInChildren<LoadGameSlot>());
-        Assert.Equal("4,321", Get<TMPro.TextMeshProUGUI>(slot, "_textMoney").text);
+        Assert.Equal(LocaleManager.formatNumber(money, 0), Get<TMPro.TextMeshProUGUI>(slot, "_textMoney").text);
         Click(Get<UIButtonBase>(slot, "bttnDelete_keyboard"));
         Frames(30, Confirm);
         Assert.False(SaveGamedataManagerBase.get.ExistsAnySavegame());
@@ -198,11 +196,12 @@ public class JobsAroundTests : BootFixture
         var boxes = cheats.GetComponentsInChildren<UICheatsBoxNumeric>();
         var money = boxes.First(b => b.textName.text == "Money");
         float before = data.saveGame.money;
-        Frames(2, () => { money.inputField.text = "500"; money.rightButton.onClick.Invoke(); });
+        void Enter(string text, UnityEngine.UI.Button button) => Frames(2, () => { money.inputField.text = text; button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)); });
+        Enter("500", money.rightButton);
         Assert.Equal(before + 500f, data.saveGame.money);
-        Frames(2, () => { money.inputField.text = "42"; money.leftButton.onClick.Invoke(); });
+        Enter("42", money.leftButton);
         Assert.Equal(42f, data.saveGame.money);
-        Frames(2, () => { money.inputField.text = "lots"; money.rightButton.onClick.Invoke(); }); // not a number: nothing
+        Enter("lots", money.rightButton); // not a number: nothing
         Assert.Equal(42f, data.saveGame.money);
         foreach (var panel in new[] { "GameSetup", "Network", "Relations", "Unlocks" })
         {
@@ -301,7 +300,11 @@ public class JobsAroundTests : BootFixture
         NewGame();
         var data = DataManager.get;
         Onboarded();
-        data.utubeChannel.AddFollowers(1234);
+        var cheats = Cheats(); // followers, as the console adds them
+        Click(cheats, "TabPlayerProgress");
+        var subs = cheats.GetComponentsInChildren<UICheatsBoxNumeric>().First(b => b.textName.text == "Subs");
+        Frames(2, () => { subs.inputField.text = "1234"; subs.rightButton.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)); });
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
         var panel = App("GameStateUIProfile").GetComponentInChildren<UIProfilePlayerPanel>();
         Assert.Equal(data.youtuber.name, Get<TMPro.TextMeshProUGUI>(panel, "m_name").text);

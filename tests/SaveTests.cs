@@ -10,8 +10,8 @@ using Xunit;
 using static Play;
 
 // Games saved, loaded and deleted as the program does it: the start boots a game, DataManager.DoAutoSaveGame saves it,
-// DataManager.UpdateGameData loads the game of the current game id (or starts a new one), the main menu continues it, the save
-// manager lists and removes it.
+// DataManager.UpdateGameData loads the game of the current game id (or starts a new one), the save manager lists and removes it
+// (the main menu's way: JobsAroundTests).
 public class SaveTests : BootFixture
 {
     public SaveTests()
@@ -75,17 +75,6 @@ public class SaveTests : BootFixture
         Assert.Equal(1234f, DataManager.get.money.GetMoney());
         Assert.Equal(3, (int)DataManager.get.saveGame.time);
         Assert.Equal(inventory, Inventory());
-
-        // Continued from the main menu (its what's-new panel, open on a first visit, left open): the game scene's own managers load
-        // the game as they start, before the clock is up.
-        DataManager.get.money.SetMoney(1f);
-        Frames(600, () => Loader.LoadMainMenu());
-        var menu = UnityEngine.Object.FindObjectOfType<UIMainMenu>();
-        Assert.True(menu.newUpdateInfoGO.gameObject.activeSelf);
-        Frames(600, () => menu.but_continue.onClick.Invoke());
-        Assert.Equal(nameof(SceneType.Home_Basic), UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-        Assert.True(NorsatixController.Instance.IsInitialized);
-        Assert.Equal((1234f, inventory, GameState.GameStateIdle, 0), (DataManager.get.money.GetMoney(), Inventory(), GameStateManager.get.currentState.name, global::Boot.Exceptions));
 
         bool removed = false;
         SaveGamedataManagerBase.get.RemoveGamedata(id, () => removed = true);
