@@ -278,13 +278,21 @@ public class JobsAroundTests : BootFixture
         Assert.Equal("8:30pm", GameDateTime.GetHourString(20.5f));
         Choose(Get<UISlider>(gameplay, "_sliderTextSpeed"), (int)GameSettings.TextSpeed.Fast);
         Choose(Get<UISlider>(gameplay, "_sliderFormatHour"), (int)GameSettings.FormatHour.Format24h);
+        var tabs = screen.GetComponentsInChildren<UnityEngine.UI.Toggle>(); // gameplay, sounds, graphics (the main menu's alone)
+        Frames(2, () => tabs[2].OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
+        var graphics = screen.GetComponentInChildren<UISettingsGraphics>();
+        Choose(Get<UISlider>(graphics, "_sliderQuality"), 0);
+        Choose(Get<UISlider>(graphics, "_sliderMode"), 0); // windowed
         Frames(2, () => Press(InputManager.inputs.UI.TapClick)); // save: asks first
         Frames(30, Confirm);
         Assert.Equal("GameStateUIMainMenu", GameStateManager.get.currentState.name);
         Assert.Equal(GameSettings.TextSpeed.Fast, settings.CurrentTextSpeed);
         Assert.Equal(0.5f, settings.TextMultiplier);
         Assert.Equal("20:30", GameDateTime.GetHourString(20.5f));
-        Assert.Contains("Settings_TextSpeed\t2", File.ReadAllText(Path.Combine(folder, "PlayerPrefs.txt")));
+        Assert.False(Screen.fullScreen);
+        string prefs = File.ReadAllText(Path.Combine(folder, "PlayerPrefs.txt"));
+        Assert.Contains("Settings_TextSpeed\t2", prefs);
+        Assert.Contains("Settings_Quality\t0", prefs);
         Click(Assert.IsType<UIMainMenu>(UIManager.get.currentScreen).but_settings); // the menu shown anew
         var sounds = UIManager.get.currentScreen.GetComponentInChildren<UISettingsSounds>(true);
         Frames(2, () => Get<UnityEngine.UI.Slider>(sounds, "m_sliderMaster").value = 0.25f);
