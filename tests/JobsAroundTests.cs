@@ -76,7 +76,7 @@ public class JobsAroundTests : BootFixture
     }
 
     [Fact]
-    public void SavedGameIsContinuedListedAndDeletedFromTheMainMenu()
+    public void SavedGameIsContinuedListedLoadedAndDeletedFromTheMainMenu()
     {
         NewGame();
         string id = GameManager.GameId;
@@ -89,10 +89,17 @@ public class JobsAroundTests : BootFixture
         Assert.Equal(id, GameManager.GameId);
         Assert.Equal(nameof(SceneType.Home_Basic), UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.Equal(money, DataManager.get.saveGame.money);
-        menu = ToMainMenu();
-        Click(menu.but_loading);
-        var slot = Assert.Single(menu.loadGamePanel.GetComponentsInChildren<LoadGameSlot>());
+        LoadGameSlot Slot()
+        {
+            menu = ToMainMenu();
+            Click(menu.but_loading);
+            return Assert.Single(menu.loadGamePanel.GetComponentsInChildren<LoadGameSlot>());
+        }
+        var slot = Slot();
         Assert.Equal(LocaleManager.formatNumber(money, 0), Get<TMPro.TextMeshProUGUI>(slot, "_textMoney").text);
+        Click(Get<UIButtonBase>(slot, "bttnConfirm"), 600); // loaded from its slot
+        Assert.Equal((id, nameof(SceneType.Home_Basic), money), (GameManager.GameId, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name, DataManager.get.saveGame.money));
+        slot = Slot();
         Click(Get<UIButtonBase>(slot, "bttnDelete_keyboard"));
         Frames(30, Confirm);
         Assert.False(SaveGamedataManagerBase.get.ExistsAnySavegame());
