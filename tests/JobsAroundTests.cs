@@ -334,5 +334,11 @@ public class JobsAroundTests : BootFixture
         var contacts = data.relations.GetContactsList().Where(y => y.id != YoutuberID.Kathia && y.relation_level >= y.min_level_visibility).Select(y => y.id);
         Assert.NotEmpty(contacts);
         Assert.Equal(contacts, friends.GetComponentsInChildren<UIFriendsListBox>().Select(b => b.youtuber.id));
+        foreach (var back in new[] { InputManager.inputs.UI.Cancel, InputManager.inputs.UI.CancelClick }) // the key and the back shortcut's click: once back to the phone
+        {
+            Frames(30, () => Press(back));
+            Assert.Equal("GameStateUIMobile", State);
+            App("GameStateUIFriendsList");
+        }
     }
 }

@@ -110,7 +110,7 @@ namespace MelroTia.UI
 
         private void Shortcuts()
         {
-            m_shortcuts.ShowShortcut(InputManager.inputs.UI.Cancel, "_ui_shortcuts_back", () =>
+            m_shortcuts.ShowShortcut(InputManager.inputs.UI.CancelClick, "_ui_shortcuts_back", () =>
             {
                 if (InputManager.instance != null && !InputManager.instance.ControllerActive)
                 {
