@@ -220,8 +220,14 @@ public class JobsAroundTests : BootFixture
         Click(cheats, "UnlockOnboarding"); // past the intro
         Assert.Equal(1, data.db.Variable.GetVariable("intro_phone_app_newtube_installed"));
         Assert.Equal(1, data.db.Variable.GetVariable("tutorial_setup_home_done"));
+        Click(cheats, "UnlockCard"); // the list's first card, Cry
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal(GameState.GameStateIdle, GameStateManager.get.currentState.name);
+        var won = UIManager.get.uiHUD.GetComponentInChildren<UICommonUnlockReaction>();
+        var (cardPanel, card) = (Get<GameObject>(won, "cardPanel"), Get<UIDeckCard>(won, "cardObject"));
+        Assert.Equal("Cry", cardPanel.activeSelf ? card.Reaction.name : null); // the HUD shows the card won, then puts it away
+        Frames(240);
+        Assert.False(cardPanel.activeSelf);
         Assert.Equal(0, Boot.Exceptions);
     }
 
