@@ -76,25 +76,30 @@ public class JobsAroundTests : BootFixture
     }
 
     [Fact]
-    public void SavedGameIsContinuedListedAndDeletedFromTheMainMenu()
+    public void SavedGameIsContinuedListedLoadedAndDeletedFromTheMainMenu()
     {
         NewGame();
         string id = GameManager.GameId;
-        DataManager.get.money.SetMoney(4321f);
-        bool? saved = null;
-        DataManager.get.DoAutoSaveGame(ok => saved = ok);
-        Frames(10);
-        Assert.True(saved);
+        Money(4321f);
+        EndDay(); // the night saves the game
+        float money = DataManager.get.saveGame.money;
         var menu = ToMainMenu();
         Assert.True(menu.but_continue.interactable);
         Click(menu.but_continue, 600); // the last game played
         Assert.Equal(id, GameManager.GameId);
         Assert.Equal(nameof(SceneType.Home_Basic), UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-        Assert.Equal(4321f, DataManager.get.saveGame.money);
-        menu = ToMainMenu();
-        Click(menu.but_loading);
-        var slot = Assert.Single(menu.loadGamePanel.GetComponentsInChildren<LoadGameSlot>());
-        Assert.Equal("4,321", Get<TMPro.TextMeshProUGUI>(slot, "_textMoney").text);
+        Assert.Equal(money, DataManager.get.saveGame.money);
+        LoadGameSlot Slot()
+        {
+            menu = ToMainMenu();
+            Click(menu.but_loading);
+            return Assert.Single(menu.loadGamePanel.GetComponentsInChildren<LoadGameSlot>());
+        }
+        var slot = Slot();
+        Assert.Equal(LocaleManager.formatNumber(money, 0), Get<TMPro.TextMeshProUGUI>(slot, "_textMoney").text);
+        Click(Get<UIButtonBase>(slot, "bttnConfirm"), 600); // loaded from its slot
+        Assert.Equal((id, nameof(SceneType.Home_Basic), money), (GameManager.GameId, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name, DataManager.get.saveGame.money));
+        slot = Slot();
         Click(Get<UIButtonBase>(slot, "bttnDelete_keyboard"));
         Frames(30, Confirm);
         Assert.False(SaveGamedataManagerBase.get.ExistsAnySavegame());
@@ -198,11 +203,12 @@ public class JobsAroundTests : BootFixture
         var boxes = cheats.GetComponentsInChildren<UICheatsBoxNumeric>();
         var money = boxes.First(b => b.textName.text == "Money");
         float before = data.saveGame.money;
-        Frames(2, () => { money.inputField.text = "500"; money.rightButton.onClick.Invoke(); });
+        void Enter(string text, UnityEngine.UI.Button button) => Frames(2, () => { money.inputField.text = text; button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)); });
+        Enter("500", money.rightButton);
         Assert.Equal(before + 500f, data.saveGame.money);
-        Frames(2, () => { money.inputField.text = "42"; money.leftButton.onClick.Invoke(); });
+        Enter("42", money.leftButton);
         Assert.Equal(42f, data.saveGame.money);
-        Frames(2, () => { money.inputField.text = "lots"; money.rightButton.onClick.Invoke(); }); // not a number: nothing
+        Enter("lots", money.rightButton); // not a number: nothing
         Assert.Equal(42f, data.saveGame.money);
         foreach (var panel in new[] { "GameSetup", "Network", "Relations", "Unlocks" })
         {
@@ -214,8 +220,14 @@ public class JobsAroundTests : BootFixture
         Click(cheats, "UnlockOnboarding"); // past the intro
         Assert.Equal(1, data.db.Variable.GetVariable("intro_phone_app_newtube_installed"));
         Assert.Equal(1, data.db.Variable.GetVariable("tutorial_setup_home_done"));
+        Click(cheats, "UnlockCard"); // the list's first card, Cry
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal(GameState.GameStateIdle, GameStateManager.get.currentState.name);
+        var won = UIManager.get.uiHUD.GetComponentInChildren<UICommonUnlockReaction>();
+        var (cardPanel, card) = (Get<GameObject>(won, "cardPanel"), Get<UIDeckCard>(won, "cardObject"));
+        Assert.Equal("Cry", cardPanel.activeSelf ? card.Reaction.name : null); // the HUD shows the card won, then puts it away
+        Frames(240);
+        Assert.False(cardPanel.activeSelf);
         Assert.Equal(0, Boot.Exceptions);
     }
 
@@ -279,13 +291,21 @@ public class JobsAroundTests : BootFixture
         Assert.Equal("8:30pm", GameDateTime.GetHourString(20.5f));
         Choose(Get<UISlider>(gameplay, "_sliderTextSpeed"), (int)GameSettings.TextSpeed.Fast);
         Choose(Get<UISlider>(gameplay, "_sliderFormatHour"), (int)GameSettings.FormatHour.Format24h);
+        var tabs = screen.GetComponentsInChildren<UnityEngine.UI.Toggle>(); // gameplay, sounds, graphics (the main menu's alone)
+        Frames(2, () => tabs[2].OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
+        var graphics = screen.GetComponentInChildren<UISettingsGraphics>();
+        Choose(Get<UISlider>(graphics, "_sliderQuality"), 0);
+        Choose(Get<UISlider>(graphics, "_sliderMode"), 0); // windowed
         Frames(2, () => Press(InputManager.inputs.UI.TapClick)); // save: asks first
         Frames(30, Confirm);
         Assert.Equal("GameStateUIMainMenu", GameStateManager.get.currentState.name);
         Assert.Equal(GameSettings.TextSpeed.Fast, settings.CurrentTextSpeed);
         Assert.Equal(0.5f, settings.TextMultiplier);
         Assert.Equal("20:30", GameDateTime.GetHourString(20.5f));
-        Assert.Contains("Settings_TextSpeed\t2", File.ReadAllText(Path.Combine(folder, "PlayerPrefs.txt")));
+        Assert.False(Screen.fullScreen);
+        string prefs = File.ReadAllText(Path.Combine(folder, "PlayerPrefs.txt"));
+        Assert.Contains("Settings_TextSpeed\t2", prefs);
+        Assert.Contains("Settings_Quality\t0", prefs);
         Click(Assert.IsType<UIMainMenu>(UIManager.get.currentScreen).but_settings); // the menu shown anew
         var sounds = UIManager.get.currentScreen.GetComponentInChildren<UISettingsSounds>(true);
         Frames(2, () => Get<UnityEngine.UI.Slider>(sounds, "m_sliderMaster").value = 0.25f);
@@ -301,7 +321,11 @@ public class JobsAroundTests : BootFixture
         NewGame();
         var data = DataManager.get;
         Onboarded();
-        data.utubeChannel.AddFollowers(1234);
+        var cheats = Cheats(); // followers, as the console adds them
+        Click(cheats, "TabPlayerProgress");
+        var subs = cheats.GetComponentsInChildren<UICheatsBoxNumeric>().First(b => b.textName.text == "Subs");
+        Frames(2, () => { subs.inputField.text = "1234"; subs.rightButton.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)); });
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
         var panel = App("GameStateUIProfile").GetComponentInChildren<UIProfilePlayerPanel>();
         Assert.Equal(data.youtuber.name, Get<TMPro.TextMeshProUGUI>(panel, "m_name").text);
@@ -316,5 +340,11 @@ public class JobsAroundTests : BootFixture
         var contacts = data.relations.GetContactsList().Where(y => y.id != YoutuberID.Kathia && y.relation_level >= y.min_level_visibility).Select(y => y.id);
         Assert.NotEmpty(contacts);
         Assert.Equal(contacts, friends.GetComponentsInChildren<UIFriendsListBox>().Select(b => b.youtuber.id));
+        foreach (var back in new[] { InputManager.inputs.UI.Cancel, InputManager.inputs.UI.CancelClick }) // the key and the back shortcut's click: once back to the phone
+        {
+            Frames(30, () => Press(back));
+            Assert.Equal("GameStateUIMobile", State);
+            App("GameStateUIFriendsList");
+        }
     }
 }
