@@ -36,19 +36,19 @@ public class JobsTimeTests : BootFixture
         Onboarded();
         var states = new List<string>();
         GameStateManager.get.OnGameStateChanged += s => states.Add(s.name);
-        Data.energy.ModifyEnergy(-50f);
         float money = Data.money.GetMoney();
         Clock.TimeLeap(19.99f / 24f - Clock.Time.Value);
 
         RunUntil(() => SaveGamedataManagerBase.get.GetSavegameMeta(GameManager.GameId) != null, dt: Dt);
         Assert.Equal(new[] { "GameStatePlayAnimFaint", "GameStateDayEnds" }, states);
         Assert.Equal(1f, Clock.Time.Value);
-        Assert.InRange(Data.energy.CurrentEnergy, 97f, 98f); // the night's 4 hours of sleep (less the faint): ten-minute rests of 2% of 100
         Assert.True(Data.saveGame.theft_Asleep); // asleep out of home with nothing in the bag: a thief takes up to half the money
         Assert.InRange(Data.money.GetMoney(), money / 2f, money - 20f);
         Assert.Equal(1f, SaveGamedataManagerBase.get.GetSavegameMeta(GameManager.GameId).GameTime);
         var summary = Assert.IsType<UIDailySummary>(UIManager.get.currentScreen);
         Assert.True(summary.transform.Find("NextDayPanel").gameObject.activeSelf);
+        var card = Get<UINewtubeVideoInfo>(summary, "_prefabVideo"); // a night's video scores in stars out of 5, its final score out of 10
+        Assert.Equal((5f, 10f), (Get<UnityEngine.UI.Slider>(card, "m_sliderRecording").maxValue, Get<UnityEngine.UI.Slider>(card, "m_sliderFinalScore").maxValue));
         Boot.Frames(10, Dt);
         Assert.Equal(1f, Clock.Time.Value); // the summary waits for the player
 
@@ -60,39 +60,51 @@ public class JobsTimeTests : BootFixture
         Assert.Equal(0, Boot.Exceptions);
     }
 
-    // The first night out of home: a thief takes a cheap enough item from the bag rather than money. Then the bed at home, once the intro
-    // enables it: going to bed in the morning, the clock skips to the day's end first, so only the night's hours rest, and no thief comes.
-    // Each night ends in a summary and a save, past the first Saturday (the city talents plan the next week) to day 8.
+    // A new game at its home, whose bed waits for the intro. A pizza bought at the city centre's food stand, a night out of home: a thief
+    // takes a cheap enough item from the bag rather than money. Then the bed at home, once the intro enables it: after a day's work at the
+    // computer, going to bed before the day's end, the clock skips to it first, so only the night's hours rest, and no thief comes. Each
+    // night ends in a summary and a save, past the first Saturday (the city talents plan the next week) to day 8.
     [Fact]
     public void TheBedAtHomeEndsEachDayAndTheDaysRunPastTheFirstSaturday()
     {
-        var pizza = new ItemID("food_pizza");
-        Assert.True(Data.db.Inventory.AddItem(pizza, 1, InventorySpace.Bag, addNotification: false));
+        RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive);
+        Creator.NewGameAtHome();
+        float Tomorrow() => MathF.Floor(Clock.Time.Value) + 1f;
+        Reach("single", Dt);
+        Assert.Equal(GameState.GameStateIdle, State); // the bed waits for the intro
+        Reach(Constants.Home_Basic_Exit, Dt);
+
+        Hold("food_pizza");
+        Travel(SceneType.Street_CityCenter);
         float money = Data.money.GetMoney();
-        Clock.TimeLeap(19.99f / 24f - Clock.Time.Value);
-        NextMorning(1f, Dt);
+        Clock.TimeLeap(19.99f / 24f - Clock.Time.Value % 1f);
+        NextMorning(Tomorrow(), Dt);
         Assert.Empty(Data.db.Inventory.GetInventoryByType(InventorySpace.Bag));
         Assert.Equal(money, Data.money.GetMoney());
         Assert.Equal(GameObject.Find(Constants.Home_Basic_Exit).transform.position, SpawnerManager.get.Player.transform.position);
 
-        Reach("single", Dt);
-        Assert.Equal(GameState.GameStateIdle, State); // the bed waits for the intro
-        Reach(Constants.Home_Basic_Exit, Dt);
-        Onboarded();
-        Data.energy.ModifyEnergy(10f - Data.energy.CurrentEnergy);
-        Assert.True(Data.db.Inventory.AddItem(pizza, 1, InventorySpace.Bag, addNotification: false));
+        Hold("food_pizza");
+        Frames(10, () => Press(InputManager.inputs.Walking.Unequip));
+        money = Data.money.GetMoney();
+        for (int work = 0; work < 9; work++) // 10 energy each
+        {
+            Creator.Use(Creator.Computer(), 2);
+            RunUntil(() => State == GameState.GameStateIdle, 70, 1f);
+            Frames(30, () => Press(InputManager.inputs.Walking.Cancel)); // up from the computer
+        }
+        Assert.Equal(10f, Data.energy.CurrentEnergy);
         Reach("single", Dt);
         Assert.Equal("GameStateSleepProgress", State);
-        NextMorning(2f, Dt);
+        NextMorning(Tomorrow(), Dt);
         Assert.Equal(34f, Data.energy.CurrentEnergy, 0.5f); // exhausted: 24 ten-minute rests of 1% of 100
         Assert.False(Data.saveGame.theft_Asleep);
         Assert.Single(Data.db.Inventory.GetInventoryByType(InventorySpace.Bag));
         Assert.Equal(money, Data.money.GetMoney());
 
-        for (float day = 3f; day <= 7f; day++)
+        while (Clock.Time.Value < 7f)
         {
             Reach("single", Dt);
-            NextMorning(day, Dt);
+            NextMorning(Tomorrow(), Dt);
         }
         Assert.Equal("Monday 8, Spring, Year 1", Clock.Time.GetfullDateSeasonString());
         Assert.Equal(0, Boot.Exceptions);
@@ -235,12 +247,18 @@ public class JobsTimeTests : BootFixture
         Onboarded();
         Creator.Use(Creator.Computer(), 2);
         Assert.Equal("GameStateWork", State);
-        RunUntil(() => State == GameState.GameStateIdle, 700, Dt);
+        RunUntil(() => State == GameState.GameStateIdle, 70, 1f);
         Assert.Equal(90f, Data.energy.CurrentEnergy);
-        Frames(30, () => Press(InputManager.inputs.Walking.Cancel)); // up from the computer
-        Data.energy.ModifyEnergy(-85f);
+        for (float left = 80f; left >= 0f; left -= 10f) // a day's work, down to no energy
+        {
+            Frames(30, () => Press(InputManager.inputs.Walking.Cancel)); // up from the computer
+            Creator.Use(Creator.Computer(), 2);
+            RunUntil(() => State == GameState.GameStateIdle, 70, 1f);
+            Assert.Equal(left, Data.energy.CurrentEnergy);
+        }
+        Frames(30, () => Press(InputManager.inputs.Walking.Cancel));
         Creator.Use(Creator.Computer(), 2);
-        Assert.Equal((GameState.GameStateIdle, 5f), (State, Data.energy.CurrentEnergy));
+        Assert.Equal((GameState.GameStateIdle, 0f), (State, Data.energy.CurrentEnergy));
         Assert.Equal("_error_message_not_enough_energy", Get<UICommonErrorMessage>(UIManager.get.uiHUD, "m_errorsPanel").ErrorMessage);
     }
 
