@@ -165,18 +165,6 @@ public class JobsWorldTests : BootFixture
         Assert.True(PlayerManager.get.animator.GetFloat("Forward") > 0.1f);
         Assert.True(player.transform.rotation.eulerAngles.y > 10f);
         move.Trigger(Vector2.zero);
-        Item pizza = null;
-        DB.Inventory.LoadItemPrefab("food_pizza", i => pizza = i);
-        Seconds(0.1f);
-        InFrame(() => PlayerManager.get.EquipItem(pizza));
-        Assert.Same(pizza, PlayerManager.get.EquippedItem);
-        var held = PlayerManager.get.HooksManager.itemEquippedTransform.GetChild(0).GetChild(0).GetComponent<Item>();
-        Assert.Equal(pizza.id, held.id);
-
-        InFrame(() => Press(InputManager.inputs.Walking.Unequip));
-        Seconds(0.1f);
-        Assert.Null(PlayerManager.get.EquippedItem);
-        Assert.Equal(0, PlayerManager.get.HooksManager.itemEquippedTransform.GetChild(0).childCount);
 
         InFrame(() => Press(InputManager.inputs.Walking.ShowInventory));
         Assert.Equal("GameStateIdle", States.currentState.name);
@@ -184,6 +172,17 @@ public class JobsWorldTests : BootFixture
         InFrame(() => Press(InputManager.inputs.Walking.ShowInventory));
         Assert.Equal("GameStateUIInventory", States.currentState.name);
         Assert.Equal(InventorySpace.Storage, ((UIInventoryData)((GameStateUIStorage)States.currentState).Data).space);
+        Frames(30); // the screen takes input
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+
+        Travel(SceneType.Home_Basic);
+        Hold("food_pizza"); // bought at the food stand, taken from the bag
+        var held = PlayerManager.get.HooksManager.itemEquippedTransform.GetChild(0).GetChild(0).GetComponent<Item>();
+        Assert.Equal(PlayerManager.get.EquippedItem.id, held.id);
+        InFrame(() => Press(InputManager.inputs.Walking.Unequip));
+        Seconds(0.1f);
+        Assert.Null(PlayerManager.get.EquippedItem);
+        Assert.Equal(0, PlayerManager.get.HooksManager.itemEquippedTransform.GetChild(0).childCount);
     }
 
     [Fact]
