@@ -204,14 +204,11 @@ public class JobsTimeTests : BootFixture
     {
         var weather = WeatherManager.get;
         Assert.Equal(Weather.SunnyInPhiladelphia, Data.saveGame.weather);
-        Clock.TimeLeap(2f);
-        weather.ProcessNewDay();
+        EndDay(); // the first night, then the bed: day 2
         Assert.Equal(Weather.SunnyInPhiladelphia, Data.saveGame.weather);
-        Clock.TimeLeap(1f);
-        weather.ProcessNewDay();
+        EndDay();
         Assert.Equal(Weather.Rain, Data.saveGame.weather);
-        Clock.TimeLeap(1f);
-        weather.ProcessNewDay();
+        EndDay();
         Assert.Equal(Weather.Rain, Data.saveGame.weather); // forced while the drone is whole
 
         BuyDrone();
