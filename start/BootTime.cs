@@ -55,7 +55,7 @@ public static partial class BootAssets
     }
 
     // The summary screen: three goal bars (each with its reward panel), the night's videos (a video card prefab and their anchor),
-    // the next-day panel with its date and the continue shortcut (a shortcut button prefab). Art is blank.
+    // the next-day panel with its date and the continue shortcut (a shortcut button prefab, clicked or pressed). Art is blank.
     static UIDailySummary DailySummary()
     {
         var summary = Prefab<UIDailySummary>("UIDailySummary");
@@ -69,6 +69,7 @@ public static partial class BootAssets
         }
         var button = Prefab<UICommonShortcutsButton>("ShortcutButton");
         Set(button, "_text", Child<TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<UIButtonBase>().onClick, button.OnClick); // clicked, as its key
         Parts(button, 0);
         var shortcuts = Set(summary, "_shortcuts", Child<UICommonShortcuts>(summary, "Shortcuts"));
         Set(shortcuts, "buttonPrefab", Set(shortcuts, "buttonPrefab_keyboard", button));

@@ -52,7 +52,7 @@ public class JobsTimeTests : BootFixture
         Boot.Frames(10, Dt);
         Assert.Equal(1f, Clock.Time.Value); // the summary waits for the player
 
-        Press(InputManager.inputs.UI.Submit);
+        Click(summary.GetComponentInChildren<UICommonShortcutsButton>().GetComponent<UIButtonBase>(), 1); // its continue shortcut
         RunUntil(() => State == GameState.GameStateIdle, dt: Dt);
         Assert.Equal(SceneType.Home_Basic, MelroTia.Manager.SceneManager.get.currentScene);
         Boot.Frames(10, Dt);
