@@ -55,7 +55,7 @@ public static partial class BootAssets
     }
 
     // The summary screen: three goal bars (each with its reward panel), the night's videos (a video card prefab and their anchor),
-    // the next-day panel with its date and the continue shortcut (a shortcut button prefab). Art is blank.
+    // the next-day panel with its date and the continue shortcut (a shortcut button prefab, clicked or pressed). Art is blank.
     static UIDailySummary DailySummary()
     {
         var summary = Prefab<UIDailySummary>("UIDailySummary");
@@ -69,6 +69,7 @@ public static partial class BootAssets
         }
         var button = Prefab<UICommonShortcutsButton>("ShortcutButton");
         Set(button, "_text", Child<TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<UIButtonBase>().onClick, button.OnClick); // clicked, as its key
         Parts(button, 0);
         var shortcuts = Set(summary, "_shortcuts", Child<UICommonShortcuts>(summary, "Shortcuts"));
         Set(shortcuts, "buttonPrefab", Set(shortcuts, "buttonPrefab_keyboard", button));
@@ -76,6 +77,8 @@ public static partial class BootAssets
         var video = Set(summary, "_prefabVideo", Prefab<UINewtubeVideoInfo>("VideoInfo"));
         Set(video, "m_boxItemScore", Child<RectTransform>(video, "ItemScore").gameObject);
         Parts(video, 2);
+        foreach (var bar in new[] { "m_sliderRecording", "m_sliderEditing", "m_sliderTrends", "m_sliderItemScore" }) Get<UnityEngine.UI.Slider>(video, bar).maxValue = 5f; // stars, as the result's
+        Get<UnityEngine.UI.Slider>(video, "m_sliderFinalScore").maxValue = 10f;
         Set(summary, "_nextDayPanel", Child<RectTransform>(summary, "NextDayPanel").gameObject);
         Parts(summary, 0);
         return summary;
