@@ -168,6 +168,7 @@ public static partial class BootAssets
         var button = Prefab<UICommonShortcutsButton>("ShortcutButton");
         button.gameObject.AddComponent<RectTransform>();
         Set(button, "_text", Child<TMPro.TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<UIButtonBase>().onClick, button.OnClick); // clicked, as its key
         return Parts(button, 0);
     }
 }

@@ -53,6 +53,7 @@ public static partial class BootAssets
     {
         var button = Prefab<UICommonShortcutsButton>("ShortcutButton");
         Set(button, "_text", Child<TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<UIButtonBase>().onClick, button.OnClick); // clicked, as its key
         Parts(button, 0);
         var shortcuts = Set(screen, field, Child<UICommonShortcuts>(screen, field));
         Set(shortcuts, "buttonPrefabLeft", Set(shortcuts, "buttonPrefab", Set(shortcuts, "buttonPrefab_keyboard", button)));

@@ -270,6 +270,7 @@ public static partial class BootAssets
     {
         var button = Prefab<UICommonShortcutsButton>("ShortcutButton");
         Set(button, "_text", Child<TMPro.TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<UIButtonBase>().onClick, button.OnClick); // clicked, as its key
         Parts(button, 0);
         Set(shortcuts, "buttonPrefab", Set(shortcuts, "buttonPrefab_keyboard", button));
     }

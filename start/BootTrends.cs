@@ -151,6 +151,7 @@ public static partial class BootAssets
         foreach (var button in new[] { "bttnBack", "bttnNext" }) Get<Button>(scroll, button).targetGraphic = Get<Button>(scroll, button).gameObject.AddComponent<Image>();
         Set(prepare, "iuDronPrefab", drone);
         var hud = Screen<UIStreaming>();
+        foreach (var bar in drone.GetComponentsInChildren<UICommonShortcuts>(true).Append(Get<UICommonShortcuts>(hud, "m_shortcutsPanel"))) Shortcuts(bar, shortcutButton ? shortcutButton : shortcutButton = ShortcutButton()); // clicked, as their keys
         Set(hud, "emojiScores", emojis.Select(e => Parts(Child<UIEmojiScore>(hud, e.name), 1)).ToList());
         Set(hud, "pulsationZones", emojis.Select(e => Parts(Child<UIStreamingPulsationZone>(hud, e.name + "Zone"), 0)).ToList());
         Set(hud, "pulsationTracks", emojis.Select(e => Child<Image>(hud, e.name + "Track")).ToList());
@@ -185,6 +186,7 @@ public static partial class BootAssets
         Parts(editor, depth: 2);
         var button = Prefab<UICommonShortcutsButton>("ShortcutButton");
         Set(button, "_text", Child<TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<UIButtonBase>().onClick, button.OnClick); // clicked, as its key
         Parts(button, depth: 0);
         Shortcuts(Get<UICommonShortcuts>(editor, "_shortcuts"), button);
         var state = Resources.Load<GameStateUIUSocialEditor>("GameStates/GameStateUIUSocialEditor");
