@@ -302,6 +302,8 @@ public class JobsCreateTests : BootFixture
             {
                 Frames(2, () => Press(InputManager.inputs.UI.AlternateButton1)); // the first pose
                 Assert.True(PlayerManager.get.animator.GetCurrentAnimatorStateInfo(0).IsName(screen.Poses[0].name));
+                Click(Get<UICommonShortcuts>(screen, "_shortcuts")._buttons[InputManager.inputs.UI.AlternateButton1].GetComponent<UIButtonBase>()); // the next, its shortcut clicked
+                Assert.True(PlayerManager.get.animator.GetCurrentAnimatorStateInfo(0).IsName(screen.Poses[1].name));
             }
             Press(InputManager.inputs.UI.Submit);
             Frames(3);
