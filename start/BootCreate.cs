@@ -163,6 +163,7 @@ public static partial class BootAssets
 
     static UICommonShortcutsButton shortcutButton;
 
+    // The shortcut bars' button prefab (its label and icon), clicked as its key is pressed.
     static UICommonShortcutsButton ShortcutButton()
     {
         var button = Prefab<UICommonShortcutsButton>("ShortcutButton");

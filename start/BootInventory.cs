@@ -51,10 +51,7 @@ public static partial class BootAssets
     // A screen's shortcuts bar, whose buttons are copies of a button prefab (its label and its icon).
     static UICommonShortcuts Shortcuts(Component screen, string field)
     {
-        var button = Prefab<UICommonShortcutsButton>("ShortcutButton");
-        Set(button, "_text", Child<TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
-        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<UIButtonBase>().onClick, button.OnClick); // clicked, as its key
-        Parts(button, 0);
+        var button = ShortcutButton();
         var shortcuts = Set(screen, field, Child<UICommonShortcuts>(screen, field));
         Set(shortcuts, "buttonPrefabLeft", Set(shortcuts, "buttonPrefab", Set(shortcuts, "buttonPrefab_keyboard", button)));
         return shortcuts;

@@ -268,10 +268,7 @@ public static partial class BootAssets
     // A screen's shortcut bar: the button prefab it makes a shortcut of (its label and icon).
     static void ShortcutButtons(UICommonShortcuts shortcuts)
     {
-        var button = Prefab<UICommonShortcutsButton>("ShortcutButton");
-        Set(button, "_text", Child<TMPro.TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
-        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<UIButtonBase>().onClick, button.OnClick); // clicked, as its key
-        Parts(button, 0);
+        var button = ShortcutButton();
         Set(shortcuts, "buttonPrefab", Set(shortcuts, "buttonPrefab_keyboard", button));
     }
 

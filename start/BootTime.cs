@@ -67,10 +67,7 @@ public static partial class BootAssets
             Set(goal, "UnlockGoalPanel", Child<Animator>(goal, "UnlockGoalPanel").gameObject);
             Parts(goal, 1);
         }
-        var button = Prefab<UICommonShortcutsButton>("ShortcutButton");
-        Set(button, "_text", Child<TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
-        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<UIButtonBase>().onClick, button.OnClick); // clicked, as its key
-        Parts(button, 0);
+        var button = ShortcutButton();
         var shortcuts = Set(summary, "_shortcuts", Child<UICommonShortcuts>(summary, "Shortcuts"));
         Set(shortcuts, "buttonPrefab", Set(shortcuts, "buttonPrefab_keyboard", button));
         Parts(shortcuts, 0);

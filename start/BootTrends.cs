@@ -184,10 +184,7 @@ public static partial class BootAssets
         editor.gameObject.AddComponent<Canvas>();
         var data = Set(editor, "_socialData", Asset<UIUSocialData>(nameof(UIUSocialData)));
         Parts(editor, depth: 2);
-        var button = Prefab<UICommonShortcutsButton>("ShortcutButton");
-        Set(button, "_text", Child<TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
-        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<UIButtonBase>().onClick, button.OnClick); // clicked, as its key
-        Parts(button, depth: 0);
+        var button = ShortcutButton();
         Shortcuts(Get<UICommonShortcuts>(editor, "_shortcuts"), button);
         var state = Resources.Load<GameStateUIUSocialEditor>("GameStates/GameStateUIUSocialEditor");
         (state.LaunchScreen, state.Data, state.IsFullScreenUI) = (editor, data, true);

@@ -294,6 +294,7 @@ public static partial class BootAssets
                     var type = f.FieldType.IsAbstract ? f.FieldType.Assembly.GetTypes().First(x => x.IsSubclassOf(f.FieldType) && !x.IsAbstract) : f.FieldType;
                     var p = part.GetComponent(type) ?? part.AddComponent(type);
                     f.SetValue(c, p);
+                    if (p is UICommonShortcutsButton shortcut) UnityEditor.Events.UnityEventTools.AddPersistentListener(part.AddComponent<UIButtonBase>().onClick, shortcut.OnClick); // clicked, as its key
                     if (f.FieldType.Assembly == t.Assembly) made.Add(known[f.FieldType] = p);
                 }
         if (depth > 0) foreach (var p in made) Parts(p, depth - 1, known);
