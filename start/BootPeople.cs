@@ -18,8 +18,8 @@ using UnityEngine.Timeline;
 
 public static partial class BootAssets
 {
-    // The random passers-by's look, the talking screen of dialogues (the heart scenes' and cutscenes' too), the cutscene, the heart
-    // scenes of each scene and the kiss state's animations.
+    // The random passers-by's look, the talking screen of dialogues (the heart scenes' and cutscenes' too), the cutscene, the drone's
+    // theft dialogue, the heart scenes of each scene and the kiss state's animations.
     static void People()
     {
         EngineHost.RegisterResource("RandomNPCCosmetics", RandomNPCCosmetic());
@@ -27,6 +27,7 @@ public static partial class BootAssets
         Resources.Load<GameStateDialogue>("GameStates/GameStateUIDialogue").LaunchScreen = talking;
         Set(Resources.Load<GameStateHeartScene>("GameStates/GameStateHeartScene"), "LaunchTalkingScreen", talking);
         Cutscene(talking);
+        Set(Resources.Load<GameStateIdle>("GameStates/GameStateIdle"), "dialogueTheft", Dialogue("DroneTheft")); // the drone's word, the morning after a night's theft
         heartScenes = new Dictionary<SceneType, HeartSceneGraph[]> { [SceneType.Home_Basic] = new[] { BlairFriendScene() } };
         welcome = WelcomeLogic();
         blairVisit = Happening("BlairVisit", new Vector3(2f, 0f, 3f), MelroTia.NPCSpawn.NPCSpawner.NPCType.Story, YoutuberID.Blair, Dialogue("BlairVisit"), At(SceneType.Home_Basic, EDayOfWeek.Wednesday));

@@ -60,10 +60,11 @@ public class JobsTimeTests : BootFixture
         Assert.Equal(0, Boot.Exceptions);
     }
 
-    // A new game at its home, whose bed waits for the intro. A pizza bought at the city centre's food stand, a night out of home: a thief
-    // takes a cheap enough item from the bag rather than money. Then the bed at home, once the intro enables it: after a day's work at the
-    // computer, going to bed before the day's end, the clock skips to it first, so only the night's hours rest, and no thief comes. Each
-    // night ends in a summary and a save, past the first Saturday (the city talents plan the next week) to day 8.
+    // A new game at its home, whose bed waits for the intro. A drone bought, a pizza bought at the city centre's food stand, a night out of
+    // home: a thief takes a cheap enough item from the bag rather than money, and the drone tells of it in the morning. Then the bed at
+    // home, once the intro enables it: after a day's work at the computer, going to bed before the day's end, the clock skips to it first,
+    // so only the night's hours rest, and no thief comes. Each night ends in a summary and a save, past the first Saturday (the city
+    // talents plan the next week) to day 8.
     [Fact]
     public void TheBedAtHomeEndsEachDayAndTheDaysRunPastTheFirstSaturday()
     {
@@ -74,14 +75,20 @@ public class JobsTimeTests : BootFixture
         Assert.Equal(GameState.GameStateIdle, State); // the bed waits for the intro
         Reach(Constants.Home_Basic_Exit, Dt);
 
+        BuyDrone();
         Hold("food_pizza");
         Travel(SceneType.Street_CityCenter);
         float money = Data.money.GetMoney();
         Clock.TimeLeap(19.99f / 24f - Clock.Time.Value % 1f);
-        NextMorning(Tomorrow(), Dt);
+        float day = Tomorrow();
+        RunUntil(() => SaveGamedataManagerBase.get.GetSavegameMeta(GameManager.GameId)?.GameTime == day && InputManager.inputs.UI.enabled, dt: Dt);
+        Press(InputManager.inputs.UI.Submit);
+        RunUntil(() => State == GameState.GameStateIdle, dt: Dt);
+        Assert.Equal(GameObject.Find(Constants.Home_Basic_Exit).transform.position, SpawnerManager.get.Player.transform.position);
+        RunUntil(() => UIManager.get.currentScreen is UITalking, dt: Dt); // the drone turns to the player and tells of the theft
+        Assert.Contains(LocaleManager.getLiteral("_dialogue_dronetheft"), Talk());
         Assert.Empty(Data.db.Inventory.GetInventoryByType(InventorySpace.Bag));
         Assert.Equal(money, Data.money.GetMoney());
-        Assert.Equal(GameObject.Find(Constants.Home_Basic_Exit).transform.position, SpawnerManager.get.Player.transform.position);
 
         Hold("food_pizza");
         Frames(10, () => Press(InputManager.inputs.Walking.Unequip));
