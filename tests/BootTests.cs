@@ -10,6 +10,7 @@ public class BootTests : BootFixture
         Assert.True(NorsatixController.Instance.IsInitialized);
         Assert.Equal("GameStateIdle", GameStateManager.get.currentState.name);
         Assert.NotNull(DataManager.get.youtuber);
+        Assert.All(NPCManager.get.storyNPCs, npc => Assert.NotEmpty(DataManager.get.db.YoutuberBody.FillByYoutuberid(npc.youtuberID))); // each dressed
         Assert.True(TimeManager.get.Time.Value > 0f);
     }
 }
