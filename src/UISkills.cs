@@ -123,14 +123,14 @@ public class UISkills : UIScreen
 
     protected override void OnStartingInputEnabled()
     {
-        shortcuts.ShowShortcut(InputManager.inputs.UI.Cancel, "_ui_shortcuts_back", OnCancel_keyboard);
+        shortcuts.ShowShortcut(InputManager.inputs.UI.CancelClick, "_ui_shortcuts_back", OnCancel_keyboard);
 
         if (toSelectG0 != null) { SetFirstSelected(toSelectG0); toSelectG0 = null; }
     }
 
     private void Unsetup()
     {
-        shortcuts.HideShortcut(InputManager.inputs.UI.Cancel);
+        shortcuts.HideShortcut(InputManager.inputs.UI.CancelClick);
 
         uISkillsTreePanelSelector.Unsetup();
     }

@@ -38,7 +38,7 @@ namespace MelroTia.UI
 
         public void ShowShortcuts()
         {
-            shortcuts.ShowShortcut(InputManager.inputs.UI.Cancel, "_ui_shortcuts_back", () =>
+            shortcuts.ShowShortcut(InputManager.inputs.UI.CancelClick, "_ui_shortcuts_back", () =>
             {
                 exiting = true;
                 OnDoCancelAction();
@@ -48,7 +48,7 @@ namespace MelroTia.UI
 
         public void ClearShortcuts()
         {
-            shortcuts.HideShortcut(InputManager.inputs.UI.Cancel);
+            shortcuts.HideShortcut(InputManager.inputs.UI.CancelClick);
 
         }
 
