@@ -346,5 +346,12 @@ public class JobsAroundTests : BootFixture
             Assert.Equal("GameStateUIMobile", State);
             App("GameStateUIFriendsList");
         }
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        foreach (var app in new[] { "GameStateUIChallenges", "GameStateUISkills", "GameStateUIOnlineStoreSelection", "GameStateUIDroneMemory" }) // Escape in each: once back to the phone
+        {
+            App(app);
+            Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+            Assert.Equal("GameStateUIMobile", State);
+        }
     }
 }
