@@ -324,7 +324,8 @@ public class JobsHomeTests : BootFixture
         Frames(2, () => Press(InputManager.inputs.UI.KeyboardConfirm));
         Assert.Equal("Sparky", drone.DroneName);
         Assert.Equal("Sparky", Get<TMPro.TextMeshProUGUI>(app, "dronName").text);
-        Frames(2, () => Press(InputManager.inputs.UI.CancelClick));
+        Frames(30, () => Press(InputManager.inputs.UI.CancelClick)); // back to the phone
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel)); // the phone put away
         Assert.Equal(GameState.GameStateIdle, State);
 
         // A memory feature from the feature counter; a second housing from the store replaces the first, which goes to the housings; the
