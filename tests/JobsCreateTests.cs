@@ -126,8 +126,7 @@ public class JobsCreateTests : BootFixture
         Yes(Get<UIAlertPopup>(selection, "confirmPopUp"));
         Frames(300);
         Assert.Equal((GameState.GameStateIdle, VideoPublishState.EditingAudio), (State, video.state));
-        TimeManager.get.TimeLeap(video.end_edit_time - TimeManager.get.Time.Value + 0.001f);
-        Assert.Equal(VideoPublishState.EditAudioEnd, video.state);
+        RunUntil(() => video.state == VideoPublishState.EditAudioEnd, 100, 10f); // its hours of work, in frames of 10 seconds
         Use(audio.GetComponent<InteractiveMultipleContextualCustom>(), 0, 300);
         Assert.True(video.audio_postproduced);
         Assert.Equal(VideoPublishState.Project, video.state);
@@ -159,7 +158,7 @@ public class JobsCreateTests : BootFixture
         Frames(10, () => Press(InputManager.inputs.UI.TapClick));
         Assert.Equal(GameState.GameStateIdle, State);
         int score = video.score;
-        TimeManager.get.TimeLeap(1f / 24f); // an hour online: the queue launched it with the score its result showed
+        Frames(42, dt: 1f); // an hour online: the queue launched it with the score its result showed
         Assert.True(video.endvideo_time > video.publish_time);
         Assert.Equal(score, video.score);
     }
@@ -186,13 +185,13 @@ public class JobsCreateTests : BootFixture
         Channel channel = Data.utubeChannel;
         int followers = channel.followers;
 
-        TimeManager.get.TimeLeap(19.5f / 24f - TimeManager.get.Time.Value % 1f); // the day's hours, until its evening
+        RunUntil(() => TimeManager.get.Time.Value % 1f >= 19.5f / 24f, 100, 10f); // the day's hours, until its evening
         int views = video.views;
         Assert.True(views > 0 && channel.views >= views);
         ToTheNextMorning(true);
         Assert.True(video.views > views && channel.followers > followers);
         followers = channel.followers;
-        TimeManager.get.TimeLeap(19.5f / 24f - TimeManager.get.Time.Value % 1f); // the next day's hours: the HUD's followers count up as they grow
+        RunUntil(() => TimeManager.get.Time.Value % 1f >= 19.5f / 24f, 100, 10f); // the next day's hours: the HUD's followers count up as they grow
         Frames(120);
         Assert.True(channel.followers > followers);
         Assert.Equal(LocaleManager.formatNumber(channel.followers), UIManager.get.uiHUD.GetComponentInChildren<UICommonFollowers>().moneyUpdater.numberText.text);
@@ -386,7 +385,7 @@ static class Creator
     // The night's summary read through (after a faint, if the day ends awake), and the morning at home.
     public static void ToTheNextMorning(bool awake = false)
     {
-        if (awake) TimeManager.get.TimeLeap(19.99f / 24f - TimeManager.get.Time.Value % 1f);
+        if (awake) RunUntil(() => State == "GameStatePlayAnimFaint", 100, 10f); // the day's hours, in frames of 10 seconds
         RunUntil(() => UIManager.get.currentScreen is UIDailySummary summary && summary.transform.Find("NextDayPanel").gameObject.activeSelf, 3000);
         Frames(60); // the summary takes input once its last panel is in
         Frames(10, () => Press(InputManager.inputs.UI.Submit));
@@ -470,8 +469,7 @@ static class Creator
         Yes(Get<UIAlertPopup>(selection, "confirmPopUp"));
         Frames(300);
         Assert.Equal(VideoPublishState.EditingVideo, video.state);
-        TimeManager.get.TimeLeap(video.end_edit_time - TimeManager.get.Time.Value + 0.001f);
-        Assert.Equal(VideoPublishState.EditVideoEnd, video.state);
+        RunUntil(() => video.state == VideoPublishState.EditVideoEnd, 100, 10f); // its hours of work, in frames of 10 seconds
         Use(desk, 0, 35); // the click, then the publish
         Assert.Equal("GameStatePublishVideo", State);
     }

@@ -184,7 +184,7 @@ public class JobsPeopleTests : BootFixture
     // The day ends as the evening comes (the player faints), and the player goes on from the day's summary: the next day starts at home.
     static void NextDayAtHome()
     {
-        TimeManager.get.TimeLeap((int)TimeManager.get.Time.Value + 19.99f / 24f - TimeManager.get.Time.Value);
+        RunUntil(() => State == "GameStatePlayAnimFaint", 100, 10f); // the day's hours, in frames of 10 seconds
         RunUntil(() => State == "GameStateDayEnds" && UIManager.get.currentScreen is UIDailySummary, 3000, 0.1f);
         for (int n = 0; n < 100 && State == "GameStateDayEnds"; n++) Frames(10, () => Press(InputManager.inputs.UI.Submit), 0.1f);
         RunUntil(() => MelroTia.Manager.SceneManager.get.currentScene == SceneType.Home_Basic && NorsatixController.Instance.IsInitialized, 3000, 0.1f);
