@@ -37,7 +37,7 @@ public class JobsTimeTests : BootFixture
         var states = new List<string>();
         GameStateManager.get.OnGameStateChanged += s => states.Add(s.name);
         float money = Data.money.GetMoney();
-        Clock.TimeLeap(19.99f / 24f - Clock.Time.Value);
+        RunUntil(() => State == "GameStatePlayAnimFaint", 100, 10f); // the day's hours, in frames of 10 seconds
 
         RunUntil(() => SaveGamedataManagerBase.get.GetSavegameMeta(GameManager.GameId) != null, dt: Dt);
         Assert.Equal(new[] { "GameStatePlayAnimFaint", "GameStateDayEnds" }, states);
@@ -79,7 +79,7 @@ public class JobsTimeTests : BootFixture
         Hold("food_pizza");
         Travel(SceneType.Street_CityCenter);
         float money = Data.money.GetMoney();
-        Clock.TimeLeap(19.99f / 24f - Clock.Time.Value % 1f);
+        RunUntil(() => State == "GameStatePlayAnimFaint", 100, 10f); // the day's hours, in frames of 10 seconds
         float day = Tomorrow();
         RunUntil(() => SaveGamedataManagerBase.get.GetSavegameMeta(GameManager.GameId)?.GameTime == day && InputManager.inputs.UI.enabled, dt: Dt);
         Press(InputManager.inputs.UI.Submit);

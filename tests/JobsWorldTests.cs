@@ -84,8 +84,7 @@ public class JobsWorldTests : BootFixture
     [Fact]
     public void ThePlayerLeavesHomeByItsDoorRidesTheMetroAndComesBackIn()
     {
-        TimeManager.get.TimeLeap(19.99f / 24f - TimeManager.get.Time.Value);
-        NextMorning(1f);
+        ToTheNight();
         Reach("HomeExit");
         Assert.Equal(SceneType.Home_Basic, GameSceneManager.get.currentScene); // the intro keeps the door shut
         Reach(Constants.Home_Basic_Exit);
@@ -227,7 +226,7 @@ public class JobsWorldTests : BootFixture
         Assert.Equal((sound.mixerGroupMusic, sound.mixerGroupMusic), (sound.audioSource1.outputAudioMixerGroup, sound.audioSource2.outputAudioMixerGroup));
         Assert.True(sound.audioSourceAmbient.isPlaying);
         Assert.Equal(sound.mixerGroupFX, sound.audioSourceAmbient.outputAudioMixerGroup);
-        TimeManager.get.TimeLeap(12.5f / 24f - TimeManager.get.Time.Value); // 8:30pm
+        RunUntil(() => TimeManager.get.Time.Value >= 12.5f / 24f, 100, 10f); // 8:30pm
         Assert.Equal("night", SoundManager.currentMusic);
 
         sound.PlaySound("pop_up_item");

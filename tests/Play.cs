@@ -112,6 +112,13 @@ static class Play
         Assert.Equal(SceneType.Home_Basic, MelroTia.Manager.SceneManager.get.currentScene);
     }
 
+    // The day's hours pass (frames of ten seconds) until the player faints at its end, then its night, to the next morning at home.
+    public static void ToTheNight()
+    {
+        RunUntil(() => State == "GameStatePlayAnimFaint", 100, 10f);
+        NextMorning(MathF.Floor(TimeManager.get.Time.Value) + 1f);
+    }
+
     // Yes to the question of an alert popup.
     public static void Yes(UIAlertPopup popup) => Get<UIButtonBase>(Get<object>(popup, "m_successButton"), "Button").onClick.Invoke();
 
@@ -173,8 +180,7 @@ static class Play
                 : Data.saveGame.current_town switch { Town.Port => SceneType.Street_CityPort, Town.CityHall => SceneType.Street_CityHall, _ => SceneType.Street_CityCenter };
             if (here == Enum.Parse<SceneType>(BootAssets.FirstScene))
             {
-                TimeManager.get.TimeLeap(19.99f / 24f - TimeManager.get.Time.Value % 1f);
-                NextMorning(MathF.Floor(TimeManager.get.Time.Value) + 1f);
+                ToTheNight();
             }
             else if (here == SceneType.Home_Basic)
             {
@@ -272,8 +278,7 @@ static class Play
     // developer day (the player waits for it); then home.
     public static void BuyDrone()
     {
-        float opens = Db.GameBalance.FirstDeveloperDay.value - TimeManager.get.Time.Value;
-        if (opens > 0f) TimeManager.get.TimeLeap(opens);
+        while (TimeManager.get.Time.Value < Db.GameBalance.FirstDeveloperDay.value) ToTheNight();
         Travel(SceneType.Street_CityCenter);
         Reach(UnityEngine.Object.FindObjectOfType<DroneStore>());
         Frames(12, () => Press(InputManager.inputs.Walking.Interact));
