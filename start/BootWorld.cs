@@ -131,7 +131,9 @@ public static partial class BootAssets
             {
                 Point(shop + "_Exit", new Vector3(x, 0f, -9f));
                 var (name, at) = (shop + "Door", new Vector3(x, 0f, -12f));
-                Door(shop == SceneType.Shop_Network ? Place<InteractiveSceneNetworkDoor>(name, at) : Place<InteractiveSceneDoor>(name, at), shop + "_Enter", shop);
+                var door = shop == SceneType.Shop_Network ? Place<InteractiveSceneNetworkDoor>(name, at) : Place<InteractiveSceneDoor>(name, at);
+                if (door is InteractiveSceneNetworkDoor) Set(door, "calendar", dayLight); // the agency's: open by day, shut while it is building
+                Door(door, shop + "_Enter", shop);
             }
             else if (scene == shop)
             {

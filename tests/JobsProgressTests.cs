@@ -250,7 +250,8 @@ public class JobsProgressTests : BootFixture
     }
 
     // The agency's coach has its brand sofa built, which adds its price to the network's worth, and its next room; after the night the
-    // goals app shows the network's goal met (beside the followers' bar), and the room is built the day after it is paid.
+    // goals app shows the network's goal met (beside the followers' bar); while the room builds the agency's door stays shut, and the room is
+    // built the day after it is paid.
     [Fact]
     public void NetworkCoachBuildsTheSofaAndTheRoomAndTheGoalsAppShowsTheNetworksWorth()
     {
@@ -279,6 +280,10 @@ public class JobsProgressTests : BootFixture
         string Shown(string bar) => Get<TMPro.TextMeshProUGUI>(Get<object>(goals, bar), "value").text;
         Assert.Equal(("1.000", "10"), (Shown("sliderNetwork"), Shown("sliderSubs")));
         for (int i = 0; i < 2; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Travel(SceneType.Street_CityPort);
+        Reach("Shop_NetworkDoor"); // shut while the room is building
+        Frames(60);
+        Assert.Equal((true, SceneType.Street_CityPort), (network.IsBuilding(), MelroTia.Manager.SceneManager.get.currentScene));
         EndDay();
         Assert.Equal(2, network.NetworkRoomLevel);
         Assert.Equal(0, Boot.Exceptions);
