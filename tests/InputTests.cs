@@ -38,7 +38,7 @@ public class InputTests : BootFixture
         {
             Frames(30, () => Press(InputManager.inputs.Walking.ShowPause));
             Click(Get<UIButtonBase>(UIManager.get.currentScreen, "m_buttonExitGame"));
-            Frames(600, () => Yes(Object.FindObjectOfType<UIAlertPopup>()));
+            Yes(Object.FindObjectOfType<UIAlertPopup>(), 600);
             var menu = Assert.IsType<UIMainMenu>(UIManager.get.currentScreen);
             Frames(30, () => Press(InputManager.inputs.UI.CancelClick)); // past what's new
             Assert.True(InputManager.get.ControllerActive); // the settings' controller, a pad plugged in

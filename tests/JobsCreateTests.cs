@@ -352,7 +352,7 @@ static class Creator
     {
         Frames(30, () => Press(InputManager.inputs.Walking.ShowPause));
         Click(Get<UIButtonBase>(Assert.IsType<UIMobileMenu>(UIManager.get.currentScreen), "m_buttonExitGame"));
-        Frames(600, () => Yes(UnityEngine.Object.FindObjectOfType<UIAlertPopup>()));
+        Yes(UnityEngine.Object.FindObjectOfType<UIAlertPopup>(), 600);
         var menu = UnityEngine.Object.FindObjectOfType<UIMainMenu>();
         if (menu.newUpdateInfoGO.gameObject.activeSelf) Frames(30, () => Press(InputManager.inputs.UI.CancelClick));
         Click(menu.but_newgame, 600);

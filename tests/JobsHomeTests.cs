@@ -361,7 +361,7 @@ public class JobsHomeTests : BootFixture
         Click(cheats, "TabRelations");
         var blair = cheats.GetComponentsInChildren<UICheatsBoxRelation>().First(b => b.textName.text == LocaleManager.getLiteral(Data.db.Youtuber.GetByID(YoutuberID.Blair).name));
         foreach (string cheat in Enumerable.Repeat("IncreaseRelationship", 6).Append("SkipMission"))
-            Frames(2, blair.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == cheat).onClick.Invoke);
+            Click(blair.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == cheat));
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal(SocialRelationLevel.Friend, Data.db.Youtuber.GetByID(YoutuberID.Blair).relation_level);
         UIOnlineStore store = null;

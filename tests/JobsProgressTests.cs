@@ -166,7 +166,8 @@ public class JobsProgressTests : BootFixture
         var cheats = Cheats(); // the channel grown, as the developers' console sets its followers
         Click(cheats, "TabPlayerProgress");
         var subs = cheats.GetComponentsInChildren<UICheatsBoxNumeric>().First(b => b.textName.text == "Subs");
-        Frames(10, () => { subs.inputField.text = "25000"; subs.leftButton.onClick.Invoke(); });
+        subs.inputField.text = "25000";
+        Click(subs.leftButton, 10);
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         EndDay();
         Assert.Equal(new[] { 1, 2, 3, 4, 7 }, Unlocked());
@@ -232,7 +233,7 @@ public class JobsProgressTests : BootFixture
         Click(cheats, "TabRelations");
         DB.Youtuber y = Db.Youtuber.GetByID(YoutuberID.Blair);
         var box = cheats.GetComponentsInChildren<UICheatsBoxRelation>().First(b => b.textName.text == LocaleManager.getLiteral(y.name));
-        void Cheat(string name) => Frames(2, box.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == name).onClick.Invoke);
+        void Cheat(string name) => Click(box.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == name));
         for (int i = 0; i < 40 && y.relation_level != SocialRelationLevel.GoodFriend; i++) Cheat(y.next_relation_level == SocialRelationLevel.Unknown ? "IncreaseRelationship" : "SkipMission");
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal("DialogueAddCollaborator", GiveBadge());
@@ -498,7 +499,7 @@ public class JobsProgressTests : BootFixture
         Frames(5, () => Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(skills, "topNavigation"), "m_optionToggles")[1].OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
         var tree = skills.GetComponentsInChildren<UITreeNodeHorizontalRootBttn>().Single(b => b.GetData().name == "WorkbenchTreeCooking");
         Click(Get<UIButtonBase>(tree, "bttn"));
-        Frames(30, () => Yes(Assert.IsType<UIAlertPopup>(UIManager.get.popups.GetPopup(PopupType.UIConfirm))));
+        Yes(Assert.IsType<UIAlertPopup>(UIManager.get.popups.GetPopup(PopupType.UIConfirm)));
         Assert.Equal(6, inventory.GetCurrentStorageSize(InventorySpace.WorkbenchCooking));
         Frames(5, () => tree.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null))); // installed: the edit mode has it to put down
         RunUntil(() => State == "GameStateHouseEdit");

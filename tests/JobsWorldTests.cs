@@ -252,7 +252,7 @@ public class JobsWorldTests : BootFixture
 
         Frames(30, () => Press(InputManager.inputs.Walking.ShowPause)); // out to the main menu, whose scene has its own music
         Frames(60, () => Get<UIButtonBase>(UIManager.get.currentScreen, "m_buttonExitGame").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
-        Frames(600, () => Yes(UnityEngine.Object.FindObjectOfType<UIAlertPopup>()));
+        Yes(UnityEngine.Object.FindObjectOfType<UIAlertPopup>(), 600);
         Assert.Equal("GameStateUIMainMenu", States.currentState.name);
         Assert.Equal("menu", SoundManager.currentMusic);
     }

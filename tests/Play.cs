@@ -63,7 +63,8 @@ static class Play
         var cheats = Cheats();
         Click(cheats, "TabPlayerProgress");
         var money = cheats.GetComponentsInChildren<UICheatsBoxNumeric>().First(b => b.textName.text == "Money");
-        Frames(10, () => { money.inputField.text = value.ToString(System.Globalization.CultureInfo.InvariantCulture); money.leftButton.onClick.Invoke(); });
+        money.inputField.text = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        Click(money.leftButton, 10);
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
     }
 
@@ -74,8 +75,7 @@ static class Play
     public static void Click(UnityEngine.UI.Button button, int frames = 2) => Frames(frames, () => button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
 
     // A button of the console by name: a tab ("Tab" + panel) or a cheat of the panel on show.
-    public static void Click(UICheats cheats, string button) =>
-        Frames(2, cheats.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == button).onClick.Invoke);
+    public static void Click(UICheats cheats, string button) => Click(cheats.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == button));
 
     // Past the intro (its missions are content the project does not hold), the player's way: the cheats console's onboarding unlock.
     public static void Onboarded()
@@ -119,8 +119,8 @@ static class Play
         NextMorning(MathF.Floor(TimeManager.get.Time.Value) + 1f);
     }
 
-    // Yes to the question of an alert popup.
-    public static void Yes(UIAlertPopup popup) => Get<UIButtonBase>(Get<object>(popup, "m_successButton"), "Button").onClick.Invoke();
+    // Yes to the question of an alert popup, clicked; the frames run past the button's click animation.
+    public static void Yes(UIAlertPopup popup, int frames = 60) => Click(Get<UIButtonBase>(Get<object>(popup, "m_successButton"), "Button"), frames);
 
     // A serialized field of the object's type or a base type, read as the screen shows it or set as the inspector would.
     static FieldInfo Field(object o, string name)
@@ -238,7 +238,7 @@ static class Play
             var line = Get<TMPro.TextMeshProUGUI>(talking, "m_message").text;
             if (lines.LastOrDefault() != line) lines.Add(line);
             var shown = talking.GetComponentsInChildren<UITalkingButton>().Where(b => b.gameObject.activeInHierarchy && b.ActiveTalking).ToArray();
-            if (shown.Length > 0) Get<UIButtonBase>(shown[answers[next++]], "button").onClick.Invoke();
+            if (shown.Length > 0) Click(Get<UIButtonBase>(shown[answers[next++]], "button"), 35); // past its click animation
             else Press(InputManager.inputs.UI.Submit);
             Frames(20);
         }
@@ -268,9 +268,10 @@ static class Play
         if (Db.Variable.GetVariable("intro_shortcuts_inventory_active") != 1) Onboarded();
         Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
         var slot = Assert.IsType<UIStorage>(UIManager.get.currentScreen).slots.First(s => s.Item?.id.ToString() == id);
-        Frames(2, () => { slot.button.onEnter.Invoke(); slot.button.onClick.Invoke(); });
+        slot.button.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null));
+        Click(slot.button, 35);
         var take = slot.GetComponentsInChildren<UICommonContextualMenuButton>().Single(b => Get<TMPro.TextMeshProUGUI>(b, "m_nameText").text == LocaleManager.getLiteral("_ui_inventory_take"));
-        Frames(10, () => Get<UIButtonBase>(take, "m_button").onClick.Invoke());
+        Click(Get<UIButtonBase>(take, "m_button"), 40);
         Assert.Equal(id, PlayerManager.get.EquippedItem?.id.ToString());
     }
 

@@ -22,7 +22,7 @@ public class UnlockableTreeTests : BootFixture
         int errors = NotificationManager.get.GetNotifications(NotificationQueueType.GameError).Count;
         Click(Get<UIButtonBase>(node, "bttn"));
         if (NotificationManager.get.GetNotifications(NotificationQueueType.GameError).Count > errors) return false;
-        Frames(30, () => Yes(Assert.IsType<UIAlertPopup>(UIManager.get.popups.GetPopup(PopupType.UIConfirm))));
+        Yes(Assert.IsType<UIAlertPopup>(UIManager.get.popups.GetPopup(PopupType.UIConfirm)));
         return true;
     }
 
