@@ -115,7 +115,7 @@ public static partial class BootAssets
         (SceneType.Street_CityPort, Town.Port, "Home_StreetPort_Enter"), (SceneType.Street_CityHall, Town.CityHall, "Home_StreetCityHall_Enter") };
 
     // The shops, each with the street it opens onto and its door's place along that street.
-    static readonly (SceneType shop, SceneType street, float x)[] shops = { (SceneType.Shop_Games_Play, SceneType.Street_CityCenter, -6f),
+    public static readonly (SceneType shop, SceneType street, float x)[] shops = { (SceneType.Shop_Games_Play, SceneType.Street_CityCenter, -6f),
         (SceneType.Shop_Gym_FitGym, SceneType.Street_CityCenter, 0f), (SceneType.Shop_Bar_Summoners, SceneType.Street_CityCenter, 6f), (SceneType.Shop_Network, SceneType.Street_CityPort, 0f) };
 
     // What the player uses in a scene. A street: the metro's ticket machine (stepping up to it opens the train map), the stop the train arrives
@@ -157,6 +157,10 @@ public static partial class BootAssets
             UnityEngine.Object.Instantiate(bed).transform.position = new Vector3(0f, 0f, 3f);
         }
     }
+
+    // A button on the object of a prefab's component, its click joined to the call (as the prefab wires it).
+    static void Clickable(Component c, UnityEngine.Events.UnityAction call) =>
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(c.gameObject.AddComponent<UIButtonBase>().onClick, call);
 
     static void Door(InteractiveSceneDoor door, string walkPoint, SceneType scene) =>
         JsonUtility.FromJsonOverwrite($$$"""{"_preferredWalkPoint": {"val": "{{{walkPoint}}}", "scene": "{{{scene}}}"}}""", door);
@@ -217,6 +221,16 @@ public static partial class BootAssets
         return list;
     }
 
+    // A sound manager on the object: its list of sounds, each played on a pooled source (3D where spatial).
+    static PlayerSoundManager Sounds(GameObject on, string name, float spatialBlend, params NamedAudio[] audios)
+    {
+        var sounds = on.AddComponent<PlayerSoundManager>();
+        sounds.audiosList = Audios(name, audios);
+        sounds.audioSourcePrefab = EngineHost.CreatePrefab("AudioSource");
+        sounds.audioSourcePrefab.AddComponent<AudioSource>().spatialBlend = spatialBlend;
+        return sounds;
+    }
+
     // SoundManager's lists: the effects the game plays by name, the menu music, the weather ambiences; its music sources play through the
     // music group, the ambience through the effects group.
     static void Sounds(SoundManager m)
@@ -248,10 +262,7 @@ public static partial class BootAssets
     // mixer's group of that name, which the SoundManager holds).
     static void PlayerSounds(GameObject model)
     {
-        var sounds = model.AddComponent<PlayerSoundManager>();
-        sounds.audiosList = Audios("PlayerSounds", Enumerable.Range(1, 6).Select(i => Audio("step" + i, 0.3f)).ToArray());
-        sounds.audioSourcePrefab = EngineHost.CreatePrefab("AudioSource");
-        sounds.audioSourcePrefab.AddComponent<AudioSource>().spatialBlend = 1f;
+        var sounds = Sounds(model, "PlayerSounds", 1f, Enumerable.Range(1, 6).Select(i => Audio("step" + i, 0.3f)).ToArray());
         sounds.audioSourcePrefab.GetComponent<AudioSource>().outputAudioMixerGroup = new UnityEngine.Audio.AudioMixerGroup { name = "FX" };
         sounds.audioSourcePrefab.AddComponent<AudioSourceMixerReplacer>();
     }
@@ -296,7 +307,7 @@ public static partial class BootAssets
                     var type = f.FieldType.IsAbstract ? f.FieldType.Assembly.GetTypes().First(x => x.IsSubclassOf(f.FieldType) && !x.IsAbstract) : f.FieldType;
                     var p = part.GetComponent(type) ?? part.AddComponent(type);
                     f.SetValue(c, p);
-                    if (p is UICommonShortcutsButton shortcut) UnityEditor.Events.UnityEventTools.AddPersistentListener(part.AddComponent<UIButtonBase>().onClick, shortcut.OnClick); // clicked, as its key
+                    if (p is UICommonShortcutsButton shortcut) Clickable(shortcut, shortcut.OnClick); // clicked, as its key
                     if (f.FieldType.Assembly == t.Assembly) made.Add(known[f.FieldType] = p);
                 }
         if (depth > 0) foreach (var p in made) Parts(p, depth - 1, known);

@@ -162,10 +162,6 @@ static class Play
 
     public static T As<T>(this object data) => Assert.IsType<T>(data);
 
-    // The shops the start holds and the street each opens onto.
-    static readonly Dictionary<SceneType, SceneType> shops = new() { [SceneType.Shop_Games_Play] = SceneType.Street_CityCenter,
-        [SceneType.Shop_Gym_FitGym] = SceneType.Street_CityCenter, [SceneType.Shop_Bar_Summoners] = SceneType.Street_CityCenter, [SceneType.Shop_Network] = SceneType.Street_CityPort };
-
     // The player travels to a scene the way he goes, each leg once the scene is set up, the loading screen gone and he is free: out of the
     // first scene (which no door leaves) by its night, to the morning at home; out of home by its door, past the intro (the console's
     // onboarding unlock) where it keeps the door shut; out of a shop by its door; between streets by the metro's ticket machine and a stop
@@ -176,7 +172,7 @@ static class Play
         for (int legs = 0; legs < 5 && scenes.currentScene != scene; legs++)
         {
             RunUntil(() => NorsatixController.Instance.IsInitialized && !UILoading.Get.IsActive && State == GameState.GameStateIdle);
-            SceneType here = scenes.currentScene, street = shops.TryGetValue(scene, out var s) ? s : scene != SceneType.Home_Basic ? scene
+            SceneType here = scenes.currentScene, street = BootAssets.shops.Any(s => s.shop == scene) ? BootAssets.shops.Single(s => s.shop == scene).street : scene != SceneType.Home_Basic ? scene
                 : Data.saveGame.current_town switch { Town.Port => SceneType.Street_CityPort, Town.CityHall => SceneType.Street_CityHall, _ => SceneType.Street_CityCenter };
             if (here == Enum.Parse<SceneType>(BootAssets.FirstScene))
             {
@@ -187,7 +183,7 @@ static class Play
                 if (Db.Variable.GetVariable("intro_interactives_home_exit_enabled") != 1) Onboarded();
                 Reach("HomeExit");
             }
-            else if (shops.ContainsKey(here)) Reach("ShopExit");
+            else if (BootAssets.shops.Any(s => s.shop == here)) Reach("ShopExit");
             else if (here != street)
             {
                 Reach("TicketMachine");
