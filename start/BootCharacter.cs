@@ -68,7 +68,7 @@ public static partial class BootAssets
         {
             var button = Child<UISelectHomeButton>(screen, spot.ToString());
             button.spot = spot;
-            UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<UIButtonBase>().onClick, button.OnClick);
+            Clickable(button, button.OnClick);
             return button;
         }).ToArray());
         Set(screen, "homeSprites", Enumerable.Range(0, 3).Select(i => new Sprite { name = "home" + i }).ToArray());

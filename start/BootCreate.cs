@@ -109,7 +109,7 @@ public static partial class BootAssets
         Set(panel, "videoData", video);
         Set(panel, "selectionData", video.selectionData);
         var choice = Parts(Prefab<UIScreenplayInfoPanel>("ScreenplayButton"), 0); // a screenplay's button: clicked, it is recorded
-        UnityEventTools.AddPersistentListener(choice.gameObject.AddComponent<UIButtonBase>().onClick, choice.OnClick);
+        Clickable(choice, choice.OnClick);
         Set(panel, "m_preparationButton", choice.gameObject);
         var hand = Get<UIReactionOptions>(screen.m_vodGamePanel, "UIReactionOptions");
         var cards = Enumerable.Range(0, 3).Select(i =>
@@ -169,7 +169,7 @@ public static partial class BootAssets
         var button = Prefab<UICommonShortcutsButton>("ShortcutButton");
         button.gameObject.AddComponent<RectTransform>();
         Set(button, "_text", Child<TMPro.TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
-        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<UIButtonBase>().onClick, button.OnClick); // clicked, as its key
+        Clickable(button, button.OnClick); // clicked, as its key
         return Parts(button, 0);
     }
 }

@@ -71,7 +71,7 @@ public static partial class BootAssets
         {
             var button = Child<UICommonShortcutsButton>(shortcuts, b);
             Set(button, "_text", Child<TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<UIButtonBase>().onClick, button.OnClick);
+            Clickable(button, button.OnClick);
             Set(shortcuts, b, Parts(button, 0));
         }
         popups[PopupType.UIShortcutButtons] = Parts(shortcuts);

@@ -70,10 +70,7 @@ public static partial class BootAssets
         var screen = Screen<UIMinigamesDarts>();
         screen.dardos = Enumerable.Range(0, darts.numDarts).Select(i => EngineHost.CreatePrefab("Dart" + i, screen.transform)).ToArray(); // the darts left, as icons
         darts.uiPrefab = screen;
-        darts.soundManager = board.AddComponent<PlayerSoundManager>();
-        darts.soundManager.audiosList = Audios("DartsSounds", Audio("darthit", 0.3f), Audio("swosh", 0.5f));
-        darts.soundManager.audioSourcePrefab = EngineHost.CreatePrefab("AudioSource");
-        darts.soundManager.audioSourcePrefab.AddComponent<AudioSource>().spatialBlend = 1f;
+        darts.soundManager = Sounds(board, "DartsSounds", 1f, Audio("darthit", 0.3f), Audio("swosh", 0.5f));
         darts.dartStartPos = new GameObject("DartStart").transform;
         darts.dartStartPos.SetParent(board.transform, false);
         darts.dartStartPos.localPosition = new Vector3(0f, 0f, -2f);

@@ -445,10 +445,7 @@ public static partial class BootAssets
         box.transform.position = interactive.transform.position;
         var anchor = new GameObject("ItemAnchor");
         anchor.transform.SetParent(box.transform, false);
-        var sounds = point.AddComponent<PlayerSoundManager>();
-        sounds.audiosList = Audios("PackageSounds", Audio("received", 1f), Audio("open", 1f));
-        sounds.audioSourcePrefab = EngineHost.CreatePrefab("AudioSource");
-        sounds.audioSourcePrefab.AddComponent<AudioSource>();
+        var sounds = Sounds(point, "PackageSounds", 0f, Audio("received", 1f), Audio("open", 1f));
         Set(open, "interactive", interactive);
         Set(open, "packagePoint", box);
         Set(open, "soundManager", sounds);

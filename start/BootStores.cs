@@ -46,7 +46,7 @@ public static partial class BootAssets
         var selection = Screen<UIOnlineStoreSelection>();
         Shortcuts(selection, "shortcuts");
         var entry = Prefab<UIOnlineStoreBttn>("OnlineStoreButton");
-        UnityEditor.Events.UnityEventTools.AddPersistentListener(entry.gameObject.AddComponent<UIButtonBase>().onClick, entry.OnClick);
+        Clickable(entry, entry.OnClick);
         Set(selection, "storeBttnPrefab", Parts(entry, 0));
         Set(selection, "storeCatalogues", new List<StoreCatalogue> { online });
         var state = Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIOnlineStoreSelection");

@@ -74,8 +74,7 @@ public static partial class BootAssets
         var video = Set(summary, "_prefabVideo", Prefab<UINewtubeVideoInfo>("VideoInfo"));
         Set(video, "m_boxItemScore", Child<RectTransform>(video, "ItemScore").gameObject);
         Parts(video, 2);
-        foreach (var bar in new[] { "m_sliderRecording", "m_sliderEditing", "m_sliderTrends", "m_sliderItemScore" }) Get<UnityEngine.UI.Slider>(video, bar).maxValue = 5f; // stars, as the result's
-        Get<UnityEngine.UI.Slider>(video, "m_sliderFinalScore").maxValue = 10f;
+        ScoreSliders(video);
         Set(summary, "_nextDayPanel", Child<RectTransform>(summary, "NextDayPanel").gameObject);
         Parts(summary, 0);
         return summary;

@@ -144,7 +144,7 @@ public static partial class BootAssets
         Set(panel, "videoData", prepare.videoData);
         Set(panel, "selectionData", prepare.selectionData);
         var choice = Parts(Prefab<UIScreenplayInfoPanel>("ScreenplayButton"), 0); // a screenplay's button: clicked, it is streamed
-        UnityEditor.Events.UnityEventTools.AddPersistentListener(choice.gameObject.AddComponent<UIButtonBase>().onClick, choice.OnClick);
+        Clickable(choice, choice.OnClick);
         Set(panel, "m_preparationButton", choice.gameObject);
         var scroll = Get<UICommonScrollRect_keyboard>(panel, "uiCommonScrollRect_Keyboard");
         Get<ScrollRect>(scroll, "scrollRect").content = Child<RectTransform>(scroll, "Content");

@@ -264,8 +264,8 @@ public static partial class BootAssets
         var main = Get<UINewTubeMainPanel>(screen, "mainPanel");
         main.videoList = Parts(Child<UINewtubeVideoList>(main, "Videos"), 1); // the channel's own videos, not the other creators' tab
         var info = Parts(Get<MelroTia.UI.UINewtubeVideoInfo>(Get<UINewtubeVideo>(main.videoList, "UINewtubeVideoPref"), "infoPanel"), 1);
-        foreach (var bar in new[] { "m_sliderRecording", "m_sliderEditing", "m_sliderTrends", "m_sliderItemScore" }) Get<Slider>(info, bar).maxValue = 5f; // stars, as the result's
-        Get<Slider>(info, "m_sliderFinalScore").maxValue = Get<Slider>(Get<UINewtubeVideo>(main.videoList, "UINewtubeVideoPref"), "m_sliderFinalScore").maxValue = 10f; // its and the video's
+        ScoreSliders(info);
+        Get<Slider>(Get<UINewtubeVideo>(main.videoList, "UINewtubeVideoPref"), "m_sliderFinalScore").maxValue = 10f; // the video's, as its info's
         Parts(main.statsBox, 1);
         var ranking = Get<UINewtubeRankList>(screen, "rankPanel");
         Parts(Get<UINewtubeRank>(ranking, "UINewtubeRankPref"), 1);
@@ -274,5 +274,12 @@ public static partial class BootAssets
         Get<UINewtubeVideoList>(screen, "videosPanel").gameObject.SetActive(false);
         Complete(screen);
         return screen;
+    }
+
+    // A video info panel's score sliders: stars out of five (as the result's), the final score out of ten.
+    static void ScoreSliders(MelroTia.UI.UINewtubeVideoInfo info)
+    {
+        foreach (var bar in new[] { "m_sliderRecording", "m_sliderEditing", "m_sliderTrends", "m_sliderItemScore" }) Get<Slider>(info, bar).maxValue = 5f;
+        Get<Slider>(info, "m_sliderFinalScore").maxValue = 10f;
     }
 }
