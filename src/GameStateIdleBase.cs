@@ -301,7 +301,7 @@ public abstract class GameStateIdleBase : GameStateBase, IGameEventListener
 		{
 			return;
 		}
-		ManagerSingleton<NotificationManager>.get.RemoveNotificationQueue(NotificationQueueType.NotificationApp, (DB.Notification n) => n.param1 == "GameStateUIWorldMap", false);
+		ManagerSingleton<NotificationManager>.get.RemoveNotificationQueue(NotificationQueueType.NotificationApp, (DB.Notification n) => n.param1 == "GameStateUIWorldmap", false);
 		ManagerSingleton<GameStateManager>.get.ChangeGameState("GameStateUIWorldMap");
 	}
 

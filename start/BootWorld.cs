@@ -326,6 +326,16 @@ public static partial class BootAssets
             NotificationQueueType.DroneTalk, NotificationQueueType.TTReward });
         // The energy notification's own bar (shown while it plays), beside the HUD's.
         Parts(Set(hud.m_notificationHandler.energyMan, "m_handle", Child<UICommonEnergy>(hud.m_notificationHandler.energyMan, "m_handle")), 0).gameObject.SetActive(false);
+        // The notices panel shows the queues no other part reads (subscribers' comments and messages, the network's notices, the videos'
+        // progress): a processor a queue hands each notice to it.
+        var notices = Get<UIHUDNotifications>(hud, "m_notificationsPanel");
+        foreach (var queue in new[] { NotificationQueueType.NotificationHUD, NotificationQueueType.USocialPrivateMessage, NotificationQueueType.VideoProgress })
+        {
+            var processor = Child<NotificationsProcessor>(hud, queue.ToString());
+            Set(processor, "notificationQueueType", queue);
+            var shown = (UnityEngine.Events.UnityEvent<DB.Notification>)Activator.CreateInstance(typeof(NotificationsProcessor).GetField("onNewEvent", BindingFlags.Instance | BindingFlags.NonPublic).FieldType, true);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(Set(processor, "onNewEvent", shown), notices.ShowNotification);
+        }
         // The clock, money, energy and followers panels answer their events.
         var (date, money, energy) = (Get<UICommonDate>(hud, "m_datePanel"), Get<UICommonMoney>(hud, "m_moneyPanel"), Get<UICommonEnergy>(hud, "m_energyPanel"));
         var followers = Get<UICommonFollowers>(hud, "m_followersPanel");

@@ -72,7 +72,6 @@ public class JobsStreamTests : BootFixture
     {
         ReadyToStream();
         (float energy, float money, int engagement) = (Data.energy.CurrentEnergy, Data.money.GetMoney(), Data.subs.SubsEngagement);
-        int hudNotifications = NotificationManager.get.GetNotifications(NotificationQueueType.NotificationHUD).Count;
         var hud = GoLive();
 
         // Each comment's combo is answered as it reaches the top of the chat; the stream ends when every emoji is full.
@@ -100,7 +99,6 @@ public class JobsStreamTests : BootFixture
         // The request is met and the good stream engages the subscribers; the four full emojis' score (4 x 5) raises the screenplay to its second level.
         Assert.Equal(0f, Data.saveGame.streaming_request);
         Assert.Equal(engagement + Data.db.SubsEngagement.GetByID(EngagementAction.StreamHigh).value, Data.subs.SubsEngagement);
-        Assert.Equal(hudNotifications + 1, NotificationManager.get.GetNotifications(NotificationQueueType.NotificationHUD).Count);
         var discovery = Data.db.ScreenplayDiscovery.GetByID("StreamIRL");
         Assert.Equal((2, 0, 1), (discovery.level, discovery.accum_score, discovery.num_videos_total));
         Assert.True(Data.trends.HasTrendBeenUsedToday(TrendName.IRL));
@@ -113,6 +111,10 @@ public class JobsStreamTests : BootFixture
         Assert.Equal("GameStateIdle", State);
         Assert.Equal(money + donations, Data.money.GetMoney());
         Assert.True(info.isCanceled);
+        // The subscribers' comment on the good stream, held while the stream's screens hide the HUD, shows on its notices panel in free roam.
+        var comments = Enumerable.Range(0, 3).Select(i => LocaleManager.getLiteral("_subsengagement_comment_streamrequest_goodstreaming_" + i)).ToArray();
+        RunUntil(() => Notices().Any(comments.Contains), 1200);
+        Assert.DoesNotContain(NotificationManager.get.GetNotifications(NotificationQueueType.NotificationHUD), n => comments.Contains(n.text));
         Assert.Equal(0, Boot.Exceptions);
     }
 

@@ -177,7 +177,12 @@ public class JobsTrendsTests : BootFixture
         Frames(300);
         Frames(10, () => Press(InputManager.inputs.UI.TapClick)); // the result read
         EndDay();
-        Assert.NotNull(Data.db.USocialPostDB.GetData(p => p.text.StartsWith("_subsengagement_comment_video")));
+        var comment = Data.db.USocialPostDB.GetData(p => p.text.StartsWith("_subsengagement_comment_video"));
+        Assert.NotNull(comment);
+        // In the morning the HUD's notices panel shows the subscriber's message (its notice's first parameter, the social app, as the
+        // text's), taken off its queue.
+        RunUntil(() => Notices().Contains(LocaleManager.getLiteral(comment.text, "GameStateUIUSocial")), 1200);
+        Assert.DoesNotContain(NotificationManager.get.GetNotifications(NotificationQueueType.USocialPrivateMessage), n => n.extra_data == comment.id.ToString());
     }
 
     [Fact]

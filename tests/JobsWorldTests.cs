@@ -151,6 +151,10 @@ public class JobsWorldTests : BootFixture
         map.AddMapSpot(EMapSpot.center_scooter_n);
         Assert.Equal(new[] { EMapSpot.metro_center, EMapSpot.metro_port }, map.GetAllMapData(true, false).Select(d => d.map_spot).OrderBy(s => s));
         Assert.Equal(new[] { EMapSpot.metro_center, EMapSpot.metro_port, EMapSpot.metro_hall }, map.GetAllMapData(false, false).Select(d => d.map_spot).OrderBy(s => s)); // the news asked before take nothing off
+        Assert.Equal(2, news());
+        Press(InputManager.inputs.Walking.ShowMap); // the map opened by its key takes its news off
+        Assert.Equal("GameStateUIWorldMap", State);
+        Assert.Equal(0, news());
     }
 
     [Fact]

@@ -122,6 +122,9 @@ static class Play
     // Yes to the question of an alert popup, clicked; the frames run past the button's click animation.
     public static void Yes(UIAlertPopup popup, int frames = 60) => Click(Get<UIButtonBase>(Get<object>(popup, "m_successButton"), "Button"), frames);
 
+    // The notices the HUD's notices panel shows, each box's text.
+    public static string[] Notices() => UIManager.get.uiHUD.GetComponentsInChildren<UIHUDNotificationsBox>().Select(b => Get<TMPro.TextMeshProUGUI>(b, "_text").text).ToArray();
+
     // A serialized field of the object's type or a base type, read as the screen shows it or set as the inspector would.
     static FieldInfo Field(object o, string name)
     {
