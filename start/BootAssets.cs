@@ -111,9 +111,10 @@ public static partial class BootAssets
         Around();
         Quests();
         Videos();
-        Set(Resources.Load<GameStateIdle>("GameStates/GameStateIdle"), "animationIdleBreaks", new List<AnimationDefinition> { new AnimationDefinition { animator = new RuntimeAnimatorController { name = "IdleBreaks" }, animation = "IdleBreak" } });
         var controller = Prefab<NorsatixController>("NorsatixController");
         Set(controller, "managers", Managers());
+        // The idle break: a state of the player's own controller (an override of it), which stays his walking controller.
+        Set(Resources.Load<GameStateIdle>("GameStates/GameStateIdle"), "animationIdleBreaks", new List<AnimationDefinition> { new AnimationDefinition { animator = new AnimatorOverrideController { name = "IdleBreaks", runtimeAnimatorController = playerAnimator }, animation = "IdleBreak" } });
         EngineHost.RegisterResource("NorsatixController", controller.gameObject);
         Home();
         RecordWith();

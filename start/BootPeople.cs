@@ -377,9 +377,17 @@ public static partial class BootAssets
         return interactive;
     }
 
-    // The player's animations: standing, and the gift's hand-over, whose event gives what the hands hold to the one receiving it.
-    static AnimationClip[] PlayerClips() => new[] { new AnimationClip { name = "Grounded", length = 1f },
-        new AnimationClip { name = "GiftItem", length = 1f, events = new[] { new UnityEngine.AnimationEvent { functionName = "GiftItem", time = 0.5f } } } };
+    // The player's animations: on the ground, standing or walking by his forward speed (the walk's turn steps twice, each step's event
+    // played by his sound manager), and the gift's hand-over, whose event gives what the hands hold to the one receiving it.
+    static AnimationClip[] PlayerClips()
+    {
+        var grounded = new UnityEditor.Animations.BlendTree { name = "Grounded", length = 1f, blendParameter = "Forward" };
+        grounded.AddChild(new AnimationClip { name = "Idle", length = 1f, isLooping = true }, 0f);
+        grounded.AddChild(new AnimationClip { name = "Walk", length = 1f, isLooping = true,
+            events = new[] { 0.25f, 0.75f }.Select(t => new UnityEngine.AnimationEvent { functionName = nameof(PlayerSoundManager.Step), time = t }).ToArray() }, 0.5f);
+        return new[] { grounded,
+            new AnimationClip { name = "GiftItem", length = 1f, events = new[] { new UnityEngine.AnimationEvent { functionName = "GiftItem", time = 0.5f } } } };
+    }
 
     static void Gifting(CharacterBase player) =>
         player.AnimGiftItem = new AnimationDefinition { animator = new RuntimeAnimatorController { name = "Player", animationClips = PlayerClips() }, animation = "GiftItem" };

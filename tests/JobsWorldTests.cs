@@ -236,9 +236,11 @@ public class JobsWorldTests : BootFixture
         Assert.False(effect);
 
         var steps = PlayerManager.get.CharacterBase.soundManager;
-        steps.Step();
-        Frames(1);
-        Assert.Single(steps.GetComponentsInChildren<AudioSource>(), s => s.isPlaying && s.name.StartsWith("AudioSource_step") && s.outputAudioMixerGroup == sound.mixerGroupFX);
+        InputManager.inputs.Walking.Move.Trigger(new Vector2(0f, 1f)); // he walks: his walk's steps
+        RunUntil(() => steps.GetComponentsInChildren<AudioSource>().Any(s => s.isPlaying && s.name.StartsWith("AudioSource_step") && s.outputAudioMixerGroup == sound.mixerGroupFX), 60);
+        InputManager.inputs.Walking.Move.Trigger(Vector2.zero); // standing, none
+        Seconds(1f);
+        Assert.DoesNotContain(steps.GetComponentsInChildren<AudioSource>(), s => s.isPlaying);
 
         sound.MusicVolume = 0f;
         Assert.False(sound.MusicEnabled);

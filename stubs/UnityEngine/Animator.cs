@@ -3,9 +3,11 @@
 // No humanoid rig or IK pass exists, so bones are not found and IK goals are accepted and dropped.
 // The controller's first clip is its default state, entered when the animator's object becomes active; a trigger enters the clip of
 // its name, if the controller holds one; a clip's events are sent, as their time comes, to the scripts of the animator's object, and its
-// curves set the fields they are bound to (a float field of a component under the animator's object) each frame while it plays.
+// curves set the fields they are bound to (a float field of a component under the animator's object) each frame while it plays; a looping
+// clip sends its events on each turn. A controller set on an active animator enters its default state at once.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 namespace UnityEngine
 {
@@ -18,6 +20,7 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length { get; set; }
+        public bool isLooping { get; set; }
         public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
         internal readonly List<(string path, Type type, string field, AnimationCurve curve)> curves = new List<(string, Type, string, AnimationCurve)>();
         public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) => curves.Add((relativePath, type, propertyName, curve));
@@ -95,6 +98,7 @@ namespace UnityEngine
                 parameterList.Clear(); values.Clear(); stateName = null; stateHash = 0;
                 var root = value as AnimatorOverrideController;
                 foreach (var p in (root ? root.runtimeAnimatorController ?? value : value)?.parameters ?? new AnimatorControllerParameter[0]) parameterList.Add(p);
+                if (isActiveAndEnabled) Restart();
             }
         }
         public float speed { get => m_Speed; set { stateOffset = Elapsed(); stateStart = Time.time; m_Speed = value; } }
@@ -145,7 +149,7 @@ namespace UnityEngine
             else if (!same || duration > 0f || fixedOffset != 0f) stateOffset = fixedOffset;
             else stateOffset = Elapsed();
             eventsDone = -1f;
-            if (Clip is AnimationClip c && (c.events.Length > 0 || c.curves.Count > 0) && !playing.Contains(this)) playing.Add(this);
+            if (State is AnimationClip c && (c is UnityEditor.Animations.BlendTree || c.events.Length > 0 || c.curves.Count > 0) && !playing.Contains(this)) playing.Add(this);
         }
 
         static readonly List<Animator> playing = new List<Animator>();
@@ -164,17 +168,18 @@ namespace UnityEngine
                 if (!a || !a.isActiveAndEnabled || a.Clip is not AnimationClip clip) { playing.Remove(a); continue; }
                 float t = a.Elapsed(), done = a.eventsDone;
                 a.eventsDone = t;
-                if (t >= clip.length) playing.Remove(a);
+                if (t >= clip.length && !clip.isLooping) playing.Remove(a);
                 foreach (var (path, type, field, curve) in clip.curves)
                     if ((string.IsNullOrEmpty(path) ? a.transform : a.transform.Find(path))?.gameObject.GetComponent(type) is Component target)
                         target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)?.SetValue(target, curve.Evaluate(Math.Min(t, clip.length)));
                 foreach (var e in clip.events)
-                    if (e.time > done && e.time <= t)
+                    if (clip.isLooping ? MathF.Floor((t - e.time) / clip.length) > MathF.Floor((MathF.Max(done, -1e-6f) - e.time) / clip.length) : e.time > done && e.time <= t)
                         foreach (var m in a.GetComponents<MonoBehaviour>()) Lifecycle.Send(m, e.functionName);
             }
         }
 
-        AnimationClip Clip => stateName == null || !controller ? null : Array.Find(controller.animationClips, c => c && c.name == stateName);
+        AnimationClip State => stateName == null || !controller ? null : Array.Find(controller.animationClips, c => c && c.name == stateName);
+        AnimationClip Clip => State is UnityEditor.Animations.BlendTree tree ? tree.Child(GetFloat(tree.blendParameter)) : State;
         float Length => Clip is AnimationClip c && c.length > 0f ? c.length : 1f;
         float Elapsed() => stateOffset + (Time.time - stateStart) * m_Speed;
 
@@ -199,5 +204,17 @@ namespace UnityEngine
         public void SetIKHintPosition(AvatarIKHint hint, Vector3 hintPosition) { }
         public void SetIKHintPositionWeight(AvatarIKHint hint, float value) { }
         public void StopPlayback() { }
+    }
+}
+namespace UnityEditor.Animations
+{
+    // A state of clips blended by a float parameter (one dimension, as the editor builds it): the stand-in plays the child of most weight,
+    // the one whose threshold is nearest the parameter's value, as the state's clip (its length, events and curves, on the state's clock).
+    public class BlendTree : UnityEngine.AnimationClip
+    {
+        public string blendParameter { get; set; } = "";
+        readonly List<(UnityEngine.AnimationClip clip, float threshold)> children = new List<(UnityEngine.AnimationClip, float)>();
+        public void AddChild(UnityEngine.AnimationClip motion, float threshold) => children.Add((motion, threshold));
+        internal UnityEngine.AnimationClip Child(float value) => children.Count == 0 ? null : children.MinBy(c => Math.Abs(c.threshold - value)).clip;
     }
 }
