@@ -38,10 +38,10 @@ public static partial class BootAssets
         PhoneApp(state.name, "_ui_mobile_app_drone");
     }
 
-    // One more app on the phone's menu: its button opens the app's state, back to the phone on cancel.
+    // One more app on the phone's menu: its button opens the app's state, back to the phone on cancel (also after a screen the app opened).
     static void PhoneApp(string state, string name)
     {
-        Resources.Load<GameStateUIGeneric>("GameStates/" + state).PlayerStateOnCancel = "back";
+        Resources.Load<GameStateUIGeneric>("GameStates/" + state).PlayerStateOnCancel = "GameStateUIMobile";
         var mobile = Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIMobile").LaunchScreen;
         var menu = Get<UIMobileMenuPanel>(mobile, "m_menuPanel");
         var button = Parts(Child<UIMobileButton>(menu, state), 1, new Dictionary<System.Type, Component> { [typeof(UIMobile)] = mobile });

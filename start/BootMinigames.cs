@@ -20,7 +20,7 @@ public static partial class BootAssets
         (actions._actions[1].onlyEmptyHands, actions._actions[1].requiresItem) = (false, true); // with the food in hand
         foreach (var (id, value) in new[] { ("food_pizza", 10), ("food_cola", 4) })
             Resources.Load<GameObject>("Items/" + id).AddComponent<CookingItem>().value = value;
-        var style = NewItem("recipe_pizza", InventoryItemType.Recipe).gameObject.AddComponent<CookingStyleItem>();
+        var style = NewItem("recipe_pizza", InventoryItemType.Recipe, 20).gameObject.AddComponent<CookingStyleItem>();
         var cheese = new Ingredient();
         Set(cheese, "idealTrend", TrendName.PinneaplePizzaLover);
         style.recipes = new[] { new Recipe { name = new LocaleKey { key = "_recipe_pizza" }, cookingStyle = style, ingredients = new[] { cheese },

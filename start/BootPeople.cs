@@ -391,7 +391,7 @@ public static partial class BootAssets
     {
         r.minLevelInviteHome = SocialRelationLevel.Lover;
         (r.key_item_invite_home, r.key_item_marriage, r.key_item_kickout_home, r.key_item_collaborator, r.key_item_delivery_mission) =
-            (KeyItem("key_invite_home"), KeyItem("key_marriage_ring"), KeyItem("key_kickout_home"), KeyItem("key_collaborator_badge"), KeyItem("key_delivery_package"));
+            (KeyItem("key_invite_home", 50), KeyItem("key_marriage_ring", 200), KeyItem("key_kickout_home"), KeyItem("key_collaborator_badge", 100), KeyItem("key_delivery_package"));
         KeysStore();
         (r.dialogueInviteHomeAccept, r.dialogueInviteHomeNotMe, r.dialogueInviteHomeNotEnoughRelation, r.dialogueInviteHomeAlreadyLiving) =
             (Dialogue("InviteHomeAccept"), Dialogue("InviteHomeNotMe"), Dialogue("InviteHomeNotEnoughRelation"), Dialogue("InviteHomeAlreadyLiving"));
@@ -400,7 +400,7 @@ public static partial class BootAssets
         (r.dialogueKickOutHome, r.dialogueEventGift, r.dialogueMissionGiftNotForMe) = (Dialogue("KickOutHome"), Dialogue("EventGift"), Dialogue("MissionGiftNotForMe"));
     }
 
-    static ItemID KeyItem(string id) => NewItem(id, InventoryItemType.Key).id;
+    static ItemID KeyItem(string id, int price = 0) => NewItem(id, InventoryItemType.Key, price).id;
 
     // The key items' store (its settings; its stands in the city hall's street): the invitation home, the ring and the collaborator's badge.
     static StoreSettings keysStore;

@@ -30,7 +30,7 @@ public static partial class BootAssets
         cooking.defFoodResult.energyIncrement = 20;
         var graffiti = Resources.Load<GameStateGraffitiPaint>("GameStates/GameStateGraffitiPaint");
         graffiti.sprayColors = new[] { ("spray_red", Color.red), ("spray_blue", Color.blue) }
-            .Select(c => new GraffitiItemColors { sprayId = NewItem(c.Item1, InventoryItemType.Spray).id, itemColor = c.Item2 }).ToArray();
+            .Select(c => new GraffitiItemColors { sprayId = NewItem(c.Item1, InventoryItemType.Spray, 15).id, itemColor = c.Item2 }).ToArray();
         graffiti.uiGrafitiPrefab = Screen<UIGrafiti>();
         Set(graffiti.uiGrafitiPrefab, "gamepadIcons", new[] { EngineHost.CreatePrefab("GamepadIcon", graffiti.uiGrafitiPrefab.transform) });
         var dance = Resources.Load<GameStateUIBeachDanceGame>("GameStates/GameStateUIBeachDanceGame");
@@ -44,11 +44,11 @@ public static partial class BootAssets
         (dance.dialogueOnGameWon, dance.dialogueOnGameLost) = (Dialogue("ZiggyDanceWon"), Dialogue("ZiggyDanceLost"));
     }
 
-    // An item's prefab (addressable under Items/ and its id).
-    static Item NewItem(string id, InventoryItemType type)
+    // An item's prefab (addressable under Items/ and its id), at its price (as in the item data).
+    static Item NewItem(string id, InventoryItemType type, int price = 0)
     {
         var item = EngineHost.CreatePrefab(id).AddComponent<Item>();
-        JsonUtility.FromJsonOverwrite($"{{\"id\": {{\"val\": \"{id}\"}}, \"itemType\": \"{type}\"}}", item);
+        JsonUtility.FromJsonOverwrite($"{{\"id\": {{\"val\": \"{id}\"}}, \"itemType\": \"{type}\", \"price\": {price}}}", item);
         EngineHost.CreatePrefab("Cosmetic", item.transform);
         EngineHost.RegisterResource("Items/" + id, item.gameObject);
         return item;

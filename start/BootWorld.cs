@@ -133,6 +133,7 @@ public static partial class BootAssets
                 var (name, at) = (shop + "Door", new Vector3(x, 0f, -12f));
                 var door = shop == SceneType.Shop_Network ? Place<InteractiveSceneNetworkDoor>(name, at) : Place<InteractiveSceneDoor>(name, at);
                 if (door is InteractiveSceneNetworkDoor) Set(door, "calendar", dayLight); // the agency's: open by day, shut while it is building
+                if (door is InteractiveSceneNetworkDoor) JsonUtility.FromJsonOverwrite("""{"localeClosedNameDialogue": {"key": "_scene_shop_network"}, "localeClosedMessageDialogue": {"key": "_shop_network_closed"}}""", door); // its name and why it is shut
                 Door(door, shop + "_Enter", shop);
             }
             else if (scene == shop)

@@ -353,5 +353,11 @@ public class JobsAroundTests : BootFixture
             Frames(30, () => Press(InputManager.inputs.UI.Cancel));
             Assert.Equal("GameStateUIMobile", State);
         }
+        Click(App("GameStateUIOnlineStoreSelection").GetComponentInChildren<UIOnlineStoreBttn>().GetComponent<UIButtonBase>()); // a store: back to the choice, then the phone
+        foreach (string state in new[] { "GameStateUIOnlineStoreSelection", "GameStateUIMobile" })
+        {
+            Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+            Assert.Equal(state, State);
+        }
     }
 }

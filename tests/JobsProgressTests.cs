@@ -176,7 +176,8 @@ public class JobsProgressTests : BootFixture
     }
 
     // The agency's upgrades terminal: the collaborator slot (1000) asked for with a new game's 500 is refused; once the hackers' mission
-    // has paid its 500 it is paid for, and it is built overnight; then a friend given the collaborator's badge joins the agency.
+    // has paid its 500 it is paid for, and it is built overnight; then a friend given the collaborator's badge (which the key store refuses
+    // without its price) joins the agency.
     [Fact]
     public void NetworkUpgradeIsRefusedWithoutTheMoneyPaidWithItAndBuiltOvernight()
     {
@@ -228,7 +229,15 @@ public class JobsProgressTests : BootFixture
             Talk();
             return answer;
         }
+        Travel(SceneType.Street_CityHall); // the key store's badge: refused with no money left, bought with its 100
+        Walk(Vector3.zero);
+        Reach(UnityEngine.Object.FindObjectsOfType<InteractiveBuyItem>().Single(s => s.GetComponentInChildren<Item>()?.id.ToString() == "key_collaborator_badge"));
+        Frames(2, () => Press(InputManager.inputs.Walking.Interact));
+        Assert.Equal((GameState.GameStateIdle, null), (State, Data.db.Inventory.GetData(i => i.id_item == "key_collaborator_badge")));
+        Travel(SceneType.Home_Basic);
+        Money(100f);
         Assert.Equal("DialogueRejectCollaborator", GiveBadge());
+        Assert.Equal(0f, Data.money.GetMoney());
         var cheats = Cheats(); // a good friend, as the developers' console makes her: points raised till a level waits, which is committed
         Click(cheats, "TabRelations");
         DB.Youtuber y = Db.Youtuber.GetByID(YoutuberID.Blair);
@@ -282,8 +291,11 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(("1.000", "10"), (Shown("sliderNetwork"), Shown("sliderSubs")));
         for (int i = 0; i < 2; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Travel(SceneType.Street_CityPort);
-        Reach("Shop_NetworkDoor"); // shut while the room is building
+        Reach("Shop_NetworkDoor"); // shut while the room is building, as its tooltip says
         Frames(60);
+        var closed = UnityEngine.Object.FindObjectsOfType<UIWorldTooltipsMessage>().Single(t => t.gameObject.activeSelf);
+        string Said(string part) => Get<LocaleTextReplacerTMP>(closed, part).GetComponent<TMPro.TextMeshProUGUI>().text;
+        Assert.Equal((LocaleManager.getLiteral("_scene_shop_network"), LocaleManager.getLiteral("_shop_closed") + " - " + LocaleManager.getLiteral("_shop_network_closed")), (Said("title"), Said("message")));
         Assert.Equal((true, SceneType.Street_CityPort), (network.IsBuilding(), MelroTia.Manager.SceneManager.get.currentScene));
         EndDay();
         Assert.Equal(2, network.NetworkRoomLevel);
@@ -490,8 +502,8 @@ public class JobsProgressTests : BootFixture
     }
 
     // The kitchen: bought in the skills app (room for six foods) and put down at home in the edit mode; the pizza, the cola and the pizza
-    // recipe bought in the online store; each food taken in hand from the bag and put in the kitchen. A food of its store starts the
-    // cooking, which Cancel leaves; ingredients picked make the recipe they fit (or the plain dish); one cooking gives one dish.
+    // recipe (refused without its price) bought in the online store; each food taken in hand from the bag and put in the kitchen. A food
+    // of its store starts the cooking, which Cancel leaves; ingredients picked make the recipe they fit (or the plain dish); one cooking gives one dish.
     [Fact]
     public void KitchenIsBoughtStockedAndCooksOneDishOfTheRecipeTheIngredientsFit()
     {
@@ -517,11 +529,20 @@ public class JobsProgressTests : BootFixture
         Frames(2, () => Press(InputManager.inputs.UI.CancelClick));
         Assert.Equal(GameState.GameStateIdle, State);
 
-        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
-        Click(Play.App("GameStateUIOnlineStoreSelection").GetComponentInChildren<UIOnlineStoreBttn>().GetComponent<UIButtonBase>());
-        foreach (string id in new[] { "food_pizza", "food_cola", "recipe_pizza" })
-            Click(UIManager.get.currentScreen.GetComponentsInChildren<UIButtonBase>().Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == new ItemID(id).Locale));
-        for (int i = 0; i < 3 && Now != "GameStateIdle"; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        void Shop(float money, params string[] ids) // with the money, in the phone's online store
+        {
+            Money(money);
+            Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+            Click(Play.App("GameStateUIOnlineStoreSelection").GetComponentInChildren<UIOnlineStoreBttn>().GetComponent<UIButtonBase>());
+            foreach (string id in ids)
+                Click(UIManager.get.currentScreen.GetComponentsInChildren<UIButtonBase>().Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == new ItemID(id).Locale));
+            for (int i = 0; i < 3 && Now != "GameStateIdle"; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        }
+        Shop(100f, "food_pizza", "food_cola");
+        Shop(19f, "recipe_pizza"); // refused with less than its 20, then paid
+        Assert.Equal((19f, null), (Data.money.GetMoney(), inventory.GetData(i => i.id_item == "recipe_pizza")));
+        Shop(20f, "recipe_pizza");
+        Assert.Equal(0f, Data.money.GetMoney());
         var workbench = UnityEngine.Object.FindObjectsOfType<Item>().Single(i => i.id.ToString() == "workbench_cooking").GetComponent<InteractiveMultipleContextual>();
         foreach (string id in new[] { "food_pizza", "food_cola" })
         {
@@ -582,12 +603,15 @@ public class JobsProgressTests : BootFixture
         Assert.Equal("GameStateIdle", Now);
         Assert.Equal(LocaleManager.getLiteral("_error_no_graffiti_paint"), UIManager.get.uiHUD.GetComponentInChildren<MelroTia.UI.UICommonErrorMessage>(true).ErrorMessage); // on the HUD
 
-        Onboarded(); // two red sprays bought in the phone's online store
+        Onboarded(); // two red sprays bought in the phone's online store at 15 each, a third refused with the 10 left
+        Money(40f);
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
         Click(Play.App("GameStateUIOnlineStoreSelection").GetComponentInChildren<UIOnlineStoreBttn>().GetComponent<UIButtonBase>());
         UIButtonBase Spray() => UIManager.get.currentScreen.GetComponentsInChildren<UIButtonBase>().Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == new ItemID("spray_red").Locale);
         Click(Spray());
         Click(Spray()); // the offers shown anew after a purchase
+        Click(Spray());
+        Assert.Equal((10f, 2), (DataManager.get.money.GetMoney(), DataManager.get.db.Inventory.GetData(i => i.id_item == "spray_red" && i.space == InventorySpace.Bag).amount));
         for (int i = 0; i < 3 && Now != "GameStateIdle"; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         var state = Resources.Load<GameStateGraffitiPaint>("GameStates/GameStateGraffitiPaint");
         var painted = new Listener();
