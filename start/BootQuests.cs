@@ -315,11 +315,12 @@ public static partial class BootAssets
             Step(Mission<ChallengeLogic>(name, MissionType.Challenge), step);
     }
 
-    // The daily order: a video about one popular trend, paid 300 once a video with that trend is published within the time it gives.
+    // The daily order: a video about one popular trend, paid 300 once a video with that trend is published within the time it gives
+    // (the day it is taken, to the day's end, as the offer shows; the order taken holds it).
     static void VideoOrder()
     {
         var order = Mission<VideoRequestLogic>("OrderVideoRequest", MissionType.Order);
-        (order.orderType, order.channelType, order.orderRequirements, order.completionTimeMin) = (OrderType.VideoRequest, ChannelType.utube, 1, 2);
+        (order.orderType, order.channelType, order.orderRequirements, order.completionTimeMin, order.CompletionTime) = (OrderType.VideoRequest, ChannelType.utube, 1, 2, 1);
         (order.minMoneyReward, order.maxMoneyReward) = (300, 300);
         var trend = order.AddNode<TrendValueNode>();
         var video = order.AddNode<ExposeVideoParamsNode>();

@@ -113,7 +113,7 @@ public class JobsProgressTests : BootFixture
     // Two popular item trends with an applicant make a video order possible: the night offers it, the orders app takes it (its box
     // clicked) and a video published at the home's video desk delivers it if the video has its trend, which pays its reward (one without
     // it leaves the order open); it also completes the publishing
-    // challenge if it is dealt (the challenges app deals them; each one met is replaced by a new draw).
+    // challenge if it is dealt (the challenges app deals them; each one met is replaced by a new draw). One not delivered expires.
     [Fact]
     public void DailyOrderIsOfferedAtNightTakenInTheAppAndPaidWhenDelivered()
     {
@@ -150,6 +150,25 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(ofTheTrend, Missions.IsCompletedMission("OrderVideoRequest"));
         Assert.Equal(money + (ofTheTrend ? 300f : 0f), Data.money.GetMoney());
         Assert.Equal(dealt, Missions.IsCompletedMission("ChallengePublishVideo"));
+        Frames(300);
+        Frames(10, () => Press(InputManager.inputs.UI.TapClick)); // the result read
+
+        // The order ends with its day (the offer's one day, to the day's end): one that no video fits expires unpaid (after a night in
+        // bed, at the morning's first hour) and frees its slot, so the next night offers a new order; that one, taken and left without a
+        // video while the day's hours pass, expires at the day's end, before the night offers the next.
+        var ended = taken.missionState;
+        EndDay();
+        Assert.Equal((true, ofTheTrend), (ended.complete, ended.successful));
+        if (!ofTheTrend) EndDay();
+        screen = (UINetworkOrders)App("GameStateUINetworkOrders");
+        Click(Get<UIButtonBase>(Assert.Single(screen.GetComponentsInChildren<UINetworkOrdersBox>()), "_uIbuttonBase"));
+        ended = Missions.GetOpenMissionByName("OrderVideoRequest").missionState;
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        ToTheNight();
+        Assert.Equal((true, false), (ended.complete, ended.successful));
+        Assert.InRange(ended.date_completed, MathF.Floor(ended.date_created) + TimeManager.get.HourDayEnds / 24f, MathF.Floor(ended.date_created) + 1f);
+        Assert.Single(((UINetworkOrders)App("GameStateUINetworkOrders")).GetComponentsInChildren<UINetworkOrdersBox>());
         Assert.Equal(0, Boot.Exceptions);
     }
 
