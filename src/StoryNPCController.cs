@@ -316,7 +316,8 @@ public class StoryNPCController : MonoBehaviour, IStoryNPCWalkable, INPCPhoto
         }
 
         iconsCoroutine = StartCoroutine(Utils.DelayedFunction(() => {
-            iconsCoroutine = StartCoroutine(Utils.DelayedFunctionWaitForIdle(ReallyShowNPCIcons));
+            Coroutine wait = StartCoroutine(Utils.DelayedFunctionWaitForIdle(ReallyShowNPCIcons));
+            iconsCoroutine = iconsCoroutine != null ? wait : null; // shown at once when idle: its hide has cleared the handle, none is left waiting
         }));
     }
 

@@ -1,7 +1,8 @@
 // A new game's character as the project holds it: the first scene a new game loads (GameStart, from the main menu's new game; the
 // start's own boot begins past it) plays its intro (a film, which a key skips), then the home choice; the chosen home leads to the
-// character's creation, then to the register (name, channel, birthday), whose end is the first night, as the onboarding has it (the
-// intro's own scenes are content the project does not hold). The dresser shows the player's own clothes. Art is blank.
+// character's creation, then to the register (name, channel, birthday), whose end takes the player to the chosen home for the first
+// night, as the onboarding has it (the intro's own scenes are content the project does not hold). The dresser shows the player's own
+// clothes. Art is blank.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +17,7 @@ using Object = UnityEngine.Object;
 public static partial class BootAssets
 {
     const string RegisterState = "GameStateUICharRegister";
+    static CysaniaConfig firstNight;
 
     static void Character()
     {
@@ -34,13 +36,28 @@ public static partial class BootAssets
         var choice = logic.AddNode<ChangeStateAction>();
         choice.gameState = "GameStateUISelectHome";
         begin.GetOutputPort("next").Connect(choice.GetInputPort("Previous"));
+        // The register's end takes the player's control (GameStateNoControl): he goes to the chosen home, in at its door, with its first night.
+        var changed = logic.AddNode<EntryEventNode>();
+        changed.eventTriggered = Asset<StringEvent>(EventName(nameof(GameStateManager.GameStateChangedEvent), typeof(StringEvent)));
+        var registered = logic.AddNode<StringCondition>();
+        registered.b = nameof(GameStateNoControl);
+        var toHome = logic.AddNode<ChangeSceneAction>();
+        (toHome.scene, toHome.preferredWalkpoint, toHome.forceHappenName) = (SceneType.Home_Basic, Point(Constants.Home_Basic_Exit, SceneType.Home_Basic), "FirstNight");
+        changed.AddDynamicOutput(typeof(string), fieldName: nameof(StringEventData.Text)).Connect(registered.GetInputPort("a"));
+        changed.GetOutputPort("next").Connect(registered.GetInputPort("Previous"));
+        registered.GetOutputPort("A_Equals_B").Connect(toHome.GetInputPort("Previous"));
+        firstNight = EngineHost.CreatePrefab("FirstNight").AddComponent<CysaniaConfig>(); // the home's happening that brings it: the day ends there
+        Set(firstNight, "InitialGameState", nameof(GameStateDayEnds));
+        Set(firstNight, "_filters", new CustomFilter { Filters = At(SceneType.None) }); // on no day of its own
         var film = Asset<TimelineAsset>("NewGameIntro"); // the intro's film (its art is blank): at its end, the home choice opens
         film.CreateTrack<SignalTrack>("Signal Track").CreateMarker<SignalEmitter>(3d).asset = Asset<SignalAsset>("IntroEnds");
         SceneManager.sceneLoaded += (scene, mode) =>
         {
             if (mode != LoadSceneMode.Single || scene.name != nameof(SceneType.GameStart)) return;
             var intro = new GameObject("NewGameIntro");
+            intro.SetActive(false); // its listener holds the logic as it is enabled (and listens for its events), as the prefab's does
             intro.AddComponent<VisualLogicListener>().logic = logic;
+            intro.SetActive(true);
             var reaction = new UnityEngine.Events.UnityEvent();
             UnityEventTools.AddPersistentListener(reaction, ended.Broadcast);
             var receiver = intro.AddComponent<SignalReceiver>();
@@ -142,7 +159,7 @@ public static partial class BootAssets
         Set(screen, "platormIcons", Enumerable.Range(0, 3).Select(i => new Sprite { name = "platform" + i }).ToList());
         Set(screen, "platormNames", Enumerable.Range(0, 3).Select(i => new LocaleKey { key = "_platform_" + i }).ToList());
         Set(screen, "openingAnimation", new AnimationClip { name = "Opening", length = 0.5f });
-        Set(screen, "exitState", "GameStateDayEnds");
+        Set(screen, "exitState", nameof(GameStateNoControl));
         foreach (var list in new[] { "birthday_day", "birthday_season" })
             foreach (var arrow in new[] { "m_buttonLeft", "m_buttonRight" }) Set(Get<UICommonDropdownList>(screen, list), arrow, Child<UIButtonBase>(Get<UICommonDropdownList>(screen, list), arrow));
         Set(Get<UICommonDropdownList>(screen, "birthday_day"), "items", Enumerable.Range(1, 28).Select(d => new UICommonDropdownList.UICommonDropdownListItem { text = d.ToString() }).ToList());

@@ -306,7 +306,8 @@ public static partial class BootAssets
     }
 
     // The people of a scene: the story NPCs' walk points, its heart scenes; in the streets, passers-by; in the city hall's, the key items'
-    // store; at home, Blair's visit on Wednesdays (a happening), the welcome note and its logic, the companion's room and the package point.
+    // store; at home, Blair's visit on Wednesdays and a new game's first night (happenings), the welcome note and its logic, the companion's
+    // room and the package point.
     static void PeoplePlaces(SceneConfig config)
     {
         if (heartScenes.TryGetValue(config.sceneType, out var scenes)) config.heartScenes.AddRange(scenes);
@@ -314,7 +315,7 @@ public static partial class BootAssets
         if (config.sceneType == SceneType.Street_CityHall) Store("StoreKeys", keysStore, new Vector3(10f, 0f, -8f), 3);
         if (config.sceneType == SceneType.Home_Basic)
         {
-            config.cysaniaConfigs.Add(blairVisit);
+            config.cysaniaConfigs.AddRange(new[] { blairVisit, firstNight });
             CompanionRoom();
             PackagePoint();
             var home = new GameObject("Welcome");

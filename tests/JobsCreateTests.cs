@@ -25,8 +25,9 @@ public class JobsCreateTests : BootFixture
     }
 
     // A new game from the main menu begins with the home choice, then the character's look, then the register: an empty name is refused;
-    // the register's end is the first night, and the next morning the player is at the chosen home, with its workbenches; a striped shirt
-    // bought at the phone's online store joins the player's clothes, and at the wardrobe the dresser shows it: the look chosen there is kept.
+    // the register's end takes the player to the chosen home for the first night, which keeps the new game's 500, and the next morning he
+    // is there, with its workbenches; a striped shirt bought at the phone's online store joins the player's clothes, and at the wardrobe
+    // the dresser shows it: the look chosen there is kept.
     [Fact]
     public void NewGameChoosesTheHomeCreatesTheCharacterAndAsksForItsName()
     {
@@ -58,6 +59,7 @@ public class JobsCreateTests : BootFixture
         Assert.Equal((2, ESeasonOfYear.Spring), (Data.youtuber.birthday_day, Data.youtuber.birthday_season));
         ToTheNextMorning();
         Assert.Equal(SceneType.Home_Basic, MelroTia.Manager.SceneManager.get.currentScene);
+        Assert.Equal((false, 500f), (Data.saveGame.theft_Asleep, Data.money.GetMoney())); // a night at home: no thief came
         Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<InteractiveMultipleContextual>().Count(i => i.GetComponentInParent<Item>() != null)); // the computer, the two desks, the wardrobe
 
         Onboarded();
@@ -419,10 +421,9 @@ static class Creator
         Click(popup._buttons[InputManager.GetInputAction(workbench._actions[action].ButtonId)].GetComponent<UIButtonBase>(), frames);
     }
 
-    // The game bought at the games shop (its price given by the cheats console), then home.
+    // The game bought at the games shop, then home.
     public static void BuyTheGame()
     {
-        Money(MathF.Ceiling(Data.money.GetMoney()) + 60f); // the game's price: a new game has at times less left after the drone and its first night
         Travel(SceneType.Shop_Games_Play);
         Reach(UnityEngine.Object.FindObjectOfType<InteractiveBuyItem>());
         Frames(2, () => Press(InputManager.inputs.Walking.Interact));

@@ -252,16 +252,18 @@ public class JobsPeopleTests : BootFixture
         Done();
     }
 
-    // Days at home: on Wednesday Blair comes by (a happening of the home scene brings her to its spot, with its dialogue); on Thursday
-    // she is gone, and the talent's first visit comes (its launcher brings the talent and starts its intro mission); one visit only.
+    // Days at home, from a new game made in the main menu (its first morning a Tuesday): on Wednesday Blair comes by (a happening of the
+    // home scene brings her to its spot, with its dialogue); back at her spot in the street after, she shows her icon, as Gigi does; on
+    // Thursday she is gone, and the talent's first visit comes (its launcher brings the talent and starts its intro mission); one visit only.
     [Fact]
     public void BlairComesByOnWednesdaysAndTheTalentOnItsFirstThursday()
     {
-        BootGame();
-        Assert.Equal(EDayOfWeek.Monday, (EDayOfWeek)TimeManager.get.Time.DayOfWeek);
+        Assert.NotEqual(1, Run(60));
+        Creator.NewGameAtHome();
+        bootExceptions = Boot.Exceptions;
+        Assert.Equal(EDayOfWeek.Tuesday, (EDayOfWeek)TimeManager.get.Time.DayOfWeek);
         StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
         Vector3 visit = new Vector3(2f, 0f, 3f);
-        NextDayAtHome();
         Assert.NotEqual(visit, blair.transform.position);
         NextDayAtHome();
         Assert.Equal(EDayOfWeek.Wednesday, (EDayOfWeek)TimeManager.get.Time.DayOfWeek);
@@ -271,6 +273,10 @@ public class JobsPeopleTests : BootFixture
         RunUntil(() => UIManager.get.currentScreen is UITalking);
         Assert.Equal("DialogueBlairVisit", Dialogue);
         Talk();
+        Travel(SceneType.Street_CityCenter);
+        Frames(10);
+        Assert.All(new[] { blair, NPCManager.get.GetStoryNPCByID(YoutuberID.Gigi) },
+            npc => Assert.Contains(UnityEngine.Object.FindObjectsOfType<UIWorldTooltipsBase>(), t => t.isActiveAndEnabled && Get<GameObject>(t, "referenceGO") == npc.gameObject));
 
         NextDayAtHome();
         RunUntil(() => UnityEngine.Object.FindObjectOfType<TalentNPCController>() != null);
