@@ -317,7 +317,7 @@ public class StoryNPCController : MonoBehaviour, IStoryNPCWalkable, INPCPhoto
 
         iconsCoroutine = StartCoroutine(Utils.DelayedFunction(() => {
             Coroutine wait = StartCoroutine(Utils.DelayedFunctionWaitForIdle(ReallyShowNPCIcons));
-            iconsCoroutine = iconsCoroutine != null ? wait : null; // shown at once when idle: its hide has cleared the handle, none is left waiting
+            iconsCoroutine = iconsCoroutine != null ? wait : null; // shown at once when idle, whose hide cleared the handle: it stays clear
         }));
     }
 
