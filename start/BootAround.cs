@@ -92,9 +92,19 @@ public static partial class BootAssets
         Set(menu, "whatsNewVideoLocation", "/WhatsNew");
         Set(menu, "whatsNewVideoExtension", ".mp4");
         Object.DestroyImmediate(menu.loadGamePanel.slotTemplate.gameObject, true);
-        menu.loadGamePanel.slotTemplate = Parts(Prefab<LoadGameSlot>("LoadGameSlot"));
+        var slot = Prefab<LoadGameSlot>("LoadGameSlot");
+        Set(slot, "bttnConfirm", slot.gameObject.AddComponent<UIButtonBase>()); // the slot is its confirm button, which the panel selects for a pad
+        menu.loadGamePanel.slotTemplate = Parts(slot);
         menu.loadGamePanel.gameObject.SetActive(false);
         menu.newUpdateInfoGO.gameObject.SetActive(false);
+        var update = menu.newUpdateInfoGO; // what's new: its next and previous buttons, heeding the mouse while it is over them
+        foreach (var (f, call) in new (string, UnityAction<bool>)[] { ("_nextButton", update.OnNextButtonClick), ("_previousButton", update.OnPreviousButtonClick) })
+        {
+            var button = Get<GameObject>(update, f).AddComponent<UIButtonBase>();
+            UnityEventTools.AddBoolPersistentListener(button.onClick, call, false);
+            UnityEventTools.AddPersistentListener(button.onEnter, update.OnEnterButton);
+            UnityEventTools.AddPersistentListener(button.onExit, update.OnExitButton);
+        }
         var column = new[] { menu.but_continue, menu.but_newgame, menu.but_loading, menu.but_settings, menu.but_exitGame }; // top to bottom, as the pad moves
         for (int i = 0; i < column.Length; i++) column[i].transform.localPosition = new Vector3(0f, -100f * i, 0f);
         foreach (var (e, call) in new (string, UnityAction)[] { ("deviceLostEvent", menu.OnPCControllerLost), ("deviceRegainedEvent", menu.OnPcControllerReconected) }) // the pad lost and regained
@@ -129,6 +139,12 @@ public static partial class BootAssets
             }
             else slider.Slider.maxValue = slider.name == "_sliderTextSpeed" ? 2 : slider.name == "_sliderQuality" ? QualitySettings.names.Length - 1 : 1;
         Options(screen);
+        foreach (var (e, call) in new (string, UnityAction)[] { ("deviceLostEvent", screen.OnPcControllerLost), ("deviceRegainedEvent", screen.OnPcControllerReconected) }) // the pad lost and regained
+        {
+            var listener = Child<GameEventListener>(screen, e);
+            Set(listener, "_event", Asset<GenericEvent>(EventName(e, typeof(GameEvent))));
+            UnityEventTools.AddVoidPersistentListener(Set(listener, "_response", new UnityEventWithData()), call);
+        }
         var sounds = (UISettingsSounds)panels[1].Panel;
         foreach (var (f, set) in new (string, UnityEngine.Events.UnityAction<float>)[] { ("m_sliderMaster", sounds.UpdateMaster), ("m_sliderMusic", sounds.UpdateMusic), ("m_sliderVFX", sounds.UpdateVFX) })
             UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.UI.Slider>(sounds, f).onValueChanged, set);

@@ -38,10 +38,12 @@ public static partial class BootAssets
             Monitor(m);
         }),
         Manager<InputManager>(m => Set(m, "gameSettings", settings)),
-        Manager<IconsManager>(m => // blank art: each sprite atlas holds one blank sprite
+        Manager<IconsManager>(m => // blank art: each sprite atlas holds one blank sprite, the input icons' atlases one for each control the actions bind and each shortcut's own
         {
+            var controls = new Inputs().SelectMany(a => a.bindings).Select(b => b.path[(b.path.IndexOf('/') + 1)..]).Concat(new[] { "interact", "submit", "navigate", "cancel" });
             foreach (var f in typeof(IconsManager).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(UnityEngine.U2D.SpriteAtlas)))
-                f.SetValue(m, new UnityEngine.U2D.SpriteAtlas { name = f.Name, packedSprites = new[] { new Sprite { name = f.Name } } });
+                f.SetValue(m, new UnityEngine.U2D.SpriteAtlas { name = f.Name, packedSprites = new[] { new Sprite { name = f.Name } }
+                    .Concat(f.Name.StartsWith("gamepadIcons") ? controls.Select(c => new Sprite { name = "icon_" + c.Replace("/", "").ToLower() }) : new Sprite[0]).ToArray() });
         }),
         Manager<DataManager>(m =>
         {

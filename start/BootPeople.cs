@@ -196,6 +196,7 @@ public static partial class BootAssets
         settings.Sequences = new[] { new MelroTia.TalentSettings.SequenceData { Sequence = new[] { ETalent.Crainer } } };
         settings.Calendars = new[] { new MelroTia.TalentSettings.TalentMissionCalendar { AvailableFrame = new TimeFrame { _specifiedDay = true, _days = new[] { EDayOfWeek.Thursday } } } };
         settings.TalentsData = new[] { new MelroTia.TalentSettings.TalentData { Id = ETalent.Crainer, Launcher = launcher, Missions = new TalentMissionLogic[] { intro } } };
+        EngineHost.RegisterResource(settings.name, settings); // the same asset, where the cheats console's talents list loads it
     }
 
     // A happening's prefab: where it happens (its filters), and the spot of the NPC it brings there with the dialogue it is given.

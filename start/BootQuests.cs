@@ -111,6 +111,7 @@ public static partial class BootAssets
         var changed = Asset<GenericEvent>(EventName("onTreeNodeChanged", typeof(GenericEvent)));
         var unboxing = Asset<Screenplay>("Unboxing");
         (unboxing.discoveryType, unboxing.channelType, unboxing.screenplayName) = (ScreenplayDiscoveryType.NeedsLearning, ChannelType.utube, new LocaleKey { key = "_screenplay_unboxing" });
+        unboxing.levels = new List<ScreenplayLevel> { new ScreenplayLevel { level = 1, subsEngagement = new SubsEngageIncrement() } }; // its one level
         EngineHost.RegisterResource("Screenplays/" + unboxing.name, unboxing);
         var bonus = Asset<UnlockableTrees.ScreenplayEffectData>("UnboxingBonus");
         JsonUtility.FromJsonOverwrite("""{"talentPointsCost": 2, "title": {"key": "_skills_unboxing_bonus"}, "description": {"key": "_skills_unboxing_bonus_description"}}""", bonus);

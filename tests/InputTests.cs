@@ -52,6 +52,7 @@ public class InputTests : BootFixture
             Assert.Same(menu.but_loading.gameObject, Selected());
             Frames(60, () => Press(InputManager.inputs.UI.Submit)); // the list of saves
             Assert.True(menu.loadGamePanel.gameObject.activeSelf);
+            Assert.All(menu.loadGamePanel.shortcuts.GetComponentsInChildren<UICommonShortcutsButton>(), b => Assert.NotNull(Get<UnityEngine.UI.Image>(b, "_icon").sprite)); // back, load, delete: the pad's buttons shown
             InputSystem.RemoveDevice(pad);
             Frames(30);
             pad = Plug();
@@ -66,6 +67,10 @@ public class InputTests : BootFixture
             Frames(60, () => Press(InputManager.inputs.UI.Submit)); // no
             Assert.False(question.gameObject.activeSelf);
             Assert.Same(menu.but_exitGame.gameObject, Selected());
+            Move(0f, 1f, 2);
+            Frames(60, () => Press(InputManager.inputs.UI.Submit)); // the list of saves again, its slot selected
+            Frames(600, () => Press(InputManager.inputs.UI.Submit)); // the slot's game loaded
+            Assert.Equal(nameof(SceneType.Home_Basic), UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.Equal(0, Boot.Exceptions);
         }
         finally { InputSystem.RemoveDevice(pad); }

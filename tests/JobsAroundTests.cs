@@ -132,6 +132,12 @@ public class JobsAroundTests : BootFixture
             Assert.False(menu.but_continue.interactable); // no game saved yet
             Assert.True(menu.but_newgame.interactable);
             Assert.True(menu.newUpdateInfoGO.gameObject.activeSelf); // what's new, on the first start of this version
+            var next = Get<GameObject>(menu.newUpdateInfoGO, "_nextButton").GetComponent<UIButtonBase>(); // past its one video: closed
+            next.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null));
+            Click(next);
+            Assert.False(menu.newUpdateInfoGO.gameObject.activeSelf);
+            Click(menu.but_newUpdateInfo); // shown again from the menu
+            Assert.True(menu.newUpdateInfoGO.gameObject.activeSelf);
             Assert.False(ReportLog.instance.exception_found);
         }
         finally
@@ -228,6 +234,17 @@ public class JobsAroundTests : BootFixture
         Assert.Equal("Cry", cardPanel.activeSelf ? card.Reaction.name : null); // the HUD shows the card won, then puts it away
         Frames(240);
         Assert.False(cardPanel.activeSelf);
+        cheats = Cheats();
+        Click(cheats, "TabUnlocks");
+        Click(cheats, "UnlockAllScreenplays"); // each screenplay known, at its last level
+        Assert.All(Resources.LoadAll<Screenplay>("Screenplays/"), s => Assert.Equal(s.levels[^1].level, data.db.ScreenplayDiscovery.GetByID(s.name).level));
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Travel(SceneType.Home_Basic);
+        cheats = Cheats();
+        Click(cheats, "TabGameSetup");
+        Click(cheats.GetComponentInChildren<UICheatsGameSetup>().talentsButton, 60); // the talents' list (at home): its talent comes by
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        RunUntil(() => NPCManager.get.GetTalentNPCByID(YoutuberID.Crainer) != null);
         Assert.Equal(0, Boot.Exceptions);
     }
 
@@ -313,6 +330,19 @@ public class JobsAroundTests : BootFixture
         Frames(30, () => Press(InputManager.inputs.UI.Cancel)); // left without saving
         Assert.Equal("GameStateUIMainMenu", GameStateManager.get.currentState.name);
         Assert.Equal(1f, SoundManager.get.GeneralVolume);
+        Click(Assert.IsType<UIMainMenu>(UIManager.get.currentScreen).but_settings);
+        gameplay = UIManager.get.currentScreen.GetComponentInChildren<UISettingsGameplay>();
+        Assert.False(Get<GameObject>(gameplay, "_gamepadOption").activeSelf);
+        var pad = InputSystem.AddDevice<Gamepad>(new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" });
+        try
+        {
+            Frames(30); // a pad plugged in: the controller setting offers it, and the pad's selection is on the panel
+            Assert.True(Get<GameObject>(gameplay, "_gamepadOption").activeSelf);
+            Assert.NotNull(UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+        }
+        finally { InputSystem.RemoveDevice(pad); }
+        Frames(30);
+        Assert.False(Get<GameObject>(gameplay, "_gamepadOption").activeSelf);
     }
 
     [Fact]
