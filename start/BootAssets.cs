@@ -250,6 +250,7 @@ public static partial class BootAssets
         ["preChangeSceneEvent"] = "SceneChanging", ["preSceneChangedEvent"] = "SceneChanging",
         ["hackingEndedEvent"] = "HackingEnded", ["endedHackingEvent"] = "HackingEnded",
         ["onStreamingEnd"] = "StreamingEnded", ["OnEndStreamingEvent"] = "StreamingEnded",
+        ["onChangeHouseLights"] = "ChangeHouseLights", ["onchangeHouseLights"] = "ChangeHouseLights",
     };
 
     static string EventName(string field, Type type) => sharedEvents.TryGetValue(field, out var n) ? n : type.Name + "." + field;

@@ -386,7 +386,11 @@ public static partial class BootAssets
         grounded.AddChild(new AnimationClip { name = "Idle", length = 1f, isLooping = true }, 0f);
         grounded.AddChild(new AnimationClip { name = "Walk", length = 1f, isLooping = true,
             events = new[] { 0.25f, 0.75f }.Select(t => new UnityEngine.AnimationEvent { functionName = nameof(PlayerSoundManager.Step), time = t }).ToArray() }, 0.5f);
-        return new[] { grounded,
+        var tired = new UnityEditor.Animations.BlendTree { name = "Tired", length = 1f, blendParameter = "Forward" }; // exhausted, he stands and walks tired
+        tired.AddChild(new AnimationClip { name = "IdleTired", length = 1f, isLooping = true }, 0f);
+        tired.AddChild(new AnimationClip { name = "WalkTired", length = 1f, isLooping = true,
+            events = new[] { 0.25f, 0.75f }.Select(t => new UnityEngine.AnimationEvent { functionName = nameof(PlayerSoundManager.Step), time = t }).ToArray() }, 0.5f);
+        return new[] { grounded, tired,
             new AnimationClip { name = "GiftItem", length = 1f, events = new[] { new UnityEngine.AnimationEvent { functionName = "GiftItem", time = 0.5f } } } };
     }
 

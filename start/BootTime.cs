@@ -96,6 +96,20 @@ public static partial class BootAssets
         return item;
     }
 
+    // The home's lights, an object of the home scene: day or night as the player switches them (the lights' key in free roam, the edit
+    // mode's shortcut), kept in a variable the edit mode reads too, back to it as a night ends. Its lights and volume are blank.
+    static void HouseLights()
+    {
+        var lights = new GameObject("HomeIllumination");
+        lights.SetActive(false);
+        var home = Events(lights.AddComponent<HomeIllumination>());
+        home.HouseLightsVariable.Set("home_lights_night");
+        Get<GlobalVars>(Resources.Load<GameStateHouseEdit>("GameStates/GameStateHouseEdit"), "HouseLightsVariable").Set(home.HouseLightsVariable.ToString());
+        foreach (var light in new[] { "DirectionalChar", "DirectionalScene", "DirectionalSceneFill" }) Set(home, light, Child<Light>(home, light));
+        Set(Get<object>(home, "lights"), "Volume", lights.AddComponent<UnityEngine.Rendering.Volume>());
+        lights.SetActive(true);
+    }
+
     static T Child<T>(Component parent, string name) where T : Component
     {
         var part = EngineHost.CreatePrefab(name, parent.transform);

@@ -156,6 +156,7 @@ public static partial class BootAssets
             JsonUtility.FromJsonOverwrite($$$"""{"exitWalkpoints": [{{{exits}}}], "globalVarCondition": {"activeConditionFlag": {"val": "intro_interactives_home_exit_enabled"}, "activeConditionFlagValidValue": 1}}""",
                 Place<InteractiveExitHouse>("HomeExit", new Vector3(0f, 0f, -7f)));
             UnityEngine.Object.Instantiate(bed).transform.position = new Vector3(0f, 0f, 3f);
+            HouseLights();
         }
     }
 
@@ -232,15 +233,18 @@ public static partial class BootAssets
         return sounds;
     }
 
-    // SoundManager's lists: the effects the game plays by name, the menu music, the weather ambiences; its music sources play through the
+    // SoundManager's lists: the effects the game plays by name, the songs it plays by name (the menu's, the night's, the home choice's,
+    // recording's, a result's, a stream's, a dance's), the weather ambiences; its music sources play through the
     // music group, the ambience through the effects group.
     static void Sounds(SoundManager m)
     {
         m.audioSource1.outputAudioMixerGroup = m.audioSource2.outputAudioMixerGroup = m.mixerGroupMusic;
         m.audioSourceAmbient.outputAudioMixerGroup = m.mixerGroupFX;
         m.soundEffects = Audios("SoundEffects", new[] { "dialogue_open", "dialogue_response_show", "dialogue_response_select", "pop_up_item", "money_spend",
-            "onSelectableFocus", "onSelectableClick", "housing_take_item", "housing_drop_item" }.Select(n => Audio(n, 0.5f)).ToArray());
-        m.defaultMusicAudios = Audios("DefaultMusic", Audio("menu", 90f, true), Audio("night", 90f, true));
+            "onSelectableFocus", "onSelectableClick", "housing_take_item", "housing_drop_item", "morse", "morse_end", "video_result_good", "video_result_normal",
+            "video_result_bad", "streamingbip", "streamingfail", "streaming_error", "streaming_hit_2", "streaming_hit_4", "streaming_hit_6", "streaming_hit_8",
+            "editor_add_clip", "editor_clip_connected", "editor_menu_post" }.Select(n => Audio(n, 0.5f)).ToArray());
+        m.defaultMusicAudios = Audios("DefaultMusic", new[] { "menu", "night", "maintheme", "robertbweide", "vod", "video_expectation", "streaming", "dance" }.Select(n => Audio(n, 90f, true)).ToArray());
         m.defaultAmbientAudios = Audios("DefaultAmbient", Audio("rain", 30f, true), Audio("storm", 30f, true));
     }
 

@@ -242,7 +242,7 @@ public class JobsTimeTests : BootFixture
     }
 
     // Work at the home computer (its north shortcut) runs for its time and costs its energy; with less energy left than it costs, the
-    // computer refuses it and the HUD says why.
+    // computer refuses it and the HUD says why; exhausted, the player walks tired.
     [Fact]
     public void WorkAtTheHomeComputerCostsEnergyAndIsRefusedWhenEnergyIsShort()
     {
@@ -264,6 +264,12 @@ public class JobsTimeTests : BootFixture
         Creator.Use(Creator.Computer(), 2);
         Assert.Equal((GameState.GameStateIdle, 0f), (State, Data.energy.CurrentEnergy));
         Assert.Equal("_error_message_not_enough_energy", Get<UICommonErrorMessage>(UIManager.get.uiHUD, "m_errorsPanel").ErrorMessage);
+
+        Walk(Creator.Computer().transform.position + new Vector3(0f, 0f, -3f)); // exhausted, he walks tired, his steps heard
+        InputManager.inputs.Walking.Move.Trigger(new Vector2(0f, -1f));
+        RunUntil(() => Array.Exists(PlayerManager.get.CharacterBase.soundManager.GetComponentsInChildren<AudioSource>(), s => s.isPlaying), 60);
+        Assert.True(PlayerManager.get.animator.GetCurrentAnimatorStateInfo(0).IsName("Tired"));
+        InputManager.inputs.Walking.Move.Trigger(Vector2.zero);
     }
 
     [Fact]

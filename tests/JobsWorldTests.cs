@@ -179,6 +179,8 @@ public class JobsWorldTests : BootFixture
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
 
         Travel(SceneType.Home_Basic);
+        Frames(60, () => Press(InputManager.inputs.Walking.ChangeHouseLights)); // at home, the lights' key turns its lights to night, and that is kept
+        Assert.Equal(1, DataManager.get.db.Variable.GetVariable("home_lights_night"));
         Hold("food_pizza"); // bought at the food stand, taken from the bag
         var held = PlayerManager.get.HooksManager.itemEquippedTransform.GetChild(0).GetChild(0).GetComponent<Item>();
         Assert.Equal(PlayerManager.get.EquippedItem.id, held.id);
@@ -220,7 +222,7 @@ public class JobsWorldTests : BootFixture
     }
 
     // The scene's music plays through the music group, its ambience and the player's steps through the effects group; at nightfall the
-    // scene's night music; the main menu's music in its scene.
+    // scene's night music; the main menu's music in its scene, and a new game's home choice has its own.
     [Fact]
     public void SceneMusicPlaysEffectsAndStepsPlayOnceAndVolumesPersist()
     {
@@ -255,11 +257,18 @@ public class JobsWorldTests : BootFixture
         sound.LoadState();
         Assert.Equal(0.5f, sound.SoundVolume);
         Assert.False(sound.MusicEnabled);
+        sound.MusicVolume = 1f; // music on again (off, a song ends at once and the scene's next follows)
+        sound.SaveState();
 
         Frames(30, () => Press(InputManager.inputs.Walking.ShowPause)); // out to the main menu, whose scene has its own music
         Frames(60, () => Get<UIButtonBase>(UIManager.get.currentScreen, "m_buttonExitGame").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
         Yes(UnityEngine.Object.FindObjectOfType<UIAlertPopup>(), 600);
         Assert.Equal("GameStateUIMainMenu", States.currentState.name);
         Assert.Equal("menu", SoundManager.currentMusic);
+        var menu = UnityEngine.Object.FindObjectOfType<UIMainMenu>(); // a new game's home choice: its theme, the landlord's words typed to blips
+        if (menu.newUpdateInfoGO.gameObject.activeSelf) Frames(30, () => Press(InputManager.inputs.UI.CancelClick));
+        Click(menu.but_newgame, 1);
+        RunUntil(() => UnityEngine.Object.FindObjectsOfType<AudioSource>().Any(s => s.isPlaying && s.clip?.name == "morse"), 900);
+        Assert.Equal(("GameStateUISelectHome", "maintheme"), (State, SoundManager.currentMusic));
     }
 }
