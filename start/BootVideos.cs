@@ -266,7 +266,16 @@ public static partial class BootAssets
         var info = Parts(Get<MelroTia.UI.UINewtubeVideoInfo>(Get<UINewtubeVideo>(main.videoList, "UINewtubeVideoPref"), "infoPanel"), 1);
         ScoreSliders(info);
         Get<Slider>(Get<UINewtubeVideo>(main.videoList, "UINewtubeVideoPref"), "m_sliderFinalScore").maxValue = 10f; // the video's, as its info's
-        Parts(main.statsBox, 1);
+        main.statsBox = Parts(Child<UINewtubeChannel>(main, "Stats"), 1); // the channel's stats, on the main tab
+        var name = main.statsBox.GetInputText(); // the channel's name, edited in its field: kept as the channel's when the edit ends
+        UnityEventTools.AddVoidPersistentListener(name.onEndEdit, main.statsBox.ChangeChannelName);
+        UnityEventTools.AddPersistentListener(name.onEndEdit, screen.OnEndEditText);
+        var others = Get<UINewtubeVideoList>(screen, "videosPanel"); // the creators' videos tab: all published videos, each with its info
+        Set(others, "allVideos", true);
+        var video = Get<UINewtubeVideo>(others, "UINewtubeVideoPref");
+        ScoreSliders(Get<MelroTia.UI.UINewtubeVideoInfo>(video, "infoPanel"));
+        Parts(Get<MelroTia.UI.UICommonTrendingPanel>(Get<MelroTia.UI.UINewtubeVideoInfo>(video, "infoPanel"), "m_trendPanel"), 0); // the trends it shows
+        Get<Slider>(video, "m_sliderFinalScore").maxValue = 10f;
         var ranking = Get<UINewtubeRankList>(screen, "rankPanel");
         Parts(Get<UINewtubeRank>(ranking, "UINewtubeRankPref"), 1);
         Get<ScrollRect>(ranking, "m_scroll").content = Get<Transform>(ranking, "ranksParent").gameObject.AddComponent<RectTransform>(); // the ranks scroll in their list

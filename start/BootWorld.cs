@@ -337,10 +337,13 @@ public static partial class BootAssets
             var shown = (UnityEngine.Events.UnityEvent<DB.Notification>)Activator.CreateInstance(typeof(NotificationsProcessor).GetField("onNewEvent", BindingFlags.Instance | BindingFlags.NonPublic).FieldType, true);
             UnityEditor.Events.UnityEventTools.AddPersistentListener(Set(processor, "onNewEvent", shown), notices.ShowNotification);
         }
-        // The clock, money, energy and followers panels answer their events.
+        // The clock, money, energy, followers and stream request panels answer their events.
         var (date, money, energy) = (Get<UICommonDate>(hud, "m_datePanel"), Get<UICommonMoney>(hud, "m_moneyPanel"), Get<UICommonEnergy>(hud, "m_energyPanel"));
         var followers = Get<UICommonFollowers>(hud, "m_followersPanel");
+        var request = Parts(Child<UIHUDStreamingRequest>(hud, "StreamingRequest"), 0); // how much the followers ask for a stream, out of 100
+        Get<UnityEngine.UI.Slider>(request, "slider").maxValue = 100f;
         foreach (var (panel, e, call) in new (Component, GameEvent, UnityEngine.Events.UnityAction<GameEventData>)[] { (date, Asset<TimeEvent>("Minute"), date.MinuteEvent),
+            (request, Asset<GenericEvent>(EventName("streamingRequestUpdated", typeof(GameEvent))), request.OnRequestUpdated),
             (followers, Asset<GenericEvent>(EventName("channelStatsChanged", typeof(GenericEvent))), followers.OnChannelUpdated),
             (money, Asset<GenericEvent>(EventName("moneyChangedEvent", typeof(GenericEvent))), money.OnMoneyUpdated),
             (energy, Asset<EnergyEvent>(EventName("updatedEvent", typeof(EnergyEvent))), energy.OnEnergyUpdated),

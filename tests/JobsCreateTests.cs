@@ -166,8 +166,8 @@ public class JobsCreateTests : BootFixture
     }
 
     // Published by the video desk (the clips the computer can render, the entry first), a video gains views and followers over hours and
-    // a night, and over the next day's hours (the HUD's followers follow); the channel screen the phone opens lists it and ranks the
-    // channels by followers.
+    // a night, and over the next day's hours (the HUD's followers follow); the channel screen the phone opens lists it, ranks the
+    // channels by followers, lists all creators' videos, shows the channel's stats and renames it.
     [Fact]
     public void PublishedVideoGainsViewsFollowersAndRankOverHoursAndANight()
     {
@@ -211,6 +211,20 @@ public class JobsCreateTests : BootFixture
         var ranks = Get<List<UINewtubeRank>>(Get<UINewtubeRankList>(screen, "rankPanel"), "rankingList");
         Assert.Equal(Enumerable.Range(1, Db.Channel.Fill().Count), ranks.Select(r => r.Rank));
         Assert.Equal(Db.Channel.GetRankingPos(YoutuberID.you), ranks.Single(r => r.IsPlayerRank()).Rank);
+        Frames(10, () => Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "m_topNavigation"), "m_optionToggles")[2].isOn = true); // the creators' videos
+        Assert.Equal(Db.Video.FillData(v => v.state == VideoPublishState.Published || v.state == VideoPublishState.Ended).Count, Get<UINewtubeVideoList>(screen, "videosPanel").NumVideos);
+
+        // The main tab's stats, and the channel's name edited by its shortcut; then back to the phone.
+        Frames(10, () => Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "m_topNavigation"), "m_optionToggles")[0].isOn = true);
+        var stats = Get<UINewTubeMainPanel>(screen, "mainPanel").statsBox;
+        Assert.Equal((channel.name, LocaleManager.formatNumber(channel.followers)), (stats.GetInputText().text, Get<TMPro.TextMeshProUGUI>(stats, "subs").text));
+        Frames(2, () => Press(InputManager.inputs.UI.AlternateButton1));
+        stats.GetInputText().text = " Ana Live ";
+        Frames(2, () => Press(InputManager.inputs.UI.AlternateButton1));
+        Assert.Equal("Ana Live", channel.name);
+        Frames(10, () => Press(InputManager.inputs.UI.Cancel));
+        Assert.Equal("GameStateUIMobile", State);
+        Assert.Equal(0, Boot.Exceptions);
     }
 
     // A capture with no screenplay to record (the cooking one holds none) goes back to free roam before the drone's screen shows.

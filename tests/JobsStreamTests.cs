@@ -13,14 +13,17 @@ public class JobsStreamTests : BootFixture
 {
     public JobsStreamTests() => Assert.NotEqual(1, Run(60));
 
-    // The player may stream (the story's live-streaming intro, the drone and its streaming feature) and is asked to, as the hours go by.
+    // The player may stream (the story's live-streaming intro, the drone and its streaming feature) and is asked to, as the hours go by (the
+    // HUD's request shows it).
     static void ReadyToStream()
     {
         Creator.NewGameAtHome();
         Onboarded();
         BuyDrone();
         BuyStreaming();
-        RunUntil(() => Data.saveGame.streaming_request > 0f, 3000);
+        RunUntil(() => Data.saveGame.streaming_request >= 1f, 6000);
+        var request = UIManager.get.uiHUD.GetComponentInChildren<MelroTia.UI.UIHUDStreamingRequest>(); // the HUD shows the request as it grows
+        Assert.Equal((int)Data.saveGame.streaming_request, Get<UnityEngine.UI.Slider>(request, "slider").value);
     }
 
     // The streaming feature, at the drone store's feature counter: its box clicked without the money is refused; with it, it is bought.

@@ -44,9 +44,12 @@ namespace TMPro
         public bool isFocused { get; private set; }
         public int caretPosition { get; set; }
 
+        // A field that begins an edit is the selection, as the engine's field makes itself so (deselected, it ends the edit).
         public void ActivateInputField()
         {
-            if (IsActive() && IsInteractable()) isFocused = true;
+            if (!IsActive() || !IsInteractable()) return;
+            isFocused = true;
+            if (EventSystem.current != null && EventSystem.current.currentSelectedGameObject != gameObject) EventSystem.current.SetSelectedGameObject(gameObject);
         }
 
         // Leaving the field ends the edit, as the engine's field does when it loses focus.
