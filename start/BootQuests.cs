@@ -244,6 +244,16 @@ public static partial class BootAssets
         return screen;
     }
 
+    // The HUD's box of a tracked mission (a copy each): its own button, which opens the mission on the quests screen, and its progress,
+    // which answers the missions' updates.
+    static void QuestBox(UIHUDQuestsBox box)
+    {
+        Set(box, "openMissionBttn_keyboard", Child<UIButtonBase>(box, "OpenMission"));
+        var listener = Child<GameEventListener>(box, "MissionUpdated");
+        Set(listener, "_event", Asset<MissionEvent>(EventName("updatedMissionEvent", typeof(MissionEvent))));
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(Set(listener, "_response", new UnityEventWithData()), box.UpdateMission);
+    }
+
     // A phone app: its state shows the screen, back to the phone on cancel; the phone's menu gets its button.
     static void PhoneApp(string state, UIScreen screen, string name)
     {

@@ -350,6 +350,7 @@ public static partial class BootAssets
             Set(listener, "_event", e);
             UnityEditor.Events.UnityEventTools.AddPersistentListener(Set(listener, "_response", new UnityEventWithData()), call);
         }
+        QuestBox(Get<UIHUDQuestsBox>(hud.m_questsPanel, "m_questBox"));
         return hud;
     }
 }

@@ -57,6 +57,11 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(GameState.GameStateIdle, State);
         Visit("HackersLeagueTerminal2");
         Assert.Equal(1, Missions.GetOpenMissionByName(final).value);
+        var box = Assert.Single(UIManager.get.uiHUD.GetComponentsInChildren<UIHUDQuestsBox>()); // the HUD's box of the tracked mission shows the step
+        Assert.Equal("1/2", Get<TMPro.TextMeshProUGUI>(box, "m_progress").text);
+        Click(Get<UIButtonBase>(box, "openMissionBttn_keyboard")); // and opens it on the quests screen
+        Assert.Equal("GameStateUIQuests", State);
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal(money, Data.money.GetMoney());
 
         Visit("HackersLeagueTerminal1");
