@@ -36,8 +36,10 @@ public static partial class BootAssets
         var upgrades = Screen<UINetworkUpgrades>();
         ShortcutButtons(Get<UICommonShortcuts>(upgrades, "_shortcuts"));
         Get<UINetworkUpgradesBox>(upgrades, "_prefabBox").gameObject.AddComponent<UnityEngine.UI.Image>();
+        Get<UINetworkUpgradesBox>(upgrades, "_prefabBox").gameObject.AddComponent<UIButtonBase>(); // each box selected as the pointer presses it
         Set(upgrades, "_anchorBox", Child<RectTransform>(upgrades, "Boxes"));
         var creators = Screen<UINetworkCreators>();
+        Get<UINetworkCreatorsBox>(creators, "_prefabBox").gameObject.AddComponent<UIButtonBase>();
         ShortcutButtons(Get<UICommonShortcuts>(creators, "_shortcuts"));
         var tickets = Screen<UINetworkTubiticketsTerminal>();
         ShortcutButtons(tickets.shortcuts);

@@ -217,7 +217,7 @@ public class JobsProgressTests : BootFixture
             var screen = Assert.IsType<UINetworkUpgrades>(UIManager.get.currentScreen);
             Assert.Equal(9, screen.GetComponentsInChildren<UINetworkUpgradesBox>().Length);
             var slot = screen.GetComponentsInChildren<UINetworkUpgradesBox>().Single(b => b.Id == NetworkUpgradeId.YoutuberSlot);
-            Frames(5, () => slot.OnSelect(null));
+            Frames(5, () => slot.GetComponent<UIButtonBase>().OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null))); // pressed, it is selected
             Frames(5, () => Press(InputManager.inputs.UI.TapClick));
             Frames(30, () => Press(InputManager.inputs.UI.Cancel));
             Assert.Equal(GameState.GameStateIdle, State);
@@ -278,6 +278,13 @@ public class JobsProgressTests : BootFixture
             Visit(terminal);
             Frames(30);
             Assert.IsType(screen, UIManager.get.currentScreen);
+            if (terminal == "NetworkCreators") // Blair's box pressed, she makes a video for the agency
+            {
+                var creator = Assert.Single(UIManager.get.currentScreen.GetComponentsInChildren<UINetworkCreatorsBox>());
+                Frames(5, () => creator.GetComponent<UIButtonBase>().OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null)));
+                Frames(10, () => Press(InputManager.inputs.UI.TapClick));
+                Assert.Single(network.GetCurrentVideos(YoutuberID.Blair));
+            }
             Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         }
         Assert.Equal(0, Boot.Exceptions);
