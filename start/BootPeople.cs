@@ -312,7 +312,7 @@ public static partial class BootAssets
     {
         if (heartScenes.TryGetValue(config.sceneType, out var scenes)) config.heartScenes.AddRange(scenes);
         if (streets.Any(s => s.street == config.sceneType)) RandomNPCSpots(config);
-        if (config.sceneType == SceneType.Street_CityHall) Store("StoreKeys", keysStore, new Vector3(10f, 0f, -8f), 3);
+        if (config.sceneType == SceneType.Street_CityHall) Store("StoreKeys", keysStore, new Vector3(10f, 0f, -8f), 4);
         if (config.sceneType == SceneType.Home_Basic)
         {
             config.cysaniaConfigs.AddRange(new[] { blairVisit, firstNight });
@@ -406,18 +406,35 @@ public static partial class BootAssets
             (Dialogue("InviteHomeAccept"), Dialogue("InviteHomeNotMe"), Dialogue("InviteHomeNotEnoughRelation"), Dialogue("InviteHomeAlreadyLiving"));
         (r.dialogueInviteHomeAcceptMarriage, r.dialogueInviteHomeNotMarry, r.dialogueInviteHomeAlreadyLivingWithMe, r.dialogueInviteHomeAlreadyLivingWithMeMarried) =
             (Dialogue("InviteHomeAcceptMarriage"), Dialogue("InviteHomeNotMarry"), Dialogue("InviteHomeAlreadyLivingWithMe"), Dialogue("InviteHomeAlreadyLivingWithMeMarried"));
-        (r.dialogueKickOutHome, r.dialogueEventGift, r.dialogueMissionGiftNotForMe) = (Dialogue("KickOutHome"), Dialogue("EventGift"), Dialogue("MissionGiftNotForMe"));
+        (r.dialogueKickOutHome, r.dialogueEventGift, r.dialogueMissionGiftNotForMe) = (KickOutDialogue(), Dialogue("EventGift"), Dialogue("MissionGiftNotForMe"));
+    }
+
+    // The companion given the notice to leave home asks if the player means it: yes confirms it (she leaves, a hater), no takes it back.
+    static DialogueGraph KickOutDialogue()
+    {
+        var graph = Dialogue("KickOutHome");
+        var ask = graph.nodes.OfType<DialogueChatQuestion>().First();
+        foreach (var answer in new[] { "Confirmed", "Discarded" })
+        {
+            var chat = Chat<DialogueChatAnswer>(graph, "_dialogue_kickouthome_" + answer.ToLowerInvariant());
+            var raise = graph.AddNode<DialogueActionRaiseEvent>();
+            Set(raise, "_gameEvent", Asset<GenericEvent>(EventName("eventKickoutHome" + answer, typeof(GameEvent))));
+            ask.GetOutputPort("_next").Connect(chat.GetInputPort("_previous"));
+            chat.GetOutputPort("_next").Connect(raise.GetInputPort("_previous"));
+        }
+        return graph;
     }
 
     static ItemID KeyItem(string id, int price = 0) => NewItem(id, InventoryItemType.Key, price).id;
 
-    // The key items' store (its settings; its stands in the city hall's street): the invitation home, the ring and the collaborator's badge.
+    // The key items' store (its settings; its stands in the city hall's street): the invitation home, the ring, the notice to leave home
+    // (free, as in the item data) and the collaborator's badge.
     static StoreSettings keysStore;
 
     static void KeysStore()
     {
         keysStore = Asset<StoreSettings>("StoreKeys");
-        Set(keysStore, "validItemsFilter", Only("key_invite_home", "key_marriage_ring", "key_collaborator_badge"));
+        Set(keysStore, "validItemsFilter", Only("key_invite_home", "key_marriage_ring", "key_kickout_home", "key_collaborator_badge"));
     }
 
     // The companion's room at home: empty, or furnished while someone lives with the player (its initializer shows one), where the

@@ -127,10 +127,19 @@ public class JobsPeopleTests : BootFixture
         DataManager.get.ProcessYoutubersNPC(TimeManager.get.Time);
         Assert.Equal(YoutuberID.None, DataManager.get.saveGame.home_companion);
 
-        // Kicked out once moved in: the companion becomes a hater and leaves.
+        // Kicked out once moved in: given the notice to leave home (free at the key store), the companion asks if the player means it; yes,
+        // and she becomes a hater and leaves.
         Assert.Equal(YoutuberDAO.InviteHomeResponse.OrderAccepted, db.InviteHome(YoutuberID.Gigi));
         DataManager.get.ProcessYoutubersNPC(TimeManager.get.Time);
-        Get<GameEvent>(DataManager.get.relations, "eventKickoutHomeConfirmed").Broadcast();
+        Walk(Vector3.zero);
+        Hold("key_kickout_home");
+        WalkUpTo(NPCManager.get.GetStoryNPCByID(YoutuberID.Gigi));
+        Frames(1, () => Press(InputManager.inputs.Walking.InteractionWest));
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Talk(0); // yes, give it
+        RunUntil(() => UIManager.get.currentScreen is UITalking);
+        Assert.Equal("DialogueKickOutHome", Dialogue);
+        Talk(0); // yes, leave
         Assert.Equal((SocialRelationLevel.Hater, false), (gigi.relation_level, gigi.living_with_player));
         Done();
     }
