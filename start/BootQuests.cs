@@ -36,8 +36,10 @@ public static partial class BootAssets
         var upgrades = Screen<UINetworkUpgrades>();
         ShortcutButtons(Get<UICommonShortcuts>(upgrades, "_shortcuts"));
         Get<UINetworkUpgradesBox>(upgrades, "_prefabBox").gameObject.AddComponent<UnityEngine.UI.Image>();
+        Get<UINetworkUpgradesBox>(upgrades, "_prefabBox").gameObject.AddComponent<UIButtonBase>(); // each box selected as the pointer presses it
         Set(upgrades, "_anchorBox", Child<RectTransform>(upgrades, "Boxes"));
         var creators = Screen<UINetworkCreators>();
+        Get<UINetworkCreatorsBox>(creators, "_prefabBox").gameObject.AddComponent<UIButtonBase>();
         ShortcutButtons(Get<UICommonShortcuts>(creators, "_shortcuts"));
         var tickets = Screen<UINetworkTubiticketsTerminal>();
         ShortcutButtons(tickets.shortcuts);
@@ -243,6 +245,16 @@ public static partial class BootAssets
         UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onEnter, box.OnSelect_keyboard);
         UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, box.OnClick_keyboard);
         return screen;
+    }
+
+    // The HUD's box of a tracked mission (a copy each): its own button, which opens the mission on the quests screen, and its progress,
+    // which answers the missions' updates.
+    static void QuestBox(UIHUDQuestsBox box)
+    {
+        Set(box, "openMissionBttn_keyboard", Child<UIButtonBase>(box, "OpenMission"));
+        var listener = Child<GameEventListener>(box, "MissionUpdated");
+        Set(listener, "_event", Asset<MissionEvent>(EventName("updatedMissionEvent", typeof(MissionEvent))));
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(Set(listener, "_response", new UnityEventWithData()), box.UpdateMission);
     }
 
     // A phone app: its state shows the screen, back to the phone on cancel; the phone's menu gets its button.

@@ -57,6 +57,11 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(GameState.GameStateIdle, State);
         Visit("HackersLeagueTerminal2");
         Assert.Equal(1, Missions.GetOpenMissionByName(final).value);
+        var box = Assert.Single(UIManager.get.uiHUD.GetComponentsInChildren<UIHUDQuestsBox>()); // the HUD's box of the tracked mission shows the step
+        Assert.Equal("1/2", Get<TMPro.TextMeshProUGUI>(box, "m_progress").text);
+        Click(Get<UIButtonBase>(box, "openMissionBttn_keyboard")); // and opens it on the quests screen
+        Assert.Equal("GameStateUIQuests", State);
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal(money, Data.money.GetMoney());
 
         Visit("HackersLeagueTerminal1");
@@ -212,7 +217,7 @@ public class JobsProgressTests : BootFixture
             var screen = Assert.IsType<UINetworkUpgrades>(UIManager.get.currentScreen);
             Assert.Equal(9, screen.GetComponentsInChildren<UINetworkUpgradesBox>().Length);
             var slot = screen.GetComponentsInChildren<UINetworkUpgradesBox>().Single(b => b.Id == NetworkUpgradeId.YoutuberSlot);
-            Frames(5, () => slot.OnSelect(null));
+            Frames(5, () => slot.GetComponent<UIButtonBase>().OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null))); // pressed, it is selected
             Frames(5, () => Press(InputManager.inputs.UI.TapClick));
             Frames(30, () => Press(InputManager.inputs.UI.Cancel));
             Assert.Equal(GameState.GameStateIdle, State);
@@ -273,6 +278,13 @@ public class JobsProgressTests : BootFixture
             Visit(terminal);
             Frames(30);
             Assert.IsType(screen, UIManager.get.currentScreen);
+            if (terminal == "NetworkCreators") // Blair's box pressed, she makes a video for the agency
+            {
+                var creator = Assert.Single(UIManager.get.currentScreen.GetComponentsInChildren<UINetworkCreatorsBox>());
+                Frames(5, () => creator.GetComponent<UIButtonBase>().OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null)));
+                Frames(10, () => Press(InputManager.inputs.UI.TapClick));
+                Assert.Single(network.GetCurrentVideos(YoutuberID.Blair));
+            }
             Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         }
         Assert.Equal(0, Boot.Exceptions);
