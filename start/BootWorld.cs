@@ -337,14 +337,16 @@ public static partial class BootAssets
             var shown = (UnityEngine.Events.UnityEvent<DB.Notification>)Activator.CreateInstance(typeof(NotificationsProcessor).GetField("onNewEvent", BindingFlags.Instance | BindingFlags.NonPublic).FieldType, true);
             UnityEditor.Events.UnityEventTools.AddPersistentListener(Set(processor, "onNewEvent", shown), notices.ShowNotification);
         }
-        // The clock, money, energy and followers panels answer their events.
+        // The clock, money, energy and followers panels answer their events; the HUD's unequip button goes as free roam puts
+        // the item in hand away.
         var (date, money, energy) = (Get<UICommonDate>(hud, "m_datePanel"), Get<UICommonMoney>(hud, "m_moneyPanel"), Get<UICommonEnergy>(hud, "m_energyPanel"));
         var followers = Get<UICommonFollowers>(hud, "m_followersPanel");
         foreach (var (panel, e, call) in new (Component, GameEvent, UnityEngine.Events.UnityAction<GameEventData>)[] { (date, Asset<TimeEvent>("Minute"), date.MinuteEvent),
             (followers, Asset<GenericEvent>(EventName("channelStatsChanged", typeof(GenericEvent))), followers.OnChannelUpdated),
             (money, Asset<GenericEvent>(EventName("moneyChangedEvent", typeof(GenericEvent))), money.OnMoneyUpdated),
             (energy, Asset<EnergyEvent>(EventName("updatedEvent", typeof(EnergyEvent))), energy.OnEnergyUpdated),
-            (energy, Asset<EnergyEvent>(EventName("notEnoughEvent", typeof(EnergyEvent))), energy.OnEnergyNotEnough) })
+            (energy, Asset<EnergyEvent>(EventName("notEnoughEvent", typeof(EnergyEvent))), energy.OnEnergyNotEnough),
+            (hud, Asset<ItemEvent>(EventName("UnequippedItemEvent", typeof(ItemEvent))), hud.OnUnequippedItem) })
         {
             var listener = Child<GameEventListener>(panel, e.name);
             Set(listener, "_event", e);

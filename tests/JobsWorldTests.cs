@@ -182,9 +182,12 @@ public class JobsWorldTests : BootFixture
         Hold("food_pizza"); // bought at the food stand, taken from the bag
         var held = PlayerManager.get.HooksManager.itemEquippedTransform.GetChild(0).GetChild(0).GetComponent<Item>();
         Assert.Equal(PlayerManager.get.EquippedItem.id, held.id);
+        var unequip = Get<GameObject>(UIManager.get.uiHUD, "_buttonUnequipItem"); // the HUD's button to put it away, shown while held
+        Assert.True(unequip.activeSelf);
         InFrame(() => Press(InputManager.inputs.Walking.Unequip));
         Seconds(0.1f);
         Assert.Null(PlayerManager.get.EquippedItem);
+        Assert.False(unequip.activeSelf);
         Assert.Equal(0, PlayerManager.get.HooksManager.itemEquippedTransform.GetChild(0).childCount);
     }
 
