@@ -68,8 +68,19 @@ public static partial class BootAssets
         var edit = Resources.Load<GameStateHouseEdit>("GameStates/GameStateHouseEdit");
         Set(edit, "inventorySelectionData", Asset<UIInventorySelectionData>(nameof(UIInventorySelectionData)));
         edit.UIHousingHUDPrefab = HousingHUD();
+        Set(edit, "storageWorkbench", StorageWorkbench());
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIUpgradeHome").LaunchScreen = UpgradeHome();
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => { if (mode == LoadSceneMode.Single && scene.name.StartsWith("Home_")) HomeEditor(); };
+    }
+
+    // The storage workbench, which the edit mode's menu puts down at home (one a home): its shortcut opens the storage.
+    static ItemID StorageWorkbench()
+    {
+        var workbench = Workbench("workbench_storage", DB.FurnitureItemType.WorkbenchChest, 2);
+        var storage = workbench.gameObject.AddComponent<ItemActionWorkbench>();
+        JsonUtility.FromJsonOverwrite("""{"DestinationStorage": "GameStateUIInventory"}""", storage);
+        Interactive<InteractiveMultipleContextualCustom>(workbench, null, ("InteractionSouth", Constants._name_storage, storage.ShowStorage));
+        return workbench.id;
     }
 
     // The house editor of a home scene: a grid of 48 x 64 cells (the upper floor from row 32), the room each house level opens, the edit

@@ -187,8 +187,9 @@ public class JobsHomeTests : BootFixture
     }
 
     // House: the startup furniture of the home a new game chose (in the city centre, from the main menu); in the home scene the house
-    // editor lays it out and counts its home points (up to the house level's limit); the edit mode moves it and stores it away; the house
-    // upgrade is bought on the city hall screen and the house is the new level from the next day.
+    // editor lays it out and counts its home points (up to the house level's limit); the edit mode moves it and stores it away, and puts
+    // down the storage workbench, which opens the storage; the house upgrade is bought on the city hall screen and the house is the new
+    // level from the next day.
     [Fact]
     public void HomeFurnitureIsLaidOutEditedStoredAndTheHouseUpgraded()
     {
@@ -248,7 +249,17 @@ public class JobsHomeTests : BootFixture
         Frames(10);
         Frames(2, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal("GameStateHouseEdit", State);
+        hud = Assert.IsType<UIHousingHUD>(UIManager.get.currentScreen);
+        Frames(2, () => Press(InputManager.inputs.UI.TapClick)); // the menu's storage workbench is put down where the marker is
+        Choose(hud.menu, "_workbench_storage");
+        Frames(2, () => Press(InputManager.inputs.UI.TapClick));
+        Assert.Null(editor.SelectItem);
+        Assert.Contains("workbench_storagex1", Items(InventorySpace.HomeSpace));
         Frames(2, () => Press(InputManager.inputs.UI.CancelClick));
+        Assert.Equal(GameState.GameStateIdle, State);
+        Creator.Use(editor.GetComponentsInChildren<InteractiveMultipleContextual>().Single(i => i.name.StartsWith("workbench_storage")), 0); // it opens the storage
+        Assert.IsType<UIStorage>(UIManager.get.currentScreen);
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal(GameState.GameStateIdle, State);
 
         // The city hall's desk opens the upgrade screen: confirmed, the next house level is paid for; the house is that level from the next day on.
