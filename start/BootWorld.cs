@@ -329,8 +329,8 @@ public static partial class BootAssets
         Set(hud.m_notificationHandler, "notificationQueueTypes", new List<NotificationQueueType> { NotificationQueueType.StartedQuest, NotificationQueueType.FinishedQuest,
             NotificationQueueType.ReactionObtained, NotificationQueueType.ScreenplayObtained, NotificationQueueType.GameError, NotificationQueueType.EnergyModified,
             NotificationQueueType.DroneTalk, NotificationQueueType.TTReward });
-        // The energy notification's own bar (shown while it plays), beside the HUD's.
-        Parts(Set(hud.m_notificationHandler.energyMan, "m_handle", Child<UICommonEnergy>(hud.m_notificationHandler.energyMan, "m_handle")), 0).gameObject.SetActive(false);
+        // The energy notification's own bar (shown while it plays, its width growing), beside the HUD's.
+        Parts(Set(hud.m_notificationHandler.energyMan, "m_handle", Child<RectTransform>(hud.m_notificationHandler.energyMan, "m_handle").gameObject.AddComponent<UICommonEnergy>())).gameObject.SetActive(false);
         // The notices panel shows the queues no other part reads (subscribers' comments and messages, the network's notices, the videos'
         // progress): a processor a queue hands each notice to it.
         var notices = Get<UIHUDNotifications>(hud, "m_notificationsPanel");

@@ -488,6 +488,7 @@ public class JobsProgressTests : BootFixture
         Assert.True(screen.exerciseBarValue <= 0f);
         Assert.Equal("GameStateIdle", Now);
         Assert.Equal(0, energy.GetCurrentExercises());
+        Assert.Equal(0, Boot.Exceptions); // the energy notice's bar grew as it played
     }
 
     // Darts: at the bar's darts spot, two presses aim and throw each of the six darts, which fly under gravity to the board; each
