@@ -157,6 +157,7 @@ public static partial class BootAssets
             ("""{"id": {"val": "game_armored_nucleus"}, "itemType": "VideoGame", "price": 60, "Trends": ["ArmoredNucleus"]}""", null, null),
             ("""{"id": {"val": "furniture_sofa"}, "itemType": "Furniture", "furnitureType": "Furniture", "price": 200, "width": 2, "height": 1, "homePoints": 5}""", null, null),
             ("""{"id": {"val": "hw_cpu_basic"}, "itemType": "ComputerComponent", "price": 80}""", typeof(ItemActionComputerComponent), """{"RenderPoints": 10, "LifeTime": {"x": 20, "y": 40}, "Reliability": 0.8}"""),
+            ("""{"id": {"val": "usb_basic"}, "itemType": "USB", "price": 30}""", null, null),
             ("""{"id": {"val": "cloth_shirt_basic"}, "itemType": "Torso", "price": 15}""", typeof(ItemActionClothes), """{"sex": 3}"""),
             ("""{"id": {"val": "cloth_shirt_striped"}, "itemType": "Torso", "price": 25}""", typeof(ItemActionClothes), """{"sex": 3}"""),
             ("""{"id": {"val": "cloth_pants_basic"}, "itemType": "Legs", "price": 20}""", typeof(ItemActionClothes), """{"sex": 3}"""),

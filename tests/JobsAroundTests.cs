@@ -238,6 +238,8 @@ public class JobsAroundTests : BootFixture
         Click(cheats, "TabUnlocks");
         Click(cheats, "UnlockAllScreenplays"); // each screenplay known, at its last level
         Assert.All(Resources.LoadAll<Screenplay>("Screenplays/"), s => Assert.Equal(s.levels[^1].level, data.db.ScreenplayDiscovery.GetByID(s.name).level));
+        Click(cheats, "UnlockPCComponents"); // a USB stick in the bag
+        Assert.NotNull(data.db.Inventory.GetData(i => i.id_item == "usb_basic" && i.space == InventorySpace.Bag));
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Travel(SceneType.Home_Basic);
         cheats = Cheats();
