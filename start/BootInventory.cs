@@ -28,7 +28,7 @@ public static partial class BootAssets
             Set(screen, field, Asset<ItemEvent>(EventName(e, typeof(ItemEvent))));
         Shortcuts(screen, "shortcuts");
         Events(Parts(screen));
-        foreach (var n in new[] { "GameStateUIInventory", "GameStateUIInventoryCooking", Constants.GameStateUIInventoryStorageSelect, Constants.GameStateUIInventoryHousingSelect })
+        foreach (var n in new[] { "GameStateUIInventory", "GameStateUIInventoryPC", "GameStateUIInventoryCooking", Constants.GameStateUIInventoryStorageSelect, Constants.GameStateUIInventoryHousingSelect })
             Resources.Load<GameStateUIStorage>("GameStates/" + n).LaunchScreen = screen;
     }
 

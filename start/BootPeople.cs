@@ -31,6 +31,12 @@ public static partial class BootAssets
         heartScenes = new Dictionary<SceneType, HeartSceneGraph[]> { [SceneType.Home_Basic] = new[] { BlairFriendScene() } };
         welcome = WelcomeLogic();
         blairVisit = Happening("BlairVisit", new Vector3(2f, 0f, 3f), MelroTia.NPCSpawn.NPCSpawner.NPCType.Story, YoutuberID.Blair, Dialogue("BlairVisit"), At(SceneType.Home_Basic, EDayOfWeek.Wednesday));
+        // A package's note (its reading state's screen): who sent it and the message; its accept shortcut closes it.
+        var note = Prefab<UIMessage>(nameof(UIMessage));
+        note.gameObject.AddComponent<Canvas>();
+        note.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(1920f, 1080f);
+        Shortcuts(note, "shorcuts");
+        Resources.Load<GameStateUIGeneric>("GameStates/GameStateReadItem").LaunchScreen = Events(Parts(note));
         var kiss = Resources.Load<GameStateKiss>("GameStates/GameStateKiss");
         Set(kiss, "_lookAtWeightCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f)));
         foreach (var (field, anim) in new[] { ("_animPlayerPositiveKiss", "KissPositive"), ("_animPlayerNegativeKiss", "KissNegative"), ("_animYoutuberPositiveKiss", "KissedPositive"), ("_animYoutuberNegativeKiss", "KissedNegative") })

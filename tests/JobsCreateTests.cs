@@ -77,7 +77,7 @@ public class JobsCreateTests : BootFixture
 
     // At the home computer, with no drone nothing records; with one, the gameplay screenplay is recorded with the cards of the start (the
     // closing situation has none: its countdown passes) and the project is kept. After a second recording the player gets up, walks,
-    // opens the phone and the inventory.
+    // opens the phone and the inventory; at the computer, its parts' screen takes the cpu out and puts it back.
     [Fact]
     public void VideoIsRecordedAtTheHomeComputerWithTheCardsOnceADroneFlies()
     {
@@ -108,6 +108,23 @@ public class JobsCreateTests : BootFixture
         Walk(Computer().transform.position + new Vector3(0f, 0f, -3f)); // away from the computer, at which the phone and inventory keys are off
         Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
         Assert.Equal("GameStateUIInventory", State);
+
+        // The computer's parts, on the screen of its manage shortcut: the cpu taken out to the bag through its menu, and put back.
+        Frames(2, () => Press(InputManager.inputs.UI.Cancel));
+        Use(pc, 3);
+        var parts = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
+        void Move(UIInventoryItem slot)
+        {
+            slot.button.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null));
+            Click(slot.button);
+            Click(Get<UIButtonBase>(slot.GetComponentsInChildren<UICommonContextualMenuButton>().Single(b => Get<TMPro.TextMeshProUGUI>(b, "m_nameText").text == LocaleManager.getLiteral("_ui_shortcuts_move")), "m_button"));
+        }
+        Move(parts.storage[0]);
+        Assert.Empty(Data.inventory.GetInventory(InventorySpace.WorkbenchComputer));
+        Move(parts.slots.Single(s => s.Item?.id.ToString() == "hw_cpu_basic"));
+        Assert.Equal("hw_cpu_basic", Assert.Single(Data.inventory.GetInventory(InventorySpace.WorkbenchComputer)).id_item);
+        Frames(2, () => Press(InputManager.inputs.UI.Cancel));
+        Assert.Equal(GameState.GameStateIdle, State);
     }
 
     // The project's audio is post-produced at its desk in game time; the computer opens it in the video editor, its clips go to the

@@ -179,7 +179,7 @@ public class JobsProgressTests : BootFixture
 
     // Each night's summary animates the goals' bars and unlocks the goals met on the way: a new game's 10 followers meet only the
     // first followers' goal; a channel grown to 25000 followers, first in the ranking, then meets those up to 10000 (not 100000)
-    // and the ranking's, whose reward is sent home.
+    // and the ranking's, whose reward is sent home with a note, read as the package is opened.
     [Fact]
     public void OnlyTheGoalsMetAreUnlockedAtTheNightsEndWithTheirRewards()
     {
@@ -197,6 +197,17 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(new[] { 1, 2, 3, 4, 7 }, Unlocked());
         DB.Inventory sent = Db.Inventory.GetData(i => i.space == InventorySpace.Ordered && i.id_item == "food_pizza");
         Assert.Equal("_ui_package_goal_message", sent.package_message);
+
+        // At home the next morning the package is opened: its note is read and accepted, and the pizza is in the bag.
+        EndDay();
+        Reach("Package");
+        Frames(2, () => Press(InputManager.inputs.Walking.Interact));
+        Frames(400);
+        var note = Assert.IsType<UIMessage>(UIManager.get.currentScreen);
+        Assert.Equal(("_ui_package_goal_author", "_ui_package_goal_message"), (note.title.text, note.message.text));
+        Frames(300, () => Press(InputManager.inputs.UI.Submit));
+        Assert.Equal((GameState.GameStateIdle, true), (State, InputManager.inputs.Walking.enabled));
+        Assert.NotNull(Data.inventory.GetItemInventory(new ItemID("food_pizza"), InventorySpace.Bag));
     }
 
     // The agency's upgrades terminal: the collaborator slot (1000) asked for with a new game's 500 is refused; once the hackers' mission
