@@ -198,8 +198,7 @@ public class JobsProgressTests : BootFixture
         DB.Inventory sent = Db.Inventory.GetData(i => i.space == InventorySpace.Ordered && i.id_item == "food_pizza");
         Assert.Equal("_ui_package_goal_message", sent.package_message);
 
-        // At home the next morning the package is opened: its note is read and accepted, and the pizza is in the bag.
-        EndDay();
+        // At home that morning the package is opened: its note is read and accepted, and the pizza is in the bag.
         Reach("Package");
         Frames(2, () => Press(InputManager.inputs.Walking.Interact));
         Frames(400);
