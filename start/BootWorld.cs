@@ -28,8 +28,8 @@ public static partial class BootAssets
         foreach (var (n, space) in new[] { ("GameStateUIInventory", InventorySpace.Storage), ("GameStateUIInventoryPC", InventorySpace.WorkbenchComputer),
             ("GameStateUIInventoryCooking", InventorySpace.WorkbenchCooking), ("GameStateUIInventoryFashion", InventorySpace.WorkbenchDressing),
             ("GameStateUIInventoryFashionLooks", InventorySpace.WorkbenchDressingLooks), (Constants.GameStateUIInventoryStorageSelect, InventorySpace.Storage),
-            (Constants.GameStateUIInventoryHousingSelect, InventorySpace.HomeSpace) })
-            State<GameStateUIStorage>(n, s => { UI(s, inventory); s.storage = space; s.ShowBagInv = true; });
+            (Constants.GameStateUIInventoryHousingSelect, InventorySpace.Bag) })
+            State<GameStateUIStorage>(n, s => { UI(s, inventory); s.storage = space; s.ShowBagInv = true; if (n.EndsWith("Select")) (s.channelType, s.PreviousStateOnCancel) = (ChannelType.housing, true); }); // the edit mode's: a piece chosen goes home, Cancel goes back to it
         foreach (var (n, data) in new (string, Type)[] { ("GameStateReadItem", typeof(UIMessageData)),
             ("GameStateUIInfoProject", typeof(UIInfoProjectData)), ("GameStateUIInfoVideo", typeof(UIInfoVideoData)), ("GameStateUIDroneStore", typeof(UIDronStoreData)),
             ("GameStateUIOnlineStore", typeof(UIStoreData)), ("GameStateUIQuests", typeof(UIQuestsData)), ("GameStateUIStorageUpgrade", typeof(UIHousingStorageData)),

@@ -250,6 +250,12 @@ public class JobsHomeTests : BootFixture
         Frames(2, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal("GameStateHouseEdit", State);
         hud = Assert.IsType<UIHousingHUD>(UIManager.get.currentScreen);
+        Frames(2, () => Press(InputManager.inputs.UI.TapClick)); // the menu's bag: its screen, Cancel back to the edit mode
+        Choose(hud.menu, Constants._name_bag);
+        Assert.Equal((Constants.GameStateUIInventoryHousingSelect, InventorySpace.Bag), (State, Assert.IsType<UIStorage>(UIManager.get.currentScreen).data.space));
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Assert.Equal("GameStateHouseEdit", State);
+        hud = Assert.IsType<UIHousingHUD>(UIManager.get.currentScreen);
         Frames(2, () => Press(InputManager.inputs.UI.TapClick)); // the menu's storage workbench is put down where the marker is
         Choose(hud.menu, "_workbench_storage");
         Frames(2, () => Press(InputManager.inputs.UI.TapClick));
