@@ -54,6 +54,10 @@ public static partial class BootAssets
         Set(editor, "m_clipBox", Set(editor, "m_clipBox_keyboard", clip));
         Get<Animator>(editor.VideoAlert, "_animator").runtimeAnimatorController = new RuntimeAnimatorController { name = "VideoAlert",
             parameters = new[] { new AnimatorControllerParameter { name = "show", type = AnimatorControllerParameterType.Trigger } } };
+        // The clip's effects panel: hidden, it slides in on "in" and out on "out".
+        Get<Animator>(Get<UIEditorVideoEffectsPanel>(editor, "_effectsPanel"), "_animator").runtimeAnimatorController = new RuntimeAnimatorController { name = "EffectsPanel",
+            animationClips = new[] { new AnimationClip { name = "Hide", length = 0.25f }, new AnimationClip { name = "Show", length = 0.25f } },
+            transitions = new Dictionary<string, string> { ["in"] = "Show", ["out"] = "Hide" } };
         var timeline = Get<UIEditorVideoTimelinePanel>(editor, "m_timelinePanel");
         Set(timeline, "m_clipsSlots", Enumerable.Range(0, 7).Select(i => Child<RectTransform>(timeline, "Slot" + i).transform).ToArray());
         Complete(editor);

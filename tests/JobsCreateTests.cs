@@ -128,8 +128,8 @@ public class JobsCreateTests : BootFixture
     }
 
     // The project's audio is post-produced at its desk in game time; the computer opens it in the video editor, its clips go to the
-    // timeline and it is published: the result's cutscene shows its scores and the talent points it gave, and the player goes on; online,
-    // the video keeps that score.
+    // timeline, one gets an effect, and it is published: the result's cutscene shows its scores and the talent points it gave, and the
+    // player goes on; online, the video keeps that score.
     [Fact]
     public void RecordedVideoIsPostProducedEditedAndPublishedWithItsTalentPoints()
     {
@@ -158,10 +158,23 @@ public class JobsCreateTests : BootFixture
         var editor = Assert.IsType<UIEditorVideo>(UIManager.get.currentScreen);
         Frames(30);
         foreach (var clip in Get<UIEditorVideoClipsPanel>(editor, "m_clipsPanel").GetComponentsInChildren<UIEditorVideoClip>()) Click(Get<UIButtonBase>(clip, "uiButton"));
-        Assert.Equal(3, Get<UIEditorVideoTimelinePanel>(editor, "m_timelinePanel").GetVideoClips().Count);
+        var timeline = Get<UIEditorVideoTimelinePanel>(editor, "m_timelinePanel");
+        Assert.Equal(3, timeline.GetVideoClips().Count);
+
+        // An effect on the timeline's second clip: its shortcut opens the effects panel, post-production raises the clip's score for
+        // render points, and the back shortcut closes the panel.
+        var second = timeline.ClipInstances[1];
+        (int score, int points) = (second.VideoClip.score, editor.VideoData.RemainingRenderPoints);
+        Frames(10, () => second.UIButtonBase.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null)));
+        Frames(60, () => Press(InputManager.inputs.UI.RightShoulder));
+        var effects = Get<List<UIEditorVideoEffectButton>>(Get<UIEditorVideoEffectsPanel>(editor, "_effectsPanel"), "_buttons");
+        Click(effects.Single(b => b.Effect == VideoEffect.Postpro).GetComponent<UIButtonBase>());
+        Assert.Equal((VideoEffect.Postpro, score + 3, points - 2), (second.VideoClip.effect, second.VideoClip.score, editor.VideoData.RemainingRenderPoints));
+        Click(Get<UICommonShortcuts>(editor, "m_shortcuts")._buttons[InputManager.inputs.UI.Cancel].GetComponent<UIButtonBase>());
+        Assert.False(editor.IsOpenedEffectsPanel);
         Frames(10, () => Press(InputManager.inputs.UI.AlternateButton1)); // publish
         Assert.Equal("GameStatePublishVideo", State);
-        Assert.Equal((VideoPublishState.Published, 3), (video.state, video.num_clips_final));
+        Assert.Equal((VideoPublishState.Published, 3, 1), (video.state, video.num_clips_final, video.num_effects_used));
         Assert.Contains(video, Data.videosQueue.videosInProgress);
         Assert.True(video.score > 0 && video.score_editor > 0);
         Assert.Equal(video.score, (int)Data.talentPoints.GetTalentPoints()); // each point of the score a talent star, each star a point while the stars needed are one
@@ -176,7 +189,7 @@ public class JobsCreateTests : BootFixture
         Assert.True(Get<GameObject>(result, "m_SkillsAnim").activeSelf); // the points given, counted up
         Frames(10, () => Press(InputManager.inputs.UI.TapClick));
         Assert.Equal(GameState.GameStateIdle, State);
-        int score = video.score;
+        score = video.score;
         Frames(42, dt: 1f); // an hour online: the queue launched it with the score its result showed
         Assert.True(video.endvideo_time > video.publish_time);
         Assert.Equal(score, video.score);

@@ -1,10 +1,11 @@
 // Stand-in for the Unity engine: Animator and its controllers, clips and state info. States and parameters are kept as set;
 // a state's normalized time runs with Time.time over its clip's length (1 s when the controller holds no clip of that name).
 // No humanoid rig or IK pass exists, so bones are not found and IK goals are accepted and dropped.
-// The controller's first clip is its default state, entered when the animator's object becomes active; a trigger enters the clip of
-// its name, if the controller holds one; a clip's events are sent, as their time comes, to the scripts of the animator's object, and its
-// curves set the fields they are bound to (a float field of a component under the animator's object) each frame while it plays; a looping
-// clip sends its events on each turn. A controller set on an active animator enters its default state at once.
+// The controller's first clip is its default state, entered when the animator's object becomes active; a trigger enters the state its
+// transition on that trigger leads to, else the clip of its name, if the controller holds one; a clip's events are sent, as their time
+// comes, to the scripts of the animator's object, and its curves set the fields they are bound to (a float field of a component under
+// the animator's object) each frame while it plays; a looping clip sends its events on each turn. A controller set on an active animator
+// enters its default state at once.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,6 +37,8 @@ namespace UnityEngine
     {
         public virtual AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
         public AnimatorControllerParameter[] parameters { get; set; } = new AnimatorControllerParameter[0];
+        // The controller's transitions from any state on a trigger, to a state of another name: trigger, state.
+        public Dictionary<string, string> transitions { get; set; } = new Dictionary<string, string>();
     }
 
     public class AnimatorOverrideController : RuntimeAnimatorController
@@ -119,7 +122,8 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             Set(StringToHash(name), name, true, AnimatorControllerParameterType.Trigger);
-            if (controller && Array.Exists(controller.animationClips, c => c && c.name == name)) Play(name);
+            if (controller && controller.transitions.TryGetValue(name, out var state)) Play(state);
+            else if (controller && Array.Exists(controller.animationClips, c => c && c.name == name)) Play(name);
         }
         public void SetTrigger(int id) => Set(id, null, true, AnimatorControllerParameterType.Trigger);
         public void SetFloat(string name, float value) => Set(StringToHash(name), name, value, AnimatorControllerParameterType.Float);
