@@ -245,11 +245,18 @@ public static partial class BootAssets
         Parts(box.GetComponent<UITemplateInfoNPC>(), 0);
         var contacts = Asset<UIFriendListData>(nameof(UIFriendListData));
         Set(friends, "m_data", contacts);
-        Set(friends.GetComponentInChildren<UIFriendsListLikesPanel>(true), "m_data", contacts);
+        var likes = friends.GetComponentInChildren<UIFriendsListLikesPanel>(true); // three boxes for each level of liking, filled by the gifts found
+        Set(likes, "m_data", contacts);
+        foreach (var (level, anchor) in new[] { ("awesomeGifts", "AwesomeAnchor"), ("likeGifts", "LikeAnchor"), ("dislikeGifts", "DislikeAnchor"), ("detestGifts", "DetestAnchor") })
+            Set(likes, level, Enumerable.Range(0, 3).Select(i => Parts(Child<UIFriendListItemLike>(Get<Transform>(likes, anchor), "Gift" + i), 0)).ToArray());
         State<GameStateUIGeneric>("GameStateUIFriendsList");
         App("GameStateUIFriendsList", friends, contacts);
         var deck = Screen<UIDeckCollection>();
         Options(deck);
+        var card = Get<UIDeckCard>(deck, "UIDeckCardPref"); // a card: pointed at, it is seen and offers its close-up; clicked, it shows it
+        Clickable(card, card.OnClickCard);
+        UnityEventTools.AddPersistentListener(card.GetComponent<UIButtonBase>().onEnter, card.OnCardEnter);
+        UnityEventTools.AddPersistentListener(card.GetComponent<UIButtonBase>().onExit, card.OnCardExit);
         Set(deck, "panels", new List<GameObject> { Child<RectTransform>(deck, "Cards").gameObject, Album(deck) });
         App("GameStateUIReactionsDeck", deck, null, false); // the collection goes back itself
     }

@@ -154,7 +154,7 @@ public static partial class BootAssets
         {
             ("""{"id": {"val": "food_pizza"}, "itemType": "Food", "price": 12, "Trends": ["PinneaplePizzaLover"]}""", typeof(ItemActionFood), """{"energyIncrement": 25}"""),
             ("""{"id": {"val": "food_cola"}, "itemType": "Food", "price": 3}""", typeof(ItemActionFood), """{"energyIncrement": 10}"""),
-            ("""{"id": {"val": "game_armored_nucleus"}, "itemType": "VideoGame", "price": 60, "Trends": ["ArmoredNucleus"]}""", null, null),
+            ("""{"id": {"val": "game_armored_nucleus"}, "itemType": "VideoGame", "price": 60, "Trends": ["ArmoredNucleus", "Shooter"]}""", null, null),
             ("""{"id": {"val": "furniture_sofa"}, "itemType": "Furniture", "furnitureType": "Furniture", "price": 200, "width": 2, "height": 1, "homePoints": 5}""", null, null),
             ("""{"id": {"val": "hw_cpu_basic"}, "itemType": "ComputerComponent", "price": 80}""", typeof(ItemActionComputerComponent), """{"RenderPoints": 10, "LifeTime": {"x": 20, "y": 40}, "Reliability": 0.8}"""),
             ("""{"id": {"val": "usb_basic"}, "itemType": "USB", "price": 30}""", null, null),

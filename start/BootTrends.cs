@@ -101,7 +101,7 @@ public static partial class BootAssets
     }
 
     // The card collection's album: a tab for each section of trends (locations, people, items, events, memes beside actions), each section
-    // making a photo box for every trend of its kind.
+    // making a photo box for every trend of its kind, which shows its photo large when clicked.
     static GameObject Album(UIDeckCollection deck)
     {
         var album = Child<RectTransform>(deck, "Album");
@@ -109,6 +109,8 @@ public static partial class BootAssets
             (TrendType.Event, TrendSubType.None), (TrendType.Meme, TrendSubType.None), (TrendType.Action, TrendSubType.None) }.Select(kind =>
         {
             var section = Parts(Child<UIAlbumTrendSection>(album, kind.Item1.ToString()), 2);
+            var box = Get<UIAlbumTrend>(section, "albumTrendPrefab"); // a trend's box: clicked, its photo shows large
+            Clickable(box, box.OnClick);
             Set(section, "trendType", kind.Item1);
             Set(section, "trendSubType", kind.Item2);
             return section;

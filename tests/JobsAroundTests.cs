@@ -367,6 +367,10 @@ public class JobsAroundTests : BootFixture
         Assert.Equal(new[] { "Laugh", "Wow", "Cry" }, cards.Select(c => c.Reaction.name)); // start, middle and end cards, in that order
         Assert.Equal("Laugh", Get<TMPro.TextMeshProUGUI>(cards[0], "name").text);
         Assert.Equal("Needs 1,000 subscribers", Get<TMPro.TextMeshProUGUI>(cards[2], "requeriments").text); // still locked
+        Click(cards[1].GetComponent<UIButtonBase>()); // a card clicked shows close up, till Escape
+        Assert.Equal((true, "Wow"), (Get<GameObject>(UIManager.get.currentScreen, "cardCloseUpGO").activeSelf, Get<UIDeckCard>(UIManager.get.currentScreen, "closeUpCard").Reaction?.name));
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Assert.Equal((false, "GameStateUIReactionsDeck"), (Get<GameObject>(UIManager.get.currentScreen, "cardCloseUpGO").activeSelf, State));
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         var friends = (UIFriendsList)App("GameStateUIFriendsList");
         var contacts = data.relations.GetContactsList().Where(y => y.id != YoutuberID.Kathia && y.relation_level >= y.min_level_visibility).Select(y => y.id);

@@ -38,7 +38,7 @@ public class JobsPeopleTests : BootFixture
     }
 
     // Blair and Gigi spend their days at their calendars' spots in the city centre. Day after day the player talks to both and gives Blair
-    // a pizza from the food store there (she likes it), Gigi a cola (she does not), and goes to bed at
+    // a pizza from the food store there (she likes it, as the phone's contacts then show), Gigi a cola (she does not), and goes to bed at
     // home; known a while, Blair sends the acquaintance's reward home, which waits at the package point the next morning and goes into
     // the bag when opened. A key bought at the city hall's street invites her home, too early.
     [Fact]
@@ -65,6 +65,11 @@ public class JobsPeopleTests : BootFixture
         }
         Assert.Equal(SocialRelationLevel.Acquaintance, y.relation_level);
         Assert.NotNull(DataManager.get.inventory.GetItemInventory(pizza, InventorySpace.Ordered));
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile)); // the phone's contacts: Blair, pointed at, shows the gift she liked
+        var friends = App("GameStateUIFriendsList");
+        Frames(3, () => friends.GetComponentsInChildren<UIFriendsListBox>().Single(b => b.youtuber.id == YoutuberID.Blair).GetComponent<UIButtonBase>().OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null)));
+        Assert.Equal(1, Get<UIFriendListItemLike[]>(friends.GetComponentInChildren<UIFriendsListLikesPanel>(), "likeGifts").Count(b => !b.IsBoxEmpty()));
+        for (int i = 0; i < 2; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
 
         Hold("key_invite_home");
         Assert.Equal("DialogueInviteHomeNotEnoughRelation", Answer(blair, true));

@@ -111,6 +111,11 @@ public class JobsTrendsTests : BootFixture
         var photos = boxes.Where(b => b.image.sprite != null).ToList(); // the trends photographed show the photo
         Assert.Equal(new[] { TrendName.Port, TrendName.Beach }, photos.Select(b => b.trendData.trend).OrderBy(t => t != TrendName.Port));
         Assert.All(photos, b => Assert.Equal("image_" + post.id, b.trendVariation.image_id));
+        Click(photos[0].GetComponent<MelroTia.UI.UIButtonBase>()); // a photo clicked shows large, till Escape
+        var large = Get<UIAlbumTrend>(deck, "photoView");
+        Assert.Equal((true, photos[0].image.sprite), (large.gameObject.activeSelf, large.image.sprite));
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Assert.Equal((false, "GameStateUIReactionsDeck"), (large.gameObject.activeSelf, State));
         Assert.Equal(0, Boot.Exceptions);
     }
 
@@ -162,8 +167,8 @@ public class JobsTrendsTests : BootFixture
         Assert.NotNull(Data.db.USocialPostDB.GetData(p => p.text == "_subsengagement_comment_nodailyaction_1" && p.youtuber == YoutuberID.Random && p.param2 == Data.youtuber.name));
     }
 
-    // A video recorded and published at home (a new game's, made from the main menu): the subscribers take it in, and after the night
-    // in bed they comment on it.
+    // A video recorded and published at home (a new game's, made from the main menu): its game's genre is investigated by it; the
+    // subscribers take it in, and after the night in bed they comment on it.
     [Fact]
     public void PublishedVideoEngagesTheSubscribersWhoCommentOnItAtNight()
     {
@@ -171,6 +176,7 @@ public class JobsTrendsTests : BootFixture
         Creator.NewGameAtHome();
         BuyDrone();
         var video = Creator.Record();
+        Assert.Equal(video.score_recording, Data.db.TrendInvestigation.GetByTrend(TrendName.Shooter).current_value); // the game's genre, investigated by its video
         int engagement = Data.subs.SubsEngagement;
         Creator.PublishAtTheVideoDesk(video);
         Assert.Equal(engagement + Data.db.SubsEngagement.GetByID(EngagementAction.VideoPublish).value, Data.subs.SubsEngagement);
