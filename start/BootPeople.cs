@@ -186,9 +186,8 @@ public static partial class BootAssets
     // completes.
     static void Talents(MelroTia.TalentSettings settings)
     {
-        var intro = Asset<TalentMissionLogic>("TalentCrainerIntro");
+        var intro = Mission<TalentMissionLogic>("TalentCrainerIntro", MissionType.Friendship); // listed, with its texts, on the quests screen's friendship tab
         intro.youtuberGiver = YoutuberID.Crainer;
-        EngineHost.RegisterResource("Missions/" + intro.name, intro);
         var meet = Dialogue(intro.name);
         var complete = meet.AddNode<DialogueActionCompleteMission>();
         Set(complete, "mission", intro);

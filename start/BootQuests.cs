@@ -229,6 +229,12 @@ public static partial class BootAssets
         Tabs(Get<UICommonTopNavigation>(screen, "topNavigation"), 3);
         ShortcutButtons(Get<UICommonShortcuts>(screen, "shortcuts"));
         Get<UIChallengesPanel>(screen, "challengesScreen").parentScreen = screen;
+        // A challenge box's animator, on the box: idle, then its swap (a challenge discarded) shows the new challenge drawn and gives the input back.
+        var box = Get<UIChallengesBox>(Get<UIChallengesPanel>(screen, "challengesScreen"), "challengeBoxPrefab");
+        box.boxAnimator = box.gameObject.AddComponent<Animator>();
+        box.boxAnimator.runtimeAnimatorController = new RuntimeAnimatorController { name = "ChallengeBox", animationClips = new[] { new AnimationClip { name = "idle" },
+            new AnimationClip { name = "swap", length = 0.5f, events = new[] { new UnityEngine.AnimationEvent { functionName = nameof(box.ShowInfoNewChallenge), time = 0.25f },
+                new UnityEngine.AnimationEvent { functionName = nameof(box.OnEndDiscardAnimation), time = 0.5f } } } } };
         foreach (var shop in new MonoBehaviour[] { Get<UITubiticketBadges>(screen, "badgeScreen"), Get<UITubiTicketsCosmetics>(screen, "cosmeticsScreen") })
             Child<TMPro.TextMeshProUGUI>(Get<UIButtonBase>(shop, "_prefabButton"), "Label");
         return screen;

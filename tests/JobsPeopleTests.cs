@@ -297,8 +297,8 @@ public class JobsPeopleTests : BootFixture
         Done();
     }
 
-    // City talents: on his first Thursday visit the talent talks to the player, which completes his intro mission and unlocks him; he
-    // launches no more visits. When a Saturday ends he is booked for a day of the next week, and on that day the city talents' handle holds
+    // City talents: on his first Thursday visit the talent's intro mission starts (the HUD opens it on the quests screen) and he talks
+    // to the player, which completes it and unlocks him; he launches no more visits. When a Saturday ends he is booked for a day of the next week, and on that day the city talents' handle holds
     // the happening of his spot in the city, which brings him there.
     [Fact]
     public void UnlockedTalentIsBookedWhenASaturdayEndsAndComesOnItsDay()
@@ -306,6 +306,12 @@ public class JobsPeopleTests : BootFixture
         BootGame();
         while ((EDayOfWeek)TimeManager.get.Time.DayOfWeek != EDayOfWeek.Thursday) NextDayAtHome();
         RunUntil(() => NPCManager.get.GetTalentNPCByID(YoutuberID.Crainer) != null);
+        Onboarded(); // the HUD's quests, past the intro
+        var box = Assert.Single(UIManager.get.uiHUD.GetComponentsInChildren<UIHUDQuestsBox>()); // his intro mission, tracked, opens on the friendship tab
+        Click(Get<UIButtonBase>(box, "openMissionBttn_keyboard"));
+        var quest = Assert.Single(Assert.IsType<UIQuests>(UIManager.get.currentScreen).GetComponentsInChildren<UIQuestsItem>());
+        Assert.Equal((MissionType.Friendship, "_mission_talentcrainerintro_goal"), (MissionManager.get.GetOpenMissionByName("TalentCrainerIntro").missionType, Get<TMPro.TextMeshProUGUI>(quest, "_questTitle").text));
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         WalkUpTo(NPCManager.get.GetTalentNPCByID(YoutuberID.Crainer));
         Frames(1, () => Press(InputManager.inputs.Walking.Interact));
         RunUntil(() => UIManager.get.currentScreen is UITalking);

@@ -85,7 +85,7 @@ public class JobsProgressTests : BootFixture
     }
 
     // The challenges app deals three of the four challenges; one done in play (travelling, or hacking a terminal) pays a ticket and
-    // is replaced by one not dealt; the app lists them and sells its badges.
+    // is replaced by one not dealt; the app lists them, swaps one discarded for one not dealt and sells its badges.
     [Fact]
     public void ChallengesAreDealtByTheAppAndOneDoneInPlayPaysATicketAndIsReplaced()
     {
@@ -97,6 +97,14 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(3, dealt.Count);
         Assert.Equal(Missions.GetActiveChallenges().Select(m => m.GetTitle()), screen.GetComponentsInChildren<UIChallengesBox>().Select(b => b.title.text));
         Assert.Equal(1, Db.PresencesData.GetByPresence_Viewed(PresenceID.challenge).num_viewed);
+        var four = new[] { "ChallengeTravel", "ChallengeHackTerminal", "ChallengeEndDay", "ChallengePublishVideo" };
+        var box = screen.GetComponentsInChildren<UIChallengesBox>()[0]; // one discarded with its bin (yes to the question): the box swaps to the one not dealt
+        string discarded = Missions.GetActiveChallenges().Single(m => m.GetTitle() == box.title.text).name, drawn = four.Single(n => !dealt.Contains(n));
+        Click(Get<UIButtonBase>(box, "deleteChallengeButton_keyboard"));
+        Yes(Assert.IsType<UIAlertPopup>(UIManager.get.popups.GetPopup(PopupType.UIConfirm)), 90);
+        dealt = Missions.GetActiveChallenges().Select(m => m.name).ToList();
+        Assert.Equal((false, true, Missions.GetOpenMissionByName(drawn).GetTitle()), (dealt.Contains(discarded), dealt.Contains(drawn), box.title.text));
+        Assert.True(InputManager.inputs.UI.enabled);
         var tabs = Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "topNavigation"), "m_optionToggles");
         Frames(5, () => tabs[2].OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
         Assert.Equal(Data.tubiTicketsManager.GetAllBadges().Count, screen.GetComponentInChildren<UITubiticketBadges>().GetComponentsInChildren<UIButtonBase>().Length);
@@ -106,7 +114,7 @@ public class JobsProgressTests : BootFixture
 
         float tickets = Data.tubiTicketsManager.GetTubiTickets();
         string done = dealt.Contains("ChallengeTravel") ? "ChallengeTravel" : "ChallengeHackTerminal";
-        string spare = new[] { "ChallengeTravel", "ChallengeHackTerminal", "ChallengeEndDay", "ChallengePublishVideo" }.Single(n => !dealt.Contains(n));
+        string spare = four.Single(n => !dealt.Contains(n));
         Travel(SceneType.Street_CityCenter);
         if (done == "ChallengeHackTerminal") Visit("HackersLeagueTerminal1");
         Assert.True(Missions.IsCompletedMission(done));

@@ -2,9 +2,10 @@
 // a state's normalized time runs with Time.time over its clip's length (1 s when the controller holds no clip of that name).
 // No humanoid rig or IK pass exists, so bones are not found and IK goals are accepted and dropped.
 // The controller's first clip is its default state, entered when the animator's object becomes active; a trigger enters the clip of
-// its name, if the controller holds one; a clip's events are sent, as their time comes, to the scripts of the animator's object, and its
-// curves set the fields they are bound to (a float field of a component under the animator's object) each frame while it plays; a looping
-// clip sends its events on each turn. A controller set on an active animator enters its default state at once.
+// its name, if the controller holds one, as a bool set true does (a transition on it); a clip's events are sent, as their time
+// comes, to the scripts of the animator's object, and its curves set the fields they are bound to (a float field of a component
+// under the animator's object) each frame while it plays; a looping clip sends its events on each turn. A controller set on an
+// active animator enters its default state at once.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -114,7 +115,11 @@ namespace UnityEngine
             values[id] = v;
         }
         T Get<T>(int id) => values.TryGetValue(id, out object v) && v is T t ? t : default;
-        public void SetBool(string name, bool value) => Set(StringToHash(name), name, value, AnimatorControllerParameterType.Bool);
+        public void SetBool(string name, bool value)
+        {
+            Set(StringToHash(name), name, value, AnimatorControllerParameterType.Bool);
+            if (value && controller && Array.Exists(controller.animationClips, c => c && c.name == name)) Play(name);
+        }
         public void SetBool(int id, bool value) => Set(id, null, value, AnimatorControllerParameterType.Bool);
         public void SetTrigger(string name)
         {
