@@ -133,9 +133,12 @@ public static partial class BootAssets
         painter.quadCursor = new GameObject("Cursor").transform;
         painter.quadCursor.gameObject.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Color")) { name = "Cursor" };
         painter.quadCursor.SetParent(spot.transform, false);
-        painter.graffityTrend = new GameObject("GraffitiTrend");
+        painter.graffityTrend = new GameObject("GraffitiTrend"); // the graffiti's trend, shown once a painting ends (the state's finished painting event)
+        painter.graffityTrend.SetActive(false);
         painter.graffityTrend.transform.SetParent(wall.transform, false);
-        painter.EndGraffity = Asset<GenericEvent>(EventName("EndGraffity", typeof(GameEvent)));
+        painter.graffityTrend.AddComponent<MeshRenderer>();
+        painter.graffityTrend.AddComponent<InterestObject>().trends = new System.Collections.Generic.List<TrendName> { TrendName.Graffiti };
+        painter.EndGraffity = Get<GameEvent>(Resources.Load<GameStateGraffitiPaint>("GameStates/GameStateGraffitiPaint"), "finishedPaintingEvent");
         spot.SetActive(true);
     }
 }

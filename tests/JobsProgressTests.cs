@@ -635,7 +635,7 @@ public class JobsProgressTests : BootFixture
     }
 
     // The graffiti wall of the city centre: without a spray, an error and back to free roam; with one bought in the online store, the
-    // player paints in the sprays' colours and uses a spray up.
+    // player paints in the sprays' colours and uses a spray up; the painting ended shows the graffiti's trend.
     [Fact]
     public void GraffitiIsPaintedAtTheWallAndUsesUpASpray()
     {
@@ -669,10 +669,12 @@ public class JobsProgressTests : BootFixture
         InputManager.inputs.UI.Click.Trigger(0f);
         Press(InputManager.inputs.UI.RightShoulder);
         Assert.True(ui.GetComponentsInChildren<UIGrafitiToggle>()[1].toggle.isOn);
+        Assert.False(wall.graffityTrend.activeSelf);
         Press(InputManager.inputs.UI.Cancel);
         Steps(5);
         Assert.Equal("GameStateIdle", Now);
         Assert.Single(painted.Heard);
+        Assert.True(wall.graffityTrend.activeSelf); // the graffiti's trend shows once painted
         Assert.Equal(1, DataManager.get.db.Inventory.GetData(i => i.id_item == "spray_red" && i.space == InventorySpace.Bag).amount);
     }
 
