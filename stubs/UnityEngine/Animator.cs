@@ -1,11 +1,11 @@
 // Stand-in for the Unity engine: Animator and its controllers, clips and state info. States and parameters are kept as set;
 // a state's normalized time runs with Time.time over its clip's length (1 s when the controller holds no clip of that name).
 // No humanoid rig or IK pass exists, so bones are not found and IK goals are accepted and dropped.
-// The controller's first clip is its default state, entered when the animator's object becomes active; a trigger enters the state its
-// transition on that trigger leads to, else the clip of its name, if the controller holds one, as a bool set true does (a transition on
-// it); a clip's events are sent, as their time comes, to the scripts of the animator's object, and its curves set the fields they are
-// bound to (a float field of a component under the animator's object) each frame while it plays; a looping clip sends its events on each
-// turn. A controller set on an active animator enters its default state at once.
+// The controller's first clip is its default state, entered when the animator's object becomes active; a trigger, or a bool set true,
+// enters the state its transition leads to, else the clip of its name, if the controller holds one; a clip's events are sent, as their
+// time comes, to the scripts of the animator's object, and its curves set the fields they are bound to (a float field of a component
+// under the animator's object) each frame while it plays; a looping clip sends its events on each turn. A controller set on an active
+// animator enters its default state at once.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,7 +37,7 @@ namespace UnityEngine
     {
         public virtual AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
         public AnimatorControllerParameter[] parameters { get; set; } = new AnimatorControllerParameter[0];
-        // The controller's transitions from any state on a trigger, to a state of another name: trigger, state.
+        // The controller's transitions from any state on a trigger or bool, to a state of another name: parameter, state.
         public Dictionary<string, string> transitions { get; set; } = new Dictionary<string, string>();
     }
 
@@ -120,12 +120,17 @@ namespace UnityEngine
         public void SetBool(string name, bool value)
         {
             Set(StringToHash(name), name, value, AnimatorControllerParameterType.Bool);
-            if (value && controller && Array.Exists(controller.animationClips, c => c && c.name == name)) Play(name);
+            if (value) Transition(name);
         }
         public void SetBool(int id, bool value) => Set(id, null, value, AnimatorControllerParameterType.Bool);
         public void SetTrigger(string name)
         {
             Set(StringToHash(name), name, true, AnimatorControllerParameterType.Trigger);
+            Transition(name);
+        }
+        // The state a transition on the parameter leads to, else the clip of its name, if the controller holds one.
+        void Transition(string name)
+        {
             if (controller && controller.transitions.TryGetValue(name, out var state)) Play(state);
             else if (controller && Array.Exists(controller.animationClips, c => c && c.name == name)) Play(name);
         }
