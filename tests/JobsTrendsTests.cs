@@ -189,6 +189,11 @@ public class JobsTrendsTests : BootFixture
         // text's), taken off its queue.
         RunUntil(() => Notices().Contains(LocaleManager.getLiteral(comment.text, "GameStateUIUSocial")), 1200);
         Assert.DoesNotContain(NotificationManager.get.GetNotifications(NotificationQueueType.USocialPrivateMessage), n => n.extra_data == comment.id.ToString());
+        // The player opens the social app from the phone: the message is listed there, and read.
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        var feed = App("GameStateUIUSocial").GetComponentsInChildren<MelroTia.UI.UIUSocialPostBox>();
+        Assert.Contains(LocaleManager.getLiteral(comment.text, comment.param1, comment.param2, comment.param3), feed.Select(b => Get<TMPro.TextMeshProUGUI>(b, "_text").text));
+        Assert.True(comment.viewed);
     }
 
     [Fact]

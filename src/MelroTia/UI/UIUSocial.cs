@@ -4,7 +4,7 @@ using DB;
 
 namespace MelroTia.UI
 {
-    // The social feed: the posts published so far, newest first (private messages aside); showing
+    // The social feed: the posts and private messages published so far, newest first; showing
     // them marks them viewed.
     public class UIUSocial : UIScreen
     {
@@ -24,7 +24,7 @@ namespace MelroTia.UI
             _posts.Clear();
             float now = ManagerSingleton<TimeManager>.get.Time.Value;
             foreach (USocialPostDB post in ManagerSingleton<DataManager>.get.db.USocialPostDB.FillData(
-                p => p.publish_date <= now && p.content_type != USocialContent.PrivateMessage, (a, b) => b.publish_date.CompareTo(a.publish_date)))
+                p => p.publish_date <= now, (a, b) => b.publish_date.CompareTo(a.publish_date)))
             {
                 UIUSocialPostBox box = Instantiate(_prefabPost, _anchor);
                 box.Init(post);
