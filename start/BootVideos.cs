@@ -204,6 +204,7 @@ public static partial class BootAssets
     // slider over it while it edits.
     static void Desk(WorkbenchEditProgress desk, VideoPublishState edit, VideoPublishState complete, PositionAnchor seat)
     {
+        seat.transform.localPosition = new Vector3(0f, 0f, -1f); // out of the desk's trigger: standing up from it (an edit cancelled) the player reaches the desk again
         Set(desk, "editState", edit);
         Set(desk, "completeState", complete);
         Set(desk, "timeEvent", Asset<TimeEvent>("Minute"));

@@ -145,6 +145,13 @@ public class JobsCreateTests : BootFixture
         Yes(Get<UIAlertPopup>(selection, "confirmPopUp"));
         Frames(300);
         Assert.Equal((GameState.GameStateIdle, VideoPublishState.EditingAudio), (State, video.state));
+        Use(audio.GetComponent<InteractiveMultipleContextualCustom>(), 0, 300); // the edit cancelled: the player stands up where he sat down
+        Assert.Equal((GameState.GameStateIdle, VideoPublishState.Project), (State, video.state));
+        Use(audio.GetComponent<InteractiveMultipleContextualCustom>(), 0); // there, the desk's shortcut opens the project list again
+        selection = Assert.IsType<UIEditProjectSelection>(UIManager.get.currentScreen);
+        Click(Get<UIButtonBase>(Get<List<GameObject>>(Get<UIDronMemorySelection>(selection, "UIMemory"), "UIProjects").Single().GetComponent<UICommonProject>(), "openButton"));
+        Yes(Get<UIAlertPopup>(selection, "confirmPopUp"));
+        Frames(300);
         RunUntil(() => video.state == VideoPublishState.EditAudioEnd, 100, 10f); // its hours of work, in frames of 10 seconds
         Use(audio.GetComponent<InteractiveMultipleContextualCustom>(), 0, 300);
         Assert.True(video.audio_postproduced);
