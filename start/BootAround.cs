@@ -107,13 +107,15 @@ public static partial class BootAssets
         }
         var column = new[] { menu.but_continue, menu.but_newgame, menu.but_loading, menu.but_settings, menu.but_exitGame }; // top to bottom, as the pad moves
         for (int i = 0; i < column.Length; i++) column[i].transform.localPosition = new Vector3(0f, -100f * i, 0f);
-        foreach (var (e, call) in new (string, UnityAction)[] { ("deviceLostEvent", menu.OnPCControllerLost), ("deviceRegainedEvent", menu.OnPcControllerReconected) }) // the pad lost and regained
-        {
-            var listener = Child<GameEventListener>(menu, e);
-            Set(listener, "_event", Asset<GenericEvent>(EventName(e, typeof(GameEvent))));
-            UnityEventTools.AddVoidPersistentListener(Set(listener, "_response", new UnityEventWithData()), call);
-        }
+        PadEvents(menu, menu.OnPCControllerLost, menu.OnPcControllerReconected);
         return menu;
+    }
+
+    // A screen's answers to the pad lost and regained.
+    static void PadEvents(Component screen, UnityAction lost, UnityAction regained)
+    {
+        foreach (var (e, call) in new[] { ("deviceLostEvent", lost), ("deviceRegainedEvent", regained) })
+            UnityEventTools.AddVoidPersistentListener(Listen(screen, e, Asset<GenericEvent>(EventName(e, typeof(GameEvent)))), call);
     }
 
     // The settings screen: its gameplay, sounds and graphics panels with their sliders (the language and resolution sliders list the values
@@ -139,12 +141,7 @@ public static partial class BootAssets
             }
             else slider.Slider.maxValue = slider.name == "_sliderTextSpeed" ? 2 : slider.name == "_sliderQuality" ? QualitySettings.names.Length - 1 : 1;
         Options(screen);
-        foreach (var (e, call) in new (string, UnityAction)[] { ("deviceLostEvent", screen.OnPcControllerLost), ("deviceRegainedEvent", screen.OnPcControllerReconected) }) // the pad lost and regained
-        {
-            var listener = Child<GameEventListener>(screen, e);
-            Set(listener, "_event", Asset<GenericEvent>(EventName(e, typeof(GameEvent))));
-            UnityEventTools.AddVoidPersistentListener(Set(listener, "_response", new UnityEventWithData()), call);
-        }
+        PadEvents(screen, screen.OnPcControllerLost, screen.OnPcControllerReconected);
         var sounds = (UISettingsSounds)panels[1].Panel;
         foreach (var (f, set) in new (string, UnityEngine.Events.UnityAction<float>)[] { ("m_sliderMaster", sounds.UpdateMaster), ("m_sliderMusic", sounds.UpdateMusic), ("m_sliderVFX", sounds.UpdateVFX) })
             UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.UI.Slider>(sounds, f).onValueChanged, set);

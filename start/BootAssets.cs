@@ -257,6 +257,14 @@ public static partial class BootAssets
 
     static string EventName(string field, Type type) => sharedEvents.TryGetValue(field, out var n) ? n : type.Name + "." + field;
 
+    // A listener of the event, a child of the object under the name: its response, which the caller joins to what answers the event.
+    static UnityEventWithData Listen(Component on, string name, GameEvent e)
+    {
+        var listener = Child<GameEventListener>(on, name);
+        Set(listener, "_event", e);
+        return Set(listener, "_response", new UnityEventWithData());
+    }
+
     // A serialized field set as the inspector would; gives the value back.
     static T Set<T>(object o, string field, T value)
     {

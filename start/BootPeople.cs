@@ -388,15 +388,15 @@ public static partial class BootAssets
     // played by his sound manager), and the gift's hand-over, whose event gives what the hands hold to the one receiving it.
     static AnimationClip[] PlayerClips()
     {
-        var grounded = new UnityEditor.Animations.BlendTree { name = "Grounded", length = 1f, blendParameter = "Forward" };
-        grounded.AddChild(new AnimationClip { name = "Idle", length = 1f, isLooping = true }, 0f);
-        grounded.AddChild(new AnimationClip { name = "Walk", length = 1f, isLooping = true,
-            events = new[] { 0.25f, 0.75f }.Select(t => new UnityEngine.AnimationEvent { functionName = nameof(PlayerSoundManager.Step), time = t }).ToArray() }, 0.5f);
-        var tired = new UnityEditor.Animations.BlendTree { name = "Tired", length = 1f, blendParameter = "Forward" }; // exhausted, he stands and walks tired
-        tired.AddChild(new AnimationClip { name = "IdleTired", length = 1f, isLooping = true }, 0f);
-        tired.AddChild(new AnimationClip { name = "WalkTired", length = 1f, isLooping = true,
-            events = new[] { 0.25f, 0.75f }.Select(t => new UnityEngine.AnimationEvent { functionName = nameof(PlayerSoundManager.Step), time = t }).ToArray() }, 0.5f);
-        return new[] { grounded, tired,
+        static AnimationClip Ground(string name, string idle, string walk)
+        {
+            var tree = new UnityEditor.Animations.BlendTree { name = name, length = 1f, blendParameter = "Forward" };
+            tree.AddChild(new AnimationClip { name = idle, length = 1f, isLooping = true }, 0f);
+            tree.AddChild(new AnimationClip { name = walk, length = 1f, isLooping = true,
+                events = new[] { 0.25f, 0.75f }.Select(t => new UnityEngine.AnimationEvent { functionName = nameof(PlayerSoundManager.Step), time = t }).ToArray() }, 0.5f);
+            return tree;
+        }
+        return new[] { Ground("Grounded", "Idle", "Walk"), Ground("Tired", "IdleTired", "WalkTired"), // exhausted, he stands and walks tired
             new AnimationClip { name = "GiftItem", length = 1f, events = new[] { new UnityEngine.AnimationEvent { functionName = "GiftItem", time = 0.5f } } } };
     }
 

@@ -258,9 +258,7 @@ public static partial class BootAssets
     static void QuestBox(UIHUDQuestsBox box)
     {
         Set(box, "openMissionBttn_keyboard", Child<UIButtonBase>(box, "OpenMission"));
-        var listener = Child<GameEventListener>(box, "MissionUpdated");
-        Set(listener, "_event", Asset<MissionEvent>(EventName("updatedMissionEvent", typeof(MissionEvent))));
-        UnityEditor.Events.UnityEventTools.AddPersistentListener(Set(listener, "_response", new UnityEventWithData()), box.UpdateMission);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(Listen(box, "MissionUpdated", Asset<MissionEvent>(EventName("updatedMissionEvent", typeof(MissionEvent)))), box.UpdateMission);
     }
 
     // A phone app: its state shows the screen, back to the phone on cancel; the phone's menu gets its button.

@@ -67,9 +67,8 @@ public static partial class BootAssets
             Set(goal, "UnlockGoalPanel", Child<Animator>(goal, "UnlockGoalPanel").gameObject);
             Parts(goal, 1);
         }
-        var button = ShortcutButton();
         var shortcuts = Set(summary, "_shortcuts", Child<UICommonShortcuts>(summary, "Shortcuts"));
-        Set(shortcuts, "buttonPrefab", Set(shortcuts, "buttonPrefab_keyboard", button));
+        ShortcutButtons(shortcuts);
         Parts(shortcuts, 0);
         var video = Set(summary, "_prefabVideo", Prefab<UINewtubeVideoInfo>("VideoInfo"));
         Set(video, "m_boxItemScore", Child<RectTransform>(video, "ItemScore").gameObject);

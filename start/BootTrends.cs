@@ -164,11 +164,7 @@ public static partial class BootAssets
         Set(hud.activeStreamers, "prefab", Parts(Prefab<RectTransform>("StreamerBox").gameObject.AddComponent<UIStreamingSliderBox>(), 0));
         foreach (var (e, call) in new (string, UnityEngine.Events.UnityAction<GameEventData>)[] { ("OnDisplayNewStreamingCommentEvent", hud.OnDisplayNewStreamingComment),
             ("OnUpdateViewersEvent", hud.OnUpdateViewers), ("ResumeStreamingEvent", hud.ResumeStreaming) })
-        {
-            var listener = Child<GameEventListener>(hud, e);
-            Set(listener, "_event", Asset<GenericEvent>(EventName(e, typeof(GameEvent))));
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(Set(listener, "_response", new UnityEventWithData()), call);
-        }
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(Listen(hud, e, Asset<GenericEvent>(EventName(e, typeof(GameEvent)))), call);
         var stream = Resources.Load<GameStateChannelStream>("GameStates/GameStateChannelStream");
         stream.streamingHUDPrefab = hud;
         Set(stream, "videoData", prepare.videoData);

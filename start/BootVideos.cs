@@ -268,19 +268,14 @@ public static partial class BootAssets
         }).ToList());
         var main = Get<UINewTubeMainPanel>(screen, "mainPanel");
         main.videoList = Parts(Child<UINewtubeVideoList>(main, "Videos"), 1); // the channel's own videos, not the other creators' tab
-        var info = Parts(Get<MelroTia.UI.UINewtubeVideoInfo>(Get<UINewtubeVideo>(main.videoList, "UINewtubeVideoPref"), "infoPanel"), 1);
-        ScoreSliders(info);
-        Get<Slider>(Get<UINewtubeVideo>(main.videoList, "UINewtubeVideoPref"), "m_sliderFinalScore").maxValue = 10f; // the video's, as its info's
+        VideoScores(main.videoList);
         main.statsBox = Parts(Child<UINewtubeChannel>(main, "Stats"), 1); // the channel's stats, on the main tab
         var name = main.statsBox.GetInputText(); // the channel's name, edited in its field: kept as the channel's when the edit ends
         UnityEventTools.AddVoidPersistentListener(name.onEndEdit, main.statsBox.ChangeChannelName);
         UnityEventTools.AddPersistentListener(name.onEndEdit, screen.OnEndEditText);
         var others = Get<UINewtubeVideoList>(screen, "videosPanel"); // the creators' videos tab: all published videos, each with its info
         Set(others, "allVideos", true);
-        var video = Get<UINewtubeVideo>(others, "UINewtubeVideoPref");
-        ScoreSliders(Get<MelroTia.UI.UINewtubeVideoInfo>(video, "infoPanel"));
-        Parts(Get<MelroTia.UI.UICommonTrendingPanel>(Get<MelroTia.UI.UINewtubeVideoInfo>(video, "infoPanel"), "m_trendPanel"), 0); // the trends it shows
-        Get<Slider>(video, "m_sliderFinalScore").maxValue = 10f;
+        VideoScores(others);
         var ranking = Get<UINewtubeRankList>(screen, "rankPanel");
         Parts(Get<UINewtubeRank>(ranking, "UINewtubeRankPref"), 1);
         Get<ScrollRect>(ranking, "m_scroll").content = Get<Transform>(ranking, "ranksParent").gameObject.AddComponent<RectTransform>(); // the ranks scroll in their list
@@ -288,6 +283,16 @@ public static partial class BootAssets
         Get<UINewtubeVideoList>(screen, "videosPanel").gameObject.SetActive(false);
         Complete(screen);
         return screen;
+    }
+
+    // A video list's video: its info panel's parts (the trends it shows) and score sliders, its own final score out of ten, as its info's.
+    static void VideoScores(UINewtubeVideoList list)
+    {
+        var video = Get<UINewtubeVideo>(list, "UINewtubeVideoPref");
+        var info = Parts(Get<MelroTia.UI.UINewtubeVideoInfo>(video, "infoPanel"), 1);
+        Parts(Get<MelroTia.UI.UICommonTrendingPanel>(info, "m_trendPanel"), 0);
+        ScoreSliders(info);
+        Get<Slider>(video, "m_sliderFinalScore").maxValue = 10f;
     }
 
     // A video info panel's score sliders: stars out of five (as the result's), the final score out of ten.

@@ -132,8 +132,11 @@ public static partial class BootAssets
                 Point(shop + "_Exit", new Vector3(x, 0f, -9f));
                 var (name, at) = (shop + "Door", new Vector3(x, 0f, -12f));
                 var door = shop == SceneType.Shop_Network ? Place<InteractiveSceneNetworkDoor>(name, at) : Place<InteractiveSceneDoor>(name, at);
-                if (door is InteractiveSceneNetworkDoor) Set(door, "calendar", dayLight); // the agency's: open by day, shut while it is building
-                if (door is InteractiveSceneNetworkDoor) JsonUtility.FromJsonOverwrite("""{"localeClosedNameDialogue": {"key": "_scene_shop_network"}, "localeClosedMessageDialogue": {"key": "_shop_network_closed"}}""", door); // its name and why it is shut
+                if (door is InteractiveSceneNetworkDoor) // the agency's: open by day, shut while it is building, its name and why it is shut
+                {
+                    Set(door, "calendar", dayLight);
+                    JsonUtility.FromJsonOverwrite("""{"localeClosedNameDialogue": {"key": "_scene_shop_network"}, "localeClosedMessageDialogue": {"key": "_shop_network_closed"}}""", door);
+                }
                 Door(door, shop + "_Enter", shop);
             }
             else if (scene == shop)
@@ -354,11 +357,7 @@ public static partial class BootAssets
             (energy, Asset<EnergyEvent>(EventName("updatedEvent", typeof(EnergyEvent))), energy.OnEnergyUpdated),
             (energy, Asset<EnergyEvent>(EventName("notEnoughEvent", typeof(EnergyEvent))), energy.OnEnergyNotEnough),
             (hud, Asset<ItemEvent>(EventName("UnequippedItemEvent", typeof(ItemEvent))), hud.OnUnequippedItem) })
-        {
-            var listener = Child<GameEventListener>(panel, e.name);
-            Set(listener, "_event", e);
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(Set(listener, "_response", new UnityEventWithData()), call);
-        }
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(Listen(panel, e.name, e), call);
         QuestBox(Get<UIHUDQuestsBox>(hud.m_questsPanel, "m_questBox"));
         return hud;
     }
