@@ -93,8 +93,10 @@ public static partial class BootAssets
         Set(menu, "whatsNewVideoExtension", ".mp4");
         Object.DestroyImmediate(menu.loadGamePanel.slotTemplate.gameObject, true);
         var slot = Prefab<LoadGameSlot>("LoadGameSlot");
+        slot.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(1200f, 160f);
         Set(slot, "bttnConfirm", slot.gameObject.AddComponent<UIButtonBase>()); // the slot is its confirm button, which the panel selects for a pad
         menu.loadGamePanel.slotTemplate = Parts(slot);
+        menu.loadGamePanel.slotsAnchor.gameObject.AddComponent<VerticalLayoutGroup>(); // the slots in a column, as the stick moves
         menu.loadGamePanel.gameObject.SetActive(false);
         menu.newUpdateInfoGO.gameObject.SetActive(false);
         var update = menu.newUpdateInfoGO; // what's new: its next and previous buttons, heeding the mouse while it is over them
@@ -107,6 +109,10 @@ public static partial class BootAssets
         }
         var column = new[] { menu.but_continue, menu.but_newgame, menu.but_loading, menu.but_settings, menu.but_exitGame }; // top to bottom, as the pad moves
         for (int i = 0; i < column.Length; i++) column[i].transform.localPosition = new Vector3(0f, -100f * i, 0f);
+        // The menu's buttons in its navigation group, beside the list of saves within the menu's own group, which lets them be navigated.
+        foreach (var button in column.Append(menu.but_newUpdateInfo)) button.transform.SetParent(menu.navGroup.transform, false);
+        foreach (var part in new Component[] { menu.navGroup, menu.loadGamePanel }) part.transform.SetParent(menu.MainMenuNavGroup.transform, false);
+        Set(menu.MainMenuNavGroup, "_navigable", true);
         PadEvents(menu, menu.OnPCControllerLost, menu.OnPcControllerReconected);
         return menu;
     }

@@ -75,36 +75,59 @@ public class JobsAroundTests : BootFixture
         Assert.Equal("GameStateUISelectHome", GameStateManager.get.currentState.name); // its intro, where the home is chosen
     }
 
+    // Two games saved, each by its night: the boot's, then one begun from the menu. Continue takes the last played; with a pad alone, the
+    // list of saves shows the newest first, the stick reaches the older one and A loads it; Y then A deletes it, then the other, and the
+    // list, with no game left, closes.
     [Fact]
-    public void SavedGameIsContinuedListedLoadedAndDeletedFromTheMainMenu()
+    public void SavedGamesAreContinuedAndWithAPadListedLoadedAndDeletedFromTheMainMenu()
     {
         NewGame();
         string id = GameManager.GameId;
         Money(4321f);
         EndDay(); // the night saves the game
         float money = DataManager.get.saveGame.money;
+        Creator.NewGameAtHome();
+        string newest = GameManager.GameId;
         var menu = ToMainMenu();
         Assert.True(menu.but_continue.interactable);
         Click(menu.but_continue, 600); // the last game played
-        Assert.Equal(id, GameManager.GameId);
-        Assert.Equal(nameof(SceneType.Home_Basic), UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-        Assert.Equal(money, DataManager.get.saveGame.money);
-        LoadGameSlot Slot()
+        Assert.Equal((newest, nameof(SceneType.Home_Basic)), (GameManager.GameId, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name));
+        var pad = InputSystem.AddDevice<Gamepad>(new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" });
+        try
         {
-            menu = ToMainMenu();
-            Click(menu.but_loading);
-            return Assert.Single(menu.loadGamePanel.GetComponentsInChildren<LoadGameSlot>());
+            GameObject Selected() => UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+            void Down() => Frames(5, () => { InputManager.inputs.UI.Navigate.Trigger(new Vector2(0f, -1f)); InputManager.inputs.UI.Navigate.Trigger(Vector2.zero); });
+            LoadGameSlot Older() // the list opened from the menu, the stick down from the newest slot to the older
+            {
+                menu = ToMainMenu();
+                Down();
+                Down();
+                Frames(60, () => Press(InputManager.inputs.UI.Submit));
+                var slots = menu.loadGamePanel.GetComponentsInChildren<LoadGameSlot>();
+                Assert.Same(slots[0].gameObject, Selected());
+                Down();
+                Assert.Same(slots[^1].gameObject, Selected());
+                return slots[^1];
+            }
+            var slot = Older();
+            Assert.Equal(LocaleManager.formatNumber(money, 0), Get<TMPro.TextMeshProUGUI>(slot, "_textMoney").text);
+            Frames(600, () => Press(InputManager.inputs.UI.Submit)); // loaded from its slot
+            Assert.Equal((id, nameof(SceneType.Home_Basic), money), (GameManager.GameId, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name, DataManager.get.saveGame.money));
+            void Delete()
+            {
+                Frames(30, () => Press(InputManager.inputs.UI.AlternateButton1));
+                Frames(60, () => Press(InputManager.inputs.UI.Submit)); // yes
+            }
+            Older();
+            Delete();
+            Assert.Equal(new[] { newest }, SaveGamedataManagerBase.get.GetAllSavegames());
+            Assert.Same(Assert.Single(menu.loadGamePanel.GetComponentsInChildren<LoadGameSlot>()).gameObject, Selected());
+            Delete();
+            Assert.False(SaveGamedataManagerBase.get.ExistsAnySavegame());
+            Assert.False(menu.loadGamePanel.gameObject.activeSelf); // no game left to list
+            Assert.False(menu.but_continue.interactable);
         }
-        var slot = Slot();
-        Assert.Equal(LocaleManager.formatNumber(money, 0), Get<TMPro.TextMeshProUGUI>(slot, "_textMoney").text);
-        Click(Get<UIButtonBase>(slot, "bttnConfirm"), 600); // loaded from its slot
-        Assert.Equal((id, nameof(SceneType.Home_Basic), money), (GameManager.GameId, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name, DataManager.get.saveGame.money));
-        slot = Slot();
-        Click(Get<UIButtonBase>(slot, "bttnDelete_keyboard"));
-        Frames(30, Confirm);
-        Assert.False(SaveGamedataManagerBase.get.ExistsAnySavegame());
-        Assert.False(menu.loadGamePanel.gameObject.activeSelf); // no game left to list
-        Assert.False(menu.but_continue.interactable);
+        finally { InputSystem.RemoveDevice(pad); }
     }
 
     [Fact]

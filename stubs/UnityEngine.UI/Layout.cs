@@ -1,4 +1,5 @@
-// Stand-in for Unity UI: layout groups, their RectOffset padding, LayoutElement and LayoutRebuilder; no layout pass runs without a canvas.
+// Stand-in for Unity UI: layout groups, their RectOffset padding, LayoutElement and LayoutRebuilder; a group under a canvas lays its children
+// out each frame (a vertical group in a column; the others place nothing).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
@@ -22,6 +23,16 @@ namespace UnityEngine.UI
         public abstract void CalculateLayoutInputVertical();
         public abstract void SetLayoutHorizontal();
         public abstract void SetLayoutVertical();
+
+        // The canvas's layout pass before the frame is drawn.
+        void LateUpdate()
+        {
+            if (GetComponentInParent<Canvas>() == null) return;
+            CalculateLayoutInputHorizontal();
+            SetLayoutHorizontal();
+            CalculateLayoutInputVertical();
+            SetLayoutVertical();
+        }
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
@@ -34,7 +45,22 @@ namespace UnityEngine.UI
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+
+    // Its active children in a column down from its top, each as tall as its rect, spacing between them.
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+        public override void SetLayoutVertical()
+        {
+            float y = (transform is RectTransform r ? r.rect.yMax : 0f) - padding.top;
+            foreach (Transform child in transform)
+                if (child.gameObject.activeSelf && child is RectTransform rect)
+                {
+                    float height = rect.rect.height;
+                    rect.localPosition = new Vector3(rect.localPosition.x, y - height * (1f - rect.pivot.y), rect.localPosition.z);
+                    y -= height + spacing;
+                }
+        }
+    }
 
     public class GridLayoutGroup : LayoutGroup
     {
@@ -57,7 +83,7 @@ namespace UnityEngine.UI
 
     public static class LayoutRebuilder
     {
-        // Layout is rebuilt when a canvas is drawn; nothing is drawn here.
+        // The groups lay out at each frame's layout pass.
         public static void MarkLayoutForRebuild(RectTransform rect) { }
     }
 }
