@@ -270,9 +270,9 @@ public static partial class BootAssets
         main.videoList = Parts(Child<UINewtubeVideoList>(main, "Videos"), 1); // the channel's own videos, not the other creators' tab
         VideoScores(main.videoList);
         main.statsBox = Parts(Child<UINewtubeChannel>(main, "Stats"), 1); // the channel's stats, on the main tab
-        var name = main.statsBox.GetInputText(); // the channel's name, edited in its field: kept as the channel's when the edit ends
-        UnityEventTools.AddVoidPersistentListener(name.onEndEdit, main.statsBox.ChangeChannelName);
+        var name = main.statsBox.GetInputText(); // the channel's name, edited in its field: trimmed, then kept as the channel's when the edit ends (a blank one gives the kept name back)
         UnityEventTools.AddPersistentListener(name.onEndEdit, screen.OnEndEditText);
+        UnityEventTools.AddVoidPersistentListener(name.onEndEdit, main.statsBox.ChangeChannelName);
         var others = Get<UINewtubeVideoList>(screen, "videosPanel"); // the creators' videos tab: all published videos, each with its info
         Set(others, "allVideos", true);
         VideoScores(others);

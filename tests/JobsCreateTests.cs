@@ -204,7 +204,7 @@ public class JobsCreateTests : BootFixture
 
     // Published by the video desk (the clips the computer can render, the entry first), a video gains views and followers over hours and
     // a night, and over the next day's hours (the HUD's followers follow); the channel screen the phone opens lists it, ranks the
-    // channels by followers, lists all creators' videos, shows the channel's stats and renames it.
+    // channels by followers, lists all creators' videos, shows the channel's stats (its video counted) and renames it, a blank name refused.
     [Fact]
     public void PublishedVideoGainsViewsFollowersAndRankOverHoursAndANight()
     {
@@ -254,11 +254,15 @@ public class JobsCreateTests : BootFixture
         // The main tab's stats, and the channel's name edited by its shortcut; then back to the phone.
         Frames(10, () => Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "m_topNavigation"), "m_optionToggles")[0].isOn = true);
         var stats = Get<UINewTubeMainPanel>(screen, "mainPanel").statsBox;
-        Assert.Equal((channel.name, LocaleManager.formatNumber(channel.followers)), (stats.GetInputText().text, Get<TMPro.TextMeshProUGUI>(stats, "subs").text));
-        Frames(2, () => Press(InputManager.inputs.UI.AlternateButton1));
-        stats.GetInputText().text = " Ana Live ";
-        Frames(2, () => Press(InputManager.inputs.UI.AlternateButton1));
-        Assert.Equal("Ana Live", channel.name);
+        Assert.Equal((channel.name, LocaleManager.formatNumber(channel.followers), LocaleManager.formatNumber(1)),
+            (stats.GetInputText().text, Get<TMPro.TextMeshProUGUI>(stats, "subs").text, Get<TMPro.TextMeshProUGUI>(stats, "videos").text)); // the published video counted
+        foreach (string typed in new[] { " Ana Live ", "  " }) // a blank name is refused: the field shows the kept one
+        {
+            Frames(2, () => Press(InputManager.inputs.UI.AlternateButton1));
+            stats.GetInputText().text = typed;
+            Frames(2, () => Press(InputManager.inputs.UI.AlternateButton1));
+        }
+        Assert.Equal(("Ana Live", "Ana Live"), (channel.name, stats.GetInputText().text));
         Frames(10, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal("GameStateUIMobile", State);
         Assert.Equal(0, Boot.Exceptions);

@@ -643,11 +643,12 @@ public class JobsProgressTests : BootFixture
     }
 
     // The graffiti wall of the city centre: without a spray, an error and back to free roam; with one bought in the online store, the
-    // player paints in the sprays' colours and uses a spray up; the painting ended shows the graffiti's trend.
+    // player paints in the sprays' colours and uses a spray up; the painting ended shows the graffiti's trend, which a photo of it captures.
     [Fact]
     public void GraffitiIsPaintedAtTheWallAndUsesUpASpray()
     {
         Start();
+        BuyDrone(); // for the photo at the end
         var wall = At<GraffitiPainter>(SceneType.Street_CityCenter);
         Frames(30);
         Assert.Equal("GameStateIdle", Now);
@@ -684,6 +685,12 @@ public class JobsProgressTests : BootFixture
         Assert.Single(painted.Heard);
         Assert.True(wall.graffityTrend.activeSelf); // the graffiti's trend shows once painted
         Assert.Equal(1, DataManager.get.db.Inventory.GetData(i => i.id_item == "spray_red" && i.space == InventorySpace.Bag).amount);
+        Press(InputManager.inputs.Walking.TakePhoto); // a photo of it, published, captures its trend
+        Frames(30);
+        Assert.Contains(TrendName.Graffiti, Get<MelroTia.UI.UICommonTrendingPanel>(UIManager.get.currentScreen, "_trendsPanel").GetTrends());
+        Frames(90, () => Press(InputManager.inputs.UI.Submit));
+        Frames(10, () => Press(InputManager.inputs.UI.TapClick));
+        Assert.Contains(TrendName.Graffiti, DataManager.get.trends.DailyTrends);
     }
 
     // The beach dance on the port's dance floor: each round the dancer shows a sequence one step longer, which the player repeats; the

@@ -511,8 +511,9 @@ namespace DB
             _money = _lastDay_money = 0f;
             List<Video> queue = ManagerSingleton<DataManager>.get != null ? ManagerSingleton<DataManager>.get.videosQueue?.videosInProgress : null;
             if (queue != null && !queue.Contains(this)) queue.Add(this);
-            // The subscribers take in the published video, and the clickbait it goes out with, as their engagement rows say.
+            // The channel counts the published video; the subscribers take it in, and the clickbait it goes out with, as their engagement rows say.
             if (Db == null) return;
+            ManagerSingleton<DataManager>.get.utubeChannel.num_videos++;
             ManagerSingleton<DataManager>.get.subs.RegisterAction(EngagementAction.VideoPublish);
             ClickbaitEffects clickbait = Db.ClickbaitEffects.GetByID(_clickbait_id);
             if (clickbait != null) ManagerSingleton<DataManager>.get.subs.RegisterAction(clickbait.subs_engagement);
