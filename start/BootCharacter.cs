@@ -80,11 +80,13 @@ public static partial class BootAssets
     static UISelectHome SelectHome(GenericEvent intro)
     {
         var screen = Screen<UISelectHome>();
+        screen.gameObject.AddComponent<CanvasGroup>(); // not interactable while a home is confirmed
         Set(screen, "eventSkipIntro", intro);
-        Set(screen, "UISelectHomeButtons", new[] { EMapSpot.home_center, EMapSpot.home_port, EMapSpot.home_hall }.Select(spot =>
+        var homes = Get<GameObject>(screen, "PanelSelectHome").transform; // shown with the homes to choose from, hidden once one is confirmed
+        Set(screen, "UISelectHomeButtons", new[] { EMapSpot.home_center, EMapSpot.home_port, EMapSpot.home_hall }.Select((spot, i) =>
         {
-            var button = Child<UISelectHomeButton>(screen, spot.ToString());
-            button.spot = spot;
+            var button = Child<UISelectHomeButton>(homes, spot.ToString());
+            (button.spot, button.transform.localPosition) = (spot, new Vector3(400f * i, 0f, 0f)); // in a row, left to right, as the stick moves
             Clickable(button, button.OnClick);
             return button;
         }).ToArray());
@@ -160,6 +162,12 @@ public static partial class BootAssets
         Set(screen, "platormNames", Enumerable.Range(0, 3).Select(i => new LocaleKey { key = "_platform_" + i }).ToList());
         Set(screen, "openingAnimation", new AnimationClip { name = "Opening", length = 0.5f });
         Set(screen, "exitState", nameof(GameStateNoControl));
+        foreach (var (field, open, random, y) in new[] { ("inputName", "inputNameButton", "randomNameButton", 0f), ("inputChannel", "inputChannelButton", "randomChannelButton", -100f) })
+        { // the name's row over the channel's, as the stick moves: each field's button (which opens its field, that the stick passes over) and its dice
+            Get<UIButtonBase>(screen, open).transform.localPosition = new Vector3(0f, y, 0f);
+            Get<UIButtonBase>(screen, random).transform.localPosition = new Vector3(400f, y, 0f);
+            Get<TMPro.TMP_InputField>(screen, field).navigation = new UnityEngine.UI.Navigation { mode = UnityEngine.UI.Navigation.Mode.None };
+        }
         foreach (var list in new[] { "birthday_day", "birthday_season" })
             foreach (var arrow in new[] { "m_buttonLeft", "m_buttonRight" }) Set(Get<UICommonDropdownList>(screen, list), arrow, Child<UIButtonBase>(Get<UICommonDropdownList>(screen, list), arrow));
         Set(Get<UICommonDropdownList>(screen, "birthday_day"), "items", Enumerable.Range(1, 28).Select(d => new UICommonDropdownList.UICommonDropdownListItem { text = d.ToString() }).ToList());

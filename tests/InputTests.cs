@@ -1,3 +1,4 @@
+using System.Linq;
 using MelroTia.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -32,7 +33,6 @@ public class InputTests : BootFixture
     {
         Assert.Equal(0, Run(60));
         EndDay(); // a game saved, for the list of saves
-        Gamepad Plug() => InputSystem.AddDevice<Gamepad>(new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" });
         var pad = Plug();
         try
         {
@@ -42,11 +42,6 @@ public class InputTests : BootFixture
             var menu = Assert.IsType<UIMainMenu>(UIManager.get.currentScreen);
             Frames(30, () => Press(InputManager.inputs.UI.CancelClick)); // past what's new
             Assert.True(InputManager.get.ControllerActive); // the settings' controller, a pad plugged in
-            GameObject Selected() => EventSystem.current.currentSelectedGameObject;
-            void Move(float x, float y, int times = 1)
-            {
-                for (int i = 0; i < times; i++) Frames(5, () => { InputManager.inputs.UI.Navigate.Trigger(new Vector2(x, y)); InputManager.inputs.UI.Navigate.Trigger(Vector2.zero); });
-            }
             Assert.Same(menu.but_continue.gameObject, Selected());
             Move(0f, -1f, 2);
             Assert.Same(menu.but_loading.gameObject, Selected());
@@ -74,5 +69,70 @@ public class InputTests : BootFixture
             Assert.Equal(0, Boot.Exceptions);
         }
         finally { InputSystem.RemoveDevice(pad); }
+    }
+
+    // A pad player begins a new game from the main menu: yes to the landlord's question, the port's home chosen with the stick and confirmed,
+    // his last words read, the first of the tops worn and the look kept, the name and channel typed (the keyboard types into the field that
+    // the pad opened), to the first night at the chosen home.
+    [Fact]
+    public void APadBeginsANewGameFromTheMainMenuToTheFirstNightAtHome()
+    {
+        Assert.Equal(0, Run(60));
+        var pad = Plug();
+        try
+        {
+            Frames(30, () => Press(InputManager.inputs.Walking.ShowPause));
+            Click(Get<UIButtonBase>(UIManager.get.currentScreen, "m_buttonExitGame"));
+            Yes(Object.FindObjectOfType<UIAlertPopup>(), 600);
+            Button("buttonEast"); // past what's new
+            Assert.Same(Assert.IsType<UIMainMenu>(UIManager.get.currentScreen).but_newgame.gameObject, Selected()); // no save to continue
+            Button("buttonSouth", 600);
+            var home = Assert.IsType<UISelectHome>(UIManager.get.currentScreen);
+            RunUntil(() => Get<GameObject>(Get<UISelectHomePanelDialogue>(home, "PanelDialogue"), "buttonsPanel").activeSelf, 900);
+            Button("buttonSouth"); // yes
+            Move(1f, 0f);
+            Button("buttonSouth"); // the port's
+            Button("buttonSouth", 300); // confirmed
+            Button("buttonSouth"); // his last words read
+            Assert.Equal((Town.Port, "GameStateUICharCreation"), (Data.saveGame.current_town, State));
+            Button("buttonSouth"); // the tops
+            Button("buttonSouth"); // the first worn
+            Button("buttonEast"); // back to the sections
+            Button("buttonNorth"); // the look kept? asked
+            Button("buttonSouth", 120); // yes
+            var register = Assert.IsType<UICharRegister>(UIManager.get.currentScreen);
+            foreach (var (field, text) in new[] { ("inputName", "Ana"), ("inputChannel", "Ana Plays") })
+            {
+                var input = Get<TMPro.TMP_InputField>(register, field);
+                Button("buttonSouth"); // its button opens it
+                Assert.True(input.isFocused);
+                input.text = text; // typed
+                Button("buttonSouth");
+                Move(0f, -1f);
+            }
+            Button("buttonNorth"); // registered
+            RunUntil(() => UIManager.get.currentScreen is UIDailySummary, 3000);
+            Assert.Equal((SceneType.Home_Basic, "GameStateDayEnds"), (MelroTia.Manager.SceneManager.get.currentScene, State));
+            Assert.Equal(("Ana", "Ana Plays"), (Data.youtuber.name, Data.utubeChannel.name));
+            Assert.Equal(0, Boot.Exceptions);
+        }
+        finally { InputSystem.RemoveDevice(pad); }
+    }
+
+    static Gamepad Plug() => InputSystem.AddDevice<Gamepad>(new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" });
+
+    static GameObject Selected() => EventSystem.current.currentSelectedGameObject;
+
+    // The pad's stick pushed one way and let go, the given times.
+    static void Move(float x, float y, int times = 1)
+    {
+        for (int i = 0; i < times; i++) Frames(5, () => { InputManager.inputs.UI.Navigate.Trigger(new Vector2(x, y)); InputManager.inputs.UI.Navigate.Trigger(Vector2.zero); });
+    }
+
+    // A pad button pressed and let go: every action bound to it hears it (A: Submit and TapClick; B: Cancel and CancelClick; Y: AlternateButton1).
+    static void Button(string name, int frames = 60)
+    {
+        var actions = InputManager.inputs.Where(a => a.bindings.Any(b => b.path == "<Gamepad>/" + name)).ToArray();
+        Frames(frames, () => { foreach (var a in actions) a.Trigger(1f); foreach (var a in actions) a.Trigger(0f); });
     }
 }
