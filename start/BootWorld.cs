@@ -93,11 +93,12 @@ public static partial class BootAssets
         new AnimationClip { name = name, length = 0.3f, events = new[] { new UnityEngine.AnimationEvent { functionName = endEvent, time = 0.3f } } };
 
     // Each game scene the game loads by name holds what the first one does (SceneManager.ApplyNewScene loads "Scenes/<SceneType>"); a scene's
-    // art, loaded beside it, holds its day-night light; the main menu scene holds its config with the menu's music.
+    // art, loaded beside it, holds its day-night light, but the home's (lit by its HomeIllumination); the main menu scene holds its config
+    // with the menu's music.
     static void SceneLoaded(Scene scene, LoadSceneMode mode)
     {
         if (mode == LoadSceneMode.Single && Enum.TryParse<SceneType>(scene.name, out var type)) CreateScene(type);
-        else if (mode == LoadSceneMode.Additive && scene.name.EndsWith("_Art")) DayNight(scene);
+        else if (mode == LoadSceneMode.Additive && scene.name.EndsWith("_Art") && scene.name != SceneType.Home_Basic + "_Art") DayNight(scene);
         else if (scene.name == "MainMenu") new GameObject("SceneConfig").AddComponent<SceneConfig>().musicClips = new List<NamedAudio> { Audio("menu", 90f, true) };
     }
 
@@ -238,15 +239,15 @@ public static partial class BootAssets
 
     // SoundManager's lists: the effects the game plays by name, the songs it plays by name (the menu's, the night's, the home choice's,
     // recording's, a result's, a stream's, a dance's), the weather ambiences; its music sources play through the
-    // music group, the ambience through the effects group.
+    // music group, the ambience and the player's steps through the effects group.
     static void Sounds(SoundManager m)
     {
         m.audioSource1.outputAudioMixerGroup = m.audioSource2.outputAudioMixerGroup = m.mixerGroupMusic;
-        m.audioSourceAmbient.outputAudioMixerGroup = m.mixerGroupFX;
+        m.audioSourceAmbient.outputAudioMixerGroup = stepSource.outputAudioMixerGroup = m.mixerGroupFX;
         m.soundEffects = Audios("SoundEffects", new[] { "dialogue_open", "dialogue_response_show", "dialogue_response_select", "pop_up_item", "money_spend",
             "onSelectableFocus", "onSelectableClick", "housing_take_item", "housing_drop_item", "morse", "morse_end", "video_result_good", "video_result_normal",
             "video_result_bad", "streamingbip", "streamingfail", "streaming_error", "streaming_hit_2", "streaming_hit_4", "streaming_hit_6", "streaming_hit_8",
-            "editor_add_clip", "editor_clip_connected", "editor_menu_post" }.Select(n => Audio(n, 0.5f)).ToArray());
+            "editor_add_clip", "editor_clip_connected", "editor_menu_post", "editor_score_suma", "editor_score_resta" }.Select(n => Audio(n, 0.5f)).ToArray());
         m.defaultMusicAudios = Audios("DefaultMusic", new[] { "menu", "night", "maintheme", "robertbweide", "vod", "video_expectation", "streaming", "dance" }.Select(n => Audio(n, 90f, true)).ToArray());
         m.defaultAmbientAudios = Audios("DefaultAmbient", Audio("rain", 30f, true), Audio("storm", 30f, true));
     }
@@ -266,12 +267,14 @@ public static partial class BootAssets
         EngineHost.CreatePrefab("Anchor", hooks.itemEquippedTransform);
     }
 
-    // The player's own sounds (steps, played by the walk animation's events), each on a pooled source, through the effects group (the
-    // mixer's group of that name, which the SoundManager holds).
+    // The player's own sounds (steps, played by the walk animation's events), each on a pooled source, through the SoundManager's effects
+    // group, which its prefab's setup (Sounds) puts on the steps' source.
+    static AudioSource stepSource;
+
     static void PlayerSounds(GameObject model)
     {
         var sounds = Sounds(model, "PlayerSounds", 1f, Enumerable.Range(1, 6).Select(i => Audio("step" + i, 0.3f)).ToArray());
-        sounds.audioSourcePrefab.GetComponent<AudioSource>().outputAudioMixerGroup = new UnityEngine.Audio.AudioMixerGroup { name = "FX" };
+        stepSource = sounds.audioSourcePrefab.GetComponent<AudioSource>();
         sounds.audioSourcePrefab.AddComponent<AudioSourceMixerReplacer>();
     }
 
@@ -350,6 +353,7 @@ public static partial class BootAssets
         var followers = Get<UICommonFollowers>(hud, "m_followersPanel");
         var request = Parts(Child<UIHUDStreamingRequest>(hud, "StreamingRequest"), 0); // how much the followers ask for a stream, out of 100
         Get<UnityEngine.UI.Slider>(request, "slider").maxValue = 100f;
+        Get<GameObject>(request, "crashExplosion").SetActive(false); // shown when the request drops to nothing
         foreach (var (panel, e, call) in new (Component, GameEvent, UnityEngine.Events.UnityAction<GameEventData>)[] { (date, Asset<TimeEvent>("Minute"), date.MinuteEvent),
             (request, Asset<GenericEvent>(EventName("streamingRequestUpdated", typeof(GameEvent))), request.OnRequestUpdated),
             (followers, Asset<GenericEvent>(EventName("channelStatsChanged", typeof(GenericEvent))), followers.OnChannelUpdated),

@@ -177,6 +177,7 @@ public class JobsCreateTests : BootFixture
         var effects = Get<List<UIEditorVideoEffectButton>>(Get<UIEditorVideoEffectsPanel>(editor, "_effectsPanel"), "_buttons");
         Click(effects.Single(b => b.Effect == VideoEffect.Postpro).GetComponent<UIButtonBase>());
         Assert.Equal((VideoEffect.Postpro, score + 3, points - 2), (second.VideoClip.effect, second.VideoClip.score, editor.VideoData.RemainingRenderPoints));
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.clip?.name == "editor_score_suma"); // the score's rise sounds
         Click(Get<UICommonShortcuts>(editor, "m_shortcuts")._buttons[InputManager.inputs.UI.Cancel].GetComponent<UIButtonBase>());
         Assert.False(editor.IsOpenedEffectsPanel);
         Frames(10, () => Press(InputManager.inputs.UI.AlternateButton1)); // publish

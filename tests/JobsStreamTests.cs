@@ -24,6 +24,7 @@ public class JobsStreamTests : BootFixture
         RunUntil(() => Data.saveGame.streaming_request >= 1f, 6000);
         var request = UIManager.get.uiHUD.GetComponentInChildren<MelroTia.UI.UIHUDStreamingRequest>(); // the HUD shows the request as it grows
         Assert.Equal((int)Data.saveGame.streaming_request, Get<UnityEngine.UI.Slider>(request, "slider").value);
+        Assert.False(Get<GameObject>(request, "crashExplosion").activeSelf); // its crash shows only when it drops to nothing
     }
 
     // The streaming feature, at the drone store's feature counter: its box clicked without the money is refused; with it, it is bought.

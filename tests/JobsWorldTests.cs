@@ -180,7 +180,7 @@ public class JobsWorldTests : BootFixture
 
         Travel(SceneType.Home_Basic);
         Frames(60, () => Press(InputManager.inputs.Walking.ChangeHouseLights)); // at home, the lights' key turns its lights to night, and that is kept
-        Assert.Equal(1, DataManager.get.db.Variable.GetVariable("home_lights_night"));
+        Assert.Equal((1, 1f), (DataManager.get.db.Variable.GetVariable("home_lights_night"), Shader.GetGlobalFloat("dayToNight"))); // what its shaders read
         Hold("food_pizza"); // bought at the food stand, taken from the bag
         var held = PlayerManager.get.HooksManager.itemEquippedTransform.GetChild(0).GetChild(0).GetComponent<Item>();
         Assert.Equal(PlayerManager.get.EquippedItem.id, held.id);
@@ -191,6 +191,8 @@ public class JobsWorldTests : BootFixture
         Assert.Null(PlayerManager.get.EquippedItem);
         Assert.False(unequip.activeSelf);
         Assert.Equal(0, PlayerManager.get.HooksManager.itemEquippedTransform.GetChild(0).childCount);
+        RunUntil(() => !TimeManager.get.IsDayLight(), 100, 10f); // 8pm at home: night falls (its music), the home's light as its key left it
+        Assert.Equal((SceneType.Home_Basic, "night", 1f), (GameSceneManager.get.currentScene, SoundManager.currentMusic, Shader.GetGlobalFloat("dayToNight")));
     }
 
     [Fact]
@@ -245,8 +247,14 @@ public class JobsWorldTests : BootFixture
         Assert.False(effect);
 
         var steps = PlayerManager.get.CharacterBase.soundManager;
-        InputManager.inputs.Walking.Move.Trigger(new Vector2(0f, 1f)); // he walks: his walk's steps
-        RunUntil(() => steps.GetComponentsInChildren<AudioSource>().Any(s => s.isPlaying && s.name.StartsWith("AudioSource_step") && s.outputAudioMixerGroup == sound.mixerGroupFX), 60);
+        InputManager.inputs.Walking.Move.Trigger(new Vector2(0f, 1f)); // he walks: his walk's steps, each through the effects group from its first
+        var heard = new System.Collections.Generic.HashSet<AudioSource>();
+        RunUntil(() =>
+        {
+            foreach (var s in steps.GetComponentsInChildren<AudioSource>().Where(s => s.isPlaying && heard.Add(s)))
+                Assert.Equal(("AudioSource_step", sound.mixerGroupFX), (s.name[..^1], s.outputAudioMixerGroup));
+            return heard.Count >= 3;
+        }, 300);
         InputManager.inputs.Walking.Move.Trigger(Vector2.zero); // standing, none
         Seconds(1f);
         Assert.DoesNotContain(steps.GetComponentsInChildren<AudioSource>(), s => s.isPlaying);
