@@ -335,12 +335,13 @@ public static partial class BootAssets
         // The energy notification's own bar (shown while it plays, its width growing), beside the HUD's.
         Parts(Set(hud.m_notificationHandler.energyMan, "m_handle", Child<RectTransform>(hud.m_notificationHandler.energyMan, "m_handle").gameObject.AddComponent<UICommonEnergy>())).gameObject.SetActive(false);
         // The notices panel shows the queues no other part reads (subscribers' comments and messages, the network's notices, the videos'
-        // progress): a processor a queue hands each notice to it.
+        // progress): a processor a queue hands each notice to it in free roam, where the HUD shows; a notice filed elsewhere waits in its queue.
         var notices = Get<UIHUDNotifications>(hud, "m_notificationsPanel");
         foreach (var queue in new[] { NotificationQueueType.NotificationHUD, NotificationQueueType.USocialPrivateMessage, NotificationQueueType.VideoProgress })
         {
             var processor = Child<NotificationsProcessor>(hud, queue.ToString());
             Set(processor, "notificationQueueType", queue);
+            processor.validGameStates = new[] { nameof(GameStateIdle), nameof(GameStateScooter), nameof(GameStateMonocycle) };
             var shown = (UnityEngine.Events.UnityEvent<DB.Notification>)Activator.CreateInstance(typeof(NotificationsProcessor).GetField("onNewEvent", BindingFlags.Instance | BindingFlags.NonPublic).FieldType, true);
             UnityEditor.Events.UnityEventTools.AddPersistentListener(Set(processor, "onNewEvent", shown), notices.ShowNotification);
         }

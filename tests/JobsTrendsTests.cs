@@ -175,6 +175,7 @@ public class JobsTrendsTests : BootFixture
         Frames(50);
         Creator.NewGameAtHome();
         BuyDrone();
+        ReadOnTheHUD(Data.db.USocialPostDB.GetData(p => p.text.StartsWith("_subsengagement_comment_nodailyaction"))); // the first night's message (no action done that day)
         var video = Creator.Record();
         Assert.Equal(video.score_recording, Data.db.TrendInvestigation.GetByTrend(TrendName.Shooter).current_value); // the game's genre, investigated by its video
         int engagement = Data.subs.SubsEngagement;
@@ -185,15 +186,32 @@ public class JobsTrendsTests : BootFixture
         EndDay();
         var comment = Data.db.USocialPostDB.GetData(p => p.text.StartsWith("_subsengagement_comment_video"));
         Assert.NotNull(comment);
-        // In the morning the HUD's notices panel shows the subscriber's message (its notice's first parameter, the social app, as the
-        // text's), taken off its queue.
-        RunUntil(() => Notices().Contains(LocaleManager.getLiteral(comment.text, "GameStateUIUSocial")), 1200);
+        // The night's notices (the network's, the subscriber's message) wait in their queues while the HUD is hidden for the summary; in the
+        // morning, the player free again, the HUD's notices panel reveals each.
+        Assert.Contains(ReadOnTheHUD(comment), n => n.sender == Data.db.Youtuber.GetYoutuberName(YoutuberID.Xavier, 0));
         Assert.DoesNotContain(NotificationManager.get.GetNotifications(NotificationQueueType.USocialPrivateMessage), n => n.extra_data == comment.id.ToString());
         // The player opens the social app from the phone: the message is listed there, and read.
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
         var feed = App("GameStateUIUSocial").GetComponentsInChildren<MelroTia.UI.UIUSocialPostBox>();
-        Assert.Contains(LocaleManager.getLiteral(comment.text, comment.param1, comment.param2, comment.param3), feed.Select(b => Get<TMPro.TextMeshProUGUI>(b, "_text").text));
+        Assert.Contains(Shown(comment), feed.Select(b => (Get<TMPro.TextMeshProUGUI>(b, "_text").text, Get<TMPro.TextMeshProUGUI>(b, "_author").text)));
         Assert.True(comment.viewed);
+    }
+
+    // A private message as the social app shows it: its text with its parameters, and its sender's name.
+    static (string text, string sender) Shown(DB.USocialPostDB message) =>
+        (LocaleManager.getLiteral(message.text, message.param1, message.param2, message.param3), Data.db.Youtuber.GetYoutuberName(message.youtuber, message.id));
+
+    // The notices the HUD's notices panel reveals (text and sender) until the message is among them, read as in the social app.
+    static HashSet<(string text, string sender)> ReadOnTheHUD(DB.USocialPostDB message)
+    {
+        var read = new HashSet<(string text, string sender)>();
+        RunUntil(() =>
+        {
+            foreach (var box in UIManager.get.uiHUD.GetComponentsInChildren<MelroTia.UI.UIHUDNotificationsBox>().Where(b => Get<GameObject>(b, "messageObj").activeSelf))
+                read.Add((Get<TMPro.TextMeshProUGUI>(box, "_text").text, Get<TMPro.TextMeshProUGUI>(box, "_name").text));
+            return read.Contains(Shown(message));
+        }, 1200);
+        return read;
     }
 
     [Fact]

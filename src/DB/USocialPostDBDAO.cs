@@ -246,10 +246,12 @@ namespace DB
         {
             NotificationManager notifications = ManagerSingleton<NotificationManager>.get;
             if (post == null || notifications == null || post.youtuber == YoutuberID.you) return;
+            bool message = post.content_type == USocialContent.PrivateMessage; // the HUD shows a message's notice as the app does
             notifications.AddNotification(new Notification
             {
-                text = post.text, param1 = "GameStateUIUSocial", extra_data = post.id.ToString(), owner = post.youtuber,
-                notification_queue = post.content_type == USocialContent.PrivateMessage ? NotificationQueueType.USocialPrivateMessage : NotificationQueueType.NotificationApp,
+                id = message ? post.id : 0, text = post.text, param1 = message ? post.param1 : "GameStateUIUSocial", param2 = message ? post.param2 : null,
+                extra_data = post.id.ToString(), owner = post.youtuber,
+                notification_queue = message ? NotificationQueueType.USocialPrivateMessage : NotificationQueueType.NotificationApp,
                 expiry_date = Now + 1f
             }, true);
         }
