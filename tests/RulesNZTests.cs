@@ -97,7 +97,7 @@ public class RulesNZTests : BootFixture
         Assert.True(sent.obsolescence_date >= sent.purchase_date + 20, $"obsolescence {sent.obsolescence_date}, bought {sent.purchase_date}");
     }
 
-    // A video's views are announced at each milestone they pass: 1000, then 10000.
+    // A video's views are announced at each milestone they pass: 1000, then 10000; the notice reads its count.
     [Fact]
     public void VideoAnnouncesTheViewMilestonesItPasses()
     {
@@ -114,6 +114,7 @@ public class RulesNZTests : BootFixture
         queue.UpdateVideos(now + 0.11f);
         Assert.InRange(video.views, 1000, 1200);
         Assert.Equal(new[] { "1000" }, progress.ConvertAll(n => n.param2));
+        Assert.Equal("1000 viewers", LocaleManager.getLiteral(progress[0].text, progress[0].param1, progress[0].param2)); // as the HUD reads it
         queue.UpdateVideos(now + 1.01f);
         Assert.InRange(video.views, 10000, 10200);
         Assert.Equal(new[] { "1000", "10000" }, progress.ConvertAll(n => n.param2));
