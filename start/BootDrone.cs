@@ -62,7 +62,7 @@ public static partial class BootAssets
         Child<UnityEngine.UI.Image>(button, "Icon");
         Set(housings, "_prefabButton", button);
         var preview = Set(housings, "_preview", Child<UIDronRawImage>(housings, "Preview"));
-        Set(Parts(preview, 0), "_autoStart", false); // blank: no drone turning in a picture
+        Parts(Get<SteadyCamController>(Parts(preview, 0), "_prefabSteadyCam"), 0); // its camera rig, the drone's copy under its anchor
         Parts(housings, 2);
         Set(screen, "_storeSections", new List<DroneStoreSection> { new() { Section = EDroneStoreSection.Housing, Behaviour = housings } });
         return screen;

@@ -235,6 +235,7 @@ public static partial class BootAssets
         box.boxAnimator.runtimeAnimatorController = new RuntimeAnimatorController { name = "ChallengeBox", animationClips = new[] { new AnimationClip { name = "idle" },
             new AnimationClip { name = "swap", length = 0.5f, events = new[] { new UnityEngine.AnimationEvent { functionName = nameof(box.ShowInfoNewChallenge), time = 0.25f },
                 new UnityEngine.AnimationEvent { functionName = nameof(box.OnEndDiscardAnimation), time = 0.5f } } } } };
+        Set(Get<UITubiticketBadges>(screen, "badgeScreen"), "_tickets", Get<TMPro.TextMeshProUGUI>(screen, "currentTubiTickets")); // the screen's tickets, as a badge bought leaves them
         foreach (var shop in new MonoBehaviour[] { Get<UITubiticketBadges>(screen, "badgeScreen"), Get<UITubiTicketsCosmetics>(screen, "cosmeticsScreen") })
             Child<TMPro.TextMeshProUGUI>(Get<UIButtonBase>(shop, "_prefabButton"), "Label");
         return screen;

@@ -319,6 +319,8 @@ public class JobsHomeTests : BootFixture
         Frames(12, () => Press(InputManager.inputs.Walking.Interact));
         var store = Assert.IsType<MelroTia.APP.UI.Store.UIDronStore>(UIManager.get.currentScreen);
         float money = Data.money.GetMoney();
+        Frames(2, () => Housing(store, "drone_basic").OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null))); // pointed at, the preview wears it
+        Assert.Equal("drone_basic", store.GetComponentInChildren<UIDronRawImage>().DroneInstance.GetDroneItem().id.ToString());
         Click(Housing(store, "drone_basic"));
         Assert.Equal((money - 300f, "drone_basicx1"), (Data.money.GetMoney(), Items(InventorySpace.Drones)));
         Frames(2, () => Press(InputManager.inputs.UI.CancelClick));

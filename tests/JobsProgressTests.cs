@@ -85,12 +85,19 @@ public class JobsProgressTests : BootFixture
     }
 
     // The challenges app deals three of the four challenges; one done in play (travelling, or hacking a terminal) pays a ticket and
-    // is replaced by one not dealt; the app lists them, swaps one discarded for one not dealt and sells its badges.
+    // is replaced by one not dealt; the app lists them, swaps one discarded for one not dealt and sells its badges (the tickets it shows
+    // as the purchase leaves them).
     [Fact]
     public void ChallengesAreDealtByTheAppAndOneDoneInPlayPaysATicketAndIsReplaced()
     {
         Start();
         Travel(SceneType.Home_Basic); // past the first night, which can meet a challenge
+        var cheats = Cheats(); // 100 tickets, as the developers' console sets them
+        Click(cheats, "TabPlayerProgress");
+        var given = cheats.GetComponentsInChildren<UICheatsBoxNumeric>().First(b => b.textName.text == "TubiTickets");
+        given.inputField.text = "100";
+        Click(given.leftButton, 10);
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         var screen = (UIChallenges)App("GameStateUIChallenges");
         Frames(10);
         var dealt = Missions.GetActiveChallenges().Select(m => m.name).ToList();
@@ -108,6 +115,8 @@ public class JobsProgressTests : BootFixture
         var tabs = Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "topNavigation"), "m_optionToggles");
         Frames(5, () => tabs[2].OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
         Assert.Equal(Data.tubiTicketsManager.GetAllBadges().Count, screen.GetComponentInChildren<UITubiticketBadges>().GetComponentsInChildren<UIButtonBase>().Length);
+        Click(screen.GetComponentInChildren<UITubiticketBadges>().GetComponentsInChildren<UIButtonBase>()[0]); // the first friendly badge, for its 100 tickets
+        Assert.Equal((1, "0"), (Data.tubiTicketsManager.GetOwnedBadgeTier(BadgeType.Friendly), Get<TMPro.TextMeshProUGUI>(screen, "currentTubiTickets").text));
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal(GameState.GameStateIdle, State);

@@ -5,12 +5,13 @@ using UnityEngine;
 namespace MelroTia.UI
 {
     // The badges sold for tubi tickets: a button per badge tier; a click on a tier not owned yet pays
-    // its price and raises the badge to it.
+    // its price and raises the badge to it, and the screen's tickets show what is left.
     public class UITubiticketBadges : MonoBehaviour
     {
         [SerializeField] private UIButtonBase _prefabButton;
         [SerializeField] private Transform _anchor;
         [SerializeField] private TextMeshProUGUI _description;
+        [SerializeField] private TextMeshProUGUI _tickets;
 
         private readonly List<UIButtonBase> _buttons = new List<UIButtonBase>();
 
@@ -42,6 +43,7 @@ namespace MelroTia.UI
             if (!tickets.HasBadge(badge) && tickets.SpendTubiTickets(badge.price))
             {
                 tickets.BuyBadge(badge);
+                _tickets.text = LocaleManager.formatNumber(tickets.GetTubiTickets());
                 InitBadges();
             }
         }
