@@ -242,6 +242,7 @@ public static partial class BootAssets
         Set(profile.GetComponentInChildren<UIProfilePlayerPanel>(true), "data", player);
         App("GameStateUIProfile", profile, player);
         var friends = Screen<UIFriendsList>();
+        Hearts(Get<UICommonRelationship>(Get<UIFriendsListProfilePanel>(friends, "m_profilePanel"), "m_relationship"));
         var box = Get<UIFriendsListBox>(friends, "m_friendBox");
         box.gameObject.AddComponent<UnityEngine.UI.Image>();
         box.gameObject.AddComponent<UIButtonBase>();

@@ -75,5 +75,6 @@ public static partial class BootAssets
             Set(shortcuts, b, Parts(button, 0));
         }
         popups[PopupType.UIShortcutButtons] = Parts(shortcuts);
+        Hearts(Get<UICommonRelationship>(shortcuts, "relationship"));
     }
 }

@@ -53,7 +53,7 @@ public static partial class BootAssets
         (scene.NPCHeartScene, scene.NPCHeartSceneRelationLevel, scene.exitGameState) = (YoutuberID.Blair, SocialRelationLevel.Friend, nameof(GameStateCutscene));
         var entry = scene.AddNode<HeartSceneNodeEntry>();
         var talk = scene.AddNode<HeartSceneNodeStepDialogue>();
-        talk.dialogue = Dialogue("BlairFriend");
+        talk.dialogue = Dialogue("BlairFriend", YoutuberID.Blair);
         var blair = scene.AddNode<HeartSceneNodeCharacterStoryNPC>();
         blair.character = YoutuberID.Blair;
         var spot = scene.AddNode<HeartSceneNodePosition>();
@@ -142,6 +142,15 @@ public static partial class BootAssets
         return talking;
     }
 
+    // A relation's hearts (where the phone's contacts and the shortcuts by a story NPC show it): a background and a heart for each level
+    // from buddy to married.
+    static UICommonRelationship Hearts(UICommonRelationship relation)
+    {
+        foreach (var field in new[] { "m_relationshipHeartsBG", "m_relationshipHearts" })
+            Set(relation, field, Enumerable.Range(0, 7).Select(i => Child<UnityEngine.UI.Image>(relation, field + i).gameObject).ToArray());
+        return relation;
+    }
+
     // NPCManager's prefab slots: the story NPCs, the random passers-by's base and their dialogue, the talent NPCs and their visits.
     static void NPCs(NPCManager m)
     {
@@ -170,7 +179,7 @@ public static partial class BootAssets
         npc.AddComponent<AICharacterControl>();
         var talent = npc.AddComponent<TalentNPCController>();
         Set(talent, "_talentId", id);
-        (talent.DialogueGiftNeutral, talent.DialogueHater) = (Dialogue(id + "GiftNeutral"), Dialogue(id + "Hater"));
+        (talent.DialogueGiftNeutral, talent.DialogueHater) = (Dialogue(id + "GiftNeutral", id), Dialogue(id + "Hater", id));
         Approach(npc, typeof(MelroTia.TalentNPCInteractor), talent.OnInteractionEnter, talent.OnInteractionExit, talent.OnInteractionTalk, talent.OnInteractionGift);
         var model = EngineHost.CreatePrefab("Model", npc.transform);
         model.AddComponent<Animator>();
@@ -188,7 +197,7 @@ public static partial class BootAssets
     {
         var intro = Mission<TalentMissionLogic>("TalentCrainerIntro", MissionType.Friendship); // listed, with its texts, on the quests screen's friendship tab
         intro.youtuberGiver = YoutuberID.Crainer;
-        var meet = Dialogue(intro.name);
+        var meet = Dialogue(intro.name, YoutuberID.Crainer);
         var complete = meet.AddNode<DialogueActionCompleteMission>();
         Set(complete, "mission", intro);
         meet.nodes.OfType<DialogueChatQuestion>().First().GetOutputPort("_next").Connect(complete.GetInputPort("_previous"));
@@ -524,13 +533,13 @@ public static partial class BootAssets
         return chat;
     }
 
-    // A dialogue asset: its entry and one line, keyed by its name.
-    static DialogueGraph Dialogue(string name)
+    // A dialogue asset: its entry and one line, keyed by its name, said by the speaker given (where no caller names one).
+    static DialogueGraph Dialogue(string name, YoutuberID speaker = YoutuberID.None)
     {
         var graph = Asset<DialogueGraph>("Dialogue" + name);
         var entry = graph.AddNode<DialogueEntry>();
         var chat = graph.AddNode<DialogueChatQuestion>();
-        chat.Key = new LocaleKey { key = "_dialogue_" + name.ToLowerInvariant() };
+        (chat.Key, chat._sepeakerID) = (new LocaleKey { key = "_dialogue_" + name.ToLowerInvariant() }, speaker);
         entry.GetOutputPort("_next").Connect(chat.GetInputPort("_previous"));
         return graph;
     }

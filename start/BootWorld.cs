@@ -293,6 +293,7 @@ public static partial class BootAssets
                 widget.gameObject.AddComponent<RectTransform>();
                 Set(widget, "position", widget.gameObject.AddComponent<UIWorldPosition>());
                 Parts(widget);
+                if (widget is UIWorldTooltipsHeart) Set(widget, "maxFilled", 1f); // the heart full at a relation level's top
                 f.SetValue(tooltips, widget);
             }
         return tooltips;

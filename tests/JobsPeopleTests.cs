@@ -55,6 +55,9 @@ public class JobsPeopleTests : BootFixture
             Travel(SceneType.Street_CityCenter);
             Assert.Equal((GameObject.Find("Blair_Spot").transform.position, GameObject.Find("Gigi_Spot").transform.position), (blair.transform.position, gigi.transform.position));
             Assert.Equal("DialogueBlairMeet", Answer(blair, false)); // till she knows the player
+            if (day == 0) // the heart over her fills with the talk's points (20 of her level's 0 to 99)
+                RunUntil(() => UnityEngine.Object.FindObjectsOfType<UIWorldTooltipsHeart>().Any(h => Get<GameObject>(h, "referenceGO") == blair.gameObject
+                    && Get<UnityEngine.UI.Image>(h, "filledIcon").fillAmount >= 0.2f), 120);
             Assert.Equal("DialogueGigiMeet", Answer(gigi, false));
             Hold("food_pizza");
             Assert.Equal("DialogueBlairGiftLike", Answer(blair, true));
@@ -69,6 +72,8 @@ public class JobsPeopleTests : BootFixture
         var friends = App("GameStateUIFriendsList");
         Frames(3, () => friends.GetComponentsInChildren<UIFriendsListBox>().Single(b => b.youtuber.id == YoutuberID.Blair).GetComponent<UIButtonBase>().OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null)));
         Assert.Equal(1, Get<UIFriendListItemLike[]>(friends.GetComponentInChildren<UIFriendsListLikesPanel>(), "likeGifts").Count(b => !b.IsBoxEmpty()));
+        var hearts = friends.GetComponentInChildren<UICommonRelationship>(); // of seven, none yet for an acquaintance
+        Assert.Equal((7, 0), (Get<GameObject[]>(hearts, "m_relationshipHeartsBG").Count(h => h.activeSelf), Get<GameObject[]>(hearts, "m_relationshipHearts").Count(h => h.activeSelf)));
         for (int i = 0; i < 2; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
 
         Hold("key_invite_home");
@@ -188,7 +193,8 @@ public class JobsPeopleTests : BootFixture
         Hold("key_marriage_ring");
         Assert.Equal("DialogueInviteHomeAcceptMarriage", Answer(blair, true));
         Assert.Equal((SocialRelationLevel.Married, MaritalStatus.Married), (y.relation_level, y.marital_status));
-        WalkUpTo(blair);
+        WalkUpTo(blair); // the shortcuts by her show all seven hearts
+        Assert.Equal(7, Get<GameObject[]>(UnityEngine.Object.FindObjectOfType<UIShortcutsPopup>().GetComponentInChildren<UICommonRelationship>(), "m_relationshipHearts").Count(h => h.activeSelf));
         Frames(1, () => Press(InputManager.inputs.Walking.InteractionNorth));
         RunUntil(() => State == "GameStateKiss");
         RunUntil(() => State == "GameStateIdle");
@@ -220,6 +226,9 @@ public class JobsPeopleTests : BootFixture
         Assert.Equal(ETimeScale.X0, TimeManager.get.TimeScale);
         RunUntil(() => UIManager.get.currentScreen is UITalking);
         Assert.Equal(new Vector3(1f, 0f, 2f), NPCManager.get.GetStoryNPCByID(YoutuberID.Blair).transform.position);
+        var talking = UIManager.get.currentScreen;
+        RunUntil(() => Get<TMPro.TextMeshProUGUI>(talking, "m_message").text != ""); // she speaks, named
+        Assert.Equal(LocaleManager.getLiteral(y.name), Get<TMPro.TextMeshProUGUI>(talking, "m_name").text);
         Assert.Contains(LocaleManager.getLiteral("_dialogue_blairfriend"), Talk());
         Assert.Equal("GameStateCutscene", State);
         Assert.Equal(SocialRelationLevel.Friend, y.relation_level);
@@ -321,6 +330,7 @@ public class JobsPeopleTests : BootFixture
         Frames(1, () => Press(InputManager.inputs.Walking.Interact));
         RunUntil(() => UIManager.get.currentScreen is UITalking);
         Assert.Equal("DialogueTalentCrainerIntro", Dialogue);
+        Assert.Equal(LocaleManager.getLiteral("_youtuber_crainer"), Get<TMPro.TextMeshProUGUI>(UIManager.get.currentScreen, "m_name").text); // he speaks, named
         Talk();
         Assert.True(NPCManager.get.talentNPC.IsTalentUnlocked(YoutuberID.Crainer));
         do
