@@ -44,7 +44,9 @@ public static partial class BootAssets
         editor.VideoData = editorData;
         Set(editor, "videoResultData", result);
         Object.DestroyImmediate(Get<UIEditorVideoClip>(editor, "m_clipBox_keyboard").gameObject, true);
-        var clip = Parts(Prefab<UIEditorVideoClip>("EditorClip"), 1); // a clip of the project, on the clips' grid or on the timeline
+        var clip = Prefab<UIEditorVideoClip>("EditorClip"); // a clip of the project, on the clips' grid or on the timeline
+        Set(clip, "uiButton", clip.GetComponent<UIButtonBase>()); // itself its button, the one the editor selects
+        Parts(clip, 1);
         Clip(clip.GetComponent<UICommonClip>());
         clip.gameObject.AddComponent<RectTransform>();
         clip.gameObject.AddComponent<Canvas>();
@@ -74,9 +76,18 @@ public static partial class BootAssets
         Set(panel, "data", memory);
         Set(panel, "canOpenProjects", true);
         Set(panel, "UIClips", Enumerable.Range(0, 3).Select(i => Parts(Child<UICommonClip>(panel, "Clip" + i), 1)).ToArray());
-        var project = Get<UICommonProject>(panel, "UIProjectPref");
-        Parts(project, 1);
+        var project = Events(Parts(Template<UICommonProject>(panel, "UIProjectPref"), 1));
+        foreach (var bar in new[] { "scoreSlider", "extraScoreSlider", "trendScoreSlider", "itemInvestigationSlider" }) Get<Slider>(panel, bar).maxValue = 5f; // the project's stars, as the result's
         foreach (var button in new[] { "openButton", "deleteButton_keyboard" }) Get<UIButtonBase>(project, button).gameObject.AddComponent<Image>();
+    }
+
+    // A screen's template of a list's entry: a prefab of its own, not a part shown on the screen.
+    static T Template<T>(Component owner, string field) where T : Component
+    {
+        Object.DestroyImmediate(Get<T>(owner, field).gameObject, true);
+        var template = EngineHost.CreatePrefab(field);
+        template.AddComponent<RectTransform>();
+        return Set(owner, field, template.AddComponent<T>());
     }
 
     // An alert inside a screen: its message and its two buttons with their labels.
@@ -277,8 +288,10 @@ public static partial class BootAssets
         Set(others, "allVideos", true);
         VideoScores(others);
         var ranking = Get<UINewtubeRankList>(screen, "rankPanel");
-        Parts(Get<UINewtubeRank>(ranking, "UINewtubeRankPref"), 1);
-        Get<ScrollRect>(ranking, "m_scroll").content = Get<Transform>(ranking, "ranksParent").gameObject.AddComponent<RectTransform>(); // the ranks scroll in their list
+        Events(Parts(Template<UINewtubeRank>(ranking, "UINewtubeRankPref"), 1));
+        var ranks = Get<Transform>(ranking, "ranksParent").gameObject.AddComponent<RectTransform>(); // the ranks scroll in their list
+        Get<ScrollRect>(ranking, "m_scroll").content = ranks;
+        Set<Transform>(ranking, "ranksParent", ranks);
         Get<UINewtubeRankList>(screen, "rankPanel").gameObject.SetActive(false);
         Get<UINewtubeVideoList>(screen, "videosPanel").gameObject.SetActive(false);
         Complete(screen);
@@ -288,7 +301,7 @@ public static partial class BootAssets
     // A video list's video: its info panel's parts (the trends it shows) and score sliders, its own final score out of ten, as its info's.
     static void VideoScores(UINewtubeVideoList list)
     {
-        var video = Get<UINewtubeVideo>(list, "UINewtubeVideoPref");
+        var video = Events(Parts(Template<UINewtubeVideo>(list, "UINewtubeVideoPref"), 0));
         var info = Parts(Get<MelroTia.UI.UINewtubeVideoInfo>(video, "infoPanel"), 1);
         Parts(Get<MelroTia.UI.UICommonTrendingPanel>(info, "m_trendPanel"), 0);
         ScoreSliders(info);

@@ -161,10 +161,13 @@ public class JobsCreateTests : BootFixture
 
         Use(Computer(), 1);
         var memory = Assert.IsType<UIDron>(UIManager.get.currentScreen);
-        Click(Get<UIButtonBase>(Get<List<GameObject>>(Get<UIDronMemorySelection>(memory, "UIMemory"), "UIProjects").Single().GetComponent<UICommonProject>(), "openButton"));
+        var open = Get<UIButtonBase>(Assert.Single(memory.GetComponentsInChildren<UICommonProject>()), "openButton"); // the one project shown
+        Frames(2, () => open.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null)));
+        Assert.Equal(video.score_recording, Get<UnityEngine.UI.Slider>(Get<UIDronMemorySelection>(memory, "UIMemory"), "extraScoreSlider").value); // its stars, the audio's among them
+        Click(open);
         var editor = Assert.IsType<UIEditorVideo>(UIManager.get.currentScreen);
         Frames(30);
-        foreach (var clip in Get<UIEditorVideoClipsPanel>(editor, "m_clipsPanel").GetComponentsInChildren<UIEditorVideoClip>()) Click(Get<UIButtonBase>(clip, "uiButton"));
+        foreach (var clip in Get<UIEditorVideoClipsPanel>(editor, "m_clipsPanel").GetComponentsInChildren<UIEditorVideoClip>()) Click(clip.GetComponent<UIButtonBase>()); // each clip clicked
         var timeline = Get<UIEditorVideoTimelinePanel>(editor, "m_timelinePanel");
         Assert.Equal(3, timeline.GetVideoClips().Count);
 
@@ -243,11 +246,12 @@ public class JobsCreateTests : BootFixture
         Assert.Equal(apps.Distinct(), apps); // each app once, after the main menu's visit
         var screen = Assert.IsType<UINewtube>(App("GameStateUIUTube"));
         var list = Get<UINewTubeMainPanel>(screen, "mainPanel").videoList;
-        Assert.Equal(1, list.NumVideos);
+        Assert.Single(list.GetComponentsInChildren<UINewtubeVideo>()); // the one video shown
         Assert.Equal(video.score, Get<UnityEngine.UI.Slider>(Get<MelroTia.UI.UINewtubeVideoInfo>(list.GetComponentsInChildren<UINewtubeVideo>().Last(), "infoPanel"), "m_sliderFinalScore").value);
         Frames(10, () => Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "m_topNavigation"), "m_optionToggles")[1].isOn = true); // the ranking's tab
         var ranks = Get<List<UINewtubeRank>>(Get<UINewtubeRankList>(screen, "rankPanel"), "rankingList");
         Assert.Equal(Enumerable.Range(1, Db.Channel.Fill().Count), ranks.Select(r => r.Rank));
+        Assert.Equal(ranks, screen.GetComponentsInChildren<UINewtubeRank>()); // each in the screen's list
         Assert.Equal(Db.Channel.GetRankingPos(YoutuberID.you), ranks.Single(r => r.IsPlayerRank()).Rank);
         Frames(10, () => Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "m_topNavigation"), "m_optionToggles")[2].isOn = true); // the creators' videos
         Assert.Equal(Db.Video.FillData(v => v.state == VideoPublishState.Published || v.state == VideoPublishState.Ended).Count, Get<UINewtubeVideoList>(screen, "videosPanel").NumVideos);

@@ -115,6 +115,8 @@ public class JobsStreamTests : BootFixture
         Assert.Equal("GameStateIdle", State);
         Assert.Equal(money + donations, Data.money.GetMoney());
         Assert.True(info.isCanceled);
+        var mood = Get<UnityEngine.UI.Image>(UIManager.get.uiHUD.GetComponentInChildren<UICommonFollowers>(), "subsEngagementIcon"); // the HUD's subscribers' mood, a fifth of engagement each
+        Assert.Equal("sprite_gui_hud_subs_icon_" + new[] { "angry", "unhappy", "neutral", "happy", "excited" }[Data.subs.SubsEngagement / 20], mood.sprite?.name);
         // The subscribers' comment on the good stream, held while the stream's screens hide the HUD, shows on its notices panel in free roam.
         var comments = Enumerable.Range(0, 3).Select(i => LocaleManager.getLiteral("_subsengagement_comment_streamrequest_goodstreaming_" + i)).ToArray();
         RunUntil(() => Notices().Any(comments.Contains), 1200);

@@ -83,6 +83,7 @@ namespace UnityEngine
         public Vector2 pivot { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f, uint extrude = 0, SpriteMeshType meshType = SpriteMeshType.Tight) =>
             new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
+        internal Sprite Copy() => new Sprite { name = name, texture = texture, rect = rect, pivot = pivot };
     }
 
     public static class Graphics

@@ -56,21 +56,21 @@ namespace MelroTia.UI
 
             if (DataManager.get.subs.SubsEngagement < 15)
             {
-                subsEngagementIconMin.sprite = IconsManager.get.GetSubscribersEngagementIcon(DataManager.get.subs.SubsEngagement);
+                subsEngagementIconMin.sprite = IconsManager.get.GetSubscribersEngagementIcon((float)DataManager.get.subs.SubsEngagement);
                 subsEngagementIcon.gameObject.SetActive(false);
                 subsEngagementIconMax.gameObject.SetActive(false);
                 subsEngagementIconMin.gameObject.SetActive(true);
             }
             else if(DataManager.get.subs.SubsEngagement > 85)
             {
-                subsEngagementIconMax.sprite = IconsManager.get.GetSubscribersEngagementIcon(DataManager.get.subs.SubsEngagement);
+                subsEngagementIconMax.sprite = IconsManager.get.GetSubscribersEngagementIcon((float)DataManager.get.subs.SubsEngagement);
                 subsEngagementIcon.gameObject.SetActive(false);
                 subsEngagementIconMax.gameObject.SetActive(true);
                 subsEngagementIconMin.gameObject.SetActive(false);
             }
             else
             {
-                subsEngagementIcon.sprite = IconsManager.get.GetSubscribersEngagementIcon(DataManager.get.subs.SubsEngagement);
+                subsEngagementIcon.sprite = IconsManager.get.GetSubscribersEngagementIcon((float)DataManager.get.subs.SubsEngagement);
                 subsEngagementIcon.gameObject.SetActive(true);
                 subsEngagementIconMax.gameObject.SetActive(false);
                 subsEngagementIconMin.gameObject.SetActive(false);
