@@ -30,7 +30,14 @@ public static partial class BootAssets
         new GameObject("LicenceCheck").AddComponent<SteamGuybrushDetector>();
         State<GameStateUIGeneric>("GameStateUIMainMenuSettings", s => { UI(s, null); s.PlayerStateOnCancel = "GameStateUIMainMenu"; });
         State<GameStateUIGeneric>("GameStateUIMainMenu", s => s.LaunchScreen = MenuScreen());
-        Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIMobileMenu").LaunchScreen = Screen<UIMobileMenu>();
+        var pause = Screen<UIMobileMenu>();
+        var pauseColumn = new[] { "m_buttonContinue", "m_buttonSettings", "m_buttonExitGame" }.Select(f => Get<UIButtonBase>(pause, f).transform).ToArray();
+        for (int i = 0; i < pauseColumn.Length; i++) // in the pause menu's navigation group, top to bottom, as the stick moves
+        {
+            pauseColumn[i].SetParent(Get<UINavigableGroup>(pause, "m_navGroup").transform, false);
+            pauseColumn[i].localPosition = new Vector3(0f, -100f * i, 0f);
+        }
+        Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIMobileMenu").LaunchScreen = pause;
         var cheats = Resources.Load<GameStateUIGeneric>("GameStates/GameStateCheats");
         UI(cheats, null);
         cheats.LaunchScreen = Cheats();
@@ -146,8 +153,19 @@ public static partial class BootAssets
                 foreach (var arrow in new[] { "_arrowLeft", "_arrowRight" }) Get<RectTransform>(slider, arrow).gameObject.AddComponent<UnityEngine.UI.Image>();
             }
             else slider.Slider.maxValue = slider.name == "_sliderTextSpeed" ? 2 : slider.name == "_sliderQuality" ? QualitySettings.names.Length - 1 : 1;
+        foreach (var slider in screen.GetComponentsInChildren<UISlider>(true)) slider.Slider.wholeNumbers = true; // an option a step of the stick
         Options(screen);
         PadEvents(screen, screen.OnPcControllerLost, screen.OnPcControllerReconected);
+        var group = Get<UINavigableGroup>(screen, "m_navGroup"); // the panels in the settings' navigation group, their sliders in a column
+        Set(group, "_navigable", true);
+        foreach (var panel in panels.Select(p => p.Panel))
+        {
+            panel.transform.SetParent(group.transform, false);
+            var column = panel.GetComponentsInChildren<UnityEngine.UI.Slider>(true);
+            for (int i = 0; i < column.Length; i++) column[i].transform.localPosition = new Vector3(0f, -100f * i, 0f);
+            Object.DestroyImmediate(Get<UnityEngine.UI.Selectable>(panel, "m_firstSelected").gameObject, true);
+            Set<UnityEngine.UI.Selectable>(panel, "m_firstSelected", column[0]); // the top slider, selected for a pad
+        }
         var sounds = (UISettingsSounds)panels[1].Panel;
         foreach (var (f, set) in new (string, UnityEngine.Events.UnityAction<float>)[] { ("m_sliderMaster", sounds.UpdateMaster), ("m_sliderMusic", sounds.UpdateMusic), ("m_sliderVFX", sounds.UpdateVFX) })
             UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.UI.Slider>(sounds, f).onValueChanged, set);
@@ -220,6 +238,13 @@ public static partial class BootAssets
         }
     }
 
+    // The phone's apps (once every part has added its own) in rows of four, left to right, as the stick moves.
+    static void PhoneGrid()
+    {
+        var apps = Get<MobileButtonData[]>(Get<UIMobileMenuPanel>(Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIMobile").LaunchScreen, "m_menuPanel"), "_buttons");
+        for (int i = 0; i < apps.Length; i++) apps[i].UIMobileButton.transform.localPosition = new Vector3(200f * (i % 4), -200f * (i / 4), 0f);
+    }
+
     // The phone: its menu of apps (the player's profile, the contacts, the card collection, the social feed once the intro installed it),
     // each app's button opening the app's state; the contacts screen shows the friend list data its state loads.
     static void Phone()
@@ -236,6 +261,8 @@ public static partial class BootAssets
                 JsonUtility.FromJsonOverwrite($$$"""{"varCondition": {"activeConditionFlag": {"val": "{{{a.Item3}}}"}, "activeConditionFlagValidValue": 1}}""", app);
                 return app;
             }).ToArray());
+        Get<UIButtonBase>(mobile, "backButtonKeyboard").transform.localPosition = new Vector3(-200f, 200f, 0f); // the mouse's back, above the apps' left
+        Set(mobile, "m_firstSelected", Get<MobileButtonData[]>(menu, "_buttons")[0].Button.gameObject); // the first app's button, selected for a pad
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIMobile").LaunchScreen = mobile;
         var profile = Screen<UIProfile>();
         var player = Asset<UIProfileData>(nameof(UIProfileData));
@@ -245,6 +272,8 @@ public static partial class BootAssets
         var box = Get<UIFriendsListBox>(friends, "m_friendBox");
         box.gameObject.AddComponent<UnityEngine.UI.Image>();
         box.gameObject.AddComponent<UIButtonBase>();
+        ((RectTransform)box.transform).sizeDelta = new Vector2(600f, 120f);
+        Get<Transform>(friends, "m_anchorFriendsList").gameObject.AddComponent<VerticalLayoutGroup>(); // the contacts in a column, as the stick moves
         Parts(box.GetComponent<UITemplateInfoNPC>(), 0);
         var contacts = Asset<UIFriendListData>(nameof(UIFriendListData));
         Set(friends, "m_data", contacts);
@@ -260,6 +289,9 @@ public static partial class BootAssets
         Clickable(card, card.OnClickCard);
         UnityEventTools.AddPersistentListener(card.GetComponent<UIButtonBase>().onEnter, card.OnCardEnter);
         UnityEventTools.AddPersistentListener(card.GetComponent<UIButtonBase>().onExit, card.OnCardExit);
+        card.transform.SetParent(null, false); // a prefab of its own, not a card on show
+        var cards = Get<RectTransform>(deck, "deckArea").gameObject.AddComponent<GridLayoutGroup>(); // the cards in rows of five, as the stick moves
+        (cards.constraint, cards.constraintCount) = (GridLayoutGroup.Constraint.FixedColumnCount, 5);
         Set(deck, "panels", new List<GameObject> { Child<RectTransform>(deck, "Cards").gameObject, Album(deck) });
         App("GameStateUIReactionsDeck", deck, null, false); // the collection goes back itself
     }
@@ -279,6 +311,7 @@ public static partial class BootAssets
         {
             var option = Prefab<UnityEngine.UI.Toggle>("Option");
             option.gameObject.AddComponent<RectTransform>();
+            option.navigation = new UnityEngine.UI.Navigation { mode = UnityEngine.UI.Navigation.Mode.None }; // changed with the pad's shoulders, not reached by the stick
             Set(nav, "m_optionObject", Parts(option.gameObject.AddComponent<UICommonToggle>(), 0).gameObject);
         }
     }

@@ -120,6 +120,7 @@ public static partial class BootAssets
         EngineHost.RegisterResource("NorsatixController", controller.gameObject);
         Home();
         RecordWith();
+        PhoneGrid();
     }
 
     // The first scene: its config, the main camera and its virtual cameras (following the player, an interaction's), the player's spawn point and the Loader; each game scene loaded later holds the same.

@@ -15,11 +15,14 @@ public static partial class BootAssets
         screen.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(1920f, 1080f);
         screen.data = (UIInventoryData)Resources.Load<GameStateUIStorage>("GameStates/GameStateUIInventory").Data;
         Set(screen, "item", Slot());
-        foreach (var space in new[] { "m_mainStorage", "m_alternateStorage", "m_bagStorage" })
+        foreach (var (space, x) in new[] { ("m_mainStorage", -1200f), ("m_alternateStorage", -600f), ("m_bagStorage", 400f) }) // side by side, as the stick moves
         {
             var grid = Child<RectTransform>(screen, space);
+            grid.localPosition = new Vector3(x, 0f, 0f);
+            var cells = Child<RectTransform>(grid, "Grid").gameObject.AddComponent<GridLayoutGroup>(); // its slots in rows of five
+            (cells.constraint, cells.constraintCount) = (GridLayoutGroup.Constraint.FixedColumnCount, 5);
             Set(screen, space, new UIInventoryBase.UIStorageSpace { gameObject = grid.gameObject, titleLocale = Child<LocaleTextReplacerTMP>(grid, "Title"),
-                icon = Child<Image>(grid, "Icon"), anchorGrid = Child<RectTransform>(grid, "Grid") });
+                icon = Child<Image>(grid, "Icon"), anchorGrid = (RectTransform)cells.transform });
         }
         var actions = screen.gameObject.AddComponent<InventoryItemActions>();
         Set(actions, "inventory", screen);
@@ -39,8 +42,11 @@ public static partial class BootAssets
         var slot = Prefab<UIInventoryItem>("InventoryItem");
         slot.gameObject.AddComponent<RectTransform>();
         slot.gameObject.AddComponent<CanvasGroup>();
+        slot.button = slot.gameObject.AddComponent<UIButtonBase>(); // the slot is its button, which the screen selects for a pad
         var menu = Set(slot, "contextualMenu", Child<UICommonContextualMenu>(slot, "contextualMenu"));
-        Set(menu, "_button", Parts(Prefab<UICommonContextualMenuButton>("ContextualMenuButton")));
+        var action = Prefab<UICommonContextualMenuButton>("ContextualMenuButton");
+        Set(action, "m_button", action.gameObject.AddComponent<UIButtonBase>()); // a menu button is its button, which the menu links up and down
+        Set(menu, "_button", Parts(action));
         Parts(menu, 0);
         menu.gameObject.SetActive(false);
         Parts(slot, 1);

@@ -138,7 +138,12 @@ public static partial class BootAssets
     {
         var talking = Screen<UITalking>();
         var answer = Events(Get<UITalkingButton>(talking, "m_answerBox"));
-        UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UIButtonBase>(answer, "button").onClick, answer.OnClick_keyboard);
+        UnityEngine.Object.DestroyImmediate(Get<UIButtonBase>(answer, "button").gameObject, true);
+        var button = Set(answer, "button", answer.gameObject.AddComponent<UIButtonBase>()); // the box is its button, which the screen selects for a pad
+        Set(button, "_waitForAnimation", false); // an answer is given at once, its box hidden
+        ((RectTransform)answer.transform).sizeDelta = new Vector2(800f, 100f);
+        Get<Transform>(talking, "m_anchorAnswers").gameObject.AddComponent<UnityEngine.UI.VerticalLayoutGroup>(); // the answers in a column, as the stick moves
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, answer.OnClick_keyboard);
         return talking;
     }
 

@@ -318,7 +318,11 @@ public static partial class BootAssets
                     var type = f.FieldType.IsAbstract ? f.FieldType.Assembly.GetTypes().First(x => x.IsSubclassOf(f.FieldType) && !x.IsAbstract) : f.FieldType;
                     var p = part.GetComponent(type) ?? part.AddComponent(type);
                     f.SetValue(c, p);
-                    if (p is UICommonShortcutsButton shortcut) Clickable(shortcut, shortcut.OnClick); // clicked, as its key
+                    if (p is UICommonShortcutsButton shortcut) // clicked, as its key; pressed by its key, not reached by the stick
+                    {
+                        Clickable(shortcut, shortcut.OnClick);
+                        shortcut.GetComponent<UIButtonBase>().navigation = new UnityEngine.UI.Navigation { mode = UnityEngine.UI.Navigation.Mode.None };
+                    }
                     if (f.FieldType.Assembly == t.Assembly) made.Add(known[f.FieldType] = p);
                 }
         if (depth > 0) foreach (var p in made) Parts(p, depth - 1, known);

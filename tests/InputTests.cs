@@ -73,9 +73,9 @@ public class InputTests : BootFixture
 
     // A pad player begins a new game from the main menu: yes to the landlord's question, the port's home chosen with the stick and confirmed,
     // his last words read, the first of the tops worn and the look kept, the name and channel typed (the keyboard types into the field that
-    // the pad opened), to the first night at the chosen home.
+    // the pad opened), to the first night at the chosen home; then its first day.
     [Fact]
-    public void APadBeginsANewGameFromTheMainMenuToTheFirstNightAtHome()
+    public void APadBeginsANewGameFromTheMainMenuToTheFirstNightAtHomeAndPlaysItsFirstDay()
     {
         Assert.Equal(0, Run(60));
         var pad = Plug();
@@ -114,6 +114,69 @@ public class InputTests : BootFixture
             RunUntil(() => UIManager.get.currentScreen is UIDailySummary, 3000);
             Assert.Equal((SceneType.Home_Basic, "GameStateDayEnds"), (MelroTia.Manager.SceneManager.get.currentScene, State));
             Assert.Equal(("Ana", "Ana Plays"), (Data.youtuber.name, Data.utubeChannel.name));
+            RunUntil(() => UIManager.get.currentScreen is UIDailySummary summary && summary.transform.Find("NextDayPanel").gameObject.activeSelf, 3000);
+            Button("buttonSouth"); // the first morning
+            RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive, 3000);
+
+            // Its first day: the phone opens on its first app, the stick moves to the contacts and, in them, down to the second; the pause
+            // menu's settings are the stick's next button, opening on the top slider, and the sound panel's volume, moved down with the stick,
+            // is kept; at a food stand the stick moves between the answers; in the bag the bought food's menu of actions opens on A, the stick
+            // moving down it and back to take it in hand.
+            Onboarded();
+            Button("select");
+            var apps = Get<MobileButtonData[]>(Get<UIMobileMenuPanel>(UIManager.get.currentScreen, "m_menuPanel"), "_buttons");
+            Assert.Same(apps[0].Button.gameObject, Selected());
+            Move(1f, 0f);
+            Assert.Same(apps[1].Button.gameObject, Selected());
+            Button("buttonSouth"); // the contacts
+            var contacts = Assert.IsType<UIFriendsList>(UIManager.get.currentScreen).GetComponentsInChildren<UIFriendsListBox>();
+            Assert.Same(contacts[0].gameObject, Selected());
+            Move(0f, -1f);
+            Assert.Same(contacts[1].gameObject, Selected());
+            Button("buttonEast");
+            Button("buttonEast");
+            Assert.Equal(GameState.GameStateIdle, State);
+
+            Button("start");
+            Move(0f, -1f);
+            Button("buttonSouth"); // the settings
+            Assert.IsType<UISettings>(UIManager.get.currentScreen);
+            Assert.Equal("_sliderTextSpeed", Selected().name);
+            Button("rightShoulder"); // the sound panel
+            Assert.Equal("m_sliderMaster", Selected().name);
+            float volume = SoundManager.get.GeneralVolume;
+            Move(-1f, 0f);
+            Button("buttonSouth"); // saved? asked
+            Button("buttonSouth"); // yes
+            Assert.Equal(volume - 0.1f, SoundManager.get.GeneralVolume, 3);
+            for (int i = 0; i < 2 && State != GameState.GameStateIdle; i++) Button("buttonEast");
+            Assert.Equal(GameState.GameStateIdle, State);
+
+            Travel(SceneType.Street_CityCenter);
+            var stand = Object.FindObjectsOfType<InteractiveBuyItem>().First(s => s.gameObject.activeSelf && s.GetComponentInChildren<Item>() != null);
+            var food = stand.GetComponentInChildren<Item>().id.ToString();
+            Walk(Vector3.zero);
+            Reach(stand);
+            for (int n = 0; n < 5 && Selected()?.GetComponent<UITalkingButton>() == null; n++) Button("buttonSouth"); // buy it? asked, read on to the answers
+            var answers = UIManager.get.currentScreen.GetComponentsInChildren<UITalkingButton>();
+            Assert.Same(answers[0].gameObject, Selected());
+            Move(0f, -1f);
+            Assert.Same(answers[1].gameObject, Selected());
+            Move(0f, 1f);
+            Button("buttonSouth"); // yes
+            RunUntil(() => State == GameState.GameStateIdle);
+
+            Button("dpad/down");
+            var slot = Assert.IsType<UIStorage>(UIManager.get.currentScreen).slots.Single(s => s.Item?.id.ToString() == food);
+            Assert.Same(slot.gameObject, Selected());
+            Button("buttonSouth"); // its actions
+            var actions = slot.GetComponentsInChildren<UICommonContextualMenuButton>();
+            Assert.Same(actions[0].gameObject, Selected());
+            Move(0f, -1f);
+            Assert.Same(actions[1].gameObject, Selected());
+            Move(0f, 1f);
+            Button("buttonSouth"); // take
+            Assert.Equal(food, PlayerManager.get.EquippedItem?.id.ToString());
             Assert.Equal(0, Boot.Exceptions);
         }
         finally { InputSystem.RemoveDevice(pad); }

@@ -1,5 +1,5 @@
 // Stand-in for Unity UI: layout groups, their RectOffset padding, LayoutElement and LayoutRebuilder; a group under a canvas lays its children
-// out each frame (a vertical group in a column; the others place nothing).
+// out each frame (a vertical group in a column, a grid group in rows of cells; the horizontal group places nothing).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
@@ -73,7 +73,23 @@ namespace UnityEngine.UI
         public override void CalculateLayoutInputHorizontal() { }
         public override void CalculateLayoutInputVertical() { }
         public override void SetLayoutHorizontal() { }
-        public override void SetLayoutVertical() { }
+
+        // Its active children in rows of cells from its top left, left to right: the constraint's columns, else as many as its width holds.
+        public override void SetLayoutVertical()
+        {
+            Rect r = transform is RectTransform t ? t.rect : default;
+            var cells = new System.Collections.Generic.List<RectTransform>();
+            foreach (Transform child in transform)
+                if (child.gameObject.activeSelf && child is RectTransform rect) cells.Add(rect);
+            int columns = constraint == Constraint.FixedColumnCount ? constraintCount : constraint == Constraint.FixedRowCount ? Mathf.Max(1, (cells.Count + constraintCount - 1) / constraintCount)
+                : Mathf.Max(1, Mathf.FloorToInt((r.width - padding.left - padding.right + spacing.x) / (cellSize.x + spacing.x)));
+            for (int i = 0; i < cells.Count; i++)
+            {
+                cells[i].sizeDelta = cellSize;
+                cells[i].localPosition = new Vector3(r.xMin + padding.left + (i % columns) * (cellSize.x + spacing.x) + cellSize.x * cells[i].pivot.x,
+                    r.yMax - padding.top - (i / columns) * (cellSize.y + spacing.y) - cellSize.y * (1f - cells[i].pivot.y), cells[i].localPosition.z);
+            }
+        }
     }
 
     public class LayoutElement : UIBehaviour

@@ -1,4 +1,4 @@
-// Stand-in for Unity UI: Selectable, Navigation, ColorBlock and the controls built on them (Button, Toggle, ToggleGroup, Slider, Scrollbar).
+// Stand-in for Unity UI: Selectable, Navigation, ColorBlock and the controls built on them (Button, Toggle, ToggleGroup, Slider (left to right), Scrollbar).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -224,11 +224,20 @@ namespace UnityEngine.UI
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
         public virtual float value { get => Mathf.Clamp(m_Value, m_MinValue, m_MaxValue); set => Set(value); }
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public bool wholeNumbers { get; set; }
         public virtual void SetValueWithoutNotify(float input) => Set(input, false);
+
+        // A move left or right steps its value (a whole number, else a tenth of its range), as a left-to-right slider does; up and down move on.
+        public override void OnMove(AxisEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable() || (eventData.moveDir != MoveDirection.Left && eventData.moveDir != MoveDirection.Right)) { base.OnMove(eventData); return; }
+            Set(value + (eventData.moveDir == MoveDirection.Right ? 1f : -1f) * (wholeNumbers ? 1f : (m_MaxValue - m_MinValue) * 0.1f));
+        }
 
         protected virtual void Set(float input, bool sendCallback = true)
         {
             float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            if (wholeNumbers) newValue = Mathf.Round(newValue);
             if (m_Value == newValue) return;
             m_Value = newValue;
             if (sendCallback) onValueChanged.Invoke(newValue);
