@@ -174,6 +174,8 @@ public static partial class BootAssets
         progress.playerProgresscheats = Enum.GetValues<CheatTemplate.CheatType>().Select(t => new CheatTemplate { type = t, showChangeButton = true }).ToArray();
         Object.DestroyImmediate(progress.numericCheat.gameObject, true);
         progress.numericCheat = Parts(Prefab<UICheatsBoxNumeric>("CheatNumeric"), 1);
+        Object.DestroyImmediate(progress.tableCheat.gameObject, true); // a template, as the numeric box: a table cheat makes its copy
+        progress.tableCheat = Parts(Prefab<UICheatsBoxXlsModifier>("CheatTable"), 1);
         Buttons(progress, progress.RecalculateRanking, progress.ResetTalentPoints, progress.ResetChallenges, progress.ResetTalentLevelSystem);
         UnityEventTools.AddPersistentListener(progress.upgradeHouseLevelButton.AddComponent<Button>().onClick, progress.UpgradeHouseLevel);
         var setup = (UICheatsGameSetup)panels[1];

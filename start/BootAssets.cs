@@ -44,6 +44,7 @@ public static partial class BootAssets
             foreach (var f in typeof(IconsManager).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(UnityEngine.U2D.SpriteAtlas)))
                 f.SetValue(m, new UnityEngine.U2D.SpriteAtlas { name = f.Name, packedSprites = new[] { new Sprite { name = f.Name } }
                     .Concat(f.Name.StartsWith("gamepadIcons") ? controls.Select(c => new Sprite { name = "icon_" + c.Replace("/", "").ToLower() }) : new Sprite[0]).ToArray() });
+            CalendarIcons(m);
         }),
         Manager<DataManager>(m =>
         {

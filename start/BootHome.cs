@@ -125,11 +125,13 @@ public static partial class BootAssets
         hud.menu = Child<UICommonContextualMenu>(hud, "menu");
         Set(hud.menu, "_button", Parts(Prefab<UICommonContextualMenuButton>("ContextualMenuButton")));
         Parts(hud.menu, 0).gameObject.SetActive(false);
+        Set(hud, "mobileArrows", Prefab<DirectionalArrows>("mobileArrows")); // the touch screens' arrows, a prefab nothing instantiates here
         Events(Parts(hud));
         var setup = hud.GetComponentInChildren<UICommonSetup>(true); // a star of each rank, E to S
         var ranks = new[] { "E", "D", "C", "B", "A", "S" };
         (setup.stars, setup.emptyStars, setup.blockedStars) = (Stars(setup, "Star"), Stars(setup, "EmptyStar"), Stars(setup, "BlockedStar"));
         (setup.rankLetters, setup.rankColors) = (ranks, ranks.Select(_ => Color.white).ToArray());
+        setup.needReformText.transform.SetParent(setup.needReformGO.transform, false); // the upgrade's notice, shown while the house needs one
         return hud;
     }
 

@@ -68,7 +68,10 @@ public static partial class BootAssets
         board.transform.localPosition = new Vector3(0f, 1.5f, 0f);
         var darts = board.AddComponent<Darts>();
         var screen = Screen<UIMinigamesDarts>();
-        screen.dardos = Enumerable.Range(0, darts.numDarts).Select(i => EngineHost.CreatePrefab("Dart" + i, screen.transform)).ToArray(); // the darts left, as icons
+        screen.dardos = Enumerable.Range(0, darts.numDarts).Select(i => EngineHost.CreatePrefab("Dart" + i, screen.infoPanel.transform)).ToArray(); // the darts left, as icons
+        // Each text in its panel: the darts left and the score while playing, a dart's points as it scores, the final score at the end.
+        foreach (var (text, panel) in new[] { (screen.darts, screen.infoPanel), (screen.score, screen.infoPanel), (screen.scoreShow, screen.pointsPanel), (screen.textScore, screen.pointsPanel), (screen.textFinalScore, screen.resultPanel) })
+            text.transform.SetParent(panel.transform, false);
         darts.uiPrefab = screen;
         darts.soundManager = Sounds(board, "DartsSounds", 1f, Audio("darthit", 0.3f), Audio("swosh", 0.5f));
         darts.dartStartPos = new GameObject("DartStart").transform;

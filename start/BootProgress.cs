@@ -21,7 +21,9 @@ public static partial class BootAssets
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateExerciseMinigame").LaunchScreen = Screen<UIExercise>();
         var cooking = Resources.Load<GameStateCookingSelectIngredients>("GameStates/GameStateCookingSelectIngredients");
         cooking.LaunchScreen = Screen<UICooking>();
-        var ingredient = Get<UICookingItem>(cooking.LaunchScreen, "UIICookingItemPref"); // each ingredient's box: pointed at or selected, it is the one to add
+        Object.DestroyImmediate(Get<UICookingItem>(cooking.LaunchScreen, "UIICookingItemPref").gameObject, true);
+        var ingredient = Set(cooking.LaunchScreen, "UIICookingItemPref", Parts(Prefab<UICookingItem>("UICookingItem"))); // each ingredient's box (a template the screen copies): pointed at or selected, it is the one to add
+        ingredient.gameObject.AddComponent<RectTransform>();
         var box = ingredient.gameObject.AddComponent<UIButtonBase>();
         UnityEditor.Events.UnityEventTools.AddPersistentListener(box.onEnter, ingredient.OnEnterItem);
         UnityEditor.Events.UnityEventTools.AddPersistentListener(box.onExit, ingredient.OnExitItem);

@@ -1,5 +1,6 @@
 // Days as the project's assets hold them: the day-light calendar, the weather settings, the faint state, the bed and GameStateDayEnds
 // with its summary screen.
+using System.Linq;
 using MelroTia.UI;
 using TMPro;
 using UnityEngine;
@@ -23,6 +24,13 @@ public static partial class BootAssets
     {
         Set(m.hackerEffects, "finalMission", Resources.Load<MissionLogic>("Missions/MissionHackersLeagueFinal"));
         m.drone.DayNightCalendar = dayLight;
+    }
+
+    // The icons of the HUD's date: a blank sprite for each weather (and the night) and each season, named as IconsManager looks them up.
+    static void CalendarIcons(IconsManager m)
+    {
+        Get<UnityEngine.U2D.SpriteAtlas>(m, "weatherIcons").packedSprites = System.Enum.GetNames<Weather>().Select(w => "weather_" + w.ToLower() + "_icon").Append("weather_night_icon").Select(n => new Sprite { name = n }).ToArray();
+        Get<UnityEngine.U2D.SpriteAtlas>(m, "seasonIcons").packedSprites = System.Enum.GetNames<ESeasonOfYear>().Select(n => new Sprite { name = "season_" + n.ToLower() + "_icon" }).ToArray();
     }
 
     // The WeatherManager prefab: the first three days sunny, the seasons' weather (how many times a season each weather comes, and the

@@ -229,6 +229,7 @@ public class JobsAroundTests : BootFixture
         var cheats = Cheats();
         Assert.DoesNotContain(cheats.cheatPanels, p => p.activeSelf);
         Click(cheats, "TabPlayerProgress");
+        Assert.Null(cheats.GetComponentInChildren<UICheatsBoxXlsModifier>()); // a box each of the panel's cheats, none a table's
         var boxes = cheats.GetComponentsInChildren<UICheatsBoxNumeric>();
         var money = boxes.First(b => b.textName.text == "Money");
         float before = data.saveGame.money;

@@ -211,6 +211,8 @@ public class JobsHomeTests : BootFixture
         Frames(5, () => Press(InputManager.inputs.Walking.HouseEdit));
         Assert.Equal("GameStateHouseEdit", State);
         var hud = Assert.IsType<UIHousingHUD>(UIManager.get.currentScreen);
+        Assert.Null(hud.GetComponentInChildren<DirectionalArrows>()); // no touch arrows, which nothing joins on this platform
+        Assert.True(hud.GetComponentInChildren<UICommonSetup>().needReformText.gameObject.activeInHierarchy); // the first house's stars are full: an upgrade is needed
         Frames(2, () => Press(InputManager.inputs.UI.TapClick));
         Choose(hud.menu, Constants._ui_shortcuts_furniture_purchase);
         Assert.Equal("GameStateUIHousingDecoration", State);
@@ -285,6 +287,9 @@ public class JobsHomeTests : BootFixture
         Assert.Equal((HouseLevel.HouseB, HouseLevel.HouseC, HouseLevel.HouseA), (Data.house.CurrentLevel, Data.house.NextLevel, Data.saveGame.house_level));
         EndDay();
         Assert.Equal(HouseLevel.HouseB, Data.saveGame.house_level);
+        Frames(5, () => Press(InputManager.inputs.Walking.HouseEdit)); // the bigger house's setup asks for no upgrade yet
+        var setup = Assert.IsType<UIHousingHUD>(UIManager.get.currentScreen).GetComponentInChildren<UICommonSetup>();
+        Assert.False(setup.needReformText.gameObject.activeInHierarchy);
         Assert.Equal(0, Boot.Exceptions);
     }
 

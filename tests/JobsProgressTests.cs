@@ -543,6 +543,7 @@ public class JobsProgressTests : BootFixture
         Assert.Equal((expected, bulls), (result.score, result.dianas));
         Assert.True(expected > 0);
         Assert.Equal(LocaleManager.formatNumber(expected), ui.textFinalScore.text);
+        Assert.False(ui.darts.gameObject.activeInHierarchy); // the darts left (none) go with the playing panel
 
         Steps(2);
         Press(InputManager.inputs.UI.Submit);
@@ -618,8 +619,8 @@ public class JobsProgressTests : BootFixture
         Cook();
         var state = Assert.IsType<GameStateCookingSelectIngredients>(GameStateManager.get.currentState);
         var ui = Assert.IsType<UICooking>(UIManager.get.currentScreen);
-        var boxes = ui.GetComponentsInChildren<UICookingItem>().Where(b => b.CookingItem != null).ToList();
-        Assert.Equal(2, boxes.Count);
+        var boxes = ui.GetComponentsInChildren<UICookingItem>().ToList();
+        Assert.Equal(2, boxes.Count); // a box for each food in the kitchen, none blank
         void Pick(string id)
         {
             boxes.Single(b => b.CookingItem.Item.id.ToString() == id).GetComponent<UIButtonBase>().OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null));

@@ -215,6 +215,8 @@ public class JobsTimeTests : BootFixture
         Assert.Equal(Weather.SunnyInPhiladelphia, Data.saveGame.weather);
         EndDay();
         Assert.Equal(Weather.Rain, Data.saveGame.weather);
+        var date = Get<UICommonDate>(UIManager.get.uiHUD, "m_datePanel"); // the HUD's date shows the rain, in spring
+        Assert.Equal(("weather_rain_icon(Clone)", "season_spring_icon(Clone)"), (date.iconWeather.sprite?.name, date.iconSeason.sprite?.name)); // the atlas's copies
         EndDay();
         Assert.Equal(Weather.Rain, Data.saveGame.weather); // forced while the drone is whole
 
