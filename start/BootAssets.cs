@@ -46,6 +46,7 @@ public static partial class BootAssets
                     .Concat(f.Name.StartsWith("gamepadIcons") ? controls.Select(c => new Sprite { name = "icon_" + c.Replace("/", "").ToLower() }) : new Sprite[0]).ToArray() });
             Get<UnityEngine.U2D.SpriteAtlas>(m, "subscribersEngagementIcons").packedSprites = new[] { "angry", "unhappy", "neutral", "happy", "excited" }
                 .Select(mood => new Sprite { name = "sprite_gui_hud_subs_icon_" + mood }).ToArray(); // the subscribers' moods, by engagement
+            CalendarIcons(m);
         }),
         Manager<DataManager>(m =>
         {
