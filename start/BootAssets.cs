@@ -171,6 +171,7 @@ public static partial class BootAssets
         player.AddComponent<ActionCameraTarget>();
         var model = EngineHost.CreatePrefab("Model", player.transform);
         model.AddComponent<Animator>();
+        model.AddComponent<AnimatorCallbackHandler>(); // hands the animator's root motion to the character, which walks by it
         model.AddComponent<PlayerVisibility>(); // on the model, as the character portraits copy it with its animator and hooks
         model.AddComponent<IkControl>();
         model.AddComponent<PlayerCustomizer>();

@@ -398,7 +398,7 @@ public static partial class BootAssets
         return interactive;
     }
 
-    // The player's animations: on the ground, standing or walking by his forward speed (the walk's turn steps twice, each step's event
+    // The player's animations: on the ground, standing or walking by his forward speed (the walk moves him forward; its turn steps twice, each step's event
     // played by his sound manager), and the gift's hand-over, whose event gives what the hands hold to the one receiving it.
     static AnimationClip[] PlayerClips()
     {
@@ -406,7 +406,7 @@ public static partial class BootAssets
         {
             var tree = new UnityEditor.Animations.BlendTree { name = name, length = 1f, blendParameter = "Forward" };
             tree.AddChild(new AnimationClip { name = idle, length = 1f, isLooping = true }, 0f);
-            tree.AddChild(new AnimationClip { name = walk, length = 1f, isLooping = true,
+            tree.AddChild(new AnimationClip { name = walk, length = 1f, isLooping = true, averageSpeed = new Vector3(0f, 0f, 1.5f), // forward, a step a half turn
                 events = new[] { 0.25f, 0.75f }.Select(t => new UnityEngine.AnimationEvent { functionName = nameof(PlayerSoundManager.Step), time = t }).ToArray() }, 0.5f);
             return tree;
         }

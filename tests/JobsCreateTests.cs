@@ -102,6 +102,7 @@ public class JobsCreateTests : BootFixture
         Frames(30);
         Assert.True(PlayerManager.get.animator.GetFloat("Forward") > 0.5f);
         InputManager.inputs.Walking.Move.Trigger(Vector2.zero);
+        Frames(30); // he comes to a stop
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
         Assert.Equal("GameStateUIMobile", State);
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));

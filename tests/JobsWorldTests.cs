@@ -167,6 +167,7 @@ public class JobsWorldTests : BootFixture
         Seconds(0.5f);
         Assert.True(PlayerManager.get.animator.GetFloat("Forward") > 0.1f);
         Assert.True(player.transform.rotation.eulerAngles.y > 10f);
+        Assert.True(Vector3.Distance(UnityEngine.Object.FindObjectsOfType<WalkPoint>().Single(w => w.defaultAnchor).transform.position, player.transform.position) > 0.2f); // walked off
         move.Trigger(Vector2.zero);
 
         InFrame(() => Press(InputManager.inputs.Walking.ShowInventory));

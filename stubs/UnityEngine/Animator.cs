@@ -22,6 +22,7 @@ namespace UnityEngine
     {
         public float length { get; set; }
         public bool isLooping { get; set; }
+        public Vector3 averageSpeed { get; set; } // the root's speed, in its own space, that the clip moves it by (root motion)
         public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
         internal readonly List<(string path, Type type, string field, AnimationCurve curve)> curves = new List<(string, Type, string, AnimationCurve)>();
         public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) => curves.Add((relativePath, type, propertyName, curve));
@@ -89,7 +90,7 @@ namespace UnityEngine
         float m_Speed = 1f;
 
         public AnimatorCullingMode cullingMode { get; set; }
-        public Vector3 deltaPosition => Vector3.zero;
+        public Vector3 deltaPosition { get; private set; }
         public Vector3 rootPosition => transform.position;
         public Quaternion rootRotation => transform.rotation;
         public RuntimeAnimatorController runtimeAnimatorController
@@ -173,7 +174,7 @@ namespace UnityEngine
             if (controller && controller.animationClips.Length > 0 && controller.animationClips[0]) Play(controller.animationClips[0].name);
         }
 
-        // After the frame's Update: each playing clip's events whose time has come.
+        // After the frame's Update: each playing clip's events whose time has come, then its root motion.
         internal static void Tick()
         {
             foreach (var a in playing.ToArray())
@@ -188,6 +189,8 @@ namespace UnityEngine
                 foreach (var e in clip.events)
                     if (clip.isLooping ? MathF.Floor((t - e.time) / clip.length) > MathF.Floor((MathF.Max(done, -1e-6f) - e.time) / clip.length) : e.time > done && e.time <= t)
                         foreach (var m in a.GetComponents<MonoBehaviour>()) Lifecycle.Send(m, e.functionName);
+                a.deltaPosition = a.transform.rotation * clip.averageSpeed * (Time.deltaTime * a.m_Speed); // the frame's root motion, handed to
+                foreach (var m in a.GetComponents<MonoBehaviour>()) Lifecycle.Send(m, "OnAnimatorMove"); // whoever moves the character by it
             }
         }
 
