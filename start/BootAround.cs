@@ -45,6 +45,7 @@ public static partial class BootAssets
         Phone();
         var settingsScreen = SettingsScreen();
         foreach (var n in new[] { "GameStateUISettings", "GameStateUIMainMenuSettings" }) Resources.Load<GameStateUIGeneric>("GameStates/" + n).LaunchScreen = settingsScreen;
+        Resources.Load<GameStateUIGeneric>("GameStates/GameStateUISettings").PlayerStateOnCancel = "GameStateUIMobileMenu"; // back to the pause menu it opens from
     }
 
     // The first scene of the build (the start begins behind it): the platform's object, the logos' video, then the title screen once the platform
@@ -106,6 +107,7 @@ public static partial class BootAssets
         menu.loadGamePanel.slotsAnchor.gameObject.AddComponent<VerticalLayoutGroup>(); // the slots in a column, as the stick moves
         menu.loadGamePanel.gameObject.SetActive(false);
         menu.newUpdateInfoGO.gameObject.SetActive(false);
+        Parts(Template<VersionUpdateDotButton>(menu.newUpdateInfoGO, "_dotButton"), 0); // a dot per video, a template the panel copies
         var update = menu.newUpdateInfoGO; // what's new: its next and previous buttons, heeding the mouse while it is over them
         foreach (var (f, call) in new (string, UnityAction<bool>)[] { ("_nextButton", update.OnNextButtonClick), ("_previousButton", update.OnPreviousButtonClick) })
         {
@@ -269,6 +271,7 @@ public static partial class BootAssets
         var profile = Screen<UIProfile>();
         var player = Asset<UIProfileData>(nameof(UIProfileData));
         Set(profile.GetComponentInChildren<UIProfilePlayerPanel>(true), "data", player);
+        Parts(Template<UIProfilePlayerPanelItem>(profile.GetComponentInChildren<UIProfilePlayerPanel>(true), "m_videosItem"), 1); // a video's entry, a template
         App("GameStateUIProfile", profile, player);
         var friends = Screen<UIFriendsList>();
         Hearts(Get<UICommonRelationship>(Get<UIFriendsListProfilePanel>(friends, "m_profilePanel"), "m_relationship"));

@@ -218,6 +218,15 @@ public static partial class BootAssets
 
     static T Prefab<T>(string name) where T : Component => EngineHost.CreatePrefab(name).AddComponent<T>();
 
+    // A screen's template of a list's entry: a prefab of its own, not a part shown on the screen.
+    static T Template<T>(Component owner, string field) where T : Component
+    {
+        UnityEngine.Object.DestroyImmediate(Get<T>(owner, field).gameObject, true);
+        var template = EngineHost.CreatePrefab(field);
+        template.AddComponent<RectTransform>();
+        return Set(owner, field, template.AddComponent<T>());
+    }
+
     static T Asset<T>(string name) where T : ScriptableObject
     {
         var a = ScriptableObject.CreateInstance<T>();

@@ -19,6 +19,7 @@ public static partial class BootAssets
     static void Minigames()
     {
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateExerciseMinigame").LaunchScreen = Screen<UIExercise>();
+        Get<GameObject>(Resources.Load<GameStateUIGeneric>("GameStates/GameStateExerciseMinigame").LaunchScreen, "addPointEffect").transform.SetParent(null, false); // a point's effect, a prefab the screen copies
         var cooking = Resources.Load<GameStateCookingSelectIngredients>("GameStates/GameStateCookingSelectIngredients");
         cooking.LaunchScreen = Screen<UICooking>();
         Object.DestroyImmediate(Get<UICookingItem>(cooking.LaunchScreen, "UIICookingItemPref").gameObject, true);

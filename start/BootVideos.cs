@@ -81,15 +81,6 @@ public static partial class BootAssets
         foreach (var button in new[] { "openButton", "deleteButton_keyboard" }) Get<UIButtonBase>(project, button).gameObject.AddComponent<Image>();
     }
 
-    // A screen's template of a list's entry: a prefab of its own, not a part shown on the screen.
-    static T Template<T>(Component owner, string field) where T : Component
-    {
-        Object.DestroyImmediate(Get<T>(owner, field).gameObject, true);
-        var template = EngineHost.CreatePrefab(field);
-        template.AddComponent<RectTransform>();
-        return Set(owner, field, template.AddComponent<T>());
-    }
-
     // An alert inside a screen: its message and its two buttons with their labels.
     static void Alert(UIAlertPopup alert)
     {

@@ -301,7 +301,7 @@ public static partial class BootAssets
 
     // A UI prefab's empty slots for objects and components, each filled by a blank child holding that component, whose own slots are
     // filled in turn (an abstract slot gets the first concrete kind, an icon object an image); a slot of one of the game's components that
-    // a part above already is refers to that part; a slot naming a template (a prefab, a box the panel makes copies of) gets a prefab of its own.
+    // a part above already is refers to that part; a slot naming a template (a prefab or "pref", a box the panel makes copies of) gets a prefab of its own.
     static T Parts<T>(T c, int depth = 3, Dictionary<Type, Component> above = null) where T : Component
     {
         var known = new Dictionary<Type, Component>(above ?? new Dictionary<Type, Component>()) { [c.GetType()] = c };
@@ -312,7 +312,7 @@ public static partial class BootAssets
                     && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsDefined(typeof(HideInInspector)))
                 {
                     if (above != null && above.TryGetValue(f.FieldType, out var k)) { f.SetValue(c, k); continue; }
-                    var template = f.Name.Contains("prefab", StringComparison.OrdinalIgnoreCase) || f.Name.EndsWith("Box");
+                    var template = f.Name.Contains("pref", StringComparison.OrdinalIgnoreCase) || f.Name.EndsWith("Box");
                     var part = EngineHost.CreatePrefab(f.Name, template ? null : c.transform);
                     if (f.FieldType != typeof(Transform)) part.AddComponent<RectTransform>();
                     if (f.FieldType == typeof(GameObject)) { if (f.Name.Contains("Icon")) part.AddComponent<UnityEngine.UI.Image>(); f.SetValue(c, part); continue; }

@@ -155,6 +155,7 @@ public class JobsAroundTests : BootFixture
             Assert.False(menu.but_continue.interactable); // no game saved yet
             Assert.True(menu.but_newgame.interactable);
             Assert.True(menu.newUpdateInfoGO.gameObject.activeSelf); // what's new, on the first start of this version
+            Assert.Single(menu.newUpdateInfoGO.GetComponentsInChildren<VersionUpdateDotButton>()); // a dot for its one video
             var next = Get<GameObject>(menu.newUpdateInfoGO, "_nextButton").GetComponent<UIButtonBase>(); // past its one video: closed
             next.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null));
             Click(next);
@@ -201,6 +202,7 @@ public class JobsAroundTests : BootFixture
         Choose(language, 1); // Español, the second language
         Frames(2, () => Press(InputManager.inputs.UI.TapClick));
         Frames(30, Confirm);
+        Assert.IsType<UIMobileMenu>(UIManager.get.currentScreen); // back to the pause menu the settings opened from
         Assert.Equal("es", LocaleManager.currentLanguage);
         Frames(2, () => { label.SetActive(false); label.SetActive(true); });
         Assert.Equal("Año", text.text);
@@ -386,6 +388,7 @@ public class JobsAroundTests : BootFixture
         var panel = App("GameStateUIProfile").GetComponentInChildren<UIProfilePlayerPanel>();
         Assert.Equal(data.youtuber.name, Get<TMPro.TextMeshProUGUI>(panel, "m_name").text);
         Assert.Equal(data.utubeChannel.followers.ToString(), Get<TMPro.TextMeshProUGUI>(panel, "m_followers").text);
+        Assert.Empty(panel.GetComponentsInChildren<UIProfilePlayerPanelItem>()); // no blank video entry
         Frames(30, () => Press(InputManager.inputs.UI.CancelClick)); // back to the phone
         var cards = App("GameStateUIReactionsDeck").GetComponentsInChildren<UIDeckCard>().Where(c => c.Reaction != null).ToList();
         Assert.Equal(new[] { "Laugh", "Wow", "Cry" }, cards.Select(c => c.Reaction.name)); // start, middle and end cards, in that order

@@ -161,6 +161,7 @@ public class JobsCreateTests : BootFixture
 
         Use(Computer(), 1);
         var memory = Assert.IsType<UIDron>(UIManager.get.currentScreen);
+        Assert.Equal(Data.drone.DroneUnlockedMemory - 1, memory.GetComponentsInChildren<Transform>().Count(t => t.name.StartsWith("UIProjectEmptyPref"))); // an empty slot for each memory left, none blank beside them
         var open = Get<UIButtonBase>(Assert.Single(memory.GetComponentsInChildren<UICommonProject>()), "openButton"); // the one project shown
         Frames(2, () => open.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null)));
         Assert.Equal(video.score_recording, Get<UnityEngine.UI.Slider>(Get<UIDronMemorySelection>(memory, "UIMemory"), "extraScoreSlider").value); // its stars, the audio's among them

@@ -499,6 +499,7 @@ public class JobsProgressTests : BootFixture
         Assert.True(energy.CurrentEnergy < before);
         Steps(30);
         var screen = Assert.IsType<UIExercise>(UIManager.get.currentScreen);
+        Assert.DoesNotContain(screen.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("addPointEffect")); // no point's effect before a tap
         for (int i = 0; i < 20; i++) Press(InputManager.inputs.UI.TapClick);
         Assert.Equal(1f, screen.exerciseBarValue);
         Assert.Equal((0, max + energy.energyAugment), (energy.GetCurrentExercises(), energy.GetCurrentMaxEnergy()));
