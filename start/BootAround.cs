@@ -247,6 +247,13 @@ public static partial class BootAssets
         for (int i = 0; i < apps.Length; i++) apps[i].UIMobileButton.transform.localPosition = new Vector3(200f * (i % 4), -200f * (i / 4), 0f);
     }
 
+    // A list's entries in a column (a layout group on the list), each entry's rect as tall as given, as the stick moves.
+    static void Column(Component list, Component entry, float height)
+    {
+        list.gameObject.AddComponent<VerticalLayoutGroup>();
+        (entry.transform as RectTransform ?? entry.gameObject.AddComponent<RectTransform>()).sizeDelta = new Vector2(600f, height);
+    }
+
     // The phone: its menu of apps (the player's profile, the contacts, the card collection, the social feed once the intro installed it),
     // each app's button opening the app's state; the contacts screen shows the friend list data its state loads.
     static void Phone()

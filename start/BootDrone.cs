@@ -61,6 +61,7 @@ public static partial class BootAssets
         Child<TMPro.TextMeshProUGUI>(button, "Label");
         Child<UnityEngine.UI.Image>(button, "Icon");
         Set(housings, "_prefabButton", button);
+        Column(Set(housings, "_anchor", Child<RectTransform>(housings, "_anchor")), button, 120f); // the housings in a column, as the stick moves
         var preview = Set(housings, "_preview", Child<UIDronRawImage>(housings, "Preview"));
         Parts(Get<SteadyCamController>(Parts(preview, 0), "_prefabSteadyCam"), 0); // its camera rig, the drone's copy under its anchor
         Parts(housings, 2);

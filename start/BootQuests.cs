@@ -52,15 +52,16 @@ public static partial class BootAssets
     static UIGoals GoalsScreen()
     {
         var screen = Screen<UIGoals>();
-        foreach (var (field, goals) in new[] { ("sliderSubs", 6), ("sliderRank", 1), ("sliderNetwork", 1), ("sliderSetup", 3) })
+        foreach (var (field, goals, row) in new[] { ("sliderSubs", 6, 0), ("sliderRank", 1, 1), ("sliderNetwork", 1, 2), ("sliderSetup", 3, 3) })
         {
             var bar = Get<object>(screen, field);
             var panel = Child<RectTransform>(screen, field);
+            panel.localPosition = new Vector3(0f, -200f * row, 0f); // the bars in a column, their buttons as the stick moves
             Set(bar, "localeKey", new LocaleKey { key = "_ui_goals_" + field.Substring(6).ToLowerInvariant() });
             foreach (var text in new[] { "title", "value", "remainMessage" }) Set(bar, text, Child<TMPro.TextMeshProUGUI>(panel, text));
             Set(bar, "valueFormat", "");
             Set(bar, "button", Parts(Child<UIButtonBase>(panel, "Button"), 1));
-            Set(bar, "slide", Child<Slider>(panel, "Slide"));
+            Set(bar, "slide", Child<Slider>(panel, "Slide")).navigation = new Navigation { mode = Navigation.Mode.None }; // a bar shown, not reached by the stick
             var marks = System.Array.CreateInstance(Get<System.Array>(bar, "goals").GetType().GetElementType(), goals);
             for (int i = 0; i < goals; i++)
             {
@@ -155,7 +156,7 @@ public static partial class BootAssets
         var details = Parts(Child<UIScreenplayTreeNodePanel>(selector, "ScreenplayTree"), 2, shared);
         Set(details, "nodeBonusPanels", new[] { Parts(Child<UIScreenplayNodeBonusPanel>(details, "Bonus"), 1) });
         var node = (UnlockableTrees.ScreenplayNodeData)screenplayTree.FirstRootNode();
-        var button = Parts(Child<UITreeNodeVerticalBttn>(details, node.name), 1);
+        var button = Parts(Node(Child<UITreeNodeVerticalBttn>(details, node.name)), 1);
         Set(button, "nodeData", node);
         Set(button, "effectsNodes", new[] { Parts(Child<UIUnlockablePanel>(button, "BonusLevel"), 1) });
         var screenplays = TreePanel(details, screenplayTree, button);
@@ -164,11 +165,11 @@ public static partial class BootAssets
         Set(workbench, "icons", new[] { Child<UnityEngine.UI.Image>(workbench, "Icon") });
         Set(workbench, "unlockTypePanels", System.Enum.GetValues<UIWorkbenchTreeNodePanel.WorkbencUnlockType>().Select(t => new UIWorkbenchTreeNodePanel.WorkbenchUnlockTypeData
             { unlockType = t, horizontalBonusPanel = Parts(Child<UIHorizontalBonusPanel>(workbench, t.ToString()), 0) }).ToList());
-        var root = Parts(Child<UITreeNodeHorizontalRootBttn>(workbench, workbenchTree.name), 1);
+        var root = Parts(Node(Child<UITreeNodeHorizontalRootBttn>(workbench, workbenchTree.name)), 1);
         Set(root, "treeData", workbenchTree);
-        var tier = Parts(Child<UITreeNodeHorizontalTierBttn>(workbench, workbenchTree.FirstRootNode().name), 1);
+        var tier = Parts(Node(Child<UITreeNodeHorizontalTierBttn>(workbench, workbenchTree.FirstRootNode().name)), 1);
         Set(tier, "nodeData", workbenchTree.FirstRootNode());
-        var kitchen = Parts(Child<UITreeNodeHorizontalRootBttn>(workbench, cookingTree.name), 1);
+        var kitchen = Parts(Node(Child<UITreeNodeHorizontalRootBttn>(workbench, cookingTree.name)), 1);
         Set(kitchen, "treeData", cookingTree);
         var workbenches = TreePanel(workbench, workbenchTree, root, tier, kitchen);
         Set(workbenches, "treeData", new UnlockableTrees.TreeData[] { workbenchTree, cookingTree });
@@ -184,11 +185,22 @@ public static partial class BootAssets
     static UITreePanel TreePanel(UITreeNodePanel details, UnlockableTrees.TreeData tree, params UITreeNodeBttn[] buttons)
     {
         var panel = Child<UITreePanel>(details, "Nodes");
-        foreach (var b in buttons) b.transform.SetParent(panel.transform, false);
+        for (int i = 0; i < buttons.Length; i++) // in a column, as the stick moves
+        {
+            buttons[i].transform.SetParent(panel.transform, false);
+            buttons[i].transform.localPosition = new Vector3(0f, -150f * i, 0f);
+        }
         Set(panel, "treeNodeBttns", buttons);
         Set(panel, "initBttnFocus", buttons[0]);
         Set(panel, "treeData", new[] { tree });
         return panel;
+    }
+
+    // A tree node: its button on its root, which the tree selects.
+    static T Node<T>(T node) where T : UITreeNodeBttn
+    {
+        Set(node, "bttn", node.gameObject.AddComponent<UIButtonBase>());
+        return node;
     }
 
     // The states the platform's presence list names: the video editor, the stores, the dialogues and the challenges app.
@@ -232,6 +244,8 @@ public static partial class BootAssets
         // A challenge box's animator, on the box: idle, then its swap (a challenge discarded) shows the new challenge drawn and gives the input back.
         var box = Get<UIChallengesBox>(Get<UIChallengesPanel>(screen, "challengesScreen"), "challengeBoxPrefab");
         box.boxAnimator = box.gameObject.AddComponent<Animator>();
+        Column(Get<Transform>(Get<UIChallengesPanel>(screen, "challengesScreen"), "BoxesParent"), box, 150f); // the boxes in a column, as the stick moves
+        Get<UIButtonBase>(box, "deleteChallengeButton_keyboard").gameObject.SetActive(false); // shown for the mouse (a pad discards by its shortcut)
         box.boxAnimator.runtimeAnimatorController = new RuntimeAnimatorController { name = "ChallengeBox", animationClips = new[] { new AnimationClip { name = "idle" },
             new AnimationClip { name = "swap", length = 0.5f, events = new[] { new UnityEngine.AnimationEvent { functionName = nameof(box.ShowInfoNewChallenge), time = 0.25f },
                 new UnityEngine.AnimationEvent { functionName = nameof(box.OnEndDiscardAnimation), time = 0.5f } } } } };
@@ -279,6 +293,7 @@ public static partial class BootAssets
         {
             var tab = Child<RectTransform>(navigation, "Tab" + i).gameObject;
             var toggle = tab.AddComponent<UnityEngine.UI.Toggle>();
+            toggle.navigation = new Navigation { mode = Navigation.Mode.None }; // changed with the pad's shoulders, not reached by the stick
             Parts(tab.AddComponent<UICommonToggle>(), 0);
             return toggle;
         }).ToList());

@@ -58,6 +58,7 @@ public static partial class BootAssets
         var offer = Prefab<UIButtonBase>("OfferButton");
         Child<TMPro.TextMeshProUGUI>(offer, "Label");
         Set(store, "_prefabButton", offer);
+        Column(Set(store, "_anchor", Child<RectTransform>(store, "_anchor")), offer, 120f); // the offers in a column, as the stick moves
         Shortcuts(store, "_shortcuts");
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIOnlineStore").LaunchScreen = Events(Parts(store));
     }

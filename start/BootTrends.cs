@@ -111,6 +111,7 @@ public static partial class BootAssets
             var section = Parts(Child<UIAlbumTrendSection>(album, kind.Item1.ToString()), 2);
             var box = Get<UIAlbumTrend>(section, "albumTrendPrefab"); // a trend's box: clicked, its photo shows large
             Clickable(box, box.OnClick);
+            Column(Get<Transform>(section, "albumContent"), box, 150f); // the boxes in a column, as the stick moves
             Set(section, "trendType", kind.Item1);
             Set(section, "trendSubType", kind.Item2);
             return section;
@@ -120,7 +121,9 @@ public static partial class BootAssets
         {
             var tab = EngineHost.CreatePrefab("Tab" + i, tabs.transform);
             tab.AddComponent<RectTransform>();
-            return Parts(tab.AddComponent<UICommonToggle>(), 0).Toggle;
+            var toggle = Parts(tab.AddComponent<UICommonToggle>(), 0).Toggle;
+            toggle.navigation = new Navigation { mode = Navigation.Mode.None }; // changed with the pad's shoulders, not reached by the stick
+            return toggle;
         }).ToList());
         return album.gameObject;
     }
@@ -187,6 +190,10 @@ public static partial class BootAssets
         var state = Resources.Load<GameStateUIUSocialEditor>("GameStates/GameStateUIUSocialEditor");
         (state.LaunchScreen, state.Data, state.IsFullScreenUI) = (editor, data, true);
         var feed = Screen<UIUSocial>(); // the posts, newest first, each with its likes and trends
+        var post = Get<UIUSocialPostBox>(feed, "_prefabPost"); // a post: a prefab of its own, selected on its button, in the feed's column
+        post.transform.SetParent(null, false);
+        post.gameObject.AddComponent<UIButtonBase>();
+        Column(Get<Transform>(feed, "_anchor"), post, 300f);
         Shortcuts(Get<UICommonShortcuts>(feed, "_shortcuts"), button);
         var social = Resources.Load<GameStateUIUSocial>("GameStates/GameStateUIUSocial");
         UI(social, null);

@@ -274,6 +274,7 @@ public static partial class BootAssets
         {
             var toggle = Child<Toggle>(nav, "Tab" + i);
             toggle.gameObject.AddComponent<RectTransform>();
+            toggle.navigation = new Navigation { mode = Navigation.Mode.None }; // changed with the pad's shoulders, not reached by the stick
             Parts(toggle.gameObject.AddComponent<UICommonToggle>(), 0);
             return toggle;
         }).ToList());
@@ -288,7 +289,9 @@ public static partial class BootAssets
         Set(others, "allVideos", true);
         VideoScores(others);
         var ranking = Get<UINewtubeRankList>(screen, "rankPanel");
-        Events(Parts(Template<UINewtubeRank>(ranking, "UINewtubeRankPref"), 1));
+        var rank = Events(Parts(Template<UINewtubeRank>(ranking, "UINewtubeRankPref"), 1));
+        rank.gameObject.AddComponent<UIButtonBase>(); // selected on its button, in the ranks' column, as the stick moves
+        Column(Get<Transform>(ranking, "ranksParent"), rank, 100f);
         var ranks = Get<Transform>(ranking, "ranksParent").gameObject.AddComponent<RectTransform>(); // the ranks scroll in their list
         Get<ScrollRect>(ranking, "m_scroll").content = ranks;
         Set<Transform>(ranking, "ranksParent", ranks);

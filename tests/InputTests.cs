@@ -182,6 +182,80 @@ public class InputTests : BootFixture
         finally { InputSystem.RemoveDevice(pad); }
     }
 
+    // A pad player in the phone's apps (the pad counts once the game is continued with it plugged in): in each list the first entry is
+    // selected and the stick moves down to the next: the album's trends (its tab by the shoulder), the social feed's posts,
+    // the challenges, the skill trees' nodes, the goals, the channels' ranking (the player's rank focused by Y), the online store's offers
+    // (its store opened by A) and the drone's housings; B goes back to the phone.
+    [Fact]
+    public void APadMovesThroughThePhonesApps()
+    {
+        Assert.Equal(0, Run(60));
+        Creator.NewGameAtHome();
+        var pad = Plug();
+        try
+        {
+            Frames(30, () => Press(InputManager.inputs.Walking.ShowPause));
+            Click(Get<UIButtonBase>(UIManager.get.currentScreen, "m_buttonExitGame"));
+            Yes(Object.FindObjectOfType<UIAlertPopup>(), 600);
+            Button("buttonEast"); // past what's new
+            Button("buttonSouth", 600); // continue
+            Onboarded();
+            Button("select");
+            var apps = Get<MobileButtonData[]>(Get<UIMobileMenuPanel>(UIManager.get.currentScreen, "m_menuPanel"), "_buttons").Select(a => a.GameStateUI).ToList();
+            UIScreen Open(string state) // its button reached from the first app's with the stick
+            {
+                Move(1f, 0f, apps.IndexOf(state) % 4);
+                Move(0f, -1f, apps.IndexOf(state) / 4);
+                Button("buttonSouth");
+                Assert.Equal(state, State);
+                return UIManager.get.currentScreen;
+            }
+            var deck = Open("GameStateUIReactionsDeck");
+            Button("rightShoulder"); // the album
+            Down(deck.GetComponentsInChildren<UIAlbumTrend>().Select(t => t.gameObject).ToArray());
+            Button("buttonEast");
+            Down(Open("GameStateUIUSocial").GetComponentsInChildren<UIUSocialPostBox>().Select(p => p.gameObject).ToArray());
+            Button("buttonEast");
+            Down(Open("GameStateUIChallenges").GetComponentsInChildren<UIChallengesBox>().Select(b => b.button.gameObject).ToArray());
+            Button("buttonEast");
+            var skills = Open("GameStateUISkills");
+            Assert.IsType<UITreeNodeVerticalBttn>(Selected().GetComponent<UITreeNodeBttn>());
+            Button("rightShoulder"); // the workbenches' tree
+            Down(skills.GetComponentsInChildren<UITreeNodeBttn>().Select(n => n.gameObject).ToArray());
+            Button("buttonEast");
+            Down(Open("GameStateUIGoals").GetComponentsInChildren<UIButtonBase>().Select(b => b.gameObject).ToArray());
+            Button("buttonEast");
+            var channel = Open("GameStateUIUTube");
+            Button("rightShoulder"); // the ranking
+            Button("buttonNorth"); // the player's rank
+            var ranks = channel.GetComponentsInChildren<UINewtubeRank>().ToList();
+            Assert.True(Selected().GetComponent<UINewtubeRank>().IsPlayerRank());
+            Move(0f, 1f, ranks.Count); // up to the top one, the tabs above going by the shoulders
+            Assert.Same(ranks[0].gameObject, Selected());
+            Button("buttonEast");
+            Open("GameStateUIOnlineStoreSelection");
+            Button("buttonSouth"); // its store
+            Down(Assert.IsType<UIOnlineStore>(UIManager.get.currentScreen).GetComponentsInChildren<UIButtonBase>().Where(b => b.navigation.mode != UnityEngine.UI.Navigation.Mode.None).Select(b => b.gameObject).ToArray());
+            Button("buttonEast");
+            Button("buttonEast");
+            Down(Open("GameStateUIDroneMemory").GetComponentsInChildren<UIButtonBase>().Where(b => b.navigation.mode != UnityEngine.UI.Navigation.Mode.None).Select(b => b.gameObject).ToArray());
+            Button("buttonEast");
+            Assert.Equal("GameStateUIMobile", State);
+            Assert.Equal(0, Boot.Exceptions);
+        }
+        finally { InputSystem.RemoveDevice(pad); }
+    }
+
+    // A list's entries: the first selected, staying so as the stick pushes up (the tabs above go by the shoulders), moving down to the second.
+    static void Down(GameObject[] entries)
+    {
+        Assert.Same(entries[0], Selected());
+        Move(0f, 1f);
+        Assert.Same(entries[0], Selected());
+        Move(0f, -1f);
+        Assert.Same(entries[1], Selected());
+    }
+
     static Gamepad Plug() => InputSystem.AddDevice<Gamepad>(new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" });
 
     static GameObject Selected() => EventSystem.current.currentSelectedGameObject;

@@ -52,6 +52,13 @@ namespace MelroTia.UI
                     button.onClick.AddListener(() => Choose(item));
                 });
             }
+            if (_buttons.Count > 0)
+            {
+                // The first housing selected once the screen has set its own selection as it opens.
+                UIScreen screen = GetComponentInParent<UIScreen>();
+                GameObject first = _buttons[0].gameObject;
+                StartCoroutine(Utils.DelayedFunction(() => screen.SetFirstSelected(first), 0f));
+            }
         }
 
         private void Choose(Item housing)

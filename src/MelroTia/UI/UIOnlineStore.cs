@@ -52,6 +52,10 @@ namespace MelroTia.UI
                     button.onClick.AddListener(() => Buy(item, offer));
                 });
             }
+            if (_buttons.Count > 0)
+            {
+                SetFirstSelected(_buttons[0].gameObject);
+            }
         }
 
         private void Buy(Item item, CatalogueItem offer)
