@@ -135,7 +135,7 @@ public static partial class BootAssets
             var section = Activator.CreateInstance(type);
             Set(section, "Type", kind);
             Set(section, "AssetsKey", "Items");
-            Set(section, "Button", Child<UIButtonBase>(screen, kind.ToString()));
+            Set(section, "Button", Child<UIButtonBase>(screen, kind.ToString())).transform.localPosition = new Vector3(0f, -100f * i, 0f); // in a column, as the stick moves
             Set(section, "newClothIcon", EngineHost.CreatePrefab("New", Get<UIButtonBase>(section, "Button").transform));
             Set(section, "animChangeClothes", Animation("ChangeClothes", 1f));
             sections.SetValue(section, i);
@@ -144,9 +144,13 @@ public static partial class BootAssets
         var toggle = Get<UICharCreationItemToggle>(screen, "itemButton_prefab");
         Parts(toggle, 0);
         Object.DestroyImmediate(toggle.item.gameObject, true);
+        Object.DestroyImmediate(toggle.m_Toggle.gameObject, true);
+        toggle.m_Toggle = toggle.gameObject.AddComponent<UnityEngine.UI.Toggle>(); // an item's button is its toggle, which the screen selects for a pad
         foreach (var t in new[] { toggle, Get<UICharCreationItemToggle>(screen, "itemButtonMale"), Get<UICharCreationItemToggle>(screen, "itemButtonFemale") })
             t.m_itemIcon.gameObject.AddComponent<CanvasGroup>(); // a locked item's icon fades
         Get<Transform>(screen, "itemButton_container").gameObject.AddComponent<UnityEngine.UI.ToggleGroup>();
+        var items = Get<Transform>(screen, "itemButton_container").gameObject.AddComponent<UnityEngine.UI.GridLayoutGroup>(); // the items in rows of four, as the stick moves
+        (items.constraint, items.constraintCount) = (UnityEngine.UI.GridLayoutGroup.Constraint.FixedColumnCount, 4);
         Set(screen, "m_oilPaintingFilter", new Material(Shader.Find("Unlit/Texture")) { name = "OilPainting" });
         RawImage(Get<UICharacterRawImage>(screen, "characterRawImage"));
         Complete(screen);

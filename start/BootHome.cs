@@ -123,7 +123,9 @@ public static partial class BootAssets
         hud.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(1920f, 1080f);
         Shortcuts(hud, "m_shorcutsPanel");
         hud.menu = Child<UICommonContextualMenu>(hud, "menu");
-        Set(hud.menu, "_button", Parts(Prefab<UICommonContextualMenuButton>("ContextualMenuButton")));
+        var button = Prefab<UICommonContextualMenuButton>("ContextualMenuButton");
+        Set(button, "m_button", button.gameObject.AddComponent<UIButtonBase>()); // a menu button is its button, which the menu links up and down
+        Set(hud.menu, "_button", Parts(button));
         Parts(hud.menu, 0).gameObject.SetActive(false);
         Set(hud, "mobileArrows", Prefab<DirectionalArrows>("mobileArrows")); // the touch screens' arrows, a prefab nothing instantiates here
         Events(Parts(hud));

@@ -43,6 +43,7 @@ public static partial class BootAssets
         slot.gameObject.AddComponent<RectTransform>();
         slot.gameObject.AddComponent<CanvasGroup>();
         slot.button = slot.gameObject.AddComponent<UIButtonBase>(); // the slot is its button, which the screen selects for a pad
+        Set(slot.button, "_waitForAnimation", false); // no click animation that pauses the input: a pad's Submit on a slot may close the screen
         var menu = Set(slot, "contextualMenu", Child<UICommonContextualMenu>(slot, "contextualMenu"));
         var action = Prefab<UICommonContextualMenuButton>("ContextualMenuButton");
         Set(action, "m_button", action.gameObject.AddComponent<UIButtonBase>()); // a menu button is its button, which the menu links up and down

@@ -36,7 +36,13 @@ public static partial class BootAssets
         } } });
         Set(m.storeCatalogues, "storeCatalogues", new[] { decoration, online });
         Set(m.storeCatalogues, "storeSettings", new[] { foodStore });
-        Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIHousingDecoration").LaunchScreen = Screen<UIHousingDecoration>();
+        var catalogue = Screen<UIHousingDecoration>();
+        var offer = Get<UIHousingDecorationButton>(catalogue, "_prefabButton");
+        Object.DestroyImmediate(Get<UIButtonBase>(offer, "UIButtonBase").gameObject, true);
+        Set(offer, "UIButtonBase", offer.gameObject.AddComponent<UIButtonBase>()); // an offer is its button, which the screen selects for a pad
+        var offers = Get<Transform>(catalogue, "_anchor").gameObject.AddComponent<UnityEngine.UI.GridLayoutGroup>(); // the offers in rows of four, as the stick moves
+        (offers.constraint, offers.constraintCount) = (UnityEngine.UI.GridLayoutGroup.Constraint.FixedColumnCount, 4);
+        Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIHousingDecoration").LaunchScreen = catalogue;
     }
 
     // The phone's online store app: a button per catalogue (the online one), which opens that catalogue's store screen: its offers (copies

@@ -5,6 +5,7 @@ using DB;
 using MelroTia.Store;
 using MelroTia.UI;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using Xunit;
 using static Play;
 using Object = UnityEngine.Object;
@@ -291,6 +292,104 @@ public class JobsHomeTests : BootFixture
         var setup = Assert.IsType<UIHousingHUD>(UIManager.get.currentScreen).GetComponentInChildren<UICommonSetup>();
         Assert.False(setup.needReformText.gameObject.activeInHierarchy);
         Assert.Equal(0, Boot.Exceptions);
+    }
+
+    // A pad player at home: the kitchen bought, put down and stocked with a pizza and a cola (with the mouse and keys) and the day slept,
+    // he goes on with a pad from the main menu's continue. The edit mode's menu opens on its first entry, the stick moving down it to the furniture
+    // catalogue, which opens on its offer, bought with A and put down; the wardrobe's sections lie in a column, its items are toggles; the
+    // kitchen's ingredients lie side by side.
+    [Fact]
+    public void APadEditsTheHouseDressesAndCooks()
+    {
+        Assert.Equal(0, Run(60));
+        Creator.NewGameAtHome();
+        Onboarded();
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        var skills = App("GameStateUISkills");
+        Frames(5, () => Get<System.Collections.Generic.List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(skills, "topNavigation"), "m_optionToggles")[1].OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
+        var tree = skills.GetComponentsInChildren<UITreeNodeHorizontalRootBttn>().Single(b => b.GetData().name == "WorkbenchTreeCooking");
+        Click(Get<UIButtonBase>(tree, "bttn"));
+        Yes(Assert.IsType<UIAlertPopup>(UIManager.get.popups.GetPopup(PopupType.UIConfirm)));
+        Frames(5, () => tree.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
+        RunUntil(() => State == "GameStateHouseEdit");
+        Move(Vector2.up, 47); // to the back wall, which the kitchen faces
+        Frames(2, () => Press(InputManager.inputs.UI.TapClick));
+        Frames(2, () => Press(InputManager.inputs.UI.CancelClick));
+        Money(100f);
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        Click(App("GameStateUIOnlineStoreSelection").GetComponentInChildren<UIOnlineStoreBttn>().GetComponent<UIButtonBase>());
+        foreach (string id in new[] { "food_pizza", "food_cola" })
+            Click(UIManager.get.currentScreen.GetComponentsInChildren<UIButtonBase>().Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == new ItemID(id).Locale));
+        for (int i = 0; i < 3 && State != GameState.GameStateIdle; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        InteractiveMultipleContextual Workbench(string id) => Object.FindObjectsOfType<Item>().Single(i => i.id.ToString() == id).GetComponent<InteractiveMultipleContextual>();
+        foreach (string id in new[] { "food_pizza", "food_cola" })
+        {
+            Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
+            Choose(((UIStorage)UIManager.get.currentScreen).slots.Single(s => s.Item?.id.ToString() == id), "_ui_inventory_take");
+            Creator.Use(Workbench("workbench_cooking"), 1); // into the kitchen
+        }
+        Money(300f);
+        EndDay(); // saved
+
+        var pad = InputSystem.AddDevice<Gamepad>(new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" });
+        try
+        {
+            GameObject Selected() => UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+            void Stick(float x, float y, int times = 1) // pushed one way and let go
+            {
+                for (int i = 0; i < times; i++) Frames(5, () => { InputManager.inputs.UI.Navigate.Trigger(new Vector2(x, y)); InputManager.inputs.UI.Navigate.Trigger(Vector2.zero); });
+            }
+            void Button(string name, int frames = 60) // every action bound to it hears it
+            {
+                var actions = InputManager.inputs.Where(a => a.bindings.Any(b => b.path == "<Gamepad>/" + name)).ToArray();
+                Frames(frames, () => { foreach (var a in actions) a.Trigger(1f); foreach (var a in actions) a.Trigger(0f); });
+            }
+            void At(string workbench) => Frames(10, () => PlayerManager.get.Player.transform.position = Workbench(workbench).transform.position + new Vector3(0f, 0f, -0.5f));
+            Frames(30, () => Press(InputManager.inputs.Walking.ShowPause));
+            Click(Get<UIButtonBase>(UIManager.get.currentScreen, "m_buttonExitGame"));
+            Yes(Object.FindObjectOfType<UIAlertPopup>(), 600);
+            Button("buttonEast"); // past what's new
+            Button("buttonSouth", 600); // continue
+            RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive, 3000);
+
+            Button("dpad/left"); // the edit mode
+            var menu = Assert.IsType<UIHousingHUD>(UIManager.get.currentScreen).menu;
+            Button("buttonSouth");
+            var entries = menu.GetComponentsInChildren<UICommonContextualMenuButton>();
+            Assert.Same(entries[0].gameObject, Selected());
+            Stick(0f, -1f, 2);
+            Assert.Same(entries[2].gameObject, Selected());
+            Button("buttonSouth"); // the furniture catalogue
+            Assert.Same(Assert.IsType<UIHousingDecoration>(UIManager.get.currentScreen).GetComponentInChildren<UIHousingDecorationButton>().gameObject, Selected());
+            Button("buttonSouth"); // bought
+            Assert.Equal(("GameStateHouseEdit", "furniture_sofa", 100f), (State, HouseEditor.Instance.SelectItem?.id.ToString(), Data.money.GetMoney()));
+            Move(Vector2.right, 4);
+            Button("buttonSouth"); // put down
+            Button("buttonEast");
+            Assert.Equal(GameState.GameStateIdle, State);
+
+            At("workbench_fashion");
+            Button("buttonSouth"); // the dresser
+            Stick(0f, -1f);
+            Assert.Equal("Legs", Selected().name);
+            Button("buttonSouth");
+            Assert.NotNull(Selected().GetComponent<UnityEngine.UI.Toggle>());
+            Button("buttonEast");
+            Button("buttonEast"); // leave? asked
+            Button("buttonSouth");
+            Assert.Equal(GameState.GameStateIdle, State);
+
+            At("workbench_cooking");
+            Button("buttonSouth"); // its storage
+            Stick(-1f, 0f, 5); // to the kitchen's food
+            Button("buttonSouth"); // cooking
+            var boxes = Assert.IsType<UICooking>(UIManager.get.currentScreen).GetComponentsInChildren<UICookingItem>();
+            Assert.Same(boxes[0].gameObject, Selected());
+            Stick(1f, 0f);
+            Assert.Same(boxes[1].gameObject, Selected());
+            Assert.Equal(0, Boot.Exceptions);
+        }
+        finally { InputSystem.RemoveDevice(pad); }
     }
 
     // The button of a drone screen's housing section that shows the given housing.

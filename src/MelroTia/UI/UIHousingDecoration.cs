@@ -21,6 +21,14 @@ namespace MelroTia.UI
                 button.Init(ManagerSingleton<DataManager>.get.db.ItemData.GetByID(offer.Items[0].ToString()), (b, item, inStorage, free) => Buy(catalogue, item),
                     null, null, button.OnClick, false, this);
                 button.LockItem(offer.Stock == 0);
+                if (ManagerSingleton<InputManager>.get != null && ManagerSingleton<InputManager>.get.ControllerActive)
+                {
+                    button.GetComponentInChildren<UIButtonBase>().onClick.AddListener(button.OnClick); // the button joins its click for the mouse alone: a pad's Submit buys the offer selected
+                }
+            }
+            if (_anchor.childCount > 0)
+            {
+                SetFirstSelected(_anchor.GetChild(0).gameObject); // a pad begins at the first offer
             }
         }
 
