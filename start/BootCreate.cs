@@ -124,7 +124,8 @@ public static partial class BootAssets
         Set(Get<UICardBender>(hand, "UiCardBender"), "cards", cards.Select(c => c.GetComponent<RectTransform>()).ToArray());
         Get<GameObject>(Get<UIReactionEvent>(screen.m_vodGamePanel, "UIReactionEvent"), "panel").AddComponent<Animator>(); // the situation's panel, animated in and out
         Set(Get<UIEmojisScore>(screen.m_vodGamePanel, "UIEmojisScore"), "UIEmojiScores", Enumerable.Range(0, 2).Select(i => Parts(Child<UIEmojiScore>(screen.m_vodGamePanel, "Emoji" + i), 1)).ToArray());
-        Clip(Get<UICommonClip>(screen.m_resultPanel, "_prefabClip"));
+        var kept = Clip(Get<UICommonClip>(screen.m_resultPanel, "_prefabClip")).GetComponent<UIButtonBase>(); // a recorded clip, only shown: selected, not clicked
+        Set(kept, "_waitForAnimation", false);
         Complete(screen);
         return screen;
     }

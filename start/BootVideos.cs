@@ -76,7 +76,9 @@ public static partial class BootAssets
         Set(panel, "data", memory);
         Set(panel, "canOpenProjects", true);
         Set(panel, "UIClips", Enumerable.Range(0, 3).Select(i => Parts(Child<UICommonClip>(panel, "Clip" + i), 1)).ToArray());
-        var project = Events(Parts(Template<UICommonProject>(panel, "UIProjectPref"), 1));
+        var project = Template<UICommonProject>(panel, "UIProjectPref");
+        Set(project, "openButton", project.gameObject.AddComponent<UIButtonBase>()); // the entry itself its open button, the one the stick selects
+        Events(Parts(project, 1));
         foreach (var bar in new[] { "scoreSlider", "extraScoreSlider", "trendScoreSlider", "itemInvestigationSlider" }) Get<Slider>(panel, bar).maxValue = 5f; // the project's stars, as the result's
         foreach (var button in new[] { "openButton", "deleteButton_keyboard" }) Get<UIButtonBase>(project, button).gameObject.AddComponent<Image>();
     }

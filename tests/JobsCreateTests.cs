@@ -206,6 +206,84 @@ public class JobsCreateTests : BootFixture
         Assert.Equal(score, video.score);
     }
 
+    // A pad player, back in his saved game from the main menu (the home's workbenches kept), records, post-produces and edits with the pad
+    // alone: each screen opens on a selected button that A takes, and the input is not left paused; then he publishes.
+    [Fact]
+    public void APadRecordsPostProducesEditsAndPublishesAVideo()
+    {
+        AtHome();
+        Onboarded();
+        BuyDrone();
+        BuyTheGame();
+        EndDay();
+        var pad = UnityEngine.InputSystem.InputSystem.AddDevice<UnityEngine.InputSystem.Gamepad>(new UnityEngine.InputSystem.InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" });
+        GameObject Selected() => UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+        void Stick(float x, float y) => Frames(5, () => { InputManager.inputs.UI.Navigate.Trigger(new Vector2(x, y)); InputManager.inputs.UI.Navigate.Trigger(Vector2.zero); });
+        void Button(string name, int frames = 60)
+        {
+            var actions = InputManager.inputs.Where(a => a.bindings.Any(b => b.path == "<Gamepad>/" + name)).ToArray();
+            Frames(frames, () => { foreach (var a in actions) a.Trigger(1f); foreach (var a in actions) a.Trigger(0f); });
+        }
+        void To(Component place) => Frames(10, () => PlayerManager.get.Player.transform.position = place.transform.position + new Vector3(0f, 0f, -0.5f));
+        try
+        {
+            Frames(30, () => Press(InputManager.inputs.Walking.ShowPause));
+            Click(Get<UIButtonBase>(UIManager.get.currentScreen, "m_buttonExitGame"));
+            Yes(UnityEngine.Object.FindObjectOfType<UIAlertPopup>(), 600);
+            Button("buttonEast"); // past what's new
+            Button("buttonSouth", 600); // continue
+            RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive, 3000);
+            To(Computer()); // there after the load
+            Button("buttonSouth");
+            Assert.Same(Assert.IsType<UIStorage>(UIManager.get.currentScreen).slots.Single(s => s.Item?.itemType == InventoryItemType.VideoGame).button.gameObject, Selected());
+            Button("buttonSouth"); // its actions
+            Stick(0f, -1f);
+            Stick(0f, -1f);
+            Button("buttonSouth"); // recorded
+            var capture = Assert.IsType<UICaptureVideo>(UIManager.get.currentScreen);
+            Assert.Same(Get<List<UIScreenplayInfoPanel>>(capture.m_preparationPanel, "menuItemsList").Single().gameObject, Selected());
+            Button("buttonSouth");
+            for (int n = 0; n < 40 && State == "GameStateCaptureVideoPoses"; n++) Button("buttonSouth", 30); // each card as it is dealt, selected
+            Frames(20);
+            Assert.Equal("_prefabClip(Clone)", Selected().name); // the first clip made
+            Button("buttonSouth"); // kept
+            Assert.True(UnityEngine.EventSystems.EventSystem.current.sendNavigationEvents); // the selected clip left no input paused
+            Video video = Db.Video.FillData(v => v.state == VideoPublishState.Project).Single();
+
+            var audio = Desk<WorkbenchEditAudioProgress>();
+            To(audio);
+            Button("buttonSouth");
+            Assert.Same(Assert.Single(UIManager.get.currentScreen.GetComponentsInChildren<UICommonProject>()).GetComponent<UIButtonBase>(), Selected().GetComponent<UIButtonBase>());
+            Button("buttonSouth"); // asked
+            Button("buttonSouth", 300); // yes
+            Assert.Equal(VideoPublishState.EditingAudio, video.state);
+            RunUntil(() => video.state == VideoPublishState.EditAudioEnd, 100, 10f);
+            To(audio);
+            Button("buttonSouth", 300); // applied
+            Assert.True(video.audio_postproduced);
+            Button("buttonEast");
+
+            To(Computer());
+            Button("buttonEast"); // the projects
+            Button("buttonSouth");
+            var editor = Assert.IsType<UIEditorVideo>(UIManager.get.currentScreen);
+            Assert.Equal("EditorClip(Clone)", Selected().name);
+            for (int i = 0; i < 3; i++) Button("buttonSouth"); // each to the timeline
+            var timeline = Get<UIEditorVideoTimelinePanel>(editor, "m_timelinePanel");
+            Assert.Same(timeline.ClipInstances[0].gameObject, Selected());
+            Button("rightShoulder"); // its effects
+            Assert.True(editor.IsOpenedEffectsPanel);
+            Assert.Same(Get<List<UIEditorVideoEffectButton>>(Get<UIEditorVideoEffectsPanel>(editor, "_effectsPanel"), "_buttons")[0].gameObject, Selected());
+            Button("buttonSouth");
+            Assert.NotEqual(VideoEffect.None, timeline.ClipInstances[0].VideoClip.effect);
+            Button("buttonEast");
+            Button("buttonNorth", 10); // published
+            Assert.Equal((VideoPublishState.Published, 3, 1), (video.state, video.num_clips_final, video.num_effects_used));
+            Assert.Equal(0, Boot.Exceptions);
+        }
+        finally { UnityEngine.InputSystem.InputSystem.RemoveDevice(pad); }
+    }
+
     // Published by the video desk (the clips the computer can render, the entry first), a video gains views and followers over hours and
     // a night, and over the next day's hours (the HUD's followers follow); the channel screen the phone opens lists it, ranks the
     // channels by followers, lists all creators' videos, shows the channel's stats (its video counted) and renames it, a blank name refused.
