@@ -43,7 +43,7 @@ public class InputTests : BootFixture
             Frames(30, () => Press(InputManager.inputs.UI.CancelClick)); // past what's new
             Assert.True(InputManager.get.ControllerActive); // the settings' controller, a pad plugged in
             Assert.Same(menu.but_continue.gameObject, Selected());
-            Move(0f, -1f, 2);
+            Stick(0f, -1f, 2);
             Assert.Same(menu.but_loading.gameObject, Selected());
             Frames(60, () => Press(InputManager.inputs.UI.Submit)); // the list of saves
             Assert.True(menu.loadGamePanel.gameObject.activeSelf);
@@ -54,15 +54,15 @@ public class InputTests : BootFixture
             Frames(30);
             Frames(30, () => Press(InputManager.inputs.UI.Cancel)); // closed again
             Assert.False(menu.loadGamePanel.gameObject.activeSelf);
-            Move(0f, -1f, 4);
+            Stick(0f, -1f, 4);
             Frames(60, () => Press(InputManager.inputs.UI.Submit)); // exit: asked first
             var question = Object.FindObjectOfType<UIAlertPopup>();
             Assert.True(question.gameObject.activeSelf);
-            Move(1f, 0f);
+            Stick(1f, 0f);
             Frames(60, () => Press(InputManager.inputs.UI.Submit)); // no
             Assert.False(question.gameObject.activeSelf);
             Assert.Same(menu.but_exitGame.gameObject, Selected());
-            Move(0f, 1f, 2);
+            Stick(0f, 1f, 2);
             Frames(60, () => Press(InputManager.inputs.UI.Submit)); // the list of saves again, its slot selected
             Frames(600, () => Press(InputManager.inputs.UI.Submit)); // the slot's game loaded
             Assert.Equal(nameof(SceneType.Home_Basic), UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -90,7 +90,7 @@ public class InputTests : BootFixture
             var home = Assert.IsType<UISelectHome>(UIManager.get.currentScreen);
             RunUntil(() => Get<GameObject>(Get<UISelectHomePanelDialogue>(home, "PanelDialogue"), "buttonsPanel").activeSelf, 900);
             Button("buttonSouth"); // yes
-            Move(1f, 0f);
+            Stick(1f, 0f);
             Button("buttonSouth"); // the port's
             Button("buttonSouth", 300); // confirmed
             Button("buttonSouth"); // his last words read
@@ -108,7 +108,7 @@ public class InputTests : BootFixture
                 Assert.True(input.isFocused);
                 input.text = text; // typed
                 Button("buttonSouth");
-                Move(0f, -1f);
+                Stick(0f, -1f);
             }
             Button("buttonNorth"); // registered
             RunUntil(() => UIManager.get.currentScreen is UIDailySummary, 3000);
@@ -126,26 +126,26 @@ public class InputTests : BootFixture
             Button("select");
             var apps = Get<MobileButtonData[]>(Get<UIMobileMenuPanel>(UIManager.get.currentScreen, "m_menuPanel"), "_buttons");
             Assert.Same(apps[0].Button.gameObject, Selected());
-            Move(1f, 0f);
+            Stick(1f, 0f);
             Assert.Same(apps[1].Button.gameObject, Selected());
             Button("buttonSouth"); // the contacts
             var contacts = Assert.IsType<UIFriendsList>(UIManager.get.currentScreen).GetComponentsInChildren<UIFriendsListBox>();
             Assert.Same(contacts[0].gameObject, Selected());
-            Move(0f, -1f);
+            Stick(0f, -1f);
             Assert.Same(contacts[1].gameObject, Selected());
             Button("buttonEast");
             Button("buttonEast");
             Assert.Equal(GameState.GameStateIdle, State);
 
             Button("start");
-            Move(0f, -1f);
+            Stick(0f, -1f);
             Button("buttonSouth"); // the settings
             Assert.IsType<UISettings>(UIManager.get.currentScreen);
             Assert.Equal("_sliderTextSpeed", Selected().name);
             Button("rightShoulder"); // the sound panel
             Assert.Equal("m_sliderMaster", Selected().name);
             float volume = SoundManager.get.GeneralVolume;
-            Move(-1f, 0f);
+            Stick(-1f, 0f);
             Button("buttonSouth"); // saved? asked
             Button("buttonSouth"); // yes
             Assert.Equal(volume - 0.1f, SoundManager.get.GeneralVolume, 3);
@@ -160,9 +160,9 @@ public class InputTests : BootFixture
             for (int n = 0; n < 5 && Selected()?.GetComponent<UITalkingButton>() == null; n++) Button("buttonSouth"); // buy it? asked, read on to the answers
             var answers = UIManager.get.currentScreen.GetComponentsInChildren<UITalkingButton>();
             Assert.Same(answers[0].gameObject, Selected());
-            Move(0f, -1f);
+            Stick(0f, -1f);
             Assert.Same(answers[1].gameObject, Selected());
-            Move(0f, 1f);
+            Stick(0f, 1f);
             Button("buttonSouth"); // yes
             RunUntil(() => State == GameState.GameStateIdle);
 
@@ -172,9 +172,9 @@ public class InputTests : BootFixture
             Button("buttonSouth"); // its actions
             var actions = slot.GetComponentsInChildren<UICommonContextualMenuButton>();
             Assert.Same(actions[0].gameObject, Selected());
-            Move(0f, -1f);
+            Stick(0f, -1f);
             Assert.Same(actions[1].gameObject, Selected());
-            Move(0f, 1f);
+            Stick(0f, 1f);
             Button("buttonSouth"); // take
             Assert.Equal(food, PlayerManager.get.EquippedItem?.id.ToString());
             Assert.Equal(0, Boot.Exceptions);
@@ -194,18 +194,14 @@ public class InputTests : BootFixture
         var pad = Plug();
         try
         {
-            Frames(30, () => Press(InputManager.inputs.Walking.ShowPause));
-            Click(Get<UIButtonBase>(UIManager.get.currentScreen, "m_buttonExitGame"));
-            Yes(Object.FindObjectOfType<UIAlertPopup>(), 600);
-            Button("buttonEast"); // past what's new
-            Button("buttonSouth", 600); // continue
+            ContinueOnThePad();
             Onboarded();
             Button("select");
             var apps = Get<MobileButtonData[]>(Get<UIMobileMenuPanel>(UIManager.get.currentScreen, "m_menuPanel"), "_buttons").Select(a => a.GameStateUI).ToList();
             UIScreen Open(string state) // its button reached from the first app's with the stick
             {
-                Move(1f, 0f, apps.IndexOf(state) % 4);
-                Move(0f, -1f, apps.IndexOf(state) / 4);
+                Stick(1f, 0f, apps.IndexOf(state) % 4);
+                Stick(0f, -1f, apps.IndexOf(state) / 4);
                 Button("buttonSouth");
                 Assert.Equal(state, State);
                 return UIManager.get.currentScreen;
@@ -230,7 +226,7 @@ public class InputTests : BootFixture
             Button("buttonNorth"); // the player's rank
             var ranks = channel.GetComponentsInChildren<UINewtubeRank>().ToList();
             Assert.True(Selected().GetComponent<UINewtubeRank>().IsPlayerRank());
-            Move(0f, 1f, ranks.Count); // up to the top one, the tabs above going by the shoulders
+            Stick(0f, 1f, ranks.Count); // up to the top one, the tabs above going by the shoulders
             Assert.Same(ranks[0].gameObject, Selected());
             Button("buttonEast");
             Open("GameStateUIOnlineStoreSelection");
@@ -250,26 +246,9 @@ public class InputTests : BootFixture
     static void Down(GameObject[] entries)
     {
         Assert.Same(entries[0], Selected());
-        Move(0f, 1f);
+        Stick(0f, 1f);
         Assert.Same(entries[0], Selected());
-        Move(0f, -1f);
+        Stick(0f, -1f);
         Assert.Same(entries[1], Selected());
-    }
-
-    static Gamepad Plug() => InputSystem.AddDevice<Gamepad>(new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" });
-
-    static GameObject Selected() => EventSystem.current.currentSelectedGameObject;
-
-    // The pad's stick pushed one way and let go, the given times.
-    static void Move(float x, float y, int times = 1)
-    {
-        for (int i = 0; i < times; i++) Frames(5, () => { InputManager.inputs.UI.Navigate.Trigger(new Vector2(x, y)); InputManager.inputs.UI.Navigate.Trigger(Vector2.zero); });
-    }
-
-    // A pad button pressed and let go: every action bound to it hears it (A: Submit and TapClick; B: Cancel and CancelClick; Y: AlternateButton1).
-    static void Button(string name, int frames = 60)
-    {
-        var actions = InputManager.inputs.Where(a => a.bindings.Any(b => b.path == "<Gamepad>/" + name)).ToArray();
-        Frames(frames, () => { foreach (var a in actions) a.Trigger(1f); foreach (var a in actions) a.Trigger(0f); });
     }
 }

@@ -48,7 +48,7 @@ public class JobsAroundTests : BootFixture
         Assert.True(SteamHelper.IsInitialized); // the platform the first scenes left, kept across scenes
         Assert.False(menu.newUpdateInfoGO.gameObject.activeSelf);
         string Icons() => Get<UnityEngine.U2D.SpriteAtlas>(IconsManager.get, "currentGamepadIcons").name;
-        var pad = InputSystem.AddDevice<Gamepad>(new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" }); // plugged in, as the pad reports itself
+        var pad = Plug(); // plugged in, as the pad reports itself
         try
         {
             Frames(10);
@@ -92,11 +92,10 @@ public class JobsAroundTests : BootFixture
         Assert.True(menu.but_continue.interactable);
         Click(menu.but_continue, 600); // the last game played
         Assert.Equal((newest, nameof(SceneType.Home_Basic)), (GameManager.GameId, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name));
-        var pad = InputSystem.AddDevice<Gamepad>(new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" });
+        var pad = Plug();
         try
         {
-            GameObject Selected() => UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
-            void Down() => Frames(5, () => { InputManager.inputs.UI.Navigate.Trigger(new Vector2(0f, -1f)); InputManager.inputs.UI.Navigate.Trigger(Vector2.zero); });
+            void Down() => Stick(0f, -1f);
             LoadGameSlot Older() // the list opened from the menu, the stick down from the newest slot to the older
             {
                 menu = ToMainMenu();
@@ -361,7 +360,7 @@ public class JobsAroundTests : BootFixture
         Click(Assert.IsType<UIMainMenu>(UIManager.get.currentScreen).but_settings);
         gameplay = UIManager.get.currentScreen.GetComponentInChildren<UISettingsGameplay>();
         Assert.False(Get<GameObject>(gameplay, "_gamepadOption").activeSelf);
-        var pad = InputSystem.AddDevice<Gamepad>(new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" });
+        var pad = Plug();
         try
         {
             Frames(30); // a pad plugged in: the controller setting offers it, and the pad's selection is on the panel

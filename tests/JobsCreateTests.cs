@@ -218,22 +218,11 @@ public class JobsCreateTests : BootFixture
         BuyDrone();
         BuyTheGame();
         EndDay();
-        var pad = UnityEngine.InputSystem.InputSystem.AddDevice<UnityEngine.InputSystem.Gamepad>(new UnityEngine.InputSystem.InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" });
-        GameObject Selected() => UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
-        void Stick(float x, float y) => Frames(5, () => { InputManager.inputs.UI.Navigate.Trigger(new Vector2(x, y)); InputManager.inputs.UI.Navigate.Trigger(Vector2.zero); });
-        void Button(string name, int frames = 60)
-        {
-            var actions = InputManager.inputs.Where(a => a.bindings.Any(b => b.path == "<Gamepad>/" + name)).ToArray();
-            Frames(frames, () => { foreach (var a in actions) a.Trigger(1f); foreach (var a in actions) a.Trigger(0f); });
-        }
+        var pad = Plug();
         void To(Component place) => Frames(10, () => PlayerManager.get.Player.transform.position = place.transform.position + new Vector3(0f, 0f, -0.5f));
         try
         {
-            Frames(30, () => Press(InputManager.inputs.Walking.ShowPause));
-            Click(Get<UIButtonBase>(UIManager.get.currentScreen, "m_buttonExitGame"));
-            Yes(UnityEngine.Object.FindObjectOfType<UIAlertPopup>(), 600);
-            Button("buttonEast"); // past what's new
-            Button("buttonSouth", 600); // continue
+            ContinueOnThePad();
             RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive, 3000);
             To(Computer()); // there after the load
             Button("buttonSouth");

@@ -331,25 +331,11 @@ public class JobsHomeTests : BootFixture
         Money(300f);
         EndDay(); // saved
 
-        var pad = InputSystem.AddDevice<Gamepad>(new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" });
+        var pad = Plug();
         try
         {
-            GameObject Selected() => UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
-            void Stick(float x, float y, int times = 1) // pushed one way and let go
-            {
-                for (int i = 0; i < times; i++) Frames(5, () => { InputManager.inputs.UI.Navigate.Trigger(new Vector2(x, y)); InputManager.inputs.UI.Navigate.Trigger(Vector2.zero); });
-            }
-            void Button(string name, int frames = 60) // every action bound to it hears it
-            {
-                var actions = InputManager.inputs.Where(a => a.bindings.Any(b => b.path == "<Gamepad>/" + name)).ToArray();
-                Frames(frames, () => { foreach (var a in actions) a.Trigger(1f); foreach (var a in actions) a.Trigger(0f); });
-            }
             void At(string workbench) => Frames(10, () => PlayerManager.get.Player.transform.position = Workbench(workbench).transform.position + new Vector3(0f, 0f, -0.5f));
-            Frames(30, () => Press(InputManager.inputs.Walking.ShowPause));
-            Click(Get<UIButtonBase>(UIManager.get.currentScreen, "m_buttonExitGame"));
-            Yes(Object.FindObjectOfType<UIAlertPopup>(), 600);
-            Button("buttonEast"); // past what's new
-            Button("buttonSouth", 600); // continue
+            ContinueOnThePad();
             RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive, 3000);
 
             Button("dpad/left"); // the edit mode

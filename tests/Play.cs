@@ -126,6 +126,33 @@ static class Play
     public static string[] Notices() => UIManager.get.uiHUD.GetComponentsInChildren<UIHUDNotificationsBox>().Select(b => Get<TMPro.TextMeshProUGUI>(b, "_text").text).ToArray();
 
     // A serialized field of the object's type or a base type, read as the screen shows it or set as the inspector would.
+    // A pad, plugged in as it reports itself; what the UI has selected; its stick pushed one way and let go, the given times; one of its
+    // buttons pressed and let go, heard by every action bound to it (A: Submit and TapClick; B: Cancel and CancelClick; Y: AlternateButton1).
+    public static Gamepad Plug() => InputSystem.AddDevice<Gamepad>(new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" });
+
+    public static GameObject Selected() => UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+
+    public static void Stick(float x, float y, int times = 1)
+    {
+        for (int i = 0; i < times; i++) Frames(5, () => { InputManager.inputs.UI.Navigate.Trigger(new Vector2(x, y)); InputManager.inputs.UI.Navigate.Trigger(Vector2.zero); });
+    }
+
+    public static void Button(string name, int frames = 60)
+    {
+        var actions = InputManager.inputs.Where(a => a.bindings.Any(b => b.path == "<Gamepad>/" + name)).ToArray();
+        Frames(frames, () => { foreach (var a in actions) a.Trigger(1f); foreach (var a in actions) a.Trigger(0f); });
+    }
+
+    // From the pause menu to the main menu, and the saved game continued there on the pad (a pad counts once the menu has seen it).
+    public static void ContinueOnThePad()
+    {
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowPause));
+        Click(Get<UIButtonBase>(UIManager.get.currentScreen, "m_buttonExitGame"));
+        Yes(UnityEngine.Object.FindObjectOfType<UIAlertPopup>(), 600);
+        Button("buttonEast"); // past what's new
+        Button("buttonSouth", 600); // continue
+    }
+
     static FieldInfo Field(object o, string name)
     {
         for (var t = o.GetType(); t != null; t = t.BaseType)
