@@ -84,6 +84,14 @@ public class JobsAroundTests : BootFixture
         NewGame();
         string id = GameManager.GameId;
         Money(4321f);
+        var cheats = Cheats(); // talent points and tickets too, as the developers' console sets them
+        Click(cheats, "TabPlayerProgress");
+        foreach (var box in cheats.GetComponentsInChildren<UICheatsBoxNumeric>().Where(b => b.textName.text is "TalenPoints" or "TubiTickets"))
+        {
+            box.inputField.text = "7";
+            Click(box.leftButton, 10);
+        }
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         EndDay(); // the night saves the game
         float money = DataManager.get.saveGame.money;
         Creator.NewGameAtHome();
@@ -112,6 +120,7 @@ public class JobsAroundTests : BootFixture
             Assert.Equal(LocaleManager.formatNumber(money, 0), Get<TMPro.TextMeshProUGUI>(slot, "_textMoney").text);
             Frames(600, () => Press(InputManager.inputs.UI.Submit)); // loaded from its slot
             Assert.Equal((id, nameof(SceneType.Home_Basic), money), (GameManager.GameId, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name, DataManager.get.saveGame.money));
+            Assert.Equal((7, 7), (DataManager.get.saveGame.current_talent_points, DataManager.get.saveGame.tubi_tickets)); // kept, not migrated as an older version's
             void Delete()
             {
                 Frames(30, () => Press(InputManager.inputs.UI.AlternateButton1));

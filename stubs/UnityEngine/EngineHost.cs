@@ -12,7 +12,7 @@ namespace UnityEngine
         public static string ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
         public static string StreamingAssetsFolder = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static string PersistentDataFolder = Path.Combine(Path.GetTempPath(), "engine-persistent");
-        public static string Version = "1.0.0";
+        public static string Version = "1.3.1"; // the build's version: no older than the last save migration the scripts know (DataManager), so a game it saved loads as saved
         public static SystemLanguage SystemLanguage = SystemLanguage.English;
         public static bool QuitRequested { get; internal set; }
 
