@@ -196,10 +196,10 @@ public static partial class BootAssets
         return panel;
     }
 
-    // A tree node: its button on its root, which the tree selects.
+    // A tree node: its button on its root, which the tree selects; no click animation that pauses the input (a pad's A, its Submit, also unlocks).
     static T Node<T>(T node) where T : UITreeNodeBttn
     {
-        Set(node, "bttn", node.gameObject.AddComponent<UIButtonBase>());
+        Set(Set(node, "bttn", node.gameObject.AddComponent<UIButtonBase>()), "_waitForAnimation", false);
         return node;
     }
 

@@ -191,6 +191,9 @@ public class InputTests : BootFixture
     {
         Assert.Equal(0, Run(60));
         Creator.NewGameAtHome();
+        foreach (var (popular, popularity) in new[] { (TrendName.ArmoredNucleus, 2), (TrendName.PinneaplePizzaLover, 3) }) // a video order for the night to offer
+            Db.TrendData.GetByTrend(popular).SetPopularityProgress(popularity, 0f, -1f);
+        EndDay();
         var pad = Plug();
         try
         {
@@ -220,6 +223,11 @@ public class InputTests : BootFixture
             Down(skills.GetComponentsInChildren<UITreeNodeBttn>().Select(n => n.gameObject).ToArray());
             Button("buttonEast");
             Down(Open("GameStateUIGoals").GetComponentsInChildren<UIButtonBase>().Select(b => b.gameObject).ToArray());
+            Button("buttonEast");
+            Open("GameStateUINetworkOrders"); // the day's order: its box selected, taken with A
+            Assert.NotNull(Selected().GetComponent<UINetworkOrdersBox>());
+            Button("buttonSouth");
+            Assert.Single(MissionManager.get.GetOpenedMissions(MissionType.Order));
             Button("buttonEast");
             var channel = Open("GameStateUIUTube");
             Button("rightShoulder"); // the ranking

@@ -562,6 +562,35 @@ public class JobsProgressTests : BootFixture
         Assert.Empty(darts.GetComponentsInChildren<Rigidbody>());
     }
 
+    // A pad player buys the kitchen in the skills app and installs it: its node reached with the stick, A unlocks it (its Submit pauses
+    // no input), A again says yes, A once more installs it, the edit mode having it to put down.
+    [Fact]
+    public void KitchenIsBoughtAndInstalledOnThePad()
+    {
+        Assert.NotEqual(1, Run(60));
+        Creator.NewGameAtHome();
+        var pad = Plug();
+        try
+        {
+            ContinueOnThePad();
+            Onboarded();
+            Money(100f);
+            Button("select");
+            Play.App("GameStateUISkills");
+            Button("rightShoulder"); // the workbenches' tree
+            Stick(0f, -1f, 2);
+            Assert.Equal("WorkbenchTreeCooking", Selected().name);
+            Button("buttonSouth");
+            Assert.True(UIManager.get.popups.IsPopupActive(PopupType.UIConfirm));
+            Button("buttonSouth");
+            Assert.Equal((0f, 6), (Data.money.GetMoney(), DataManager.get.db.Inventory.GetCurrentStorageSize(InventorySpace.WorkbenchCooking)));
+            Button("buttonSouth");
+            RunUntil(() => State == "GameStateHouseEdit");
+            Assert.Equal(0, Boot.Exceptions);
+        }
+        finally { InputSystem.RemoveDevice(pad); }
+    }
+
     // The kitchen: bought in the skills app (room for six foods) and put down at home in the edit mode; the pizza, the cola and the pizza
     // recipe (refused without its price) bought in the online store; each food taken in hand from the bag and put in the kitchen. A food
     // of its store starts the cooking, which Cancel leaves; ingredients picked make the recipe they fit (or the plain dish); one cooking gives one dish.
