@@ -180,4 +180,65 @@ public class JobsStreamTests : BootFixture
         Assert.Equal(money + info.donations, Data.money.GetMoney());
         Assert.Equal(0, Boot.Exceptions);
     }
+
+    // A pad player, back in his saved game from the main menu, streams with the pad alone: its shortcut, the screenplay selected and taken
+    // with A, each combo on the pad's buttons, the cancel popup (its yes selected) refused with B, the result closed with B; then a photo:
+    // its shortcut, a pose (Y), the shutter (A), the description (A into it, B out of it), published (Y): the feed opens on the post.
+    [Fact]
+    public void APadStreamsAndTakesAPhoto()
+    {
+        Creator.NewGameAtHome();
+        Onboarded();
+        BuyDrone();
+        BuyStreaming();
+        EndDay();
+        var pad = Plug();
+        try
+        {
+            ContinueOnThePad();
+            RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive, 3000);
+            RunUntil(() => Data.saveGame.streaming_request >= 1f, 6000);
+            Button("rightShoulder", 10);
+            var drone = Assert.IsType<UICaptureVideo>(UIManager.get.currentScreen);
+            Assert.Same(Get<List<UIScreenplayInfoPanel>>(drone.m_preparationPanel, "menuItemsList").Single().gameObject, Selected());
+            Button("buttonSouth");
+            var hud = Assert.IsType<UIStreaming>(UIManager.get.currentScreen);
+            for (int n = 0; n < 20000 && State == "GameStateChannelStream"; n++)
+            {
+                if (Due(hud) is { } box) foreach (var a in box.GetCombo()) Button(a.bindings.First(b => b.path.StartsWith("<Gamepad>/")).path.Substring(10), 0);
+                if (n == 900)
+                {
+                    Button("buttonEast", 5);
+                    Assert.Same(Get<UIButtonBase>(Get<object>(UIManager.get.popups.GetPopup(PopupType.UIConfirm), "m_successButton"), "Button").gameObject, Selected());
+                    Button("buttonEast", 5); // the stream goes on
+                }
+                Frames(1);
+            }
+            Assert.Equal("GameStateStreamingResultScreen", State);
+            Assert.Equal(1f, Data.streaming.GetLastStreamingInfo().streamingScore);
+            Frames(30);
+            Button("buttonEast", 5);
+            Assert.Equal("GameStateIdle", State);
+
+            Button("dpad/right", 30);
+            var screen = Assert.IsType<UIPhoto>(UIManager.get.currentScreen);
+            Button("buttonNorth", 2);
+            Assert.True(PlayerManager.get.animator.GetCurrentAnimatorStateInfo(0).IsName(screen.Poses[0].name));
+            Button("buttonSouth", 90);
+            var editor = Assert.IsType<UIUSocialEditor>(UIManager.get.currentScreen);
+            Assert.Same(Get<UIButtonBase>(editor, "descriptionButton").gameObject, Selected());
+            Button("buttonSouth", 40);
+            var field = Get<TMPro.TMP_InputField>(editor, "_inputField");
+            Assert.True(field.isFocused);
+            field.text = "On the pad";
+            Button("buttonEast", 5); // out of the field
+            Button("buttonNorth", 10);
+            Assert.Equal("GameStateUIUSocial", State);
+            Assert.Equal("On the pad", Get<TMPro.TextMeshProUGUI>(Selected().GetComponent<UIUSocialPostBox>(), "_text").text);
+            Button("buttonEast", 3);
+            Assert.Equal("GameStateIdle", State);
+            Assert.Equal(0, Boot.Exceptions);
+        }
+        finally { UnityEngine.InputSystem.InputSystem.RemoveDevice(pad); }
+    }
 }
