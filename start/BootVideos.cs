@@ -298,6 +298,8 @@ public static partial class BootAssets
     static void VideoScores(UINewtubeVideoList list)
     {
         var video = Events(Parts(Template<UINewtubeVideo>(list, "UINewtubeVideoPref"), 0));
+        Clickable(video, video.OnClicked); // selected on its button (its info shown by A), in the videos' column, as the stick moves
+        Column(Get<Transform>(list, "videosParent"), video, 150f);
         var info = Parts(Get<MelroTia.UI.UINewtubeVideoInfo>(video, "infoPanel"), 1);
         Parts(Get<MelroTia.UI.UICommonTrendingPanel>(info, "m_trendPanel"), 0);
         ScoreSliders(info);

@@ -270,6 +270,16 @@ public class JobsCreateTests : BootFixture
             Button("buttonEast");
             Button("buttonNorth", 10); // published
             Assert.Equal((VideoPublishState.Published, 3, 1), (video.state, video.num_clips_final, video.num_effects_used));
+            Frames(10, () => PlayerManager.get.Player.transform.position = Computer().transform.position + new Vector3(0f, 0f, -3f)); // away from the desk
+            Button("select"); // the phone, its channel app reached with the stick: the video's entry selected
+            var apps = Get<MobileButtonData[]>(Get<UIMobileMenuPanel>(UIManager.get.currentScreen, "m_menuPanel"), "_buttons").Select(a => a.GameStateUI).ToList();
+            Stick(1f, 0f, apps.IndexOf("GameStateUIUTube") % 4);
+            Stick(0f, -1f, apps.IndexOf("GameStateUIUTube") / 4);
+            Button("buttonSouth");
+            var entry = Selected().GetComponent<UINewtubeVideo>();
+            Assert.Equal(video.title, Get<TMPro.TextMeshProUGUI>(entry, "title").text);
+            Button("buttonSouth"); // its info
+            Assert.True(Get<UINewtubeVideoInfo>(entry, "infoPanel").gameObject.activeSelf);
             Assert.Equal(0, Boot.Exceptions);
         }
         finally { UnityEngine.InputSystem.InputSystem.RemoveDevice(pad); }
