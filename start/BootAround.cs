@@ -31,12 +31,9 @@ public static partial class BootAssets
         State<GameStateUIGeneric>("GameStateUIMainMenuSettings", s => { UI(s, null); s.PlayerStateOnCancel = "GameStateUIMainMenu"; });
         State<GameStateUIGeneric>("GameStateUIMainMenu", s => s.LaunchScreen = MenuScreen());
         var pause = Screen<UIMobileMenu>();
-        var pauseColumn = new[] { "m_buttonContinue", "m_buttonSettings", "m_buttonExitGame" }.Select(f => Get<UIButtonBase>(pause, f).transform).ToArray();
-        for (int i = 0; i < pauseColumn.Length; i++) // in the pause menu's navigation group, top to bottom, as the stick moves
-        {
-            pauseColumn[i].SetParent(Get<UINavigableGroup>(pause, "m_navGroup").transform, false);
-            pauseColumn[i].localPosition = new Vector3(0f, -100f * i, 0f);
-        }
+        var pauseColumn = new[] { "m_buttonContinue", "m_buttonSettings", "m_buttonExitGame" }.Select(f => Get<UIButtonBase>(pause, f)).ToArray();
+        foreach (var button in pauseColumn) button.transform.SetParent(Get<UINavigableGroup>(pause, "m_navGroup").transform, false); // in the pause menu's navigation group
+        Stack(pauseColumn);
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIMobileMenu").LaunchScreen = pause;
         var cheats = Resources.Load<GameStateUIGeneric>("GameStates/GameStateCheats");
         UI(cheats, null);
@@ -117,7 +114,7 @@ public static partial class BootAssets
             UnityEventTools.AddPersistentListener(button.onExit, update.OnExitButton);
         }
         var column = new[] { menu.but_continue, menu.but_newgame, menu.but_loading, menu.but_settings, menu.but_exitGame }; // top to bottom, as the pad moves
-        for (int i = 0; i < column.Length; i++) column[i].transform.localPosition = new Vector3(0f, -100f * i, 0f);
+        Stack(column);
         // The menu's buttons in its navigation group, beside the list of saves within the menu's own group, which lets them be navigated.
         foreach (var button in column.Append(menu.but_newUpdateInfo)) button.transform.SetParent(menu.navGroup.transform, false);
         foreach (var part in new Component[] { menu.navGroup, menu.loadGamePanel }) part.transform.SetParent(menu.MainMenuNavGroup.transform, false);
@@ -164,7 +161,7 @@ public static partial class BootAssets
         {
             panel.transform.SetParent(group.transform, false);
             var column = panel.GetComponentsInChildren<UnityEngine.UI.Slider>(true);
-            for (int i = 0; i < column.Length; i++) column[i].transform.localPosition = new Vector3(0f, -100f * i, 0f);
+            Stack(column);
             Object.DestroyImmediate(Get<UnityEngine.UI.Selectable>(panel, "m_firstSelected").gameObject, true);
             Set<UnityEngine.UI.Selectable>(panel, "m_firstSelected", column[0]); // the top slider, selected for a pad
         }
@@ -256,6 +253,27 @@ public static partial class BootAssets
         (entry.transform as RectTransform ?? entry.gameObject.AddComponent<RectTransform>()).sizeDelta = new Vector2(600f, height);
     }
 
+    // A list's entries in rows of so many cells (a grid layout on the list), as the stick moves.
+    static void Rows(Component list, int columns)
+    {
+        var grid = list.gameObject.AddComponent<GridLayoutGroup>();
+        (grid.constraint, grid.constraintCount) = (GridLayoutGroup.Constraint.FixedColumnCount, columns);
+    }
+
+    // A screen's parts one under another, top to bottom, as the stick moves.
+    static void Stack(IEnumerable<Component> parts)
+    {
+        int i = 0;
+        foreach (var part in parts) part.transform.localPosition = new Vector3(0f, -100f * i++, 0f);
+    }
+
+    // A control the stick passes over: pressed by its own key or the pad's shoulders, or only shown.
+    static T Unreached<T>(T control) where T : UnityEngine.UI.Selectable
+    {
+        control.navigation = new UnityEngine.UI.Navigation { mode = UnityEngine.UI.Navigation.Mode.None };
+        return control;
+    }
+
     // The phone: its menu of apps (the player's profile, the contacts, the card collection, the social feed once the intro installed it),
     // each app's button opening the app's state; the contacts screen shows the friend list data its state loads.
     static void Phone()
@@ -303,8 +321,7 @@ public static partial class BootAssets
         UnityEventTools.AddPersistentListener(card.GetComponent<UIButtonBase>().onEnter, card.OnCardEnter);
         UnityEventTools.AddPersistentListener(card.GetComponent<UIButtonBase>().onExit, card.OnCardExit);
         card.transform.SetParent(null, false); // a prefab of its own, not a card on show
-        var cards = Get<RectTransform>(deck, "deckArea").gameObject.AddComponent<GridLayoutGroup>(); // the cards in rows of five, as the stick moves
-        (cards.constraint, cards.constraintCount) = (GridLayoutGroup.Constraint.FixedColumnCount, 5);
+        Rows(Get<RectTransform>(deck, "deckArea"), 5); // the cards in rows of five
         Set(deck, "panels", new List<GameObject> { Child<RectTransform>(deck, "Cards").gameObject, Album(deck) });
         App("GameStateUIReactionsDeck", deck, null, false); // the collection goes back itself
     }
@@ -324,7 +341,7 @@ public static partial class BootAssets
         {
             var option = Prefab<UnityEngine.UI.Toggle>("Option");
             option.gameObject.AddComponent<RectTransform>();
-            option.navigation = new UnityEngine.UI.Navigation { mode = UnityEngine.UI.Navigation.Mode.None }; // changed with the pad's shoulders, not reached by the stick
+            Unreached(option); // changed with the pad's shoulders
             Set(nav, "m_optionObject", Parts(option.gameObject.AddComponent<UICommonToggle>(), 0).gameObject);
         }
     }

@@ -149,8 +149,7 @@ public static partial class BootAssets
         foreach (var t in new[] { toggle, Get<UICharCreationItemToggle>(screen, "itemButtonMale"), Get<UICharCreationItemToggle>(screen, "itemButtonFemale") })
             t.m_itemIcon.gameObject.AddComponent<CanvasGroup>(); // a locked item's icon fades
         Get<Transform>(screen, "itemButton_container").gameObject.AddComponent<UnityEngine.UI.ToggleGroup>();
-        var items = Get<Transform>(screen, "itemButton_container").gameObject.AddComponent<UnityEngine.UI.GridLayoutGroup>(); // the items in rows of four, as the stick moves
-        (items.constraint, items.constraintCount) = (UnityEngine.UI.GridLayoutGroup.Constraint.FixedColumnCount, 4);
+        Rows(Get<Transform>(screen, "itemButton_container"), 4); // the items in rows of four
         Set(screen, "m_oilPaintingFilter", new Material(Shader.Find("Unlit/Texture")) { name = "OilPainting" });
         RawImage(Get<UICharacterRawImage>(screen, "characterRawImage"));
         Complete(screen);
@@ -170,7 +169,7 @@ public static partial class BootAssets
         { // the name's row over the channel's, as the stick moves: each field's button (which opens its field, that the stick passes over) and its dice
             Get<UIButtonBase>(screen, open).transform.localPosition = new Vector3(0f, y, 0f);
             Get<UIButtonBase>(screen, random).transform.localPosition = new Vector3(400f, y, 0f);
-            Get<TMPro.TMP_InputField>(screen, field).navigation = new UnityEngine.UI.Navigation { mode = UnityEngine.UI.Navigation.Mode.None };
+            Unreached(Get<TMPro.TMP_InputField>(screen, field));
         }
         foreach (var list in new[] { "birthday_day", "birthday_season" })
             foreach (var arrow in new[] { "m_buttonLeft", "m_buttonRight" }) Set(Get<UICommonDropdownList>(screen, list), arrow, Child<UIButtonBase>(Get<UICommonDropdownList>(screen, list), arrow));

@@ -171,7 +171,7 @@ public static partial class BootAssets
         button.gameObject.AddComponent<RectTransform>();
         Set(button, "_text", Child<TMPro.TextMeshProUGUI>(button, "Text").gameObject.AddComponent<LocaleTextReplacerTMP>());
         Clickable(button, button.OnClick); // clicked, as its key
-        button.GetComponent<UIButtonBase>().navigation = new UnityEngine.UI.Navigation { mode = UnityEngine.UI.Navigation.Mode.None }; // pressed by its key, not reached by the stick
+        Unreached(button.GetComponent<UIButtonBase>()); // pressed by its key
         return Parts(button, 0);
     }
 }

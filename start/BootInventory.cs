@@ -19,10 +19,10 @@ public static partial class BootAssets
         {
             var grid = Child<RectTransform>(screen, space);
             grid.localPosition = new Vector3(x, 0f, 0f);
-            var cells = Child<RectTransform>(grid, "Grid").gameObject.AddComponent<GridLayoutGroup>(); // its slots in rows of five
-            (cells.constraint, cells.constraintCount) = (GridLayoutGroup.Constraint.FixedColumnCount, 5);
+            var cells = Child<RectTransform>(grid, "Grid");
+            Rows(cells, 5); // its slots in rows of five
             Set(screen, space, new UIInventoryBase.UIStorageSpace { gameObject = grid.gameObject, titleLocale = Child<LocaleTextReplacerTMP>(grid, "Title"),
-                icon = Child<Image>(grid, "Icon"), anchorGrid = (RectTransform)cells.transform });
+                icon = Child<Image>(grid, "Icon"), anchorGrid = cells });
         }
         var actions = screen.gameObject.AddComponent<InventoryItemActions>();
         Set(actions, "inventory", screen);

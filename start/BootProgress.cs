@@ -28,8 +28,7 @@ public static partial class BootAssets
         var box = ingredient.gameObject.AddComponent<UIButtonBase>();
         UnityEditor.Events.UnityEventTools.AddPersistentListener(box.onEnter, ingredient.OnEnterItem);
         UnityEditor.Events.UnityEventTools.AddPersistentListener(box.onExit, ingredient.OnExitItem);
-        var boxes = Get<Transform>(cooking.LaunchScreen, "UICookingItemsPanel").gameObject.AddComponent<GridLayoutGroup>(); // the ingredients' boxes in rows of four, as the stick moves
-        (boxes.constraint, boxes.constraintCount) = (GridLayoutGroup.Constraint.FixedColumnCount, 4);
+        Rows(Get<Transform>(cooking.LaunchScreen, "UICookingItemsPanel"), 4); // the ingredients' boxes in rows of four
         UI(cooking, null); // Cancel leaves the cooking for free roam
         cooking.defFoodResult = NewItem("food_dish", InventoryItemType.Food).gameObject.AddComponent<ItemActionFood>(); // what a cook makes when no recipe fits
         cooking.defFoodResult.energyIncrement = 20;

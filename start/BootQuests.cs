@@ -61,7 +61,7 @@ public static partial class BootAssets
             foreach (var text in new[] { "title", "value", "remainMessage" }) Set(bar, text, Child<TMPro.TextMeshProUGUI>(panel, text));
             Set(bar, "valueFormat", "");
             Set(bar, "button", Parts(Child<UIButtonBase>(panel, "Button"), 1));
-            Set(bar, "slide", Child<Slider>(panel, "Slide")).navigation = new Navigation { mode = Navigation.Mode.None }; // a bar shown, not reached by the stick
+            Unreached(Set(bar, "slide", Child<Slider>(panel, "Slide"))); // a bar shown
             var marks = System.Array.CreateInstance(Get<System.Array>(bar, "goals").GetType().GetElementType(), goals);
             for (int i = 0; i < goals; i++)
             {
@@ -293,7 +293,7 @@ public static partial class BootAssets
         {
             var tab = Child<RectTransform>(navigation, "Tab" + i).gameObject;
             var toggle = tab.AddComponent<UnityEngine.UI.Toggle>();
-            toggle.navigation = new Navigation { mode = Navigation.Mode.None }; // changed with the pad's shoulders, not reached by the stick
+            Unreached(toggle); // changed with the pad's shoulders
             Parts(tab.AddComponent<UICommonToggle>(), 0);
             return toggle;
         }).ToList());

@@ -40,8 +40,7 @@ public static partial class BootAssets
         var offer = Get<UIHousingDecorationButton>(catalogue, "_prefabButton");
         Object.DestroyImmediate(Get<UIButtonBase>(offer, "UIButtonBase").gameObject, true);
         Set(offer, "UIButtonBase", offer.gameObject.AddComponent<UIButtonBase>()); // an offer is its button, which the screen selects for a pad
-        var offers = Get<Transform>(catalogue, "_anchor").gameObject.AddComponent<UnityEngine.UI.GridLayoutGroup>(); // the offers in rows of four, as the stick moves
-        (offers.constraint, offers.constraintCount) = (UnityEngine.UI.GridLayoutGroup.Constraint.FixedColumnCount, 4);
+        Rows(Get<Transform>(catalogue, "_anchor"), 4); // the offers in rows of four
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIHousingDecoration").LaunchScreen = catalogue;
     }
 

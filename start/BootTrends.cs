@@ -122,7 +122,7 @@ public static partial class BootAssets
             var tab = EngineHost.CreatePrefab("Tab" + i, tabs.transform);
             tab.AddComponent<RectTransform>();
             var toggle = Parts(tab.AddComponent<UICommonToggle>(), 0).Toggle;
-            toggle.navigation = new Navigation { mode = Navigation.Mode.None }; // changed with the pad's shoulders, not reached by the stick
+            Unreached(toggle); // changed with the pad's shoulders
             return toggle;
         }).ToList());
         return album.gameObject;

@@ -267,7 +267,7 @@ public static partial class BootAssets
         {
             var toggle = Child<Toggle>(nav, "Tab" + i);
             toggle.gameObject.AddComponent<RectTransform>();
-            toggle.navigation = new Navigation { mode = Navigation.Mode.None }; // changed with the pad's shoulders, not reached by the stick
+            Unreached(toggle); // changed with the pad's shoulders
             Parts(toggle.gameObject.AddComponent<UICommonToggle>(), 0);
             return toggle;
         }).ToList());

@@ -322,7 +322,7 @@ public static partial class BootAssets
                     if (p is UICommonShortcutsButton shortcut) // clicked, as its key; pressed by its key, not reached by the stick
                     {
                         Clickable(shortcut, shortcut.OnClick);
-                        shortcut.GetComponent<UIButtonBase>().navigation = new UnityEngine.UI.Navigation { mode = UnityEngine.UI.Navigation.Mode.None };
+                        Unreached(shortcut.GetComponent<UIButtonBase>());
                     }
                     if (f.FieldType.Assembly == t.Assembly) made.Add(known[f.FieldType] = p);
                 }
