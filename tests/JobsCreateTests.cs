@@ -219,12 +219,11 @@ public class JobsCreateTests : BootFixture
         BuyTheGame();
         EndDay();
         var pad = Plug();
-        void To(Component place) => Frames(10, () => PlayerManager.get.Player.transform.position = place.transform.position + new Vector3(0f, 0f, -0.5f));
         try
         {
             ContinueOnThePad();
             RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive, 3000);
-            To(Computer()); // there after the load
+            AtTheWorkbench(Computer()); // there after the load
             Button("buttonSouth");
             Assert.Same(Assert.IsType<UIStorage>(UIManager.get.currentScreen).slots.Single(s => s.Item?.itemType == InventoryItemType.VideoGame).button.gameObject, Selected());
             Button("buttonSouth"); // its actions
@@ -242,19 +241,19 @@ public class JobsCreateTests : BootFixture
             Video video = Db.Video.FillData(v => v.state == VideoPublishState.Project).Single();
 
             var audio = Desk<WorkbenchEditAudioProgress>();
-            To(audio);
+            AtTheWorkbench(audio);
             Button("buttonSouth");
             Assert.Same(Assert.Single(UIManager.get.currentScreen.GetComponentsInChildren<UICommonProject>()).GetComponent<UIButtonBase>(), Selected().GetComponent<UIButtonBase>());
             Button("buttonSouth"); // asked
             Button("buttonSouth", 300); // yes
             Assert.Equal(VideoPublishState.EditingAudio, video.state);
             RunUntil(() => video.state == VideoPublishState.EditAudioEnd, 100, 10f);
-            To(audio);
+            AtTheWorkbench(audio);
             Button("buttonSouth", 300); // applied
             Assert.True(video.audio_postproduced);
             Button("buttonEast");
 
-            To(Computer());
+            AtTheWorkbench(Computer());
             Button("buttonEast"); // the projects
             Button("buttonSouth");
             var editor = Assert.IsType<UIEditorVideo>(UIManager.get.currentScreen);
@@ -552,10 +551,13 @@ static class Creator
 
     public static T Desk<T>() where T : WorkbenchEditProgress => UnityEngine.Object.FindObjectsOfType<T>().Single();
 
-    // The player walks up to a workbench (the engine's trigger) and clicks one of its shortcuts on the shortcut popup.
+    // The player walks up to a workbench (into the engine's trigger).
+    public static void AtTheWorkbench(Component workbench) => Frames(10, () => PlayerManager.get.Player.transform.position = workbench.transform.position + new Vector3(0f, 0f, -0.5f));
+
+    // The player walks up to a workbench and clicks one of its shortcuts on the shortcut popup.
     public static void Use(InteractiveMultipleContextual workbench, int action, int frames = 60)
     {
-        Frames(10, () => PlayerManager.get.Player.transform.position = workbench.transform.position + new Vector3(0f, 0f, -0.5f));
+        AtTheWorkbench(workbench);
         var popup = (UIShortcutsPopup)UIManager.get.popups.GetPopup(PopupType.UIShortcutButtons);
         Click(popup._buttons[InputManager.GetInputAction(workbench._actions[action].ButtonId)].GetComponent<UIButtonBase>(), frames);
     }

@@ -334,7 +334,6 @@ public class JobsHomeTests : BootFixture
         var pad = Plug();
         try
         {
-            void At(string workbench) => Frames(10, () => PlayerManager.get.Player.transform.position = Workbench(workbench).transform.position + new Vector3(0f, 0f, -0.5f));
             ContinueOnThePad();
             RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive, 3000);
 
@@ -354,7 +353,7 @@ public class JobsHomeTests : BootFixture
             Button("buttonEast");
             Assert.Equal(GameState.GameStateIdle, State);
 
-            At("workbench_fashion");
+            Creator.AtTheWorkbench(Workbench("workbench_fashion"));
             Button("buttonSouth"); // the dresser
             Stick(0f, -1f);
             Assert.Equal("Legs", Selected().name);
@@ -365,7 +364,7 @@ public class JobsHomeTests : BootFixture
             Button("buttonSouth");
             Assert.Equal(GameState.GameStateIdle, State);
 
-            At("workbench_cooking");
+            Creator.AtTheWorkbench(Workbench("workbench_cooking"));
             Button("buttonSouth"); // its storage
             Stick(-1f, 0f, 5); // to the kitchen's food
             Button("buttonSouth"); // cooking
