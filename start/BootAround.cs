@@ -290,7 +290,7 @@ public static partial class BootAssets
                 JsonUtility.FromJsonOverwrite($$$"""{"varCondition": {"activeConditionFlag": {"val": "{{{a.Item3}}}"}, "activeConditionFlagValidValue": 1}}""", app);
                 return app;
             }).ToArray());
-        Get<UIButtonBase>(mobile, "backButtonKeyboard").transform.localPosition = new Vector3(-200f, 200f, 0f); // the mouse's back, above the apps' left
+        Unreached(Get<UIButtonBase>(mobile, "backButtonKeyboard")); // the mouse's back, the pad's being B
         Set(mobile, "m_firstSelected", Get<MobileButtonData[]>(menu, "_buttons")[0].Button.gameObject); // the first app's button, selected for a pad
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIMobile").LaunchScreen = mobile;
         var profile = Screen<UIProfile>();

@@ -201,6 +201,10 @@ public class InputTests : BootFixture
             Onboarded();
             Button("select");
             var apps = Get<MobileButtonData[]>(Get<UIMobileMenuPanel>(UIManager.get.currentScreen, "m_menuPanel"), "_buttons").Select(a => a.GameStateUI).ToList();
+            var first = Selected();
+            Stick(-1f, 0f);
+            Stick(0f, 1f);
+            Assert.Same(first, Selected()); // left of and above the first app: the stick stays there, the mouse's back out of its way
             UIScreen Open(string state) // its button reached from the first app's with the stick
             {
                 Stick(1f, 0f, apps.IndexOf(state) % 4);
@@ -245,6 +249,8 @@ public class InputTests : BootFixture
             Down(Open("GameStateUIDroneMemory").GetComponentsInChildren<UIButtonBase>().Where(b => b.navigation.mode != UnityEngine.UI.Navigation.Mode.None).Select(b => b.gameObject).ToArray());
             Button("buttonEast");
             Assert.Equal("GameStateUIMobile", State);
+            Click(Get<UIButtonBase>(UIManager.get.currentScreen, "backButtonKeyboard")); // the mouse's back: the phone put away
+            Assert.Equal(GameState.GameStateIdle, State);
             Assert.Equal(0, Boot.Exceptions);
         }
         finally { InputSystem.RemoveDevice(pad); }
