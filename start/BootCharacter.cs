@@ -148,6 +148,8 @@ public static partial class BootAssets
         toggle.m_Toggle = toggle.gameObject.AddComponent<UnityEngine.UI.Toggle>(); // an item's button is its toggle, which the screen selects for a pad
         foreach (var t in new[] { toggle, Get<UICharCreationItemToggle>(screen, "itemButtonMale"), Get<UICharCreationItemToggle>(screen, "itemButtonFemale") })
             t.m_itemIcon.gameObject.AddComponent<CanvasGroup>(); // a locked item's icon fades
+        foreach (var sex in new[] { "itemButtonMale", "itemButtonFemale" }) // the skin's choices, in its group, shown as the skin section opens
+            Get<UICharCreationItemToggle>(screen, sex).transform.SetParent(Get<UnityEngine.UI.ToggleGroup>(screen, "skinToggleGroup").transform, false);
         Get<Transform>(screen, "itemButton_container").gameObject.AddComponent<UnityEngine.UI.ToggleGroup>();
         Rows(Get<Transform>(screen, "itemButton_container"), 4); // the items in rows of four
         Set(screen, "m_oilPaintingFilter", new Material(Shader.Find("Unlit/Texture")) { name = "OilPainting" });

@@ -357,6 +357,8 @@ public class JobsHomeTests : BootFixture
             Button("buttonSouth"); // the dresser
             Stick(0f, -1f);
             Assert.Equal("Legs", Selected().name);
+            Stick(0f, 1f); // back up the sections' column
+            Assert.Equal("Torso", Selected().name);
             Button("buttonSouth");
             Assert.NotNull(Selected().GetComponent<UnityEngine.UI.Toggle>());
             Button("buttonEast");
