@@ -62,6 +62,7 @@ public static partial class BootAssets
             transitions = new Dictionary<string, string> { ["in"] = "Show", ["out"] = "Hide" } };
         var timeline = Get<UIEditorVideoTimelinePanel>(editor, "m_timelinePanel");
         Set(timeline, "m_clipsSlots", Enumerable.Range(0, 7).Select(i => Child<RectTransform>(timeline, "Slot" + i).transform).ToArray());
+        Get<Slider>(timeline, "_sliderVideoScore").maxValue = 5f; // the video's stars, as the memory's and the result's
         Complete(editor);
         Set(editor, "onPublishButtonPressed", (IntEvent)null); // the publish shortcut publishes: no tutorial asks first
         Resources.Load<GameStateVideoEditor>("GameStates/GameStateVideoEditor").LaunchScreen = editor;
@@ -78,6 +79,7 @@ public static partial class BootAssets
         Set(panel, "UIClips", Enumerable.Range(0, 3).Select(i => Parts(Child<UICommonClip>(panel, "Clip" + i), 1)).ToArray());
         var project = Template<UICommonProject>(panel, "UIProjectPref");
         Set(project, "openButton", project.gameObject.AddComponent<UIButtonBase>()); // the entry itself its open button, the one the stick selects
+        Column(Get<Transform>(panel, "projectsParent"), project, 100f); // the projects in a column, as the stick moves
         Events(Parts(project, 1));
         foreach (var bar in new[] { "scoreSlider", "extraScoreSlider", "trendScoreSlider", "itemInvestigationSlider" }) Get<Slider>(panel, bar).maxValue = 5f; // the project's stars, as the result's
         foreach (var button in new[] { "openButton", "deleteButton_keyboard" }) Get<UIButtonBase>(project, button).gameObject.AddComponent<Image>();

@@ -209,7 +209,8 @@ public class JobsCreateTests : BootFixture
     }
 
     // A pad player, back in his saved game from the main menu (the home's workbenches kept), records, post-produces and edits with the pad
-    // alone: each screen opens on a selected button that A takes, and the input is not left paused; then he publishes.
+    // alone: each screen opens on a selected button that A takes, and the input is not left paused, the stick reaching his second project
+    // in the drone memory's list (one recorded with the mouse before); the editor's score bar shows the stars out of five; then he publishes.
     [Fact]
     public void APadRecordsPostProducesEditsAndPublishesAVideo()
     {
@@ -217,6 +218,7 @@ public class JobsCreateTests : BootFixture
         Onboarded();
         BuyDrone();
         BuyTheGame();
+        Record(false); // a first project, with the mouse
         EndDay();
         var pad = Plug();
         try
@@ -238,12 +240,15 @@ public class JobsCreateTests : BootFixture
             Assert.Equal("_prefabClip(Clone)", Selected().name); // the first clip made
             Button("buttonSouth"); // kept
             Assert.True(UnityEngine.EventSystems.EventSystem.current.sendNavigationEvents); // the selected clip left no input paused
-            Video video = Db.Video.FillData(v => v.state == VideoPublishState.Project).Single();
+            Video video = Db.Video.FillData(v => v.state == VideoPublishState.Project).MaxBy(v => v.id);
 
             var audio = Desk<WorkbenchEditAudioProgress>();
             AtTheWorkbench(audio);
             Button("buttonSouth");
-            Assert.Same(Assert.Single(UIManager.get.currentScreen.GetComponentsInChildren<UICommonProject>()).GetComponent<UIButtonBase>(), Selected().GetComponent<UIButtonBase>());
+            var projects = UIManager.get.currentScreen.GetComponentsInChildren<UICommonProject>();
+            Assert.Same(projects[0].gameObject, Selected());
+            Stick(0f, -1f); // the second project, the pad's
+            Assert.Same(projects[1].gameObject, Selected());
             Button("buttonSouth"); // asked
             Button("buttonSouth", 300); // yes
             Assert.Equal(VideoPublishState.EditingAudio, video.state);
@@ -255,12 +260,16 @@ public class JobsCreateTests : BootFixture
 
             AtTheWorkbench(Computer());
             Button("buttonEast"); // the projects
+            Stick(0f, -1f); // the second
             Button("buttonSouth");
             var editor = Assert.IsType<UIEditorVideo>(UIManager.get.currentScreen);
+            Assert.Same(video, editor.VideoData.Video);
             Assert.Equal("EditorClip(Clone)", Selected().name);
             for (int i = 0; i < 3; i++) Button("buttonSouth"); // each to the timeline
             var timeline = Get<UIEditorVideoTimelinePanel>(editor, "m_timelinePanel");
             Assert.Same(timeline.ClipInstances[0].gameObject, Selected());
+            var bar = Get<UnityEngine.UI.Slider>(timeline, "_sliderVideoScore"); // the video's stars out of five
+            Assert.Equal((video.GetScoreRangeEditor(Video.GetVideoScore(timeline.GetVideoClips(), timeline.IsConnected())), 5f), (bar.value, bar.maxValue));
             Button("rightShoulder"); // its effects
             Assert.True(editor.IsOpenedEffectsPanel);
             Assert.Same(Get<List<UIEditorVideoEffectButton>>(Get<UIEditorVideoEffectsPanel>(editor, "_effectsPanel"), "_buttons")[0].gameObject, Selected());
