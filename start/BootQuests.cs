@@ -37,7 +37,7 @@ public static partial class BootAssets
         ShortcutButtons(Get<UICommonShortcuts>(upgrades, "_shortcuts"));
         Get<UINetworkUpgradesBox>(upgrades, "_prefabBox").gameObject.AddComponent<UnityEngine.UI.Image>();
         Get<UINetworkUpgradesBox>(upgrades, "_prefabBox").gameObject.AddComponent<UIButtonBase>(); // each box selected as the pointer presses it
-        Set(upgrades, "_anchorBox", Child<RectTransform>(upgrades, "Boxes"));
+        Column(Set(upgrades, "_anchorBox", Child<RectTransform>(upgrades, "Boxes")), Get<UINetworkUpgradesBox>(upgrades, "_prefabBox"), 120f); // the boxes in a column, as the stick moves
         var creators = Screen<UINetworkCreators>();
         Get<UINetworkCreatorsBox>(creators, "_prefabBox").gameObject.AddComponent<UIButtonBase>();
         ShortcutButtons(Get<UICommonShortcuts>(creators, "_shortcuts"));

@@ -46,16 +46,18 @@ public static partial class BootAssets
         // plainest screen (no world map screen is among the sources), Cancel back to where the player was.
         State<GameStateUIGeneric>("GameStateUIWorldMap", s => { UI(s, null); (s.IsFullScreenUI, s.PreviousStateOnCancel, s.LaunchScreen) = (true, true, Screen<UIScreen>()); });
         State<GameStateCaptureVideoPrepare>("GameStateCaptureClip");
-        // The metro's ticket machine opens the train map: a button per street stop.
+        // The metro's ticket machine opens the train map: a button per street stop (the button on the stop, which the map selects for a pad), in a row, as the stick moves.
         State<GameStateUIGeneric>("GameStateUITrainMap", s => { UI(s, null); s.LaunchScreen = TrainMap(); });
     }
 
     static UITrainMap TrainMap()
     {
         var map = Screen<UITrainMap>();
-        Set(map, "UITrainButtons", new[] { SceneType.Street_CityCenter, SceneType.Street_CityPort, SceneType.Street_CityHall }.Select(scene =>
+        Set(map, "UITrainButtons", new[] { SceneType.Street_CityCenter, SceneType.Street_CityPort, SceneType.Street_CityHall }.Select((scene, i) =>
         {
-            var button = Parts(EngineHost.CreatePrefab(scene.ToString(), map.transform).AddComponent<UITrainButton>(), 0);
+            var button = EngineHost.CreatePrefab(scene.ToString(), map.transform).AddComponent<UITrainButton>();
+            button.transform.localPosition = new Vector3(300f * i, 0f, 0f);
+            Set(button, "UIButtonBase", button.gameObject.AddComponent<UIButtonBase>());
             JsonUtility.FromJsonOverwrite($"{{\"wpName\": {{\"val\": \"{scene}_Metro\", \"scene\": \"{scene}\"}}}}", button);
             UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UIButtonBase>(button, "UIButtonBase").onClick, button.OnClick);
             return button;

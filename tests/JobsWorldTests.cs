@@ -132,6 +132,34 @@ public class JobsWorldTests : BootFixture
         Assert.Equal(0, Boot.Exceptions);
     }
 
+    // A pad player (the pad counts once the saved game is continued with it): at the agency's upgrades terminal the stick moves down its
+    // boxes; at the port's ticket machine the stick passes over the port's own stop to the city hall's, which A takes.
+    [Fact]
+    public void APadPlayerPicksAnUpgradeAndRidesTheMetroWithTheStick()
+    {
+        ToTheNight();
+        var pad = Plug();
+        try
+        {
+            ContinueOnThePad();
+            Travel(SceneType.Shop_Network);
+            Reach("NetworkUpgrades");
+            Seconds(0.5f);
+            var boxes = UIManager.get.currentScreen.GetComponentsInChildren<UINetworkUpgradesBox>();
+            Assert.Same(boxes[0].gameObject, Selected());
+            Stick(0f, -1f);
+            Assert.Same(boxes[1].gameObject, Selected());
+            Button("buttonEast");
+            Travel(SceneType.Street_CityPort);
+            Reach("TicketMachine");
+            Seconds(0.2f);
+            Stick(1f, 0f);
+            Button("buttonSouth");
+            Arrived(SceneType.Street_CityHall, "Street_CityHall_Metro");
+        }
+        finally { UnityEngine.InputSystem.InputSystem.RemoveDevice(pad); }
+    }
+
     [Fact]
     public void MapSpotsAreNewsUnlessSeenHereAndNotifyOnceTheMapAppIsInstalled()
     {
