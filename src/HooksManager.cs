@@ -195,6 +195,7 @@ public class HooksManager : MonoBehaviour
 				else
 				{
 					EquippedItemInstance = UnityEngine.Object.Instantiate(item.gameObject, anchorEquippedItemCosmetic);
+					EquippedItemInstance.SetActive(true); // a dish's item is its inactive copy (ItemDynamicDataDAO.InstantiateDynItem)
 					EquippedItemInstance.transform.localPosition = new Vector3(item.width, 0f, item.height) * -0.125f;
 					EquippedItemInstance.transform.localRotation = Quaternion.identity;
 					EquippedItemInstance.transform.localScale = Vector3.one;

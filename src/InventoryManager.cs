@@ -1332,7 +1332,7 @@ public class InventoryManager : IGameEventListener
 	{
 		if (ev != null)
 		{
-			DB.ItemData item = ManagerSingleton<DataManager>.Instance.db.ItemData.GetByID(itemId);
+			DB.ItemData item = ManagerSingleton<DataManager>.Instance.db.ItemData.GetByID(new ItemID(itemId).GetPrefID());
 			if (item != null)
 			{
 				ev.data = new ItemEventData { item = item };

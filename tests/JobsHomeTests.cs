@@ -32,7 +32,7 @@ public class JobsHomeTests : BootFixture
     static string Items(InventorySpace space) => string.Join(",", Data.inventory.GetInventory(space).Select(i => i.id_item + "x" + i.amount));
 
     // Clicks an inventory slot (the mouse selects it) and the action of its menu shown under the given literal.
-    static void Choose(UIInventoryItem slot, string key)
+    internal static void Choose(UIInventoryItem slot, string key)
     {
         slot.button.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null));
         Click(slot.button);

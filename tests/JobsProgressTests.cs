@@ -593,7 +593,8 @@ public class JobsProgressTests : BootFixture
 
     // The kitchen: bought in the skills app (room for six foods) and put down at home in the edit mode; the pizza, the cola and the pizza
     // recipe (refused without its price) bought in the online store; each food taken in hand from the bag and put in the kitchen. A food
-    // of its store starts the cooking, which Cancel leaves; ingredients picked make the recipe they fit (or the plain dish); one cooking gives one dish.
+    // of its store starts the cooking, which Cancel leaves; ingredients picked make the recipe they fit (or the plain dish); one cooking gives one dish,
+    // which stays that dish in the storage and, eaten, gives the recipe's energy.
     [Fact]
     public void KitchenIsBoughtStockedAndCooksOneDishOfTheRecipeTheIngredientsFit()
     {
@@ -672,6 +673,7 @@ public class JobsProgressTests : BootFixture
         Assert.Equal("_recipe_pizza", state.RecipeSelected.recipe.name.key);
         Assert.Equal((1f, 14), (state.RecipeSelected.adequacyScore, state.RecipeSelected.energy));
         Assert.Equal(2, inventory.FillData(i => i.space == InventorySpace.CurrentRecipe).Count);
+        string name = state.RecipeSelected.nameGen;
 
         Press(InputManager.inputs.UI.AlternateButton1);
         Steps(2);
@@ -680,6 +682,25 @@ public class JobsProgressTests : BootFixture
         DB.Inventory dish = Assert.Single(inventory.FillData(i => i.space == InventorySpace.Bag && new ItemID(i.id_item).IsDynamicItem()));
         Assert.Equal("food_pizza", new ItemID(dish.id_item).GetPrefID());
         Assert.Equal(1, dish.amount);
+
+        // The dish moved to storage stays the dish, there after a way out and home; back in the bag it is shown in hand, and eaten, it gives
+        // the recipe's energy and leaves the bag.
+        Money(50f, "Energy");
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
+        JobsHomeTests.Choose(Assert.IsType<UIStorage>(UIManager.get.currentScreen).slots.Single(s => s._inventorySlot == dish), "_ui_shortcuts_move");
+        for (int i = 0; i < 3 && Now != "GameStateIdle"; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Travel(SceneType.Street_CityCenter); // out and home again
+        Travel(SceneType.Home_Basic);
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
+        var shown = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
+        Assert.Equal((dish.id_item, name), (inventory.GetInventory(InventorySpace.Storage).Single().id_item, shown.storage[0].Item.id.Locale));
+        JobsHomeTests.Choose(shown.storage[0], "_ui_shortcuts_move");
+        JobsHomeTests.Choose(shown.slots.Single(s => s._inventorySlot?.id_item == dish.id_item), "_ui_inventory_take"); // shown in hand
+        Assert.True(PlayerManager.get.HooksManager.EquippedItemInstance.activeSelf);
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
+        shown = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
+        JobsHomeTests.Choose(shown.slots.Single(s => s._inventorySlot?.id_item == dish.id_item), "_ui_inventory_eat");
+        Assert.Equal((64f, null), (Data.energy.CurrentEnergy, inventory.GetData(i => i.id_item == dish.id_item)));
     }
 
     // The graffiti wall of the city centre: without a spray, an error and back to free roam; with one bought in the online store, the

@@ -57,12 +57,12 @@ static class Play
         return Assert.IsType<UICheats>(UIManager.get.currentScreen);
     }
 
-    // The player's money, as the developers' console sets it.
-    public static void Money(float value)
+    // The player's money (or another stat of the console's progress panel), as the developers' console sets it.
+    public static void Money(float value, string stat = "Money")
     {
         var cheats = Cheats();
         Click(cheats, "TabPlayerProgress");
-        var money = cheats.GetComponentsInChildren<UICheatsBoxNumeric>().First(b => b.textName.text == "Money");
+        var money = cheats.GetComponentsInChildren<UICheatsBoxNumeric>().First(b => b.textName.text == stat);
         money.inputField.text = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         Click(money.leftButton, 10);
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));

@@ -231,7 +231,7 @@ namespace DB
         public void LoadItem(Action<Item> onLoaded)
         {
             if (item != null) { onLoaded?.Invoke(item); return; }
-            LoadItemPrefab(_id_item, loaded => { item = loaded; onLoaded?.Invoke(loaded); });
+            LoadItemPrefab(_id_item, loaded => { item = ItemDynamicDataDAO.IsDynamicItem(_id_item) ? ManagerSingleton<DataManager>.get.db.ItemDynamicData.InstantiateDynItem(loaded, _id_item) : loaded; onLoaded?.Invoke(item); });
         }
 
         public void UnloadItem()

@@ -1546,10 +1546,10 @@ namespace DB
 				}else if(inv.amount==0)
 				{
 					// An exact removal deletes the record rather than keeping a zero stack. For
-					// dynamic items the parameters keyed by the item id are removed as well, even
-					// when another stack of the item remains.
+					// dynamic items the parameters keyed by the item id are removed as well once no
+					// record of the item remains (a move adds its new record first).
 					Delete(inv);
-					if(item.IsDynamicItem())
+					if(item.IsDynamicItem() && GetById_Item(item.ToString()) == null)
 					{
 						ManagerSingleton<DataManager>.@get.db.ItemDynamicData.RemoveDynamicParameters(item.ToString());
 					}
