@@ -28,11 +28,14 @@ public static partial class BootAssets
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIDroneStore").LaunchScreen = DroneSections(store);
         FeatureSection(store);
         var app = Prefab<UIDron>(nameof(UIDron));
-        Set(app, "UISkin", Get<List<DroneStoreSection>>(DroneSections(app), "_storeSections")[0].Behaviour);
+        var housings = Set(app, "UISkin", Get<List<DroneStoreSection>>(DroneSections(app), "_storeSections")[0].Behaviour);
         var popup = Set(app, "changeNamePopUp", Child<UIAlertInputTextPopup>(app, "changeNamePopUp"));
         Shortcuts(popup, "_shortcuts");
         Parts(popup, 1);
+        Unreached(Get<TMPro.TMP_InputField>(popup, "_inputField")); // the name's button (which opens its field) and, right of it, the dice, as the stick moves
+        Get<UIButtonBase>(popup, "_randomButton").transform.localPosition = new Vector3(400f, 0f, 0f);
         Events(Parts(app));
+        housings.transform.SetParent(Get<UINavigableGroup>(app, "UINavigableMain").transform, false); // in the group the app takes off the stick while the name box shows
         var state = Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIDroneMemory");
         state.LaunchScreen = app;
         PhoneApp(state.name, "_ui_mobile_app_drone");

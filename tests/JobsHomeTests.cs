@@ -297,7 +297,8 @@ public class JobsHomeTests : BootFixture
     // A pad player at home: the kitchen bought, put down and stocked with a pizza and a cola (with the mouse and keys) and the day slept,
     // he goes on with a pad from the main menu's continue. The edit mode's menu opens on its first entry, the stick moving down it to the furniture
     // catalogue, which opens on its offer, bought with A and put down; the wardrobe's sections lie in a column, its items are toggles; the
-    // kitchen's ingredients lie side by side.
+    // drone app's name box, opened with Y, keeps the stick between its name and its dice, and takes the name typed; the kitchen's
+    // ingredients lie side by side.
     [Fact]
     public void APadEditsTheHouseDressesAndCooks()
     {
@@ -364,6 +365,26 @@ public class JobsHomeTests : BootFixture
             Button("buttonEast");
             Button("buttonEast"); // leave? asked
             Button("buttonSouth");
+            Assert.Equal(GameState.GameStateIdle, State);
+
+            Button("select"); // the phone's drone app
+            var apps = Get<MobileButtonData[]>(Get<UIMobileMenuPanel>(UIManager.get.currentScreen, "m_menuPanel"), "_buttons").Select(a => a.GameStateUI).ToList();
+            Stick(1f, 0f, apps.IndexOf("GameStateUIDroneMemory") % 4);
+            Stick(0f, -1f, apps.IndexOf("GameStateUIDroneMemory") / 4);
+            Button("buttonSouth");
+            var box = Get<UIAlertInputTextPopup>(Assert.IsType<UIDron>(UIManager.get.currentScreen), "changeNamePopUp");
+            Button("buttonNorth"); // the name box
+            Button("buttonSouth"); // its field opened
+            Get<TMPro.TMP_InputField>(box, "_inputField").text = "Sparky"; // typed
+            Button("buttonSouth");
+            Stick(0f, -1f); // the housings behind the box out of the stick's way
+            Assert.Same(Get<UIButtonBase>(box, "_randomButton").gameObject, Selected());
+            Stick(-1f, 0f); // from the dice back to the name's button
+            Assert.Same(Get<UIButtonBase>(box, "_inputFieldButton").gameObject, Selected());
+            Button("buttonNorth");
+            Assert.Equal("Sparky", Data.drone.DroneName);
+            Button("buttonEast");
+            Button("buttonEast");
             Assert.Equal(GameState.GameStateIdle, State);
 
             Creator.AtTheWorkbench(Workbench("workbench_cooking"));
