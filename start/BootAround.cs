@@ -185,6 +185,7 @@ public static partial class BootAssets
         {
             var tab = Child<Button>(cheats, "Tab" + panels[i].GetType().Name["UICheats".Length..]);
             UnityEventTools.AddIntPersistentListener(tab.onClick, cheats.ActivatePanel, i);
+            tab.transform.localPosition = new Vector3(200f * i, 100f, 0f); // the tabs in a row over the panels, as the stick moves
             if (i == 0) cheats.firstSelected = tab.gameObject;
         }
         var progress = (UICheatsPlayerProgress)panels[0];
@@ -220,10 +221,11 @@ public static partial class BootAssets
         return cheats;
     }
 
-    // A panel's buttons, one for each cheat, named by it and calling it.
+    // A panel's buttons, one for each cheat, named by it and calling it, in a column as the stick moves.
     static void Buttons(Component panel, params UnityAction[] cheats)
     {
         foreach (var cheat in cheats) UnityEventTools.AddPersistentListener(Child<Button>(panel, cheat.Method.Name).onClick, cheat);
+        Stack(cheats.Select(cheat => panel.transform.Find(cheat.Method.Name)));
     }
 
     // The recording's reaction cards, which the phone's card collection shows: two a new game starts with, one that comes with subscribers.
@@ -317,6 +319,7 @@ public static partial class BootAssets
         var deck = Screen<UIDeckCollection>();
         Options(deck);
         var card = Get<UIDeckCard>(deck, "UIDeckCardPref"); // a card: pointed at, it is seen and offers its close-up; clicked, it shows it
+        Get<GameObject>(card, "newCardGO").SetActive(false); // its new mark, shown on a card unlocked and not seen
         Clickable(card, card.OnClickCard);
         UnityEventTools.AddPersistentListener(card.GetComponent<UIButtonBase>().onEnter, card.OnCardEnter);
         UnityEventTools.AddPersistentListener(card.GetComponent<UIButtonBase>().onExit, card.OnCardExit);

@@ -73,7 +73,7 @@ public class InputTests : BootFixture
 
     // A pad player begins a new game from the main menu: yes to the landlord's question, the port's home chosen with the stick and confirmed,
     // his last words read, the first of the tops worn and the look kept, the name and channel typed (the keyboard types into the field that
-    // the pad opened), to the first night at the chosen home; then its first day.
+    // the pad opened), the birthday's day moved on, to the first night at the chosen home; then its first day.
     [Fact]
     public void APadBeginsANewGameFromTheMainMenuToTheFirstNightAtHomeAndPlaysItsFirstDay()
     {
@@ -101,7 +101,7 @@ public class InputTests : BootFixture
             Button("buttonNorth"); // the look kept? asked
             Button("buttonSouth", 120); // yes
             var register = Assert.IsType<UICharRegister>(UIManager.get.currentScreen);
-            foreach (var (field, text) in new[] { ("inputName", "Ana"), ("inputChannel", "Ana Plays") })
+            foreach (var (field, text) in new[] { ("inputName", "Ana"), ("inputChannel", "DEVCHANNEL") })
             {
                 var input = Get<TMPro.TMP_InputField>(register, field);
                 Button("buttonSouth"); // its button opens it
@@ -110,19 +110,32 @@ public class InputTests : BootFixture
                 Button("buttonSouth");
                 Stick(0f, -1f);
             }
+            Assert.Equal("m_buttonLeft", Selected().name); // under the channel's row: the birthday's day between its arrows
+            Stick(1f, 0f);
+            Button("buttonSouth"); // the day after
             Button("buttonNorth"); // registered
             RunUntil(() => UIManager.get.currentScreen is UIDailySummary, 3000);
             Assert.Equal((SceneType.Home_Basic, "GameStateDayEnds"), (MelroTia.Manager.SceneManager.get.currentScene, State));
-            Assert.Equal(("Ana", "Ana Plays"), (Data.youtuber.name, Data.utubeChannel.name));
+            Assert.Equal(("Ana", "DEVCHANNEL", 2), (Data.youtuber.name, Data.utubeChannel.name, Data.youtuber.birthday_day)); // the developers' channel, which opens the console
             RunUntil(() => UIManager.get.currentScreen is UIDailySummary summary && summary.transform.Find("NextDayPanel").gameObject.activeSelf, 3000);
             Button("buttonSouth"); // the first morning
             RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive, 3000);
 
-            // Its first day: the phone opens on its first app, the stick moves to the contacts and, in them, down to the second; the pause
-            // menu's settings are the stick's next button, opening on the top slider, and the sound panel's volume, moved down with the stick,
-            // is kept; at a food stand the stick moves between the answers; in the bag the bought food's menu of actions opens on A, the stick
-            // moving down it and back to take it in hand.
-            Onboarded();
+            // Its first day: past the intro through the console (the left shoulder thrice), its unlocks' tab and, at the bottom of their
+            // column, the onboarding's, reached with the stick; the phone opens on its first app, the stick moves to the contacts and, in
+            // them, down to the second; the pause menu's settings are the stick's next button, opening on the top slider, and the sound
+            // panel's volume, moved down with the stick, is kept; at a food stand the stick moves between the answers; in the bag the bought
+            // food's menu of actions opens on A, the stick moving down it and back to take it in hand.
+            for (int i = 0; i < 3; i++) Button("leftShoulder", 5);
+            Assert.IsType<UICheats>(UIManager.get.currentScreen);
+            Frames(60); // the console takes input
+            Stick(1f, 0f, 4);
+            Button("buttonSouth", 2); // the unlocks
+            Stick(0f, -1f, 19);
+            Assert.Equal("UnlockOnboarding", Selected().name);
+            Button("buttonSouth", 30);
+            Button("buttonEast");
+            Assert.Equal((GameState.GameStateIdle, 1), (State, Db.Variable.GetVariable("intro_interactives_bed_enabled")));
             Button("select");
             var apps = Get<MobileButtonData[]>(Get<UIMobileMenuPanel>(UIManager.get.currentScreen, "m_menuPanel"), "_buttons");
             Assert.Same(apps[0].Button.gameObject, Selected());
@@ -214,6 +227,8 @@ public class InputTests : BootFixture
                 return UIManager.get.currentScreen;
             }
             var deck = Open("GameStateUIReactionsDeck");
+            Stick(1f, 0f, 2); // along the cards to the locked one, selected without a throw
+            Assert.Equal(("Cry", 0), (Selected().GetComponent<UIDeckCard>().Reaction.name, Boot.Exceptions));
             Button("rightShoulder"); // the album
             Down(deck.GetComponentsInChildren<UIAlbumTrend>().Select(t => t.gameObject).ToArray());
             Button("buttonEast");
