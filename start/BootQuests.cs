@@ -40,6 +40,7 @@ public static partial class BootAssets
         Column(Set(upgrades, "_anchorBox", Child<RectTransform>(upgrades, "Boxes")), Get<UINetworkUpgradesBox>(upgrades, "_prefabBox"), 120f); // the boxes in a column, as the stick moves
         var creators = Screen<UINetworkCreators>();
         Get<UINetworkCreatorsBox>(creators, "_prefabBox").gameObject.AddComponent<UIButtonBase>();
+        Column(Get<RectTransform>(creators, "_anchorBoxes"), Get<UINetworkCreatorsBox>(creators, "_prefabBox"), 120f); // the collaborators' boxes in a column, as the stick moves
         ShortcutButtons(Get<UICommonShortcuts>(creators, "_shortcuts"));
         var tickets = Screen<UINetworkTubiticketsTerminal>();
         ShortcutButtons(tickets.shortcuts);
@@ -225,7 +226,9 @@ public static partial class BootAssets
         var item = Prefab<UIQuestsItem>("QuestItem");
         item.gameObject.AddComponent<RectTransform>();
         item.gameObject.AddComponent<UISelectableAudio>();
+        Set(item, "button", item.gameObject.AddComponent<UIButtonBase>()); // the box is its button, which the screen selects
         Parts(item, 0);
+        Column(Get<Transform>(screen, "m_anchorInProgressQuest"), item, 100f); // the boxes in a column, as the stick moves
         Set(item, "_normalAnim", new RuntimeAnimatorController { name = "QuestNormal" });
         Set(item, "_completedAnim", new RuntimeAnimatorController { name = "QuestCompleted" });
         Set(screen, "m_questItem", item);

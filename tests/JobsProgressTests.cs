@@ -52,7 +52,8 @@ public class JobsProgressTests : BootFixture
         Assert.Contains(NotificationManager.get.GetNotifications(NotificationQueueType.StartedQuest), n => n.extra_data == final);
         Frames(30, () => Press(InputManager.inputs.Walking.OpenMission)); // the quests screen lists it
         Assert.Equal("GameStateUIQuests", State);
-        Assert.Single(UIManager.get.currentScreen.GetComponentsInChildren<UIQuestsItem>());
+        var quest = Assert.Single(UIManager.get.currentScreen.GetComponentsInChildren<UIQuestsItem>());
+        Assert.False(Get<GameObject>(quest, "_newMissionIcon").activeSelf); // selected, it is seen
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal(GameState.GameStateIdle, State);
         Visit("HackersLeagueTerminal2");
@@ -586,6 +587,49 @@ public class JobsProgressTests : BootFixture
             Assert.Equal((0f, 6), (Data.money.GetMoney(), DataManager.get.db.Inventory.GetCurrentStorageSize(InventorySpace.WorkbenchCooking)));
             Button("buttonSouth");
             RunUntil(() => State == "GameStateHouseEdit");
+            Assert.Equal(0, Boot.Exceptions);
+        }
+        finally { InputSystem.RemoveDevice(pad); }
+    }
+
+    // A pad player's lists: two quests loaded by the developers' console share the quests screen's main tab, and two collaborators it hires
+    // (in the slots its upgrades add) have a box each at the agency's creators' terminal; the first is selected, the stick moves down to the second.
+    [Fact]
+    public void APadMovesDownTheQuestsAndTheAgencysCreators()
+    {
+        Assert.NotEqual(1, Run(60));
+        Creator.NewGameAtHome();
+        var pad = Plug();
+        try
+        {
+            ContinueOnThePad();
+            Onboarded();
+            Money(2000f); // the second slot's price
+            var cheats = Cheats();
+            Click(cheats, "TabGameSetup");
+            Click(cheats, "LoadmainQuestDropdown");
+            Click(cheats, "LoadmainQuestDropdown");
+            Click(cheats, "TabNetwork");
+            Click(cheats, "_buttonImproveRoomLevel"); // the room the second slot needs
+            string slot = LocaleManager.getLiteral(Data.network.GetLocaleUpgrade(NetworkUpgradeId.YoutuberSlot));
+            for (int i = 0; i < 2; i++) Click(cheats.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == slot));
+            Click(cheats, "_buttonHireCollaborator");
+            Click(cheats, "_buttonHireCollaborator");
+            Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+            void Down(Component[] entries)
+            {
+                Assert.Equal(2, entries.Length);
+                Assert.Same(entries[0].gameObject, Selected());
+                Stick(0f, -1f);
+                Assert.Same(entries[1].gameObject, Selected());
+                Button("buttonEast");
+            }
+            Button("rightStickPress"); // the quests screen
+            Down(UIManager.get.currentScreen.GetComponentsInChildren<UIQuestsItem>());
+            Travel(SceneType.Shop_Network);
+            Reach("NetworkCreators");
+            Frames(30);
+            Down(UIManager.get.currentScreen.GetComponentsInChildren<UINetworkCreatorsBox>());
             Assert.Equal(0, Boot.Exceptions);
         }
         finally { InputSystem.RemoveDevice(pad); }
