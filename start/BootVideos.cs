@@ -38,6 +38,7 @@ public static partial class BootAssets
         var pick = Screen<UIDron>(); // the drone's memory seen from the computer: a project opened goes to the video editor
         Memory(Get<UIDronMemorySelection>(pick, "UIMemory"), memory);
         Set(pick, "UImainMenu", (GameObject)null);
+        Get<UIAlertInputTextPopup>(pick, "changeNamePopUp").gameObject.SetActive(false); // the drone's rename popup, opened from its own menu only
         Complete(pick);
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIDroneMemorySelection").LaunchScreen = pick;
         var editor = Screen<UIEditorVideo>();
@@ -45,8 +46,10 @@ public static partial class BootAssets
         Set(editor, "videoResultData", result);
         Object.DestroyImmediate(Get<UIEditorVideoClip>(editor, "m_clipBox_keyboard").gameObject, true);
         var clip = Prefab<UIEditorVideoClip>("EditorClip"); // a clip of the project, on the clips' grid or on the timeline
-        Set(clip, "uiButton", clip.GetComponent<UIButtonBase>()); // itself its button, the one the editor selects
+        Set(Set(clip, "uiButton", clip.GetComponent<UIButtonBase>()), "_waitForAnimation", false); // itself its button, the one the editor selects; no click animation that pauses the input: a pad's A is its add shortcut
+        Set(clip, "navModeFree", Navigation.defaultNavigation); // a clip moved on the timeline is reached by the stick again (while moved, none)
         Parts(clip, 1);
+        foreach (var arrow in new[] { clip.mobileLeftArrow, clip.mobileRightArrow }) Unreached(arrow); // the phone's arrows that move a clip, not the pad's
         Clip(clip.GetComponent<UICommonClip>());
         clip.gameObject.AddComponent<RectTransform>();
         clip.gameObject.AddComponent<Canvas>();
@@ -54,15 +57,22 @@ public static partial class BootAssets
         clip.Shortcuts.gameObject.AddComponent<Canvas>(); // the clip's own shortcuts, drawn over it
         Complete(clip);
         Set(editor, "m_clipBox", Set(editor, "m_clipBox_keyboard", clip));
+        Rows(Get<Transform>(Get<UIEditorVideoClipsPanel>(editor, "m_clipsPanel"), "m_gridClips"), 4); // the project's clips in rows, as the stick moves
         Get<Animator>(editor.VideoAlert, "_animator").runtimeAnimatorController = new RuntimeAnimatorController { name = "VideoAlert",
             parameters = new[] { new AnimatorControllerParameter { name = "show", type = AnimatorControllerParameterType.Trigger } } };
         // The clip's effects panel: hidden, it slides in on "in" and out on "out".
-        Get<Animator>(Get<UIEditorVideoEffectsPanel>(editor, "_effectsPanel"), "_animator").runtimeAnimatorController = new RuntimeAnimatorController { name = "EffectsPanel",
+        var effects = Get<UIEditorVideoEffectsPanel>(editor, "_effectsPanel");
+        Column(Get<RectTransform>(effects, "_anchorButtons"), Get<UIEditorVideoEffectButton>(effects, "_prefabButton"), 100f); // the effects in a column, as the stick moves
+        Get<Animator>(effects, "_animator").runtimeAnimatorController = new RuntimeAnimatorController { name = "EffectsPanel",
             animationClips = new[] { new AnimationClip { name = "Hide", length = 0.25f }, new AnimationClip { name = "Show", length = 0.25f } },
             transitions = new Dictionary<string, string> { ["in"] = "Show", ["out"] = "Hide" } };
         var timeline = Get<UIEditorVideoTimelinePanel>(editor, "m_timelinePanel");
-        Set(timeline, "m_clipsSlots", Enumerable.Range(0, 7).Select(i => Child<RectTransform>(timeline, "Slot" + i).transform).ToArray());
-        Get<Slider>(timeline, "_sliderVideoScore").maxValue = 5f; // the video's stars, as the memory's and the result's
+        var slots = Child<RectTransform>(timeline, "Slots"); // the timeline's slots in a row under the clips, as the stick moves
+        slots.localPosition = new Vector3(0f, -500f, 0f);
+        Rows(slots, 7);
+        Set(timeline, "m_clipsSlots", Enumerable.Range(0, 7).Select(i => Child<RectTransform>(slots, "Slot" + i).transform).ToArray());
+        Unreached(Get<Slider>(timeline, "_sliderVideoScore")).maxValue = 5f; // the video's stars, as the memory's and the result's, only shown
+        Unreached(Get<Slider>(editor, "_sliderVideoScore")); // the editor's own, only shown
         Complete(editor);
         Set(editor, "onPublishButtonPressed", (IntEvent)null); // the publish shortcut publishes: no tutorial asks first
         Resources.Load<GameStateVideoEditor>("GameStates/GameStateVideoEditor").LaunchScreen = editor;
@@ -76,12 +86,12 @@ public static partial class BootAssets
     {
         Set(panel, "data", memory);
         Set(panel, "canOpenProjects", true);
-        Set(panel, "UIClips", Enumerable.Range(0, 3).Select(i => Parts(Child<UICommonClip>(panel, "Clip" + i), 1)).ToArray());
+        Set(panel, "UIClips", Enumerable.Range(0, 3).Select(i => Unreached(Clip(Parts(Child<UICommonClip>(panel, "Clip" + i), 1)).GetComponent<UIButtonBase>()).GetComponent<UICommonClip>()).ToArray()); // the project's clips, only shown
         var project = Template<UICommonProject>(panel, "UIProjectPref");
-        Set(project, "openButton", project.gameObject.AddComponent<UIButtonBase>()); // the entry itself its open button, the one the stick selects
+        Set(Set(project, "openButton", project.gameObject.AddComponent<UIButtonBase>()), "_waitForAnimation", false); // the entry itself its open button, the one the stick selects; no click animation that pauses the input: a pad's Submit opens the project at once
         Column(Get<Transform>(panel, "projectsParent"), project, 100f); // the projects in a column, as the stick moves
         Events(Parts(project, 1));
-        foreach (var bar in new[] { "scoreSlider", "extraScoreSlider", "trendScoreSlider", "itemInvestigationSlider" }) Get<Slider>(panel, bar).maxValue = 5f; // the project's stars, as the result's
+        foreach (var bar in new[] { "scoreSlider", "extraScoreSlider", "trendScoreSlider", "itemInvestigationSlider" }) Unreached(Get<Slider>(panel, bar)).maxValue = 5f; // the project's stars, as the result's, only shown
         foreach (var button in new[] { "openButton", "deleteButton_keyboard" }) Get<UIButtonBase>(project, button).gameObject.AddComponent<Image>();
     }
 

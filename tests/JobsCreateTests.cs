@@ -210,7 +210,8 @@ public class JobsCreateTests : BootFixture
 
     // A pad player, back in his saved game from the main menu (the home's workbenches kept), records, post-produces and edits with the pad
     // alone: each screen opens on a selected button that A takes, and the input is not left paused, the stick reaching his second project
-    // in the drone memory's list (one recorded with the mouse before); the editor's score bar shows the stars out of five; then he publishes.
+    // in the drone memory's list (one recorded with the mouse before); the editor's score bar shows the stars out of five; in the editor the
+    // stick picks a clip, a timeline clip and an effect, and leaves a moved clip, passing over what is only shown; then he publishes.
     [Fact]
     public void APadRecordsPostProducesEditsAndPublishesAVideo()
     {
@@ -260,22 +261,36 @@ public class JobsCreateTests : BootFixture
 
             AtTheWorkbench(Computer());
             Button("buttonEast"); // the projects
+            Stick(0f, 1f); // nothing above the first
             Stick(0f, -1f); // the second
             Button("buttonSouth");
             var editor = Assert.IsType<UIEditorVideo>(UIManager.get.currentScreen);
             Assert.Same(video, editor.VideoData.Video);
-            Assert.Equal("EditorClip(Clone)", Selected().name);
+            var clips = Get<UIEditorVideoClipsPanel>(editor, "m_clipsPanel").ClipInstances;
+            Assert.Same(clips[0].gameObject, Selected());
+            Stick(-1f, 0f); // nothing left of the first clip
+            Stick(1f, 0f); // the second, to the timeline first
             for (int i = 0; i < 3; i++) Button("buttonSouth"); // each to the timeline
             var timeline = Get<UIEditorVideoTimelinePanel>(editor, "m_timelinePanel");
+            Assert.Same(clips[1].VideoClip, timeline.ClipInstances[0].VideoClip);
+            Stick(0f, 1f); // nothing above the timeline, its clips all used
             Assert.Same(timeline.ClipInstances[0].gameObject, Selected());
             var bar = Get<UnityEngine.UI.Slider>(timeline, "_sliderVideoScore"); // the video's stars out of five
             Assert.Equal((video.GetScoreRangeEditor(Video.GetVideoScore(timeline.GetVideoClips(), timeline.IsConnected())), 5f), (bar.value, bar.maxValue));
+            Stick(1f, 0f); // the timeline's second clip
             Button("rightShoulder"); // its effects
             Assert.True(editor.IsOpenedEffectsPanel);
-            Assert.Same(Get<List<UIEditorVideoEffectButton>>(Get<UIEditorVideoEffectsPanel>(editor, "_effectsPanel"), "_buttons")[0].gameObject, Selected());
+            var effects = Get<List<UIEditorVideoEffectButton>>(Get<UIEditorVideoEffectsPanel>(editor, "_effectsPanel"), "_buttons");
+            Assert.Same(effects[0].gameObject, Selected());
+            Stick(0f, -1f); // the second effect
             Button("buttonSouth");
-            Assert.NotEqual(VideoEffect.None, timeline.ClipInstances[0].VideoClip.effect);
+            Assert.Equal(effects[1].Effect, timeline.ClipInstances[1].VideoClip.effect);
             Button("buttonEast");
+            Button("buttonSouth"); // moved
+            Stick(-1f, 0f, 7); // first, once its move has played
+            Button("buttonSouth"); // put
+            Stick(1f, 0f); // the stick leaves it
+            Assert.Same(timeline.ClipInstances[1].gameObject, Selected());
             Button("buttonNorth", 10); // published
             Assert.Equal((VideoPublishState.Published, 3, 1), (video.state, video.num_clips_final, video.num_effects_used));
             Frames(10, () => PlayerManager.get.Player.transform.position = Computer().transform.position + new Vector3(0f, 0f, -3f)); // away from the desk
