@@ -73,6 +73,8 @@ public static partial class BootAssets
         Set(timeline, "m_clipsSlots", Enumerable.Range(0, 7).Select(i => Child<RectTransform>(slots, "Slot" + i).transform).ToArray());
         Unreached(Get<Slider>(timeline, "_sliderVideoScore")).maxValue = 5f; // the video's stars, as the memory's and the result's, only shown
         Unreached(Get<Slider>(editor, "_sliderVideoScore")); // the editor's own, only shown
+        foreach (var (group, panel) in new[] { ("_navClipsPanel", "m_clipsPanel"), ("_navTimeline", "m_timelinePanel"), ("_navEffectsPanel", "_effectsPanel") })
+            Get<Component>(editor, panel).transform.SetParent(Get<UINavigableGroup>(editor, group).transform, false); // each panel in its navigation group: the stick keeps to the effects while they are open
         Complete(editor);
         Set(editor, "onPublishButtonPressed", (IntEvent)null); // the publish shortcut publishes: no tutorial asks first
         Resources.Load<GameStateVideoEditor>("GameStates/GameStateVideoEditor").LaunchScreen = editor;

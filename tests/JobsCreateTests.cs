@@ -211,7 +211,8 @@ public class JobsCreateTests : BootFixture
     // A pad player, back in his saved game from the main menu (the home's workbenches kept), records, post-produces and edits with the pad
     // alone: each screen opens on a selected button that A takes, and the input is not left paused, the stick reaching his second project
     // in the drone memory's list (one recorded with the mouse before); the editor's score bar shows the stars out of five; in the editor the
-    // stick picks a clip, a timeline clip and an effect, and leaves a moved clip, passing over what is only shown; then he publishes.
+    // stick picks a clip, a timeline clip and an effect (kept to the effects while they are open), and leaves a moved clip, passing over
+    // what is only shown; then he publishes.
     [Fact]
     public void APadRecordsPostProducesEditsAndPublishesAVideo()
     {
@@ -281,6 +282,8 @@ public class JobsCreateTests : BootFixture
             Button("rightShoulder"); // its effects
             Assert.True(editor.IsOpenedEffectsPanel);
             var effects = Get<List<UIEditorVideoEffectButton>>(Get<UIEditorVideoEffectsPanel>(editor, "_effectsPanel"), "_buttons");
+            Assert.Same(effects[0].gameObject, Selected());
+            Stick(1f, 0f); // nothing beside the effects while they are open, the timeline's clips out of the stick's way
             Assert.Same(effects[0].gameObject, Selected());
             Stick(0f, -1f); // the second effect
             Button("buttonSouth");
