@@ -29,6 +29,7 @@ public static partial class BootAssets
         UnityEditor.Events.UnityEventTools.AddPersistentListener(box.onEnter, ingredient.OnEnterItem);
         UnityEditor.Events.UnityEventTools.AddPersistentListener(box.onExit, ingredient.OnExitItem);
         Rows(Get<Transform>(cooking.LaunchScreen, "UICookingItemsPanel"), 4); // the ingredients' boxes in rows of four
+        Get<Slider>(cooking.LaunchScreen, "sliderAdecuacyPer").maxValue = 5f; // the recipe's fit in stars, up to five
         UI(cooking, null); // Cancel leaves the cooking for free roam
         cooking.defFoodResult = NewItem("food_dish", InventoryItemType.Food).gameObject.AddComponent<ItemActionFood>(); // what a cook makes when no recipe fits
         cooking.defFoodResult.energyIncrement = 20;
@@ -37,11 +38,15 @@ public static partial class BootAssets
             .Select(c => new GraffitiItemColors { sprayId = NewItem(c.Item1, InventoryItemType.Spray, 15).id, itemColor = c.Item2 }).ToArray();
         graffiti.uiGrafitiPrefab = Screen<UIGrafiti>();
         Set(graffiti.uiGrafitiPrefab, "gamepadIcons", new[] { EngineHost.CreatePrefab("GamepadIcon", graffiti.uiGrafitiPrefab.transform) });
+        var colour = Get<UIGrafitiToggle>(graffiti.uiGrafitiPrefab, "grafitiTogglePrefab"); // a colour's toggle, clicked, picks it
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(colour.toggle.onValueChanged, colour.OnValueChanged);
         var dance = Resources.Load<GameStateUIBeachDanceGame>("GameStates/GameStateUIBeachDanceGame");
         var steps = Screen<UIBeachDanceGame>();
         Set(steps, "arrows", Enumerable.Range(0, (int)UIBeachDanceGame.ArrowType.MAX).Select(i => new UIBeachDanceGame.Arrow { type = (UIBeachDanceGame.ArrowType)i,
             image = EngineHost.CreatePrefab("Arrow" + i, steps.transform).AddComponent<Image>(), goodEffect = EngineHost.CreatePrefab("Good" + i, steps.transform),
             badEffect = EngineHost.CreatePrefab("Bad" + i, steps.transform) }).ToList());
+        foreach (var hidden in Get<System.Collections.Generic.List<UIBeachDanceGame.Arrow>>(steps, "arrows").SelectMany(a => new[] { a.goodEffect, a.badEffect }).Append(Get<GameObject>(steps, "tutorialPanel")))
+            hidden.SetActive(false); // a step's effects, shown on its hit or miss, and the tutorial, which nothing opens
         dance.LaunchScreen = steps;
         JsonUtility.FromJsonOverwrite("""{"point": {"val": "Port_DanceFloor", "scene": "Street_CityPort"}}""", dance);
         dance.allAvailableDances = new[] { new GameStateUIBeachDanceGame.DanceInfo { type = DanceID.ArmsUpArmsDown, trend = TrendName.GalaxyDisco } };

@@ -716,6 +716,7 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(2, state.ingSelected.Count);
         Assert.Equal("_recipe_pizza", state.RecipeSelected.recipe.name.key);
         Assert.Equal((1f, 14), (state.RecipeSelected.adequacyScore, state.RecipeSelected.energy));
+        Assert.Equal(5f, Get<UnityEngine.UI.Slider>(ui, "sliderAdecuacyPer").value); // the full fit, its five stars
         Assert.Equal(2, inventory.FillData(i => i.space == InventorySpace.CurrentRecipe).Count);
         string name = state.RecipeSelected.nameGen;
 
@@ -783,6 +784,9 @@ public class JobsProgressTests : BootFixture
         InputManager.inputs.UI.Click.Trigger(0f);
         Press(InputManager.inputs.UI.RightShoulder);
         Assert.True(ui.GetComponentsInChildren<UIGrafitiToggle>()[1].toggle.isOn);
+        ui.GetComponentsInChildren<UIGrafitiToggle>()[0].toggle.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)); // red again, clicked
+        Color red = Get<Color>(wall, "paintColor");
+        Assert.Equal((1f, 0f, 0f), (red.r, red.g, red.b));
         Assert.False(wall.graffityTrend.activeSelf);
         Press(InputManager.inputs.UI.Cancel);
         Steps(5);
@@ -821,6 +825,9 @@ public class JobsProgressTests : BootFixture
         }
         var floor = At<InteractiveContextualChangeState>(SceneType.Street_CityPort);
         Assert.Equal("GameStateUIBeachDanceGame", Now);
+        var steps = UIManager.get.currentScreen; // no step's effect before its hit or miss, and no tutorial
+        Assert.DoesNotContain(Get<List<Dance.Arrow>>(steps, "arrows"), a => a.goodEffect.activeSelf || a.badEffect.activeSelf);
+        Assert.False(Get<GameObject>(steps, "tutorialPanel").activeSelf);
         var state = Resources.Load<GameStateUIBeachDanceGame>("GameStates/GameStateUIBeachDanceGame");
         List<int> won = Play(slipInRound: 0);
         Assert.Equal(Enumerable.Range(state.initialSequenceButtonActions, state.initialRounds + TimeManager.get.Time.Year), won);
