@@ -296,6 +296,10 @@ public class JobsCreateTests : BootFixture
             Assert.Same(timeline.ClipInstances[1].gameObject, Selected());
             Button("buttonNorth", 10); // published
             Assert.Equal((VideoPublishState.Published, 3, 1), (video.state, video.num_clips_final, video.num_effects_used));
+            Frames(300); // the result's cutscene at the desk (B opened the projects, not the stand-up), and A goes on
+            Assert.IsType<UIVideoResult>(UIManager.get.currentScreen);
+            Button("buttonSouth");
+            Assert.Equal(GameState.GameStateIdle, State);
             Frames(10, () => PlayerManager.get.Player.transform.position = Computer().transform.position + new Vector3(0f, 0f, -3f)); // away from the desk
             Button("select"); // the phone, its channel app reached with the stick: the video's entry selected
             var apps = Get<MobileButtonData[]>(Get<UIMobileMenuPanel>(UIManager.get.currentScreen, "m_menuPanel"), "_buttons").Select(a => a.GameStateUI).ToList();

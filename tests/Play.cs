@@ -127,7 +127,8 @@ static class Play
 
     // A serialized field of the object's type or a base type, read as the screen shows it or set as the inspector would.
     // A pad, plugged in as it reports itself; what the UI has selected; its stick pushed one way and let go, the given times; one of its
-    // buttons pressed and let go, heard by every action bound to it (A: Submit and TapClick; B: Cancel and CancelClick; Y: AlternateButton1).
+    // buttons pressed and let go, heard by every action bound to it that is on as it is pressed (A: Submit and TapClick; B: Cancel and
+    // CancelClick; Y: AlternateButton1): an action one of them turns on doesn't hear the press that turned it on.
     public static Gamepad Plug() => InputSystem.AddDevice<Gamepad>(new InputDeviceDescription { manufacturer = "Sony Interactive Entertainment" });
 
     public static GameObject Selected() => UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
@@ -140,7 +141,7 @@ static class Play
     public static void Button(string name, int frames = 60)
     {
         var actions = InputManager.inputs.Where(a => a.bindings.Any(b => b.path == "<Gamepad>/" + name)).ToArray();
-        Frames(frames, () => { foreach (var a in actions) a.Trigger(1f); foreach (var a in actions) a.Trigger(0f); });
+        Frames(frames, () => { var on = actions.Where(a => a.enabled).ToArray(); foreach (var a in on) a.Trigger(1f); foreach (var a in on) a.Trigger(0f); });
     }
 
     // From the pause menu to the main menu, and the saved game continued there on the pad (a pad counts once the menu has seen it).
