@@ -115,6 +115,7 @@ public static partial class BootAssets
         }
         var column = new[] { menu.but_continue, menu.but_newgame, menu.but_loading, menu.but_settings, menu.but_exitGame }; // top to bottom, as the pad moves
         Stack(column);
+        menu.but_newUpdateInfo.transform.localPosition = new Vector3(400f, 0f, 0f); // what's new beside continue, not on it
         // The menu's buttons in its navigation group, beside the list of saves within the menu's own group, which lets them be navigated.
         foreach (var button in column.Append(menu.but_newUpdateInfo)) button.transform.SetParent(menu.navGroup.transform, false);
         foreach (var part in new Component[] { menu.navGroup, menu.loadGamePanel }) part.transform.SetParent(menu.MainMenuNavGroup.transform, false);
@@ -144,6 +145,8 @@ public static partial class BootAssets
         }
         Set(screen, "m_panels", panels);
         Set(screen, "UISettingsGameplay", (UISettingsGameplay)panels[0].Panel);
+        Object.DestroyImmediate(Get<UISettingsOption_keyborard>(panels[0].Panel, "settingsController").gameObject, true); // the controller option is the controller's slider, hidden where it can't be changed
+        Set(panels[0].Panel, "settingsController", Get<UISlider>(panels[0].Panel, "_sliderController").gameObject.AddComponent<UISettingsOption_keyborard>());
         Parts(screen);
         foreach (var slider in screen.GetComponentsInChildren<UISlider>(true))
             if (slider.name is "_sliderLanguage" or "_sliderResolution")

@@ -43,6 +43,11 @@ public class InputTests : BootFixture
             Frames(30, () => Press(InputManager.inputs.UI.CancelClick)); // past what's new
             Assert.True(InputManager.get.ControllerActive); // the settings' controller, a pad plugged in
             Assert.Same(menu.but_continue.gameObject, Selected());
+            Stick(1f, 0f); // what's new, beside continue: shown again, then closed
+            Button("buttonSouth");
+            Assert.True(menu.newUpdateInfoGO.gameObject.activeSelf);
+            Button("buttonEast");
+            Assert.Same(menu.but_continue.gameObject, Selected());
             Stick(0f, -1f, 2);
             Assert.Same(menu.but_loading.gameObject, Selected());
             Frames(60, () => Press(InputManager.inputs.UI.Submit)); // the list of saves

@@ -375,6 +375,8 @@ public class JobsAroundTests : BootFixture
             Frames(30); // a pad plugged in: the controller setting offers it, and the pad's selection is on the panel
             Assert.True(Get<GameObject>(gameplay, "_gamepadOption").activeSelf);
             Assert.NotNull(UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+            Stick(0f, -1f, 4); // down the panel to its last option, the controller's
+            Assert.Equal("_sliderController", Selected().name);
         }
         finally { InputSystem.RemoveDevice(pad); }
         Frames(30);
