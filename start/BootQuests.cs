@@ -229,6 +229,8 @@ public static partial class BootAssets
         Set(item, "button", item.gameObject.AddComponent<UIButtonBase>()); // the box is its button, which the screen selects
         Parts(item, 0);
         Column(Get<Transform>(screen, "m_anchorInProgressQuest"), item, 100f); // the boxes in a column, as the stick moves
+        Column(Get<Transform>(screen, "m_anchorCompletedQuest"), item, 100f); // the completed ones too, under those in progress
+        Get<Transform>(screen, "m_anchorCompletedQuest").localPosition = new Vector3(0f, -1000f, 0f);
         Set(item, "_normalAnim", new RuntimeAnimatorController { name = "QuestNormal" });
         Set(item, "_completedAnim", new RuntimeAnimatorController { name = "QuestCompleted" });
         Set(screen, "m_questItem", item);
@@ -253,6 +255,7 @@ public static partial class BootAssets
             new AnimationClip { name = "swap", length = 0.5f, events = new[] { new UnityEngine.AnimationEvent { functionName = nameof(box.ShowInfoNewChallenge), time = 0.25f },
                 new UnityEngine.AnimationEvent { functionName = nameof(box.OnEndDiscardAnimation), time = 0.5f } } } } };
         Set(Get<UITubiticketBadges>(screen, "badgeScreen"), "_tickets", Get<TMPro.TextMeshProUGUI>(screen, "currentTubiTickets")); // the screen's tickets, as a badge bought leaves them
+        Column(Get<Transform>(Get<UITubiticketBadges>(screen, "badgeScreen"), "_anchor"), Get<UIButtonBase>(Get<UITubiticketBadges>(screen, "badgeScreen"), "_prefabButton"), 100f); // the badges in a column, as the stick moves
         foreach (var shop in new MonoBehaviour[] { Get<UITubiticketBadges>(screen, "badgeScreen"), Get<UITubiTicketsCosmetics>(screen, "cosmeticsScreen") })
             Child<TMPro.TextMeshProUGUI>(Get<UIButtonBase>(shop, "_prefabButton"), "Label");
         return screen;

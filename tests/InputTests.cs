@@ -197,8 +197,8 @@ public class InputTests : BootFixture
 
     // A pad player in the phone's apps (the pad counts once the game is continued with it plugged in): in each list the first entry is
     // selected and the stick moves down to the next: the album's trends (its tab by the shoulder), the social feed's posts,
-    // the challenges, the skill trees' nodes, the goals, the channels' ranking (the player's rank focused by Y), the online store's offers
-    // (its store opened by A) and the drone's housings; B goes back to the phone.
+    // the challenges and the badges sold for tickets (their tab by the shoulder), the skill trees' nodes, the goals, the channels' ranking (the
+    // player's rank focused by Y), the online store's offers (its store opened by A) and the drone's housings; B goes back to the phone.
     [Fact]
     public void APadMovesThroughThePhonesApps()
     {
@@ -234,7 +234,11 @@ public class InputTests : BootFixture
             Button("buttonEast");
             Down(Open("GameStateUIUSocial").GetComponentsInChildren<UIUSocialPostBox>().Select(p => p.gameObject).ToArray());
             Button("buttonEast");
-            Down(Open("GameStateUIChallenges").GetComponentsInChildren<UIChallengesBox>().Select(b => b.button.gameObject).ToArray());
+            var challenges = Open("GameStateUIChallenges");
+            Down(challenges.GetComponentsInChildren<UIChallengesBox>().Select(b => b.button.gameObject).ToArray());
+            Button("rightShoulder");
+            Button("rightShoulder"); // the badges
+            Down(challenges.GetComponentInChildren<UITubiticketBadges>().GetComponentsInChildren<UIButtonBase>().Select(b => b.gameObject).ToArray());
             Button("buttonEast");
             var skills = Open("GameStateUISkills");
             Assert.IsType<UITreeNodeVerticalBttn>(Selected().GetComponent<UITreeNodeBttn>());

@@ -592,8 +592,9 @@ public class JobsProgressTests : BootFixture
         finally { InputSystem.RemoveDevice(pad); }
     }
 
-    // A pad player's lists: two quests loaded by the developers' console share the quests screen's main tab, and two collaborators it hires
-    // (in the slots its upgrades add) have a box each at the agency's creators' terminal; the first is selected, the stick moves down to the second.
+    // A pad player's lists: two quests loaded by the developers' console share the quests screen's main tab (one completed at the hackers'
+    // terminals, listed under the other), and two collaborators it hires (in the slots its upgrades add) have a box each at the agency's
+    // creators' terminal; the first is selected, the stick moves down to the second.
     [Fact]
     public void APadMovesDownTheQuestsAndTheAgencysCreators()
     {
@@ -624,6 +625,10 @@ public class JobsProgressTests : BootFixture
                 Assert.Same(entries[1].gameObject, Selected());
                 Button("buttonEast");
             }
+            Travel(SceneType.Street_CityCenter); // one of the two completed at the hackers' terminals, listed under the other
+            Visit("HackersLeagueTerminal1");
+            Visit("HackersLeagueTerminal2");
+            Frames(600); // the notice of the completed one shown, its HUD box gone
             Button("rightStickPress"); // the quests screen
             Down(UIManager.get.currentScreen.GetComponentsInChildren<UIQuestsItem>());
             Travel(SceneType.Shop_Network);

@@ -29,6 +29,7 @@ namespace MelroTia.UI
                 button.onEnter.AddListener(() => _description.text = LocaleManager.getLiteral(badge.description));
                 button.onClick.AddListener(() => Buy(badge));
             }
+            if (_buttons.Count > 0) GetComponentInParent<UIScreen>().SetFirstSelected(_buttons[0].gameObject); // the first badge, for a pad
         }
 
         public void HideScreen()
