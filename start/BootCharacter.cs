@@ -173,14 +173,15 @@ public static partial class BootAssets
             Get<UIButtonBase>(screen, random).transform.localPosition = new Vector3(400f, y, 0f);
             Unreached(Get<TMPro.TMP_InputField>(screen, field));
         }
-        foreach (var (list, y) in new[] { ("birthday_day", -200f), ("birthday_season", -300f) }) // the birthday's day, then its season, under the channel's row, each between its arrows
+        foreach (var (list, y) in new[] { ("birthday_day", -200f), ("birthday_season", -300f) }) // the birthday's day, then its season, under the channel's row, each between its arrows, shown in its text
         {
             Get<UICommonDropdownList>(screen, list).transform.localPosition = new Vector3(0f, y, 0f);
+            Set(Get<UICommonDropdownList>(screen, list), "type", UICommonDropdownList.UICommonDropdownListType.Text);
             foreach (var (arrow, x) in new[] { ("m_buttonLeft", 0f), ("m_buttonRight", 400f) }) Set(Get<UICommonDropdownList>(screen, list), arrow, Child<UIButtonBase>(Get<UICommonDropdownList>(screen, list), arrow)).transform.localPosition = new Vector3(x, 0f, 0f);
         }
         Set(Get<UICommonDropdownList>(screen, "birthday_day"), "items", Enumerable.Range(1, 28).Select(d => new UICommonDropdownList.UICommonDropdownListItem { text = d.ToString() }).ToList());
-        Set(Get<UICommonDropdownList>(screen, "birthday_season"), "items", new[] { "spring", "summer", "autumn", "winter" }
-            .Select(s => new UICommonDropdownList.UICommonDropdownListItem { text = "_season_" + s }).ToList());
+        Set(Get<UICommonDropdownList>(screen, "birthday_season"), "items", new[] { "Spring", "Summer", "Autumn", "Winter" }
+            .Select(s => new UICommonDropdownList.UICommonDropdownListItem { text = "_common_season_" + s }).ToList()); // the seasons' names, as the game's dates name them
         Complete(screen);
         return screen;
     }

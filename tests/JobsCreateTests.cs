@@ -53,6 +53,8 @@ public class JobsCreateTests : BootFixture
         Frames(5, () => Get<TMPro.TMP_InputField>(register, "inputName").onEndEdit.Invoke("  Ana "));
         Click(Get<UIButtonBase>(register, "randomChannelButton"));
         Click(Get<UIButtonBase>(Get<UICommonDropdownList>(register, "birthday_day"), "m_buttonRight"));
+        string Shown(string list) => Get<LocaleTextReplacerTMP>(Get<UICommonDropdownList>(register, list), "m_localeText").GetComponent<TMPro.TextMeshProUGUI>().text;
+        Assert.Equal(("2", "Spring"), (Shown("birthday_day"), Shown("birthday_season"))); // the birthday as its lists show it
         Frames(5, () => Press(InputManager.inputs.UI.TapClick));
         Assert.Equal("Ana", Data.youtuber.name);
         Assert.False(string.IsNullOrEmpty(Data.utubeChannel.name));

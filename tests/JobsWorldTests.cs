@@ -307,8 +307,19 @@ public class JobsWorldTests : BootFixture
         Assert.Equal("menu", SoundManager.currentMusic);
         var menu = UnityEngine.Object.FindObjectOfType<UIMainMenu>(); // a new game's home choice: its theme, the landlord's words typed to blips
         if (menu.newUpdateInfoGO.gameObject.activeSelf) Frames(30, () => Press(InputManager.inputs.UI.CancelClick));
-        Click(menu.but_newgame, 1);
-        RunUntil(() => UnityEngine.Object.FindObjectsOfType<AudioSource>().Any(s => s.isPlaying && s.clip?.name == "morse"), 900);
-        Assert.Equal(("GameStateUISelectHome", "maintheme"), (State, SoundManager.currentMusic));
+        var keyboard = UnityEngine.InputSystem.InputSystem.AddDevice<UnityEngine.InputSystem.Keyboard>(); // on the keyboard, a key offers to skip the intro's film, the mouse's right button skips it
+        try
+        {
+            Click(menu.but_newgame, 1);
+            RunUntil(() => UIManager.get.currentScreen is UISelectHome);
+            var key = (UnityEngine.InputSystem.Controls.ButtonControl)keyboard.TryGetChildControl("space");
+            Frames(1, () => key.SetValue(1f));
+            Frames(5, () => key.SetValue(0f));
+            Frames(5, () => Press(InputManager.inputs.UI.CancelClick));
+            Assert.True(Get<GameObject>(UIManager.get.currentScreen, "showHomePanel").activeSelf); // the film (3 s) skipped
+            RunUntil(() => UnityEngine.Object.FindObjectsOfType<AudioSource>().Any(s => s.isPlaying && s.clip?.name == "morse"), 900);
+            Assert.Equal(("GameStateUISelectHome", "maintheme"), (State, SoundManager.currentMusic));
+        }
+        finally { UnityEngine.InputSystem.InputSystem.RemoveDevice(keyboard); }
     }
 }

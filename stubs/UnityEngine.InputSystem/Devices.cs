@@ -210,7 +210,7 @@ namespace UnityEngine.InputSystem.Controls
         {
             bool was = isPressed;
             base.SetValue(value);
-            if (!was && isPressed) m_PressFrame = Time.frameCount;
+            if (!was && isPressed) m_PressFrame = Time.frameCount + 1; // host input comes between frames: pressed in the next one
         }
     }
 
