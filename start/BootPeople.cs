@@ -27,7 +27,7 @@ public static partial class BootAssets
         Resources.Load<GameStateDialogue>("GameStates/GameStateUIDialogue").LaunchScreen = talking;
         Set(Resources.Load<GameStateHeartScene>("GameStates/GameStateHeartScene"), "LaunchTalkingScreen", talking);
         Cutscene(talking);
-        Set(Resources.Load<GameStateIdle>("GameStates/GameStateIdle"), "dialogueTheft", Dialogue("DroneTheft")); // the drone's word, the morning after a night's theft
+        Set(Resources.Load<GameStateIdle>("GameStates/GameStateIdle"), "dialogueTheft", Dialogue("DroneTheft", YoutuberID.Drone)); // the drone's word, the morning after a night's theft
         heartScenes = new Dictionary<SceneType, HeartSceneGraph[]> { [SceneType.Home_Basic] = new[] { BlairFriendScene() } };
         welcome = WelcomeLogic();
         blairVisit = Happening("BlairVisit", new Vector3(2f, 0f, 3f), MelroTia.NPCSpawn.NPCSpawner.NPCType.Story, YoutuberID.Blair, Dialogue("BlairVisit"), At(SceneType.Home_Basic, EDayOfWeek.Wednesday));
@@ -246,7 +246,8 @@ public static partial class BootAssets
     }
 
     // CysaniaManager's happening handles: the city talents' one, found by its registered name; the city talents' weekly plan, whose one
-    // spot is in the city centre (a happening whose city talent part brings the talent booked there, with what he says).
+    // spot is in the city centre (a happening whose city talent part brings the talent booked there, with what he says, named as the one
+    // talent held).
     static void Happenings(CysaniaManager m)
     {
         var handle = EngineHost.CreatePrefab("HandleCityTalents");
@@ -256,7 +257,7 @@ public static partial class BootAssets
         var spots = Array.CreateInstance(typeof(CityTalentsData).GetNestedType("CityTalentsDataSpawnPoint", BindingFlags.NonPublic), 1);
         var spot = Activator.CreateInstance(spots.GetType().GetElementType());
         Set(spot, "scene", SceneType.Street_CityCenter);
-        var center = Happening("CityTalentCenter", new Vector3(4f, 0f, -4f), MelroTia.NPCSpawn.NPCSpawner.NPCType.Talent, YoutuberID.None, Dialogue("CityTalent"), At(SceneType.Street_CityCenter));
+        var center = Happening("CityTalentCenter", new Vector3(4f, 0f, -4f), MelroTia.NPCSpawn.NPCSpawner.NPCType.Talent, YoutuberID.None, Dialogue("CityTalent", YoutuberID.Crainer), At(SceneType.Street_CityCenter));
         var spawner = center.GetComponentInChildren<MelroTia.NPCSpawn.NPCSpawner>();
         spawner.enabled = false; // until the city talent's part gives it the talent booked in the scene
         Set(center.gameObject.AddComponent<CityTalentCysania>(), "talentSpawner", spawner);

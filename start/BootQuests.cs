@@ -77,12 +77,13 @@ public static partial class BootAssets
         return screen;
     }
 
-    // The network agency's coach: asked at the agency, he has its brand sofa built (which adds to the network's worth) or its next room.
+    // The network agency's coach (Xavier, named as he speaks): asked at the agency, he has its brand sofa built (which adds to the network's
+    // worth) or its next room.
     static DialogueGraph networkCoach;
 
     static DialogueGraph NetworkCoachDialogue()
     {
-        var graph = Dialogue("NetworkCoach");
+        var graph = Dialogue("NetworkCoach", YoutuberID.Xavier);
         var offer = graph.nodes.OfType<DialogueChatQuestion>().First();
         var sofa = graph.AddNode<DialogueActionAddNetworkUpgrade>();
         Set(sofa, "_upgradeId", NetworkUpgradeId.BrandSofa);

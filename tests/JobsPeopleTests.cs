@@ -361,6 +361,7 @@ public class JobsPeopleTests : BootFixture
             Frames(1, () => Press(item == null ? InputManager.inputs.Walking.Interact : InputManager.inputs.Walking.InteractionWest));
             RunUntil(() => UIManager.get.currentScreen is UITalking);
             Assert.Equal(answer, Dialogue);
+            if (item == null) Assert.Equal(LocaleManager.getLiteral("_youtuber_crainer"), Get<TMPro.TextMeshProUGUI>(UIManager.get.currentScreen, "m_name").text); // his own words, named
             Talk();
             Walk(Vector3.zero);
         }

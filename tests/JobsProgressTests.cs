@@ -334,6 +334,7 @@ public class JobsProgressTests : BootFixture
             Reach("NetworkCoach");
             Frames(2, () => Press(InputManager.inputs.Walking.Interact));
             RunUntil(() => UIManager.get.currentScreen is UITalking);
+            Assert.Equal(LocaleManager.getLiteral("_youtuber_xavier"), Get<TMPro.TextMeshProUGUI>(UIManager.get.currentScreen, "m_name").text); // named
             Talk(answer);
         }
         Ask(0); // the sofa

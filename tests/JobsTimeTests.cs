@@ -86,6 +86,7 @@ public class JobsTimeTests : BootFixture
         RunUntil(() => State == GameState.GameStateIdle, dt: Dt);
         Assert.Equal(GameObject.Find(Constants.Home_Basic_Exit).transform.position, SpawnerManager.get.Player.transform.position);
         RunUntil(() => UIManager.get.currentScreen is UITalking, dt: Dt); // the drone turns to the player and tells of the theft
+        Assert.Equal(LocaleManager.getLiteral("_youtuber_drone"), Get<TMPro.TextMeshProUGUI>(UIManager.get.currentScreen, "m_name").text); // named
         Assert.Contains(LocaleManager.getLiteral("_dialogue_dronetheft"), Talk());
         Assert.Empty(Data.db.Inventory.GetInventoryByType(InventorySpace.Bag));
         Assert.Equal(money, Data.money.GetMoney());
