@@ -63,6 +63,7 @@ public static partial class BootAssets
         OnlineStore(onlineStore); // the phone's online store app, once
         Items();
         Cooking();
+        CookingVideos();
         Inventory();
         DroneScreens();
         var edit = Resources.Load<GameStateHouseEdit>("GameStates/GameStateHouseEdit");

@@ -53,6 +53,21 @@ public static partial class BootAssets
         (dance.dialogueOnGameWon, dance.dialogueOnGameLost) = (Dialogue("ZiggyDanceWon"), Dialogue("ZiggyDanceLost"));
     }
 
+    // The cooking's videos, once the recording's are held: a cooking screenplay (the recording's one, whose situations and cards play in
+    // it too), which the cooking's record shortcut records; the storage's item selection, whose trends a cooking stream takes.
+    static void CookingVideos()
+    {
+        var gameplay = Resources.Load<Screenplay>("Screenplays/Gameplay");
+        var cooking = Object.Instantiate(gameplay);
+        (cooking.name, cooking.channelMode, cooking.trend, cooking.screenplayName) = ("Cooking", ChannelMode.Cooking, TrendName.PinneaplePizzaLover, new LocaleKey { key = "_screenplay_cooking" });
+        EngineHost.RegisterResource("Screenplays/" + cooking.name, cooking);
+        foreach (var valid in Resources.LoadAll<ReactionEvent>("ReactionEvents").Select(r => r.screenplaysValid).Concat(Resources.LoadAll<Reaction>("Reactions").Select(r => r.screenplaysValid)).Where(v => v.Contains(gameplay)))
+            valid.Add(cooking);
+        Set(Resources.Load<GameStateCapturable>("GameStates/GameStateCapturableCooking"), "screenplays", new System.Collections.Generic.List<Screenplay> { cooking });
+        Resources.Load<GameStateCookingSelectIngredients>("GameStates/GameStateCookingSelectIngredients").seldata =
+            Resources.Load<GameStateCaptureVideoPrepare>("GameStates/GameStateCaptureVideoPrepare").selectionData;
+    }
+
     // An item's prefab (addressable under Items/ and its id), at its price (as in the item data).
     static Item NewItem(string id, InventoryItemType type, int price = 0)
     {

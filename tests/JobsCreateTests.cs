@@ -382,19 +382,6 @@ public class JobsCreateTests : BootFixture
         Assert.Equal(0, Boot.Exceptions);
     }
 
-    // A capture with no screenplay to record (the cooking one holds none) goes back to free roam before the drone's screen shows.
-    [Fact]
-    public void CaptureWithNoScreenplayGoesBackToFreeRoam()
-    {
-        NewGame();
-        BuyDrone();
-        Frames(70, () => GameStateManager.get.ChangeGameState("GameStateCapturableCooking")); // as the cooking screen's record shortcut (home's)
-        Assert.Equal("GameStateUIInventory", State);
-        Frames(10, () => GameStateManager.get.ChangeGameState("GameStateCaptureVideoPrepare")); // as the storage's record shortcut (home's)
-        Assert.Equal(GameState.GameStateIdle, State);
-        Assert.IsNotType<UICaptureVideo>(UIManager.get.currentScreen);
-    }
-
     [Fact]
     public void SituationsFillTheLevelWhenJustEnoughMiddleOnesExist()
     {

@@ -643,7 +643,8 @@ public class JobsProgressTests : BootFixture
     // The kitchen: bought in the skills app (room for six foods) and put down at home in the edit mode; the pizza, the cola and the pizza
     // recipe (refused without its price) bought in the online store; each food taken in hand from the bag and put in the kitchen. A food
     // of its store starts the cooking, which Cancel leaves; ingredients picked make the recipe they fit (or the plain dish); one cooking gives one dish,
-    // which stays that dish in the storage and, eaten, gives the recipe's energy.
+    // which stays that dish in the storage and, eaten, gives the recipe's energy. Once a drone flies, the record shortcut's dish is recorded;
+    // the stream shortcut's goes on to the stream.
     [Fact]
     public void KitchenIsBoughtStockedAndCooksOneDishOfTheRecipeTheIngredientsFit()
     {
@@ -751,6 +752,34 @@ public class JobsProgressTests : BootFixture
         shown = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
         JobsHomeTests.Choose(shown.slots.Single(s => s._inventorySlot?.id_item == dish.id_item), "_ui_inventory_eat");
         Assert.Equal((64f, null), (Data.energy.CurrentEnergy, inventory.GetData(i => i.id_item == dish.id_item)));
+
+        // Once a drone flies, the record shortcut makes the dish, which picked in the storage is recorded in the cooking screenplay.
+        RunUntil(() => Now == "GameStateIdle");
+        Money(300f);
+        BuyDrone();
+        workbench = UnityEngine.Object.FindObjectsOfType<Item>().Single(i => i.id.ToString() == "workbench_cooking").GetComponent<InteractiveMultipleContextual>();
+        Shop(100f, "food_pizza");
+        void CookA(string id, InputAction shortcut) // the food put in the kitchen, picked, and the shortcut pressed
+        {
+            Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
+            JobsHomeTests.Choose(((UIStorage)UIManager.get.currentScreen).slots.Single(s => s.Item?.id.ToString() == id), "_ui_inventory_take");
+            Creator.Use(workbench, 1);
+            Cook();
+            boxes = UIManager.get.currentScreen.GetComponentsInChildren<UICookingItem>().ToList();
+            Pick(id);
+            Frames(30, () => Press(shortcut));
+        }
+        CookA("food_pizza", InputManager.inputs.UI.RightShoulder);
+        dish = Assert.Single(inventory.FillData(i => i.space == InventorySpace.Bag && new ItemID(i.id_item).IsDynamicItem()));
+        JobsHomeTests.Choose(Assert.IsType<UIStorage>(UIManager.get.currentScreen).slots.Single(s => s._inventorySlot == dish), "_ui_shortcuts_place_object");
+        var drone = Assert.IsType<UICaptureVideo>(UIManager.get.currentScreen);
+        Click(Get<List<UIScreenplayInfoPanel>>(drone.m_preparationPanel, "menuItemsList").Single().GetComponent<UIButtonBase>());
+        RunUntil(() => Now == "GameStateCaptureVideoResults", 3000, 0.05f); // the situations' countdowns pass
+        Frames(20);
+        Frames(10, () => Press(InputManager.inputs.UI.Submit)); // the project kept
+        Assert.Equal("Cooking", Assert.Single(Db.Video.FillData(v => v.state == VideoPublishState.Project)).screenplay);
+        CookA(dish.id_item, InputManager.inputs.UI.LeftShoulder); // the dish cooked again: the stream shortcut's goes on to the stream's storage
+        Assert.Equal(("GameStateUIInventoryCooking", 0), (Now, Boot.Exceptions));
     }
 
     // The graffiti wall of the city centre: without a spray, an error and back to free roam; with one bought in the online store, the
