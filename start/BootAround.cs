@@ -194,11 +194,17 @@ public static partial class BootAssets
         var progress = (UICheatsPlayerProgress)panels[0];
         progress.playerProgresscheats = Enum.GetValues<CheatTemplate.CheatType>().Select(t => new CheatTemplate { type = t, showChangeButton = true }).ToArray();
         Object.DestroyImmediate(progress.numericCheat.gameObject, true);
-        progress.numericCheat = Parts(Prefab<UICheatsBoxNumeric>("CheatNumeric"), 1);
+        var numeric = progress.numericCheat = Parts(Prefab<UICheatsBoxNumeric>("CheatNumeric"), 1);
+        UnityEventTools.AddObjectPersistentListener(numeric.inputFieldButton.AddComponent<Button>().onClick, numeric.FocusInputText, Unreached(numeric.inputField)); // the field's button opens it
+        numeric.leftButton.transform.localPosition = new Vector3(200f, 0f, 0f); // right of it, set, then add
+        numeric.rightButton.transform.localPosition = new Vector3(400f, 0f, 0f);
+        Column(progress.playerProgressAnchor, numeric, 100f); // a box a row, each beside a row of the cheats' column
+        progress.playerProgressAnchor.localPosition = new Vector3(200f, 50f, 0f);
         Object.DestroyImmediate(progress.tableCheat.gameObject, true); // a template, as the numeric box: a table cheat makes its copy
         progress.tableCheat = Parts(Prefab<UICheatsBoxXlsModifier>("CheatTable"), 1);
         Buttons(progress, progress.RecalculateRanking, progress.ResetTalentPoints, progress.ResetChallenges, progress.ResetTalentLevelSystem);
         UnityEventTools.AddPersistentListener(progress.upgradeHouseLevelButton.AddComponent<Button>().onClick, progress.UpgradeHouseLevel);
+        progress.upgradeHouseLevelButton.transform.localPosition = new Vector3(0f, -400f, 0f); // under the cheats' column
         var setup = (UICheatsGameSetup)panels[1];
         Buttons(setup, setup.AdvanceSeason, setup.Teleport, setup.ChangeWeather, setup.ChangeBody);
         foreach (var missions in new[] { setup.mainQuestDropdown, setup.secondaryQuestDropdown, setup.friendshipQuestDropdown })
@@ -216,11 +222,16 @@ public static partial class BootAssets
         var relation = relations.relationCheat = Parts(Prefab<UICheatsBoxRelation>("CheatRelation"), 2);
         Buttons(relation, relation.Gift, relation.DecreaseRelationship, relation.IncreaseRelationship, relation.SetHater, relation.SkipMission);
         UnityEventTools.AddPersistentListener(relation.marryButton.AddComponent<Button>().onClick, relation.SetMarry);
+        relation.marryButton.transform.localPosition = new Vector3(0f, -500f, 0f); // under the cheats: marry, then go where the contact is
+        Get<Button>(relation.locationCheats, "_buttonTeleport").transform.localPosition = new Vector3(0f, -600f, 0f);
+        Column(relations.RelationAnchor, relation, 800f); // the contacts' boxes in a column
         var unlocks = (UICheatsUnlocks)panels[4];
         Buttons(unlocks, unlocks.UnlockAllFurniture, unlocks.UnlockAllClothes, unlocks.UnlockGames, unlocks.UnlockConsoles, unlocks.UnlockIngredients,
             unlocks.UnlockAllDances, unlocks.UnlockMonocycle, unlocks.UnlockAllCards, unlocks.UnlockAllScreenplays, unlocks.UnlockPCComponents, unlocks.FixDron,
             unlocks.GetUniqueItem, unlocks.JumpNextDay, unlocks.UnlockSpecialItems, unlocks.UnlockCard, unlocks.ActivateTrend, unlocks.ForceBrokenComputer,
             unlocks.UnlockOnboardingFirstDay, unlocks.UnlockOnboarding);
+        foreach (var (list, cheat) in new (Dropdown, UnityAction)[] { (unlocks.uniqueItemsDropDown, unlocks.GetUniqueItem), (unlocks.unlockReactionsDropDown, unlocks.UnlockCard), (unlocks.activateTrendsDropDown, unlocks.ActivateTrend) })
+            list.transform.localPosition = unlocks.transform.Find(cheat.Method.Name).localPosition + new Vector3(-400f, 0f, 0f); // each list left of the cheat that takes its choice
         return cheats;
     }
 

@@ -126,17 +126,49 @@ public class InputTests : BootFixture
             Button("buttonSouth"); // the first morning
             RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive, 3000);
 
-            // Its first day: past the intro through the console (the left shoulder thrice), its unlocks' tab and, at the bottom of their
-            // column, the onboarding's, reached with the stick; the phone opens on its first app, the stick moves to the contacts and, in
+            // Its first day: in the console (the left shoulder thrice) the stick reaches the progress' cheats and, under them, the house's
+            // upgrade; beside them, the money's box, whose field its button opens for a number, set; the relations' last contact; the
+            // unlocks' trend, its list (left of it) opened for the second; at the bottom of the unlocks' column, the onboarding's, past
+            // the intro; the phone opens on its first app, the stick moves to the contacts and, in
             // them, down to the second; the pause menu's settings are the stick's next button, opening on the top slider, and the sound
             // panel's volume, moved down with the stick, is kept; at a food stand the stick moves between the answers; in the bag the bought
             // food's menu of actions opens on A, the stick moving down it and back to take it in hand.
             for (int i = 0; i < 3; i++) Button("leftShoulder", 5);
-            Assert.IsType<UICheats>(UIManager.get.currentScreen);
+            var cheats = Assert.IsType<UICheats>(UIManager.get.currentScreen);
             Frames(60); // the console takes input
+            Button("buttonSouth", 2); // the progress
+            Stick(0f, -1f, 5);
+            Assert.Equal("upgradeHouseLevelButton", Selected().name);
+            Stick(0f, 1f, 4);
+            Assert.Equal("RecalculateRanking", Selected().name);
+            Stick(1f, 0f); // beside it, the money's box
+            var money = Selected().GetComponentInParent<UICheatsBoxNumeric>();
+            Button("buttonSouth"); // its field's button opens it
+            Assert.True(money.inputField.isFocused);
+            money.inputField.text = "2000"; // typed
+            Button("buttonEast"); // back to its button
+            Stick(1f, 0f);
+            Button("buttonSouth", 2); // set
+            Assert.Equal(2000f, Data.money.GetMoney());
+            Stick(0f, 1f); // the tabs
+            Stick(1f, 0f);
+            Button("buttonSouth", 2); // the relations
+            Stick(0f, -1f, 20);
+            Assert.Same(cheats.GetComponentsInChildren<UICheatsBoxRelation>()[^1], Selected().GetComponentInParent<UICheatsBoxRelation>()); // down to the last contact's
+            Stick(0f, 1f, 20); // up to the first tab
             Stick(1f, 0f, 4);
             Button("buttonSouth", 2); // the unlocks
-            Stick(0f, -1f, 19);
+            Stick(0f, -1f, 9);
+            Assert.Equal("ActivateTrend", Selected().name);
+            Stick(-1f, 0f); // its list
+            Button("buttonSouth"); // shown
+            Stick(0f, -1f);
+            Button("buttonSouth"); // the second trend chosen
+            Stick(1f, 0f);
+            Button("buttonSouth", 2);
+            var trend = cheats.GetComponentInChildren<UICheatsUnlocks>().activateTrendsDropDown.options[1].text.Split('/')[0];
+            Assert.Equal(5, Db.TrendData.GetData(t => t.trend.ToString() == trend).GetVariation().forced_quality);
+            Stick(0f, -1f, 3);
             Assert.Equal("UnlockOnboarding", Selected().name);
             Button("buttonSouth", 30);
             Button("buttonEast");
