@@ -212,6 +212,11 @@ public static partial class BootAssets
         UnityEventTools.AddObjectPersistentListener(setup.talentsButton.onClick, setup.LoadTalents, setup.talentsDropdown);
         UnityEventTools.AddPersistentListener(setup.stopTimeIndoorsToggle.onValueChanged, setup.ModifyTimeStoppedIndoors);
         UnityEventTools.AddPersistentListener(setup.noLimitedGiftsToggle.onValueChanged, setup.SetUnlimitedItems);
+        var lists = new[] { setup.seasonDropDown, setup.scenesDropDown, setup.weatherDropDown, setup.bodyDropDown, setup.mainQuestDropdown, setup.secondaryQuestDropdown, setup.friendshipQuestDropdown, setup.talentsDropdown };
+        var column = new[] { "AdvanceSeason", "Teleport", "ChangeWeather", "ChangeBody" }.Concat(lists[4..7].Select(l => "Load" + l.name)).Select(n => setup.transform.Find(n))
+            .Concat(new Component[] { setup.talentsButton, setup.stopTimeIndoorsToggle, setup.noLimitedGiftsToggle }.Select(c => c.transform)).ToArray();
+        Stack(column); // the cheats, the missions' loads, the talents' and the toggles in a column (all but the cheats stood on AdvanceSeason)
+        for (int i = 0; i < lists.Length; i++) lists[i].transform.localPosition = column[i].localPosition + new Vector3(-400f, 0f, 0f); // each list left of the button that takes its choice
         var network = (UICheatsNetwork)panels[2];
         Child<TextMeshProUGUI>(Get<Button>(network, "_prefabButtonUpgrade"), "Label");
         UnityEventTools.AddBoolPersistentListener(Get<Button>(network, "_buttonImproveRoomLevel").onClick, network.UpgradeRoomLevel, true);

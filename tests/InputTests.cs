@@ -127,7 +127,8 @@ public class InputTests : BootFixture
             RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive, 3000);
 
             // Its first day: in the console (the left shoulder thrice) the stick reaches the progress' cheats and, under them, the house's
-            // upgrade; beside them, the money's box, whose field its button opens for a number, set; the relations' last contact; the
+            // upgrade; beside them, the money's box, whose field its button opens for a number, set; the setup's
+            // secondary missions' list (left of its load), its mission chosen and loaded; the relations' last contact; the
             // unlocks' trend, its list (left of it) opened for the second; at the bottom of the unlocks' column, the onboarding's, past
             // the intro; the phone opens on its first app, the stick moves to the contacts and, in
             // them, down to the second; the pause menu's settings are the stick's next button, opening on the top slider, and the sound
@@ -151,7 +152,18 @@ public class InputTests : BootFixture
             Button("buttonSouth", 2); // set
             Assert.Equal(2000f, Data.money.GetMoney());
             Stick(0f, 1f); // the tabs
+            Stick(-1f, 0f);
+            Button("buttonSouth", 2); // the game's setup
+            Stick(0f, -1f, 5);
+            Assert.Equal("LoadsecondaryQuestDropdown", Selected().name);
+            Stick(-1f, 0f); // its list
+            Button("buttonSouth"); // shown
+            Button("buttonSouth"); // its mission chosen
             Stick(1f, 0f);
+            Button("buttonSouth", 2); // loaded
+            Assert.True(MissionManager.get.IsActiveMission("MissionRepairDrone"));
+            Stick(0f, 1f, 20); // up to the first tab
+            Stick(1f, 0f, 3);
             Button("buttonSouth", 2); // the relations
             Stick(0f, -1f, 20);
             Assert.Same(cheats.GetComponentsInChildren<UICheatsBoxRelation>()[^1], Selected().GetComponentInParent<UICheatsBoxRelation>()); // down to the last contact's
