@@ -138,10 +138,14 @@ public static partial class BootAssets
         (irl.channelType, irl.channelMode, irl.trend, irl.screenplayName) = (ChannelType.ulive, ChannelMode.JustChatting, TrendName.IRL, new LocaleKey { key = "_screenplay_stream_irl" });
         irl.levels = Enumerable.Range(1, 2).Select(l => new ScreenplayLevel { level = l, energyCost = 10, numRequiredScore = l == 1 ? 0 : 20,
             emojisAmount = emojis.Select(e => new EmojiAmount(e, 5)).ToArray(), subsEngagement = new SubsEngageIncrement() }).ToList();
-        EngineHost.RegisterResource("Screenplays/" + irl.name, irl);
-        var streamable = Resources.Load<GameStateStremable>("GameStates/GameStateStremableIRL");
-        Set(streamable, "screenplays", new List<Screenplay> { irl });
-        Set(streamable, "unlockScreenplays", true); // the IRL screenplay is there from the first stream on
+        var cooking = Object.Instantiate(irl); // the cooking's stream, the dish just made
+        (cooking.name, cooking.channelMode, cooking.trend, cooking.screenplayName) = ("StreamCooking", ChannelMode.Cooking, TrendName.PinneaplePizzaLover, new LocaleKey { key = "_screenplay_stream_cooking" });
+        foreach (var (screenplay, streamable) in new[] { (irl, "GameStateStremableIRL"), (cooking, "GameStateStremableCooking") })
+        {
+            EngineHost.RegisterResource("Screenplays/" + screenplay.name, screenplay);
+            Set(Resources.Load<GameStateStremable>("GameStates/" + streamable), "screenplays", new List<Screenplay> { screenplay });
+            Set(Resources.Load<GameStateStremable>("GameStates/" + streamable), "unlockScreenplays", true); // each stream's screenplay is there from its first stream on
+        }
         var prepare = Resources.Load<GameStatePrepareStream>("GameStates/GameStatePrepareStream");
         var drone = Screen<UICaptureVideo>();
         drone.videoData = prepare.videoData;

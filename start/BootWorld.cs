@@ -20,8 +20,8 @@ public static partial class BootAssets
         State<GameStateDialogue>("GameStateUIDialogue", s => s.Data = Asset<UITalkingData>(nameof(UITalkingData)));
         foreach (var n in new[] { "GameStateCapturableConsole", "GameStateCapturableCooking" })
             State<GameStateCapturable>(n, s => Set(s, "gameStateStorage", "GameStateUIInventory"));
-        State<GameStateStremable>("GameStateStremableCooking", s => Set(s, "gameStateStorage", "GameStateUIInventoryCooking"));
-        State<GameStateStremable>("GameStateStremableIRL", s => Set(s, "gameStateStorage", GameState.None));
+        foreach (var n in new[] { "GameStateStremableCooking", "GameStateStremableIRL" }) // the dish just made, the cooking's stream picks nothing in a storage
+            State<GameStateStremable>(n, s => Set(s, "gameStateStorage", GameState.None));
         foreach (var n in new[] { "GameStateWork", "GameStatePlayConsole" })
             State<GameStateWorkProgress>(n, s => { s.gameStateStorage = n == "GameStateWork" ? GameState.None : "GameStateUIInventory"; Set(s, "TimeTask", 60f); Set(s, "EnergyCost", 10f); }); // work picks no item; playing the console, the storage's game
         var inventory = Asset<UIInventoryData>(nameof(UIInventoryData));

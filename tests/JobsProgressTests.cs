@@ -645,7 +645,7 @@ public class JobsProgressTests : BootFixture
     // recipe (refused without its price) bought in the online store; each food taken in hand from the bag and put in the kitchen. A food
     // of its store starts the cooking, which Cancel leaves; ingredients picked make the recipe they fit (or the plain dish); one cooking gives one dish,
     // which stays that dish in the storage and, eaten, gives the recipe's energy. Once a drone flies, the record shortcut's dish is recorded;
-    // the stream shortcut's goes on to the stream.
+    // the stream shortcut's is streamed in the cooking's stream.
     [Fact]
     public void KitchenIsBoughtStockedAndCooksOneDishOfTheRecipeTheIngredientsFit()
     {
@@ -779,8 +779,11 @@ public class JobsProgressTests : BootFixture
         Frames(20);
         Frames(10, () => Press(InputManager.inputs.UI.Submit)); // the project kept
         Assert.Equal("Cooking", Assert.Single(Db.Video.FillData(v => v.state == VideoPublishState.Project)).screenplay);
-        CookA(dish.id_item, InputManager.inputs.UI.LeftShoulder); // the dish cooked again: the stream shortcut's goes on to the stream's storage
-        Assert.Equal(("GameStateUIInventoryCooking", 0), (Now, Boot.Exceptions));
+        CookA(dish.id_item, InputManager.inputs.UI.LeftShoulder); // the dish cooked again: the stream shortcut's streams it in the cooking's stream
+        drone = Assert.IsType<UICaptureVideo>(UIManager.get.currentScreen);
+        Click(Get<List<UIScreenplayInfoPanel>>(drone.m_preparationPanel, "menuItemsList").Single().GetComponent<UIButtonBase>(), 1);
+        RunUntil(() => Now == "GameStateChannelStream", 60);
+        Assert.Equal(("StreamCooking", 0), (DataManager.get.streaming.videoCreator.data.screenplaySelected.name, Boot.Exceptions));
     }
 
     // The graffiti wall of the city centre: without a spray, an error and back to free roam; with one bought in the online store, the
