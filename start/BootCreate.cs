@@ -89,6 +89,14 @@ public static partial class BootAssets
         return emoji;
     }
 
+    // An emoji's score: its slider fills in hundredths of its goal.
+    static UIEmojiScore EmojiScore(Component parent, string name)
+    {
+        var score = Parts(Child<UIEmojiScore>(parent, name), 1);
+        Get<Slider>(score, "slider").maxValue = 100f;
+        return score;
+    }
+
     // The cards (held beside the phone's collection) play in the gameplay screenplay: each gives two of an emoji.
     static void Cards(Screenplay gameplay)
     {
@@ -123,7 +131,7 @@ public static partial class BootAssets
         Set(hand, "reactions", cards);
         Set(Get<UICardBender>(hand, "UiCardBender"), "cards", cards.Select(c => c.GetComponent<RectTransform>()).ToArray());
         Get<GameObject>(Get<UIReactionEvent>(screen.m_vodGamePanel, "UIReactionEvent"), "panel").AddComponent<Animator>(); // the situation's panel, animated in and out
-        Set(Get<UIEmojisScore>(screen.m_vodGamePanel, "UIEmojisScore"), "UIEmojiScores", Enumerable.Range(0, 2).Select(i => Parts(Child<UIEmojiScore>(screen.m_vodGamePanel, "Emoji" + i), 1)).ToArray());
+        Set(Get<UIEmojisScore>(screen.m_vodGamePanel, "UIEmojisScore"), "UIEmojiScores", Enumerable.Range(0, 2).Select(i => EmojiScore(screen.m_vodGamePanel, "Emoji" + i)).ToArray());
         var kept = Clip(Get<UICommonClip>(screen.m_resultPanel, "_prefabClip")).GetComponent<UIButtonBase>(); // a recorded clip, only shown: selected, not clicked
         Set(kept, "_waitForAnimation", false);
         Complete(screen);

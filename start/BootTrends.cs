@@ -163,7 +163,7 @@ public static partial class BootAssets
         Parts(Template<UIStreamingChatText>(hud, "m_chatText_Preview"), 0); // a comment and a count's change, templates the HUD copies
         Parts(Template<UICommonUpdateTextEffect>(hud, "m_updateViewers"), 0);
         foreach (var bar in drone.GetComponentsInChildren<UICommonShortcuts>(true).Append(Get<UICommonShortcuts>(hud, "m_shortcutsPanel"))) Shortcuts(bar, shortcutButton ? shortcutButton : shortcutButton = ShortcutButton()); // clicked, as their keys
-        Set(hud, "emojiScores", emojis.Select(e => Parts(Child<UIEmojiScore>(hud, e.name), 1)).ToList());
+        Set(hud, "emojiScores", emojis.Select(e => EmojiScore(hud, e.name)).ToList());
         Set(hud, "pulsationZones", emojis.Select(e => Parts(Child<UIStreamingPulsationZone>(hud, e.name + "Zone"), 0)).ToList());
         Set(hud, "pulsationTracks", emojis.Select(e => Child<Image>(hud, e.name + "Track")).ToList());
         var box = Get<UIStreamingPulsationBox>(hud, "m_pulsationBox");

@@ -151,6 +151,9 @@ public class JobsStreamTests : BootFixture
         Assert.Equal(amount - Mathf.RoundToInt(amount * 0.2f), emoji.CurrentAmount);
         Assert.Equal(1, stream.GetComboBufferMultiplier());
         Assert.InRange(energy - Data.energy.CurrentEnergy, 1f, 1.01f);
+        Frames(30); // the emoji's bar goes down to its count
+        var bar = Get<UnityEngine.UI.Slider>(Emojis(hud)[due.emojiIndex], "slider");
+        Assert.Equal(emoji.CurrentAmount / 5f, bar.value / bar.maxValue);
 
         // Each half hour of game time a clip, the first as the video's entry, worth what the audience's bracket gives.
         var clips = Data.streaming.videoCreator.data.clips;
