@@ -315,7 +315,7 @@ public static partial class BootAssets
         Clickable(video, video.OnClicked); // selected on its button (its info shown by A), in the videos' column, as the stick moves
         Column(Get<Transform>(list, "videosParent"), video, 150f);
         var info = Parts(Get<MelroTia.UI.UINewtubeVideoInfo>(video, "infoPanel"), 1);
-        Parts(Get<MelroTia.UI.UICommonTrendingPanel>(info, "m_trendPanel"), 0);
+        Parts(Get<MelroTia.UI.UICommonTrendingPanelTrend>(Parts(Get<MelroTia.UI.UICommonTrendingPanel>(info, "m_trendPanel"), 0), "m_trendBox"), 0); // the trends, each box with its name
         ScoreSliders(info);
         Get<Slider>(video, "m_sliderFinalScore").maxValue = 10f;
     }

@@ -312,6 +312,7 @@ public class JobsCreateTests : BootFixture
             Assert.Equal(video.title, Get<TMPro.TextMeshProUGUI>(entry, "title").text);
             Button("buttonSouth"); // its info
             Assert.True(Get<UINewtubeVideoInfo>(entry, "infoPanel").gameObject.activeSelf);
+            Assert.All(entry.GetComponentsInChildren<MelroTia.UI.UICommonTrendingPanelTrend>(), t => Assert.Equal("#" + t.Data.GetTrendLiteral(), Get<TMPro.TextMeshProUGUI>(t, "m_name").text)); // its trends named // its trends named
             Assert.Equal(0, Boot.Exceptions);
         }
         finally { UnityEngine.InputSystem.InputSystem.RemoveDevice(pad); }

@@ -349,6 +349,8 @@ public class JobsProgressTests : BootFixture
         var goals = Assert.IsType<UIGoals>(Play.App("GameStateUIGoals"));
         string Shown(string bar) => Get<TMPro.TextMeshProUGUI>(Get<object>(goals, bar), "value").text;
         Assert.Equal(("1.000", "10"), (Shown("sliderNetwork"), Shown("sliderSubs")));
+        var rank = Get<object>(goals, "sliderRank"); // the rank on its way from the ranking's last (100) to the first goal's top 3
+        Assert.Equal(Mathf.InverseLerp(100f, 3f, Db.GoalsMilestonesUnlocked.InitDayRanking) / Get<Array>(rank, "goals").Length, Get<UnityEngine.UI.Slider>(rank, "slide").value, 3);
         for (int i = 0; i < 2; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Travel(SceneType.Street_CityPort);
         Reach("Shop_NetworkDoor"); // shut while the room is building, as its tooltip says
