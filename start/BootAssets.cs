@@ -102,7 +102,7 @@ public static partial class BootAssets
         var loading = Prefab<UILoading>("UILoading");
         Set(loading, "m_slider", loading.gameObject.AddComponent<Slider>());
         Set(loading, "m_animator", LoadingAnimator(loading.gameObject));
-        EngineHost.RegisterResource("UILoading", loading.gameObject);
+        EngineHost.RegisterResource("UILoading", Parts(loading, 0).gameObject); // its label
         foreach (var state in typeof(GameStateBase).Assembly.GetTypes())
             if (state.IsSubclassOf(typeof(GameStateBase)) && !state.IsAbstract)
                 EngineHost.RegisterResource("GameStates/" + state.Name, Events(ScriptableObject.CreateInstance(state)));

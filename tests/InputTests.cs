@@ -125,6 +125,7 @@ public class InputTests : BootFixture
             RunUntil(() => UIManager.get.currentScreen is UIDailySummary summary && summary.transform.Find("NextDayPanel").gameObject.activeSelf, 3000);
             Button("buttonSouth"); // the first morning
             RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive, 3000);
+            Assert.Equal(LocaleManager.getLiteral("_ui_common_loading"), Get<TMPro.TextMeshProUGUI>(UILoading.Get, "m_label").text); // the loading screen on its way, with its label
 
             // Its first day: in the console (the left shoulder thrice) the stick reaches the progress' cheats and, under them, the house's
             // upgrade; beside them, the money's box, whose field its button opens for a number, set; the setup's
