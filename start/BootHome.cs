@@ -133,6 +133,7 @@ public static partial class BootAssets
         var setup = hud.GetComponentInChildren<UICommonSetup>(true); // a star of each rank, E to S
         var ranks = new[] { "E", "D", "C", "B", "A", "S" };
         (setup.stars, setup.emptyStars, setup.blockedStars) = (Stars(setup, "Star"), Stars(setup, "EmptyStar"), Stars(setup, "BlockedStar"));
+        setup.starsSlider.maxValue = 6f; // the stars filled, in halves, of the six
         (setup.rankLetters, setup.rankColors) = (ranks, ranks.Select(_ => Color.white).ToArray());
         setup.needReformText.transform.SetParent(setup.needReformGO.transform, false); // the upgrade's notice, shown while the house needs one
         return hud;

@@ -214,6 +214,7 @@ public class JobsHomeTests : BootFixture
         var hud = Assert.IsType<UIHousingHUD>(UIManager.get.currentScreen);
         Assert.Null(hud.GetComponentInChildren<DirectionalArrows>()); // no touch arrows, which nothing joins on this platform
         Assert.True(hud.GetComponentInChildren<UICommonSetup>().needReformText.gameObject.activeInHierarchy); // the first house's stars are full: an upgrade is needed
+        Assert.Equal(2f, hud.GetComponentInChildren<UICommonSetup>().starsSlider.value); // its two stars filled, of six
         Frames(2, () => Press(InputManager.inputs.UI.TapClick));
         Choose(hud.menu, Constants._ui_shortcuts_furniture_purchase);
         Assert.Equal("GameStateUIHousingDecoration", State);
