@@ -267,6 +267,7 @@ public static partial class BootAssets
     static UINetworkOrders OrdersScreen()
     {
         var screen = Screen<UINetworkOrders>();
+        Get<GameObject>(screen, "_noMoreOrders").SetActive(false); // shown when the day offers no order
         ShortcutButtons(Get<UICommonShortcuts>(screen, "_shortcuts"));
         var box = Get<UINetworkOrdersBox>(screen, "_prefabBox");
         var button = Get<UIButtonBase>(box, "_uIbuttonBase");

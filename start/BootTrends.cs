@@ -160,6 +160,7 @@ public static partial class BootAssets
         foreach (var button in new[] { "bttnBack", "bttnNext" }) Get<Button>(scroll, button).targetGraphic = Get<Button>(scroll, button).gameObject.AddComponent<Image>();
         Set(prepare, "iuDronPrefab", drone);
         var hud = Screen<UIStreaming>();
+        Get<GameObject>(hud, "tutorialPanel").SetActive(false); // the stream's tutorial, which nothing opens
         Parts(Template<UIStreamingChatText>(hud, "m_chatText_Preview"), 0); // a comment and a count's change, templates the HUD copies
         Parts(Template<UICommonUpdateTextEffect>(hud, "m_updateViewers"), 0);
         foreach (var bar in drone.GetComponentsInChildren<UICommonShortcuts>(true).Append(Get<UICommonShortcuts>(hud, "m_shortcutsPanel"))) Shortcuts(bar, shortcutButton ? shortcutButton : shortcutButton = ShortcutButton()); // clicked, as their keys

@@ -152,6 +152,7 @@ public class JobsProgressTests : BootFixture
 
         var screen = (UINetworkOrders)App("GameStateUINetworkOrders");
         var box = Assert.Single(screen.GetComponentsInChildren<UINetworkOrdersBox>());
+        Assert.False(Get<GameObject>(screen, "_noMoreOrders").activeSelf); // an order offered, no "no more orders" beside it
         Click(Get<UIButtonBase>(box, "_uIbuttonBase"));
         OrderLogic taken = (OrderLogic)Missions.GetOpenMissionByName("OrderVideoRequest");
         Assert.Equal(new[] { trend }, taken.TrendsRequired);

@@ -78,6 +78,7 @@ public class JobsStreamTests : BootFixture
         (float energy, float money, int engagement) = (Data.energy.CurrentEnergy, Data.money.GetMoney(), Data.subs.SubsEngagement);
         var hud = GoLive();
         Assert.Empty(hud.GetComponentsInChildren<UIStreamingChatText>()); // no comment yet, nor a blank one
+        Assert.False(Get<GameObject>(hud, "tutorialPanel").activeSelf); // no tutorial over the stream (nothing opens it)
         Assert.DoesNotContain(hud.GetComponentsInChildren<UICommonUpdateTextEffect>(), e => e.transform.parent == hud.transform); // a count's change shows on its count
 
         // Each comment's combo is answered as it reaches the top of the chat; the stream ends when every emoji is full.
