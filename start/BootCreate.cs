@@ -126,6 +126,7 @@ public static partial class BootAssets
             card.gameObject.AddComponent<Canvas>();
             card.gameObject.AddComponent<RectTransform>();
             UnityEventTools.AddPersistentListener(Set(card, "bttn", card.gameObject.AddComponent<UIButtonBase>()).onClick, card.OnSelected);
+            UnityEventTools.AddPersistentListener(card.GetComponent<UIButtonBase>().onEnter, card.OnFocusIn); // focused (the mouse over it, the pad's choice), it shows what it plays
             return card;
         }).ToArray();
         Set(hand, "reactions", cards);
