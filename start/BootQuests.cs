@@ -271,6 +271,7 @@ public static partial class BootAssets
         var box = Get<UINetworkOrdersBox>(screen, "_prefabBox");
         var button = Get<UIButtonBase>(box, "_uIbuttonBase");
         UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onEnter, box.OnSelect_keyboard);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onExit, box.OnExit_keyboard); // left, its info hides again
         UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, box.OnClick_keyboard);
         return screen;
     }

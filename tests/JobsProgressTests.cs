@@ -152,6 +152,10 @@ public class JobsProgressTests : BootFixture
 
         var screen = (UINetworkOrders)App("GameStateUINetworkOrders");
         var box = Assert.Single(screen.GetComponentsInChildren<UINetworkOrdersBox>());
+        Get<UIButtonBase>(box, "_uIbuttonBase").OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null)); // the mouse over the order shows its info, off it hides it
+        Assert.True(Get<GameObject>(screen, "_ordersInfoPanel").activeSelf);
+        Get<UIButtonBase>(box, "_uIbuttonBase").OnPointerExit(new UnityEngine.EventSystems.PointerEventData(null));
+        Assert.False(Get<GameObject>(screen, "_ordersInfoPanel").activeSelf);
         Click(Get<UIButtonBase>(box, "_uIbuttonBase"));
         OrderLogic taken = (OrderLogic)Missions.GetOpenMissionByName("OrderVideoRequest");
         Assert.Equal(new[] { trend }, taken.TrendsRequired);
