@@ -125,6 +125,7 @@ public static partial class BootAssets
             var card = Parts(Child<UIReaction>(hand, "Card" + i), 1);
             card.gameObject.AddComponent<Canvas>();
             card.gameObject.AddComponent<RectTransform>();
+            foreach (var effect in new[] { "posEffect", "posBuffEffect" }) Get<GameObject>(card, effect).SetActive(false); // shown once the card is chosen (the buff's, if it has one)
             UnityEventTools.AddPersistentListener(Set(card, "bttn", card.gameObject.AddComponent<UIButtonBase>()).onClick, card.OnSelected);
             UnityEventTools.AddPersistentListener(card.GetComponent<UIButtonBase>().onEnter, card.OnFocusIn); // focused (the mouse over it, the pad's choice), it shows what it plays
             return card;

@@ -617,6 +617,7 @@ static class Creator
             if (card != null) Frames(2, () => card.GetComponent<UIButtonBase>().OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null)));
             if (card != null) Assert.Contains(Get<UIEmojiScore[]>(Get<UIEmojisScore>(((UICaptureVideo)UIManager.get.currentScreen).m_vodGamePanel, "UIEmojisScore"), "UIEmojiScores"),
                 s => Get<UnityEngine.UI.Image>(Get<UIEmojiScoreAlert>(s, "iconAlert"), "iconAlert").enabled); // the mouse over the card: the emoji it plays shows its gain
+            if (card != null) Assert.False(Get<GameObject>(card, "posBuffEffect").activeSelf); // before the choice, a card with no buff shows no buff mark
             if (card != null) Click(card.GetComponent<UIButtonBase>(), 40);
             if (card != null) Assert.Equal(100f * countdown.GetTimeLeft() / Get<int>(VODGame.get, "reactionTime"), Get<UnityEngine.UI.Slider>(countdown, "countdownSlider").value, 1); // partly run down
             Frames(1, dt: 0.05f);
