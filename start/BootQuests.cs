@@ -235,6 +235,7 @@ public static partial class BootAssets
         Set(item, "_normalAnim", new RuntimeAnimatorController { name = "QuestNormal" });
         Set(item, "_completedAnim", new RuntimeAnimatorController { name = "QuestCompleted" });
         Set(screen, "m_questItem", item);
+        Unreached(Get<Slider>(Get<UIQuestInformation>(screen, "m_questInformation"), "m_progressSlider")); // the selected one's progress, only shown
         foreach (var sprites in new[] { "m_completedSprites", "m_activeSprites" }) Set(screen, sprites, new[] { new Sprite { name = sprites + "Back" }, new Sprite { name = sprites + "Selected" } });
         Set(screen, "topNavig_newMission", Enumerable.Range(1, 4).Select(i => Child<RectTransform>(screen, "NewMission" + i).gameObject).ToArray());
         return screen;
@@ -315,7 +316,7 @@ public static partial class BootAssets
     }
 
     // The hackers' final mission (its end stops the hackers' attacks): each hacked terminal is a step; once two are hacked it pays
-    // its reward, selfless karma and the mission achievement. The terminals' logic opens it the first time the player reaches one.
+    // its reward, selfless karma and the mission achievement. The terminals' logic opens it the first time the player reaches one, then hacks that terminal.
     static VisualLogic hackersTerminal;
 
     static VisualLogic HackersLeague(GenericEvent hacked)
@@ -343,9 +344,9 @@ public static partial class BootAssets
         state.mission = final;
         var open = logic.AddNode<CreateMissionAction>();
         open.mission = final;
-        LinkPorts(reached, "next", raise, "Previous");
-        LinkPorts(raise, "next", state, "Previous");
+        LinkPorts(reached, "next", state, "Previous");
         LinkPorts(state, "notStarted", open, "Previous");
+        LinkPorts(reached, "next", raise, "Previous"); // once the mission is open, so that its step hears the first terminal too
         return logic;
     }
 

@@ -37,7 +37,7 @@ public class JobsProgressTests : BootFixture
         Walk(from);
     }
 
-    // The hackers' final mission opens at the first terminal the player reaches; each terminal reached then is a step; the second
+    // The hackers' final mission opens at the first terminal the player reaches; each terminal reached, the first too, is a step; the second
     // completes it, which pays its money, selfless karma and the mission achievement. A terminal reached after opens
     // nothing again.
     [Fact]
@@ -49,6 +49,7 @@ public class JobsProgressTests : BootFixture
         float money = Data.money.GetMoney(), karma = Data.progress.KarmaLevel;
         Visit("HackersLeagueTerminal1");
         Assert.True(Missions.IsActiveMission(final));
+        Assert.Equal(1, Missions.GetOpenMissionByName(final).value); // the first terminal is a step
         Assert.Contains(NotificationManager.get.GetNotifications(NotificationQueueType.StartedQuest), n => n.extra_data == final);
         Frames(30, () => Press(InputManager.inputs.Walking.OpenMission)); // the quests screen lists it
         Assert.Equal("GameStateUIQuests", State);
@@ -56,8 +57,6 @@ public class JobsProgressTests : BootFixture
         Assert.False(Get<GameObject>(quest, "_newMissionIcon").activeSelf); // selected, it is seen
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal(GameState.GameStateIdle, State);
-        Visit("HackersLeagueTerminal2");
-        Assert.Equal(1, Missions.GetOpenMissionByName(final).value);
         var box = Assert.Single(UIManager.get.uiHUD.GetComponentsInChildren<UIHUDQuestsBox>()); // the HUD's box of the tracked mission shows the step
         Assert.Equal("1/2", Get<TMPro.TextMeshProUGUI>(box, "m_progress").text);
         Click(Get<UIButtonBase>(box, "openMissionBttn_keyboard")); // and opens it on the quests screen
@@ -65,12 +64,12 @@ public class JobsProgressTests : BootFixture
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal(money, Data.money.GetMoney());
 
-        Visit("HackersLeagueTerminal1");
+        Visit("HackersLeagueTerminal2");
         Assert.True(Missions.IsCompletedMission(final));
         Assert.Equal(money + 500f, Data.money.GetMoney());
         Assert.Equal(karma + 10f, Data.progress.KarmaLevel);
         Assert.Equal(1, Db.Variable.GetVariable("ACH_FINISH_MISSION_NPC"));
-        Visit("HackersLeagueTerminal2");
+        Visit("HackersLeagueTerminal1");
         Assert.Single(Db.MissionState.FillData(s => s.mission_name == final));
         Assert.Equal(0, Boot.Exceptions);
     }
@@ -638,6 +637,7 @@ public class JobsProgressTests : BootFixture
             Visit("HackersLeagueTerminal2");
             Frames(600); // the notice of the completed one shown, its HUD box gone
             Button("rightStickPress"); // the quests screen
+            Stick(0f, 1f); Assert.NotNull(Selected().GetComponent<UIQuestsItem>()); // up from the top quest, the stick stays among the quests
             Down(UIManager.get.currentScreen.GetComponentsInChildren<UIQuestsItem>());
             Travel(SceneType.Shop_Network);
             Reach("NetworkCreators");
