@@ -30,6 +30,7 @@ public static partial class BootAssets
         UnityEditor.Events.UnityEventTools.AddPersistentListener(box.onExit, ingredient.OnExitItem);
         Rows(Get<Transform>(cooking.LaunchScreen, "UICookingItemsPanel"), 4); // the ingredients' boxes in rows of four
         Get<Slider>(cooking.LaunchScreen, "sliderAdecuacyPer").maxValue = 5f; // the recipe's fit in stars, up to five
+        ShortcutButtons(Get<UICommonShortcuts>(cooking.LaunchScreen, "UIshortcuts")); // its shortcuts' labels: add, remove, cook, record, stream
         UI(cooking, null); // Cancel leaves the cooking for free roam
         cooking.defFoodResult = NewItem("food_dish", InventoryItemType.Food).gameObject.AddComponent<ItemActionFood>(); // what a cook makes when no recipe fits
         cooking.defFoodResult.energyIncrement = 20;
@@ -61,6 +62,9 @@ public static partial class BootAssets
         var cooking = Object.Instantiate(gameplay);
         (cooking.name, cooking.channelMode, cooking.trend, cooking.screenplayName) = ("Cooking", ChannelMode.Cooking, TrendName.PinneaplePizzaLover, new LocaleKey { key = "_screenplay_cooking" });
         EngineHost.RegisterResource("Screenplays/" + cooking.name, cooking);
+        var node = Asset<UnlockableTrees.ScreenplayNodeData>("CookingNode"); // in the screenplays' tree, beside the recording's one
+        Set(node, "screenplayUnlock", cooking);
+        Set(screenplayTree, "rootNodes", Get<UnlockableTrees.NodeData[]>(screenplayTree, "rootNodes").Append(node).ToArray());
         foreach (var valid in Resources.LoadAll<ReactionEvent>("ReactionEvents").Select(r => r.screenplaysValid).Concat(Resources.LoadAll<Reaction>("Reactions").Select(r => r.screenplaysValid)).Where(v => v.Contains(gameplay)))
             valid.Add(cooking);
         Set(Resources.Load<GameStateCapturable>("GameStates/GameStateCapturableCooking"), "screenplays", new System.Collections.Generic.List<Screenplay> { cooking });

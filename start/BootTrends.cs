@@ -50,11 +50,13 @@ public static partial class BootAssets
         s.viewersCurve = new AnimationCurve(new Keyframe(0f, 0.2f), new Keyframe(0.5f, 0.8f), new Keyframe(1f, 1f));
         s.videoCreator = Child<StreamingVideoCreator>(m, "StreamingVideoCreator");
         Set(s.videoCreator, "captureCameraPrefab", Prefab<Camera>("StreamingCaptureCamera"));
-        // The screenplay trees hold the stream's screenplay, a tree of its own.
+        // The screenplay trees hold the streams' screenplays (the IRL's, the cooking's), a tree of their own.
         var node = Asset<UnlockableTrees.ScreenplayNodeData>("StreamIRLNode");
         Set(node, "screenplayUnlock", Resources.Load<Screenplay>("Screenplays/StreamIRL"));
+        var cooking = Asset<UnlockableTrees.ScreenplayNodeData>("StreamCookingNode");
+        Set(cooking, "screenplayUnlock", Resources.Load<Screenplay>("Screenplays/StreamCooking"));
         var tree = Asset<UnlockableTrees.ScreenplayTreeData>("StreamsTree");
-        Set(tree, "rootNodes", new UnlockableTrees.NodeData[] { node });
+        Set(tree, "rootNodes", new UnlockableTrees.NodeData[] { node, cooking });
         Set(m.ScreenplayTrees, "screenplayTrees", Get<UnlockableTrees.ScreenplayTreeData[]>(m.ScreenplayTrees, "screenplayTrees").Append(tree).ToArray());
     }
 

@@ -731,6 +731,9 @@ public class JobsProgressTests : BootFixture
         Assert.Equal("_recipe_pizza", state.RecipeSelected.recipe.name.key);
         Assert.Equal((1f, 14), (state.RecipeSelected.adequacyScore, state.RecipeSelected.energy));
         Assert.Equal(5f, Get<UnityEngine.UI.Slider>(ui, "sliderAdecuacyPer").value); // the full fit, its five stars
+        var bar = Get<UICommonShortcuts>(ui, "UIshortcuts")._buttons; // the four shortcuts shown, each with its label
+        Assert.All(new[] { InputManager.inputs.UI.AlternateButton2, InputManager.inputs.UI.AlternateButton1, InputManager.inputs.UI.RightShoulder, InputManager.inputs.UI.LeftShoulder },
+            a => Assert.NotEmpty(bar.GetValueOrDefault(a)?.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text ?? ""));
         Assert.Equal(2, inventory.FillData(i => i.space == InventorySpace.CurrentRecipe).Count);
         string name = state.RecipeSelected.nameGen;
 
@@ -763,6 +766,8 @@ public class JobsProgressTests : BootFixture
 
         // Once a drone flies, the record shortcut makes the dish, which picked in the storage is recorded in the cooking screenplay.
         RunUntil(() => Now == "GameStateIdle");
+        var unfound = new List<string>(); // screenplays the trees miss, as the log tells
+        Application.logMessageReceived += (text, _, _) => { if (text.StartsWith("No found ScreenplayTreeData")) unfound.Add(text); };
         Money(300f);
         BuyDrone();
         workbench = UnityEngine.Object.FindObjectsOfType<Item>().Single(i => i.id.ToString() == "workbench_cooking").GetComponent<InteractiveMultipleContextual>();
@@ -791,6 +796,7 @@ public class JobsProgressTests : BootFixture
         Click(Get<List<UIScreenplayInfoPanel>>(drone.m_preparationPanel, "menuItemsList").Single().GetComponent<UIButtonBase>(), 1);
         RunUntil(() => Now == "GameStateChannelStream", 60);
         Assert.Equal(("StreamCooking", 0), (DataManager.get.streaming.videoCreator.data.screenplaySelected.name, Boot.Exceptions));
+        Assert.Empty(unfound);
     }
 
     // The graffiti wall of the city centre: without a spray, an error and back to free roam; with one bought in the online store, the
