@@ -65,6 +65,7 @@ public static partial class BootAssets
             var director = intro.AddComponent<PlayableDirector>();
             director.playableAsset = film;
             director.SetGenericBinding(film.GetOutputTracks().First(), receiver);
+            intro.AddComponent<GameEventListener>().SetEvent(ended, _ => director.Stop()); // the skip ends the film as its end does
         };
     }
 

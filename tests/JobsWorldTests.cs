@@ -319,6 +319,14 @@ public class JobsWorldTests : BootFixture
             Assert.True(Get<GameObject>(UIManager.get.currentScreen, "showHomePanel").activeSelf); // the film (3 s) skipped
             RunUntil(() => UnityEngine.Object.FindObjectsOfType<AudioSource>().Any(s => s.isPlaying && s.clip?.name == "morse"), 900);
             Assert.Equal(("GameStateUISelectHome", "maintheme"), (State, SoundManager.currentMusic));
+            var landlord = Get<UISelectHomePanelDialogue>(UIManager.get.currentScreen, "PanelDialogue"); // answered yes at once: the question opens no more, past the film's 3 s
+            RunUntil(() => Get<GameObject>(landlord, "buttonsPanel").activeSelf, 900);
+            var errors = 0;
+            Application.LogCallback error = (text, stack, type) => errors += type == LogType.Error ? 1 : 0;
+            Application.logMessageReceived += error;
+            Click(Get<UIButtonBase>(landlord, "m_firstButton"), 240);
+            Application.logMessageReceived -= error;
+            Assert.Equal((0, true, false), (errors, Get<GameObject>(UIManager.get.currentScreen, "PanelSelectHome").activeSelf, landlord.gameObject.activeSelf));
         }
         finally { UnityEngine.InputSystem.InputSystem.RemoveDevice(keyboard); }
     }
