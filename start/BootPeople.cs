@@ -506,8 +506,8 @@ public static partial class BootAssets
         point.SetActive(true);
     }
 
-    // A meeting that asks the player for a coffee: paying it (once, a variable keeps it) spends the money and thanks, a coffee paid before
-    // is remembered; leaving ends the talk.
+    // A meeting that asks the player for a coffee: paying it (once, a variable keeps it; with money enough, else she asks again) spends the
+    // money and thanks, a coffee paid before is remembered; leaving ends the talk.
     static DialogueGraph CoffeeDialogue(string name)
     {
         var graph = Dialogue(name);
@@ -527,7 +527,12 @@ public static partial class BootAssets
         foreach (var answer in new DialogueNode[] { pay, leave }) offer.GetOutputPort("_next").Connect(answer.GetInputPort("_previous"));
         pay.GetOutputPort("_next").Connect(gate.GetInputPort("_previous"));
         paid.GetOutputPort("value").Connect(gate.GetInputPort("a"));
-        foreach (var paying in new DialogueNode[] { spend, remember, thanks }) gate.GetOutputPort("A_Less_Than_B").Connect(paying.GetInputPort("_previous"));
+        var afford = graph.AddNode<DialogueConditionMoney>(); // with too little money, refused: she asks again
+        Set(afford, "money", spend.amount);
+        Set(afford, "enoughMoney", true);
+        gate.GetOutputPort("A_Less_Than_B").Connect(afford.GetInputPort("_previous"));
+        afford.GetOutputPort("_false").Connect(offer.GetInputPort("_previous"));
+        foreach (var paying in new DialogueNode[] { spend, remember, thanks }) afford.GetOutputPort("_true").Connect(paying.GetInputPort("_previous"));
         gate.GetOutputPort("A_Equals_B").Connect(already.GetInputPort("_previous"));
         return graph;
     }

@@ -11,30 +11,35 @@ using static Play;
 public class DialogueTests : BootFixture
 {
     // Blair's meeting, talked through the talking screen: she asks for a coffee; the answer paying it runs its action (the money is
-    // spent) while its condition holds (no coffee paid before, a variable keeps it); asked again, she remembers it and nothing is spent.
+    // spent) while its conditions hold (no coffee paid before, a variable keeps it; money enough, else she asks again); asked again, she
+    // remembers it and nothing is spent.
     [Fact]
     public void AnswerOnTheTalkingScreenRunsItsActionOnlyWhileItsConditionHolds()
     {
         Assert.Equal(0, Run(30));
         Travel(SceneType.Street_CityCenter); // where she spends her days
         StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
-        float money = DataManager.get.money.GetMoney();
+        Money(4); // too little for the coffee (5): refused, she asks again and the player leaves; nothing thanked, remembered or spent
         WalkUpTo(blair);
-        List<string> Visit()
+        List<string> Visit(params int[] answers)
         {
             Frames(1, () => Press(InputManager.inputs.Walking.Interact));
             RunUntil(() => UIManager.get.currentScreen is UITalking);
             Assert.Equal(LocaleManager.getLiteral(DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair).name), Get<TextMeshProUGUI>(UIManager.get.currentScreen, "m_name").text);
-            var lines = Talk(0);
+            var lines = Talk(answers);
             Assert.Equal("GameStateIdle", State);
             return lines;
         }
-        var first = Visit();
+        var refused = Visit(0, 1); // the coffee, then, asked again, bye
+        Assert.Equal((false, 4f, 0), (refused.Contains(LocaleManager.getLiteral("_dialogue_blairmeet_thanks")), DataManager.get.money.GetMoney(), DataManager.get.db.Variable.GetVariable("BlairMeetCoffeePaid")));
+        Money(5); // just enough
+        float money = DataManager.get.money.GetMoney();
+        var first = Visit(0);
         Assert.Contains(LocaleManager.getLiteral("_dialogue_blairmeet"), first);
         Assert.Contains(LocaleManager.getLiteral("_dialogue_blairmeet_thanks"), first);
         Assert.Equal(money - 5, DataManager.get.money.GetMoney());
         Assert.Equal(1, DataManager.get.db.Variable.GetVariable("BlairMeetCoffeePaid"));
-        Assert.Contains(LocaleManager.getLiteral("_dialogue_blairmeet_already"), Visit());
+        Assert.Contains(LocaleManager.getLiteral("_dialogue_blairmeet_already"), Visit(0));
         Assert.Equal(money - 5, DataManager.get.money.GetMoney());
         Assert.Equal(0, Boot.Exceptions);
     }
