@@ -39,7 +39,7 @@ public static partial class BootAssets
         Get<UINetworkUpgradesBox>(upgrades, "_prefabBox").gameObject.AddComponent<UIButtonBase>(); // each box selected as the pointer presses it
         Column(Set(upgrades, "_anchorBox", Child<RectTransform>(upgrades, "Boxes")), Get<UINetworkUpgradesBox>(upgrades, "_prefabBox"), 120f); // the boxes in a column, as the stick moves
         var creators = Screen<UINetworkCreators>();
-        Get<UINetworkCreatorsBox>(creators, "_prefabBox").gameObject.AddComponent<UIButtonBase>();
+        Set(Get<UINetworkCreatorsBox>(creators, "_prefabBox").gameObject.AddComponent<UIButtonBase>(), "_waitForAnimation", false); // no click animation that pauses the input: a pad's A is also the video shortcut, which makes the boxes anew (the pressed one gone)
         Column(Get<RectTransform>(creators, "_anchorBoxes"), Get<UINetworkCreatorsBox>(creators, "_prefabBox"), 120f); // the collaborators' boxes in a column, as the stick moves
         ShortcutButtons(Get<UICommonShortcuts>(creators, "_shortcuts"));
         var tickets = Screen<UINetworkTubiticketsTerminal>();

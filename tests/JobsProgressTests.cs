@@ -602,7 +602,7 @@ public class JobsProgressTests : BootFixture
 
     // A pad player's lists: two quests loaded by the developers' console share the quests screen's main tab (one completed at the hackers'
     // terminals, listed under the other), and two collaborators it hires (in the slots its upgrades add) have a box each at the agency's
-    // creators' terminal; the first is selected, the stick moves down to the second.
+    // creators' terminal; the first is selected, A makes a video of theirs, the stick moves down to the second.
     [Fact]
     public void APadMovesDownTheQuestsAndTheAgencysCreators()
     {
@@ -642,6 +642,9 @@ public class JobsProgressTests : BootFixture
             Travel(SceneType.Shop_Network);
             Reach("NetworkCreators");
             Frames(30);
+            var creator = UIManager.get.currentScreen.GetComponentsInChildren<UINetworkCreatorsBox>()[0].Youtuber;
+            Button("buttonSouth"); // A on the selected creator's box: a video of theirs made (and the stick still moves the boxes made anew)
+            Assert.Single(Data.network.GetCurrentVideos(creator));
             Down(UIManager.get.currentScreen.GetComponentsInChildren<UINetworkCreatorsBox>());
             Assert.Equal(0, Boot.Exceptions);
         }

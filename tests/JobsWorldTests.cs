@@ -133,7 +133,8 @@ public class JobsWorldTests : BootFixture
     }
 
     // A pad player (the pad counts once the saved game is continued with it): at the agency's upgrades terminal the stick moves down its
-    // boxes; at the port's ticket machine the stick passes over the port's own stop to the city hall's, which A takes.
+    // boxes and A orders one it can pay for, not one too dear; at the port's ticket machine the stick passes over the port's own stop to the
+    // city hall's, which A takes.
     [Fact]
     public void APadPlayerPicksAnUpgradeAndRidesTheMetroWithTheStick()
     {
@@ -143,12 +144,19 @@ public class JobsWorldTests : BootFixture
         {
             ContinueOnThePad();
             Travel(SceneType.Shop_Network);
+            Money(1500f); // one upgrade's price (1000), not two
             Reach("NetworkUpgrades");
             Seconds(0.5f);
             var boxes = UIManager.get.currentScreen.GetComponentsInChildren<UINetworkUpgradesBox>();
             Assert.Same(boxes[0].gameObject, Selected());
             Stick(0f, -1f);
             Assert.Same(boxes[1].gameObject, Selected());
+            Button("buttonSouth"); // A orders the upgrade: its price paid
+            Assert.Equal((500f, true), (Data.money.GetMoney(), Data.network.HasBeenUpgraded(boxes[1].Id)));
+            Stick(0f, -1f);
+            var dear = Selected().GetComponent<UINetworkUpgradesBox>();
+            Button("buttonSouth"); // on one too dear now, A is refused: the money kept
+            Assert.Equal((500f, false), (Data.money.GetMoney(), Data.network.HasBeenUpgraded(dear.Id)));
             Button("buttonEast");
             Travel(SceneType.Street_CityPort);
             Reach("TicketMachine");

@@ -10,7 +10,10 @@ namespace UnityEngine.EventSystems
         public virtual bool IsActive() => isActiveAndEnabled;
     }
 
-    public abstract class BaseInputModule : UIBehaviour { }
+    public abstract class BaseInputModule : UIBehaviour
+    {
+        public abstract void Process();
+    }
 
     public class EventSystem : UIBehaviour
     {
@@ -30,6 +33,12 @@ namespace UnityEngine.EventSystems
 
         protected override void OnEnable() { base.OnEnable(); systems.Add(this); }
         protected override void OnDisable() { systems.Remove(this); base.OnDisable(); }
+
+        // After the input update (every action of a press heard), the current system's module processes what it noted.
+        protected virtual void Update()
+        {
+            if (current == this && currentInputModule is BaseInputModule module && module.isActiveAndEnabled) module.Process();
+        }
 
         public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)

@@ -1,7 +1,9 @@
 // Stand-in for Unity's Input System: the UI input module that feeds the EventSystem from actions. An action given to the running module is
-// enabled (when the one it replaces was on, or there was none); presses of its move, submit and cancel actions go to the EventSystem's
-// selected object as move, submit and cancel events, while the EventSystem sends navigation events. No pointer is read (nothing is drawn).
+// enabled (when the one it replaces was on, or there was none); presses of its move, submit and cancel actions are noted, and in the
+// EventSystem's update (after every action of the press was heard) they go to its selected object as move, submit and cancel events,
+// while it sends navigation events. No pointer is read (nothing is drawn).
 using System;
+using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.InputSystem.UI
@@ -10,6 +12,7 @@ namespace UnityEngine.InputSystem.UI
     {
         const float MoveDeadzone = 0.6f;
         InputActionReference m_Point, m_LeftClick, m_MiddleClick, m_RightClick, m_ScrollWheel, m_Move, m_Submit, m_Cancel;
+        readonly List<Action> m_Pending = new(); // the presses heard since the last Process, in order
 
         public InputActionAsset actionsAsset { get; set; }
         public InputActionReference point { get => m_Point; set => Swap(ref m_Point, value, null); }
@@ -37,17 +40,30 @@ namespace UnityEngine.InputSystem.UI
             Vector2 v = context.ReadValue<Vector2>();
             if (v.sqrMagnitude < MoveDeadzone * MoveDeadzone) return;
             var direction = Mathf.Abs(v.x) > Mathf.Abs(v.y) ? (v.x > 0f ? MoveDirection.Right : MoveDirection.Left) : (v.y > 0f ? MoveDirection.Up : MoveDirection.Down);
-            Send(data => new AxisEventData(data) { moveVector = v, moveDir = direction }, ExecuteEvents.moveHandler);
+            Note(() => Send(data => new AxisEventData(data) { moveVector = v, moveDir = direction }, ExecuteEvents.moveHandler));
         }
 
         void OnSubmit(InputAction.CallbackContext context)
         {
-            if (context.ReadValueAsButton()) Send(data => new BaseEventData(data), ExecuteEvents.submitHandler);
+            if (context.ReadValueAsButton()) Note(() => Send(data => new BaseEventData(data), ExecuteEvents.submitHandler));
         }
 
         void OnCancel(InputAction.CallbackContext context)
         {
-            if (context.ReadValueAsButton()) Send(data => new BaseEventData(data), ExecuteEvents.cancelHandler);
+            if (context.ReadValueAsButton()) Note(() => Send(data => new BaseEventData(data), ExecuteEvents.cancelHandler));
+        }
+
+        void Note(Action send)
+        {
+            if (isActiveAndEnabled) m_Pending.Add(send);
+        }
+
+        // The EventSystem's update: the events of the presses noted are sent.
+        public override void Process()
+        {
+            Action[] pending = m_Pending.ToArray();
+            m_Pending.Clear();
+            foreach (Action send in pending) send();
         }
 
         // The event goes to the selected object of this module's EventSystem, while it is the module in use.
