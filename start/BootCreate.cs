@@ -89,11 +89,15 @@ public static partial class BootAssets
         return emoji;
     }
 
-    // An emoji's score: its slider fills in hundredths of its goal.
+    // An emoji's score: its slider fills in hundredths of its goal; its mark of a focused card's gain grows with the gain, green for a gain,
+    // red for a loss, unseen when hidden.
     static UIEmojiScore EmojiScore(Component parent, string name)
     {
         var score = Parts(Child<UIEmojiScore>(parent, name), 1);
         Get<Slider>(score, "slider").maxValue = 100f;
+        var mark = Get<UIEmojiScoreAlert>(score, "iconAlert");
+        foreach (var (field, size) in new[] { ("MinAlertSize", 24f), ("MaxAlertSize", 64f) }) Set(mark, field, size);
+        foreach (var (field, colour) in new[] { ("goodColor", Color.green), ("badColor", Color.red), ("hiddenColor", Color.clear) }) Set(mark, field, colour);
         return score;
     }
 
@@ -125,7 +129,12 @@ public static partial class BootAssets
             var card = Parts(Child<UIReaction>(hand, "Card" + i), 1);
             card.gameObject.AddComponent<Canvas>();
             card.gameObject.AddComponent<RectTransform>();
-            foreach (var effect in new[] { "posEffect", "posBuffEffect" }) Get<GameObject>(card, effect).SetActive(false); // shown once the card is chosen (the buff's, if it has one)
+            foreach (var effect in new[] { "posEffect", "posBuffEffect" }) // shown once the card is chosen (the buff's, if it has one): a burst that plays once, then turns off
+            {
+                var burst = Get<GameObject>(card, effect).AddComponent<ParticleSystem>().main;
+                (burst.loop, burst.duration, burst.stopAction) = (false, 0.5f, ParticleSystemStopAction.Disable);
+                Get<GameObject>(card, effect).SetActive(false);
+            }
             UnityEventTools.AddPersistentListener(Set(card, "bttn", card.gameObject.AddComponent<UIButtonBase>()).onClick, card.OnSelected);
             UnityEventTools.AddPersistentListener(card.GetComponent<UIButtonBase>().onEnter, card.OnFocusIn); // focused (the mouse over it, the pad's choice), it shows what it plays
             return card;

@@ -129,7 +129,8 @@ public static partial class BootAssets
     }
 
     static (SignalAsset, UnityEngine.Events.UnityAction)[] ResultSignals(UIVideoResult screen) => new (string, UnityEngine.Events.UnityAction)[] {
-        ("Recording", screen.SliderRecordingAnim), ("Editing", screen.SliderEditingAnim), ("Trends", screen.SliderTrendsAnim), ("Total", screen.SliderTotalScoreAnim),
+        ("Recording", screen.SliderRecordingAnim), ("Editing", screen.SliderEditingAnim), ("Trends", screen.SliderTrendsAnim), ("Items", screen.SliderItemsAnim),
+        ("Setup", screen.SliderSetupAnim), ("Total", screen.SliderTotalScoreAnim),
         ("TalentPoints", screen.SetupTalentPointsSlider) }.Select(s => (Signal(s.Item1), s.Item2)).ToArray();
 
     static readonly Dictionary<string, SignalAsset> signals = new Dictionary<string, SignalAsset>();
@@ -140,15 +141,15 @@ public static partial class BootAssets
         return signal;
     }
 
-    // The result's cutscene (bad, normal and good alike): the UI track shows the result screen, then signals its bars one by one and,
-    // last, the talent points.
+    // The result's cutscene (bad, normal and good alike): the UI track shows the result screen, then signals its bars one by one (the
+    // recording's, the editing's, the trends', the items', the home setup's, the total) and, last, the talent points.
     static TimelineAsset ResultTimeline(string name)
     {
         var timeline = Asset<TimelineAsset>(name);
         var ui = timeline.CreateTrack<ActivationTrack>("UI");
         ui.CreateClip<ActivationPlayableAsset>().duration = 4d;
-        var names = new[] { "Recording", "Editing", "Trends", "Total", "TalentPoints" };
-        for (int i = 0; i < names.Length; i++) ui.CreateMarker<SignalEmitter>(0.5d + 0.5d * i).asset = Signal(names[i]);
+        var names = new[] { "Recording", "Editing", "Trends", "Items", "Setup", "Total", "TalentPoints" };
+        for (int i = 0; i < names.Length; i++) ui.CreateMarker<SignalEmitter>(0.5d + i / 3d).asset = Signal(names[i]);
         return timeline;
     }
 

@@ -200,6 +200,8 @@ public class JobsCreateTests : BootFixture
         Assert.True(result.gameObject.activeSelf);
         Assert.Equal(video.score_editor.ToString(), Get<TMPro.TextMeshProUGUI>(result, "m_editingScoreText").text);
         Assert.Equal(video.score, Get<UnityEngine.UI.Slider>(result, "m_sliderFinalScore").value, 2);
+        Assert.Equal(video.score_item, Get<UnityEngine.UI.Slider>(result, "m_sliderItems").value, 2); // the game's stars (its genre not yet investigated: none)
+        Assert.Equal(2, (int)Get<UnityEngine.UI.Slider>(result, "m_sliderSetup").value); // the home setup's stars, its rank (a new home's 40 points: two)
         Assert.Equal(video.score.ToString(), Get<TMPro.TextMeshProUGUI>(result, "newSkillPointsText").text);
         Assert.True(Get<GameObject>(result, "m_SkillsAnim").activeSelf); // the points given, counted up
         Frames(10, () => Press(InputManager.inputs.UI.TapClick));
@@ -617,8 +619,13 @@ static class Creator
             if (card != null) Frames(2, () => card.GetComponent<UIButtonBase>().OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null)));
             if (card != null) Assert.Contains(Get<UIEmojiScore[]>(Get<UIEmojisScore>(((UICaptureVideo)UIManager.get.currentScreen).m_vodGamePanel, "UIEmojisScore"), "UIEmojiScores"),
                 s => Get<UnityEngine.UI.Image>(Get<UIEmojiScoreAlert>(s, "iconAlert"), "iconAlert").enabled); // the mouse over the card: the emoji it plays shows its gain
+            if (card != null) Assert.Contains(Get<UIEmojiScore[]>(Get<UIEmojisScore>(((UICaptureVideo)UIManager.get.currentScreen).m_vodGamePanel, "UIEmojisScore"), "UIEmojiScores"),
+                s => Get<UnityEngine.UI.Image>(Get<UIEmojiScoreAlert>(s, "iconAlert"), "iconAlert") is var mark && mark.enabled && ((RectTransform)mark.transform).sizeDelta.x > 0f
+                    && mark.color.a > 0f && mark.color.g > mark.color.r); // that gain seen: sized by the gain, in a gain's green
             if (card != null) Assert.False(Get<GameObject>(card, "posBuffEffect").activeSelf); // before the choice, a card with no buff shows no buff mark
-            if (card != null) Click(card.GetComponent<UIButtonBase>(), 40);
+            if (card != null) Assert.False(Get<GameObject>(card, "posEffect").activeSelf); // nor, dealt again in a later situation, the mark of its last choice
+            if (card != null) Click(card.GetComponent<UIButtonBase>(), 60);
+            if (card != null) Assert.True(Get<GameObject>(card, "posEffect").activeSelf); // chosen, it shows its mark
             if (card != null) Assert.Equal(100f * countdown.GetTimeLeft() / Get<int>(VODGame.get, "reactionTime"), Get<UnityEngine.UI.Slider>(countdown, "countdownSlider").value, 1); // partly run down
             Frames(1, dt: 0.05f);
         }

@@ -68,6 +68,7 @@ namespace UnityEngine
             }
             Broadcast("Update");
             Animator.Tick();
+            ParticleSystem.Tick();
             Coroutines.TickInvokes();
             Coroutines.Tick(Coroutines.Update);
             Broadcast("LateUpdate");
