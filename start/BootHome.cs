@@ -134,6 +134,7 @@ public static partial class BootAssets
         var ranks = new[] { "E", "D", "C", "B", "A", "S" };
         (setup.stars, setup.emptyStars, setup.blockedStars) = (Stars(setup, "Star"), Stars(setup, "EmptyStar"), Stars(setup, "BlockedStar"));
         setup.starsSlider.maxValue = 6f; // the stars filled, in halves, of the six
+        hud.GetComponentInChildren<UICommonHouseInfo>(true).homePointsSlider.maxValue = 3f; // a focused item's home points, in three bars
         (setup.rankLetters, setup.rankColors) = (ranks, ranks.Select(_ => Color.white).ToArray());
         setup.needReformText.transform.SetParent(setup.needReformGO.transform, false); // the upgrade's notice, shown while the house needs one
         return hud;
