@@ -72,6 +72,7 @@ public static partial class BootAssets
         // Each text in its panel: the darts left and the score while playing, a dart's points as it scores, the final score at the end.
         foreach (var (text, panel) in new[] { (screen.darts, screen.infoPanel), (screen.score, screen.infoPanel), (screen.scoreShow, screen.pointsPanel), (screen.textScore, screen.pointsPanel), (screen.textFinalScore, screen.resultPanel) })
             text.transform.SetParent(panel.transform, false);
+        screen.pointsPanel.SetActive(false); // a dart's points, shown as it scores
         darts.uiPrefab = screen;
         darts.soundManager = Sounds(board, "DartsSounds", 1f, Audio("darthit", 0.3f), Audio("swosh", 0.5f));
         darts.dartStartPos = new GameObject("DartStart").transform;

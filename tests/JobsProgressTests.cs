@@ -540,6 +540,7 @@ public class JobsProgressTests : BootFixture
         Steps(2);
         var ui = Assert.IsType<UIMinigamesDarts>(UIManager.get.currentScreen);
         Assert.Equal("6 / 6", ui.darts.text); // darts left, the one in hand included
+        Assert.False(ui.pointsPanel.activeSelf); // no dart's points before one scores
         for (int dart = 0; dart < 6; dart++)
         {
             Steps(7 + dart * 5);
