@@ -24,6 +24,7 @@ public static partial class BootAssets
             Set(screen, space, new UIInventoryBase.UIStorageSpace { gameObject = grid.gameObject, titleLocale = Child<LocaleTextReplacerTMP>(grid, "Title"),
                 icon = Child<Image>(grid, "Icon"), anchorGrid = cells });
         }
+        Set(Get<UIInventoryBase.UIStorageSpace>(screen, "m_mainStorage").titleLocale, "locale", new LocaleKey { key = "_name_storage" }); // the storage's title, which the code sets for the other spaces
         var actions = screen.gameObject.AddComponent<InventoryItemActions>();
         Set(actions, "inventory", screen);
         Set(screen, "invItemActions", actions);
@@ -51,6 +52,7 @@ public static partial class BootAssets
         Parts(menu, 0);
         menu.gameObject.SetActive(false);
         Parts(slot, 1);
+        slot.boxedItemImage.gameObject.SetActive(false); // the new mark, shown on a slot whose item is new
         UnityEditor.Events.UnityEventTools.AddPersistentListener(slot.button.onClick, slot.OnClick_keyboard);
         return slot;
     }
@@ -81,7 +83,10 @@ public static partial class BootAssets
             Clickable(button, button.OnClick);
             Set(shortcuts, b, Parts(button, 0));
         }
+        var box = Child<RectTransform>(shortcuts, "relationshipBox"); // shown by a story NPC: his hearts, name and icon, the marks of the day's talk, gift and photo
+        Set(shortcuts, "relationshipBox", box.gameObject);
         popups[PopupType.UIShortcutButtons] = Parts(shortcuts);
+        foreach (var part in new[] { "relationship", "relationshipName", "relationshipIcon", "alreadyTalked", "alreadyGifted", "alreadyPhoto" }) shortcuts.transform.Find(part).SetParent(box, false);
         Hearts(Get<UICommonRelationship>(shortcuts, "relationship"));
     }
 }

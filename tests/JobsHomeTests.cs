@@ -73,6 +73,8 @@ public class JobsHomeTests : BootFixture
         Assert.Equal((10, 40), (shown.slots.Count, shown.storage.Count));
         Assert.Equal(new[] { "food_pizza", "food_cola", null }, shown.slots.Take(3).Select(s => s.Item?.id.ToString()));
         Assert.Equal("2", shown.slots[0].itemCount.text);
+        Assert.False(shown.slots[2].boxedItemImage.gameObject.activeSelf); // an empty slot holds nothing new
+        Assert.Equal(LocaleManager.getLiteral("_name_storage"), Get<UIInventoryBase.UIStorageSpace>(shown, "m_mainStorage").titleLocale.GetComponent<TMPro.TextMeshProUGUI>().text); // the storage's own title
 
         // Pointing at the pizza shows its info; moving sends one to storage, and the screen follows; moved back, it is in the bag again.
         shown.slots[0].button.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null));
@@ -156,6 +158,7 @@ public class JobsHomeTests : BootFixture
         Reach(pizza);
         var info = Assert.IsType<UIItemInfo>(UIManager.get.popups.GetPopup(PopupType.UIItemInfo));
         Assert.True(info.IsThis(pizza.GetComponentInChildren<Item>()));
+        Assert.False(((Component)UIManager.get.popups.GetPopup(PopupType.UIShortcutButtons)).GetComponentInChildren<UICommonRelationship>(true).gameObject.activeInHierarchy); // no one's hearts by a stand
         Frames(2, () => Press(InputManager.inputs.Walking.Interact));
         RunUntil(() => UIManager.get.currentScreen is UITalking);
         Talk(0); // yes
