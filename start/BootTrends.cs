@@ -172,8 +172,12 @@ public static partial class BootAssets
         var box = Get<UIStreamingPulsationBox>(hud, "m_pulsationBox");
         Set(box, "gamepadIcons", emojis.Select(e => Child<Image>(box, e.name + "Icon")).ToList());
         Set(box, "gamepadSprites", emojis.Select(e => new Sprite { name = e.name }).ToList());
+        Column(Get<Transform>(hud, "m_chatAnchorPanel"), box, 60f); // the chat's comments one under another, the oldest (its combo due) on top
+        ((RectTransform)Get<UIStreamingChatText>(hud, "m_chatText_Preview").transform).sizeDelta = new Vector2(600f, 60f);
         Get<GameObject>(hud, "m_comboBufferBox").AddComponent<Animator>();
-        Set(hud.activeStreamers, "prefab", Parts(Prefab<RectTransform>("StreamerBox").gameObject.AddComponent<UIStreamingSliderBox>(), 0));
+        var rival = Parts(Prefab<RectTransform>("StreamerBox").gameObject.AddComponent<UIStreamingSliderBox>(), 0);
+        ((RectTransform)rival.transform).sizeDelta = new Vector2(400f, rival.distance = 60f); // the rivals' boxes one under another by rank
+        Set(hud.activeStreamers, "prefab", rival);
         foreach (var (e, call) in new (string, UnityEngine.Events.UnityAction<GameEventData>)[] { ("OnDisplayNewStreamingCommentEvent", hud.OnDisplayNewStreamingComment),
             ("OnUpdateViewersEvent", hud.OnUpdateViewers), ("ResumeStreamingEvent", hud.ResumeStreaming) })
             UnityEditor.Events.UnityEventTools.AddPersistentListener(Listen(hud, e, Asset<GenericEvent>(EventName(e, typeof(GameEvent)))), call);

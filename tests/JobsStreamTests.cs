@@ -71,6 +71,14 @@ public class JobsStreamTests : BootFixture
         return chat.Count >= 7 && chat[0] != null && !chat[0].IsResponded() ? chat[0] : null;
     }
 
+    // Boxes in a column, in the given order, each below the one before by its height at least.
+    static void OneUnderAnother(IEnumerable<Component> boxes)
+    {
+        var rects = boxes.Select(b => (RectTransform)b.transform).ToList();
+        Assert.All(rects.Zip(rects.Skip(1)), p => Assert.InRange(p.First.localPosition.y - p.Second.localPosition.y, p.First.rect.height, float.MaxValue));
+        Assert.All(rects, r => Assert.True(r.rect.height > 0f));
+    }
+
     [Fact]
     public void StreamRunsFromItsShortcutThroughTheCombosToItsResult()
     {
@@ -80,6 +88,12 @@ public class JobsStreamTests : BootFixture
         Assert.Empty(hud.GetComponentsInChildren<UIStreamingChatText>()); // no comment yet, nor a blank one
         Assert.False(Get<GameObject>(hud, "tutorialPanel").activeSelf); // no tutorial over the stream (nothing opens it)
         Assert.DoesNotContain(hud.GetComponentsInChildren<UICommonUpdateTextEffect>(), e => e.transform.parent == hud.transform); // a count's change shows on its count
+        Frames(30); // the rivals take their ranks
+        OneUnderAnother(hud.activeStreamers.GetComponentsInChildren<UIStreamingSliderBox>().OrderBy(b => int.Parse(Get<TMPro.TextMeshProUGUI>(b, "rankText").text)));
+        RunUntil(() => Due(hud) != null, 3000); // the chat's comments one under another, the due one on top
+        var chat = Get<Transform>(hud, "m_chatAnchorPanel").Cast<Transform>().Where(c => c.gameObject.activeSelf).ToList();
+        OneUnderAnother(chat);
+        Assert.Same(Due(hud).transform, chat[0]);
 
         // Each comment's combo is answered as it reaches the top of the chat; the stream ends when every emoji is full.
         int donations = 0;
