@@ -344,6 +344,9 @@ public static partial class BootAssets
             NotificationQueueType.DroneTalk, NotificationQueueType.TTReward });
         // The energy notification's own bar (shown while it plays, its width growing), beside the HUD's.
         Parts(Set(hud.m_notificationHandler.energyMan, "m_handle", Child<RectTransform>(hud.m_notificationHandler.energyMan, "m_handle").gameObject.AddComponent<UICommonEnergy>())).gameObject.SetActive(false);
+        // The mouse's buttons to put the item in hand away, edit the home, ride and leave the monocycle lie in the parts the HUD shows while they can.
+        foreach (var (button, part) in new[] { ("unequipBttn_keyboard", "_buttonUnequipItem"), ("houseEditBttn_keyboard", "_buttonHomeEdit"), ("equipMonocycleBttn_keyboard", "_buttonEquipMonocycle"), ("unequipVehicleBttn_keyboard", "_buttonUnequipVehicle") })
+            Get<UIButtonBase>(hud, button).transform.SetParent(Get<GameObject>(hud, part).transform, false);
         // The notices panel shows the queues no other part reads (subscribers' comments and messages, the network's notices, the videos'
         // progress): a processor a queue hands each notice to it in free roam, where the HUD shows; a notice filed elsewhere waits in its queue.
         var notices = Get<UIHUDNotifications>(hud, "m_notificationsPanel");
@@ -356,7 +359,7 @@ public static partial class BootAssets
             UnityEditor.Events.UnityEventTools.AddPersistentListener(Set(processor, "onNewEvent", shown), notices.ShowNotification);
         }
         // The clock, money, energy, followers and stream request panels answer their events; the HUD's unequip button goes as free roam
-        // puts the item in hand away.
+        // puts the item in hand away, its home edit button comes and goes as the player comes home and leaves.
         var (date, money, energy) = (Get<UICommonDate>(hud, "m_datePanel"), Get<UICommonMoney>(hud, "m_moneyPanel"), Get<UICommonEnergy>(hud, "m_energyPanel"));
         var followers = Get<UICommonFollowers>(hud, "m_followersPanel");
         var request = Parts(Child<UIHUDStreamingRequest>(hud, "StreamingRequest"), 0); // how much the followers ask for a stream, out of 100
@@ -368,7 +371,8 @@ public static partial class BootAssets
             (money, Asset<GenericEvent>(EventName("moneyChangedEvent", typeof(GenericEvent))), money.OnMoneyUpdated),
             (energy, Asset<EnergyEvent>(EventName("updatedEvent", typeof(EnergyEvent))), energy.OnEnergyUpdated),
             (energy, Asset<EnergyEvent>(EventName("notEnoughEvent", typeof(EnergyEvent))), energy.OnEnergyNotEnough),
-            (hud, Asset<ItemEvent>(EventName("UnequippedItemEvent", typeof(ItemEvent))), hud.OnUnequippedItem) })
+            (hud, Asset<ItemEvent>(EventName("UnequippedItemEvent", typeof(ItemEvent))), hud.OnUnequippedItem),
+            (hud, Asset<GenericEvent>(EventName("changeSceneEvent", typeof(GenericEvent))), hud.OnSceneUpdated) })
             UnityEditor.Events.UnityEventTools.AddPersistentListener(Listen(panel, e.name, e), call);
         QuestBox(Get<UIHUDQuestsBox>(hud.m_questsPanel, "m_questBox"));
         return hud;

@@ -94,6 +94,7 @@ public class JobsWorldTests : BootFixture
         Arrived(SceneType.Street_CityPort, "Home_StreetPort_Enter");
         Assert.Equal(SceneStyle.Outdoor, GameSceneManager.get.sceneConfig.sceneStyle);
         Assert.Equal("", SpawnerManager.get.PreferredAnchor);
+        Assert.False(Get<UIButtonBase>(UIManager.get.uiHUD, "houseEditBttn_keyboard").gameObject.activeInHierarchy); // the mouse's home edit button stays home
 
         UITrainButton Stop(SceneType scene)
         {
@@ -129,6 +130,7 @@ public class JobsWorldTests : BootFixture
         Assert.Equal("GameStateIdle", States.currentState.name);
         Reach("HomeDoor");
         Arrived(SceneType.Home_Basic, Constants.Home_Basic_Exit);
+        Assert.True(Get<UIButtonBase>(UIManager.get.uiHUD, "houseEditBttn_keyboard").gameObject.activeInHierarchy); // home again, its home edit button
         Assert.Equal(0, Boot.Exceptions);
     }
 
@@ -227,6 +229,7 @@ public class JobsWorldTests : BootFixture
         Seconds(0.1f);
         Assert.Null(PlayerManager.get.EquippedItem);
         Assert.False(unequip.activeSelf);
+        Assert.False(Get<UIButtonBase>(UIManager.get.uiHUD, "unequipBttn_keyboard").gameObject.activeInHierarchy); // so is the mouse's button for it
         Assert.Equal(0, PlayerManager.get.HooksManager.itemEquippedTransform.GetChild(0).childCount);
         RunUntil(() => !TimeManager.get.IsDayLight(), 100, 10f); // 8pm at home: night falls (its music), the home's light as its key left it
         Assert.Equal((SceneType.Home_Basic, "night", 1f), (GameSceneManager.get.currentScene, SoundManager.currentMusic, Shader.GetGlobalFloat("dayToNight")));
