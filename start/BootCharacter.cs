@@ -127,6 +127,7 @@ public static partial class BootAssets
         screen.name = screen.gameObject.name = name;
         Set(screen, "loadDefaultClothes", newCharacter);
         Set(screen, "deletePrevClothes", newCharacter);
+        Set(screen, "loadDefaultCustomization", newCharacter); // a new character starts from the startup clothes, and its sections have no going back
         Set(screen, "enableCancel", !newCharacter);
         Set(screen, "destinationState", destination);
         var type = typeof(UICharCreation).GetNestedType("CharCreationButtonData", System.Reflection.BindingFlags.NonPublic);

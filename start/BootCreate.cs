@@ -143,6 +143,8 @@ public static partial class BootAssets
         Set(Get<UICardBender>(hand, "UiCardBender"), "cards", cards.Select(c => c.GetComponent<RectTransform>()).ToArray());
         Get<GameObject>(Get<UIReactionEvent>(screen.m_vodGamePanel, "UIReactionEvent"), "panel").AddComponent<Animator>(); // the situation's panel, animated in and out
         Get<Slider>(Get<UIReactionEvent>(screen.m_vodGamePanel, "UIReactionEvent"), "countdownSlider").maxValue = 100f; // the situation's time left, in hundredths of its time
+        var made = Get<UIVideoClipGeneration>(screen.m_vodGamePanel, "UIVideoClipGeneration"); // a clip made: its label (good, medium or bad) shows with it
+        foreach (var label in new[] { "labelResultGood", "labelResultMedium", "labelResultBad" }) Get<GameObject>(made, label).transform.SetParent(Get<UICommonClip>(made, "UICommonClipGen").transform, false);
         Set(Get<UIEmojisScore>(screen.m_vodGamePanel, "UIEmojisScore"), "UIEmojiScores", Enumerable.Range(0, 2).Select(i => EmojiScore(screen.m_vodGamePanel, "Emoji" + i)).ToArray());
         var kept = Clip(Get<UICommonClip>(screen.m_resultPanel, "_prefabClip")).GetComponent<UIButtonBase>(); // a recorded clip, only shown: selected, not clicked
         Set(kept, "_waitForAnimation", false);

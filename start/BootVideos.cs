@@ -49,6 +49,7 @@ public static partial class BootAssets
         Set(Set(clip, "uiButton", clip.GetComponent<UIButtonBase>()), "_waitForAnimation", false); // itself its button, the one the editor selects; no click animation that pauses the input: a pad's A is its add shortcut
         Set(clip, "navModeFree", Navigation.defaultNavigation); // a clip moved on the timeline is reached by the stick again (while moved, none)
         Parts(clip, 1);
+        Get<GameObject>(clip, "_fxEffect").SetActive(false); // the mark of a clip's effect, shown once it has one
         foreach (var arrow in new[] { clip.mobileLeftArrow, clip.mobileRightArrow }) Unreached(arrow); // the phone's arrows that move a clip, not the pad's
         Clip(clip.GetComponent<UICommonClip>());
         clip.gameObject.AddComponent<RectTransform>();
@@ -77,6 +78,8 @@ public static partial class BootAssets
             Get<Component>(editor, panel).transform.SetParent(Get<UINavigableGroup>(editor, group).transform, false); // each panel in its navigation group: the stick keeps to the effects while they are open
         Complete(editor);
         Set(editor, "onPublishButtonPressed", (IntEvent)null); // the publish shortcut publishes: no tutorial asks first
+        Object.DestroyImmediate(Get<GameObject>(editor, "onBoardingArrowTutorial"), true); // the arrow the editor puts by a clip's edit shortcut: a prefab of its own
+        Set(editor, "onBoardingArrowTutorial", EngineHost.CreatePrefab("onBoardingArrowTutorial"));
         Resources.Load<GameStateVideoEditor>("GameStates/GameStateVideoEditor").LaunchScreen = editor;
         var publish = Resources.Load<GameStateVideoEditionResult>("GameStates/GameStatePublishVideo");
         publish.LaunchScreen = Result();
@@ -314,6 +317,7 @@ public static partial class BootAssets
     {
         var video = Events(Parts(Template<UINewtubeVideo>(list, "UINewtubeVideoPref"), 0));
         Clickable(video, video.OnClicked); // selected on its button (its info shown by A), in the videos' column, as the stick moves
+        UnityEventTools.AddPersistentListener(video.GetComponent<UIButtonBase>().onExit, video.OnExited); // its info hidden once the mouse or the stick leaves it
         Column(Get<Transform>(list, "videosParent"), video, 150f);
         var info = Parts(Get<MelroTia.UI.UINewtubeVideoInfo>(video, "infoPanel"), 1);
         Parts(Get<MelroTia.UI.UICommonTrendingPanelTrend>(Parts(Get<MelroTia.UI.UICommonTrendingPanel>(info, "m_trendPanel"), 0), "m_trendBox"), 0); // the trends, each box with its name

@@ -39,6 +39,8 @@ public class JobsCreateTests : BootFixture
         Assert.Equal(new[] { "furniture_sofa", "workbench_fashion", "workbench_pc", "workbench_postpo_audio", "workbench_postpo_edit" },
             Data.inventory.GetInventory(InventorySpace.HomeSpace).Select(i => i.id_item).OrderBy(i => i));
         Assert.Equal("GameStateUICharCreation", State);
+        Frames(60);
+        Assert.DoesNotContain(Get<UICommonShortcuts>(UIManager.get.currentScreen, "shortcuts")._buttons, b => b.Key == InputManager.inputs.UI.Cancel && b.Value.gameObject.activeSelf); // a new character is not cancelled: no back shortcut that does nothing
 
         // The look: the shirt of the start chosen among the tops, kept, and portrayed.
         Dress();
@@ -174,16 +176,19 @@ public class JobsCreateTests : BootFixture
         foreach (var clip in Get<UIEditorVideoClipsPanel>(editor, "m_clipsPanel").GetComponentsInChildren<UIEditorVideoClip>()) Click(clip.GetComponent<UIButtonBase>()); // each clip clicked
         var timeline = Get<UIEditorVideoTimelinePanel>(editor, "m_timelinePanel");
         Assert.Equal(3, timeline.GetVideoClips().Count);
+        Assert.All(timeline.ClipInstances, c => Assert.False(Get<GameObject>(c, "_fxEffect").activeSelf)); // no clip has an effect yet, nor shows its mark
 
         // An effect on the timeline's second clip: its shortcut opens the effects panel, post-production raises the clip's score for
         // render points, and the back shortcut closes the panel.
         var second = timeline.ClipInstances[1];
         (int score, int points) = (second.VideoClip.score, editor.VideoData.RemainingRenderPoints);
         Frames(10, () => second.UIButtonBase.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null)));
+        Assert.True(Assert.Single(editor.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("onBoardingArrowTutorial")).IsChildOf(second.transform)); // the intro's arrow by the clip's edit shortcut alone
         Frames(60, () => Press(InputManager.inputs.UI.RightShoulder));
         var effects = Get<List<UIEditorVideoEffectButton>>(Get<UIEditorVideoEffectsPanel>(editor, "_effectsPanel"), "_buttons");
         Click(effects.Single(b => b.Effect == VideoEffect.Postpro).GetComponent<UIButtonBase>());
         Assert.Equal((VideoEffect.Postpro, score + 3, points - 2), (second.VideoClip.effect, second.VideoClip.score, editor.VideoData.RemainingRenderPoints));
+        Assert.True(Get<GameObject>(second, "_fxEffect").activeSelf); // its effect's mark
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.clip?.name == "editor_score_suma"); // the score's rise sounds
         Click(Get<UICommonShortcuts>(editor, "m_shortcuts")._buttons[InputManager.inputs.UI.Cancel].GetComponent<UIButtonBase>());
         Assert.False(editor.IsOpenedEffectsPanel);
@@ -360,7 +365,11 @@ public class JobsCreateTests : BootFixture
         Assert.Equal(apps.Distinct(), apps); // each app once, after the main menu's visit
         var screen = Assert.IsType<UINewtube>(App("GameStateUIUTube"));
         var list = Get<UINewTubeMainPanel>(screen, "mainPanel").videoList;
-        Assert.Single(list.GetComponentsInChildren<UINewtubeVideo>()); // the one video shown
+        var entry = Assert.Single(list.GetComponentsInChildren<UINewtubeVideo>()); // the one video shown
+        Click(entry.GetComponent<UIButtonBase>()); // its info, shown on a click, hidden once the mouse leaves it
+        Assert.True(Get<MelroTia.UI.UINewtubeVideoInfo>(entry, "infoPanel").gameObject.activeSelf);
+        Frames(2, () => entry.GetComponent<UIButtonBase>().OnPointerExit(new UnityEngine.EventSystems.PointerEventData(null)));
+        Assert.False(Get<MelroTia.UI.UINewtubeVideoInfo>(entry, "infoPanel").gameObject.activeSelf);
         Assert.Equal(video.score, Get<UnityEngine.UI.Slider>(Get<MelroTia.UI.UINewtubeVideoInfo>(list.GetComponentsInChildren<UINewtubeVideo>().Last(), "infoPanel"), "m_sliderFinalScore").value);
         Frames(10, () => Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "m_topNavigation"), "m_optionToggles")[1].isOn = true); // the ranking's tab
         var ranks = Get<List<UINewtubeRank>>(Get<UINewtubeRankList>(screen, "rankPanel"), "rankingList");
@@ -624,6 +633,7 @@ static class Creator
                     && mark.color.a > 0f && mark.color.g > mark.color.r); // that gain seen: sized by the gain, in a gain's green
             if (card != null) Assert.False(Get<GameObject>(card, "posBuffEffect").activeSelf); // before the choice, a card with no buff shows no buff mark
             if (card != null) Assert.False(Get<GameObject>(card, "posEffect").activeSelf); // nor, dealt again in a later situation, the mark of its last choice
+            if (card != null) Assert.True(new[] { "labelResultGood", "labelResultMedium", "labelResultBad" }.Count(l => Get<GameObject>(Get<UIVideoClipGeneration>(((UICaptureVideo)UIManager.get.currentScreen).m_vodGamePanel, "UIVideoClipGeneration"), l).activeInHierarchy) <= 1); // the last clip's label alone, if any
             if (card != null) Click(card.GetComponent<UIButtonBase>(), 60);
             if (card != null) Assert.True(Get<GameObject>(card, "posEffect").activeSelf); // chosen, it shows its mark
             if (card != null) Assert.Equal(100f * countdown.GetTimeLeft() / Get<int>(VODGame.get, "reactionTime"), Get<UnityEngine.UI.Slider>(countdown, "countdownSlider").value, 1); // partly run down
