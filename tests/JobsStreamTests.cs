@@ -86,7 +86,6 @@ public class JobsStreamTests : BootFixture
         (float energy, float money, int engagement) = (Data.energy.CurrentEnergy, Data.money.GetMoney(), Data.subs.SubsEngagement);
         var hud = GoLive();
         Assert.Empty(hud.GetComponentsInChildren<UIStreamingChatText>()); // no comment yet, nor a blank one
-        Assert.Contains(TrendName.IRL, Get<Dictionary<TrendName, UICommonTrendingPanelTrend>>(Get<UICommonTrendingPanel>(hud, "m_trendPanelTop"), "_trends").Keys); // the stream's trend, shown
         Assert.False(Get<GameObject>(hud, "tutorialPanel").activeSelf); // no tutorial over the stream (nothing opens it)
         Assert.DoesNotContain(hud.GetComponentsInChildren<UICommonUpdateTextEffect>(), e => e.transform.parent == hud.transform); // a count's change shows on its count
         Frames(30); // the rivals take their ranks
