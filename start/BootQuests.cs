@@ -278,10 +278,12 @@ public static partial class BootAssets
         return screen;
     }
 
-    // The HUD's box of a tracked mission (a copy each): its own button, which opens the mission on the quests screen, and its progress,
+    // The HUD's box of a tracked mission (a copy each, in a column): its own button, which opens the mission on the quests screen, and its progress,
     // which answers the missions' updates.
-    static void QuestBox(UIHUDQuestsBox box)
+    static void QuestBox(UIHUDQuests quests)
     {
+        var box = Get<UIHUDQuestsBox>(quests, "m_questBox");
+        Column(Get<Transform>(quests, "m_anchor"), box, 100f);
         Set(box, "openMissionBttn_keyboard", Child<UIButtonBase>(box, "OpenMission"));
         UnityEditor.Events.UnityEventTools.AddPersistentListener(Listen(box, "MissionUpdated", Asset<MissionEvent>(EventName("updatedMissionEvent", typeof(MissionEvent)))), box.UpdateMission);
     }

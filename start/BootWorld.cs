@@ -370,7 +370,7 @@ public static partial class BootAssets
             (energy, Asset<EnergyEvent>(EventName("notEnoughEvent", typeof(EnergyEvent))), energy.OnEnergyNotEnough),
             (hud, Asset<ItemEvent>(EventName("UnequippedItemEvent", typeof(ItemEvent))), hud.OnUnequippedItem) })
             UnityEditor.Events.UnityEventTools.AddPersistentListener(Listen(panel, e.name, e), call);
-        QuestBox(Get<UIHUDQuestsBox>(hud.m_questsPanel, "m_questBox"));
+        QuestBox(hud.m_questsPanel);
         return hud;
     }
 }

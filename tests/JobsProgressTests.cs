@@ -625,6 +625,7 @@ public class JobsProgressTests : BootFixture
             Click(cheats, "_buttonHireCollaborator");
             Click(cheats, "_buttonHireCollaborator");
             Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+            Assert.Equal(2, UIManager.get.uiHUD.GetComponentsInChildren<UIHUDQuestsBox>().Select(b => b.transform.position.y).Distinct().Count()); // the HUD's boxes of the two, one under the other
             void Down(Component[] entries)
             {
                 Assert.Equal(2, entries.Length);
