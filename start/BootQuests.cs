@@ -25,6 +25,7 @@ public static partial class BootAssets
         State<GameStateUIGeneric>("GameStateUIGoals", s => { UI(s, null); s.IsFullScreenUI = true; });
         PhoneApp("GameStateUIGoals", GoalsScreen(), "_ui_mobile_app_goals");
         NetworkScreens();
+        NetworkCheats();
         networkCoach = NetworkCoachDialogue();
         Presences();
     }
@@ -47,6 +48,15 @@ public static partial class BootAssets
         Child<TMPro.TextMeshProUGUI>(Get<UIButtonBase>(Get<UITubiTicketsCosmetics>(tickets, "cosmeticsScreen"), "_prefabButton"), "Label");
         foreach (var (state, screen) in new (string, UIScreen)[] { (NetworkTerminals[0], upgrades), (NetworkTerminals[1], creators), (NetworkTerminals[2], tickets) })
             State<GameStateUIGeneric>(state, s => { UI(s, null); (s.LaunchScreen, s.IsFullScreenUI) = (screen, true); });
+    }
+
+    // The cheats console's network panel: the room's, collaborator's and brand dealer's cheats, then the upgrades' (a button each, made from
+    // its prefab), in a column as the stick moves.
+    static void NetworkCheats()
+    {
+        var network = ((UICheats)Resources.Load<GameStateUIGeneric>("GameStates/GameStateCheats").LaunchScreen).cheatPanels[2].GetComponent<UICheatsNetwork>();
+        Column(Get<RectTransform>(network, "_anchorButtonUpgrade"), Get<Button>(network, "_prefabButtonUpgrade"), 100f);
+        Stack(new Component[] { Get<Button>(network, "_buttonImproveRoomLevel"), Get<Button>(network, "_buttonHireCollaborator"), Get<Button>(network, "_buttonAddBrandDealer"), Get<RectTransform>(network, "_anchorButtonUpgrade") });
     }
 
     // The goals app: a bar per kind of goal (followers, trend ranking, the network's and the setup's worth), a mark per goal of its kind.

@@ -619,6 +619,8 @@ public class JobsProgressTests : BootFixture
             Click(cheats, "LoadmainQuestDropdown");
             Click(cheats, "LoadmainQuestDropdown");
             Click(cheats, "TabNetwork");
+            Stick(0f, -1f, 3); // the stick down the network's cheats: the room's, then the upgrades' first and second
+            Assert.Same(cheats.GetComponentsInChildren<UnityEngine.UI.Button>().Where(b => b.name.StartsWith("_prefabButtonUpgrade")).ElementAt(1).gameObject, Selected());
             Click(cheats, "_buttonImproveRoomLevel"); // the room the second slot needs
             string slot = LocaleManager.getLiteral(Data.network.GetLocaleUpgrade(NetworkUpgradeId.YoutuberSlot));
             for (int i = 0; i < 2; i++) Click(cheats.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == slot));
