@@ -189,6 +189,7 @@ public static partial class BootAssets
         Set(selector, "panels", new[] { screenplays, workbenches });
         Set(selector, "onTreeNodeChanged", Get<GenericEvent>(screenplayTree, "onNodesChange"));
         screen.focusTutorialGO = root.gameObject;
+        Get<GameObject>(screen, "tutorialInstantiableArrow").transform.SetParent(null, false); // the intro's arrow, a prefab the screen copies beside the install shortcut
         Set(screen, "tutorialToggleIndex", 1);
         return screen;
     }

@@ -669,6 +669,7 @@ public class JobsProgressTests : BootFixture
         DB.InventoryDAO inventory = DataManager.get.db.Inventory;
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
         var skills = Play.App("GameStateUISkills");
+        Assert.DoesNotContain(skills.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("tutorialInstantiableArrow")); // no intro's arrow out of the intro
         Frames(5, () => Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(skills, "topNavigation"), "m_optionToggles")[1].OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
         var tree = skills.GetComponentsInChildren<UITreeNodeHorizontalRootBttn>().Single(b => b.GetData().name == "WorkbenchTreeCooking");
         Click(Get<UIButtonBase>(tree, "bttn"));
