@@ -316,6 +316,7 @@ public static partial class BootAssets
         {
             var tab = Child<RectTransform>(navigation, "Tab" + i).gameObject;
             var toggle = tab.AddComponent<UnityEngine.UI.Toggle>();
+            toggle.isOn = i == 0; // the first tab chosen, as the screen opens on it
             Unreached(toggle); // changed with the pad's shoulders
             Parts(tab.AddComponent<UICommonToggle>(), 0);
             return toggle;

@@ -100,6 +100,7 @@ public class JobsProgressTests : BootFixture
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         var screen = (UIChallenges)App("GameStateUIChallenges");
         Frames(10);
+        Assert.True(Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "topNavigation"), "m_optionToggles")[0].isOn); // opened on the challenges' tab, shown chosen
         var dealt = Missions.GetActiveChallenges().Select(m => m.name).ToList();
         Assert.Equal(3, dealt.Count);
         Assert.Equal(Missions.GetActiveChallenges().Select(m => m.GetTitle()), screen.GetComponentsInChildren<UIChallengesBox>().Select(b => b.title.text));
