@@ -296,6 +296,7 @@ public static partial class BootAssets
         var box = Get<UIHUDQuestsBox>(quests, "m_questBox");
         Column(Get<Transform>(quests, "m_anchor"), box, 100f);
         Set(box, "openMissionBttn_keyboard", Child<UIButtonBase>(box, "OpenMission"));
+        Get<Slider>(box, "timeSlider").transform.SetParent(Get<TMPro.TextMeshProUGUI>(box, "m_timeLeft").transform, false); // the time's bar with its text, shown for a mission given a time
         UnityEditor.Events.UnityEventTools.AddPersistentListener(Listen(box, "MissionUpdated", Asset<MissionEvent>(EventName("updatedMissionEvent", typeof(MissionEvent)))), box.UpdateMission);
     }
 

@@ -59,6 +59,7 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(GameState.GameStateIdle, State);
         var box = Assert.Single(UIManager.get.uiHUD.GetComponentsInChildren<UIHUDQuestsBox>()); // the HUD's box of the tracked mission shows the step
         Assert.Equal("1/2", Get<TMPro.TextMeshProUGUI>(box, "m_progress").text);
+        Assert.False(Get<UnityEngine.UI.Slider>(box, "timeSlider").gameObject.activeInHierarchy); // no bar of the time left, as the mission gives none
         Click(Get<UIButtonBase>(box, "openMissionBttn_keyboard")); // and opens it on the quests screen
         Assert.Equal("GameStateUIQuests", State);
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
