@@ -25,6 +25,7 @@ public static partial class BootAssets
         State<GameStateUIGeneric>("GameStateUIGoals", s => { UI(s, null); s.IsFullScreenUI = true; });
         PhoneApp("GameStateUIGoals", GoalsScreen(), "_ui_mobile_app_goals");
         NetworkScreens();
+        NetworkCheats();
         networkCoach = NetworkCoachDialogue();
         Presences();
     }
@@ -47,6 +48,15 @@ public static partial class BootAssets
         Child<TMPro.TextMeshProUGUI>(Get<UIButtonBase>(Get<UITubiTicketsCosmetics>(tickets, "cosmeticsScreen"), "_prefabButton"), "Label");
         foreach (var (state, screen) in new (string, UIScreen)[] { (NetworkTerminals[0], upgrades), (NetworkTerminals[1], creators), (NetworkTerminals[2], tickets) })
             State<GameStateUIGeneric>(state, s => { UI(s, null); (s.LaunchScreen, s.IsFullScreenUI) = (screen, true); });
+    }
+
+    // The cheats console's network panel: the room's, collaborator's and brand dealer's cheats, then the upgrades' (a button each, made from
+    // its prefab), in a column as the stick moves.
+    static void NetworkCheats()
+    {
+        var network = ((UICheats)Resources.Load<GameStateUIGeneric>("GameStates/GameStateCheats").LaunchScreen).cheatPanels[2].GetComponent<UICheatsNetwork>();
+        Column(Get<RectTransform>(network, "_anchorButtonUpgrade"), Get<Button>(network, "_prefabButtonUpgrade"), 100f);
+        Stack(new Component[] { Get<Button>(network, "_buttonImproveRoomLevel"), Get<Button>(network, "_buttonHireCollaborator"), Get<Button>(network, "_buttonAddBrandDealer"), Get<RectTransform>(network, "_anchorButtonUpgrade") });
     }
 
     // The goals app: a bar per kind of goal (followers, trend ranking, the network's and the setup's worth), a mark per goal of its kind.
@@ -179,6 +189,7 @@ public static partial class BootAssets
         Set(selector, "panels", new[] { screenplays, workbenches });
         Set(selector, "onTreeNodeChanged", Get<GenericEvent>(screenplayTree, "onNodesChange"));
         screen.focusTutorialGO = root.gameObject;
+        Get<GameObject>(screen, "tutorialInstantiableArrow").transform.SetParent(null, false); // the intro's arrow, a prefab the screen copies beside the install shortcut
         Set(screen, "tutorialToggleIndex", 1);
         return screen;
     }
@@ -278,11 +289,14 @@ public static partial class BootAssets
         return screen;
     }
 
-    // The HUD's box of a tracked mission (a copy each): its own button, which opens the mission on the quests screen, and its progress,
+    // The HUD's box of a tracked mission (a copy each, in a column): its own button, which opens the mission on the quests screen, and its progress,
     // which answers the missions' updates.
-    static void QuestBox(UIHUDQuestsBox box)
+    static void QuestBox(UIHUDQuests quests)
     {
+        var box = Get<UIHUDQuestsBox>(quests, "m_questBox");
+        Column(Get<Transform>(quests, "m_anchor"), box, 100f);
         Set(box, "openMissionBttn_keyboard", Child<UIButtonBase>(box, "OpenMission"));
+        Get<Slider>(box, "timeSlider").transform.SetParent(Get<TMPro.TextMeshProUGUI>(box, "m_timeLeft").transform, false); // the time's bar with its text, shown for a mission given a time
         UnityEditor.Events.UnityEventTools.AddPersistentListener(Listen(box, "MissionUpdated", Asset<MissionEvent>(EventName("updatedMissionEvent", typeof(MissionEvent)))), box.UpdateMission);
     }
 
@@ -303,6 +317,7 @@ public static partial class BootAssets
         {
             var tab = Child<RectTransform>(navigation, "Tab" + i).gameObject;
             var toggle = tab.AddComponent<UnityEngine.UI.Toggle>();
+            toggle.isOn = i == 0; // the first tab chosen, as the screen opens on it
             Unreached(toggle); // changed with the pad's shoulders
             Parts(tab.AddComponent<UICommonToggle>(), 0);
             return toggle;

@@ -374,7 +374,7 @@ public static partial class BootAssets
             (hud, Asset<ItemEvent>(EventName("UnequippedItemEvent", typeof(ItemEvent))), hud.OnUnequippedItem),
             (hud, Asset<GenericEvent>(EventName("changeSceneEvent", typeof(GenericEvent))), hud.OnSceneUpdated) })
             UnityEditor.Events.UnityEventTools.AddPersistentListener(Listen(panel, e.name, e), call);
-        QuestBox(Get<UIHUDQuestsBox>(hud.m_questsPanel, "m_questBox"));
+        QuestBox(hud.m_questsPanel);
         return hud;
     }
 }

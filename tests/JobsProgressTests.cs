@@ -59,6 +59,7 @@ public class JobsProgressTests : BootFixture
         Assert.Equal(GameState.GameStateIdle, State);
         var box = Assert.Single(UIManager.get.uiHUD.GetComponentsInChildren<UIHUDQuestsBox>()); // the HUD's box of the tracked mission shows the step
         Assert.Equal("1/2", Get<TMPro.TextMeshProUGUI>(box, "m_progress").text);
+        Assert.False(Get<UnityEngine.UI.Slider>(box, "timeSlider").gameObject.activeInHierarchy); // no bar of the time left, as the mission gives none
         Click(Get<UIButtonBase>(box, "openMissionBttn_keyboard")); // and opens it on the quests screen
         Assert.Equal("GameStateUIQuests", State);
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
@@ -100,6 +101,7 @@ public class JobsProgressTests : BootFixture
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         var screen = (UIChallenges)App("GameStateUIChallenges");
         Frames(10);
+        Assert.True(Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "topNavigation"), "m_optionToggles")[0].isOn); // opened on the challenges' tab, shown chosen
         var dealt = Missions.GetActiveChallenges().Select(m => m.name).ToList();
         Assert.Equal(3, dealt.Count);
         Assert.Equal(Missions.GetActiveChallenges().Select(m => m.GetTitle()), screen.GetComponentsInChildren<UIChallengesBox>().Select(b => b.title.text));
@@ -619,12 +621,15 @@ public class JobsProgressTests : BootFixture
             Click(cheats, "LoadmainQuestDropdown");
             Click(cheats, "LoadmainQuestDropdown");
             Click(cheats, "TabNetwork");
+            Stick(0f, -1f, 3); // the stick down the network's cheats: the room's, then the upgrades' first and second
+            Assert.Same(cheats.GetComponentsInChildren<UnityEngine.UI.Button>().Where(b => b.name.StartsWith("_prefabButtonUpgrade")).ElementAt(1).gameObject, Selected());
             Click(cheats, "_buttonImproveRoomLevel"); // the room the second slot needs
             string slot = LocaleManager.getLiteral(Data.network.GetLocaleUpgrade(NetworkUpgradeId.YoutuberSlot));
             for (int i = 0; i < 2; i++) Click(cheats.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text == slot));
             Click(cheats, "_buttonHireCollaborator");
             Click(cheats, "_buttonHireCollaborator");
             Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+            Assert.Equal(2, UIManager.get.uiHUD.GetComponentsInChildren<UIHUDQuestsBox>().Select(b => b.transform.position.y).Distinct().Count()); // the HUD's boxes of the two, one under the other
             void Down(Component[] entries)
             {
                 Assert.Equal(2, entries.Length);
@@ -666,6 +671,7 @@ public class JobsProgressTests : BootFixture
         DB.InventoryDAO inventory = DataManager.get.db.Inventory;
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
         var skills = Play.App("GameStateUISkills");
+        Assert.DoesNotContain(skills.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("tutorialInstantiableArrow")); // no intro's arrow out of the intro
         Frames(5, () => Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(skills, "topNavigation"), "m_optionToggles")[1].OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
         var tree = skills.GetComponentsInChildren<UITreeNodeHorizontalRootBttn>().Single(b => b.GetData().name == "WorkbenchTreeCooking");
         Click(Get<UIButtonBase>(tree, "bttn"));
