@@ -148,6 +148,8 @@ public static partial class BootAssets
         Object.DestroyImmediate(Get<UISettingsOption_keyborard>(panels[0].Panel, "settingsController").gameObject, true); // the controller option is the controller's slider, hidden where it can't be changed
         Set(panels[0].Panel, "settingsController", Get<UISlider>(panels[0].Panel, "_sliderController").gameObject.AddComponent<UISettingsOption_keyborard>());
         Parts(screen);
+        Object.DestroyImmediate(Get<UICommonTopNavigation>(screen, "uICommonTopNavigation").gameObject, true); // one top navigation, its tabs the pad's shoulders change
+        Set(screen, "uICommonTopNavigation", Get<UICommonTopNavigation>(screen, "m_topNavigation"));
         foreach (var slider in screen.GetComponentsInChildren<UISlider>(true))
             if (slider.name is "_sliderLanguage" or "_sliderResolution")
             {
@@ -156,6 +158,16 @@ public static partial class BootAssets
             }
             else slider.Slider.maxValue = slider.name == "_sliderTextSpeed" ? 2 : slider.name == "_sliderQuality" ? QualitySettings.names.Length - 1 : 1;
         foreach (var slider in screen.GetComponentsInChildren<UISlider>(true)) slider.Slider.wholeNumbers = true; // an option a step of the stick
+        // The other sliders' choices, as the code counts them: a label each, in a row right of the slider, the chosen one in its colour.
+        foreach (var (name, choices) in new[] { ("_sliderTextSpeed", Enum.GetNames<GameSettings.TextSpeed>()), ("_sliderFormatHour", Enum.GetNames<GameSettings.FormatHour>()),
+            ("_sliderController", Enum.GetNames<GameSettings.GameController>()), ("_sliderQuality", QualitySettings.names), ("_sliderMode", new[] { nameof(FullScreenMode.Windowed), nameof(FullScreenMode.FullScreenWindow) }) })
+        {
+            var slider = screen.GetComponentsInChildren<UISlider>(true).Single(s => s.name == name);
+            Set(slider, "_defaultColor", Color.gray); Set(slider, "_selectedColor", Color.white);
+            Set(slider, "_textValues", choices.Select((c, i) => { var label = Child<TextMeshProUGUI>(slider, c); (label.text, label.transform.localPosition) = (c, new Vector3(300f + 200f * i, 0f, 0f)); return label; }).ToList());
+        }
+        Object.DestroyImmediate(Get<GameObject>(panels[0].Panel, "_gamepadOption"), true); // the gamepad option is the controller's first choice, shown while a pad is plugged in
+        Set(panels[0].Panel, "_gamepadOption", Get<List<TextMeshProUGUI>>(Get<UISlider>(panels[0].Panel, "_sliderController"), "_textValues")[0].gameObject);
         Options(screen);
         PadEvents(screen, screen.OnPcControllerLost, screen.OnPcControllerReconected);
         var group = Get<UINavigableGroup>(screen, "m_navGroup"); // the panels in the settings' navigation group, their sliders in a column
@@ -336,6 +348,8 @@ public static partial class BootAssets
         State<GameStateUIGeneric>("GameStateUIFriendsList");
         App("GameStateUIFriendsList", friends, contacts);
         var deck = Screen<UIDeckCollection>();
+        foreach (var (part, inside) in new[] { ("closeUpCard", "cardCloseUpGO"), ("closeUpCardEffectGO", "cardCloseUpGO"), ("closeUpCardEffectDesc", "closeUpCardEffectGO") })
+            deck.transform.Find(part).SetParent(Get<GameObject>(deck, inside).transform, false); // the card's close-up: the card and its effect, in the part the code shows and hides
         Options(deck);
         var card = Get<UIDeckCard>(deck, "UIDeckCardPref"); // a card: pointed at, it is seen and offers its close-up; clicked, it shows it
         Get<GameObject>(card, "newCardGO").SetActive(false); // its new mark, shown on a card unlocked and not seen

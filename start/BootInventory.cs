@@ -32,6 +32,7 @@ public static partial class BootAssets
             Set(screen, field, Asset<ItemEvent>(EventName(e, typeof(ItemEvent))));
         Shortcuts(screen, "shortcuts");
         Events(Parts(screen));
+        InfoPanel(Get<UIItemInfoPanel>(screen, "infoPanel"));
         foreach (var n in new[] { "GameStateUIInventory", "GameStateUIInventoryPC", "GameStateUIInventoryCooking", Constants.GameStateUIInventoryStorageSelect, Constants.GameStateUIInventoryHousingSelect })
             Resources.Load<GameStateUIStorage>("GameStates/" + n).LaunchScreen = screen;
     }
@@ -57,6 +58,14 @@ public static partial class BootAssets
         return slot;
     }
 
+    // An item info panel's texts and marks inside the parts the code shows and hides: the energy with its healthy marks, the render points, the
+    // requirements.
+    static void InfoPanel(UIItemInfoPanel panel)
+    {
+        foreach (var (part, inside) in new[] { ("energyInfoTxt", "energyInfoPanel"), ("notHealthyIcon", "energyInfoPanel"), ("healthyIcon", "energyInfoPanel"), ("renderInfoTxt", "renderInfoPanel"), ("extraInfoTxt", "extraInfoPanel") })
+            panel.transform.Find(part).SetParent(Get<GameObject>(panel, inside).transform, false);
+    }
+
     // A screen's shortcuts bar, whose buttons are copies of a button prefab (its label and its icon).
     static UICommonShortcuts Shortcuts(Component screen, string field)
     {
@@ -74,6 +83,7 @@ public static partial class BootAssets
         var info = Prefab<UIItemInfo>("UIItemInfo");
         info.gameObject.AddComponent<Canvas>();
         popups[PopupType.UIItemInfo] = Parts(info);
+        InfoPanel(Get<UIItemInfoPanel>(info, "_itemInfo"));
         var shortcuts = Prefab<UIShortcutsPopup>("UIShortcutsPopup");
         shortcuts.gameObject.AddComponent<Canvas>();
         foreach (var b in new[] { "buttonSouth", "buttonEast", "buttonNorth", "buttonWest" })

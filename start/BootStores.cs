@@ -66,6 +66,7 @@ public static partial class BootAssets
         Column(Set(store, "_anchor", Child<RectTransform>(store, "_anchor")), offer, 120f); // the offers in a column, as the stick moves
         Shortcuts(store, "_shortcuts");
         Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIOnlineStore").LaunchScreen = Events(Parts(store));
+        InfoPanel(Get<UIItemInfoPanel>(store, "_infoPanel"));
     }
 
     static ValidItemsFilter Only(params string[] ids) =>

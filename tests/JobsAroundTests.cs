@@ -331,6 +331,23 @@ public class JobsAroundTests : BootFixture
     // The player's choice on a slider, as the slider control reports it.
     static void Choose(UISlider slider, int index) => Frames(2, () => slider.Slider.value = index);
 
+    // The label a slider of choices shows for its value: its choice's text, in the chosen colour.
+    static string Label(UISlider slider)
+    {
+        Frames(10); // the colours' tweens
+        var label = Get<System.Collections.Generic.List<TMPro.TextMeshProUGUI>>(slider, "_textValues").SingleOrDefault(t => t.gameObject.activeInHierarchy && t.color == Get<Color>(slider, "_selectedColor"))?.text;
+        Assert.False(string.IsNullOrEmpty(label));
+        return label;
+    }
+
+    // The player's choice on a slider of choices, whose label follows it.
+    static void Relabel(UISlider slider, int index)
+    {
+        string before = Label(slider);
+        Choose(slider, index);
+        Assert.NotEqual(before, Label(slider));
+    }
+
     [Fact]
     public void SettingsFromTheMainMenuAreSavedOrDiscarded()
     {
@@ -342,13 +359,13 @@ public class JobsAroundTests : BootFixture
         var settings = SettingsManager.GameSettings;
         Assert.Equal(GameSettings.TextSpeed.Normal, settings.CurrentTextSpeed);
         Assert.Equal("8:30pm", GameDateTime.GetHourString(20.5f));
-        Choose(Get<UISlider>(gameplay, "_sliderTextSpeed"), (int)GameSettings.TextSpeed.Fast);
-        Choose(Get<UISlider>(gameplay, "_sliderFormatHour"), (int)GameSettings.FormatHour.Format24h);
+        Relabel(Get<UISlider>(gameplay, "_sliderTextSpeed"), (int)GameSettings.TextSpeed.Fast);
+        Relabel(Get<UISlider>(gameplay, "_sliderFormatHour"), (int)GameSettings.FormatHour.Format24h);
         var tabs = screen.GetComponentsInChildren<UnityEngine.UI.Toggle>(); // gameplay, sounds, graphics (the main menu's alone)
         Frames(2, () => tabs[2].OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)));
         var graphics = screen.GetComponentInChildren<UISettingsGraphics>();
-        Choose(Get<UISlider>(graphics, "_sliderQuality"), 0);
-        Choose(Get<UISlider>(graphics, "_sliderMode"), 0); // windowed
+        Relabel(Get<UISlider>(graphics, "_sliderQuality"), 0);
+        Relabel(Get<UISlider>(graphics, "_sliderMode"), 0); // windowed
         Frames(2, () => Press(InputManager.inputs.UI.TapClick)); // save: asks first
         Frames(30, Confirm);
         Assert.Equal("GameStateUIMainMenu", GameStateManager.get.currentState.name);
@@ -377,6 +394,10 @@ public class JobsAroundTests : BootFixture
             Assert.NotNull(UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
             Stick(0f, -1f, 4); // down the panel to its last option, the controller's
             Assert.Equal("_sliderController", Selected().name);
+            string controller = Label(Get<UISlider>(gameplay, "_sliderController"));
+            Stick(1f, 0f); // the keyboard instead, its label shown
+            Assert.NotEqual(controller, Label(Get<UISlider>(gameplay, "_sliderController")));
+            Assert.True(Get<UnityEngine.UI.Image>(Get<UICommonTopNavigation>(UIManager.get.currentScreen, "m_topNavigation"), "m_padImageRight").gameObject.activeSelf); // the tabs' shoulder marks
         }
         finally { InputSystem.RemoveDevice(pad); }
         Frames(30);
@@ -408,6 +429,7 @@ public class JobsAroundTests : BootFixture
         Assert.Equal((true, "Wow"), (Get<GameObject>(UIManager.get.currentScreen, "cardCloseUpGO").activeSelf, Get<UIDeckCard>(UIManager.get.currentScreen, "closeUpCard").Reaction?.name));
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal((false, "GameStateUIReactionsDeck"), (Get<GameObject>(UIManager.get.currentScreen, "cardCloseUpGO").activeSelf, State));
+        Assert.DoesNotContain(new Component[] { Get<UIDeckCard>(UIManager.get.currentScreen, "closeUpCard"), Get<TMPro.TextMeshProUGUI>(UIManager.get.currentScreen, "closeUpCardEffectDesc") }, c => c.gameObject.activeInHierarchy); // nor its card
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         var friends = (UIFriendsList)App("GameStateUIFriendsList");
         var contacts = data.relations.GetContactsList().Where(y => y.id != YoutuberID.Kathia && y.relation_level >= y.min_level_visibility).Select(y => y.id);

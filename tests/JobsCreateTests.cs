@@ -614,6 +614,7 @@ static class Creator
         Use(Computer(), 0);
         var game = Assert.IsType<UIStorage>(UIManager.get.currentScreen).slots.Single(s => s.Item?.itemType == InventoryItemType.VideoGame);
         Frames(2, () => game.button.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null)));
+        Assert.DoesNotContain(new[] { "healthyIcon", "notHealthyIcon" }, f => Get<GameObject>(Get<UIItemInfoPanel>(UIManager.get.currentScreen, "infoPanel"), f).activeInHierarchy); // no food: neither
         Click(game.button, 40);
         var record = game.GetComponentsInChildren<UICommonContextualMenuButton>().Single(b => Get<TMPro.TextMeshProUGUI>(b, "m_nameText").text == LocaleManager.getLiteral("_ui_shortcuts_place_object"));
         Click(Get<UIButtonBase>(record, "m_button"), 40);

@@ -515,6 +515,11 @@ public class JobsHomeTests : BootFixture
         Open(10f);
         Offer("food_pizza").OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null));
         Assert.Equal(LocaleManager.formatNumber(5.4f, decimals: 0), Get<TMPro.TextMeshProUGUI>(Get<UIItemInfoPanel>(store, "_infoPanel"), "priceTxt").text);
+        bool[] Health() => new[] { "healthyIcon", "notHealthyIcon" }.Select(f => Get<GameObject>(Get<UIItemInfoPanel>(store, "_infoPanel"), f).activeInHierarchy).ToArray();
+        Assert.Equal(new[] { false, true }, Health()); // the pizza is not healthy
+        Offer("spray_red").OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(null));
+        Assert.Equal(new[] { false, false }, Health()); // no food: neither, nor its energy, render points or requirements
+        Assert.DoesNotContain(new[] { "energyInfoTxt", "renderInfoTxt", "extraInfoTxt" }, f => Get<TMPro.TextMeshProUGUI>(Get<UIItemInfoPanel>(store, "_infoPanel"), f).gameObject.activeInHierarchy);
         Buy("food_pizza");
         Assert.Equal(4.6f, Data.money.GetMoney(), 2);
         Assert.Equal("food_pizzax1", Items(InventorySpace.Bag));
