@@ -133,10 +133,12 @@ public static partial class BootAssets
     }
 
     // The talking screen: the speaker's name and icon, the message, the answers' anchor and the answer box it copies there (a button
-    // whose click answers), all blank.
+    // whose click answers), all blank, in its content, which shows once a dialogue starts (a cutscene shows the screen before it talks).
     static UITalking Talking()
     {
         var talking = Screen<UITalking>();
+        foreach (var part in new[] { "m_name", "m_icon", "m_message", "m_nextTextImage", "m_anchorAnswers" })
+            Get<Component>(talking, part).transform.SetParent(Get<GameObject>(talking, "content").transform);
         var answer = Events(Get<UITalkingButton>(talking, "m_answerBox"));
         UnityEngine.Object.DestroyImmediate(Get<UIButtonBase>(answer, "button").gameObject, true);
         var button = Set(answer, "button", answer.gameObject.AddComponent<UIButtonBase>()); // the box is its button, which the screen selects for a pad

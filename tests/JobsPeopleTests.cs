@@ -231,6 +231,8 @@ public class JobsPeopleTests : BootFixture
         Assert.Equal(LocaleManager.getLiteral(y.name), Get<TMPro.TextMeshProUGUI>(talking, "m_name").text);
         Assert.Contains(LocaleManager.getLiteral("_dialogue_blairfriend"), Talk());
         Assert.Equal("GameStateCutscene", State);
+        var box = UIManager.get.currentScreen; // no talking box, nor its arrow to go on, till the cutscene talks
+        Assert.False(Get<TMPro.TextMeshProUGUI>(box, "m_message").gameObject.activeInHierarchy || Get<UnityEngine.UI.Image>(box, "m_nextTextImage").gameObject.activeInHierarchy);
         Assert.Equal(SocialRelationLevel.Friend, y.relation_level);
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<PlayableDirectorController>());
         RunUntil(() => State == "GameStateIdle" && PlayerManager.get.playerVisibility.gameObject.activeSelf, 300); // shown again
