@@ -120,6 +120,7 @@ public static partial class BootAssets
         var panel = screen.m_preparationPanel;
         Set(panel, "videoData", video);
         Set(panel, "selectionData", video.selectionData);
+        InfoPanel(Get<UIItemInfoPanel>(panel, "UIItemInfoPanel")); // the picked item's info
         var choice = Parts(Prefab<UIScreenplayInfoPanel>("ScreenplayButton"), 0); // a screenplay's button: clicked, it is recorded
         Clickable(choice, choice.OnClick);
         Set(panel, "m_preparationButton", choice.gameObject);

@@ -14,10 +14,7 @@ public static partial class BootAssets
 
     static MissionLogic RepairDroneMission()
     {
-        repairDrone = Asset<MissionLogic>("MissionRepairDrone");
-        repairDrone.missionType = MissionType.Secondary;
-        EngineHost.RegisterResource("Missions/" + repairDrone.name, repairDrone);
-        return repairDrone;
+        return repairDrone = Mission<MissionLogic>("MissionRepairDrone", MissionType.Secondary); // with its texts' keys, as the HUD's box and the quests screen show
     }
 
     // The drone store (its housings and its features to buy) and the drone app (the drone's name, to change, and its housings to wear),

@@ -37,6 +37,16 @@ public static partial class BootAssets
         return point;
     }
 
+    // A trend panel's boxes in rows (the layout the panel recalculates as it adds the live trends), wrapping at its width, each box a badge's size.
+    static void TrendRows(UICommonTrendingPanel panel)
+    {
+        var anchor = Get<Transform>(panel, "m_anchor").gameObject;
+        if (anchor.GetComponent<HorizontalWrapLayoutGroup>()) return; // laid out once, where the panel was made
+        Set(panel, "m_anchor", anchor.AddComponent<RectTransform>()).sizeDelta = new Vector2(600f, 0f);
+        anchor.AddComponent<HorizontalWrapLayoutGroup>().spacing = new Vector2(10f, 10f);
+        ((RectTransform)Get<UICommonTrendingPanelTrend>(panel, "m_trendBox").transform).sizeDelta = new Vector2(180f, 50f);
+    }
+
     // The colours of the six popularities, from gray to red.
     static TrendingColors[] TrendColors() => new[] { Color.gray, Color.white, Color.cyan, Color.green, Color.yellow, Color.red }
         .Select(c => new TrendingColors { color1 = c, color2 = c, color3 = c }).ToArray();

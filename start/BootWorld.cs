@@ -328,6 +328,7 @@ public static partial class BootAssets
                     }
                     if (f.FieldType.Assembly == t.Assembly) made.Add(known[f.FieldType] = p);
                 }
+        if (c is UICommonTrendingPanel trends) TrendRows(trends); // a trend panel lays its boxes in rows
         if (depth > 0) foreach (var p in made) Parts(p, depth - 1, known);
         return c;
     }

@@ -619,6 +619,8 @@ static class Creator
         var record = game.GetComponentsInChildren<UICommonContextualMenuButton>().Single(b => Get<TMPro.TextMeshProUGUI>(b, "m_nameText").text == LocaleManager.getLiteral("_ui_shortcuts_place_object"));
         Click(Get<UIButtonBase>(record, "m_button"), 40);
         var screen = Assert.IsType<UICaptureVideo>(UIManager.get.currentScreen);
+        var about = Get<UIItemInfoPanel>(screen.m_preparationPanel, "UIItemInfoPanel"); // the game's info beside the screenplays: no food, no health marks
+        Assert.Equal((true, false, false), (about.gameObject.activeInHierarchy, Get<GameObject>(about, "healthyIcon").activeInHierarchy, Get<GameObject>(about, "notHealthyIcon").activeInHierarchy));
         Click(Get<List<UIScreenplayInfoPanel>>(screen.m_preparationPanel, "menuItemsList").Single().GetComponent<UIButtonBase>());
         Assert.Equal("GameStateCaptureVideoPoses", State);
         for (int n = 0; n < 600 && State == "GameStateCaptureVideoPoses"; n++)

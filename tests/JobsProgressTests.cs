@@ -315,6 +315,8 @@ public class JobsProgressTests : BootFixture
             if (terminal == "NetworkCreators") // Blair's box pressed, she makes a video for the agency
             {
                 var creator = Assert.Single(UIManager.get.currentScreen.GetComponentsInChildren<UINetworkCreatorsBox>());
+                var trends = Get<MelroTia.UI.UICommonTrendingPanel>(UIManager.get.currentScreen, "_trendings").GetComponentsInChildren<MelroTia.UI.UICommonTrendingPanelTrend>(); // the live trends, each at its own spot
+                Assert.Equal(trends.Length, trends.Select(t => t.transform.position).Distinct().Count());
                 Frames(5, () => creator.GetComponent<UIButtonBase>().OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null)));
                 Frames(10, () => Press(InputManager.inputs.UI.TapClick));
                 Assert.Single(network.GetCurrentVideos(YoutuberID.Blair));

@@ -225,6 +225,8 @@ public class JobsTimeTests : BootFixture
         Travel(SceneType.Street_CityCenter);
         RunUntil(() => Data.drone.DroneState == ItemState.Broken, 300);
         Assert.True(MissionManager.get.IsActiveMission("MissionRepairDrone"));
+        Frames(30); // the HUD's box of the mission (the last one) shows its title
+        Assert.NotEmpty(Get<TMPro.TextMeshProUGUI>(UIManager.get.uiHUD.m_questsPanel.GetComponentsInChildren<MelroTia.UI.UIHUDQuestsBox>()[^1], "m_title").text);
         Travel(SceneType.Home_Basic);
         Reach(UnityEngine.Object.FindObjectOfType<InteractiveContextualLogic>());
         Frames(2, () => Press(InputManager.inputs.Walking.Interact));
