@@ -68,7 +68,8 @@ public static partial class BootAssets
     static CysaniaConfig blairVisit;
     static DialogueGraph passersByTalk;
 
-    // Passers-by: up to two at the scene's two spots for them, away from where the player arrives, and what they say.
+    // Passers-by: up to two at the scene's two spots for them, away from where the player arrives, the point where they leave the street,
+    // and what they say.
     static void RandomNPCSpots(SceneConfig config)
     {
         (config.startingRandomNPCs, config.maxRandomNPCs) = (2, 2);
@@ -82,6 +83,10 @@ public static partial class BootAssets
             point.wpName.Set(name);
             (point.isForNPC, point.isFreeForNPC, point.eSeasonOfYear) = (true, true, ESeasonOfYear.ALL);
         }
+        var exit = new GameObject("NPCExit").AddComponent<WalkPoint>(); // a passer-by whose stay ends walks to a free spot or here, and leaves
+        exit.transform.position = new Vector3(-10f, 0f, -16f);
+        exit.wpName.Set(exit.name);
+        (exit.isForNPC, exit.isEnterExit, exit.eSeasonOfYear) = (true, true, ESeasonOfYear.ALL);
     }
 
     // Home's welcome: its logic counts the player's arrivals home (a local variable the save keeps) and shows the note left at home on
@@ -165,7 +170,7 @@ public static partial class BootAssets
         var random = EngineHost.CreatePrefab("RandomNPC");
         random.AddComponent<CharacterBase>();
         random.AddComponent<ThirdPersonCharacter>();
-        random.AddComponent<NavMeshAgent>();
+        random.GetComponent<NavMeshAgent>().stoppingDistance = 0.2f; // the agent its walking brings stops near enough to a spot, which steps of a walk never land on
         random.AddComponent<AICharacterControl>();
         random.AddComponent<PlayerVisibility>();
         var passerBy = Set(m.randomNPC, "RandomNPCBase", random.AddComponent<RandomCharacterController>());
@@ -235,11 +240,13 @@ public static partial class BootAssets
     static CustomFilter.CustomCondition[] At(SceneType scene, params EDayOfWeek[] days) => days.Length == 0 ? new CustomFilter.CustomCondition[] { new CustomFilter.CustomConditionScene { Scene = scene } }
         : new CustomFilter.CustomCondition[] { new CustomFilter.CustomConditionScene { Scene = scene }, new CustomFilter.CustomConditionTimeFrame { Time = new TimeFrame { _specifiedDay = true, _days = days } } };
 
-    // A random passer-by's look (addressable under the key the random NPCs load): its definition on the model.
+    // A random passer-by's look (addressable under the key the random NPCs load): its definition on the model, and the handler that
+    // passes its animator's root motion to the character, which walks by it.
     static GameObject RandomNPCCosmetic()
     {
         var model = EngineHost.CreatePrefab("RandomNPCCosmetics");
         model.AddComponent<RandomNPCDefinition>().eSex = ESex.Female;
+        model.AddComponent<AnimatorCallbackHandler>();
         model.AddComponent<Animator>();
         model.AddComponent<IkControl>();
         Hooks(model);

@@ -260,7 +260,8 @@ public class JobsPeopleTests : BootFixture
         Done();
     }
 
-    // Passers-by stand at a street's two spots for them; the player walks up to one and talks to it.
+    // Passers-by stand at a street's two spots for them; the player walks up to one and talks to it. He walks off and time passes: the
+    // first whose stay ends finds the other spot taken, walks to the street's exit and leaves.
     [Fact]
     public void PassersByStandAtTheSpotsOfAStreetAndTalk()
     {
@@ -274,6 +275,10 @@ public class JobsPeopleTests : BootFixture
         RunUntil(() => UIManager.get.currentScreen is UITalking);
         Assert.Equal("DialogueRandomNPC", Dialogue);
         Talk();
+        Walk(Vector3.zero);
+        var exit = GameObject.Find("NPCExit").transform.position;
+        RunUntil(() => UnityEngine.Object.FindObjectsOfType<RandomCharacterController>().Any(npc => Vector3.Distance(npc.transform.position, exit) < 0.5f), 1500, 0.1f);
+        RunUntil(() => UnityEngine.Object.FindObjectsOfType<RandomCharacterController>().Length < 2, 100, 0.1f);
         Done();
     }
 
