@@ -272,11 +272,13 @@ public static partial class BootAssets
         }
     }
 
-    // The phone's apps (once every part has added its own) in rows of four, left to right, as the stick moves.
+    // The phone's apps (once every part has added its own) in rows of four, left to right, as the stick moves; each app's install animator
+    // on the app itself, which the phone hides while the app is not installed.
     static void PhoneGrid()
     {
         var apps = Get<MobileButtonData[]>(Get<UIMobileMenuPanel>(Resources.Load<GameStateUIGeneric>("GameStates/GameStateUIMobile").LaunchScreen, "m_menuPanel"), "_buttons");
         for (int i = 0; i < apps.Length; i++) apps[i].UIMobileButton.transform.localPosition = new Vector3(200f * (i % 4), -200f * (i / 4), 0f);
+        foreach (var app in apps.Select(a => a.UIMobileButton)) { Object.DestroyImmediate(app.installAnimator.gameObject, true); app.installAnimator = app.gameObject.AddComponent<Animator>(); }
     }
 
     // A list's entries in a column (a layout group on the list), each entry's rect as tall as given, as the stick moves.

@@ -409,13 +409,23 @@ public class JobsAroundTests : BootFixture
     {
         NewGame();
         var data = DataManager.get;
+        bool Social() => Get<MobileButtonData[]>(Get<UIMobileMenuPanel>(UIManager.get.currentScreen, "m_menuPanel"), "_buttons").Single(a => a.GameStateUI == "GameStateUIUSocial").Button.gameObject.activeInHierarchy;
+        RunUntil(() => State == GameState.GameStateIdle && !UILoading.Get.IsActive);
+        var cheats = Cheats(); // past the first day's intro alone: the social app not installed yet, nor shown
+        Click(cheats, "TabUnlocks");
+        Click(cheats, "UnlockOnboardingFirstDay");
+        NextMorning(TimeManager.get.Time.Value);
+        Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        Assert.False(Social());
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Onboarded();
-        var cheats = Cheats(); // followers, as the console adds them
+        cheats = Cheats(); // followers, as the console adds them
         Click(cheats, "TabPlayerProgress");
         var subs = cheats.GetComponentsInChildren<UICheatsBoxNumeric>().First(b => b.textName.text == "Subs");
         Frames(2, () => { subs.inputField.text = "1234"; subs.rightButton.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)); });
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile));
+        Assert.True(Social()); // installed with the intro
         var panel = App("GameStateUIProfile").GetComponentInChildren<UIProfilePlayerPanel>();
         Assert.Equal(data.youtuber.name, Get<TMPro.TextMeshProUGUI>(panel, "m_name").text);
         Assert.Equal(data.utubeChannel.followers.ToString(), Get<TMPro.TextMeshProUGUI>(panel, "m_followers").text);
