@@ -21,6 +21,7 @@ public static partial class BootAssets
             Resources.Load<GameStateCaptureVideoBase>("GameStates/" + n).videoData = video;
         foreach (var n in new[] { "GameStateCaptureVideoPrepare", "GameStateCaptureClip" })
             Resources.Load<GameStateCaptureVideoPrepare>("GameStates/" + n).selectionData = video.selectionData;
+        Set(Resources.Load<GameStateCaptureVideoPrepare>("GameStates/GameStateCaptureVideoPrepare"), "canCancel", true); // B leaves the preparation, as its cancel shortcut shows (on a pad the shortcut calls nothing itself)
         var stream = Resources.Load<GameStatePrepareStream>("GameStates/GameStatePrepareStream");
         (stream.videoData, stream.selectionData) = (video, video.selectionData);
         Set(Resources.Load<GameStateCaptureVideoPoses>("GameStates/GameStateCaptureVideoPoses"), "captureCamPrefab", Prefab<Camera>("CaptureCamera"));

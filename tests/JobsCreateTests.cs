@@ -218,7 +218,7 @@ public class JobsCreateTests : BootFixture
     }
 
     // A pad player, back in his saved game from the main menu (the home's workbenches kept), records, post-produces and edits with the pad
-    // alone: each screen opens on a selected button that A takes, and the input is not left paused, the stick reaching his second project
+    // alone: each screen opens on a selected button that A takes (B leaves the recording's preparation), and the input is not left paused, the stick reaching his second project
     // in the drone memory's list (one recorded with the mouse before); the editor's score bar shows the stars out of five; in the editor the
     // stick picks a clip, a timeline clip and an effect (kept to the effects while they are open), and leaves a moved clip, passing over
     // what is only shown; then he publishes.
@@ -243,6 +243,12 @@ public class JobsCreateTests : BootFixture
             Stick(0f, -1f);
             Stick(0f, -1f);
             Button("buttonSouth"); // recorded
+            Button("buttonEast"); // the preparation's cancel shortcut: back at the computer
+            Assert.Equal(GameState.GameStateIdle, State);
+            Button("buttonSouth"); // the storage again, the game's actions, recorded
+            Button("buttonSouth");
+            Stick(0f, -1f, 2);
+            Button("buttonSouth");
             var capture = Assert.IsType<UICaptureVideo>(UIManager.get.currentScreen);
             Assert.Same(Get<List<UIScreenplayInfoPanel>>(capture.m_preparationPanel, "menuItemsList").Single().gameObject, Selected());
             Button("buttonSouth");
