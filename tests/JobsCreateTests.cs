@@ -629,6 +629,7 @@ static class Creator
         Assert.Equal((true, false, false), (about.gameObject.activeInHierarchy, Get<GameObject>(about, "healthyIcon").activeInHierarchy, Get<GameObject>(about, "notHealthyIcon").activeInHierarchy));
         Click(Get<List<UIScreenplayInfoPanel>>(screen.m_preparationPanel, "menuItemsList").Single().GetComponent<UIButtonBase>());
         Assert.Equal("GameStateCaptureVideoPoses", State);
+        float clipSince = Time.time;
         for (int n = 0; n < 600 && State == "GameStateCaptureVideoPoses"; n++)
         {
             var card = Get<UIReaction[]>(Get<UIReactionOptions>(((UICaptureVideo)UIManager.get.currentScreen).m_vodGamePanel, "UIReactionOptions"), "reactions")
@@ -647,6 +648,8 @@ static class Creator
             if (card != null) Assert.True(Get<GameObject>(card, "posEffect").activeSelf); // chosen, it shows its mark
             if (card != null) Assert.Equal(100f * countdown.GetTimeLeft() / Get<int>(VODGame.get, "reactionTime"), Get<UnityEngine.UI.Slider>(countdown, "countdownSlider").value, 1); // partly run down
             Frames(1, dt: 0.05f);
+            if (!Get<UICommonClip>(Get<UIVideoClipGeneration>(((UICaptureVideo)UIManager.get.currentScreen).m_vodGamePanel, "UIVideoClipGeneration"), "UICommonClipGen").gameObject.activeSelf) clipSince = Time.time;
+            Assert.InRange(Time.time - clipSince, 0f, 4f); // a clip made flies to the pile and goes in its 2.5 s, its flash too (the next may follow at once)
         }
         Assert.Equal("GameStateCaptureVideoResults", State);
         Frames(20);

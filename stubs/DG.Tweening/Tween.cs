@@ -1,4 +1,5 @@
-// Stand-in for the DOTween package: tweens and sequences that run on the engine's frame loop.
+// Stand-in for the DOTween package: tweens and sequences that run on the engine's frame loop. In safe mode a tween whose target is missing is
+// killed; inside a sequence it is left out and the sequence goes on (unless it is all the sequence holds, with no callback).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -117,7 +118,8 @@ namespace DG.Tweening
             {
                 var (at, tween, callback) = parts[back ? parts.Count - 1 - n : n];
                 if (callback != null) { if (!back && prevTime < at && time >= at) callback(); }
-                else if (time >= at) { if (!tween.complete || time - at < tween.FullDuration) tween.Goto(Math.Min(time - at, tween.FullDuration)); }
+                else if (time >= at) { if (!tween.complete || time - at < tween.FullDuration) try { tween.Goto(Math.Min(time - at, tween.FullDuration)); }
+                    catch (NullReferenceException) when (parts.Count > 1 || onComplete != null) { Debug.LogWarning("DOTween safe mode: a sequence's tween whose target is missing is left out"); parts[back ? parts.Count - 1 - n : n] = (at, null, () => { }); } }
                 else if (back && tween.position > 0f) tween.Goto(0f);
             }
             prevTime = time;
