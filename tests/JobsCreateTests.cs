@@ -397,6 +397,9 @@ public class JobsCreateTests : BootFixture
             Frames(2, () => Press(InputManager.inputs.UI.AlternateButton1));
         }
         Assert.Equal(("Ana Live", "Ana Live"), (channel.name, stats.GetInputText().text));
+        Frames(2, () => Press(InputManager.inputs.UI.AlternateButton1)); // a rename begun, then the ranking's tab: the field hidden ends the edit
+        Frames(10, () => Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "m_topNavigation"), "m_optionToggles")[1].isOn = true);
+        Assert.False(stats.GetInputText().isFocused);
         Frames(10, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal("GameStateUIMobile", State);
         Assert.Equal(0, Boot.Exceptions);

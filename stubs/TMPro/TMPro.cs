@@ -64,5 +64,6 @@ namespace TMPro
         public override void OnSelect(BaseEventData eventData) { base.OnSelect(eventData); ActivateInputField(); }
         public void OnPointerClick(PointerEventData eventData) => ActivateInputField(); // a click on the field begins an edit
         public override void OnDeselect(BaseEventData eventData) { DeactivateInputField(); base.OnDeselect(eventData); }
+        protected override void OnDisable() { DeactivateInputField(); base.OnDisable(); } // hidden, it ends the edit
     }
 }
