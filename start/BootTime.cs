@@ -73,6 +73,9 @@ public static partial class BootAssets
             var goal = Set(summary, field, Child<UIDailySummaryGoal>(summary, field));
             Set(goal, "minMaxAnimDuration", new Vector2(0.5f, 2f));
             Set(goal, "UnlockGoalPanel", Child<Animator>(goal, "UnlockGoalPanel").gameObject);
+            var trend = Child<RectTransform>(goal, "TrendReward"); // the trend panel's box, shown by a trend's reward alone
+            trend.gameObject.SetActive(false);
+            Parts(Set(goal, "panelTrend", Child<UICommonTrendingPanelTrend>(trend, "panelTrend")), 0);
             Parts(goal, 1);
         }
         var shortcuts = Set(summary, "_shortcuts", Child<UICommonShortcuts>(summary, "Shortcuts"));

@@ -47,6 +47,7 @@ public class JobsTimeTests : BootFixture
         Assert.Equal(1f, SaveGamedataManagerBase.get.GetSavegameMeta(GameManager.GameId).GameTime);
         var summary = Assert.IsType<UIDailySummary>(UIManager.get.currentScreen);
         Assert.True(summary.transform.Find("NextDayPanel").gameObject.activeSelf);
+        Assert.All(new[] { "_followers", "_ranking", "_setupWorth" }, g => Assert.False(Get<UICommonTrendingPanelTrend>(Get<UIDailySummaryGoal>(summary, g), "panelTrend").gameObject.activeInHierarchy)); // no trend reward
         var card = Get<UINewtubeVideoInfo>(summary, "_prefabVideo"); // a night's video scores in stars out of 5, its final score out of 10
         Assert.Equal((5f, 10f), (Get<UnityEngine.UI.Slider>(card, "m_sliderRecording").maxValue, Get<UnityEngine.UI.Slider>(card, "m_sliderFinalScore").maxValue));
         Boot.Frames(10, Dt);
