@@ -575,11 +575,11 @@ public class SoundManager : ManagerSingleton<SoundManager>, IGameEventListener
 
 	public void LoadState()
 	{
-		musicEnabled = PlayerPrefsCustom.GetInt("musicEnabled-game", 1) == 1;
 		soundEnabled = PlayerPrefsCustom.GetInt("soundEnabled-game", 1) == 1;
 		PlayerPrefsCustom.GetFloat("musicVolume", 1f);
 		SoundVolume = PlayerPrefsCustom.GetFloat("soundVolume", 1f);
 		MusicVolume = PlayerPrefsCustom.GetFloat("musicVolume", 1f);
+		musicEnabled = PlayerPrefsCustom.GetInt("musicEnabled-game", 1) == 1;
 		GeneralVolume = PlayerPrefsCustom.GetFloat("generalVolume", 1f);
 	}
 

@@ -318,6 +318,11 @@ public class JobsWorldTests : BootFixture
         Assert.Equal("menu", SoundManager.currentMusic);
         var menu = UnityEngine.Object.FindObjectOfType<UIMainMenu>(); // a new game's home choice: its theme, the landlord's words typed to blips
         if (menu.newUpdateInfoGO.gameObject.activeSelf) Frames(30, () => Press(InputManager.inputs.UI.CancelClick));
+        Click(menu.but_settings); // the music turned off in the settings and left unsaved: the menu's music plays on
+        Frames(2, () => Get<UnityEngine.UI.Slider>(UIManager.get.currentScreen.GetComponentInChildren<UISettingsSounds>(true), "m_sliderMusic").value = 0f);
+        Frames(30, () => Press(InputManager.inputs.UI.Cancel));
+        Assert.True(SoundManager.get.IsMusicPlaying());
+        menu = Assert.IsType<UIMainMenu>(UIManager.get.currentScreen); // the menu shown anew
         var keyboard = UnityEngine.InputSystem.InputSystem.AddDevice<UnityEngine.InputSystem.Keyboard>(); // on the keyboard, a key offers to skip the intro's film, the mouse's right button skips it
         try
         {
