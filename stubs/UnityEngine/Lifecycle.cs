@@ -39,7 +39,7 @@ namespace UnityEngine
 
         internal static void Awaken(Component c)
         {
-            if (c is not MonoBehaviour m) { c.awoken = true; (c as Animator)?.Restart(); (c as ParticleSystem)?.Awoken(); return; }
+            if (c is not MonoBehaviour m) { c.awoken = true; (c as Animator)?.Restart(); (c as ParticleSystem)?.Play(); return; }
             if (!m.awoken)
             {
                 m.awoken = true;

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: Light and ParticleSystem, kept as state (nothing is lit or emitted). A particle system set to play on
-// awake plays as its object becomes active; a system that does not loop stops once its duration has passed, then takes its stop action
+// Stand-in for the Unity engine: Light and ParticleSystem, kept as state (nothing is lit or emitted). A particle system plays as its
+// object becomes active (on awake); a system that does not loop stops once its duration has passed, then takes its stop action
 // (Disable turns its object off).
 using System.Collections.Generic;
 namespace UnityEngine
@@ -16,17 +16,15 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         float sizeMultiplier = 1f, duration = 5f;
-        bool loop = true, playOnAwake = true;
+        bool loop = true;
         ParticleSystemStopAction stopAction;
-        [System.NonSerialized] float started = -1f;
+        [System.NonSerialized] float started;
         static readonly List<ParticleSystem> playing = new List<ParticleSystem>();
         public SizeOverLifetimeModule sizeOverLifetime => new SizeOverLifetimeModule(this);
         public MainModule main => new MainModule(this);
-        public bool isPlaying => started >= 0f;
         public void Clear() { }
         public void Play() { started = Time.time; if (!playing.Contains(this)) playing.Add(this); }
-        public void Stop() { started = -1f; playing.Remove(this); }
-        internal void Awoken() { if (playOnAwake) Play(); }
+        public void Stop() => playing.Remove(this);
 
         // After the frame's Update: each playing system that does not loop and whose duration has passed stops and takes its stop action.
         internal static void Tick()
@@ -37,7 +35,6 @@ namespace UnityEngine
                 if (p.loop || Time.time < p.started + p.duration) continue;
                 p.Stop();
                 if (p.stopAction == ParticleSystemStopAction.Disable) p.gameObject.SetActive(false);
-                else if (p.stopAction == ParticleSystemStopAction.Destroy) Destroy(p.gameObject);
             }
         }
 
@@ -47,7 +44,6 @@ namespace UnityEngine
             internal MainModule(ParticleSystem system) { this.system = system; }
             public float duration { get => system.duration; set => system.duration = value; }
             public bool loop { get => system.loop; set => system.loop = value; }
-            public bool playOnAwake { get => system.playOnAwake; set => system.playOnAwake = value; }
             public ParticleSystemStopAction stopAction { get => system.stopAction; set => system.stopAction = value; }
         }
 
