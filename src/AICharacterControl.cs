@@ -175,7 +175,9 @@ public class AICharacterControl : MonoBehaviour
             }
             else
             {
+                hasTarget = false;
                 CompleteSetTarget(onCompleteMove);
+                onCompleteMove = null;
             }
 
             return;
