@@ -129,10 +129,18 @@ public class AddTrendsSelectDataAction : ActionNode
         {
             _trends = new List<TrendName>();
         }
+        else
+        {
+            _trends = new List<TrendName>(_trends);
+        }
 
         if( _items == null )
         {
             _items = new List<ItemID>();
+        }
+        else
+        {
+            _items = new List<ItemID>(_items);
         }
 
         if(_trend != TrendName.None)
@@ -146,6 +154,11 @@ public class AddTrendsSelectDataAction : ActionNode
             {
                 _items.Add(_item);
             }
+        }
+
+        if (_selectionData == null)
+        {
+            return;
         }
 
         _selectionData.ResetSelectedAndEvents();
