@@ -185,6 +185,11 @@ public class AnimationColliderTrigger : MonoBehaviour
                 this.myAnimationController.SetBool("activate", false);
                 PlayAudio();
                 isPlayerInTrigger = false;
+
+                // Stops a pending speed check so a player who left without running does not open
+                // the door afterwards.
+                if (activateWhenRunning)
+                    StopAllCoroutines();
             }
         }
         else if (other.CompareTag("Player") || other.CompareTag("NPC"))
