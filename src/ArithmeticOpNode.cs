@@ -50,10 +50,10 @@ public class ArithmeticOpNode : OperatorNode
                 return valueA * valueB;
 
             case ArithmeticOp.Div:
-                return valueA / valueB;
+                return valueB != 0 ? valueA / valueB : 0;
 
             case ArithmeticOp.Mod:
-                return valueA % valueB;
+                return valueB != 0 ? valueA % valueB : 0;
 
             case ArithmeticOp.Max:
                 return Mathf.Max(valueA, valueB);
