@@ -42,7 +42,10 @@ public class AudiosListScriptable : ScriptableObject
 		{
 			if (soundPool.ContainsKey(audios[i].name))
 			{
-				if (soundPool[audios[i].name].season == RealLifeSeasonName.NONE && (audios[i].season & season) == season)
+				NamedAudio current = soundPool[audios[i].name];
+				bool newMatches = (audios[i].season & season) == season;
+				bool currentOther = current.season != RealLifeSeasonName.NONE && (current.season & season) != season;
+				if ((current.season == RealLifeSeasonName.NONE && newMatches) || (currentOther && (newMatches || audios[i].season == RealLifeSeasonName.NONE)))
 				{
 					soundPool[audios[i].name] = audios[i];
 				}
