@@ -47,6 +47,7 @@ public class CameraManager : MonoBehaviour
     private LayersCamCulling layersCamCulling;
 
     private Coroutine stopCullingCameraCoroutine;
+    private int? savedCullingMask;
 
     private GameObject followGameObject;
     private Vector3 followGameObjectBasePos;
@@ -72,6 +73,16 @@ public class CameraManager : MonoBehaviour
 
     private void OnDestroy()
     {
+        if (customControlEnabled)
+        {
+            DisableCameraAxisCustom();
+            var inputManager = ManagerSingleton<InputManager>.get;
+            if (inputManager != null)
+            {
+                inputManager.RemoveInputAction(InputManager.inputs.UI.AlternateButton2, ToggleLookAtCam);
+                inputManager.RemoveInputAction(InputManager.inputs.UI.AlternateButton1, ToggleSwitchCam);
+            }
+        }
         StopCaptureCamCulling();
         DisableCameraVideoFilter();
     }
@@ -414,6 +425,8 @@ public class CameraManager : MonoBehaviour
     {
         if (delayToHide == 0)
         {
+            if (savedCullingMask == null)
+                savedCullingMask = GetMainCamera().cullingMask;
             GetMainCamera().cullingMask = 0;
         }
         else
@@ -429,11 +442,18 @@ public class CameraManager : MonoBehaviour
             StopCoroutine(stopCullingCameraCoroutine);
             stopCullingCameraCoroutine = null;
         }
+        if (savedCullingMask != null)
+        {
+            GetMainCamera().cullingMask = savedCullingMask.Value;
+            savedCullingMask = null;
+        }
     }
 
     IEnumerator StopCullingCameraDelay(float delay)
     {
         yield return Yielder.Seconds(delay, "CameraManager");
+        if (savedCullingMask == null)
+            savedCullingMask = GetMainCamera().cullingMask;
         GetMainCamera().cullingMask = 0;
         stopCullingCameraCoroutine = null;
     }
