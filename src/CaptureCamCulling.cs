@@ -29,8 +29,11 @@ public class CaptureCamCulling : MonoBehaviour
 
     private void OnDisable()
     {
-        if (active)
+        if (isInit)
+        {
             Unsetup();
+            isInit = false;
+        }
     }
 
     public void Unsetup()
