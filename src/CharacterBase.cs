@@ -625,6 +625,10 @@ public class CharacterBase : MonoBehaviour
 					callback?.Invoke();
 				}, emotionDuration));
 			}
+			else
+			{
+				callback?.Invoke();
+			}
 			return;
 		}
 		if (animator == null)
@@ -640,7 +644,7 @@ public class CharacterBase : MonoBehaviour
 		{
 			originalAnimatorController = animator.runtimeAnimatorController;
 		}
-		if (currentEmotion != null || (customThirdPersonUserControl != null && GameStateVehicleBase.lastVehicle != null))
+		if (hooksManager != null && (currentEmotion != null || (customThirdPersonUserControl != null && GameStateVehicleBase.lastVehicle != null)))
 		{
 			hooksManager.DespawnHooks();
 		}
@@ -683,6 +687,10 @@ public class CharacterBase : MonoBehaviour
 
 	public void PlayDance(DB.Dances dance, float duration = float.MaxValue, Action _callback = null)
 	{
+		if (_routineDance != null)
+		{
+			StopCoroutine(_routineDance);
+		}
 		DisableWalking(true);
 		animator.CrossFadeInFixedTime(dance.animationName, 0.1f, -1, 0f);
 		_routineDance = StartCoroutine(Utils.DelayedFunction(delegate
