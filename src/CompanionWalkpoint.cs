@@ -47,9 +47,12 @@ public class CompanionWalkpoint : BaseVirtualWalkpoint, IGameEventListener
 	IEnumerator waitMove;
 	IkControl companionIK;
 	float waitMoveTime;
+	bool hasStarted;
 
 	private void OnEnable()
 	{
+		if (hasStarted)
+			Start();
 		hashCode = (int)GetHashCode();
 		this.chancesChangePos = this.baseChancesChangePos;
 		if (this.eventHour != null)
@@ -61,6 +64,7 @@ public class CompanionWalkpoint : BaseVirtualWalkpoint, IGameEventListener
 
 	private void Start()
 	{
+		hasStarted = true;
 		if (NorsatixController.Instance.IsInitialized)
 			SubscribeStateManagerChange();
 		else
@@ -420,7 +424,6 @@ public class CompanionWalkpoint : BaseVirtualWalkpoint, IGameEventListener
 
 	bool ChangeRandPos()
 	{
-		UpdateTarget();
 		UpdateTarget();
 		if (targetPos)
 		{
