@@ -155,6 +155,9 @@ public class ConferenceLight : MonoBehaviour
         // The character day colour is passed unblended, and shaders receive the blend factor
         // separately through dayToNight.
         Shader.SetGlobalColor(KEY_AMBIENT_DAY, light.ColorCharDay);
+        Shader.SetGlobalColor(KEY_AMBIENT_NIGHT, light.ColorCharNight);
+        Shader.SetGlobalColor(KEY_DAY_VEGET, light.ColorVegetationDay);
+        Shader.SetGlobalColor(KEY_NIGHT_VEGET, light.ColorVegetationNight);
         Shader.SetGlobalColor(KEY_RIM_CHAR, rim);
         if (light.SunMoon != null)
             light.SunMoon.gameObject.SetActive(true);
