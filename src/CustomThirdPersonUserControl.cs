@@ -59,7 +59,7 @@ public class CustomThirdPersonUserControl : MonoBehaviour
             {
                 x = Mathf.Abs(lastMovement.x) > 0.001f ? lastMovement.x : 0f;
                 y = Mathf.Abs(lastMovement.y) > 0.001f ? lastMovement.y : 0f;
-                if(x == 0 || y == 0)
+                if(x == 0 && y == 0)
                 {
                     x = y = 0f;
                 }
@@ -185,6 +185,7 @@ public class CustomThirdPersonUserControl : MonoBehaviour
         StartCoroutine(WaitingForNavmesh(()=> 
         {
             agent.ResetPath();
+            agent.isStopped = false;
             agent.SetDestination(targetPos);
         }));
         targetPos = position;
