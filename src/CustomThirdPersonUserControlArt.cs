@@ -66,4 +66,12 @@ public class CustomThirdPersonUserControlArt : MonoBehaviour
         var move = inputs.Walking.Move.ReadValue<Vector2>();
         WalkUpdate(move.x, move.y);
     }
+    private void OnDestroy()
+    {
+        if (inputs != null)
+        {
+            inputs.Walking.Disable();
+            inputs.Dispose();
+        }
+    }
 }
