@@ -86,6 +86,7 @@ public class CysaniaConfig : VisualLogicListener
 
     public static void CreateCysania(CysaniaConfig config, Action<CysaniaConfig> onComplete = null)
     {
+        bool completed = false;
         try
         {
             config.gameObject.SetActive(false);
@@ -97,8 +98,11 @@ public class CysaniaConfig : VisualLogicListener
             newConfig.InstantiateAsset(() =>
             {
                 newConfig.gameObject.SetActive(true);
+                completed = true;
                 onComplete?.Invoke(newConfig);
             });
+            // The callback has run, or runs when the asset is loaded.
+            completed = true;
 
             if (config.musicClip.audio != null)
             {
@@ -109,7 +113,10 @@ public class CysaniaConfig : VisualLogicListener
         catch (Exception e)
         {
             Debug.LogError("CreateCysania :: " + e);
-            onComplete?.Invoke(null);
+            if (!completed)
+            {
+                onComplete?.Invoke(null);
+            }
         }
     }
 
@@ -233,7 +240,7 @@ public class AssetReferenceCysania : AssetReference
 
     public AsyncOperationHandle<CysaniaConfig> InstantiateAsync(Vector3 position, Quaternion rotation, Transform parent = null)
     {
-        AsyncOperationHandle<GameObject> handle = base.InstantiateAsync(position, Quaternion.identity, parent);
+        AsyncOperationHandle<GameObject> handle = base.InstantiateAsync(position, rotation, parent);
         return Addressables.ResourceManager.CreateChainOperation(handle, GameObjectReady);
     }
 
