@@ -182,10 +182,10 @@ namespace DB
 				res.Sort(comp);
 			}
 			
-			// Only limits above 1 trim the list. With a limit of 1, the Find path already returns
-			// at most one row, and otherwise GetData reads only the first element. Example: 10
+			// Only positive limits trim the list. With a limit of 1, the Find path already returns
+			// at most one row, and the other paths are trimmed here to one row. Example: 10
 			// matches with limit 3 removes 7 rows starting at index 3.
-			if(limit > 1 && limit < res.Count)
+			if(limit > 0 && limit < res.Count)
 			{
 				res.RemoveRange(limit, res.Count - limit);
 			}
