@@ -41,9 +41,11 @@ namespace DB
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 		{
 			CityTalents tmp = new CityTalents();
-			tmp.ParseData(lineData, translator, numberOfFields);
-			// ParseData's result is not checked. A line it rejects is still stored, under id 0,
-			// because the fresh row's id stays untouched. When two lines share an id, the last one
+			if(!tmp.ParseData(lineData, translator, numberOfFields))
+			{
+				return;
+			}
+			// A line ParseData rejects is skipped. When two lines share an id, the last one
 			// wins.
 			data[tmp.id] = tmp;
 			if(tmp.id > au)
@@ -182,9 +184,9 @@ namespace DB
 				res.Sort(comp);
 			}
 			
-			// Trimming happens only for limits above 1. For example, limit 2 on 5 matches removes
+			// Trimming happens only for positive limits. For example, limit 2 on 5 matches removes
 			// the last 3 rows after the sort or shuffle.
-			if(limit > 1 && limit < res.Count)
+			if(limit > 0 && limit < res.Count)
 			{
 				res.RemoveRange(limit, res.Count - limit);
 			}
