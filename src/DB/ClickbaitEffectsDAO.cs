@@ -178,9 +178,9 @@ namespace DB
 				res.Sort(comp);
 			}
 			
-			// Only limits above 1 trim the list. Example: limit 4 with 6 matches removes the final
+			// Only positive limits trim the list. Example: limit 4 with 6 matches removes the final
 			// 2 rows.
-			if(limit > 1 && limit < res.Count)
+			if(limit > 0 && limit < res.Count)
 			{
 				res.RemoveRange(limit, res.Count - limit);
 			}
