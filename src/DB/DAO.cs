@@ -709,6 +709,10 @@ namespace DB
                     columnLoaded = false;
                 }
             }
+            if (currentTable != null)
+            {
+                currentTable.FinishLoad();
+            }
         }
 
         //formatea todos los datos en una cadena
