@@ -149,7 +149,7 @@ namespace DB
                 Extensions.Shuffle(list);
             else if (comp != null)
                 list.Sort(comp);
-            if (limit > 1 && limit < list.Count)
+            if (limit > 0 && limit < list.Count)
                 list.RemoveRange(limit, list.Count - limit);
             return list;
         }
@@ -622,7 +622,7 @@ namespace DB
                 Extensions.Shuffle(list);
             else if (comp != null)
                 list.Sort(comp);
-            if (limit > 1 && limit < list.Count)
+            if (limit > 0 && limit < list.Count)
                 list.RemoveRange(limit, list.Count - limit);
             return list;
         }
