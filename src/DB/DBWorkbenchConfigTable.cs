@@ -129,7 +129,8 @@ namespace DB
         public override void AddParseData(string lineData, int [] translator, int numberOfFields)
         {
             WorkbenchConfig o = new WorkbenchConfig();
-            o.ParseData(lineData, translator, numberOfFields);
+            if (!o.ParseData(lineData, translator, numberOfFields))
+                return;
             data[o.id] = o;
             if (o.id > au)
                 au = o.id;
@@ -249,7 +250,7 @@ namespace DB
                 sdata.Shuffle();
             else if (comp != null)
                 sdata.Sort(comp);
-            if (limit > 1 && limit < sdata.Count)
+            if (limit > 0 && limit < sdata.Count)
                 sdata.RemoveRange(limit, sdata.Count - limit);
             return sdata;
         }
