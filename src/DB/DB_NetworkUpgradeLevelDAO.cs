@@ -193,10 +193,9 @@ namespace DB {
                 result.Sort(comp);
             }
 
-            // Only limits above 1 truncate: 10 matches with limit 3 remove 7 items from index 3
-            // and keep 3; -1, 0 and 1 keep everything, which GetData tolerates by taking element
-            // 0.
-            if (limit > 1 && limit < result.Count) {
+            // Only limits above 0 truncate: 10 matches with limit 3 remove 7 items from index 3
+            // and keep 3; -1 and 0 keep everything.
+            if (limit > 0 && limit < result.Count) {
                 result.RemoveRange(limit, result.Count - limit);
             }
 
