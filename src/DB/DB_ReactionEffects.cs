@@ -170,7 +170,8 @@ namespace DB
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 		{
 			ReactionEffects o = new ReactionEffects();
-			o.ParseData(lineData, translator, numberOfFields);
+			if (!o.ParseData(lineData, translator, numberOfFields))
+				return;
 			data[o.id] = o;
 			if (o.id > au)
 				au = o.id;
@@ -293,7 +294,7 @@ namespace DB
 			else
 			if ((object)comp != null)
 				ld.Sort(comp);
-			if (limit > 1 && limit < ld.Count)
+			if (limit > 0 && limit < ld.Count)
 				ld.RemoveRange(limit, ld.Count - limit);
 			return ld;
 		}
