@@ -35,7 +35,7 @@ namespace DB
 		{
 
 			SkillsData o = new SkillsData();
-			o.ParseData(lineData, translator, numberOfFields);
+			if (!o.ParseData(lineData, translator, numberOfFields)) return;
 			data[o.id] = o;
 
 			if (o.id > au)
@@ -182,7 +182,7 @@ namespace DB
 				list.Sort(comp);
 			}
 
-			if (limit > 1 && limit<list.Count)
+			if (limit > 0 && limit<list.Count)
 			{
 				list.RemoveRange(limit, (list.Count-limit));
 			}
@@ -462,7 +462,7 @@ namespace DB
 		{
 
 			SocialInteractions o = new SocialInteractions();
-			o.ParseData(lineData, translator, numberOfFields);
+			if (!o.ParseData(lineData, translator, numberOfFields)) return;
 			data[o.id] = o;
 
 		}
@@ -603,7 +603,7 @@ namespace DB
 				list.Sort(comp);
 			}
 
-			if (limit > 1 && limit<list.Count)
+			if (limit > 0 && limit<list.Count)
 			{
 				list.RemoveRange(limit, (list.Count-limit));
 			}
