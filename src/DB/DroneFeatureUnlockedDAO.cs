@@ -160,7 +160,7 @@ namespace DB
             {
                 retList.Sort(comp);
             }
-            if (limit > 1 && limit < retList.Count)
+            if (limit > 0 && limit < retList.Count)
             {
                 retList.RemoveRange(limit, retList.Count - limit);
             }
