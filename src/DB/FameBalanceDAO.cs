@@ -282,7 +282,7 @@ namespace DB
 			}
 
 
-			if (limit > 1 && limit < o.Count)
+			if (limit > 0 && limit < o.Count)
 			{
 				o.RemoveRange(limit, o.Count - limit);
 			}
