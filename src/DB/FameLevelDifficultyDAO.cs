@@ -135,7 +135,10 @@ namespace DB
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 		{
 			FameLevelDifficulty obj = new FameLevelDifficulty();
-			obj.ParseData(lineData, translator, numberOfFields);
+			if (!obj.ParseData(lineData, translator, numberOfFields))
+			{
+				return;
+			}
 			data[obj.id] = obj;
 		}
 
@@ -280,7 +283,7 @@ namespace DB
 			}
 
 
-			if (limit > 1 && limit < o.Count)
+			if (limit > 0 && limit < o.Count)
 			{
 				o.RemoveRange(limit, o.Count - limit);
 			}
