@@ -122,7 +122,7 @@ namespace DB
 				else auxList.AddRange(Fill());
 				if (isShuffle) auxList.Shuffle<FollowersBalance>();
 				else if (comp != null) auxList.Sort(comp); // limitar
-				if (limit > 1 && limit < auxList.Count) auxList.RemoveRange(limit, auxList.Count-limit);
+				if (limit > 0 && limit < auxList.Count) auxList.RemoveRange(limit, auxList.Count-limit);
 				return auxList;
 			}
 			public void UpdateData(UpdateFunction _updateFunc, Predicate<FollowersBalance> pred)
