@@ -441,7 +441,7 @@ namespace DB
             }
 
             // remove extra items if needed
-            if (limit > 1 && limit < ret.Count)
+            if (limit >= 1 && limit < ret.Count)
             {
                 ret.RemoveRange(limit, ret.Count - limit);
             }
