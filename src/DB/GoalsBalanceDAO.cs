@@ -201,7 +201,7 @@ namespace DB
 				auxData.Sort(comp);	
 			}
 		
-			if (limit > 1 && limit < auxData.Count)
+			if (limit > 0 && limit < auxData.Count)
 			{
 				auxData.RemoveRange(limit, auxData.Count - limit);
 			}
