@@ -40,7 +40,10 @@ public class GoalsMilestonesDAO : DAOTable<GoalsMilestones>
 	public override void AddParseData(string lineData, int[] translator, int numberOfFields)
     {
         var _tmp_insert_obj = new GoalsMilestones();
-        _tmp_insert_obj.ParseData(lineData, translator,numberOfFields);
+        if(!_tmp_insert_obj.ParseData(lineData, translator,numberOfFields))
+        {
+            return;
+        }
         data[_tmp_insert_obj.id] = _tmp_insert_obj;
        
         if(_tmp_insert_obj.id > au)
@@ -183,7 +186,7 @@ public class GoalsMilestonesDAO : DAOTable<GoalsMilestones>
             l.Sort(comp);
         } 
 
-        if(limit>1)
+        if(limit>0)
         {
             if(limit<l.Count)
             {
