@@ -42,7 +42,10 @@ public class GoalsMilestonesUnlockedDAO : DAOTable<GoalsMilestonesUnlocked>
 	public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 	{
 		var _tmp_insert_obj = new GoalsMilestonesUnlocked();
-		_tmp_insert_obj.ParseData(lineData, translator,numberOfFields);
+		if(!_tmp_insert_obj.ParseData(lineData, translator,numberOfFields))
+		{
+			return;
+		}
 		data[_tmp_insert_obj.id] = _tmp_insert_obj;
        
 		if(_tmp_insert_obj.id > au)
@@ -186,7 +189,7 @@ public class GoalsMilestonesUnlockedDAO : DAOTable<GoalsMilestonesUnlocked>
             l.Sort(comp);
         } 
 
-        if(limit>1)
+        if(limit>0)
         {
             if(limit<l.Count)
             {
