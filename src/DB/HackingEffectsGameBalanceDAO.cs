@@ -200,7 +200,7 @@ namespace DB
 				localDataList.Sort(comp);
 			}
 
-			if(limit>1 && limit<localDataList.Count)
+			if(limit>0 && limit<localDataList.Count)
 			{
 				localDataList.RemoveRange(limit, localDataList.Count - limit);
 			}
