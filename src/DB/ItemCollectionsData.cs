@@ -152,8 +152,8 @@ public class ItemCollectionsDataDAO : DAOTable<ItemCollectionsData>
 		public override void AddParseData (string lineData, int[] translator, int numberOfFields)
 		{
 			ItemCollectionsData foo = new ItemCollectionsData();
-			foo.ParseData(lineData, translator, numberOfFields); 
-			data[foo.id] = foo;
+			if (foo.ParseData(lineData, translator, numberOfFields)) 
+				data[foo.id] = foo;
 		}
 
 		public override List<ItemCollectionsData> GetListData ()
@@ -277,7 +277,7 @@ public class ItemCollectionsDataDAO : DAOTable<ItemCollectionsData>
                  res.Shuffle();
             else if (comp != null) 
                  res.Sort(comp);
-            if (limit > 1 && limit < res.Count)
+            if (limit > 0 && limit < res.Count)
                 res.RemoveRange(limit, res.Count - limit);
             return res;
         }
