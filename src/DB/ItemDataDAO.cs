@@ -195,7 +195,7 @@ namespace DB
                 retorno.Sort(comp);
             }
 
-            if (limit > 1 && limit < retorno.Count)
+            if (limit > 0 && limit < retorno.Count)
             {
                 retorno.RemoveRange(limit, retorno.Count - limit);
             }
