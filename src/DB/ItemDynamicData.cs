@@ -67,11 +67,11 @@ namespace DB {
 			}
 			ii++;
 			if (traductor [ii] >= 0) {
-				_dyn_item_id_ = parsestring (p [traductor [ii]]);
+				_dyn_item_id_ = parsestring (p [traductor [ii]]).Replace("\\t","\t");
 			}
 			ii++;
 			if (traductor [ii] >= 0) {
-				_porperty_name = parsestring (p [traductor [ii]]);
+				_porperty_name = parsestring (p [traductor [ii]]).Replace("\\t","\t");
 			}
 			ii++;
 			if (traductor [ii] >= 0) {
@@ -83,7 +83,7 @@ namespace DB {
 			}
 			ii++;
 			if (traductor [ii] >= 0) {
-				_string_val = parsestring (p [traductor [ii]]);
+				_string_val = parsestring (p [traductor [ii]]).Replace("\\t","\t");
 			}
 			ii++;
 			return true;
@@ -124,11 +124,11 @@ namespace DB {
 			v.Append(_id);
 			v.Append('\t');
 			if(_dyn_item_id_ != null) {
-				v.Append(_dyn_item_id_.Replace("\n","\\n"));
+				v.Append(_dyn_item_id_.Replace("\n","\\n").Replace("\t","\\t"));
 			}
 			v.Append('\t');
 			if(_porperty_name != null) {
-				v.Append(_porperty_name.Replace("\n","\\n"));
+				v.Append(_porperty_name.Replace("\n","\\n").Replace("\t","\\t"));
 			}
 			v.Append('\t');
 			v.Append(_int_val);
@@ -136,7 +136,7 @@ namespace DB {
 			v.Append(_float_val);
 			v.Append('\t');
 			if(_string_val != null) {
-				v.Append(_string_val.Replace("\n","\\n"));
+				v.Append(_string_val.Replace("\n","\\n").Replace("\t","\\t"));
 			}
 			v.Append('\t');
 			return v.ToString();
