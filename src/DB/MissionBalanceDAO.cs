@@ -206,7 +206,7 @@ public MissionBalance GetByID(  string _pk)
 		else if(comp!=null)
 			list.Sort(comp);
 
-			if(limit>1 && limit<list.Count)
+			if(limit>0 && limit<list.Count)
 			list.RemoveRange(limit, list.Count-limit);
 
 		return list;
