@@ -133,7 +133,7 @@ public class MissionStateDAO : DAOTable <MissionState> {
 		else if(comp != null){
 			list.Sort(comp);
 		}
-		if(limit>1 && limit<list.Count){
+		if(limit>0 && limit<list.Count){
 			list.RemoveRange(limit, list.Count - limit);
 		}
 		return list;
