@@ -315,7 +315,8 @@ namespace DB
 		/// </summary>
 		public override void AddParseData(string lineData,  int[] translator,int numberOfFields){
 	        NetworkCCBalance o =new NetworkCCBalance();
-	        o.ParseData(lineData, translator, numberOfFields);
+	        if(!o.ParseData(lineData, translator, numberOfFields))
+	        	return;
 	        data[o.id] = o;
 	        if(o.id>au)
 	          au = o.id;
@@ -424,8 +425,8 @@ namespace DB
 		}
 
 		/// <summary>
-		/// Passes limit 1; since FillData does not trim at one, sorted or shuffled results come
-		/// back as full lists and this picks their first element. An empty result gives null.
+		/// Passes limit 1, so FillData returns at most one row, sorted or shuffled first when asked;
+		/// this picks that element. An empty result gives null.
 		/// </summary>
 		public NetworkCCBalance GetData(Predicate<NetworkCCBalance> pred, Comparison<NetworkCCBalance> comp = null, bool isShuffle = false) {
 			List<NetworkCCBalance> temp = FillData(pred, comp, 1, isShuffle);
@@ -434,8 +435,8 @@ namespace DB
 
 		/// <summary>
 		/// With a predicate, limit 1 and neither comp nor shuffle, Find returns only the first
-		/// match; otherwise all matches are collected. Shuffle takes precedence over comp. Only
-		/// limits above one trim; e.g. limit 2 over four matches keeps the first two after sorting.
+		/// match; otherwise all matches are collected. Shuffle takes precedence over comp. Any
+		/// positive limit trims; e.g. limit 2 over four matches keeps the first two after sorting.
 		/// </summary>
 		public List<NetworkCCBalance> FillData(Predicate<NetworkCCBalance> pred, Comparison<NetworkCCBalance> comp = null, int limit = -1, bool isShuffle = false) {
 			List<NetworkCCBalance> temp = new List<NetworkCCBalance>();
@@ -462,7 +463,7 @@ namespace DB
 				temp.Sort (comp);
 			}
 
-			if(limit>1 && limit< temp.Count)
+			if(limit>0 && limit< temp.Count)
 				temp.RemoveRange (limit, temp.Count - limit);
 
 			return temp;
