@@ -244,7 +244,8 @@ namespace DB{
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields){
 			NetworkRoom addingO = new NetworkRoom();
 
-			addingO.ParseData(lineData, translator, numberOfFields);
+			if (!addingO.ParseData(lineData, translator, numberOfFields))
+				return;
 			data[addingO.id] = addingO;
 
 			if (addingO.id > au) {
@@ -367,7 +368,7 @@ namespace DB{
 				listaRet.Sort (comp); 
 			}
 
-			if (limit > 1 && limit < listaRet.Count) {
+			if (limit > 0 && limit < listaRet.Count) {
 				listaRet.RemoveRange (limit, listaRet.Count - limit);
 			}
 
