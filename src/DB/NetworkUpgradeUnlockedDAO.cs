@@ -32,7 +32,8 @@ namespace DB
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 		{
 			NetworkUpgradeUnlocked d = new NetworkUpgradeUnlocked();
-			d.ParseData(lineData, translator, numberOfFields);
+			if(!d.ParseData(lineData, translator, numberOfFields))
+				return;
 			data[d.id] = d;
 			if(d.id > au)
 				au = d.id;
@@ -169,7 +170,7 @@ namespace DB
 				ret.Sort(comp);
 			}
 
-			if(limit > 1 && limit < ret.Count)
+			if(limit > 0 && limit < ret.Count)
 			{
 				ret.RemoveRange(limit, ret.Count - limit);
 			}
