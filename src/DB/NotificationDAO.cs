@@ -325,7 +325,8 @@ namespace DB
 		public override void AddParseData(String lineData, int[] translator, int numberOfFields)
 		{
 			Notification o = new Notification();
-			o.ParseData(lineData, translator, numberOfFields);
+			if(!o.ParseData(lineData, translator, numberOfFields))
+				return;
 			data[o.id] = o;
 			if(o.id > au)
 				au = o.id;
@@ -446,7 +447,7 @@ namespace DB
 			else if(comp!=null)
 				l.Sort(comp);
 				
-			if(limit>1 && limit < l.Count)
+			if(limit>0 && limit < l.Count)
 				l.RemoveRange(limit, l.Count-limit);
 				
 			return l;
