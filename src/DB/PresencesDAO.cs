@@ -24,7 +24,7 @@ namespace DB {
 
 		public override void AddParseData (String lineData, int[] translator, int numberOfFields) {
 			var o = new Presences ();
-			o.ParseData (lineData, translator, numberOfFields);
+			if (!o.ParseData (lineData, translator, numberOfFields)) return;
 			data [o.id] = o;
 		}
 
@@ -132,7 +132,7 @@ namespace DB {
 			{
 				list.Sort(comp);
 			}
-			if(limit > 1 && limit < list.Count)
+			if(limit > 0 && limit < list.Count)
 			{
 				list.RemoveRange(limit, list.Count - limit);
 			}
