@@ -134,7 +134,9 @@ public class ReadItemsDAO :DAOTable <ReadItems>{
 	public override void AddParseData (string lineData, int[] translator, int numberOfFields)
 	{
 		ReadItems o = new ReadItems ();
-		o.ParseData (lineData, translator, numberOfFields);
+		if (!o.ParseData (lineData, translator, numberOfFields)) {
+			return;
+		}
 		data [o.id] = o;
 		if (o.id > this.au) {
 			this.au = o.id;
@@ -260,7 +262,7 @@ public class ReadItemsDAO :DAOTable <ReadItems>{
 			newList.Sort(comp);
 		}
 		
-		if (limit > 1 && limit < newList.Count) {
+		if (limit > 0 && limit < newList.Count) {
 			newList.RemoveRange(limit, newList.Count - limit);
 		}
 		
