@@ -277,10 +277,10 @@ namespace DB
 			}
 
 			//remove limit size
-			if(limit>1 && limit < l.Count)
+			if(limit>0 && limit < l.Count)
 			{
 				// Keeps the first limit rows after sorting or shuffling. With 5 rows and limit 3,
-				// RemoveRange(3, 2) drops the last two. A limit of -1, 0 or 1, or one at or above
+				// RemoveRange(3, 2) drops the last two. A limit of -1 or 0, or one at or above
 				// the count, leaves the list whole.
 				l.RemoveRange(limit, l.Count-limit);
 			}
