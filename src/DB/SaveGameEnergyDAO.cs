@@ -149,7 +149,7 @@ namespace DB
 			{
 					lista.Sort(comp);
 			}
-			if ( limit > 1 && limit < lista.Count)
+			if ( limit > 0 && limit < lista.Count)
 			{
 				lista.RemoveRange(limit, lista.Count - limit);
 			}
