@@ -34,7 +34,8 @@ public class SceneDAO : DAOTable<Scene>
 	public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 	{
 		Scene obj = new Scene();
-		obj.ParseData(lineData, translator, numberOfFields);
+		if (!obj.ParseData(lineData, translator, numberOfFields))
+			return;
 		
 		data[obj.id] = obj;
 	}
@@ -172,7 +173,7 @@ public class SceneDAO : DAOTable<Scene>
 		}
 
 
-		if (limit > 1 && limit < auxList.Count )
+		if (limit > 0 && limit < auxList.Count )
 		{
 			auxList.RemoveRange(limit ,auxList.Count - limit);
 		}
