@@ -112,7 +112,7 @@ namespace DB {
                     TT_Set_ComputerBundle_04 = GetByID("TT_Set_ComputerBundle_04");
                     TT_Set_ComputerBundle_05 = GetByID("TT_Set_ComputerBundle_05");
                     TT_Set_ComputerBundle_06 = GetByID("TT_Set_ComputerBundle_06");
-                    TT_Set_CyberTattooPack_01 = GetByID("TT_Set_Cyber\u200B\u200BTattooPack_01");
+                    TT_Set_CyberTattooPack_01 = GetByID("TT_Set_CyberTattooPack_01");
                     TT_Set_DecorationPack_01 = GetByID("TT_Set_DecorationPack_01");
                     TT_Set_DecorationPack_02 = GetByID("TT_Set_DecorationPack_02");
                     TT_Set_DigitalPackage_01 = GetByID("TT_Set_DigitalPackage_01");
