@@ -47,7 +47,9 @@ public class SetupScoreDAO : DAOTable<SetupScore> {
 	public override void AddParseData (string lineData, int[] translator, int numberOfFields)
 	{
 		SetupScore o = new SetupScore();
-		o.ParseData (lineData, translator, numberOfFields);
+		if (!o.ParseData (lineData, translator, numberOfFields)) {
+			return;
+		}
 		data[o.id] = o;
 		// Keeps au at the largest id loaded so far; for ids 3, 9, 5 it ends at 9.
 		if (o.id > au) {
@@ -164,10 +166,9 @@ public class SetupScoreDAO : DAOTable<SetupScore> {
 		} else if (comp != null) {
 			ltmp.Sort (comp);
 		}
-		// Only limits above 1 trim here: with limit 3 and 5 matches, the last 2 are removed. A
-		// limit of 1 combined with a shuffle or sort keeps every match, and GetData then takes
-		// element 0.
-		if (limit > 1 && limit < ltmp.Count) {
+		// Any positive limit trims here: with limit 3 and 5 matches, the last 2 are removed, and
+		// a limit of 1 combined with a shuffle or sort keeps only the first match.
+		if (limit > 0 && limit < ltmp.Count) {
 			ltmp.RemoveRange (limit, ltmp.Count-limit);
 		}
 		return ltmp;
