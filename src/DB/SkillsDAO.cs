@@ -161,9 +161,9 @@ public class SkillsDAO : DAOTable<Skills> {
 		} else if (comp != null) {
 			ltmp.Sort (comp);
 		}
-		// Example: limit 2 with 6 matches removes 4 entries, leaving the first 2. Limits of 1 or
+		// Example: limit 2 with 6 matches removes 4 entries, leaving the first 2. Limits of 0 or
 		// below, and limits of at least the match count, leave the list unchanged.
-		if (limit > 1 && limit < ltmp.Count) {
+		if (limit > 0 && limit < ltmp.Count) {
 			ltmp.RemoveRange (limit, ltmp.Count-limit);
 		}
 		return ltmp;
