@@ -184,11 +184,11 @@ public class SocialRelationLevelsDAO : DAOTable<SocialRelationLevels> {
             l.Sort(comp);
         }
 
-        // Only limits above 1 trim the list. With limit 1, either the fast path has already
-        // produced at most one row, or, when sorting or shuffling, every match is returned and
-        // GetData takes the first. For example, 5 matches with limit 3 remove 2 entries starting
+        // Any positive limit trims the list. With limit 1, the fast path may already have
+        // produced at most one row; otherwise the sorted or shuffled list is cut to its first
+        // entry. For example, 5 matches with limit 3 remove 2 entries starting
         // at index 3.
-        if (limit > 1 && limit < l.Count) {
+        if (limit > 0 && limit < l.Count) {
             l.RemoveRange(limit, l.Count - limit);
         }
 
