@@ -165,8 +165,8 @@ public class StoreItemsDAO : DAOTable<StoreItems> {
             l.Sort(comp);
         }
 
-        // Trimming applies only to limits above 1, so a limit of -1 or 0 returns every match.
-        if (limit > 1 && limit < l.Count) {
+        // Trimming applies only to positive limits, so a limit of -1 or 0 returns every match.
+        if (limit > 0 && limit < l.Count) {
             l.RemoveRange(limit, l.Count - limit);
         }
 
