@@ -103,7 +103,7 @@ namespace DB
 			if (this._id == 0) {
 				this._id = ++au;
 			} else if (this._id >= au) {
-				au = this._id + 1;
+				au = this._id;
 			}
 				
 			return au;
