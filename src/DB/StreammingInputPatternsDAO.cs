@@ -218,10 +218,10 @@ namespace DB{
 			if (isShuffle) Extensions.Shuffle(retList);
 			else if (comp!=null) retList.Sort(comp);
 
-			// Only limits above 1 trim here. Example: limit 3 with 10 results removes 7 items
+			// Only positive limits trim here. Example: limit 3 with 10 results removes 7 items
 			// starting at index 3, leaving 3. A limit of -1, or one at or above the count, keeps
 			// everything.
-			if (limit>1 && limit<retList.Count) retList.RemoveRange(limit, retList.Count-limit);
+			if (limit>0 && limit<retList.Count) retList.RemoveRange(limit, retList.Count-limit);
 			
             
 			
