@@ -208,7 +208,8 @@ namespace DB
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
             VideoItem obj = new VideoItem();
-            obj.ParseData(lineData, translator, numberOfFields);
+            if (!obj.ParseData(lineData, translator, numberOfFields))
+                return;
             data[obj.id] = obj;
             if (obj.id > au) au = obj.id;
         }
@@ -332,10 +333,9 @@ namespace DB
 
         /// <summary>
         /// Filters, then shuffles or sorts, then trims. Shuffle takes precedence when comp is also
-        /// given. Only limits above 1 trim the result: 10 matches with limit 3 keep the first 3
-        /// after sorting, while limit -1 or 0 keeps all 10. Limit 1 returns a single row only
-        /// through the Find shortcut; with a comp or a shuffle every match is returned and GetData
-        /// takes the first.
+        /// given. Any positive limit trims the result: 10 matches with limit 3 keep the first 3
+        /// after sorting, while limit -1 or 0 keeps all 10. Limit 1 returns a single row, through
+        /// the Find shortcut or, with a comp or a shuffle, the first after ordering.
         /// </summary>
         public List<VideoItem> FillData(System.Predicate<VideoItem> pred, System.Comparison<VideoItem> comp = null, int limit = -1, bool isShuffle=false)
         {
@@ -363,7 +363,7 @@ namespace DB
             else if (comp != null)
                 res.Sort(comp);
 
-            if (limit > 1 && limit < res.Count)
+            if (limit > 0 && limit < res.Count)
                 res.RemoveRange(limit, res.Count - limit);
             return res;
         }
@@ -713,7 +713,8 @@ namespace DB
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
             VideoProgressionBalance obj = new VideoProgressionBalance();
-            obj.ParseData(lineData, translator, numberOfFields);
+            if (!obj.ParseData(lineData, translator, numberOfFields))
+                return;
             data[obj.id] = obj;
         }
 
@@ -869,7 +870,7 @@ namespace DB
             else if (comp != null)
                 res.Sort(comp);
 
-            if (limit > 1 && limit < res.Count)
+            if (limit > 0 && limit < res.Count)
                 res.RemoveRange(limit, res.Count - limit);
             return res;
         }
@@ -1164,7 +1165,8 @@ namespace DB
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
             VideoTrend obj = new VideoTrend();
-            obj.ParseData(lineData, translator, numberOfFields);
+            if (!obj.ParseData(lineData, translator, numberOfFields))
+                return;
             data[obj.id] = obj;
             if (obj.id > au) au = obj.id;
         }
@@ -1280,7 +1282,7 @@ namespace DB
             else if (comp != null)
                 res.Sort(comp);
 
-            if (limit > 1 && limit < res.Count)
+            if (limit > 0 && limit < res.Count)
                 res.RemoveRange(limit, res.Count - limit);
             return res;
         }
