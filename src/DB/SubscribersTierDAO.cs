@@ -280,7 +280,7 @@ namespace DB{
                 eleccion.Sort(comp);
             }
 
-            if(limit>1 && limit<eleccion.Count)
+            if(limit>0 && limit<eleccion.Count)
             {
                 eleccion.RemoveRange(limit,eleccion.Count-limit);
             }
