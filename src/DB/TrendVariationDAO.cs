@@ -194,8 +194,8 @@ namespace DB {
 					list.AddRange(dataList.FindAll(pred));
 			}
 			else {
-				// A null predicate copies every cached row. In that case limit 1 does not reduce
-				// the list, because the trim below only runs for limits above 1.
+				// A null predicate copies every cached row. Any positive limit is applied by the
+				// trim below.
 				list.AddRange(Fill());
 			}
 			// Shuffling takes precedence: when isShuffle is true the comparison is ignored.
@@ -204,9 +204,9 @@ namespace DB {
 			else if (comp != null)
 				list.Sort(comp);
 			// Keeps the first limit entries. For example, limit 3 with 10 matches removes 7
-			// entries starting at index 3. A limit of -1, 0, 1, or one at least as large as the
+			// entries starting at index 3. A limit of -1, 0, or one at least as large as the
 			// count leaves the list unchanged.
-			if (limit > 1 && limit < list.Count) {
+			if (limit > 0 && limit < list.Count) {
 				list.RemoveRange(limit, list.Count - limit);
 			}
 			return list;
