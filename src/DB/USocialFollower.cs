@@ -45,8 +45,8 @@ void Init(){tableName="USocialFollower";isReadOnly=false;}public override
 int FillTranslator(string campos,int[]translator){return new USocialFollower
 ().FillTranslator(campos,translator);}
 public override void AddParseData(string lineData,int[]translator,int
-numberOfFields){USocialFollower o=new USocialFollower();o.ParseData(lineData,translator
-,numberOfFields);data[o.id]=o;if(o.id>au){au=o.id;}}
+numberOfFields){USocialFollower o=new USocialFollower();if(!o.ParseData(lineData,translator
+,numberOfFields)){return;}data[o.id]=o;if(o.id>au){au=o.id;}}
 public override List<USocialFollower>GetListData(){return data.Values.
 ToList();}public override string GetColumnNamesFormat(){return new USocialFollower
 ().GetColumnNames();}public override void Clean(){data.Clear();dataList=
@@ -78,7 +78,7 @@ pred,System.Comparison<USocialFollower>comp=null,int limit=-1,bool isShuffle=fal
 Fill();if(limit==1&&!isShuffle&&comp==null){USocialFollower o=dataList.
 Find(pred);if(o!=null){lista.Add(o);}}else{lista.AddRange(dataList.FindAll(
 pred));}}else{lista.AddRange(Fill());}if(isShuffle){lista.Shuffle();}else if
-(comp!=null){lista.Sort(comp);}if(limit>1&&limit<lista.Count){lista.RemoveRange(
+(comp!=null){lista.Sort(comp);}if(limit>0&&limit<lista.Count){lista.RemoveRange(
 limit,lista.Count-limit);}return lista;}
 public void UpdateData(UpdateFunction _updateFunc,System.Predicate<USocialFollower>
 pred){Fill();List<USocialFollower>lo=null;if(pred==null){lo=dataList;}
