@@ -170,7 +170,9 @@ namespace DB {
 
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields) {
 			USocialTrend o=new USocialTrend();
-			o.ParseData(lineData,translator,numberOfFields);
+			if(!o.ParseData(lineData,translator,numberOfFields)){
+				return;
+			}
 			data[o.id]=o;
 			if(o.id>au){
 				au=o.id;
@@ -277,7 +279,7 @@ namespace DB {
 			} else if(comp!=null){
 				l.Sort(comp);
 			}
-			if(limit>1 && limit<l.Count){
+			if(limit>0 && limit<l.Count){
 				l.RemoveRange(limit,l.Count-limit);
 			}
 			return l;
