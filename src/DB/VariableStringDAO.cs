@@ -254,7 +254,7 @@ namespace DB
 				resultList.Sort(comp);
 			}
 			
-			if (limit > 1 && limit < resultList.Count)
+			if (limit > 0 && limit < resultList.Count)
 			{
 				resultList.RemoveRange(limit, resultList.Count-limit);
 			}
