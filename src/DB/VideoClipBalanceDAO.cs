@@ -156,7 +156,7 @@ namespace DB
 			else if (comp != null)
 				result.Sort(comp);
 
-			if (limit > 1 && limit < result.Count)
+			if (limit > 0 && limit < result.Count)
 				result.RemoveRange(limit, result.Count - limit);
 
 			return result;
