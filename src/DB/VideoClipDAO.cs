@@ -260,9 +260,9 @@ namespace DB
 			if(isShuffle) ret.Shuffle();
 			else if(comp != null) ret.Sort(comp);
 					
-			// Only limits above 1 trim; e.g. limit 3 with 5 matches removes 2 items, leaving the
+			// Only limits of 1 or more trim; e.g. limit 3 with 5 matches removes 2 items, leaving the
 			// first 3, while -1 keeps everything.
-			if(limit >1 && limit < ret.Count) ret.RemoveRange(limit, ret.Count - limit);
+			if(limit >0 && limit < ret.Count) ret.RemoveRange(limit, ret.Count - limit);
 			
 			return ret;
 		}
