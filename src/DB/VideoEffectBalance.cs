@@ -187,7 +187,8 @@ namespace DB
 		public override void AddParseData (string lineData, int[] translator, int numberOfFields)
 		{
 			VideoEffectBalance o = new VideoEffectBalance();
-			o.ParseData(lineData, translator, numberOfFields);
+			if (!o.ParseData(lineData, translator, numberOfFields))
+				return;
 			data[o.id] = o;
 			if (o.id > au)
 				au = o.id;
@@ -325,10 +326,9 @@ namespace DB
 				lista.Shuffle();
 			else if (comp != null)
 				lista.Sort(comp);
-			// A limit of 0 or below means no limit, and a limit of 1 is applied only by the Find
-			// path above, so with comp or shuffle the full list comes back and GetData reads its
-			// first item. With limit 3 and 5 matches, items 3 and 4 are removed.
-			if (limit > 1 && limit < lista.Count)
+			// A limit of 0 or below means no limit; a limit of 1 with comp or shuffle keeps the
+			// first item after ordering. With limit 3 and 5 matches, items 3 and 4 are removed.
+			if (limit > 0 && limit < lista.Count)
 				lista.RemoveRange(limit, lista.Count - limit);
 			return lista;
 		}
