@@ -323,9 +323,9 @@ namespace DB
 				result.Sort (comp);
             }
 
-			// Trimming happens only for limits above 1. Example: 10 matches with limit 3 calls
-			// RemoveRange(3, 7) and keeps 3. A limit of 1, 0 or -1 keeps the whole list.
-			if (limit > 1 && limit < result.Count)
+			// Trimming happens for limits above 0. Example: 10 matches with limit 3 calls
+			// RemoveRange(3, 7) and keeps 3. A limit of 0 or -1 keeps the whole list.
+			if (limit > 0 && limit < result.Count)
             {
 				result.RemoveRange (limit, (result.Count - limit));
             }
