@@ -32,7 +32,7 @@ namespace DB
 
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields){
 			var obj = new WorkbenchesTiers();
-			obj.ParseData(lineData, translator, numberOfFields);
+			if (!obj.ParseData(lineData, translator, numberOfFields)) return;
 			data[obj.id] = obj;
 		}
 
@@ -135,7 +135,7 @@ namespace DB
 			} else if (comp != null) {
 				l.Sort(comp);
 			}
-			if (limit > 1 && limit < l.Count) {
+			if (limit > 0 && limit < l.Count) {
 				l.RemoveRange(limit, l.Count - limit);
 			}
             return l;
