@@ -194,7 +194,7 @@ namespace DB
 			{
 				list.Sort(comp); 
 			}
-			if(limit>1 && limit < list.Count)
+			if(limit>0 && limit < list.Count)
 			{
 				list.RemoveRange(limit, list.Count - limit); 
 			}
