@@ -173,7 +173,7 @@ namespace DB
       {
         salida.Sort(comp);
       }
-      if (limit > 1 && limit < salida.Count)
+      if (limit > 0 && limit < salida.Count)
       {
         salida.RemoveRange(limit, salida.Count - limit);
       }
