@@ -185,7 +185,7 @@ namespace DB
 
             // Trims to the first limit items after ordering: limit 3 on 10 results keeps the first
             // 3, and -1 or 0 keeps them all.
-            if (limit > 1 && limit < result.Count) result.RemoveRange(limit, result.Count - limit);
+            if (limit > 0 && limit < result.Count) result.RemoveRange(limit, result.Count - limit);
             return result;
         }
 
