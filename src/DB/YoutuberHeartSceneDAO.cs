@@ -307,11 +307,11 @@ namespace DB
 				reslist.Sort(comp);
 			
 			// Limita el número total de elementos
-			if (limit>1 && limit < reslist.Count)
+			if (limit>0 && limit < reslist.Count)
 				reslist.RemoveRange(limit,reslist.Count - limit);
 			
-			// The list has been cut only when limit is above 1: for example, 5 matches with limit
-			// 3 lose 2 items from index 3, while a limit of -1, 0 or 1 leaves every match in
+			// The list has been cut only when limit is 1 or more: for example, 5 matches with limit
+			// 3 lose 2 items from index 3, while a limit of -1 or 0 leaves every match in
 			// place.
 			return reslist;
 		}
