@@ -240,8 +240,8 @@ namespace DB
 		/// </param>
 		public YoutuberLevelBalance GetData(Predicate<YoutuberLevelBalance> pred,Comparison<YoutuberLevelBalance> comp = null, bool isShuffle = false )
 		{
-			// GetData passes limit 1; FillData returns at most one match only when no sort or
-			// shuffle is asked, otherwise element 0 is read from the full ordered list.
+			// GetData passes limit 1, so FillData returns at most one match, taken after any sort
+			// or shuffle.
 			List<YoutuberLevelBalance> reslist = FillData(pred,comp,1,isShuffle);
 			if (reslist.Count>0)
 				return reslist[0];
@@ -294,11 +294,11 @@ namespace DB
 				reslist.Sort(comp);
 			
 			// Limita el número total de elementos
-			if (limit>1 && limit < reslist.Count)
+			if (limit>0 && limit < reslist.Count)
 				reslist.RemoveRange(limit,reslist.Count - limit);
 			
-			// Example: 10 matches with limit 4 lose 6 items from index 4; limit 1 cuts nothing,
-			// which is why GetData reads only element 0.
+			// Example: 10 matches with limit 4 lose 6 items from index 4; limit 1 keeps only
+			// element 0.
 			return reslist;
 		}
 
