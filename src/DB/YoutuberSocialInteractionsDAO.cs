@@ -210,7 +210,7 @@ namespace DB{
 			}
 
             //paginacion
-            if (limit > 1 && limit < result.Count)
+            if (limit >= 1 && limit < result.Count)
             {
 				result.RemoveRange(limit, (result.Count - limit));
             }
