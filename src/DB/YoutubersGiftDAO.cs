@@ -171,7 +171,10 @@ namespace DB{
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 		{
 			YoutubersGift obj = new YoutubersGift();
-			obj.ParseData(lineData, translator, numberOfFields);
+			if (!obj.ParseData(lineData, translator, numberOfFields))
+			{
+				return;
+			}
 			data[obj.id] = obj;
 			if (obj.id > au) {
 				au = obj.id;
@@ -349,7 +352,7 @@ namespace DB{
 			}
 
             //paginacion
-            if (limit > 1 && limit < result.Count)
+            if (limit > 0 && limit < result.Count)
             {
 				result.RemoveRange(limit, (result.Count - limit));
             }
