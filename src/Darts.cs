@@ -155,6 +155,8 @@ public class Darts : MonoBehaviour
     public void EndGame()
     {
         dartsStarted = false;
+        StopAllCoroutines();
+        waitingForDart = false;
 
         ballPool.ForEach(o => { Destroy(o); });
         ballPool.Clear();
@@ -273,7 +275,7 @@ public class Darts : MonoBehaviour
             float totalSpeed = startingForceSpeed * forceMagnitude;
 
 
-            float time = (zDistance / totalSpeed) * Mathf.Cos(shootDirectionX);
+            float time = (zDistance / totalSpeed) / Mathf.Cos(shootDirectionX);
 
 
             // Height estimate: launch height, plus the vertical part of the launch speed times
