@@ -8,7 +8,13 @@ public class DestroyByPlatform : MonoBehaviour
 
     private void Awake()
     {
-        if (destryForStandalone)
+        bool isStandalone = false;
+#if UNITY_STANDALONE
+        isStandalone = true;
+#endif
+        if ((destryForStandalone && isStandalone)
+            || (destryForConsole && Application.isConsolePlatform)
+            || (destroyForMobile && Application.isMobilePlatform))
             Destroy(gameObject);
     }
 }

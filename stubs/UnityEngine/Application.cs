@@ -26,6 +26,7 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static bool isFocused => true;
         public static bool isConsolePlatform => false;
+        public static bool isMobilePlatform => false;
         public static int targetFrameRate { get; set; } = -1;
 
         public static void OpenURL(string url) { }
