@@ -546,7 +546,7 @@ public class Dron : MonoBehaviour
 	}
 	public void EnableMovement(bool active)
 	{
-		stopUpdate = active;
+		stopUpdate = !active;
 	}
 	public void MoveOutScreen()
 	{

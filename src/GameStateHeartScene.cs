@@ -78,7 +78,7 @@ public class GameStateHeartScene : GameStateBase
             ManagerSingleton<SpawnerManager>.get.Dron.SetActive(true);
             Dron dron = ManagerSingleton<SpawnerManager>.get.Dron.GetComponent<Dron>();
             dron.IsAIControlled = false;
-            dron.EnableMovement(false);
+            dron.EnableMovement(true);
             if (dron.Agent != null)
             {
                 dron.Agent.isStopped = false;
