@@ -19,6 +19,7 @@ public class DroneNotificationsListener : MonoBehaviour
             }
 
             tooltip = null;
+            onComplete = null;
             if (null != onFinished)
             {
                 onFinished();
