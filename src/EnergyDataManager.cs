@@ -145,7 +145,7 @@ public class EnergyDataManager
                 notification_queue = NotificationQueueType.EnergyModified,
                 owner = YoutuberID.you,
                 param1 = prevMaxValue.ToString(),
-                param2 = newMaxValue.ToString(),
+                param2 = saveGameEnergy.energy_max.ToString(),
                 extra_data = true.ToString(),
             });
         }
