@@ -16,7 +16,7 @@ public class ExposeClipParamsNode : OperatorNode
         {
             var InputItem = this.GetInputValue<DB.VideoClip>("clip", this.clip);
 
-            if (port.fieldName == nameof(this.score))
+            if (InputItem != null && port.fieldName == nameof(this.score))
             {
                 return InputItem.score;
             } 
