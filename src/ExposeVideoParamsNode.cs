@@ -25,6 +25,7 @@ public class ExposeVideoParamsNode : OperatorNode
         if (port != null && port.IsOutput)
         {
             DB.Video videoInfo = GetInputValue<DB.Video>("video", video);
+            if (videoInfo == null) return null;
 
             if (port.fieldName == "followers")
             {
