@@ -53,6 +53,8 @@ public class FightGameAFKController : MonoBehaviour
 
 	private bool loopAIvsBotAfterPlayer;
 
+	private bool endingForInit;
+
 	[SerializeField]
 	private BoolEvent onPlayer1Win;
 
@@ -77,7 +79,9 @@ public class FightGameAFKController : MonoBehaviour
 	{
 		if (loopAIvsBot)
 		{
+			endingForInit = true;
 			EndGame();
+			endingForInit = false;
 		}
 		loopAIvsBot = false;
 		Setup(difficulty_AI_1, difficulty_AI_2, player2Cheatting, player1Cheatting);
@@ -197,6 +201,10 @@ public class FightGameAFKController : MonoBehaviour
 			{
 				ManagerSingleton<GameStateManager>.get.ChangeGameState("GameStateIdle");
 			}
+		}
+		if (endingForInit)
+		{
+			return;
 		}
 		if (!loopAIvsBot && !playervsAI)
 		{
