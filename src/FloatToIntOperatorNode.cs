@@ -12,7 +12,7 @@ public class FloatToIntOperatorNode : OperatorNode
         if (port != null && port.IsOutput)
         {
             if (port.fieldName == "outputInt")
-                return (int)GetInputValue("inputFloat", 0.0f);
+                return (int)GetInputValue("inputFloat", inputFloat);
         }
 
         return null;
