@@ -85,7 +85,7 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return realTimeValue.GetHashCode();
     }
 
     public override string ToString()
@@ -148,7 +148,7 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
     {
         if (a == null)
         {
-            return b == null;
+            return false;
         }
         if (b == null)
         {
@@ -161,7 +161,7 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
     {
         if (a == null)
         {
-            return b != null;
+            return true;
         }
         if (b == null)
         {
@@ -205,7 +205,7 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
     {
         if (a == null)
         {
-            return Math.Abs(b) >= Mathf.Epsilon;
+            return b >= -Mathf.Epsilon;
         }
         return a.realTimeValue <= (double)b;
     }
@@ -458,7 +458,7 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
         if (SettingsManager.GameSettings.CurrentFormatHour == GameSettings.FormatHour.Format12h)
         {
             _sbHour.Clear();
-            _sbHour.Append(hourUI > 12 ? hourUI % 12 : hourUI);
+            _sbHour.Append(hourUI % 12 == 0 ? 12 : hourUI % 12);
             _sbHour.Append(':');
             _sbHour.Append((Minute / minuteUpdateInterval * minuteUpdateInterval).ToString("00"));
             _sbHour.Append((hourUI >= 12 && hourUI < 24) ? "pm" : "am");
