@@ -144,6 +144,12 @@ public abstract class GameEvent : ScriptableObject, IEquatable<GameEvent>
             return;
         }
 
+        if (beingBroadcasted)
+        {
+            pendingGameEvents.Enqueue(data);
+            return;
+        }
+
         InternalBroadcast();
     }
 
