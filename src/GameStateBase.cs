@@ -35,8 +35,8 @@ public abstract class GameStateBase : ScriptableObject
 
     public void OnUpdate()
     {
-        // RegisterListener adds components to this object, and this is the only place it is
-        // assigned.
+        // RegisterListener adds components to this object, and also assigns it when still
+        // unset.
         manager = ManagerSingleton<GameStateManager>.@get.gameObject;
 
         OnUpdateImpl();
@@ -52,6 +52,11 @@ public abstract class GameStateBase : ScriptableObject
         if(_event == null)
         {
             return;
+        }
+
+        if(manager == null)
+        {
+            manager = ManagerSingleton<GameStateManager>.@get.gameObject;
         }
 
         GameEventListener listener = manager.AddComponent<GameEventListener>();
