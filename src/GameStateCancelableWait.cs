@@ -50,7 +50,10 @@ public class GameStateCancelableWait : GameStateBase
 		startTime = Time.realtimeSinceStartup;
 		complete = false;
 		lightsValueBeforeSleeping = ManagerSingleton<DataManager>.instance.db.Variable.GetVariable(ligthsGlobalVar.ToString());
-		setLightsOff.Broadcast();
+		if (switchOffLights)
+		{
+			setLightsOff.Broadcast();
+		}
 	}
 
 	private void OnCancel()
