@@ -22,6 +22,8 @@ public class GameStateCaptureVideoPoses : GameStateCaptureVideoBase
     [HideInInspector]
     public RuntimeAnimatorController targetControllerOverride;
     private Coroutine targetNextAnimCoroutine = null;
+    private Coroutine endGameCoroutine = null;
+    private List<Texture2D> pendingTextures = new List<Texture2D>();
     private CreateVideoItem createVideoItem = new CreateVideoItem();
     private Animator playerAnim;
 
@@ -79,6 +81,20 @@ public class GameStateCaptureVideoPoses : GameStateCaptureVideoBase
     public override void OnExitImpl()
     {
         base.OnExitImpl();
+
+        if (targetNextAnimCoroutine != null)
+        {
+            TimeManager.get.StopCoroutine(targetNextAnimCoroutine);
+            targetNextAnimCoroutine = null;
+        }
+        if (endGameCoroutine != null)
+        {
+            TimeManager.get.StopCoroutine(endGameCoroutine);
+            endGameCoroutine = null;
+        }
+        foreach (Texture2D texture in pendingTextures)
+            Destroy(texture);
+        pendingTextures.Clear();
 
         if (hasTarget)
         {
@@ -227,7 +243,7 @@ public class GameStateCaptureVideoPoses : GameStateCaptureVideoBase
 
     private void OnMayEndGame(int numEmojis, float percentEmojis, EmojiScoreState[] eScoreStates)
     {
-        TimeManager.get.StartCoroutine(OnEndGame(numEmojis, percentEmojis, eScoreStates));
+        endGameCoroutine = TimeManager.get.StartCoroutine(OnEndGame(numEmojis, percentEmojis, eScoreStates));
     }
 
     IEnumerator OnEndGame(int numEmojis, float percentEmojis, EmojiScoreState[] eScoreStates)
@@ -254,6 +270,7 @@ public class GameStateCaptureVideoPoses : GameStateCaptureVideoBase
             videoData.video.average_time_left_recording_percent = VODGame.totalTimeLeft / numClips;
         }
 
+        endGameCoroutine = null;
         NorsatixController.Instance.StartCoroutine(CloseGame(videoData.video.score_recording));
     }
 
@@ -310,6 +327,7 @@ public class GameStateCaptureVideoPoses : GameStateCaptureVideoBase
         new Texture2D(512, 256, TextureFormat.RGBA32, true),
         new Texture2D(512, 256, TextureFormat.RGBA32, true)
         };
+        pendingTextures.AddRange(textures);
 
         yield return Yielder.Seconds(Random.Range(0.05f, 0.3f), nameof(GameStateCaptureVideoPoses));
 
@@ -337,6 +355,7 @@ public class GameStateCaptureVideoPoses : GameStateCaptureVideoBase
             myTexture2D.Apply();
             yield return Yielder.Seconds(waitTime, nameof(GameStateCaptureVideoPoses));
             clip.AddLoadedImage(i, myTexture2D);
+            pendingTextures.Remove(myTexture2D);
             if (i == 1)
                 onCaptureComplete?.Invoke();
             captureCam.enabled = false;
