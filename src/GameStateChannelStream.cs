@@ -201,9 +201,12 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
         // store screenplay name on video
         videoData.video.screenplay_name = screenplay.name;
         videoData.screenplaySelectedLevel = videoData.screenplaySelected.GetScreenplayLevel();
+        screenPlayEnergyCost = videoData.screenplaySelectedLevel.GetEnergyCost(); 
 
         // resolve list of trends
         streamTrends = videoData.trends;
+        initialViewers = GetInitialViewers();        
+        currentViewers = initialViewers;
             
         // stop music
         ManagerSingleton<SoundManager>.Get.StopMusic(3f);
@@ -323,7 +326,7 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
 
         // update streaming info
         ManagerSingleton<DataManager>.Get.streaming.streamingInfo.fameStreaming = ManagerSingleton<DataManager>.Get.db.FameStreaming.GetFameStreaming(streamingScore);
-        ManagerSingleton<DataManager>.Get.streaming.streamingInfo.streamingScore = (float)wellRespondedComments / TotalComments;
+        ManagerSingleton<DataManager>.Get.streaming.streamingInfo.streamingScore = TotalComments > 0 ? (float)wellRespondedComments / TotalComments : 0f;
         ManagerSingleton<DataManager>.Get.streaming.streamingInfo.donations = totalMoneyRecievedByDonations;
         ManagerSingleton<DataManager>.Get.streaming.streamingInfo.trends = new List<TrendName>(videoData.trends);
 
@@ -418,8 +421,6 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
         isExhausted = false;
         ResetCombo(false); 
 
-        screenPlayEnergyCost = videoData.screenplaySelectedLevel.GetEnergyCost(); 
-
         ManagerSingleton<DataManager>.Get.streaming.streamingInfo = new Streaming();
         streamingBalance = ManagerSingleton<DataManager>.Get.streaming;
 
@@ -445,8 +446,6 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
         }
 
         totalViewers = GetTotalViewers();
-        initialViewers = GetInitialViewers();        
-        currentViewers = initialViewers;
         commentDuration = CalculateCommentDuration();
 
         SetMusicPitch();
@@ -811,7 +810,7 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
 
         // update streaming info
         ManagerSingleton<DataManager>.Get.streaming.streamingInfo.fameStreaming = ManagerSingleton<DataManager>.Get.db.FameStreaming.GetFameStreaming(streamingScore);
-        ManagerSingleton<DataManager>.Get.streaming.streamingInfo.streamingScore = (float)wellRespondedComments / TotalComments;
+        ManagerSingleton<DataManager>.Get.streaming.streamingInfo.streamingScore = TotalComments > 0 ? (float)wellRespondedComments / TotalComments : 0f;
         ManagerSingleton<DataManager>.Get.streaming.streamingInfo.donations = totalMoneyRecievedByDonations;
         ManagerSingleton<DataManager>.Get.streaming.streamingInfo.trends = new List<TrendName>(videoData.trends);
 
@@ -1180,7 +1179,7 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
     // GameStates methods
     public float GetStreamTimeLeft()
     {
-        float time = totalTimeStreaming - (Time.time - startTime);
+        float time = totalTimeStreaming - (ManagerSingleton<TimeManager>.Get.Time.Value - startTime);
 
         if (CountdownActive)
             time = totalTimeStreaming;
