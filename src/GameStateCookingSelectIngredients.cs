@@ -150,6 +150,8 @@ public class GameStateCookingSelectIngredients : GameStateUIGeneric
 		    ItemActionFood fResult = (RecipeSelected.recipe != null && RecipeSelected.recipe.foodResult != null) ? RecipeSelected.recipe.foodResult : defFoodResult;
 		    ItemID dynID = ManagerSingleton<DataManager>.Instance.db.ItemDynamicData.AddDynItem(fResult, RecipeSelected.nameGen, RecipeSelected.energy, RecipeSelected.trendNames);
 		    ManagerSingleton<DataManager>.Instance.db.Inventory.AddItem(dynID, 1, InventorySpace.Bag);
+		    ingSelected.Clear();
+		    UpdateRecipeInfo();
 		    return true;
 	    }
 	    
