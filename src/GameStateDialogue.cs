@@ -131,7 +131,7 @@ public class GameStateDialogue : GameStateUIGeneric
         
         Answer yes = new Answer
         {
-            Text = LocaleManager.getLiteral(LocaleManager.getLiteral("_common_yes"))
+            Text = LocaleManager.getLiteral("_common_yes")
         };
         
         if (onYes != null)
@@ -139,7 +139,7 @@ public class GameStateDialogue : GameStateUIGeneric
         
         Answer no = new Answer
         {
-            Text = LocaleManager.getLiteral(LocaleManager.getLiteral("_common_no"))
+            Text = LocaleManager.getLiteral("_common_no")
         };
         
         if (onNo != null)
