@@ -111,8 +111,9 @@ public class GameStateHeartScene : GameStateBase
             ManagerSingleton<UIManager>.get.HideScreen();
             if(onDialogueEnds != null)
             {
-                onDialogueEnds();
+                Action callback = onDialogueEnds;
                 onDialogueEnds = null;
+                callback();
             }
         }
     }
