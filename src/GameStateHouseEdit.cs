@@ -164,6 +164,7 @@ public class GameStateHouseEdit : GameStateBase
         if (editor == null)
         {
             ManagerSingleton<GameStateManager>.Instance.ChangeGameState(Constants.GameStateIdle);
+            return;
         }
 
         dron = ManagerSingleton<DataManager>.Instance.drone.GetDrone();
@@ -196,10 +197,17 @@ public class GameStateHouseEdit : GameStateBase
 
     public override void OnExitImpl()
     {
+        if (editor == null)
+        {
+            if (ManagerSingleton<TimeManager>.Instance != null)
+                ManagerSingleton<TimeManager>.Instance.TimeScale = ETimeScale.X1;
+            return;
+        }
+
         editor.onSelectionChange -= CheckMode;
 
 
-        if (ManagerSingleton<InputManager>.Instance != null && !ManagerSingleton<InputManager>.Instance.ControllerActive)
+        if (ManagerSingleton<InputManager>.Instance != null)
         {
             ManagerSingleton<InputManager>.Instance.RemoveInputAction(InputManager.inputs.UI.Click, OnClick_keyboard);
         }
