@@ -179,7 +179,7 @@ public class GameStateIdle : GameStateIdleBase
 			if (InputManager.inputs.Walking.Move.phase != InputActionPhase.Waiting)
 			{
 				Vector2 vector = InputManager.inputs.Walking.Move.ReadValue<Vector2>();
-				if (Mathf.Abs(vector.x + vector.y) > 0f)
+				if (Mathf.Abs(vector.x) + Mathf.Abs(vector.y) > 0f)
 				{
 					this.UpdateMovement();
 				}
