@@ -89,6 +89,7 @@ public class GameStateKiss : GameStateBase
         if (_npc != null)
         {
             _npc.CharBase.hooksManager.GetComponent<IkControl>().SetKissTarget(null, 0);
+            PlayerManager.get.CharacterBase.hooksManager.GetComponent<IkControl>().SetKissTarget(null, 0);
 
             _npc.UnlockStoryNPC(this.GetHashCode());
         }
@@ -105,6 +106,7 @@ public class GameStateKiss : GameStateBase
         {
             Debug.LogError("GameStateKiss: ChangeGameState by Time");
             GameStateManager.get.ChangeGameState("GameStateIdle");
+            return;
         }
 
         var animatorState = PlayerManager.get.animator.GetCurrentAnimatorStateInfo(0);
