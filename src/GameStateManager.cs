@@ -202,6 +202,8 @@ public class GameStateManager : ManagerSingleton<GameStateManager>
         else
         {
             nextState = null;
+            Debug.LogError("GameState \"" + gameState + "\" not found");
+            return;
         }
 
         Debug.Log("<color=olive>Updated GameState from \"" + ((currentState != null) ? currentState.name : "null") + "\" to \"" + ((nextState != null) ? nextState.name : "null") + "\"</color>", nextState);
