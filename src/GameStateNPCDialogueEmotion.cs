@@ -29,6 +29,14 @@ public class GameStateNPCDialogueEmotion : GameStateBase
                 
             });
         }
+        else if (graphToContinue != null)
+        {
+            GameStateDialogue.LaunchDialogue(graphToContinue, youtuberToAnimate);
+        }
+        else
+        {
+            GameStateManager.get.ChangeGameState("GameStateIdle");
+        }
     }
 
     public override void OnExitImpl()
