@@ -53,6 +53,7 @@ public class GameStatePrepareStream : GameStateBase, IGameEventListener
         if (videoData.screenplays == null || videoData.screenplays.Count == 0)
         {
             GameStateManager.get.ChangeGameState("GameStateIdle");
+            return;
         }
         DataManager.get.streaming.videoCreator.CreateVideo(videoData);
 
