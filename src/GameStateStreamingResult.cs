@@ -124,7 +124,8 @@ public class GameStateStreamingResult : GameStateBase
                 charBase.DisableWalking(true);
 
                 animator.CrossFadeInFixedTime(animDef.animation, 0.5f, -1, animDef.startTime);
-                var delay = animator.GetCurrentAnimatorStateInfo(0).length + delayEnd;
+                yield return null;
+                var delay = (animator.IsInTransition(0) ? animator.GetNextAnimatorStateInfo(0) : animator.GetCurrentAnimatorStateInfo(0)).length + delayEnd;
                 yield return Yielder.Seconds(delay, "GameStateStreamingResult");
 
             }

@@ -207,6 +207,7 @@ namespace UnityEngine
             length = Length,
             normalizedTime = stateHash == 0 ? 0f : Elapsed() / Length
         };
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => GetCurrentAnimatorStateInfo(layerIndex); // a cross-fade switches the state at once
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) =>
             Clip is AnimationClip c ? new[] { new AnimatorClipInfo { clip = c, weight = 1f } } : new AnimatorClipInfo[0];
 
