@@ -78,6 +78,7 @@ public class GameStateTakePhoto : GameStateUIGeneric
         ManagerSingleton<PlayerManager>.get.SetLookAtCam(false);
         isLookingAtCamera = false;
         dancePlayer = null;
+        posePlayer = null;
         posesAvailable = null;
 
         InitNpcs();
