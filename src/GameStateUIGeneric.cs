@@ -99,7 +99,9 @@ public class GameStateUIGeneric : GameStateBase {
 	public override void OnExitImpl () {
 		ShowMainCamera();
 		ManagerSingleton<UIManager>.get.HideScreen ();
-		ManagerSingleton<TimeManager>.get.TimeScale = ETimeScale.X1;
+		if (ManagerSingleton<TimeManager>.get != null) {
+			ManagerSingleton<TimeManager>.get.TimeScale = ETimeScale.X1;
+		}
 		npcActionBeforeShowUI.UnlockNPC();
 	}
 
