@@ -20,6 +20,7 @@ public class GameStateWorkProgress : GameStateBase
     [SerializeField]
     private bool showProgress = true;
     private UIWorldTooltipsSlider _tooltip = null;
+    private float _progress = 0.0f;
 
     public void ResetSelection()
     {
@@ -75,7 +76,8 @@ public class GameStateWorkProgress : GameStateBase
 
     public override void OnUpdateImpl()
     {
-        float progress = Mathf.Clamp(_tooltip.GetProgress + Time.deltaTime, 0.0f, TimeTask);
+        float progress = Mathf.Clamp(_progress + Time.deltaTime, 0.0f, TimeTask);
+        _progress = progress;
 
         if (showProgress)
         {
@@ -133,6 +135,7 @@ public class GameStateWorkProgress : GameStateBase
         ManagerSingleton<PlayerManager>.get.DisableWalking();
 
         ManagerSingleton<UIManager>.get.ShowWorldTooltips();
+        _progress = 0.0f;
 
         if (showProgress)
         {
