@@ -61,7 +61,7 @@ public class GiveItemAction : ActionNode
 					ManagerSingleton<DataManager>.get.inventory.SetObsolescence(_item, InventorySpace.Ordered);
 					ManagerSingleton<DataManager>.get.inventory.SetMessageToSentItem(_item.id.ToString(), message.key, author.key);
 				}
-				else if (equipInHands && ManagerSingleton<PlayerManager>.get.EquippedItem == null && CanUseBag(item, _item.itemType))
+				else if (equipInHands && ManagerSingleton<PlayerManager>.get.EquippedItem == null && CanUseBag(itemID, _item.itemType))
 				{
 					ManagerSingleton<DataManager>.get.inventory.AddItem(_item, amount, InventorySpace.Bag);
 					ManagerSingleton<PlayerManager>.get.EquipItem(_item);
@@ -76,7 +76,7 @@ public class GiveItemAction : ActionNode
 					ManagerSingleton<DataManager>.get.drone.AddFeature(_item);
 					ManagerSingleton<DataManager>.get.drone.SpawnAndRefreshDrone();
 				}
-				else if (CanUseBag(item, _item.itemType))
+				else if (CanUseBag(itemID, _item.itemType))
 				{
 					ManagerSingleton<DataManager>.get.inventory.AddItem(_item, 1, InventorySpace.Bag);
 				}
