@@ -92,6 +92,10 @@ public class GraffitiPainter : MonoBehaviour, IGameEventListener
     public void SetColor(Color c)
     {
         paintColor = c;
+        if (tex != null)
+        {
+            Destroy(tex);
+        }
         tex = new Texture2D(brushTexture.width, brushTexture.height, TextureFormat.ARGB32, false);
 
         for (int i = 0; i < tex.height; i++)
