@@ -54,7 +54,8 @@ public class HackersLeagueEffectsManager : IGameEventListener
         }
 
         var levelProbability = hackerProbabilities.Find(hp => hp.level == ManagerSingleton<DataManager>.get.utubeChannel.youtuber_level);
-        if (levelProbability != null && UnityEngine.Random.Range(0, levelProbability.hackOcurrenceEachDays) == 0)
+        int hackOcurrenceEachDays = levelProbability != null ? levelProbability.hackOcurrenceEachDays : hackOcurrenceEachDays_NoLevel;
+        if ((levelProbability != null || hackOcurrenceEachDays > 0) && UnityEngine.Random.Range(0, hackOcurrenceEachDays) == 0)
         {
             currentHackerEffect = (HackerEffect)UnityEngine.Random.Range(1, 7);
             ManagerSingleton<DataManager>.get.db.USocialPostDB.PostSelfie("_instalife_publication_hacker_attack", new List<string>(), YoutuberID.Alcaldesa, new List<TrendName>());
