@@ -9,7 +9,7 @@ public class HasEnoughEnergyCondition : SentenceNode
 
 	protected override void Execute()
 	{
-		int getEnergyThreshold = GetInputValue("energyThreshold", 0);
+		int getEnergyThreshold = GetInputValue("energyThreshold", energyThreshold);
 
         if (ManagerSingleton<DataManager>.get.energy.CurrentEnergy < getEnergyThreshold)
         {
