@@ -119,7 +119,10 @@ public class HomeIllumination : MonoBehaviour, IGameEventListener
             StopCoroutine(changeLightsCoroutine);
             changeLightsCoroutine = null;
         }
+        lightsChanging = false;
 
+        if (NorsatixController.Instance != null)
+            NorsatixController.Instance.OnInitialized -= AddGameStateChangedEvent;
         onchangeHouseLights.RemoveListener(this);
         resetHouseLights.RemoveListener(this);
         switchHouseLightsOff.RemoveListener(this);
