@@ -332,6 +332,7 @@ public class HooksManager : MonoBehaviour
 		}
 		DespawnHooks();
 		defActive = scriptable;
+		preserveHooksOnNextChange = false;
 		scriptable.hooksDefinition.SpawnHooks(this);
 		_routine = StartCoroutine(HoldAnimationHooks());
 	}
