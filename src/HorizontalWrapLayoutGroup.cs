@@ -13,7 +13,7 @@ public class HorizontalWrapLayoutGroup : LayoutGroup
         }
         float width = ((RectTransform)this.transform).rect.width - padding.right;
         float startX = padding.left;
-        float startY = padding.top;
+        float startY = -padding.top;
         float heightRow = 0;
         float totalH = 0;
 
