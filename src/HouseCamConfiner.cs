@@ -11,6 +11,7 @@ public class HouseCamConfiner : MonoBehaviour
     private bool isInSecondFloor;
     private void Awake()
     {
+        isInSecondFloor = true;
         ChangeFloor(false);
     }
 
