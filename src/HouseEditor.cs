@@ -153,6 +153,12 @@ public class HouseEditor : MonoBehaviour
     private void OnDestroy()
     {
         Instance = null;
+        HouseEditorGrid.OnItemPlaced -= AddSetupWorthAcum;
+        HouseEditorGrid.OnItemRemoved -= RemoveSetupWorthAcum;
+        if (NorsatixController.Instance != null)
+        {
+            NorsatixController.Instance.OnInitialized -= InitializeHomeSetupManager;
+        }
         if (DataManager.Instance != null)
         {
             DataManager.Instance.homeSetupManager.ResetSystem();
@@ -1489,7 +1495,6 @@ public class HouseEditor : MonoBehaviour
         if (SelectItem != null)
         {
             markerRect = new RectInt(nextX, nextY, SelectItem.width, SelectItem.height);
-            movedItem.Broadcast();
         }
         else
         {
@@ -1543,7 +1548,7 @@ public class HouseEditor : MonoBehaviour
         }
 
         if (SelectItem != null)
-            movedItem.Broadcast();
+            movedItem?.Broadcast();
     }
 
     bool MoveMarkerInNewArea(int nexX, int nexY)
@@ -1865,7 +1870,7 @@ public class HouseEditor : MonoBehaviour
 
     void RemoveWorkbeckFurnitures(DB.Inventory workbench)
     {
-        UnsetupWorkbenchEdit(workbench.item);
+        UnsetupWorkbenchEdit(SelectItem != null ? SelectItem : workbench.item);
         if (!companionMode)
             workbenchesPlaced.Remove(workbench.item.furnitureType);
 
