@@ -103,7 +103,7 @@ public class HouseEditorGrid
     public bool IsValidPosition(Item item, int markerX, int markerY, List<LockedArea> lockedAreas, bool companionMode, bool isInitialize)
     {
         //Is out of the map limits
-        if (markerX < 0 || markerX + item.width > width || markerY < 0 || markerY + item.height > height)
+        if (markerX < 0 || markerY < 0 || (item != null && (markerX + item.width > width || markerY + item.height > height)))
             return false;
 
         if (item != null)
