@@ -480,8 +480,8 @@ public class IconsManager : ManagerSingleton<IconsManager>
             if (ManagerSingleton<InputManager>.get == null || ManagerSingleton<InputManager>.get.ControllerActive)
             {
                 Gamepad pad = Gamepad.current;
-                string productName = pad.displayName.ToLower();
-                string manufacturerName = pad.description.manufacturer.ToLower();
+                string productName = (pad.displayName ?? string.Empty).ToLower();
+                string manufacturerName = (pad.description.manufacturer ?? string.Empty).ToLower();
                 if (productName.Contains("xbox") || (manufacturerName.Contains("microsoft")))
                 {
                     ChangeCurrentGamepadSpriteAtlas(gamepadIconsXbox);
