@@ -186,9 +186,9 @@ public class IkControl : MonoBehaviour
                         transform.parent.transform.localRotation * Quaternion.Euler(rightHandrotx, rightHandroty, rightHandRotz));
                     anim.SetIKRotationWeight(AvatarIKGoal.RightHand, 1f);
 
-                    anim.SetIKHintPosition(AvatarIKHint.LeftElbow, chestTransform.position + this.transform.forward * ElbowPosforwdMult + this.transform.right * ElbowPosRightMult - this.transform.up * ElbowPosupMult);
+                    anim.SetIKHintPosition(AvatarIKHint.LeftElbow, chestTransform.position + this.transform.forward * ElbowPosforwdMult - this.transform.right * ElbowPosRightMult - this.transform.up * ElbowPosupMult);
                     anim.SetIKHintPositionWeight(AvatarIKHint.LeftElbow, 1f);
-                    anim.SetIKHintPosition(AvatarIKHint.RightElbow, chestTransform.position + this.transform.forward * ElbowPosforwdMult - this.transform.right * ElbowPosRightMult - this.transform.up * ElbowPosupMult);
+                    anim.SetIKHintPosition(AvatarIKHint.RightElbow, chestTransform.position + this.transform.forward * ElbowPosforwdMult + this.transform.right * ElbowPosRightMult - this.transform.up * ElbowPosupMult);
                     anim.SetIKHintPositionWeight(AvatarIKHint.RightElbow, 1f);
                 }
             }
