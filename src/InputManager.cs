@@ -151,8 +151,37 @@ public class InputManager : ManagerSingleton<InputManager>
             }
         }
         // Reload inputs
+        Guid? previousMapId = activeMap?.id;
+        List<KeyValuePair<InputAction, InputCallbacks>> heldFrozen = new(_frozenCallbacks);
+        FreezeInputActions();
+        List<KeyValuePair<InputAction, InputCallbacks>> frozen = new(_frozenCallbacks);
         inputs?.Dispose();
         inputs = new Inputs();
+        // Move the registered callbacks, those a popup holds frozen under it, and the active map onto the new actions
+        _frozenCallbacks.Clear();
+        _callbacks.Clear();
+        foreach (KeyValuePair<InputAction, InputCallbacks> keyValuePair in frozen)
+        {
+            InputAction newAction = inputs.asset.FindAction(keyValuePair.Key.id);
+            if (newAction != null)
+            {
+                _frozenCallbacks[newAction] = keyValuePair.Value;
+            }
+        }
+        UnfreezeInputActions();
+        foreach (KeyValuePair<InputAction, InputCallbacks> keyValuePair in heldFrozen)
+        {
+            InputAction newAction = inputs.asset.FindAction(keyValuePair.Key.id);
+            if (newAction != null)
+            {
+                _frozenCallbacks[newAction] = keyValuePair.Value;
+            }
+        }
+        activeMap = previousMapId.HasValue ? inputs.asset.FindActionMap(previousMapId.Value) : null;
+        if (activeMap != null && !activeMap.enabled)
+        {
+            activeMap.Enable();
+        }
         if (UIManager.get != null)
         {
             UIManager.get.RefreshEventSystemInputs();
@@ -495,12 +524,23 @@ public class InputManager : ManagerSingleton<InputManager>
         _onFinished?.Invoke();
     }
 
+    // An action of the inputs that a device change replaced (a caller may still hold it) stands for the same action of the new ones
+    private static InputAction CurrentAction(InputAction action)
+    {
+        if (inputs == null || action.actionMap == null || inputs.asset.FindActionMap(action.actionMap.id) == action.actionMap)
+        {
+            return action;
+        }
+        return inputs.asset.FindAction(action.id) ?? action;
+    }
+
     public void RegisterInputAction(InputAction action, Action<InputAction.CallbackContext> callback, bool swapActionChecking = true)
     {
         if (action == null || callback == null)
         {
             return;
         }
+        action = CurrentAction(action);
 
         if (_callbacks.ContainsKey(action))
         {
@@ -591,6 +631,7 @@ public class InputManager : ManagerSingleton<InputManager>
         {
             return;
         }
+        action = CurrentAction(action);
 
         if (_callbacks.ContainsKey(action) && _callbacks[action].StartedActions.Contains(callback))
         {
@@ -605,6 +646,7 @@ public class InputManager : ManagerSingleton<InputManager>
         {
             return;
         }
+        action = CurrentAction(action);
 
         if (_callbacks.ContainsKey(action))
         {
@@ -627,6 +669,7 @@ public class InputManager : ManagerSingleton<InputManager>
         {
             return;
         }
+        action = CurrentAction(action);
 
         if (_callbacks.ContainsKey(action) && _callbacks[action].PerformedActions.Contains(callback))
         {

@@ -45,7 +45,7 @@ namespace UnityEngine.InputSystem
 
         public string name { get; }
         public InputActionType type { get; }
-        public Guid id { get; } = Guid.NewGuid();
+        public Guid id { get; internal set; } = Guid.NewGuid();
         public InputActionMap actionMap { get; internal set; }
         public bool enabled { get; private set; }
         public InputActionPhase phase { get; private set; }
@@ -184,7 +184,7 @@ namespace UnityEngine.InputSystem
         readonly List<InputAction> m_Actions = new();
         public InputActionMap(string name = null) { this.name = name; }
         public string name { get; }
-        public Guid id { get; } = Guid.NewGuid();
+        public Guid id { get; internal set; } = Guid.NewGuid();
         public bool enabled => m_Actions.Exists(a => a.enabled);
         public void Enable() { foreach (InputAction a in m_Actions) a.Enable(); }
         public void Disable() { foreach (InputAction a in m_Actions) a.Disable(); }
@@ -209,6 +209,8 @@ namespace UnityEngine.InputSystem
         public void Enable() { foreach (InputActionMap m in m_Maps) m.Enable(); }
         public void Disable() { foreach (InputActionMap m in m_Maps) m.Disable(); }
 
+        public InputAction FindAction(Guid id) { foreach (InputAction a in this) if (a.id == id) return a; return null; }
+        public InputActionMap FindActionMap(Guid id) => m_Maps.Find(m => m.id == id);
         internal void Add(InputActionMap map) => m_Maps.Add(map);
         public IEnumerator<InputAction> GetEnumerator()
         {
@@ -223,13 +225,17 @@ namespace UnityEngine.InputSystem
         public static InputActionMap AddActionMap(this InputActionAsset asset, string name)
         {
             var map = new InputActionMap(name);
+            map.id = NameId(name); // an asset's maps and actions keep their ids in every copy of it
             asset.Add(map);
             return map;
         }
 
+        static Guid NameId(string name) => new(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(name)));
+
         public static InputAction AddAction(this InputActionMap map, string name, InputActionType type = default)
         {
             var action = new InputAction(name, type);
+            action.id = NameId(map.name + "/" + name);
             map.Add(action);
             return action;
         }
