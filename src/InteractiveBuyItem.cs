@@ -208,7 +208,7 @@ public class InteractiveBuyItem : InteractiveContextual
 	public override void OnEnter(Action completed = null)
 	{
 		base.OnEnter(completed);
-		if ((BodyPart.IsBodyPart(ItemData.itemType) || ItemData.itemType == InventoryItemType.Drone) && ManagerSingleton<DataManager>.get.inventory.HasItemInAnySpace(Item))
+		if (ItemData != null && (BodyPart.IsBodyPart(ItemData.itemType) || ItemData.itemType == InventoryItemType.Drone) && ManagerSingleton<DataManager>.get.inventory.HasItemInAnySpace(Item))
 		{
 			HideShortcut();
 		}
