@@ -187,6 +187,7 @@ public abstract class InteractiveContextual : Interactive
 		{
 			if (!IsValid() && dialogueOnFail != null)
 			{
+				LockInput(hasToLock: false);
 				GameStateDialogue.LaunchDialogue(dialogueOnFail, dialogueCharacter);
 				return;
 			}
