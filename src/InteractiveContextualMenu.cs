@@ -16,7 +16,10 @@ public class InteractiveContextualMenu : InteractiveContextual
 			data = ScriptableObjectsPool.AddScriptableObjectToPool(data) as UIContextualMenuData;
 		}
 		actions = GetComponent<ItemActions>();
-		data.GameActionMenuItem = actions;
+		if (data != null)
+		{
+			data.GameActionMenuItem = actions;
+		}
 		ManagerSingleton<GameStateManager>.get.ChangeGameState("GameStateUIContextualMenu");
 	}
 }
