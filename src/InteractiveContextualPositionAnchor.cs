@@ -96,6 +96,7 @@ public class InteractiveContextualPositionAnchor : InteractiveContextual
 
     private void ExitPositionAnchor()
     {
+        is_using = false;
         ManagerSingleton<PlayerManager>.get.RestoreFromPosAnchorToWalking();
         ManagerSingleton<InputManager>.get.RemoveInputAction(currentCancelAction, OnExitPositionAnchor);
         InputManager.inputs.Walking.ShowInventory.Enable();
