@@ -285,7 +285,7 @@ public abstract class InteractiveMultipleContextual : Interactive
 
     public override void OnExit(Action completed = null)
     {
-        if (_positionAnchor != null && _positionAnchor.IsOccupiedByNPC())
+        if (!_hasEntered && _positionAnchor != null && _positionAnchor.IsOccupiedByNPC())
             return;
 
         _hasEntered = false;
@@ -444,7 +444,7 @@ public abstract class InteractiveMultipleContextual : Interactive
 
         if (!NavMesh.CalculatePath(ManagerSingleton<PlayerManager>.get.Player.transform.position, desiredPos, NavMesh.AllAreas, path))
         {
-            if (agent.FindClosestEdge(out NavMeshHit hit))
+            if (NavMesh.SamplePosition(desiredPos, out NavMeshHit hit, data.CharacterDistance, NavMesh.AllAreas))
             {
                 Debug.Log($"Player cannot reach the desired position for \"{data.Literal.locale?? "null"}\", but a closest point is reachable inside the NavMesh");
                 desiredPos = hit.position;
