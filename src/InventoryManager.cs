@@ -149,7 +149,10 @@ public class InventoryManager : IGameEventListener
 		{
 			DB.Inventory.LoadItemPrefab(new ItemID(listInv[i].id_item), (item) =>
 			{
-				loadedItems.Add(item);
+				if (item != null)
+				{
+					loadedItems.Add(item);
+				}
 				
 				if (++loaded == listInv.Count)
 				{	
@@ -272,7 +275,7 @@ public class InventoryManager : IGameEventListener
 
 	public void CheckIncreaseStorageSize()
 	{
-		while(ManagerSingleton<DataManager>.Instance.db.Inventory.SpaceIsFull(InventorySpace.Storage) == true)
+		while(ManagerSingleton<DataManager>.Instance.saveGame.storage_space < maxStorageSize && ManagerSingleton<DataManager>.Instance.db.Inventory.SpaceIsFull(InventorySpace.Storage) == true)
 		{
 			ManagerSingleton<DataManager>.Instance.saveGame.storage_space = Mathf.Clamp(ManagerSingleton<DataManager>.Instance.saveGame.storage_space + increaseStorageRate, minStorageSize, maxStorageSize);
 		}
@@ -314,7 +317,12 @@ public class InventoryManager : IGameEventListener
 
 	public bool UpgradeBagLevel()
 	{
-		float bagPrice = GetBagNextLevel().costMoney;
+		BagLevel nextLevel = GetBagNextLevel();
+		if (nextLevel == null)
+		{
+			return false;
+		}
+		float bagPrice = nextLevel.costMoney;
 		float badgeDiscount = ManagerSingleton<DataManager>.Instance.db.Badges.GetBadgeDiscount(BadgeType.Geek);
 		float moneyCost = bagPrice - (badgeDiscount > 0f ? bagPrice * badgeDiscount : 0f);
 
@@ -504,7 +512,6 @@ public class InventoryManager : IGameEventListener
 			if (inv != null && ManagerSingleton<DataManager>.Instance.db.Inventory.RemoveInv(inv, itemID, amount))
 			{
 				BroadcastItemEventData(inv, removedItemEvent);
-				BroadcastItemEventData(itemID.ToString(), removedItemEvent);
 				return true;
 			}
 		}
@@ -515,11 +522,7 @@ public class InventoryManager : IGameEventListener
 	{
 		if (ManagerSingleton<DataManager>.Instance.db.ItemData.CanGiveIt(itemId.ToString(), requester))
 		{
-			if (ManagerSingleton<DataManager>.Instance.db.Inventory.RemoveInv(inv, itemId, amount))
-			{
-				BroadcastItemEventData(inv, removedItemEvent);
-			}
-			return true;
+			return ManagerSingleton<DataManager>.Instance.db.Inventory.RemoveInv(inv, itemId, amount);
 		}
 		return false;
 	}
