@@ -425,7 +425,7 @@ public class Item : MonoBehaviour, IEqualityComparer<Item>, IComparable<Item>
 
     public int GetHashCode(Item obj)
     {
-        return obj.GetHashCode();
+        return obj.SortingOrder == 0f ? 0 : obj.SortingOrder.GetHashCode();
     }
 
     public static bool IsAvailable(Item item)
