@@ -120,10 +120,10 @@ public class ItemAutoCustomizer : ItemCustomizer
 					list.Add(new ItemCustomization(variations[i].Color1, variations[i].Color2));
 				}
 				Material[] materials = LoadingMaterials(variations[i]);
-				list[i].customizations = new ItemCustomizationPiece[variations[i].Gradients];
+				list[list.Count - 1].customizations = new ItemCustomizationPiece[variations[i].Gradients];
 				for (int j = 0; j < variations[i].Gradients; j++)
 				{
-					list[i].customizations[j] = new ItemCustomizationPiece(Renderer, materials);
+					list[list.Count - 1].customizations[j] = new ItemCustomizationPiece(Renderer, materials);
 				}
 			}
 		}
