@@ -19,6 +19,8 @@ public class ItemImageCapturer : MonoBehaviour
     private Action<Item, int, string> callback;
 
     private int currentVariantIndex = 0;
+
+    private System.Collections.Generic.List<Material> instancedMaterials = new System.Collections.Generic.List<Material>();
     
     public void CaptureItem(Item item, string path, int _currentVariantIndex, Action<Item, int, string> _callback)
     {
@@ -44,12 +46,14 @@ public class ItemImageCapturer : MonoBehaviour
             Renderer[] renderers = itemInstance.GetComponentsInChildren<Renderer>();
             for (int i = 0; i < renderers.Length; i++)
             {
-                for (int j = 0; j < renderers[i].materials.Length; j++)
+                Material[] mats = renderers[i].materials;
+                instancedMaterials.AddRange(mats);
+                for (int j = 0; j < mats.Length; j++)
                 {
                     // a bit hacky, but will do the trick
-                    if (renderers[i].materials[j].name.ToLower().Contains("_skin"))
+                    if (mats[j].name.ToLower().Contains("_skin"))
                     {
-                        renderers[i].materials[j].SetFloat("_Vanish", 1);
+                        mats[j].SetFloat("_Vanish", 1);
                     }
                 }
             }
@@ -197,8 +201,18 @@ public class ItemImageCapturer : MonoBehaviour
         captureCam.targetTexture = null;
         RenderTexture.active = null;
         DestroyImmediate(rt);
+        DestroyImmediate(myTexture2D);
 
         DestroyImmediate(itemInstance.gameObject);
+
+        for (int i = 0; i < instancedMaterials.Count; i++)
+        {
+            if (instancedMaterials[i] != null)
+            {
+                DestroyImmediate(instancedMaterials[i]);
+            }
+        }
+        instancedMaterials.Clear();
 
         if (callback != null)
         {
@@ -261,6 +275,7 @@ public class ItemImageCapturer : MonoBehaviour
 
     private void CreateWorkbenchItems(Item wbPref)
     {
+        Item instance = this.itemInstance;
         ManagerSingleton<AssetsManager>.Get.GetAllAssetsWithKeysStr(new string[] { wbPref.furnitureType.ToString() }, "DEFAULT", delegate(System.Collections.Generic.List<string> list)
         {
             if (list != null)
@@ -269,9 +284,9 @@ public class ItemImageCapturer : MonoBehaviour
                 {
                     DB.Inventory.LoadItemPrefabURL(item, delegate(Item wb)
                     {
-                        if (wb != null)
+                        if (wb != null && instance != null)
                         {
-                            this.InstantiateWorkbenchElem(wb, wbPref.AnchorCosmetic);
+                            this.InstantiateWorkbenchElem(wb, instance.AnchorCosmetic);
                         }
                     });
                 }
