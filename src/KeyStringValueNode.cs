@@ -29,7 +29,7 @@ public class KeyStringValueNode : BaseVariableNode
         base.OnCreateConnection(from, to);
 
         int param;
-        if (int.TryParse(to.fieldName.Split(' ')[1], out param) && key.parameters != null && key.parameters.Count>param)
+        if (to.fieldName.Split(' ').Length > 1 && int.TryParse(to.fieldName.Split(' ')[1], out param) && key.parameters != null && key.parameters.Count>param)
         {
             key.parameters[param] = GetInputValue(to.fieldName, key.parameters[param]);
         }
