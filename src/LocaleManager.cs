@@ -122,6 +122,10 @@ public class LocaleManager
             isSimbolic = LocaleManager.getLiteral("Symbolic_language") == "Y";
         }
 
+        if(mile_separator == "Thousands_separator" && locale != null && locale.ContainsKey("Thousands_separator")) {
+            mile_separator = locale["Thousands_separator"];
+        }
+
         if(mile_separator.Length > 1) {
             mile_separator = " ";
             decimal_separator = ".";
@@ -249,7 +253,7 @@ public class LocaleManager
                     return "";
                 }
 
-                if (ManagerSingleton<DataManager>.get == null ) {
+                if (ManagerSingleton<DataManager>.get == null || ManagerSingleton<DataManager>.get.db == null) {
                     return "#" + vars[1];
                 }
 
