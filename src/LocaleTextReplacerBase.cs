@@ -89,6 +89,7 @@ public abstract class LocaleTextReplacerBase : MonoBehaviour {
 
             if (string.IsNullOrEmpty(locale.key)) {
                 SetReplaceString("<color=red>LOCALE KEY MISSING " + name + "</color>");
+                return;
             }
 
             _sb.Clear();
