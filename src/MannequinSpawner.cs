@@ -91,6 +91,9 @@ public class MannequinSpawner : MonoBehaviour
             NorsatixController.Instance.OnInitialized -= Setup;
         }
 
+        if (NorsatixController.Instance != null)
+            NorsatixController.Instance.OnInitialized -= Setup;
+
         RemoveMannequin();
     }
 }
