@@ -50,6 +50,10 @@ namespace MelroTia.Dialogues
 			{
 				itemList.Add(itemValue);
 			}
+			if (!(data != null))
+			{
+				return;
+			}
 			data.ResetSelectedAndEvents();
 			foreach (TrendName item in trendList)
 			{
