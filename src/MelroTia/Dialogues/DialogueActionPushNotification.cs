@@ -29,7 +29,7 @@ namespace MelroTia.Dialogues
 			string inputValue = GetInputValue("Text", Text);
 			if (!string.IsNullOrEmpty(inputValue) || QueueType != NotificationQueueType.DroneTalk)
 			{
-				Debug.Log((object)("Sent Notification " + QueueType.ToString() + " " + Text + " (" + ((UnityEngine.Object)graph).name + ")"), graph);
+				Debug.Log((object)("Sent Notification " + QueueType.ToString() + " " + inputValue + " (" + ((UnityEngine.Object)graph).name + ")"), graph);
 				NotificationManager.get.AddNotification(new DB.Notification
 				{
 					expiry_date = (float)((ExpiryDateInDays <= 0) ? (-1) : (TimeManager.get.Time.Value + (float)ExpiryDateInDays)),
