@@ -112,7 +112,7 @@ namespace MelroTia.Dialogues
             base.OnCreateConnection(from, to);
 
             int index;
-            if (to.IsDynamic && int.TryParse(to.fieldName.Split(' ')[1], out index)
+            if (to.IsDynamic && to.fieldName.Split(' ').Length > 1 && int.TryParse(to.fieldName.Split(' ')[1], out index)
                 && _key.parameters != null && _key.parameters.Count > index)
             {
                 _key.parameters[index] = GetInputValue(to.fieldName, _key.parameters[index]);
