@@ -31,7 +31,7 @@ namespace MelroTia.Dialogues
 
                         if (checkAnyInventory)
                         {
-                            if (DataManager.get.inventory.GetItem(itemId) == null)
+                            if (DataManager.get.db.Inventory.GetOwnedAmount(itemId) < amount)
                                 return GetOutputPort(nameof(_false));
                             return GetOutputPort(nameof(_true));
                         }
