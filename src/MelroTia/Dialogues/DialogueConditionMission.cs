@@ -104,6 +104,8 @@ public override NodePort Check()
                     }
 
                     return GetOutputPort("_false");
+                case EMissionConditionType.NotStarted:
+                    return GetOutputPort("_false");
                 default:
                     throw new NotImplementedException("Condition " + _status + " is not implemented yet");
             }
