@@ -40,9 +40,9 @@ namespace MelroTia.Dialogues
 				case ArithmeticOp.Mult:
 					return valueA * valueB;
 				case ArithmeticOp.Div:
-					return valueA / valueB;
+					return valueB != 0 ? valueA / valueB : 0;
 				case ArithmeticOp.Mod:
-					return valueA % valueB;
+					return valueB != 0 ? valueA % valueB : 0;
 			}
 			
 			return 0;
