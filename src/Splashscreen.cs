@@ -135,6 +135,8 @@ public class Splashscreen : MonoBehaviour
     void OnDisable()
     {
         inputs.UI.TapClick.started -= MoveToMainMenu;
+        inputs.UI.Disable();
+        inputs.Dispose();
     }
 
     static void IsKeyValid<T>(object key, Action<bool> onAction)
