@@ -42,4 +42,13 @@ public class TestInputs : MonoBehaviour
     {
 
     }
+
+    void OnDestroy()
+    {
+        if (inputs != null)
+        {
+            inputs.UI.Disable();
+            inputs.Dispose();
+        }
+    }
 }
