@@ -42,9 +42,9 @@ namespace DB
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 		{
 			ChannelGeneration tmp = new ChannelGeneration();
-			tmp.ParseData(lineData, translator, numberOfFields);
-			// A later line whose id is already loaded replaces the earlier row. ParseData's result
-			// is not checked here. au keeps the largest id seen so AutoIncrement can number new
+			if (!tmp.ParseData(lineData, translator, numberOfFields)) return;
+			// A later line whose id is already loaded replaces the earlier row. A line ParseData
+			// rejects is skipped. au keeps the largest id seen so AutoIncrement can number new
 			// rows above the loaded ones.
 			data[tmp.id] = tmp;
 			if(tmp.id > au)
