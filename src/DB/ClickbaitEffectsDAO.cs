@@ -40,9 +40,8 @@ namespace DB
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 		{
 			ClickbaitEffects tmp = new ClickbaitEffects();
-			tmp.ParseData(lineData, translator, numberOfFields);
-			// ParseData's result is not checked. A rejected line still goes in under id 0, the
-			// untouched default. Duplicate ids keep the last line read.
+			if (!tmp.ParseData(lineData, translator, numberOfFields)) return;
+			// A line ParseData rejects is skipped. Duplicate ids keep the last line read.
 			data[tmp.id] = tmp;
 			if(tmp.id > au)
 			{
