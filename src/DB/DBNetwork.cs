@@ -33,7 +33,7 @@ namespace DB
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
             NetworkRoomUnlocked o = new NetworkRoomUnlocked();
-            o.ParseData(lineData, translator, numberOfFields);
+            if (!o.ParseData(lineData, translator, numberOfFields)) return;
             data[o.id] = o;
             if (o.id > au)
                 au = o.id;
@@ -508,7 +508,7 @@ namespace DB
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
             NetworkUpgrade o = new NetworkUpgrade();
-            o.ParseData(lineData, translator, numberOfFields);
+            if (!o.ParseData(lineData, translator, numberOfFields)) return;
             data[o.id] = o;
         }
 
