@@ -48,7 +48,7 @@ namespace DB {
 
         override public void AddParseData(string lineData, int[] translator, int numberOfFields) {
             NetworkUpgradeLevel lineParse = new NetworkUpgradeLevel();
-            lineParse.ParseData(lineData, translator, numberOfFields);
+            if (!lineParse.ParseData(lineData, translator, numberOfFields)) return;
             // Duplicate ids overwrite the earlier row; au only grows, e.g. rows with ids 3, 9, 5
             // leave it at 9 if it started lower.
             data[lineParse.id] = lineParse;
