@@ -86,7 +86,7 @@ namespace DB
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 		{
 			FameBalance obj = new FameBalance();
-			obj.ParseData(lineData, translator, numberOfFields);
+			if (!obj.ParseData(lineData, translator, numberOfFields)) return;
 			data[obj.id] = obj;
 		}
 
