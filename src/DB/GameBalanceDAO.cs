@@ -160,7 +160,7 @@ namespace DB
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
             var tmp = new GameBalance();
-            tmp.ParseData(lineData, translator, numberOfFields);
+            if (!tmp.ParseData(lineData, translator, numberOfFields)) return;
             data[tmp.id] = tmp;
         }
 
