@@ -35,7 +35,7 @@ namespace DB
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 		{
 			GlitchStreamers o = new GlitchStreamers();
-			o.ParseData(lineData, translator, numberOfFields);
+			if (!o.ParseData(lineData, translator, numberOfFields)) return;
 
 			//añadimos el orden
 			data[o.id] = o;
