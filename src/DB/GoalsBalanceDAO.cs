@@ -43,7 +43,7 @@ namespace DB
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 		{
 			GoalsBalance o = new GoalsBalance();
-			o.ParseData(lineData, translator, numberOfFields);
+			if (!o.ParseData(lineData, translator, numberOfFields)) return;
 
 			//añadimos el orden
 			data[o.id] = o;
