@@ -36,7 +36,7 @@ namespace DB
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 		{
 			HackingEffectsGameBalance o = new HackingEffectsGameBalance();
-			o.ParseData(lineData,translator,numberOfFields);
+			if (!o.ParseData(lineData,translator,numberOfFields)) return;
 
 			data[o.id]=o;
 		}
