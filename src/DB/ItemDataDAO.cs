@@ -40,7 +40,7 @@ namespace DB
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
             var raw = new ItemData();
-            raw.ParseData(lineData, translator, numberOfFields);
+            if (!raw.ParseData(lineData, translator, numberOfFields)) return;
             data[raw.id] = raw;
         }
 
