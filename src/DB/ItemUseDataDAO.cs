@@ -38,7 +38,7 @@ public class ItemUseDataDAO : DAOTable<ItemUseData> {
 	
 	public override void AddParseData(string lineData, int[] translator, int numberOfFields) {
 		ItemUseData o = new ItemUseData();
-		o.ParseData(lineData, translator, numberOfFields);
+		if (!o.ParseData(lineData, translator, numberOfFields)) return;
 		
 		data[o.id] = o;
 	}
