@@ -57,7 +57,7 @@ public MissionBalance 	DeliveryMoney;
 	
 	public override void AddParseData(string lineData, int[] translator, int numberOfFields) {
 		MissionBalance o = new MissionBalance();
-		o.ParseData(lineData, translator, numberOfFields);
+		if (!o.ParseData(lineData, translator, numberOfFields)) return;
 		
 		data[o.id] = o;
 	}
