@@ -26,7 +26,7 @@ public class MissionStateDAO : DAOTable <MissionState> {
 
 	public override void AddParseData (string lineData, int[] translator, int numberOfFields)	{
 		MissionState d = new MissionState();
-		d.ParseData(lineData, translator, numberOfFields);
+		if (!d.ParseData(lineData, translator, numberOfFields)) return;
 		data[d.id] = d;
 		if (d.id>au){
 			au = d.id;
