@@ -34,7 +34,7 @@ namespace DB
 		public override void AddParseData(String lineData, int[] translator, int numberOfFields)
 		{
 			NetworkVideo o = new NetworkVideo();
-			o.ParseData(lineData, translator, numberOfFields);
+			if (!o.ParseData(lineData, translator, numberOfFields)) return;
 			data[o.id] = o;
 			if(o.id > au)
 				au = o.id;
