@@ -26,7 +26,7 @@ namespace DB {
 
 		public override void AddParseData (string lineData, int[] translator, int numberOfFields) {
 			Achievements d = new Achievements();
-			d.ParseData(lineData, translator, numberOfFields);
+			if (!d.ParseData(lineData, translator, numberOfFields)) return;
 			data[d.id] = d;
 		}
 

@@ -55,7 +55,7 @@ namespace DB
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
             Badges o = new Badges();
-            o.ParseData(lineData, translator, numberOfFields);
+            if (!o.ParseData(lineData, translator, numberOfFields)) return;
             // Indexer assignment, so a repeated id overwrites the earlier row rather than throwing
             // as Add would.
             data[o.id] = o;

@@ -20,7 +20,7 @@ public BrandDAO(DAO _db) {
  } 
  public override void AddParseData(string lineData, int[] translator, int numberOfFields) { 
  Brand o = new Brand(); 
- o.ParseData(lineData, translator, numberOfFields); 
+ if (!o.ParseData(lineData, translator, numberOfFields)) return; 
  data[o.id] = o; 
  } 
  public override List<Brand> GetListData() { 

@@ -20,7 +20,7 @@ public BrandProgressDAO(DAO _db) {
  } 
  public override void AddParseData(string lineData, int[] translator, int numberOfFields) { 
  BrandProgress o = new BrandProgress(); 
- o.ParseData(lineData, translator, numberOfFields); 
+ if (!o.ParseData(lineData, translator, numberOfFields)) return; 
  data[o.id] = o; 
  if(o.id > au) au = o.id; 
  } 

@@ -20,7 +20,7 @@ public ChallengeTypesDAO(DAO _db) {
  } 
  public override void AddParseData(string lineData, int[] translator, int numberOfFields) { 
  ChallengeTypes o = new ChallengeTypes(); 
- o.ParseData(lineData, translator, numberOfFields); 
+ if (!o.ParseData(lineData, translator, numberOfFields)) return; 
  data[o.id] = o; 
  } 
  public override List<ChallengeTypes> GetListData() { 

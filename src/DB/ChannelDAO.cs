@@ -51,7 +51,7 @@ namespace DB
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
             Channel _ch = new Channel();
-            _ch.ParseData(lineData, translator, numberOfFields);
+            if (!_ch.ParseData(lineData, translator, numberOfFields)) return;
             // A repeated id in the loaded data overwrites the earlier row, so the last line with
             // that id wins.
             data[_ch.id] = _ch;

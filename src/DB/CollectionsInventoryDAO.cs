@@ -36,12 +36,12 @@ namespace DB
 		}
 
 		/// <summary>
-		/// ParseData's result is not checked, so a line that fails to parse is still stored, with
-		/// default fields, under key 0. A later line with the same id replaces the earlier one.
+		/// A line that fails to parse is skipped. A later line with the same id replaces the
+		/// earlier one.
 		/// </summary>
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields) {
 			CollectionsInventory newItem = new CollectionsInventory();
-			newItem.ParseData(lineData, translator, numberOfFields);
+			if (!newItem.ParseData(lineData, translator, numberOfFields)) return;
 			data[newItem.id] = newItem;
 			if (newItem.id > au) {
 				au = newItem.id;

@@ -43,7 +43,7 @@ namespace DB
 		/// </summary>
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields) {
 			ComputerStage newItem = new ComputerStage();
-			newItem.ParseData(lineData, translator, numberOfFields);
+			if (!newItem.ParseData(lineData, translator, numberOfFields)) return;
 			data[newItem.id] = newItem;
 			if (newItem.id > au) {
 				au = newItem.id;

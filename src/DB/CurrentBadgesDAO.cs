@@ -60,7 +60,7 @@ namespace DB
 		/// </summary>
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields){
 			CurrentBadges d = new CurrentBadges();
-			d.ParseData(lineData, translator, numberOfFields);
+			if (!d.ParseData(lineData, translator, numberOfFields)) return;
 			data[d.id] = d;
 
 			if(d.id > au)

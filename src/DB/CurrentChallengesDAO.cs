@@ -56,7 +56,7 @@ namespace DB
 		/// </summary>
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields){
 			CurrentChallenges d = new CurrentChallenges();
-			d.ParseData(lineData, translator, numberOfFields);
+			if (!d.ParseData(lineData, translator, numberOfFields)) return;
 			data[d.id] = d;
 
 			if(d.id > au)

@@ -61,7 +61,7 @@ namespace DB
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
             DailyOrders dailyorders = new DailyOrders();
-            dailyorders.ParseData(lineData, translator, numberOfFields);
+            if (!dailyorders.ParseData(lineData, translator, numberOfFields)) return;
             data[dailyorders.id] = dailyorders;
             if (dailyorders.id > au) au = dailyorders.id;
         }

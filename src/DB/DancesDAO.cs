@@ -61,7 +61,7 @@ namespace DB
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
             Dances dances = new Dances();
-            dances.ParseData(lineData, translator, numberOfFields);
+            if (!dances.ParseData(lineData, translator, numberOfFields)) return;
             data[dances.id] = dances;
         }
 

@@ -61,7 +61,7 @@ namespace DB
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
             DancesUnlocked dancesunlocked = new DancesUnlocked();
-            dancesunlocked.ParseData(lineData, translator, numberOfFields);
+            if (!dancesunlocked.ParseData(lineData, translator, numberOfFields)) return;
             data[dancesunlocked.id] = dancesunlocked;
             if (dancesunlocked.id > au) au = dancesunlocked.id;
         }

@@ -51,8 +51,8 @@ namespace DB
 		public override void AddParseData(string lineData, int[] translator,int numberOfFields)
 		{
 			FountainAmount tempData = new FountainAmount();
-			// The row is stored even when ParseData returns false.
-			tempData.ParseData(lineData, translator,numberOfFields);
+			// A line ParseData rejects is skipped.
+			if (!tempData.ParseData(lineData, translator,numberOfFields)) return;
 			data[tempData.id] = tempData;
 			if (tempData.id > au)
 				au = tempData.id;

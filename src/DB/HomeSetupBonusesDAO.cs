@@ -25,7 +25,7 @@ namespace DB
 		}
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields){
 		HomeSetupBonuses o = new HomeSetupBonuses();
-		o.ParseData(lineData,translator,numberOfFields);
+		if (!o.ParseData(lineData,translator,numberOfFields)) return;
 		this.data[o.id] = o;
 		}
 		public override List<HomeSetupBonuses> GetListData(){

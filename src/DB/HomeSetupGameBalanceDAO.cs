@@ -34,7 +34,7 @@ namespace DB
 		}
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields){
 		HomeSetupGameBalance o = new HomeSetupGameBalance();
-		o.ParseData(lineData,translator,numberOfFields);
+		if (!o.ParseData(lineData,translator,numberOfFields)) return;
 		this.data[o.id] = o;
 		}
 		public override List<HomeSetupGameBalance> GetListData(){

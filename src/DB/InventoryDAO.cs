@@ -54,7 +54,7 @@ namespace DB
 			// Each parsed line becomes a new record, and the translator tells ParseData which
 			// column goes to which field.
 			var t = new Inventory();
-			t.ParseData(lineData, translator, numberOfFields);
+			if (!t.ParseData(lineData, translator, numberOfFields)) return;
 
 			// Assigning by key means a repeated id in the loaded data keeps the last line read.
 			data[t.id] = t;

@@ -65,7 +65,7 @@ namespace DB
 		/// </summary>
 		public override void AddParseData(string lineData,  int[] translator,int numberOfFields){
 	        MissionStateParams o =new MissionStateParams();
-	        o.ParseData(lineData, translator, numberOfFields);
+	        if (!o.ParseData(lineData, translator, numberOfFields)) return;
 	        data[o.id] = o;
 	        if(o.id>au)
 	          au = o.id;

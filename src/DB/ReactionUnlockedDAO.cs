@@ -33,7 +33,7 @@ public class ReactionUnlockedDAO :DAOTable <ReactionUnlocked>{
 	public override void AddParseData (string lineData, int[] translator, int numberOfFields)
 	{
 		ReactionUnlocked o = new ReactionUnlocked ();
-		o.ParseData (lineData, translator, numberOfFields);
+		if (!o.ParseData (lineData, translator, numberOfFields)) return;
 		data [o.id] = o;
 		if (o.id > this.au) {
 			this.au = o.id;

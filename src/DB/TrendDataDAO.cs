@@ -49,7 +49,7 @@ public class TrendDataDAO:DAOTable<TrendData>
 	public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 	{
 		TrendData r = new TrendData();
-		r.ParseData(lineData, translator, numberOfFields);	
+		if (!r.ParseData(lineData, translator, numberOfFields)) return;	
 		// A later line with the same id replaces the earlier row, so for duplicate ids the last
 		// line read is kept.
 		data[r.id]	 = r;	

@@ -37,7 +37,7 @@ namespace DB
 				public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 				{
 						TrendInvestigation obj = new TrendInvestigation();
-						obj.ParseData(lineData, translator, numberOfFields);
+						if (!obj.ParseData(lineData, translator, numberOfFields)) return;
 						this.data[obj.id] = obj;
 						if (obj.id > au) {
 								au = obj.id;

@@ -13,8 +13,8 @@ protected override void Init(){tableName="TrendVariationData"
 public override int FillTranslator(string campos,int[]translator){
 return new TrendVariationData().FillTranslator(campos,translator);}
 public override void AddParseData(string lineData,int[]translator,int
-numberOfFields){TrendVariationData o=new TrendVariationData();o.
-ParseData(lineData,translator,numberOfFields);data[o.id]=o;if(o.id>au){au=o.id;}}
+numberOfFields){TrendVariationData o=new TrendVariationData();if(!o.
+ParseData(lineData,translator,numberOfFields))return;data[o.id]=o;if(o.id>au){au=o.id;}}
 public override List<TrendVariationData>GetListData(){return data.Values.
 ToList();}public override string GetColumnNamesFormat(){return new
 TrendVariationData().GetColumnNames();}public override void Clean(){

@@ -36,7 +36,7 @@ UITracking>data;public UITrackingDAO(DAO _db){db=_db;data=new Dictionary
 tableName="UITracking";isReadOnly=false;}public override int FillTranslator(string
 campos,int[]translator){return new UITracking().FillTranslator(campos,translator);}
 public override void AddParseData(string lineData,int[]translator,int
-numberOfFields){UITracking o=new UITracking();o.ParseData(lineData,translator,numberOfFields);
+numberOfFields){UITracking o=new UITracking();if(!o.ParseData(lineData,translator,numberOfFields))return;
 data[o.id]=o;if(o.id>au){au=o.id;}}
 public override List<UITracking>GetListData(){return data.Values.ToList
 ();}public override string GetColumnNamesFormat(){return new UITracking

@@ -99,7 +99,7 @@ namespace DB
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
             Video obj2 = new Video();
-            obj2.ParseData(lineData, translator, numberOfFields);
+            if (!obj2.ParseData(lineData, translator, numberOfFields)) return;
             // Indexer assignment, not Add, so duplicate ids in the input do not throw; the later
             // line wins.
             data[obj2.id] = obj2;

@@ -170,7 +170,7 @@ namespace DB
 		public override void AddParseData (string lineData, int[] translator, int numberOfFields)
 		{
 			VideoEffectPurchase o = new VideoEffectPurchase();
-			o.ParseData(lineData, translator, numberOfFields);
+			if (!o.ParseData(lineData, translator, numberOfFields)) return;
 			data[o.id] = o;
 			if (o.id > au)
 				au = o.id;

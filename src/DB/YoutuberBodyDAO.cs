@@ -36,14 +36,14 @@ namespace DB
 
 
         /// <summary>
-        /// The ParseData result is not checked: a short line leaves every field at its default and
-        /// is stored under id 0. A later row with the same id replaces the earlier one, and au
+        /// A short line, which ParseData rejects, is skipped. A later row with the same id replaces
+        /// the earlier one, and au
         /// follows the highest id loaded.
         /// </summary>
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
 			YoutuberBody o = new YoutuberBody();
-			o.ParseData(lineData, translator, numberOfFields);
+			if (!o.ParseData(lineData, translator, numberOfFields)) return;
 			this.data[o.id] = o;
 			if (o.id > this.au) au = o.id;
 		}

@@ -39,7 +39,7 @@ namespace DB
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
             Youtuber o = new Youtuber();
-            o.ParseData(lineData, translator, numberOfFields);
+            if (!o.ParseData(lineData, translator, numberOfFields)) return;
             data[o.id] = o;
         }
 
