@@ -86,7 +86,7 @@ namespace DB {
         }
         public override void AddParseData(string lineData, int[] translator, int numberOfFields) {
             ItemSets tmp = new ItemSets();
-            tmp.ParseData(lineData, translator, numberOfFields);  
+            if(!tmp.ParseData(lineData, translator, numberOfFields)) return;
             data[tmp.id] = tmp;
         }
         public override List<ItemSets> GetListData() {
@@ -270,7 +270,7 @@ namespace DB {
                 newList.Sort(comp);
             }
 
-            if(limit > 1 && limit < newList.Count ) {
+            if(limit > 0 && limit < newList.Count ) {
                 newList.RemoveRange(limit, newList.Count - limit);
             }
 
@@ -615,7 +615,7 @@ namespace DB {
         }
         public override void AddParseData(string lineData, int[] translator, int numberOfFields) {
             ItemSetsUnlocked tmp = new ItemSetsUnlocked();
-            tmp.ParseData(lineData, translator, numberOfFields);  
+            if(!tmp.ParseData(lineData, translator, numberOfFields)) return;
             data[tmp.id] = tmp;
         }
         public override List<ItemSetsUnlocked> GetListData() {
@@ -736,7 +736,7 @@ namespace DB {
                 newList.Sort(comp);
             }
 
-            if(limit > 1 && limit < newList.Count ) {
+            if(limit > 0 && limit < newList.Count ) {
                 newList.RemoveRange(limit, newList.Count - limit);
             }
 
