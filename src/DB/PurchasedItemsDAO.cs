@@ -24,7 +24,7 @@ namespace DB {
 
 		public override void AddParseData (String lineData, int[] translator, int numberOfFields) {
 			var o = new PurchasedItems ();
-			o.ParseData (lineData, translator, numberOfFields);
+			if (!o.ParseData (lineData, translator, numberOfFields)) return;
 			data [o.id] = o;
 			if(o.id > au) au = o.id;
 		}
