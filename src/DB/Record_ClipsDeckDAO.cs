@@ -32,7 +32,7 @@ namespace DB
 		
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 		{
-			Record_ClipsDeck o = new Record_ClipsDeck(); o.ParseData(lineData, translator, numberOfFields);
+			Record_ClipsDeck o = new Record_ClipsDeck(); if (!o.ParseData(lineData, translator, numberOfFields)) return;
 			data[o.id] = o;
 		}
 		
