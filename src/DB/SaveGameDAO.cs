@@ -80,7 +80,7 @@ namespace DB
 			// 4 leave au at 7. This step does not clear dataList, so a list built by Fill before
 			// loading would not include these rows.
 			SaveGame tmp = new SaveGame();
-			tmp.ParseData(lineData, translator, numberOfFields);
+			if (!tmp.ParseData(lineData, translator, numberOfFields)) return;
 			data[tmp.id] = tmp;
 
 			//miramos que el correlativo va bien
