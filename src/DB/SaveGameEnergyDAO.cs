@@ -30,7 +30,7 @@ namespace DB
 
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields) {
 			SaveGameEnergy o = new SaveGameEnergy();
-			o.ParseData(lineData, translator, numberOfFields);
+			if (!o.ParseData(lineData, translator, numberOfFields)) return;
 			this.data[o.id] = o;
 			if ( o.id > au)
 				au = o.id;
