@@ -27,7 +27,7 @@ namespace DB {
 
     public override void AddParseData(string lineData, int[] translator, int numberOfFields) {
       ScreenplayDiscovery o = new ScreenplayDiscovery();
-      o.ParseData(lineData, translator, numberOfFields);
+      if (!o.ParseData(lineData, translator, numberOfFields)) return;
       data[o.id] = o;
     }
 
