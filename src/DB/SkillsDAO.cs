@@ -39,7 +39,7 @@ public class SkillsDAO : DAOTable<Skills> {
 	public override void AddParseData (string lineData, int[] translator, int numberOfFields)
 	{
 		Skills o = new Skills();
-		o.ParseData (lineData, translator, numberOfFields);
+		if (!o.ParseData (lineData, translator, numberOfFields)) return;
 		// The entry is stored under whatever id parsing produced; a line whose id column is absent
 		// keeps the enum's default value.
 		data[o.id] = o;
