@@ -44,9 +44,8 @@ public class SocialRelationLevelsDAO : DAOTable<SocialRelationLevels> {
     /// </summary>
     public override void AddParseData(string lineData, int[] translator, int numberOfFields) {
         SocialRelationLevels o = new SocialRelationLevels();
-        o.ParseData(lineData, translator, numberOfFields);
-        // ParseData's result is not checked, so a line with too few fields still yields a row with
-        // default fields, stored under id 0. A duplicate id overwrites the earlier row.
+        if (!o.ParseData(lineData, translator, numberOfFields)) return;
+        // A line with too few fields is skipped. A duplicate id overwrites the earlier row.
         data[o.id] = o;
         // au is raised to the largest id read, so later AutoIncrement calls start from it.
         if (o.id > au) au = o.id;
