@@ -34,12 +34,11 @@ public class StoreItemsDAO : DAOTable<StoreItems> {
     }
 
     /// <summary>
-    /// A duplicate id replaces the earlier row, and a line that ParseData rejects is still stored,
-    /// under id 0.
+    /// A duplicate id replaces the earlier row, and a line that ParseData rejects is skipped.
     /// </summary>
     public override void AddParseData(string lineData, int[] translator, int numberOfFields) {
         StoreItems o = new StoreItems();
-        o.ParseData(lineData, translator, numberOfFields);
+        if (!o.ParseData(lineData, translator, numberOfFields)) return;
         data[o.id] = o;
         if (o.id > au) au = o.id;
     }
