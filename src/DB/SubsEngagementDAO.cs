@@ -36,7 +36,7 @@ namespace DB{
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
             SubsEngagement obj = new SubsEngagement();
-            obj.ParseData(lineData,translator, numberOfFields);
+            if (!obj.ParseData(lineData,translator, numberOfFields)) return;
             data[obj.id] = obj;
         }
 
