@@ -139,7 +139,7 @@ namespace DB{
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
             SubscribersTier obj = new SubscribersTier();
-            obj.ParseData(lineData,translator, numberOfFields);
+            if (!obj.ParseData(lineData,translator, numberOfFields)) return;
             data[obj.id] = obj;
         }
 
