@@ -37,7 +37,7 @@ namespace DB
 				public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 				{
 						TrendRating obj = new TrendRating();
-						obj.ParseData(lineData, translator, numberOfFields);
+						if (!obj.ParseData(lineData, translator, numberOfFields)) return;
 						this.data[obj.id] = obj;
 				}
 
