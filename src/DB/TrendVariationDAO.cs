@@ -53,7 +53,7 @@ namespace DB {
 		/// </summary>
 		public override void AddParseData (string lineData, int[] translator, int numberOfFields) {
 			TrendVariation obj = new TrendVariation();
-			obj.ParseData (lineData, translator, numberOfFields);
+			if (!obj.ParseData (lineData, translator, numberOfFields)) return;
 			data[obj.id] = obj;
 			if (obj.id > au)
 				au = obj.id;
