@@ -31,7 +31,7 @@ namespace DB
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 		{
 			VideoClipBalance tmp = new VideoClipBalance();
-			tmp.ParseData(lineData, translator, numberOfFields);
+			if (!tmp.ParseData(lineData, translator, numberOfFields)) return;
 			data[tmp.id] = tmp;
 		}
 
