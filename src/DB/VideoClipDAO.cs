@@ -71,7 +71,7 @@ namespace DB
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields) {
 			VideoClip dumm = new VideoClip();
 
-			dumm.ParseData(lineData, translator, numberOfFields);
+			if (!dumm.ParseData(lineData, translator, numberOfFields)) return;
 			// A repeated id in the file overwrites the earlier row, so the last line for an id
 			// wins.
 			data[dumm.id] = dumm;
