@@ -157,10 +157,9 @@ namespace DB
 
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
-            // The ParseData result is not checked, so a short row is stored with its default
-            // values under id 0.
+            // A short row, which ParseData rejects, is skipped.
             VideoTrendsBalance pnew = new VideoTrendsBalance();
-            pnew.ParseData(lineData, translator, numberOfFields);
+            if (!pnew.ParseData(lineData, translator, numberOfFields)) return;
             data[pnew.id] = pnew;
 
             if (pnew.id > au)
