@@ -41,7 +41,7 @@ namespace DB
     public override void AddParseData(string lineData, int[] translator, int numberOfFields)
     {
       WorldMapScene o = new WorldMapScene();
-      o.ParseData(lineData, translator, numberOfFields); 
+      if (!o.ParseData(lineData, translator, numberOfFields)) return;
        
       data[o.id] = o; 
       if(o.id>au)
