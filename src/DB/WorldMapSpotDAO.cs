@@ -38,7 +38,7 @@ namespace DB
     public override void AddParseData(string lineData, int[] translator, int numberOfFields)
     {
       var o = new WorldMapSpot();
-      o.ParseData(lineData, translator, numberOfFields);
+      if (!o.ParseData(lineData, translator, numberOfFields)) return;
       this.data[o.id] = o;
     }
 
