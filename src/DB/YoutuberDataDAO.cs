@@ -57,7 +57,7 @@ namespace DB
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
             var item = new YoutuberData();
-            item.ParseData(lineData, translator, numberOfFields);
+            if (!item.ParseData(lineData, translator, numberOfFields)) return;
             // Indexing by id means that when loaded rows repeat an id, only the later row is kept.
             data[item.id] = item;
             // Keeps au at the highest loaded id: rows with ids 3, 7 and 5 leave au at 7 if it
