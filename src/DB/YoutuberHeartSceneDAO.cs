@@ -74,7 +74,7 @@ namespace DB
 		{
 			YoutuberHeartScene obj = new YoutuberHeartScene();
 			// Each line is parsed into a fresh object before it is stored.
-			obj.ParseData(lineData, translator, numberOfFields);
+			if (!obj.ParseData(lineData, translator, numberOfFields)) return;
 
 			// Rows are keyed by their parsed id, so a later line with the same id replaces the
 			// earlier one.
