@@ -69,7 +69,7 @@ namespace DB
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 		{
 			YoutuberLevelBalance obj = new YoutuberLevelBalance();
-			obj.ParseData(lineData, translator, numberOfFields);
+			if (!obj.ParseData(lineData, translator, numberOfFields)) return;
 
 			// An id repeated in the text replaces the row loaded earlier under that key.
 			data[obj.id]=obj;
