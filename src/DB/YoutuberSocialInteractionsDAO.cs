@@ -32,7 +32,7 @@ namespace DB{
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields)
 		{
 			YoutuberSocialInteractions obj = new YoutuberSocialInteractions();
-			obj.ParseData(lineData, translator, numberOfFields);
+			if (!obj.ParseData(lineData, translator, numberOfFields)) return;
 			data[obj.id] = obj;
 			if (obj.id > au) {
 				au = obj.id;
