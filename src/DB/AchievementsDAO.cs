@@ -130,7 +130,7 @@ namespace DB {
 					ret.Sort(comp);
 				}
 			}
-			if (limit > 1 && limit < ret.Count) {
+			if (limit > 0 && limit < ret.Count) {
 				ret.RemoveRange(limit, ret.Count - limit);
 			}
 			return ret;

@@ -173,8 +173,8 @@ namespace DB
          
         /// <summary>
         /// Passes limit 1, so without a comparer or shuffle FillData stops at the first match; with
-        /// either, FillData returns every match sorted or shuffled and this takes the first, e.g.
-        /// the lowest row under an ascending comparer.
+        /// either, FillData sorts or shuffles the matches and keeps the first, e.g. the lowest row
+        /// under an ascending comparer.
         /// </summary>
         public Badges GetData(Predicate<Badges> pred, Comparison<Badges> comp = null, bool isShuffle = false)
         {
@@ -219,9 +219,9 @@ namespace DB
                 l.Sort(comp);
             }
             // Trims to the first limit rows after ordering, e.g. 10 matches with limit 3 runs
-            // RemoveRange(3, 7) and keeps 3; a limit of 1 or less, including the default -1, keeps
+            // RemoveRange(3, 7) and keeps 3; a limit of 0 or less, including the default -1, keeps
             // everything here.
-            if(limit > 1 && limit < l.Count) {
+            if(limit > 0 && limit < l.Count) {
                 l.RemoveRange(limit, l.Count - limit);
             }
             return l;

@@ -193,8 +193,8 @@ namespace DB
             {
                 l.Sort(comp);
             }
-            // Only limits above 1 trim; e.g. limit 2 over 5 rows removes the last 3.
-            if(limit > 1 && limit < l.Count) {
+            // Only limits above 0 trim; e.g. limit 2 over 5 rows removes the last 3.
+            if(limit > 0 && limit < l.Count) {
                 l.RemoveRange(limit, l.Count - limit);
             }
             return l;

@@ -192,9 +192,9 @@ namespace DB
             if (comp != null)
                 list.Sort(comp);
 
-            // Trims only when limit is above 1; a limit of 1, 0 or a negative value keeps the
-            // whole list, and GetData reads only its first element.
-            if (limit > 1 && limit < list.Count)
+            // Trims only when limit is above 0; a limit of 0 or a negative value keeps the
+            // whole list.
+            if (limit > 0 && limit < list.Count)
                 list.RemoveRange(limit, list.Count - limit);
 
             return list;

@@ -164,10 +164,9 @@ namespace DB
 			}else if (comp != null) {
 				data.Sort(comp);
 			}
-			// Trimming runs only for limits above 1: limit 3 with 5 matches removes 2 items from
-			// index 3, and -1 keeps everything. A limit of 1 is met by the Find path above or by
-			// GetData taking the first element.
-			if (limit >1 && limit<data.Count) {
+			// Trimming runs only for limits above 0: limit 3 with 5 matches removes 2 items from
+			// index 3, and -1 keeps everything.
+			if (limit >0 && limit<data.Count) {
 				data.RemoveRange(limit,(data.Count-limit));
 			}
 

@@ -166,7 +166,7 @@ namespace DB
 			}else if (comp != null) {
 				data.Sort(comp);
 			}
-			if (limit >1 && limit<data.Count) {
+			if (limit >0 && limit<data.Count) {
 				data.RemoveRange(limit,(data.Count-limit));
 			}
 

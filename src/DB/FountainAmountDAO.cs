@@ -192,9 +192,9 @@ namespace DB
 				result.Shuffle();
 			else if(comp != null)
 				result.Sort(comp);
-			// A limit of -1 or 1 never trims the result. For example, a limit of 3 with 5 matches
+			// A limit of -1 or 0 never trims the result. For example, a limit of 3 with 5 matches
 			// removes the last 2.
-			if (limit > 1 && limit < result.Count)
+			if (limit > 0 && limit < result.Count)
 				result.RemoveRange(limit, result.Count - limit);
 
 			return result;

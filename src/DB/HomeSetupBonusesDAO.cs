@@ -140,7 +140,7 @@ namespace DB
 		{
 			result.Sort(comp);
 		}
-		if (limit > 1 && limit < result.Count) {
+		if (limit > 0 && limit < result.Count) {
 			result.RemoveRange(limit , result.Count - limit);
 		}
 		return result;

@@ -246,10 +246,10 @@ namespace DB
         listFinal.Sort(comp);
       }
 
-      // Only limits above 1 trim the list. A limit of -1 or 0 keeps everything, and limit 1 with a
-      // comparison or shuffle returns the whole ordered list, which GetData then reads from the
-      // front. With limit 3 and 5 matches, RemoveRange(3, 2) leaves the first three.
-      if (limit > 1)
+      // Only limits above 0 trim the list. A limit of -1 or 0 keeps everything, and limit 1 with a
+      // comparison or shuffle keeps the front of the ordered list. With limit 3 and 5 matches,
+      // RemoveRange(3, 2) leaves the first three.
+      if (limit > 0)
       {
         if (limit < listFinal.Count)
         {

@@ -129,7 +129,7 @@ namespace DB {
 			} else if(comp != null) {
 				l.Sort(comp);
 			}
-			if(limit > 1 && limit < l.Count) {
+			if(limit > 0 && limit < l.Count) {
 				l.RemoveRange(limit, l.Count - limit);
 			}
 			return l;

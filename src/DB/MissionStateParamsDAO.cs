@@ -176,9 +176,9 @@ namespace DB
 		}
 
 		/// <summary>
-		/// FillData only trims for limits above one, so with no predicate, a comparer or shuffling
-		/// this receives every match and takes the first; e.g. a comparer ordering by id over ids
-		/// 3, 1, 2 yields id 1. An empty result gives null.
+		/// FillData trims to one, so with no predicate, a comparer or shuffling this receives the
+		/// first match after ordering; e.g. a comparer ordering by id over ids 3, 1, 2 yields id 1.
+		/// An empty result gives null.
 		/// </summary>
 		public MissionStateParams GetData(Predicate<MissionStateParams> pred, Comparison<MissionStateParams> comp = null, bool isShuffle = false) {
 			List<MissionStateParams> temp = FillData(pred, comp, 1, isShuffle);
@@ -187,7 +187,7 @@ namespace DB
 
 		/// <summary>
 		/// Limit 1 with no comparer and no shuffle takes the Find path, which stops at the first
-		/// match. When isShuffle is set, comp is ignored. Limits of one or below never trim; e.g.
+		/// match. When isShuffle is set, comp is ignored. Limits of zero or below never trim; e.g.
 		/// limit 3 with five matches removes the last two.
 		/// </summary>
 		public List<MissionStateParams> FillData(Predicate<MissionStateParams> pred, Comparison<MissionStateParams> comp = null, int limit = -1, bool isShuffle = false) {
@@ -215,7 +215,7 @@ namespace DB
 				temp.Sort (comp);
 			}
 
-			if(limit>1 && limit< temp.Count)
+			if(limit>0 && limit< temp.Count)
 				temp.RemoveRange (limit, temp.Count - limit);
 
 			return temp;

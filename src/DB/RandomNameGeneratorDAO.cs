@@ -164,7 +164,7 @@ namespace DB
 			else
 			if ((object)comp != null)
 				ld.Sort(comp);
-			if (limit > 1 && limit < ld.Count)
+			if (limit > 0 && limit < ld.Count)
 				ld.RemoveRange(limit, ld.Count - limit);
 			return ld;
 		}

@@ -159,7 +159,7 @@ public class ReactionUnlockedDAO :DAOTable <ReactionUnlocked>{
 			newList.Sort(comp);
 		}
 		
-		if (limit > 1 && limit < newList.Count) {
+		if (limit > 0 && limit < newList.Count) {
 			newList.RemoveRange(limit, newList.Count - limit);
 		}
 		

@@ -239,11 +239,9 @@ public class TrendDataDAO:DAOTable<TrendData>
             l.Sort(comp);
         }  
 
-        // Trimming happens after ordering and only for a limit above 1; for example, limit 3 with
-        // 5 matches removes indices 3 and 4. A limit of -1 or 0 keeps everything, and limit 1
-        // combined with a sort or shuffle also keeps the full list, from which GetData reads index
-        // 0.
-        if(limit > 1 && limit < l.Count)
+        // Trimming happens after ordering and only for a limit above 0; for example, limit 3 with
+        // 5 matches removes indices 3 and 4. A limit of -1 or 0 keeps everything.
+        if(limit > 0 && limit < l.Count)
         	l.RemoveRange(limit,l.Count - limit);
 
         return l;

@@ -157,7 +157,7 @@ namespace DB
 						} else if (comp != null) {
 								datalist.Sort(comp);
 						}
-						if (limit > 1 && limit < datalist.Count) {
+						if (limit > 0 && limit < datalist.Count) {
 								datalist.RemoveRange(limit, datalist.Count - limit);
 						}
 						return datalist;

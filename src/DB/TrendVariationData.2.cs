@@ -46,7 +46,7 @@ null,int limit=-1,bool isShuffle=false){List<TrendVariationData>lista=new List
 !isShuffle&&comp==null){TrendVariationData o=dataList.Find(pred);if(o!=
 null){lista.Add(o);}}else{lista.AddRange(dataList.FindAll(pred));}}else{lista.
 AddRange(Fill());}if(isShuffle){lista.Shuffle();}else if(comp!=null){lista.Sort(
-comp);}if(limit>1&&limit<lista.Count){lista.RemoveRange(limit,lista.Count-limit);
+comp);}if(limit>0&&limit<lista.Count){lista.RemoveRange(limit,lista.Count-limit);
 }return lista;}
 public void UpdateData(UpdateFunction _updateFunc,System.Predicate
 <TrendVariationData>pred){Fill();List<TrendVariationData>lo=null;if(pred

@@ -68,7 +68,7 @@ UITracking>lista=new List<UITracking>();if(pred!=null){Fill();if(limit==
 1&&!isShuffle&&comp==null){UITracking o=dataList.Find(pred);if(o!=null){
 lista.Add(o);}}else{lista.AddRange(dataList.FindAll(pred));}}else{lista.AddRange(
 Fill());}if(isShuffle){lista.Shuffle();}else if(comp!=null){lista.Sort
-(comp);}if(limit>1&&limit<lista.Count){lista.RemoveRange(limit,
+(comp);}if(limit>0&&limit<lista.Count){lista.RemoveRange(limit,
 lista.Count-limit);}return lista;}
 public void UpdateData(UpdateFunction _updateFunc,System.Predicate<
 UITracking>pred){Fill();List<UITracking>lo=null;if(pred==null){lo=

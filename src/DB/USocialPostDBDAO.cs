@@ -103,7 +103,7 @@ namespace DB
             else ret.AddRange(Fill());
             if (isShuffle) ret.Shuffle();
             else if (comp != null) ret.Sort(comp);
-            if (limit > 1 && limit < ret.Count) ret.RemoveRange(limit, ret.Count - limit);
+            if (limit > 0 && limit < ret.Count) ret.RemoveRange(limit, ret.Count - limit);
             return ret;
         }
 

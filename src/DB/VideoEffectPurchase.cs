@@ -276,7 +276,7 @@ namespace DB
 
 		/// <summary>
 		/// Same rules as the balance table: a null pred takes every row, shuffle wins over comp,
-		/// and trimming happens only for limits above 1.
+		/// and trimming happens only for limits above 0.
 		/// </summary>
 		public List<VideoEffectPurchase> FillData(Predicate<VideoEffectPurchase> pred, 
 			Comparison<VideoEffectPurchase> comp = null, int limit = -1, bool isShuffle = false)
@@ -300,7 +300,7 @@ namespace DB
 				lista.Shuffle();
 			else if (comp != null)
 				lista.Sort(comp);
-			if (limit > 1 && limit < lista.Count)
+			if (limit > 0 && limit < lista.Count)
 				lista.RemoveRange(limit, lista.Count - limit);
 			return lista;
 		}

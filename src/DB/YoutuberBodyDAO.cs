@@ -144,8 +144,8 @@ namespace DB
 		/// <summary>
 		/// A predicate with limit 1 and no sort or shuffle uses Find for the first match; otherwise
 		/// all matches are collected. Shuffle wins and the comparison is then ignored. Only limit
-		/// &gt; 1 truncates: limit 3 with 5 matches removes 2. With limit 1 plus sort or shuffle,
-		/// all rows are kept and GetData takes the first.
+		/// &gt; 0 truncates: limit 3 with 5 matches removes 2. With limit 1 plus sort or shuffle,
+		/// the first row after ordering is kept.
 		/// </summary>
 		public List<YoutuberBody> FillData(Predicate<YoutuberBody> pred, Comparison<YoutuberBody> comp = null, int limit = -1, bool isShuffle = false)
 		{
@@ -168,7 +168,7 @@ namespace DB
 			if ( isShuffle) Extensions.Shuffle(resp);
 			else
 				if (comp != null) resp.Sort(comp);
-			if ( limit > 1 && limit < resp.Count ) resp.RemoveRange(limit, resp.Count - limit);
+			if ( limit > 0 && limit < resp.Count ) resp.RemoveRange(limit, resp.Count - limit);
 			return resp;
 		}
 		/// <summary>
