@@ -21,4 +21,26 @@ public class RulesDBTests : BootFixture
         EndDay();
         Assert.Equal(SocialRelationLevel.Acquaintance, blair.relation_level);
     }
+
+    // A rival streamer of level A streams the one trend in fashion and one more: the table's
+    // FillData trims to a limit of 1 (a rival's score counts only its two trends).
+    [Fact]
+    public void RivalStreamerWithOneTrendInFashionTakesOneMore()
+    {
+        Assert.Equal(0, Run(10));
+        DataManager data = DataManager.get;
+        foreach (TrendVariation v in data.db.TrendVariation.Fill())
+            v.current_quality = v.increased_quality = 0;
+        data.db.TrendVariation.Fill()[0].current_quality = 3;
+
+        data.streaming.CheckStreamersUpdate();
+        Assert.Contains(data.streaming.GetStreamers(), r => data.db.Channel.GetByID(r.channel_id).AI_level == "A");
+        foreach (GlitchStreamers rival in data.streaming.GetStreamers())
+        {
+            int score = data.db.YoutuberLevelBalance.GetByLevel(data.db.Channel.GetByID(rival.channel_id).youtuber_level).youtuber_value;
+            foreach (TrendName trend in new[] { rival.trend_0, rival.trend_1 })
+                score += data.db.TrendRating.GetByID((TrendPopularity)UnityEngine.Mathf.Clamp(data.db.TrendData.GetByTrend(trend).GetPopularity(true), 1, 6)).value + 1;
+            Assert.Equal(score, rival.score);
+        }
+    }
 }
