@@ -214,7 +214,7 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
     {
         if (a == null)
         {
-            return false;
+            return b <= Mathf.Epsilon;
         }
         return a.realTimeValue >= (double)b;
     }
@@ -478,7 +478,7 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
         if (SettingsManager.GameSettings.CurrentFormatHour == GameSettings.FormatHour.Format12h)
         {
             _sbHour.Clear();
-            _sbHour.Append(num > 12 ? num % 12 : num);
+            _sbHour.Append(num % 12 == 0 ? 12 : num % 12);
             _sbHour.Append(':');
             _sbHour.Append((num2 / minuteUpdateInterval * minuteUpdateInterval).ToString("00"));
             _sbHour.Append((num >= 12 && num < 24) ? "pm" : "am");
