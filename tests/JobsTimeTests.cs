@@ -177,6 +177,8 @@ public class JobsTimeTests : BootFixture
         Boot.Frames(40, Dt);
         Assert.Equal(0f, light.dayToNigthFade);
         Assert.True(light.DayOnly.activeSelf);
+        Clock.TimeLeap(16f / 24f); // half past midnight
+        Assert.Equal("12:30am", hour.text);
     }
 
     [Fact]
