@@ -12,7 +12,7 @@ public class IntToFloatOperatorNode : OperatorNode
         if (port != null && port.IsOutput)
         {
             if (port.fieldName == "outputFloat")
-                return (float)GetInputValue<int>("inputInt", 0);
+                return (float)GetInputValue<int>("inputInt", inputInt);
         }
 
         return null;
