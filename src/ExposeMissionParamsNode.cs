@@ -13,6 +13,7 @@ public class ExposeMissionParamsNode : OperatorNode
         if (port != null && port.IsOutput)
         {
             MissionLogic missionInput = GetInputValue<MissionLogic>("mission", mission);
+            if (missionInput == null) return null;
 
             if (port.fieldName == "type")
             {
