@@ -15,6 +15,7 @@ public class ExposeOrderParamsNode : OperatorNode
         if (port != null && port.IsOutput)
         {
             OrderLogic orderInput = GetInputValue<OrderLogic>("order", order);
+            if (orderInput == null) return null;
 
             if (port.fieldName == "type")
             {
