@@ -102,6 +102,7 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
 
     private void SetTargetAniation(AnimationDefinition anim) 
     {
+        if (targetCharacterBase == null) return;
         if (!targetCharacterBase.animator.GetCurrentAnimatorStateInfo(0).IsName(anim.animation))
             targetCharacterBase.animator.CrossFadeInFixedTime(anim.animation, 0.25f, -1, anim.startTime);
     }
