@@ -14,7 +14,7 @@ public class KeyStringValueNode : BaseVariableNode
             foreach (var input in DynamicInputs)
             {
                 int param;
-                if (int.TryParse(input.fieldName.Split(' ')[1], out param))
+                if (input.fieldName.Split(' ').Length > 1 && int.TryParse(input.fieldName.Split(' ')[1], out param))
                 {
                     key.parameters[param] = GetInputValue(input.fieldName, key.parameters[param]);
                 }
