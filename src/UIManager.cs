@@ -227,8 +227,9 @@ public class UIManager : ManagerSingleton<UIManager>
             Destroy(currentScreen.gameObject);
             currentScreen = null;
             if (popups != null) popups.HideAllPopups();
-            onHideScreenCallback?.Invoke();
+            Action callback = onHideScreenCallback;
             onHideScreenCallback = null;
+            callback?.Invoke();
         }
     }
 
