@@ -346,4 +346,21 @@ public class JobsWorldTests : BootFixture
         }
         finally { UnityEngine.InputSystem.InputSystem.RemoveDevice(keyboard); }
     }
+
+    // Walking diagonally (right and back: the stick's two axes cancel in a sum) is walking: past the idle break's wait no idle break
+    // plays while he walks.
+    [Fact]
+    public void PlayerWalkingDiagonallyGetsNoIdleBreak()
+    {
+        InputManager.inputs.Walking.Move.Trigger(new Vector2(0.7f, -0.7f));
+        bool idleBreak = false;
+        for (int n = 0; n < 400; n++)
+        {
+            Frames(1);
+            idleBreak |= PlayerManager.get.animator.GetCurrentAnimatorStateInfo(0).IsName("IdleBreak");
+        }
+        Assert.False(idleBreak);
+        InputManager.inputs.Walking.Move.Trigger(Vector2.zero);
+        Assert.Equal(0, Boot.Exceptions);
+    }
 }
