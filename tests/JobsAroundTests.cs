@@ -404,6 +404,28 @@ public class JobsAroundTests : BootFixture
         Assert.False(Get<GameObject>(gameplay, "_gamepadOption").activeSelf);
     }
 
+    // A pad plugged in on the main menu's settings: its shoulders turn the tabs; unplugged again, the keyboard's save is heard.
+    [Fact]
+    public void SettingsHearAPadPluggedInAndOutOnTheirScreen()
+    {
+        NewGame();
+        Click(ToMainMenu().but_settings);
+        var sounds = UIManager.get.currentScreen.GetComponentInChildren<UISettingsSounds>(true);
+        var pad = Plug();
+        try
+        {
+            Frames(30);
+            Button("rightShoulder"); // the next tab: the sounds
+            Assert.True(sounds.gameObject.activeInHierarchy);
+        }
+        finally { InputSystem.RemoveDevice(pad); }
+        Frames(30);
+        Frames(2, () => Get<UnityEngine.UI.Slider>(sounds, "m_sliderMaster").value = 0.25f);
+        Frames(2, () => Press(InputManager.inputs.UI.TapClick)); // save: asks first
+        Assert.True(Find<UIAlertPopup>().gameObject.activeSelf);
+        Assert.Equal(0, Boot.Exceptions);
+    }
+
     [Fact]
     public void PhoneShowsProfileCardCollectionAndContacts()
     {
