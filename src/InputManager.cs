@@ -698,7 +698,7 @@ public class InputManager : ManagerSingleton<InputManager>
                 }
                 if (Gamepad.current != null && controllerConnected)
                 {
-                    string newGamepad = Gamepad.current.description.manufacturer.ToLower();
+                    string newGamepad = (Gamepad.current.description.manufacturer ?? string.Empty).ToLower();
                     if (newGamepad.CompareTo(currentGamepad) != 0)
                     {
                         currentGamepad = newGamepad;
