@@ -274,7 +274,7 @@ public abstract class InteractiveContextual : Interactive
 
 	public override void OnExit(Action completed = null)
 	{
-		if (positionAnchor != null && positionAnchor.IsOccupiedByNPC())
+		if (!has_entered && positionAnchor != null && positionAnchor.IsOccupiedByNPC())
 		{
 			return;
 		}
