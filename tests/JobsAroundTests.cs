@@ -75,6 +75,23 @@ public class JobsAroundTests : BootFixture
         Assert.Equal("GameStateUISelectHome", GameStateManager.get.currentState.name); // its intro, where the home is chosen
     }
 
+    // A pad that reports no maker, plugged in on the main menu: the menu takes it, its first button selected for the pad.
+    [Fact]
+    public void APadWithNoMakerIsTakenOnTheMainMenu()
+    {
+        NewGame();
+        var menu = ToMainMenu();
+        var pad = InputSystem.AddDevice<Gamepad>();
+        try
+        {
+            Frames(10);
+            Assert.True(InputManager.get.ControllerActive);
+            Assert.Same(menu.but_newgame.gameObject, Selected());
+            Assert.Equal(0, Boot.Exceptions);
+        }
+        finally { InputSystem.RemoveDevice(pad); }
+    }
+
     // Two games saved, each by its night: the boot's, then one begun from the menu. Continue takes the last played; with a pad alone, the
     // list of saves shows the newest first, the stick reaches the older one and A loads it; Y then A deletes it, then the other, and the
     // list, with no game left, closes.
