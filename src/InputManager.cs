@@ -154,28 +154,14 @@ public class InputManager : ManagerSingleton<InputManager>
         Guid? previousMapId = activeMap?.id;
         List<KeyValuePair<InputAction, InputCallbacks>> heldFrozen = new(_frozenCallbacks);
         FreezeInputActions();
-        List<KeyValuePair<InputAction, InputCallbacks>> frozen = new(_frozenCallbacks);
         inputs?.Dispose();
         inputs = new Inputs();
-        // Move the registered callbacks, those a popup holds frozen under it, and the active map onto the new actions
-        _frozenCallbacks.Clear();
+        // Register the callbacks again (RegisterInputAction takes a replaced action for the new one), keep those a popup holds frozen under it, and move the active map onto the new actions
         _callbacks.Clear();
-        foreach (KeyValuePair<InputAction, InputCallbacks> keyValuePair in frozen)
-        {
-            InputAction newAction = inputs.asset.FindAction(keyValuePair.Key.id);
-            if (newAction != null)
-            {
-                _frozenCallbacks[newAction] = keyValuePair.Value;
-            }
-        }
         UnfreezeInputActions();
         foreach (KeyValuePair<InputAction, InputCallbacks> keyValuePair in heldFrozen)
         {
-            InputAction newAction = inputs.asset.FindAction(keyValuePair.Key.id);
-            if (newAction != null)
-            {
-                _frozenCallbacks[newAction] = keyValuePair.Value;
-            }
+            _frozenCallbacks.Add(keyValuePair.Key, keyValuePair.Value);
         }
         activeMap = previousMapId.HasValue ? inputs.asset.FindActionMap(previousMapId.Value) : null;
         if (activeMap != null && !activeMap.enabled)
