@@ -22,6 +22,7 @@ namespace MelroTia.Dialogues
                     if (ManagerSingleton<DataManager>.get.saveGame.money >= money)
                     {
                         ManagerSingleton<DataManager>.get.money.SpendMoney(money);
+                        return GetOutputPort("_true");
                     }
                 }
 
