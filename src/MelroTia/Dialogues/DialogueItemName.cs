@@ -33,7 +33,7 @@ namespace MelroTia.Dialogues
 					}
 				}
 			}
-			return 0;
+			return string.Empty;
 		}
 	}
 }
