@@ -25,6 +25,8 @@ namespace MelroTia.Dialogues
 		{			
 			if (port.fieldName.CompareTo(nameof(_fame)) == 0)
 			{
+				if (ManagerSingleton<DataManager>.get == null)
+					return 0;
 				var upgradeLevel = ManagerSingleton<DataManager>.get.network.GetNetworkUpgradeLevel(_upgradeId) + 1;
 				return ManagerSingleton<DataManager>.get != null 
 					? ManagerSingleton<DataManager>.get.network.RequiredNetworkUpgradeFame(_upgradeId, upgradeLevel) 
