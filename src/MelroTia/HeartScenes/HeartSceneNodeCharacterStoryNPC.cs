@@ -114,6 +114,10 @@ namespace MelroTia.HeartScenes
                     CompleteDelayed(onComplete);
                 }
             }
+            else
+            {
+                CompleteDelayed(onComplete);
+            }
         }
 
         protected override void FinishAnimCharacter()
