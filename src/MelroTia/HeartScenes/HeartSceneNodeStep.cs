@@ -81,6 +81,11 @@ namespace MelroTia.HeartScenes
                         }
                     }
                 }
+
+                if (numPauseRequestsActive == 0)
+                {
+                    ShowCustomStep(Finish);
+                }
             }
 
             if (!string.IsNullOrEmpty(audioName))
