@@ -31,6 +31,10 @@ namespace MelroTia.HeartScenes
                     }
                     gameStateHeartScene.OpenDialogue(dialogue, _onComplete, charTalk);
                 }
+                else
+                {
+                    _onComplete?.Invoke();
+                }
             }
             else
             {
