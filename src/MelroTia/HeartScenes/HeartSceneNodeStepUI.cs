@@ -21,6 +21,10 @@ namespace MelroTia.HeartScenes
                 {                    
                     gameStateHeartScene.OpenUI(uiScreen, _onComplete);
                 }
+                else
+                {
+                    _onComplete?.Invoke();
+                }
             }
             else
             {
