@@ -106,9 +106,9 @@ namespace MelroTia.NPCSpawn
                     {
                         e.PlayEmotion(animator, hm, Spawner.CustomNPCSex);
                     }
-                    else
+                    else if (_lastEmotion != null)
                     {
-                        e.CancelEmotion(animator);
+                        _lastEmotion.CancelEmotion(animator);
                     }
                 }));
             }
@@ -241,6 +241,7 @@ namespace MelroTia.NPCSpawn
             try
             {
                 // Buscar nueva EM
+                _lastEmotion = _currentEmotion;
                 _currentEmotion = GetNewEmotion();
 
                 // Event
@@ -277,6 +278,7 @@ namespace MelroTia.NPCSpawn
                 try
                 {
                     // Buscar nueva EM
+                    _lastEmotion = _currentEmotion;
                     _currentEmotion = GetNewEmotion();
 
                     // Event
