@@ -164,9 +164,12 @@ namespace MelroTia.NPCSpawn
                         hooks.DespawnHooks();
 
                     if (e != null)
+                    {
                         e.PlayEmotion(animator, hooks, Spawner.CustomNPCSex);
-                    else
-                        e.CancelEmotion(animator);
+                        lastEmotion = e;
+                    }
+                    else if (lastEmotion != null)
+                        lastEmotion.CancelEmotion(animator);
                 }));
             }
         }
@@ -310,6 +313,9 @@ namespace MelroTia.NPCSpawn
                     totalDuration += totalTime;
                     yield return Yielder.Seconds(totalTime, "SFEmotionMultipleSequentialLoop");
                 }
+
+                if (totalDuration == 0f)
+                    yield return null;
             } while (this.enabled);
         }
 
