@@ -31,7 +31,7 @@ namespace MelroTia.Paths
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return this.CalendarId != null ? StringComparer.CurrentCulture.GetHashCode(this.CalendarId) : 0;
 		}
 
 		public static bool operator ==(PathCalendar a, PathCalendar b)
