@@ -110,7 +110,7 @@ namespace MelroTia.SavedataSystem.Internal
 		{
 			try
 			{
-				return ExistsFolder(filepath) && File.Exists(filepath);
+				return (ExistsFolder(filepath) || !Path.HasExtension(filepath)) && File.Exists(filepath);
 			}
 			catch (Exception e)
 			{
@@ -360,15 +360,39 @@ namespace MelroTia.SavedataSystem.Internal
 				onAction?.Invoke(new FileReadOp<byte[]>(EFileResult.FileNotFound));
 				yield break;
 			}
-			var data = File.ReadAllBytes(filepath);
+			byte[] data;
+			try
+			{
+				data = File.ReadAllBytes(filepath);
+			}
+			catch (Exception e)
+			{
+				Debug.LogWarning("Filepath \"" + (filepath ?? "null") + "\" + cannot be read :: " + e.Message);
+				onAction?.Invoke(new FileReadOp<byte[]>(EFileResult.Unknown));
+				yield break;
+			}
 			onAction?.Invoke(new FileReadOp<byte[]>(data));
 			yield break;
 		}
 
 		protected virtual IEnumerator WrittingFile(string filepath, byte[] data, Action<FileOp> onAction)
 		{
+			string tempPath = filepath + ".tmp";
+			bool staged = false;
 			if (ExistsFile(filepath))
 			{
+				try
+				{
+					File.WriteAllBytes(tempPath, data);
+					staged = true;
+				}
+				catch (Exception e)
+				{
+					Debug.LogWarning("Data cannot be saved in \"" + (filepath ?? "null") + "\" :: " + e.Message);
+					onAction?.Invoke(new FileOp(EFileResult.NoWritePermission));
+					yield break;
+				}
+
 				if (!RemoveFile(filepath))
 				{
 					onAction?.Invoke(new FileOp(EFileResult.NoWritePermission));
@@ -385,7 +409,23 @@ namespace MelroTia.SavedataSystem.Internal
 				}
 			}
 
-			File.WriteAllBytes(filepath, data);
+			try
+			{
+				if (staged)
+				{
+					File.Move(tempPath, filepath);
+				}
+				else
+				{
+					File.WriteAllBytes(filepath, data);
+				}
+			}
+			catch (Exception e)
+			{
+				Debug.LogWarning("Data cannot be saved in \"" + (filepath ?? "null") + "\" :: " + e.Message);
+				onAction?.Invoke(new FileOp(EFileResult.NoWritePermission));
+				yield break;
+			}
 			onAction?.Invoke(FileOp.SuccessOp);
 			yield break;
 		}
