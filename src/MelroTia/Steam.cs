@@ -127,6 +127,10 @@ public static class SteamHelper
                 _avatarsCache.Add(friendSteamId, avatar);
                 onAction?.Invoke(avatar);
             }
+            else
+            {
+                onAction?.Invoke(null);
+            }
         }
         else
         {
@@ -163,10 +167,15 @@ public static class SteamHelper
             return false;
 
         if (_achievements.ContainsKey(achievementID))
-            return SteamUserStats.ClearAchievement(achievementID) && SaveStats();
+        {
+            bool cleared = SteamUserStats.ClearAchievement(achievementID);
+            if (cleared)
+                _achievements[achievementID].Achieved = false;
+            return cleared && SaveStats();
+        }
 
         Debug.LogError($"SteamHelper.UnlockAchievement :: No found \"{achievementID ?? "null"}\"");
-        return true;
+        return false;
     }
 
     public static bool SaveStats()
@@ -182,7 +191,11 @@ public static class SteamHelper
 
         if (SteamUtils.GetImageRGBA(userAvatar, image, (int)(width * height * 4)))
         {
-            value.LoadRawTextureData(image);
+            byte[] flipped = new byte[image.Length];
+            int rowSize = (int)width * 4;
+            for (int y = 0; y < (int)height; y++)
+                Array.Copy(image, y * rowSize, flipped, ((int)height - 1 - y) * rowSize, rowSize);
+            value.LoadRawTextureData(flipped);
             value.Apply();
         }
         return value;
@@ -236,6 +249,7 @@ public static class SteamHelper
             else
             {
                 _pendingAvatars[currentSteamID]?.Invoke(null);
+                _pendingAvatars.Remove(currentSteamID);
             }
         }
     }
