@@ -33,8 +33,8 @@ namespace MelroTia
 			Vector3 desiredPosition = TalentNPCInteractor.GetDesiredPosition(position2, position, this._desiredDistance);
 			Quaternion desiredRotation = TalentNPCInteractor.GetDesiredRotation(position2, position);
 			Vector3 vector = (position - position2).normalized * this._desiredDistance;
-			Vector3 target = position - vector;
-			target.y = 0f;
+			Vector3 target = position2 + vector;
+			target.y = position.y;
 			ManagerSingleton<PlayerManager>.get.CustomThirdPersonUserControl.SetTarget(target, desiredRotation, null, EWalkSpeed.Walking);
 			if (this._routine != null)
 			{
@@ -73,7 +73,7 @@ namespace MelroTia
 		private static Vector3 GetDesiredPosition(Vector3 source, Vector3 target, float distance)
 		{
 			Vector3 vector = (target - source).normalized * distance;
-			vector.y = target.y;
+			vector.y = 0f;
 			Vector3 vector2 = source + vector;
 			NavMeshHit navMeshHit;
 			if (NavMesh.SamplePosition(vector2, out navMeshHit, distance, -1))
@@ -114,7 +114,7 @@ namespace MelroTia
 		}
 		private bool IsClose(Vector3 playerPos, Vector3 desiredPos)
 		{
-			return TalentNPCInteractor.GetDistance(playerPos, desiredPos) <= ERROR_DISTANCE || TalentNPCInteractor.GetDistance(playerPos, base.transform.position) > this._desiredDistance;
+			return TalentNPCInteractor.GetDistance(playerPos, desiredPos) <= ERROR_DISTANCE || TalentNPCInteractor.GetDistance(playerPos, base.transform.position) > this._desiredDistance * this._desiredDistance;
 		}
 		private void FinishStartup()
 		{
