@@ -63,9 +63,9 @@ namespace MelroTia.UI
 
             SetFirstSelected(_inputFieldButton.gameObject);
 
-            CheckInputField();
-
             _inputField.text = initialTextName;
+
+            CheckInputField();
         }
 
         protected virtual void Awake()
@@ -246,7 +246,7 @@ namespace MelroTia.UI
             }
             catch (Exception e)
             {
-                Debug.LogError(e.Message);
+                Debug.LogException(e);
             }
         }
 
