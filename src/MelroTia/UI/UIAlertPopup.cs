@@ -187,12 +187,13 @@ namespace MelroTia.UI
             try
             {
                 _onCancel?.Invoke();
-                SetFirstSelected(_prevSelectedGO);
             }
             catch (Exception e)
             {
-                Debug.LogError(e.Message);
+                Debug.LogException(e);
             }
+
+            SetFirstSelected(_prevSelectedGO);
         }
 
         private void SetFirstSelected(GameObject goFirstSelected, bool selectInKeyboardToo = false)
