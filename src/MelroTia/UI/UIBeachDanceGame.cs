@@ -64,6 +64,7 @@ namespace MelroTia.UI
         {
             this.gameState = gameState;
             actions.Clear();
+            currentRound = 0;
             mobileDragGO.SetActive(false);
            
             StartCoroutine(ShowNextRound());
