@@ -37,6 +37,13 @@ namespace MelroTia.UI
 
 		public void init(Action<UICommonClip> onClick, VideoClip clip = null)
 		{
+			if (clip == null)
+			{
+				UIButtonBase clipButton = GetComponent<UIButtonBase>();
+				clipButton.onClick.RemoveAllListeners();
+				clipButton.onClick.AddListener(() => onClick(this));
+				return;
+			}
 			clip.LoadImages(() =>
 			{
 				UIButtonBase button = GetComponent<UIButtonBase>();
@@ -142,7 +149,7 @@ namespace MelroTia.UI
 			{
 				SetActiveLink(connections[i], links[i] == '1', null);
 			}
-			ResetLinks(connections, count, null);
+			ResetLinks(connections, count, onComplete);
 		}
 
 		public void ResetLinks(List<GameObject> connections, int startIndex = 0, Action onComplete = null)
@@ -170,7 +177,6 @@ namespace MelroTia.UI
 			{
 				DOTween.Sequence().Append(image.DOColor(inactiveLink, 0.04347826f)).OnComplete(() => onComplete?.Invoke());
 			}
-			onComplete?.Invoke();
 		}
 	}
 }
