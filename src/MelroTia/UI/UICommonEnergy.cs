@@ -31,6 +31,11 @@ namespace MelroTia.UI
 
 		private void OnEnable()
 		{
+			if (hideAlertText != null)
+			{
+				hideAlertText = cHideAlertText();
+				StartCoroutine(hideAlertText);
+			}
 			if (ManagerSingleton<DataManager>.get != null && ManagerSingleton<DataManager>.get.energy != null)
 			{
 				prevEnergy = ManagerSingleton<DataManager>.get.energy.CurrentEnergy;
