@@ -66,6 +66,8 @@ namespace MelroTia.UI
 
         void OnDisable()
         {
+            if(ManagerSingleton<SceneManager>.get != null)
+            ManagerSingleton<SceneManager>.get.changeSceneEvent.RemoveListener(this);
             if(CloseMessageCo != null)
             {
                 StopCoroutine(CloseMessageCo);
@@ -118,10 +120,14 @@ namespace MelroTia.UI
                 StopCoroutine(resetLastMessage);
                 resetLastMessage = null;
             }
+            System.Action previousOnComplete = this._onComplete;
             this._onComplete = onComplete;
+            previousOnComplete?.Invoke();
             Debug.Log("ShowErrorMessage: " + ( locMessage ?? "NULL" ) );
             this.ShowErrorMessage( locMessage, ()=> {
-                this._onComplete?.Invoke();
+                System.Action completed = this._onComplete;
+                this._onComplete = null;
+                completed?.Invoke();
                 resetLastMessage = StartCoroutine(ResetLastMessage());
             }, GetTextTime( locMessage ) );
         }
