@@ -12,11 +12,14 @@ namespace MelroTia.UI
 
         private void Awake()
         {
-            increasesBaseColor = m_increases.color;
+            if (increasesBaseColor == default)
+                increasesBaseColor = m_increases.color;
         }
 
         public void SetItem(Item item, bool sellingItem)
         {
+            if (increasesBaseColor == default) // set before the first activation: Awake has not run yet
+                increasesBaseColor = m_increases.color;
             this.m_title.text = item.id.Locale;
             this.m_description.text = item.id.LocaleDesc;
 
@@ -31,6 +34,8 @@ namespace MelroTia.UI
                 {
                     this.increasesPanel.SetActive(true);
                 }
+                m_increases.text = "";
+                m_increases.color = increasesBaseColor;
             }
             else
             {
@@ -50,7 +55,8 @@ namespace MelroTia.UI
                         separator = " ";
                     }
 
-                    itemReq.HasRequiredItemsInAnySpace(InventorySpace.Bag, InventorySpace.Ordered, InventorySpace.Storage, InventorySpace.FurnitureUnused, InventorySpace.WorkbenchConsole);
+                    bool hasRequired = itemReq.HasRequiredItemsInAnySpace(InventorySpace.Bag, InventorySpace.Ordered, InventorySpace.Storage, InventorySpace.FurnitureUnused, InventorySpace.WorkbenchConsole);
+                    m_increases.color = hasRequired ? increasesBaseColor : this.redColor;
                 }
                 else
                 {
