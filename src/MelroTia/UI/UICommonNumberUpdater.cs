@@ -53,7 +53,7 @@ namespace MelroTia.UI
             int change = newVal - currentValue;
             if (change != 0)
             {
-                float duration = change * 0.5f;
+                float duration = Mathf.Abs(change) * 0.5f;
                 if (duration > maxDuration)
                 {
                     duration = maxDuration;
