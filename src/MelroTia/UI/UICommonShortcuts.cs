@@ -158,7 +158,7 @@ namespace MelroTia.UI
 
         public void ChangeShortcutTxt(InputAction inputAction, string text)
         {
-            if (_buttons.ContainsKey(inputAction))
+            if (_buttons.ContainsKey(inputAction) && _buttons[inputAction] != null)
                 _buttons[inputAction].ChangeTxt(text);
         }
 
