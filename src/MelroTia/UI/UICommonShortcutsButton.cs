@@ -108,7 +108,7 @@ namespace MelroTia.UI
 
         public void OnBroadcast(GameEventData data)
         {
-            if (data.GetEvent() == ManagerSingleton<InputManager>.get.currentDeviceChanged)
+            if (_icon != null && data.GetEvent() == ManagerSingleton<InputManager>.get.currentDeviceChanged)
             {
                 _icon.sprite = ManagerSingleton<IconsManager>.get.GetGamepadIcon(_inputAction, invertbuttonsprites);
             }
