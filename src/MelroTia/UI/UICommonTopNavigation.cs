@@ -152,6 +152,10 @@ namespace MelroTia.UI {
 				return;
 			}
 
+			if(InputManager.get == null) {
+				return;
+			}
+
 			navPCActive = true;
 
 			if(_isSubtopNavigation) {
