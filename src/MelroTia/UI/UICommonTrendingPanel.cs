@@ -81,7 +81,7 @@ namespace MelroTia.UI {
 					DB.TrendData A = DataManager.get.db.TrendData.GetByTrend(a);
 					DB.TrendData B = DataManager.get.db.TrendData.GetByTrend(b);
 					if(A == null || B == null) {
-						return -1;
+						return (A == null ? 1 : 0) - (B == null ? 1 : 0);
 					}
 
 					return B.GetPopularity(true).CompareTo(A.GetPopularity(true));
@@ -113,6 +113,16 @@ namespace MelroTia.UI {
 			DB.TrendData trendData = DataManager.get.db.TrendData.GetByTrend(trend);
 			if(trendData == null) {
 				return 0;
+			}
+
+			if(!has_combo) {
+				if(removeGreys && trendData.GetPopularity(true) <= 0) {
+					return 0;
+				}
+
+				if(onlyTop && trendData.GetPopularity(true) <= 2) {
+					return 0;
+				}
 			}
 
 			if(limit > 0 && _trends.Count >= limit) {
@@ -152,16 +162,6 @@ namespace MelroTia.UI {
 				}
 			}
 
-			if(!has_combo) {
-				if(removeGreys && trendData.GetPopularity(true) <= 0) {
-					return 0;
-				}
-
-				if(onlyTop && trendData.GetPopularity(true) <= 2) {
-					return 0;
-				}
-			}
-
 			this.showCapturedAsWasted = showtrendAsWasted;
 
 			UICommonTrendingPanelTrend resultTrend = Instantiate(m_trendBox, m_anchor);
@@ -188,6 +188,13 @@ namespace MelroTia.UI {
 			
 		public void RemoveTrend(TrendName trend) {
 			if(_trends.ContainsKey(trend)) {
+				if(limitReapeatedTrendType > 0 && _trends[trend] != null) {
+					Sprite trendIcon = IconsManager.get.GetTrendIcon(_trends[trend].Data);
+					string iconName = trendIcon != null ? trendIcon.name : "";
+					if(_repeatedTrendType.ContainsKey(iconName) && _repeatedTrendType[iconName] > 0) {
+						_repeatedTrendType[iconName]--;
+					}
+				}
 				if(_trends[trend] != null && _trends[trend].gameObject != null) {
 					Destroy(_trends[trend].gameObject);
 				}
@@ -202,6 +209,7 @@ namespace MelroTia.UI {
 				}
 			}
 			_trends.Clear();
+			_repeatedTrendType.Clear();
 		}
 
 		public void UpdateTrends(List<TrendName> activeTrends, bool onlyTop = false, int limit = -1, bool removeGreys = true) {
