@@ -170,7 +170,7 @@ namespace MelroTia.UI
                 screenplayLevel = screenplay.GetScreenplayLevel();  //If the screenplay is a live stream then it has it's level stored in the screenplay itself
             }
 
-            new_menuItem.Init(screenplay, IsScreenplayAvailable(screenplay), OnClick, OnSelect, numItemUses, videoData.ignoreScreenplayRequeriments);
+            new_menuItem.Init(screenplay, IsScreenplayAvailable(screenplay), OnClick, OnSelect, numItemUses, videoData != null && videoData.ignoreScreenplayRequeriments);
             menuItemsList.Add(new_menuItem);
         }
 
