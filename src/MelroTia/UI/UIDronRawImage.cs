@@ -147,7 +147,7 @@ namespace MelroTia.UI
                 {
                     PlayMenuAnimation();
                     onComplete?.Invoke(result);
-                    lastDroneId = droneId;
+                    lastDroneId = result ? droneId : null;
                 });
                
             }
