@@ -668,14 +668,15 @@ namespace MelroTia.UI
                 return;
             }
             wasTutorialPublish = true;
-            onClosePopupLastSelectedGO = ManagerSingleton<UIManager>.Get.EventSystem
-                    .currentSelectedGameObject;
 
             if (_sliderVideoScore.value == _sliderVideoScore.maxValue)
             {
                 ReallyPublish();
                 return;
             }
+
+            onClosePopupLastSelectedGO = ManagerSingleton<UIManager>.Get.EventSystem
+                    .currentSelectedGameObject;
 
             onPublishButtonPressed.data = new IntEventData { value = VideoData.RemainingRenderPoints };
             onPublishButtonPressed.Broadcast();
@@ -769,6 +770,7 @@ namespace MelroTia.UI
                             trend = trend
                         };
                         ManagerSingleton<DataManager>.Get.db.VideoTrend.Save(newVideoTrend);
+                        videoTrends.Add(newVideoTrend);
                     }
                 }
             }
