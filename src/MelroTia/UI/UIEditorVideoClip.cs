@@ -114,8 +114,7 @@ namespace MelroTia.UI
             uiButton.onEnter.RemoveListener(OnButtonEnterFocus);
             uiButton.onExit.RemoveListener(OnButtonExitFocus);
             // FOR KEYBOARD INPUT
-            if (InputManager.get != null && !InputManager.get.ControllerActive)
-                uiButton.onClick.RemoveListener(OnButtonClicked_keyboard);
+            uiButton.onClick.RemoveListener(OnButtonClicked_keyboard);
         }
 
         public void OnButtonClicked()
