@@ -90,8 +90,24 @@ namespace MelroTia.UI
         {
             _button.onClick.RemoveAllListeners();
             _button.onClick.AddListener(OnClickButton);
+            _button.onEnter.RemoveListener(OnFocusButton);
             _button.onEnter.AddListener(OnFocusButton);
+            _button.onExit.RemoveListener(OnFocusOutButton);
             _button.onExit.AddListener(OnFocusOutButton);
+        }
+
+        private void OnDisable()
+        {
+            if (noAplicationMessageShown)
+            {
+                noAplicationMessageCoroutine = null;
+                noAplicationMessageShown = false;
+                _goNoImprovementEffect.SetActive(true);
+                _goNoAplicationEffect.SetActive(false);
+                _icon.gameObject.SetActive(true);
+                _textName.gameObject.SetActive(true);
+                _textDetails.gameObject.SetActive(true);
+            }
         }
 
         private void OnDestroy(){
