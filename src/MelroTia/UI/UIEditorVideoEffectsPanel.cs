@@ -77,7 +77,7 @@ namespace MelroTia.UI
         /// </summary>
         public void ActivePanel(bool active, VideoClip clip, Action onComplete = null)
         {
-            if (clip == null && !active)
+            if (clip == null && active)
             {
                 Debug.LogError(new ArgumentNullException("VideoClip").Message);
                 onComplete?.Invoke();
@@ -440,7 +440,7 @@ namespace MelroTia.UI
 
             foreach (VideoEffect effect in Enum.GetValues(typeof(VideoEffect)))
             {
-                if(effects.HasFlag(effect))                
+                if(effect != VideoEffect.None && effects.HasFlag(effect))                
                     ApplyEffect(effect);
             }  
 
@@ -496,7 +496,7 @@ namespace MelroTia.UI
         /// </summary>
         public void RemoveAllEffects(VideoClip clip)
         {
-            VideoClip aux = clip;
+            VideoClip aux = _clip;
             _clip = clip;
 
             if (VideoEffectUtility.HasEffect(clip, VideoEffect.Postpro))
