@@ -23,6 +23,7 @@ namespace MelroTia.UI
         public float valueToStartMinigame = 0.1f;
         bool minigameInProgress = true;
         bool thresholdReached = false;
+        bool exerciseSucceeded = false;
 
         Coroutine endCoroutine;
 
@@ -110,6 +111,7 @@ namespace MelroTia.UI
             if (minigameInProgress)
             {
                 minigameInProgress = false;
+                exerciseSucceeded = success;
 
                 InputManager.instance.PauseInputs();
                 if (success)
@@ -135,8 +137,11 @@ namespace MelroTia.UI
         }
         IEnumerator EndMinigame()
         {
-            tooltip.ActiveAdd();
-            Instantiate(addPointEffect, tooltip.transform);
+            if (exerciseSucceeded)
+            {
+                tooltip.ActiveAdd();
+                Instantiate(addPointEffect, tooltip.transform);
+            }
 
             yield return Yielder.Seconds(1.0f, "UIExercise");
 
