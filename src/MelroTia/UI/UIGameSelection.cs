@@ -95,6 +95,10 @@ namespace MelroTia.UI {
         }
 
         private void InitScreen(Action onComplete) {
+            foreach (var d in _domainsInstances) {
+                if (d != null && d.gameObject != null)
+                    Destroy(d.gameObject);
+            }
             _domainsInstances.Clear();
 
             foreach (var t in DataManager.get.db.TrendInvestigation.Fill()) {
