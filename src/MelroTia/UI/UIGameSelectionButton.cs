@@ -30,6 +30,7 @@ namespace MelroTia.UI {
             m_icon_assigment.gameObject.SetActive(orderItems.Contains(inv.id_item));
 
             Inventory = inv;
+            itemDataCache = null;
             _onFocus = onFocus;
             _onClick = onClick;
 
