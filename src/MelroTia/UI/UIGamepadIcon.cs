@@ -23,7 +23,10 @@ namespace MelroTia.UI
 
         private void OnEnable()
         {
-            InputManager.get.currentDeviceChanged.AddListener(this);
+            if (InputManager.get != null)
+            {
+                InputManager.get.currentDeviceChanged.AddListener(this);
+            }
 
             if (isKeyboardIcon)
             {
