@@ -62,7 +62,7 @@ public class UIHUD : MonoBehaviour, IGameEventListener
 
         ShowUnequipItem( ManagerSingleton<PlayerManager>.get.EquippedItem != null );
 		ShowHomeEdit( ManagerSingleton<MelroTia.Manager.SceneManager>.get.InHome );
-		ShowEquipMonocyle( false );
+		_buttonEquipMonocycle.SetActive( false );
 		ShowUnequipVehicle( false );
 		idle = (GameStateIdle)ManagerSingleton<GameStateManager>.get.GetGameState( "GameStateIdle" );
 
@@ -105,6 +105,7 @@ public class UIHUD : MonoBehaviour, IGameEventListener
     }
 
     private void AddHUDButtons_keyboard() {
+        RemoveHUDButtons_keyboard();
         mobileBttn_keyboard.onClick.AddListener(ShowMobile);
         bagBttn_keyboard.onClick.AddListener(ShowInventory);
         houseEditBttn_keyboard.onClick.AddListener(EditHouse);
