@@ -124,7 +124,7 @@ public class UIHUDEnergyModified : MonoBehaviour
 		_instanceEnergyMissed.InitializeExercises(exercisesMissed, 0f, exercisesToLevelUp);
 		_instanceEnergyMissed.ActiveBadEffect();
 
-		DOTween.Sequence().AppendInterval(m_delayOpenMissed).Append(UpdatingExercisesMissing(exercisesMissed, energyMissed)).AppendInterval(m_delayClose).OnComplete(() =>
+		DOTween.Sequence().AppendInterval(m_delayOpenMissed).Append(UpdatingExercisesMissing(exercisesMissed, energyMissed)).AppendInterval(m_delayCloseMissed).OnComplete(() =>
 		{
 			if (this.gameObject != null && this.gameObject.activeInHierarchy)
 			{
@@ -139,7 +139,7 @@ public class UIHUDEnergyModified : MonoBehaviour
 		if (_instanceEnergyMissed != null && _instanceEnergyMissed.gameObject != null)
 		{
 			_instanceEnergyMissed.HideTooltip();
-			Destroy(_instanceEnergyMissed);
+			Destroy(_instanceEnergyMissed.gameObject);
 		}
 	}
 
