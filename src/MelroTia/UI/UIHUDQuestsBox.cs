@@ -73,7 +73,7 @@ namespace MelroTia.UI
 
 		private void RemoveOpenMissionButton_keyboard()
 		{
-			if (ManagerSingleton<InputManager>.get != null && !ManagerSingleton<InputManager>.get.ControllerActive && (bool)openMissionBttn_keyboard)
+			if ((bool)openMissionBttn_keyboard)
 			{
 				openMissionBttn_keyboard.onClick.RemoveAllListeners();
 			}
