@@ -138,6 +138,7 @@ namespace MelroTia.UI
 			{
 				animator.SetTrigger("hide");
 				timeLastHide = Time.realtimeSinceStartup;
+				secondsDelayDisable = 0f;
 				ManagerSingleton<NotificationManager>.get.RemoveNotification(uiNotification.Notification);
 				_instances.Remove(uiNotification);
 				uiNotification.Notification = null;
