@@ -82,10 +82,10 @@ namespace MelroTia.UI
                     if (itemData != null)
 					{
 						UpdateFurniture(false);
-                        itemData.skin_variant = skinVariant;
+                        itemData.skin_variant = this.skinVariant;
 					}
 
-					OnConfirmSkinVariant?.Invoke(skinVariant);
+					OnConfirmSkinVariant?.Invoke(this.skinVariant);
 				}
 			}
 		}
@@ -330,7 +330,7 @@ namespace MelroTia.UI
 
         public int GetHashCode(UIHousingWorkbenchInfoToggle obj)
         {
-            return obj.GetHashCode();
+            return obj.itemPref.SortingOrder.GetHashCode();
         }
 
         public void OnPointerEnter(PointerEventData eventData)
