@@ -35,6 +35,14 @@ namespace MelroTia.UI
                 m_trendPanel.AddTrend(trend.trend, false, 11, true, false, true, -1, true);
             }
 
+            foreach (Transform child in m_clipAnchors)
+            {
+                if (child != m_clip.transform && child.GetComponent<UICommonClip>() != null)
+                {
+                    Destroy(child.gameObject);
+                }
+            }
+
             for (int i = 0; i < data.vid.videoClips.Count; i++)
             {
                 UICommonClip clip = Instantiate(m_clip, Vector3.zero, Quaternion.identity);
