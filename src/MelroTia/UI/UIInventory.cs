@@ -43,6 +43,7 @@ namespace MelroTia.UI
 				StopCoroutine(closeOptionsCoroutine);
 				closeOptionsCoroutine = null;
 			}
+			optionsClosedThisFrame = false;
 
 			if (addItemEvent != null) addItemEvent.RemoveListener(this);
 			if (removeItemEvent != null) removeItemEvent.RemoveListener(this);
@@ -169,6 +170,7 @@ namespace MelroTia.UI
 							ShowShortcutSelect("_ui_shortcuts_start_cooking", SelectIngredients);
 							return;
 						}
+						HideShortcutSelect();
 						return;
 					}
 				}
@@ -178,6 +180,7 @@ namespace MelroTia.UI
 					ShowShortcutSelect("_ui_shortcuts_move", MoveItem);
 					return;
 				}
+				HideShortcutSelect();
 			}
 			else
             {
@@ -251,8 +254,8 @@ namespace MelroTia.UI
 				HideShortcutSelect();
 				optionsOpen = true;
 
-				invItemActions.LoadActions();
 				invItemActions.inv = FocusItem._inventorySlot;
+				invItemActions.LoadActions();
 
 				FocusItem.ShowMenu(this, invItemActions);
 			}
@@ -337,7 +340,7 @@ namespace MelroTia.UI
 						storage[i].SetEmpty();
 						FillStorageSlot(storage, i, item, false);
 					}
-					else if(storage[i].itemCount.text.CompareTo(item.amount.ToString()) != 0)
+					else if(storage[i].itemCount.text.CompareTo(item.amount == 1 ? "" : LocaleManager.formatNumber(item.amount.ToString())) != 0)
 					{
 						FillStorageSlot(storage, i, item, selectItem);
 						if (item.amount == 1)
