@@ -37,6 +37,7 @@ namespace MelroTia.UI
 			private set {
 				if (item != value) {
 					item = value;
+					itemActions = null;
 					OnUpdatedItem ();
 				}
 			}
@@ -221,6 +222,11 @@ namespace MelroTia.UI
             }
 
             _inventorySlot	= null;
+
+			if (boxedItemImage != null)
+			{
+				boxedItemImage.gameObject.SetActive(false);
+			}
 
 			EnableSlotImage (true);
 
