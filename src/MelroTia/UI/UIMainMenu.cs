@@ -120,7 +120,8 @@ namespace MelroTia.UI
             if (CheckVideosVersion() == false)
             {
                 PlayerPrefsCustom.SetString(versionKey, Application.version);
-                OnClickVersionUpdateInfo();
+                if (videoList != null && videoList.Length > 0)
+                    OnClickVersionUpdateInfo();
             }
 
             InputManager.get.EnableChangeDevice();
