@@ -64,7 +64,10 @@ namespace MelroTia.UI
 
         void OnDestroy()
         {
-            _isQuitting = true;
+            if (_instance == this)
+            {
+                _instance = null;
+            }
         }
 
         private void Start()
