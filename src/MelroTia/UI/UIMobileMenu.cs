@@ -21,7 +21,6 @@ namespace MelroTia.UI
         {
             FocusInMenu();
             ManagerSingleton<PlayerManager>.get.UnEquipItem();
-            ManagerSingleton<InputManager>.get.RegisterInputAction(InputManager.inputs.UI.Cancel, OnClickContinue);
         }
 
         protected override void OnEnable()
@@ -32,6 +31,7 @@ namespace MelroTia.UI
             m_buttonContinue.onClick.AddListener(OnClickContinue);
             m_buttonSettings.onClick.AddListener(OnClickSettings);
             m_buttonExitGame.onClick.AddListener(OnClickExitGame);
+            ManagerSingleton<InputManager>.get.RegisterInputAction(InputManager.inputs.UI.Cancel, OnClickContinue);
 
             if (ManagerSingleton<InputManager>.get != null && !ManagerSingleton<InputManager>.get.ControllerActive)
             {
@@ -60,6 +60,9 @@ namespace MelroTia.UI
             m_buttonContinue.onClick.RemoveAllListeners();
             m_buttonSettings.onClick.RemoveAllListeners();
             m_buttonExitGame.onClick.RemoveAllListeners();
+            m_buttonContinue.onEnter.RemoveAllListeners();
+            m_buttonSettings.onEnter.RemoveAllListeners();
+            m_buttonExitGame.onEnter.RemoveAllListeners();
         }
 
         void FocusInMenu()
