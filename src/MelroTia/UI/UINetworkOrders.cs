@@ -36,6 +36,7 @@ namespace MelroTia.UI
 		[SerializeField] private UINetworkOrdersReward _orderBonusReward;
 
 		private readonly SortedList<UINetworkOrdersBox> _instances = new SortedList<UINetworkOrdersBox>();
+		private readonly List<UINetworkOrdersBox> _acceptedInstances = new List<UINetworkOrdersBox>();
 		private UINetworkOrdersBox selected = null;
 
 		protected override void OnEnable()
@@ -68,6 +69,14 @@ namespace MelroTia.UI
 			}
 
 			_instances.Clear();
+
+			foreach (var instance in _acceptedInstances) {
+				if (instance != null) {
+					Destroy(instance.gameObject);
+				}
+			}
+
+			_acceptedInstances.Clear();
 		}
 		
 		private bool _availableOrders = false;
@@ -88,6 +97,7 @@ namespace MelroTia.UI
 					_instances.Add(uinetworkOrdersBox);
 				}
 
+				_noMoreOrders.SetActive(false);
 				_ordersInfoPanel.SetActive(true);
 			} else {
 				_availableOrders = false;
@@ -98,10 +108,12 @@ namespace MelroTia.UI
 			if (universe2.Count <= 0) {
 				_acceptedOrdersTitle.SetActive(false);
 			} else {
+				_acceptedOrdersTitle.SetActive(true);
 				foreach (MissionLogic missionLogic2 in universe2) {
 					UINetworkOrdersBox uinetworkOrdersBox2 = Instantiate<UINetworkOrdersBox>(_prefabBox, _acceptedOrderListTransform);
 					uinetworkOrdersBox2.Initialize(missionLogic2, new Action<UINetworkOrdersBox>(OnSelectOrder), new Action<UINetworkOrdersBox>(AcceptOrder), new Action<bool>(Select_keyboard));
 					uinetworkOrdersBox2.MissionSelected();
+					_acceptedInstances.Add(uinetworkOrdersBox2);
 				}
 			}
 
@@ -167,6 +179,7 @@ namespace MelroTia.UI
 
 					StoryNPCController storyNPCByID = ManagerSingleton<NPCManager>.get.GetStoryNPCByID(orderLogic.Applicant);
 					TalentNPCController talentNPCByID = ManagerSingleton<NPCManager>.get.GetTalentNPCByID(orderLogic.Applicant, false);
+					_applicantIcon.enabled = (storyNPCByID != null || talentNPCByID != null);
 					if (storyNPCByID != null || talentNPCByID != null)
 					{
 						_applicantIcon.sprite = ((storyNPCByID != null) ? storyNPCByID.npcIcon : talentNPCByID.npcIcon);
@@ -289,6 +302,7 @@ namespace MelroTia.UI
 					ManagerSingleton<DataManager>.get.db.DailyOrders.DeleteData((DB.DailyOrders dor) => dor.missionstate_id == box.Logic.missionState.id);
 					ManagerSingleton<MissionManager>.get.NewDailyOrders.RemoveAll((MissionLogic x) => x.GetInstanceID() == box.Logic.GetInstanceID());
 					_instances.RemoveAll((UINetworkOrdersBox x) => x.GetInstanceID() == box.GetInstanceID());
+					_acceptedInstances.Add(box);
 					SelectBox(0);
 					UpdateScrollViewContent();
 				}
