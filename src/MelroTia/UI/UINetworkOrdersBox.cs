@@ -34,7 +34,7 @@ namespace MelroTia.UI
 			if (num != 0) {
 				return num;
 			}
-			return ~this.Logic.completed.CompareTo(other.Logic.completed);
+			return other.Logic.completed.CompareTo(this.Logic.completed);
 		}
 
 		public bool Equals(UINetworkOrdersBox x, UINetworkOrdersBox y)
