@@ -49,7 +49,8 @@ namespace MelroTia.UI
             bool inputCanBeImproved = DataManager.instance.network.CanBeUpgraded(Id);
             bool otherCanBeImproved = DataManager.instance.network.CanBeUpgraded(other.Id);
 
-            return ~inputCanBeImproved.CompareTo(otherCanBeImproved);
+            int result = otherCanBeImproved.CompareTo(inputCanBeImproved);
+            return result != 0 ? result : Id.CompareTo(other.Id);
         }
         #endregion
 
