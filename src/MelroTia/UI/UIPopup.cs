@@ -29,6 +29,14 @@ namespace MelroTia.UI
             return name;
         }
 
+        private void OnDestroy()
+        {
+            if (!dontDestroyOnLoad && SceneManager.get != null)
+            {
+                SceneManager.get.preChangeSceneEvent.RemoveListener(this);
+            }
+        }
+
         public void OnBroadcast(GameEventData data)
         {
             if (SceneManager.get != null && UIManager.get != null &&  UIManager.get.popups != null && data.GetEvent() == SceneManager.get.preChangeSceneEvent && !dontDestroyOnLoad)
