@@ -249,7 +249,7 @@ namespace MelroTia.UI
                     if (_inProgressItems[index].State.complete)
                     {
                         _completedItems.Add(_inProgressItems[index]);
-                        _completedItems[index].Item.gameObject.SetActive(true);
+                        _completedItems[_completedItems.Count - 1].Item.gameObject.SetActive(true);
                         _inProgressItems.RemoveAt(index);
                     }
                     else
