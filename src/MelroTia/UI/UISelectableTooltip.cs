@@ -32,6 +32,7 @@ public class UISelectableTooltip : MonoBehaviour,
         if (tooltip != null)
         {
             TooltipGO = tooltip.gameObject;
+            _animator = TooltipGO.GetComponent<Animator>();
         }
 
         if (_animator != null && _animator.parameterCount > 0)
@@ -73,6 +74,11 @@ public class UISelectableTooltip : MonoBehaviour,
 	{
 		tooltip = itemsTooltip;
         TooltipGO = itemsTooltip.gameObject;
+        _animator = TooltipGO.GetComponent<Animator>();
+        if (_animator != null && _animator.parameterCount > 0)
+        {
+            animatorParameterHash = _animator.parameters[0].nameHash;
+        }
 	}
 
 	private void ShowTooltip(bool show)
