@@ -245,16 +245,20 @@ namespace MelroTia.UI
                 {
                     break;
                 }
-                index++;
+                if (!string.IsNullOrWhiteSpace(item.Value))
+                {
+                    index++;
+                }
             }
             return index;
         }
 
         private string GetLanguageKey(int languageIndex)
         {
-            if (0 <= languageIndex && languageIndex < _languages.Count)
+            var shownLanguages = _languages.Where(l => !string.IsNullOrWhiteSpace(l.Value)).ToList();
+            if (0 <= languageIndex && languageIndex < shownLanguages.Count)
             {
-                return _languages.ElementAt(languageIndex).Key.ToLower();
+                return shownLanguages[languageIndex].Key.ToLower();
             }
             return null;
         }
