@@ -59,6 +59,7 @@ namespace MelroTia.UI
                     {
                         newSize++;
                     }
+                    newSize = Mathf.Max(newSize, DataManager.get.inventory.GetMinimumStorageSize());
                 }
                 ChangeStorageSize(newSize);
                 ReduceStorage(DataManager.get.inventory.GetCurrentstorageSize(), null);
