@@ -193,7 +193,7 @@ namespace MelroTia.UI
 			        numCompletedEmoji++;
 	        }
             
-	        gameStarted = true;
+	        gameStarted = false;
 	        StartCoroutine(Utils.DelayedFunction(() =>
 		        {
 			        gameStateStream.EndStreaming(allcomplete, numCompletedEmoji);
