@@ -182,6 +182,8 @@ namespace MelroTia.UI
                 {
                     emotion.Value.CancelEmotion();
                 }
+
+                playingEmotions.Clear();
             }
 
             RemoveListenerSkipText();
