@@ -152,7 +152,9 @@ namespace MelroTia.UI
             {
                 InputManager.inputs.UI.Cancel.Disable();
                 InputManager.inputs.UI.CancelClick.Disable();
+            }
 
+            {
                 if (GameStateManager.get.currentState is GameStateUIGeneric)
                 {
                     if (UIManager.get != null && UIManager.get.currentScreen != null)
