@@ -38,6 +38,7 @@ public class UIUSocialEditor : UIScreen
     private string _description = null;
     private List<USocialTrend> trends = null;
     private bool exiting = false;
+    private bool _resumeShortcuts = false;
 
     #region Initialization
 
@@ -92,6 +93,11 @@ public class UIUSocialEditor : UIScreen
     protected override void OnEnable()
     {
         base.OnEnable();
+        if (_resumeShortcuts)
+        {
+            _resumeShortcuts = false;
+            ShowShortcuts(2);
+        }
     }
 
     protected override void OnDisable()
@@ -100,6 +106,7 @@ public class UIUSocialEditor : UIScreen
 
         base.OnDisable();
 
+        _resumeShortcuts = _isListeningShortcuts;
         HideShortcuts();
     }
 
@@ -154,6 +161,7 @@ public class UIUSocialEditor : UIScreen
         {
             _shortcuts.ShowShortcut(InputManager.inputs.UI.Cancel, "_ui_shortcuts_cancel", OnCancel);
             _shortcuts.ShowShortcut(GePublishInput(), "_ui_shortcuts_publish", SaveEdition);
+            _isListeningShortcuts = true;
         }
         else
         {
@@ -167,6 +175,7 @@ public class UIUSocialEditor : UIScreen
         if(!_isListeningShortcuts) { return; }
 
         _isListeningShortcuts = false;
+        _shortcuts.HideShortcut(InputManager.inputs.UI.Cancel);
         _shortcuts.HideShortcut(InputManager.inputs.UI.TapClick);
         _shortcuts.HideShortcut(GePublishInput());
         _shortcuts.HideShortcut(InputManager.inputs.UI.Submit);
@@ -333,6 +342,7 @@ public class UIUSocialEditor : UIScreen
         _socialData.SelectedPost.text = _description;
         _socialData.SelectedPost.param1 = null;
         _socialData.SelectedPost.param2 = null;
+        _socialData.SelectedPost.param3 = null;
 
         USocialPostDBDAO.GeneratePostLikes(_socialData.SelectedPost);
 
