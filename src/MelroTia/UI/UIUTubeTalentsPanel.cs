@@ -53,7 +53,9 @@ namespace MelroTia.UI
 
                 progressMan.onUnlockSkill += UpdateOnBuySkill;
 
-				tooltipInstance = Instantiate(m_tooltipInfo, transform);
+				if (tooltipInstance == null) {
+					tooltipInstance = Instantiate(m_tooltipInfo, transform);
+				}
                 tooltipInstance.gameObject.SetActive(false);
 
                 isInit = true;
