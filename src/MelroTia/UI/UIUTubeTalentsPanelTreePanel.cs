@@ -12,7 +12,10 @@ namespace MelroTia.UI
 		[SerializeField]
 		UIUTubeTalentsPanelTreePanelButton[] m_talentButton;
 
+		int m_setupCount;
+
 		public void Setup(List<DB.Skills> skills, Action<DB.Skills, Vector3, Vector3 > showSkill, Action hideSkill) {
+			m_setupCount = Math.Min(skills.Count, m_talentButton.Length);
 			for (int i = 0; i < m_talentButton.Length; i++) {
 				if (i < skills.Count) {
 					m_talentButton[i].Setup(skills[i], showSkill, hideSkill);
@@ -28,9 +31,10 @@ namespace MelroTia.UI
         }
 
 		public void Unsetup() {
-			foreach (var button in m_talentButton) {
-				button.Unsetup();
+			for (int i = 0; i < m_setupCount; i++) {
+				m_talentButton[i].Unsetup();
 			}
+			m_setupCount = 0;
 
 			
 		}
