@@ -117,6 +117,9 @@ namespace MelroTia.UI
                 
                 yield return null;
             }
+
+            likes.text = LocaleManager.formatNumber(video.likes);
+            dislikes.text = LocaleManager.formatNumber(video.dislikes);
         }
     }
 }
