@@ -126,7 +126,8 @@ namespace MelroTia.UI
 	        bool onlyGreyTrends = true;
 	        for (int i = 0; i < trends.Count; i++)
 	        {
-	            if (DataManager.get.db.TrendData.GetByTrend(trends[i].trend).GetPopularity(true) > 0)
+	            var trendData = DataManager.get.db.TrendData.GetByTrend(trends[i].trend);
+	            if (trendData != null && trendData.GetPopularity(true) > 0)
 	            {
 	                onlyGreyTrends = false;
 	                break;
@@ -418,7 +419,7 @@ namespace MelroTia.UI
                 if (uiVideoResultSPText != null)
                 {
                     uiVideoResultSPText.incrementLabel.text = "+" + levelsUpgraded.Count.ToString();
-                    Destroy(uiVideoResultSPText,1.5f);
+                    Destroy(uiVideoResultSPText.gameObject,1.5f);
                 }
 
                 m_SkillsAnim.SetActive(true);
