@@ -261,7 +261,7 @@ public class MissionManager : ManagerSingleton<MissionManager>, IGameEventListen
 			}
 		}
 
-		logic.missionState.date_created = ManagerSingleton<TimeManager>.get.Time.Value;
+		if (isNew || ManagerSingleton<DataManager>.get.db.DailyOrders.GetByMissionstate_Id(ms.id) != null) logic.missionState.date_created = ManagerSingleton<TimeManager>.get.Time.Value;
 		if (logic.CompletionTime >= 0 && logic.missionState.date_expiry <= 0)
 		{
 			float completionTime = logic.CompletionTime;
