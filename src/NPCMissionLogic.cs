@@ -107,7 +107,7 @@ public class NPCMissionLogic : MissionLogic
         foreach (DB.MissionStateParams par in list) {
 			if(par.value > 0)
 			{
-				NPCMissionExtraCharacter ed = this.extraDialogues.Find(e => e.npc == par.youtuber && e.extraDialogue.name == par.item_id);
+				NPCMissionExtraCharacter ed = this.extraDialogues.Find(e => e.npc == par.youtuber && e.extraDialogue != null && e.extraDialogue.name == par.item_id);
 				if(ed != null)
 					ed.viewed = true;
 			}
