@@ -48,6 +48,7 @@ public class NetworkCollaboratorWalkpoint : BaseVirtualWalkpoint
 		if (collabWalkpoint == null)
 		{
 			Debug.LogWarning(npc.YoutuberId + " has no valid WalkPoint in network");
+			npc.Walk.UnlockStoryNPC(walkId, false);
 			npc.WarpToWalkpoint(_walkpointSource, applyAnchorPosition, onFinish);
 			return;
 		}
