@@ -19,6 +19,8 @@ public class NetworkFacade : MonoBehaviour
 
 	private GameObject _loadedAsset;
 
+	private GameObject _loadedAssetWIP;
+
 	private void ClearLoadedAsset(System.Action onComplete = null)
 	{
 		if (_loadedAsset != null)
@@ -53,6 +55,11 @@ public class NetworkFacade : MonoBehaviour
 	private void OnDisable()
 	{
 		ClearLoadedAsset();
+		if (_loadedAssetWIP != null && (bool)ManagerSingleton<AssetsManager>.@get)
+		{
+			ManagerSingleton<AssetsManager>.@get.UnloadGameInstance(_loadedAssetWIP);
+			_loadedAssetWIP = null;
+		}
 		if (!_initialized)
 		{
 			NorsatixController.Instance.OnInitialized -= Initialize;
@@ -93,6 +100,10 @@ public class NetworkFacade : MonoBehaviour
 				if (!base.gameObject.activeSelf)
 				{
 					ManagerSingleton<AssetsManager>.@get.UnloadGameInstance(asset);
+				}
+				else if (asset != null && assetRef == _facadeWIP)
+				{
+					_loadedAssetWIP = asset;
 				}
 				else if (asset != null)
 				{
