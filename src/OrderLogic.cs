@@ -137,9 +137,9 @@ public abstract class OrderLogic : MissionLogic
 		else
 		{
 			int val = ManagerSingleton<DataManager>.Get.utubeChannel.followers;
-			if (minSubsReward == 0)
+			if (val < minSubsReward)
 			{
-				val = minSubsReward * 4;
+				val = minSubsReward;
 			}
 			else if (val > maxSubsReward)
 			{
@@ -206,8 +206,8 @@ public abstract class OrderLogic : MissionLogic
 			int num3 = (int)ManagerSingleton<DataManager>.Get.db.MissionBalance.TimeMinOrder.value;
 			int num4 = (int)ManagerSingleton<DataManager>.Get.db.MissionBalance.TimeMaxOrder.value;
 			int val3 = completionTimeMin;
-			int a = Mathf.Min(num3, val3);
-			int b = Mathf.Min(num4, val3);
+			int a = Mathf.Max(num3, val3);
+			int b = Mathf.Max(num4, val3);
 			val = UnityEngine.Random.Range(a, b + 1);
 		}
 		CompletionTime = val;
