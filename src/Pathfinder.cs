@@ -41,6 +41,7 @@ public class Pathfinder
         this.InitData(start, goal);
         this.m_frontierNodes.Enqueue(start);
         this.m_startNode.distanceTraveled = 0.0f;
+        this.m_startNode.previous = null;
         return start.scene != goal.scene ? this.SearchRoutine() : new List<WalkPointNode>() { start, goal };
     }
     public List<WalkPointNode> SearchRoutine()
