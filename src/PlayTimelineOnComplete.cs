@@ -38,6 +38,7 @@ public class PlayTimelineOnComplete : NorsatixInitializer
 			Debug.Log("SHADER ERROR VIDEODECODE");
 		}
 		videoPlayer.enabled = true;
+		videoPlayer.errorReceived -= videoError;
 		videoPlayer.errorReceived += videoError;
 		videoPlayer.prepareCompleted += StartTimeline;
 		videoPlayer.Prepare();
@@ -61,6 +62,15 @@ public class PlayTimelineOnComplete : NorsatixInitializer
 		{
 			videoPlayer.Stop();
 			videoPlayer.prepareCompleted -= StartTimeline;
+		}
+	}
+
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		if (videoPlayer != null)
+		{
+			videoPlayer.errorReceived -= videoError;
 		}
 	}
 
