@@ -1,6 +1,6 @@
 /*
  * Wraps a PlayableDirector so that cutscene clips can pause and resume its timeline and the caller
- * is told when it stops. Play first gives each control-track clip's exposed reference a new name.
+ * is told when it stops. Play first re-stores each control-track clip's exposed reference value.
  * It then plays the director and subscribes a one-shot stopped callback. Pause requests are
  * counted, so the timeline resumes only after every requester has called back or ResumeTimeline is
  * called directly.
@@ -94,10 +94,10 @@ public class PlayableDirectorController : MonoBehaviour
 					UnityEngine.Object clonedObject = director.GetReferenceValue(controlPlayableAsset.sourceGameObject.exposedName, out isReference);
 					if (isReference)
 					{
-						// The resolved object is stored under a fresh GUID name, and the clip now
-						// points at that name.
-						controlPlayableAsset.sourceGameObject.exposedName = System.Guid.NewGuid().ToString();
-						director.SetReferenceValue(controlPlayableAsset.sourceGameObject.exposedName, clonedObject);
+						// The resolved object is stored under the clip's existing name, so the
+						// shared asset keeps the name other directors resolve.
+						PropertyName exposedName = controlPlayableAsset.sourceGameObject.exposedName;
+						director.SetReferenceValue(exposedName, clonedObject);
 					}
 				}
 			}
