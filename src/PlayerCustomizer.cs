@@ -339,6 +339,8 @@ public class PlayerCustomizer : MonoBehaviour
                     SetLoadedBodyPart(itemID, itemPref);
                     LoadBodyPartImpl(itemPref, skinVariant, randomVariant);
                 }
+                else
+                    _loadedBodyParts.Remove(itemID);
                 onComplete?.Invoke(itemPref);
             });
         }
@@ -740,7 +742,7 @@ public class PlayerCustomizer : MonoBehaviour
         {
             // Delete tatooes and facial features
             skinHeadTone.SetTexture(tattoTexName, null);
-            skinLegsTone.SetTexture(facialTexName, null);
+            skinHeadTone.SetTexture(facialTexName, null);
         }
         if (skinTorsoTone)
             skinTorsoTone.SetTexture(tattoTexName, null);
