@@ -132,6 +132,10 @@ public class PlayerManager : ManagerSingleton<PlayerManager>
         {
             PlayerCustomizer.LoadDBCustomization(_onFinished);
         }
+        else
+        {
+            _onFinished?.Invoke();
+        }
     }
 
     public override void EndManager()
@@ -354,7 +358,7 @@ public class PlayerManager : ManagerSingleton<PlayerManager>
             IK.lookAtCam = !IK.lookAtCam;
         }
 
-        OnLookingAtCamera?.Invoke(IK.lookAtCam);
+        OnLookingAtCamera?.Invoke(IK != null && IK.lookAtCam);
     }
     public void SetLookAtCam(bool lookAt)
     {
@@ -363,7 +367,7 @@ public class PlayerManager : ManagerSingleton<PlayerManager>
             IK.lookAtCam = lookAt;
         }
 
-        OnLookingAtCamera?.Invoke(IK.lookAtCam);
+        OnLookingAtCamera?.Invoke(IK != null && IK.lookAtCam);
     }
 
     public void EquipItem(MelroTia.UI.UIInventoryItem tempItem)
