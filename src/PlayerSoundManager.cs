@@ -184,6 +184,10 @@ public class PlayerSoundManager : MonoBehaviour
 		{
 			value.spatialBlend = 0f;
 		}
+		else
+		{
+			value.spatialBlend = audioSourcePrefab.GetComponent<AudioSource>().spatialBlend;
+		}
 		NamedAudio namedAudio = audiosList.GetNamedAudio(soundName);
 		value.clip = namedAudio.audio;
 		value.loop = namedAudio.loop;
