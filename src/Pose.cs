@@ -65,9 +65,10 @@ public class Pose : ScriptableObject
     if (animation.animator != null)
     {
         // Stored only when a replacement controller exists, so ClearPose restores exactly what
-        // this call changed. A second ApplyPose without a ClearPose in between overwrites it with
-        // this pose's own controller.
-        previousAnimatorController = ManagerSingleton<PlayerManager>.get.animator.runtimeAnimatorController;
+        // this call changed. A second ApplyPose without a ClearPose in between keeps the
+        // controller saved first.
+        if (previousAnimatorController == null)
+          previousAnimatorController = ManagerSingleton<PlayerManager>.get.animator.runtimeAnimatorController;
         ManagerSingleton<PlayerManager>.get.animator.runtimeAnimatorController = ManagerSingleton<PlayerManager>.get.AnonimizeAnimator(animation.animator, cb.characterSex);
     }
     if (!string.IsNullOrEmpty(animation.animation))
