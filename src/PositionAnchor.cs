@@ -391,8 +391,11 @@ public class PositionAnchor : MonoBehaviour
             hooksDefinition.DespawnHooks();
         }
 
-        characterBase.animator.transform.localPosition = Vector3.zero;
-        characterBase.animator.transform.localRotation = Quaternion.identity;
+        if (characterBase.animator != null)
+        {
+            characterBase.animator.transform.localPosition = Vector3.zero;
+            characterBase.animator.transform.localRotation = Quaternion.identity;
+        }
 
         currentGameObject.transform.position = startPos;
         currentGameObject.transform.rotation = startRot;
