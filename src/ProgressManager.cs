@@ -171,10 +171,10 @@ public class ProgressManager
         if (youtuberId == YoutuberID.you)
             prevFameXP = FameXP;
         float clampedFame = Mathf.Clamp(GetFameXP(youtuberId) + addedXP, 0, GetMaxFameXP(youtuberId));
-        SetFameXPInDB(YoutuberID.you, clampedFame);
+        SetFameXPInDB(youtuberId, clampedFame);
         if (youtuberId == YoutuberID.you)
         {
-            FameXP = clampedFame * 100;
+            FameXP = clampedFame;
             OnFameXPUpdatedEvent?.Broadcast();
         }
     }
