@@ -19,13 +19,14 @@ public class PublishUSocialPostAction : ActionNode
 	
 	public override void ExecuteAction()
 	{
-		if (sender == YoutuberID.None)
+		YoutuberID postSender = sender;
+		if (postSender == YoutuberID.None)
 		{
 			List<DB.USocialFollower> playerFollowings = DB.USocialFollowerDAO.GetPlayerFollowings();
 			
 			if (playerFollowings.Count > 0)
 			{
-				sender = GetRandomFollowingYoutuber(playerFollowings);	
+				postSender = GetRandomFollowingYoutuber(playerFollowings);	
 			}
 		}
 		
@@ -42,12 +43,12 @@ public class PublishUSocialPostAction : ActionNode
 			publish_date = ManagerSingleton<TimeManager>.get.Time.Value,
 			text = Text.key,
 			viewed = false,
-			youtuber = sender,
+			youtuber = postSender,
 			param1 = Text.parameters is { Count: >= 1 } ? Text.parameters[0] : null, 
 			param2 = Text.parameters is { Count: >= 2 } ? Text.parameters[1] : null,
 			param3 = Text.parameters is { Count: >= 3 } ? Text.parameters[2] : null,
 			stay_on_top = stay_on_top,
-			stay_on_top_youtuber = sender,
+			stay_on_top_youtuber = postSender,
 			show_gray_trends = false
 		};
 		ManagerSingleton<DataManager>.get.db.USocialPostDB.Save(obj);
@@ -55,7 +56,7 @@ public class PublishUSocialPostAction : ActionNode
 		DB.USocialPostDBDAO.NotifyPhone(obj);
 		if (notifyHUD)
 		{
-			DB.USocialPostDBDAO.PublishNotificationHUD(Text.locale, sender);
+			DB.USocialPostDBDAO.PublishNotificationHUD(Text.locale, postSender);
 		}
 	}
 	
