@@ -63,6 +63,7 @@ public class RandomCharacterController : PoolMember
     private bool _isStreetRandom;
     private bool _isMovingToAnchor;
     private Coroutine waitAnchorFinishCoroutine;
+    private Coroutine _routineMovingInside;
 
     public bool IsInteracting
     {
@@ -98,6 +99,7 @@ public class RandomCharacterController : PoolMember
         timer = null;
 
         StopAllCoroutines();
+        waitAnchorFinishCoroutine = null;
     }
 
     public void Init(Vector3 pos, Quaternion rot, RandomNPCDefinition cosmeticInst)
@@ -455,7 +457,8 @@ public class RandomCharacterController : PoolMember
 
         agent.SetTarget(finalWalkpoint.transform);
 
-        StartCoroutine(cNPCisMovingInside());
+        if (_routineMovingInside != null) StopCoroutine(_routineMovingInside);
+        _routineMovingInside = StartCoroutine(cNPCisMovingInside());
     }
 
     private IEnumerator cNPCisMovingInside()
