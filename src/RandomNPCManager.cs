@@ -112,11 +112,11 @@ public class RandomNPCManager : IGameEventListener
 			return;
 		}
 		
-		_loadingDefinitions = true;
 		_onCompleteDefinitions.Add(onComplete);
 		
 		if (ManagerSingleton<AssetsManager>.get != null)
 		{
+			_loadingDefinitions = true;
 			ManagerSingleton<AssetsManager>.get.GetAllAssetsWithKey("RandomNPCCosmetics",list =>
 			{
 			
@@ -215,6 +215,7 @@ public class RandomNPCManager : IGameEventListener
 		if (_onCompleteDefinitions.Count > 0)
 		{
 			var callbacks = new List<Action>(_onCompleteDefinitions);
+			_onCompleteDefinitions.Clear();
 
 			for(int i = 0; i < callbacks.Count; i++)
 				callbacks[i]?.Invoke();
@@ -422,12 +423,12 @@ public class RandomNPCManager : IGameEventListener
                                 //call the after loading assets that initialized a load before I finish
                                 afterLoadingAssetsCallback[cosmeticPath][i]?.Invoke(cosmeticPath);
                             }
-                            afterLoadingAssetsCallback[cosmeticPath].Clear();
+                            afterLoadingAssetsCallback.Remove(cosmeticPath);
                         }
                         else
                         {
                             Debug.LogError("Asset Unloaded in Runtime");
-                            UnloadSpecificAssets(cosmeticPath);
+                            ManagerSingleton<AssetsManager>.get.UnloadGameAsset(obj);
                         }
 
                     });
