@@ -497,7 +497,9 @@ public class ReactionOptionsController {
             reactions.Remove(info);
         } else if(reactionType == ReactionType.Mid){
             RegenerateReactsInfoMidDeck();
-            return GetReaction(reactionType);
+            if (reactions.Exists(x => (allowNextCardNoUnlocked || x.IsValidUnlocked(true)) && x.CheckNoInOptions( this.reactionsOptions ))) {
+                return GetReaction(reactionType);
+            }
         }
 
         allowNextCardNoUnlocked = false;
