@@ -48,9 +48,9 @@ public class ReportLog : MonoBehaviour
         {
             logs.Put(stackTrace);
 
-            if (!logsContains("UICCMain.generateRandomName") && !logsContains("UIComposition.OnClickGenerateRandomName"))
+            if (!stackTrace.Contains("UICCMain.generateRandomName") && !stackTrace.Contains("UIComposition.OnClickGenerateRandomName"))
             {
-                if (!logsContains("SetDrawRangeToContainCaretPosition")) // es un error per com esta Unity fent el refactor del InputField.
+                if (!stackTrace.Contains("SetDrawRangeToContainCaretPosition")) // es un error per com esta Unity fent el refactor del InputField.
                 {
                     exception_found = true;
                     currentReason = Reason.Exception;
@@ -239,6 +239,7 @@ public class ReportLog : MonoBehaviour
         {
             print("bye");
         }
+        uwr.Dispose();
     }
 
     public void SendAnalytics(string data)
@@ -255,5 +256,6 @@ public class ReportLog : MonoBehaviour
         UnityWebRequest uwr = UnityWebRequest.Post("https://reports.example/analytics.php", form);
         uwr.certificateHandler = new CertHandler();
         yield return uwr.SendWebRequest();
+        uwr.Dispose();
     }
 }

@@ -313,10 +313,9 @@ public class JobsAroundTests : BootFixture
         Assert.Equal(80, Lines().Length);
         Assert.Equal("Log line 20", Lines()[0]);
         Assert.Equal("Log line 99", Lines()[^1]); // warnings are left out
-        Debug.LogError("SetDrawRangeToContainCaretPosition failed");
-        Debug.LogException(new InvalidOperationException("known engine fault"));
-        Assert.False(report.exception_found); // a known engine fault in the lines: no report
-        for (int i = 0; i < 80; i++) Debug.Log("more " + i);
+        void SetDrawRangeToContainCaretPosition() => throw new InvalidOperationException("known engine fault");
+        try { SetDrawRangeToContainCaretPosition(); } catch (InvalidOperationException e) { Debug.LogException(e); }
+        Assert.False(report.exception_found); // a known engine fault, in its own stack trace: no report
         Debug.LogException(new InvalidOperationException("game fault"));
         Assert.True(report.exception_found);
         Assert.Equal(ReportLog.Reason.Exception, report.currentReason);
