@@ -20,7 +20,9 @@ public class RotateActionTo : SentenceNode
 
     protected override void Execute()
     {
-        RotateTo(GetInputValue("which", which), GetInputValue("target", target), () =>
+        YoutuberID whichID = GetInputValue("which", which), targetID = GetInputValue("target", target);
+        bool rotates = whichID != targetID && GetCharacterBaseOfID(whichID) != null && GetCharacterBaseOfID(targetID) != null;
+        RotateTo(whichID, targetID, () =>
         {
             if (waitForIdle)
             {
@@ -38,6 +40,8 @@ public class RotateActionTo : SentenceNode
 
             ExecutePort(GetOutputPort("next"));
         },pausePlayerInputs);
+        if (!rotates)
+            ExecutePort(GetOutputPort("next"));
     }
 
     public static void RotateTo(YoutuberID whichID, YoutuberID targetID, Action onComplete = null, bool pausePlayerInputs = false)
