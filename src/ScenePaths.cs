@@ -132,6 +132,8 @@ public class ScenePaths : ScriptableObject
         List<WalkPoint> walkpointsOnTheScene = this.walkpointsOnTheScene;
         if ((UnityEngine.Object) exclude != (UnityEngine.Object) null)
             walkpointsOnTheScene = walkpointsOnTheScene.FindAll((Predicate<WalkPoint>) (w => (UnityEngine.Object) w != (UnityEngine.Object) exclude));
+        if (walkpointsOnTheScene.Count == 0)
+            return (WalkPoint) null;
         return walkpointsOnTheScene[UnityEngine.Random.Range(0, walkpointsOnTheScene.Count)];
     }
 
