@@ -73,7 +73,7 @@ public class SeasonCustomizer : MonoBehaviour {
             return currentSeason;
         }
         try {
-            DateTime currentDate = DateTime.UtcNow.ToLocalTime();
+            DateTime currentDate = DateTime.UtcNow.ToLocalTime().Date;
             if (currentDate >= new DateTime(currentDate.Year, 10, 15) &&
                    currentDate <= new DateTime(currentDate.Year, 11, 04))
                 currentSeason = RealLifeSeasonName.Halloween;
