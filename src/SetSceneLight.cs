@@ -41,7 +41,7 @@ using UnityEngine;
 		{
 			// The snapshot is taken before overwriting, so OnDisable can put the previous scene
 			// lighting back.
-			if (ActiveOnEnable)
+			if (ActiveOnEnable && !_updatedLights)
 			{
 				_prevAmbientLight = RenderSettings.ambientLight;
 				_prevDayToNight = Shader.GetGlobalFloat(KEY_DAYTONIGHT);
