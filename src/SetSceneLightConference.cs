@@ -35,7 +35,10 @@ using UnityEngine;
             Shader.SetGlobalFloat("dayToNight", 0);//day
             Shader.SetGlobalColor("Ambient_Day_Char", colorChar);//night
             Shader.SetGlobalColor("Color_Rim_Char", colorRimChar);//night
+        }
 
+        void OnGUI()
+        {
             GUILayout.Button("XBOX");
         }
     }
