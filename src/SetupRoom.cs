@@ -57,7 +57,7 @@ public class SetupRoom
                     roomScore += workbenchPointst;
                     if (manager.debugLogs)
                     {
-                        debugText += "<color=green>Item " + LocaleManager.getLiteral(currentItem.NameLocale) + " points  = " + workbenchPointst.ToString() + currentItem.home_points + "</color> \n";
+                        debugText += "<color=green>Item " + LocaleManager.getLiteral(currentItem.NameLocale) + " points  = " + (workbenchPointst + currentItem.home_points).ToString() + "</color> \n";
                     }
 
                     roomScore += currentItem.home_points;
@@ -97,7 +97,7 @@ public class SetupRoom
                         homePoints += partData.home_points;
                         if (manager.debugLogs)
                         {
-                            debugText += "<color=green>WB Part " + LocaleManager.getLiteral(item.NameLocale) + " points  = " + partData.home_points.ToString() + "</color> \n";
+                            debugText += "<color=green>WB Part " + LocaleManager.getLiteral(partData.NameLocale) + " points  = " + partData.home_points.ToString() + "</color> \n";
                         }
                     }
                 }
