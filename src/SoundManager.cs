@@ -444,7 +444,7 @@ public class SoundManager : ManagerSingleton<SoundManager>, IGameEventListener
 				yield return Yielder.EndOfFrame;
 			}
 		}
-		if (nextSongCoroutine != null)
+		if (nextSongCoroutine != null && audioSource == GetCurrentMusicChannel())
 		{
 			StopCoroutine(nextSongCoroutine);
 			nextSongCoroutine = null;
@@ -505,7 +505,11 @@ public class SoundManager : ManagerSingleton<SoundManager>, IGameEventListener
 		AudioSource currentMusicChannel = GetCurrentMusicChannel();
 		if (fadeTime == 0f)
 		{
-			StopCoroutine(nextSongCoroutine);
+			if (nextSongCoroutine != null)
+			{
+				StopCoroutine(nextSongCoroutine);
+				nextSongCoroutine = null;
+			}
 			currentMusicChannel.Stop();
 		}
 		else
