@@ -81,11 +81,12 @@ public class StoreCatalogue : ScriptableObject
     public bool IsItemInCatalogue(ItemID item, ESex sex)
     {
         GameDateTime gdt = ManagerSingleton<TimeManager>.Instance.Time;
+        DB.ItemData itemData = ManagerSingleton<DataManager>.Instance.db.ItemData.GetByID(item.ToString());
         foreach (var catalogue in _catalogues)
         {
             foreach (var catItemdata in catalogue.Filters)
             {
-                if (catItemdata.Filter.GetListValid(gdt).Contains(item))
+                if (catItemdata.Filter.GetListValid(gdt).Contains(item) && itemData != null && HasItemSex(itemData, sex))
                 {
                     return true;
                 }
