@@ -22,6 +22,9 @@ public class StoreSettings : ScriptableObject
     [SerializeField]
     private int NumSkipFirst;
 
+    [NonSerialized]
+    private List<ItemID> displayedItems = new List<ItemID>();
+
     public void SetAvailableItems(GameDateTime time)
     {
         List<ItemID> items = validItemsFilter.GetListValid(time);
@@ -97,6 +100,7 @@ public class StoreSettings : ScriptableObject
             boughtItem[i] = items[i].Item2;
         }
 
+        displayedItems = storeItems;
         return storeItems;
     }
 
@@ -179,7 +183,13 @@ public class StoreSettings : ScriptableObject
             }
         }
 
-        UpdateBoughtItems((int)ManagerSingleton<TimeManager>.Instance.Time.Value);
+        for (int i = 0; i < boughtItem.Length && i < displayedItems.Count; i++)
+        {
+            if (displayedItems[i] == itemId)
+            {
+                boughtItem[i] = true;
+            }
+        }
     }
 
     private List<(ItemID, bool)> UpdateBoughtItems(int day)
