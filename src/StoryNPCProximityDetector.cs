@@ -109,6 +109,7 @@ public class StoryNPCProximityDetector : MonoBehaviour
             }
 
             if (characterController != null && characterController.charBase != null && characterController.charBase.currentPositionAnchor != null
+                && characterController.charBase.currentPositionAnchor.animation != null
                 && characterController.charBase.currentPositionAnchor.animation.ignoreLookAt)
             {
                 return;
