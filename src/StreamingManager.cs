@@ -240,7 +240,7 @@ public class StreamingManager : IGameEventListener
             streamers = new List<GlitchStreamers>();
         }
 
-        List<Channel> streamerChannels = ManagerSingleton<DataManager>.@get.db.Channel.FillData(x => x.owner != YoutuberID.you, null, 10);
+        List<Channel> streamerChannels = ManagerSingleton<DataManager>.@get.db.Channel.FillData(x => x.owner != YoutuberID.you && !streamers.Exists(s => s.channel_id == x.id), null, 10);
         for (int i = 0; i < streamerChannels.Count; i++)
         {
             if (streamers.Count < 10)
