@@ -11,6 +11,8 @@ public class StreamingVideoCreator : MonoBehaviour
     private Camera captureCameraPrefab;
     private Camera captureCamera;
     private Coroutine saveCoroutine;
+    private RenderTexture captureRT;
+    private Texture2D captureTexture;
 
     private void OnDestroy()
     {
@@ -47,8 +49,10 @@ public class StreamingVideoCreator : MonoBehaviour
     private IEnumerator cSaveCapture(DB.VideoClip clip)
     {
         RenderTexture rt = new RenderTexture(1024, 512, 32);
+        captureRT = rt;
         TextureFormat format = TextureFormat.ARGB32;
         Texture2D myTexture2D = new Texture2D(512, 256, format, true);
+        captureTexture = myTexture2D;
         myTexture2D.filterMode = FilterMode.Bilinear;
         if (captureCamera != null)
         {
@@ -85,6 +89,16 @@ public class StreamingVideoCreator : MonoBehaviour
             }
             clip.SaveAllImages();
             Destroy(rt);
+            Destroy(myTexture2D);
+            captureRT = null;
+            captureTexture = null;
+        }
+        else
+        {
+            Destroy(rt);
+            Destroy(myTexture2D);
+            captureRT = null;
+            captureTexture = null;
         }
     }
     public void DestroyCaptureCamera()
@@ -97,6 +111,20 @@ public class StreamingVideoCreator : MonoBehaviour
         if(saveCoroutine != null && NorsatixController.Instance != null)
         {
             NorsatixController.Instance.StopCoroutine(saveCoroutine);
+        }
+        if (captureRT != null)
+        {
+            if (RenderTexture.active == captureRT)
+            {
+                RenderTexture.active = null;
+            }
+            Destroy(captureRT);
+            captureRT = null;
+        }
+        if (captureTexture != null)
+        {
+            Destroy(captureTexture);
+            captureTexture = null;
         }
     }
 
