@@ -39,6 +39,11 @@ namespace System.IO
 
         public void Put(T item)
         {
+            if (capacity == 0)
+            {
+                return;
+            }
+
             buffer[tail] = item;
             tail++;
             if (tail == capacity)
