@@ -26,6 +26,7 @@ public class TalentNPCController : MonoBehaviour, INPCPhoto
     private TalentNPCInteractor _interactor;
 
     private Coroutine _routineLookAt = null;
+    private Coroutine _routineIcons = null;
 
     public CharacterBase CharBase => _charBase;
 
@@ -677,12 +678,31 @@ public class TalentNPCController : MonoBehaviour, INPCPhoto
     }
     public void PhotoLookCamera(bool look)
     {
-        StartLookAt(CameraManager.get.GetMainCamera().transform);
+        if (look)
+        {
+            StartLookAt(CameraManager.get.GetMainCamera().transform);
+        }
+        else
+        {
+            // stop looking only: the NPC stays put for the photo (walking resumes as it leaves the photo)
+            if (_routineLookAt != null)
+            {
+                StopCoroutine(_routineLookAt);
+                _routineLookAt = null;
+            }
+            _ai.SetFaceTarget(null);
+            _charBase.ikControl.SetTargetLookAt(null);
+        }
     }
     #endregion
 
     void HideNPCIcons()
     {
+        if (_routineIcons != null)
+        {
+            StopCoroutine(_routineIcons);
+            _routineIcons = null;
+        }
         if (_currentTooltip != null && _currentTooltip.Item2 != null)
         {
             _currentTooltip.Item2.Hide();
@@ -725,8 +745,9 @@ public class TalentNPCController : MonoBehaviour, INPCPhoto
                                 {
                                     if (storyNPCHS.IsNextTalkFriendshipQuest(Id, hs.current_scene) == true)
                                     {
-                                        StartCoroutine(Utils.DelayedFunction(() =>
+                                        _routineIcons = StartCoroutine(Utils.DelayedFunction(() =>
                                         {
+                                            _routineIcons = null;
                                             if (storyNPCHS.IsNextTalkFriendshipQuest(Id, hs.current_scene) == true)
                                             {
                                                 var tooltip = ManagerSingleton<UIManager>.get.WorldTooltips.GetWorldQuestIcon(this.GetInstanceID(), this.transform.position);
