@@ -45,10 +45,14 @@ public class TestInputs : MonoBehaviour
 
     void OnDestroy()
     {
-        if (inputs != null)
-        {
-            inputs.UI.Disable();
-            inputs.Dispose();
-        }
+        if (inputs == null)
+            return;
+
+        inputs.UI.HoldClick.performed -= HoldClick_performed;
+        inputs.UI.TapClick.performed -= Submit_performed;
+
+        inputs.UI.Disable();
+        inputs.Dispose();
+        inputs = null;
     }
 }
