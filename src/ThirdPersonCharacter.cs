@@ -360,7 +360,7 @@ public class ThirdPersonCharacter : MonoBehaviour
 
     void FixNavMeshHeight()
     {
-        float height = -1f;
+        float height = transform.position.y;
 
         if (NavMesh.SamplePosition(transform.position, out NavMeshHit h, 2f, NavMesh.AllAreas))
         {
