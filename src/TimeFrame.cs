@@ -181,7 +181,7 @@ public class TimeFrame
             int num5 = ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * ManagerSingleton<TimeManager>.get.SeasonsPerYear;
             int num6 = (int)time.Value;
             int num7 = ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * num3 + num5 * num;
-            int num8 = ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * num4 + num5 * num2;
+            int num8 = ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * (num4 + 1) - 1 + num5 * num2;
             if (_startDay >= 1)
             {
                 num7 = _startDay - 1 + ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * num3 + num5 * num;
