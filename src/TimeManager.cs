@@ -346,6 +346,7 @@ public class TimeManager : ManagerSingleton<TimeManager>, IGameEventListener
 
     private void CheckTimeEvents()
     {
+        bool minuteSent = false;
         if (_lastMinute != Time.Minute)
         {
             if (GameStateManager.get != null && GameStateManager.get.IsInIdleState && IsNewDay)
@@ -356,11 +357,12 @@ public class TimeManager : ManagerSingleton<TimeManager>, IGameEventListener
 
             _lastMinute = Time.Minute;
             BroadcastTimeEvent(_eventMinute);
+            minuteSent = true;
         }
 
         if (_lastHour != Time.Hour)
         {
-            if (_lastMinute == Time.Minute)
+            if (!minuteSent)
             {
                 BroadcastTimeEvent(_eventMinute);
             }
@@ -428,7 +430,7 @@ public class TimeManager : ManagerSingleton<TimeManager>, IGameEventListener
             DataManager.get.saveGame.time = (float)Time.Value;
         }
 
-        if ((NorsatixController.Instance.IsInitialized || !TimeIsPaused()) && sendEvents)
+        if (((NorsatixController.Instance != null && NorsatixController.Instance.IsInitialized) || !TimeIsPaused()) && sendEvents)
         {
             CheckTimeEvents();
             CheckTimerActions();
