@@ -17,9 +17,10 @@ public class TrendListCondition : SentenceNode {
         if (tempR != null && tempR.Length > 0) realReq.AddRange(tempR);
 
         int contains = 0;
+        var matched = new HashSet<TrendName>();
         if (tempC != null) {
             foreach (var trend in tempC) {
-                if (realReq.Contains(trend)) contains++;
+                if (realReq.Contains(trend) && matched.Add(trend)) contains++;
             }
         }
 
