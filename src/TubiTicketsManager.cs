@@ -9,7 +9,7 @@ public class TubiTicketsManager
     [SerializeField] private GenericEvent onBuyBadgeEvent;
 
     private int tubiTickets;
-    private GenericEvent tubiTicketsChangedEvent;
+    [SerializeField] private GenericEvent tubiTicketsChangedEvent;
     private int maxTubiTickets = int.MaxValue;
 
     public void Init()
