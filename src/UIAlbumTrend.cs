@@ -68,7 +68,11 @@ public class UIAlbumTrend : MonoBehaviour
         image.enabled = false;
         if (image.sprite != null)
         {
-            Destroy(image.sprite);
+            if (_updatedSprite)
+            {
+                Destroy(image.sprite);
+                _updatedSprite = false;
+            }
             image.sprite = null;
         }
 
