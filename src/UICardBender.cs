@@ -55,13 +55,13 @@ public class UICardBender : MonoBehaviour
             float handWidth = CalcHandWidth(quantityOfCards);
 
             Vector2 pivotV2 = new Vector2(PivotOffset.x, PivotOffset.y);
-            float posXFirstCard = pivot.position.x - (handWidth / 2f);
+            float posXFirstCard = activeCards[0].parent.InverseTransformPoint(pivot.position).x - (handWidth / 2f);
 
             for (int i = 0; i < quantityOfCards; i++)
             {
                 RectTransform card = activeCards[i];
 
-                float cardAngle = quantityOfCards > 1 ? firstAngle + (i * angleBetweenCards) : 1;
+                float cardAngle = quantityOfCards > 1 ? firstAngle + (i * angleBetweenCards) : 0;
 
                 float cardPos_x = posXFirstCard + (CardWidth / 2f);
 
