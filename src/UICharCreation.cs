@@ -626,9 +626,16 @@ public class UICharCreation : UIScreen
     {
         if (saveBeforeTattoParts.Count > 0)
         {
+            int pendingParts = saveBeforeTattoParts.Count;
+            Action<Item> onPartLoaded = (item) =>
+            {
+                pendingParts--;
+                if (pendingParts == 0 && callbackOnFinishLoad != null) callbackOnFinishLoad(item);
+            };
+
             for (int i = 0; i < saveBeforeTattoParts.Count; i++)
             {
-                characterRawImage.customizer.LoadBodyPart(saveBeforeTattoParts[i].ID, saveBeforeTattoParts[i].Variant, callbackOnFinishLoad);
+                characterRawImage.customizer.LoadBodyPart(saveBeforeTattoParts[i].ID, saveBeforeTattoParts[i].Variant, onPartLoaded);
             }
 
             saveBeforeTattoParts.Clear();
@@ -1181,7 +1188,10 @@ public class UICharCreation : UIScreen
             {
                 if (!fullInventory.Exists(a => a.ItemID == currentSelectedItemID))
                 {
+                    CharCreationButtonData activeSection = currentSelectedSection;
+                    currentSelectedSection = itemType;
                     CreateOption(toggleGroup);
+                    currentSelectedSection = activeSection;
                 }
                 else
                 {
