@@ -143,7 +143,7 @@ public class UICharCreationItemToggle : MonoBehaviour , IEqualityComparer<UIChar
 
     public int GetHashCode(UICharCreationItemToggle obj)
     {
-        return obj.GetHashCode();
+        return obj.item.SortingOrder.GetHashCode();
     }
 
     public int CompareTo(UICharCreationItemToggle other)
