@@ -119,7 +119,14 @@ public class UICharacterRawImage : MonoBehaviour
 
         if (youtuber == YoutuberID.you && character != null)
         {
-            Destroy(character);
+            if (charactersCache.ContainsValue(character))
+            {
+                character.SetActive(false);
+            }
+            else
+            {
+                Destroy(character);
+            }
         }
 
         if (steadyCam == null)
