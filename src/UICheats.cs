@@ -30,7 +30,7 @@ public class UICheats : UIScreen
         else
         {
             wasUsingController = false;
-            if (Gamepad.current != null)
+            if (Gamepad.current != null && ManagerSingleton<InputManager>.get != null)
                 ManagerSingleton<InputManager>.get.EnableDevice(Gamepad.current.deviceId, false);
         }
 
@@ -47,7 +47,7 @@ public class UICheats : UIScreen
         }
         else
         {
-            if (Gamepad.current != null)
+            if (Gamepad.current != null && ManagerSingleton<InputManager>.get != null)
                 ManagerSingleton<InputManager>.get.DisableDevice(Gamepad.current.deviceId);
         }
     }
