@@ -35,6 +35,21 @@ public class UICheatsBoxNumeric : UICheatsBoxBase
         rightButton.onClick.AddListener(RightAction);
     }
 
+    private void OnEnable()
+    {
+        if (leftCallback != null)
+        {
+            leftButton.onClick.RemoveListener(LeftAction);
+            leftButton.onClick.AddListener(LeftAction);
+        }
+
+        if (rightCallback != null)
+        {
+            rightButton.onClick.RemoveListener(RightAction);
+            rightButton.onClick.AddListener(RightAction);
+        }
+    }
+
     private void OnDisable()
     {
         leftButton.onClick.RemoveListener(LeftAction);
