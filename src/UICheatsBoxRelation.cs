@@ -65,6 +65,7 @@ public class UICheatsBoxRelation : UICheatsBoxBase
     {
         var db = ManagerSingleton<DataManager>.I.db.Youtuber.GetByID(youtuber);
         db.ModifyRelationLevel(SocialRelationLevel.Hater);
+        UpdateRelationImage();
     }
     public void SetMarry()
     {
