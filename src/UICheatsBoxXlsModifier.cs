@@ -11,7 +11,9 @@ public class UICheatsBoxXlsModifier : UICheatsBoxBase
     public override void InitCheat(CheatTemplate newTemplate, string sectionName)
     {
         base.InitCheat(newTemplate, sectionName);
+        apply.onClick.RemoveListener(ModifyTable);
         apply.onClick.AddListener(ModifyTable);
+        dropdown.onValueChanged.RemoveListener(UpdateDropdown);
         dropdown.onValueChanged.AddListener(UpdateDropdown);
         
         FillDropdownValues();
@@ -43,6 +45,14 @@ public class UICheatsBoxXlsModifier : UICheatsBoxBase
         }
         
     }
+    void OnEnable()
+    {
+        apply.onClick.RemoveListener(ModifyTable);
+        apply.onClick.AddListener(ModifyTable);
+        dropdown.onValueChanged.RemoveListener(UpdateDropdown);
+        dropdown.onValueChanged.AddListener(UpdateDropdown);
+    }
+
     void OnDisable()
     {
         apply.onClick.RemoveListener(ModifyTable);
