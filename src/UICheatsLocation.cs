@@ -71,6 +71,10 @@ public class UICheatsLocation : MonoBehaviour
     {
         Debug.Log("OnTeleport( " + (_npc != null ? _npc.YoutuberId.ToString() : "null") + " )");
         WalkPointName walk = CurrentWalkpoint;
+        if (walk == null)
+        {
+            return;
+        }
         ManagerSingleton<SpawnerManager>.I.PreferredAnchor = walk.ToString(); 
         GameStateChangeScene.nextScene = walk.WalkPointScene;
         GameStateChangeScene.delayExecution = 0;
