@@ -269,6 +269,10 @@ public class UICheatsUnlocks : MonoBehaviour
 
     public void UnlockCard()
     {
+        if (unlockReactionsDropDown.options.Count == 0)
+        {
+            return;
+        }
         string cardName = unlockReactionsDropDown.options[unlockReactionsDropDown.value].text;
 
         ManagerSingleton<DataManager>.get.db.ReactionUnlocked.UnlockReaction(cardName);
