@@ -90,7 +90,7 @@ public class UICommonHorizontalCarousel : MonoBehaviour
             ButtonRight_keyboard.onClick.RemoveAllListeners();
             ButtonRight_keyboard.gameObject.SetActive(false);
         }
-        else if (ManagerSingleton<InputManager>.get != null)
+        if (ManagerSingleton<InputManager>.get != null)
         {
             if (CustomKeys)
             {
@@ -156,7 +156,7 @@ public class UICommonHorizontalCarousel : MonoBehaviour
                 UIButtonBase buttonbase = scrollSnap.CurrentPageObject().GetComponentInChildren<UIButtonBase>();
                 if (buttonbase != null)
                 {
-                    while (!buttonbase.interactable && scrollSnap.CurrentPage > 0)
+                    while (buttonbase != null && !buttonbase.interactable && scrollSnap.CurrentPage > 0)
                     {
                         scrollSnap.PreviousScreen();
                         buttonbase = scrollSnap.CurrentPageObject().GetComponentInChildren<UIButtonBase>();
@@ -190,7 +190,7 @@ public class UICommonHorizontalCarousel : MonoBehaviour
                 UIButtonBase buttonbase = scrollSnap.CurrentPageObject().GetComponentInChildren<UIButtonBase>();
                 if (buttonbase != null)
                 {
-                    while (!buttonbase.interactable && scrollSnap.CurrentPage < scrollSnap.ChildObjects.Length - 1)
+                    while (buttonbase != null && !buttonbase.interactable && scrollSnap.CurrentPage < scrollSnap.ChildObjects.Length - 1)
                     {
                         scrollSnap.NextScreen();
                         buttonbase = scrollSnap.CurrentPageObject().GetComponentInChildren<UIButtonBase>();
