@@ -45,8 +45,8 @@ public class UICommonHorizontalMenu : MonoBehaviour
         var item = Object.Instantiate(menuitem, anchorTrans);
         item.Init(sprite, label, pose, () =>
         {
-            previousItemSelected = item; itemSelectedEvent.data = new UISelectedEventData();
-            if (itemSelectedEvent != null) itemSelectedEvent.Broadcast();
+            previousItemSelected = item;
+            if (itemSelectedEvent != null) { itemSelectedEvent.data = new UISelectedEventData(); itemSelectedEvent.Broadcast(); }
         }, interactable);
 
         menuItemsList.Add(item);
@@ -114,9 +114,10 @@ public class UICommonHorizontalMenu : MonoBehaviour
 
             ShowTrends();
         }
-        else if (previousItemSelected != null)
+        else if (itemSelected == null && previousItemSelected != null)
         {
             EventSystem.current.SetSelectedGameObject(null);
+            previousItemSelected = null;
         }
     }
 
