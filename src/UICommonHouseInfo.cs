@@ -71,7 +71,8 @@ public class UICommonHouseInfo : MonoBehaviour
             return pointsSliderValue;
         }
 
-        int totalPoints = minPoints + maxPoints;
+        int totalPoints = maxPoints - minPoints;
+        currentPoints -= minPoints;
         if (currentPoints >= (totalPoints * 0.66f))
         {
             pointsSliderValue = 3;

@@ -236,7 +236,7 @@ public class JobsHomeTests : BootFixture
         Frames(2, () => Press(InputManager.inputs.UI.TapClick));
         Assert.Null(editor.SelectItem);
         Assert.Equal(100, home.GetUnclampedHomePoints());
-        Assert.Equal(2f, hud.GetComponentInChildren<UICommonHouseInfo>().homePointsSlider.value); // the sofa under the marker: its 5 points, two bars of three (items have 5 to 10)
+        Assert.Equal(1f, hud.GetComponentInChildren<UICommonHouseInfo>().homePointsSlider.value); // the sofa under the marker: its 5 points, the least of the items' 5 to 10, one bar of three
         var placedInventory = Data.db.Inventory.GetByID(bought.idInventory);
         int x = placedInventory.x;
         Frames(2, () => Press(InputManager.inputs.UI.TapClick));
