@@ -93,7 +93,7 @@ public class UICommonLiveSortItem : MonoBehaviour
             RectTransform rect = (RectTransform)transform;
             rect.anchoredPosition = new Vector2(currentOffset, -currentPos);
 
-            if(wantedPos==currentPos)
+            if(percentage >= 1f)
             {
                 rect.anchoredPosition = new Vector2(0, -wantedPos);
                 moving = false;
