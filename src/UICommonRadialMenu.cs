@@ -95,9 +95,10 @@ public class UICommonRadialMenu : MonoBehaviour
 
             ShowTrends();
         }
-        else if (previousItemSelected != null)
+        else if (itemSelected == null && previousItemSelected != null)
         {
             EventSystem.current.SetSelectedGameObject(null);
+            previousItemSelected = null;
         }
     }
 
