@@ -39,6 +39,7 @@ public class UICommonScrollRect_keyboard : MonoBehaviour
 	private Transform focusElement;
 	private Transform lastValidFocusElement;
 	private List<ElementScroll> elements;
+	private HashSet<Transform> registeredElements = new HashSet<Transform>();
 
 	private UIScreen screen;
 
@@ -160,7 +161,7 @@ public class UICommonScrollRect_keyboard : MonoBehaviour
 			focusIndex = elements.FindIndex(e => e.Transform == goSel.transform);
 		}
 
-		if (focusIndex != -1)
+		if (focusIndex >= 0 && focusIndex < elements.Count)
 		{
 			SelectFocusElement(elements[focusIndex].Transform);
 		}
@@ -311,7 +312,7 @@ public class UICommonScrollRect_keyboard : MonoBehaviour
 
 	public void ResetScroll()
     {
-		if (ManagerSingleton<InputManager>.get != null && !ManagerSingleton<InputManager>.get.ControllerActive)
+		if (ManagerSingleton<InputManager>.get != null && !ManagerSingleton<InputManager>.get.ControllerActive && elements != null && elements.Count > 0)
 		{
 			focusIndex = 0;
 			SelectFocusElement(elements[focusIndex].Transform);
@@ -393,10 +394,8 @@ public class UICommonScrollRect_keyboard : MonoBehaviour
 				}
 				else
 				{
-					if (Mouse.current == null)
-						return;
-
-					dirs.Set(Mouse.current.scroll.x.ReadValue(), Mouse.current.scroll.y.ReadValue());
+					if (Mouse.current != null)
+						dirs.Set(Mouse.current.scroll.x.ReadValue(), Mouse.current.scroll.y.ReadValue());
 
 					if (dirs != Vector2.zero)
 					{
@@ -513,7 +512,7 @@ public class UICommonScrollRect_keyboard : MonoBehaviour
 						selectable = ele.GetComponent<Toggle>();
 
 					//如果UIButtonBase组件不为空并且ele不在elements中，则为button的onEnter添加监听
-					if (button && elements.FindIndex(e => e.Transform == ele) == -1)
+					if (button && elements.FindIndex(e => e.Transform == ele) == -1 && registeredElements.Add(ele))
 					{
 						button.onEnter.AddListener(() => OnFocusOnScrollElement(ele));
 					}
