@@ -36,7 +36,7 @@ public class UICommonScrollSnap : MonoBehaviour
     }
     public void moveScroll(ScrollRect scroll, Transform selected)
     {
-        Vector2 oldPos = -scroll.content.anchoredPosition;
+        Vector2 oldPos = scroll.content.anchoredPosition;
         // The target x is the negated x of the item, so an item at x=300 moves the content to
         // x=-300.
         oldPos.x = -((RectTransform) selected).anchoredPosition.x;
