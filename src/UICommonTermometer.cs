@@ -49,7 +49,10 @@ public class UICommonTermometer : MonoBehaviour
         for (int i = 0; i < termometerBackground.Count; i++) 
         {
             if(termometerBackground[i] != null)
+            {
                 termometerBackground[i].gameObject.SetActive(true);
+                termometerBackground[i].color = Color.white;
+            }
         }
         
     }
