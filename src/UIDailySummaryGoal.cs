@@ -128,7 +128,7 @@ public class UIDailySummaryGoal : MonoBehaviour
         ++goalPos;
         if (goalType != GoalMilestone.RankTrend && nextVal >= nextGoal || goalType == GoalMilestone.RankTrend && nextVal <= nextGoal)
         {
-            if (goalPos < goals.Count)
+            if (goalPos <= goals.Count)
             {
                 if (!goalsUnlock.IsUnlocked(goal))
                 {
@@ -204,6 +204,11 @@ public class UIDailySummaryGoal : MonoBehaviour
         {
             isTrend = false;
             panelTrend.transform.parent.gameObject.SetActive(false);
+        }
+        if (goalPos >= goals.Count)
+        {
+            onCompleted?.Invoke(hasReward);
+            return;
         }
         SetupValues();
         PlayAnim();
