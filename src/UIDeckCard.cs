@@ -76,6 +76,7 @@ public class UIDeckCard : MonoBehaviour
         else
         {
             requeriments.gameObject.SetActive(true);
+            onClickCard = null;
 
             name.text = string.Empty;
             icon.sprite = null;
