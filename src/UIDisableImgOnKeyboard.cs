@@ -27,6 +27,7 @@ public class UIDisableImgOnKeyboard : MonoBehaviour
     void OnEnable()
     {
         CheckDisable();
+        _image.enabled = _enableImage;
         if (CheckRuntimeEnable)
         {
             // Runs the overlap test once so the image is correct before any scrolling happens.
