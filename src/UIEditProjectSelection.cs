@@ -115,7 +115,7 @@ public class UIEditProjectSelection : UIScreen
 
         PlayerAnimator.CrossFadeInFixedTime(animConfirmProject.animation, animConfirmProject.startTime);
 
-        float timeToWait = animConfirmProject.animation.Length;
+        float timeToWait = animConfirmProject.Duration;
         if (timeToWait > 3.0f)
         {
             timeToWait = 3.0f;
