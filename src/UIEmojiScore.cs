@@ -26,6 +26,10 @@ public class UIEmojiScore : MonoBehaviour
 
     private Action onCompleteCallback;
     public void Setup(EmojiScoreState scoreState, bool autofill = false, float autofill_delay = 0, Action _onCompleteCallback = null) {
+        if (this.scoreState != null)
+        {
+            this.scoreState.OnAmountChange -= OnAmountChange;
+        }
         onCompleteCallback = _onCompleteCallback;
         this.gameObject.SetActive(true);
         this.scoreState = scoreState;
@@ -72,7 +76,7 @@ public class UIEmojiScore : MonoBehaviour
     }
 
     private void OnAmountChange(int amount, bool forced) {
-        if (slider.value >= 100) {
+        if (!forced && slider.value >= 100) {
             iconAlert.SetScore(0);
             return;
         }
