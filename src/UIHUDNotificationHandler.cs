@@ -168,7 +168,7 @@ public class UIHUDNotificationHandler : NorsatixInitializer, IGameEventListener
             return;
         }
 
-        if (gameObject.activeInHierarchy)
+        if (gameObject.activeInHierarchy && CheckValidState(gameState))
         {
             if (notificationQueueTypes != null)
             {
