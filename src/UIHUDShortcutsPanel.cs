@@ -13,6 +13,7 @@ public class UIHUDShortcutsPanel : MonoBehaviour
 	{
 		if (isShowing)
 		{
+			StopAllCoroutines();
 			return;
 		}
 
