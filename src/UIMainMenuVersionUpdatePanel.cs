@@ -253,7 +253,7 @@ public class UIMainMenuVersionUpdatePanel : MonoBehaviour
         if (_dotButtons == null)
             return;
         
-        if(button == _dotButtons[_dotButtons.Count - 1])
+        if(button == _dotButtons[_dotButtons.Count - 1].gameObject)
         {
             _nextButton.SetActive(true);
         }
