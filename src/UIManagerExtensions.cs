@@ -50,9 +50,13 @@ public class UIManagerMonitorScreens
 
             if (delayHide > 0)
             {
+                UIScreen shownScreen = currentScreen;
                 NorsatixController.Instance.StartCoroutine(Utils.DelayedFunction(() =>
                 {
-                    HideScreen();
+                    if (currentScreen != null && currentScreen == shownScreen)
+                    {
+                        HideScreen();
+                    }
                 }, delayHide));
             }
             return currentScreen;
