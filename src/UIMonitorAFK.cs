@@ -51,6 +51,7 @@ public class UIMonitorAFK : UIScreen
                 UIShortcuts.HideShortcut(InputManager.inputs.UI.TapClick);
                 UIShortcuts.HideShortcut(InputManager.inputs.UI.AlternateButton2);
             }
+            fightGame.onGameEnded -= OnPlayerWin;
             isInit = false;
         }
     }
