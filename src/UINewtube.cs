@@ -45,8 +45,13 @@ public class UINewtube : UIScreen
     {
         InitMainPanel();
         m_topNavigation.SetSelectedIndex(0);
-        m_topNavigation.selectedToggleChanged += OnToggleChange;
         ManagerSingleton<DataManager>.get.db.Channel.RecalculateRanking();
+    }
+
+    protected override void OnEnable()
+    {
+        base.OnEnable();
+        m_topNavigation.selectedToggleChanged += OnToggleChange;
     }
 
     private void OnToggleChange(int toggleValue)
