@@ -36,6 +36,11 @@ public class UINewtubeChannel : MonoBehaviour
         }
     }
 
+    private void OnDisable()
+    {
+        active = false;
+    }
+
     private void Init()
     {
         var channel = ManagerSingleton<DataManager>.get.utubeChannel;
