@@ -30,7 +30,7 @@ public class UINewtubeRankList : MonoBehaviour
 
     private void OnEnable()
     {
-        if (!active)
+        if (!active || _routineRankList != null)
         {
             active = true;
             Init();
@@ -49,6 +49,8 @@ public class UINewtubeRankList : MonoBehaviour
             _routineRankList = null;
         }
         
+        foreach (UINewtubeRank rank in rankingList)
+            Destroy(rank.gameObject);
         rankingList.Clear();
 
         List<DB.Channel> unRankedChannels = ManagerSingleton<DataManager>.get.db.Channel.GetSortChannels();
