@@ -155,7 +155,7 @@ public class UIPreviewItem : MonoBehaviour
             angle -= 360;
         if (Mathf.Abs(angle) > 360)
             return ClampAngle(angle, min, max);
-        return Mathf.Clamp(angle, min, max);
+        return Mathf.Clamp(Mathf.DeltaAngle(0f, angle), min, max);
     }
 
     private Vector2 GetMinMax()
