@@ -131,6 +131,7 @@ public class UIPreviewItemSet : MonoBehaviour
             rotVel.x *= speed * speed;
             
             from = cameraTarget.rotation.eulerAngles;
+            if (from.x > 180) from.x -= 360;
             to = from + rotVel;
             
             limitsAngle = GetMinMax();
