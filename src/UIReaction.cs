@@ -70,6 +70,8 @@ public class UIReaction : MonoBehaviour
             particleOrderGroup.sortingOrder = order-1;
         }
 
+        selectedSequence?.Kill();
+        noSelectedSequence?.Kill();
         selectedSequence = DOTween.Sequence();
         selectedSequence.Append(transform.DOMove(selectedPos.position, TIME_TO_SELECT))
                         .Append(transform.DOScale(Vector3.zero, TIME_TO_SELECT))
@@ -121,6 +123,8 @@ public class UIReaction : MonoBehaviour
         rot = transform.rotation;
         transform.localScale = Vector3.one;
 
+        showSequence?.Kill();
+        hideSequence?.Kill();
         showSequence = DOTween.Sequence();
         showSequence.Append(transform.DOMove(pos + new Vector3(0, HEIGHT_ON_FOCUS, 0), TIME_TO_FOCUS))
                     .Join(transform.DOScale(Vector3.one * 1.1f, TIME_TO_FOCUS))
