@@ -22,11 +22,11 @@ public class UIReactionsScore : MonoBehaviour
 
         if (percent < 0.5f)
         {
-            scoreFill.color = Color.Lerp(worstScore, midScore, percent);
+            scoreFill.color = Color.Lerp(worstScore, midScore, percent * 2f);
         }
         else
         {
-            scoreFill.color = Color.Lerp(midScore, bestScore, percent);
+            scoreFill.color = Color.Lerp(midScore, bestScore, (percent - 0.5f) * 2f);
         }
     }
     
