@@ -25,13 +25,13 @@ public class UIScreenplayTreeNodePanel : UITreeNodePanel
     [SerializeField]
     private TextMeshProUGUI streamingLockedText;
     [SerializeField]
-    private Color lockColor = new Color(255, 81, 69, 255);
+    private Color lockColor = new Color32(255, 81, 69, 255);
     [SerializeField]
-    private Color backgroundColor = new Color(110, 125, 156, 255);
+    private Color backgroundColor = new Color32(110, 125, 156, 255);
     [SerializeField]
-    private Color unlockIconColor = new Color(69, 83, 122, 255);
+    private Color unlockIconColor = new Color32(69, 83, 122, 255);
     [SerializeField]
-    private Color lockBackgroundColor = new Color(104, 124, 179, 255);
+    private Color lockBackgroundColor = new Color32(104, 124, 179, 255);
     [SerializeField]
     private UIUnlockablePanel screenplayUnlockPanel;
     [SerializeField]
@@ -66,9 +66,9 @@ public class UIScreenplayTreeNodePanel : UITreeNodePanel
         int currentLvl = data.CurrentLvl;
         bool isUnlocked = data.IsUnlocked;
         bool isReachableFromRoot = data.IsRechableFromRoot;
-        ChannelType channelType = data.ScreenplayUnlock.channelType;
-        TrendName trend = data.ScreenplayUnlock.trend;
-        streamingLocked = (channelType == ChannelType.ulive && !ManagerSingleton<DataManager>.get.drone.IsFeatureUnlocked(DroneFeature.IA) && trend !=  TrendName.IRL);
+        ChannelType channelType = data.ScreenplayUnlock != null ? data.ScreenplayUnlock.channelType : default(ChannelType);
+        TrendName trend = data.ScreenplayUnlock != null ? data.ScreenplayUnlock.trend : default(TrendName);
+        streamingLocked = (data.ScreenplayUnlock != null && channelType == ChannelType.ulive && !ManagerSingleton<DataManager>.get.drone.IsFeatureUnlocked(DroneFeature.IA) && trend !=  TrendName.IRL);
 
         titleScreenplay.text = data.ScreenplayUnlock != null ? data.ScreenplayUnlock.screenplayName.locale : "";
         screenplayLvl.text = currentLvl.ToString();
