@@ -38,6 +38,10 @@ public class UIVideoClipGeneration : MonoBehaviour
     {
         flashPanel.SetActive(false);
         UICommonClipGen.gameObject.SetActive(false);
+        clipGenTr = UICommonClipGen.transform;
+        clipStackTr = UICommonClipStack.transform;
+        initPos = clipGenTr.position;
+        endPos = clipStackTr.position;
     }
 
     public void AddClip(DB.VideoClip clip, List<Emoji> matchedEmojis)
@@ -51,6 +55,7 @@ public class UIVideoClipGeneration : MonoBehaviour
             clip.connections_out = "000";
         }
         UICommonClipGen.SetClip(clip);
+        clipGenTr.position = initPos;
         UICommonClipGen.gameObject.SetActive(true);
         flashPanel.SetActive(true);
 
@@ -84,7 +89,7 @@ public class UIVideoClipGeneration : MonoBehaviour
         Sequence seq = DOTween.Sequence();
         seq.Append(this.clipGenTr.DOScale(new Vector3(1,1,1), 0.5f));
         seq.Append(this.clipGenTr.DOMove(endPos, 1));
-        seq.Join(this.clipGenTr.DOScale(new Vector3(1, 1, 1), 2)).Pause().SetAutoKill(false).OnComplete(() =>
+        seq.Join(this.clipGenTr.DOScale(new Vector3(1, 1, 1), 2)).Pause().SetAutoKill(true).OnComplete(() =>
         {
             UICommonClipGen.gameObject.SetActive(false);
             flashPanel.SetActive(false);
