@@ -77,7 +77,7 @@ public class UIWorldTooltipsHeart : UIWorldTooltipsBase
         {
             endFill = 1;
             StartCoroutine(cFillHeart(startFill, endFill, () => {
-                startFill = minValue;
+                startFill = (float)minValue / (float)maxValue;
                 endFill = 1;
                 StartCoroutine(cFillHeart(startFill, endFill, () => {
                     StartCoroutine(Utils.DelayedFunction(() => {
