@@ -16,6 +16,8 @@ public class UIWorldTooltipsTrend : UIWorldTooltipsBase, IGameEventListener
 
     TrendName currentTrend;
 
+    private Coroutine hideCoroutine;
+
     private void OnEnable()
     {
         if (endedHackingEvent != null)
@@ -39,9 +41,15 @@ public class UIWorldTooltipsTrend : UIWorldTooltipsBase, IGameEventListener
         currentTrend = trendName;
         trend.SetTrend(currentTrend, true, forceTrend: true);
 
+        if (hideCoroutine != null)
+        {
+            StopCoroutine(hideCoroutine);
+            hideCoroutine = null;
+        }
+
         if (autoHide)
         {
-            StartCoroutine(Utils.DelayedFunction(() => { Hide(); }, 3));
+            hideCoroutine = StartCoroutine(Utils.DelayedFunction(() => { Hide(); }, 3));
         }
     }
 
