@@ -18,14 +18,14 @@ public class USocialPostEditEventData : GameEventData
 public class USocialPostEditEvent : GameEvent
 {
     [Space]
-    [SerializeField] USocialPostPublishedEventData _postData;
+    [SerializeField] USocialPostEditEventData _postData;
 
     public override GameEventData data
     {
         get => _postData;
         set
         {
-            if (value is USocialPostPublishedEventData dataValue)
+            if (value is USocialPostEditEventData dataValue)
                 _postData = dataValue;
         }
     }
