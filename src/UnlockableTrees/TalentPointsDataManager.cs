@@ -143,7 +143,7 @@ namespace UnlockableTrees
 
         public void MigratetalentPoints(GameDateTime gameDateTime)
         {
-            float nDay = (int)gameDateTime.Value - ManagerSingleton<DataManager>.get.db.GameBalance.TalentPointsMigrationStartDay.value;
+            float nDay = Mathf.Max(0, (int)gameDateTime.Value - ManagerSingleton<DataManager>.get.db.GameBalance.TalentPointsMigrationStartDay.value);
             float kValue = ManagerSingleton<DataManager>.get.db.GameBalance.TalentPointsMigrationValuePerDay.value * 0.1f; 
             float mValue = ManagerSingleton<DataManager>.get.db.GameBalance.TalentPointsMigrationPowValue.value * 0.01f;
             float maxY = ManagerSingleton<DataManager>.get.db.GameBalance.TalentPointsMigrationMaxValue.value;
