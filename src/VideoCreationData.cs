@@ -611,10 +611,11 @@ public class VideoCreationData : ScriptableObject
 
     public void CheckCombos()
     {
+        List<TrendName> trendsSnapshot = new List<TrendName>(trends);
         trends.RemoveAll(trend => 
         {
             TrendData trendData = DataManager.get.db.TrendData.GetByTrend(trend);
-            return trendData != null && !trendData.ChecksCombo(trends);
+            return trendData != null && !trendData.ChecksCombo(trendsSnapshot);
         });
     }
     
