@@ -110,7 +110,7 @@ public class VideoRequestLogic : OrderLogic
 				}
 			}
 		}
-		Applicant = list[Random.Range(0, list.Count)];
+		Applicant = (list.Count > 0) ? list[Random.Range(0, list.Count)] : YoutuberID.Random;
 		if (Applicant == YoutuberID.Random)
 		{
 			Applicant = ManagerSingleton<DataManager>.Get.db.Youtuber.PickRandomYoutuber(YoutuberID.you);
