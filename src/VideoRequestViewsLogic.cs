@@ -55,9 +55,9 @@ public class VideoRequestViewsLogic : OrderLogic
         }
 
         var followers = ManagerSingleton<DataManager>.Instance.utubeChannel.followers;
-        if(minSubsReward == 0)
+        if(followers < minSubsReward)
         {
-            followers = minSubsReward * 4;
+            followers = minSubsReward;
         }
         else if (followers > maxSubsReward)
         {
