@@ -524,7 +524,11 @@ public class JobsProgressTests : BootFixture
         Steps(30);
         screen = Assert.IsType<UIExercise>(UIManager.get.currentScreen);
         Press(InputManager.inputs.UI.TapClick);
-        Frames(60 * 4);
+        for (int i = 0; i < 60 * 4; i++)
+        {
+            Frames(1);
+            Assert.DoesNotContain(screen.GetComponentsInChildren<Transform>(true), t => t.name.StartsWith("addPointEffect")); // a lost one shows no point won
+        }
         Assert.True(screen.exerciseBarValue <= 0f);
         Assert.Equal("GameStateIdle", Now);
         Assert.Equal(0, energy.GetCurrentExercises());
