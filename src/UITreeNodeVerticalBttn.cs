@@ -27,8 +27,8 @@ public class UITreeNodeVerticalBttn : UITreeNodeBttn
         bool isUnlocked = nodeData.IsUnlocked;
         bool canBeUnlocked = nodeData.IsRechableFromRoot && CanAffortNextPurchase() == UnlockableTrees.ResultCanBuySmth.CanBuyIt;
 
-        var trend = nodeData.ScreenplayUnlock.trend;
-        var chType = nodeData.ScreenplayUnlock.channelType;
+        var trend = nodeData.ScreenplayUnlock != null ? nodeData.ScreenplayUnlock.trend : default(TrendName);
+        var chType = nodeData.ScreenplayUnlock != null ? nodeData.ScreenplayUnlock.channelType : default(ChannelType);
         
         streamingLocked = (chType == ChannelType.ulive
                            && !ManagerSingleton<DataManager>.get.drone.IsFeatureUnlocked(DroneFeature.IA)
