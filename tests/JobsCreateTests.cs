@@ -377,7 +377,9 @@ public class JobsCreateTests : BootFixture
         Frames(2, () => entry.GetComponent<UIButtonBase>().OnPointerExit(new UnityEngine.EventSystems.PointerEventData(null)));
         Assert.False(Get<MelroTia.UI.UINewtubeVideoInfo>(entry, "infoPanel").gameObject.activeSelf);
         Assert.Equal(video.score, Get<UnityEngine.UI.Slider>(Get<MelroTia.UI.UINewtubeVideoInfo>(list.GetComponentsInChildren<UINewtubeVideo>().Last(), "infoPanel"), "m_sliderFinalScore").value);
-        Frames(10, () => Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "m_topNavigation"), "m_optionToggles")[1].isOn = true); // the ranking's tab
+        var tabs = Get<List<UnityEngine.UI.Toggle>>(Get<UICommonTopNavigation>(screen, "m_topNavigation"), "m_optionToggles");
+        Frames(10, () => { tabs[1].isOn = true; tabs[0].isOn = true; }); // the ranking's tab, left while its list loads
+        Frames(10, () => tabs[1].isOn = true); // and again: the whole list
         var ranks = Get<List<UINewtubeRank>>(Get<UINewtubeRankList>(screen, "rankPanel"), "rankingList");
         Assert.Equal(Enumerable.Range(1, Db.Channel.Fill().Count), ranks.Select(r => r.Rank));
         Assert.Equal(ranks, screen.GetComponentsInChildren<UINewtubeRank>()); // each in the screen's list
