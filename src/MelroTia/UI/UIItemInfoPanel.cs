@@ -356,7 +356,10 @@ namespace MelroTia.UI
 
         private void OnDestroy()
         {
-            _isQuitting = true;
+            if (_instance == this)
+            {
+                _instance = null;
+            }
         }
 
         #endregion
