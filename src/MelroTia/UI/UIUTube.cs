@@ -17,6 +17,7 @@ namespace MelroTia.UI
             {
                 _profileInstance = Instantiate(m_profilePanel, m_achorPanels);
             }
+            _profileInstance.uiUTube = this;
             OnSelectedPanel(0);
         }
 
