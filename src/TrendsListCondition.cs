@@ -17,9 +17,10 @@ public class TrendsListCondition : SentenceNode {
         var realReq = GetRequiredTrends();
 
         int contains = 0;
+        var matched = new HashSet<TrendName>();
         if (tempC != null) {
             foreach (var trend in tempC) {
-                if (realReq.Contains(trend)) contains++;
+                if (realReq.Contains(trend) && matched.Add(trend)) contains++;
             }
         }
 
