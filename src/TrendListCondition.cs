@@ -50,9 +50,9 @@ public class TrendListCondition : SentenceNode {
             if (port.fieldName.CompareTo(nameof(noTrends)) == 0) {
                 return noTrends;
             } else if (port.fieldName.CompareTo(nameof(oneTrend)) == 0) {
-                return noTrends;
+                return oneTrend;
             } else if (port.fieldName.CompareTo(nameof(allTrends)) == 0) {
-                return noTrends;
+                return allTrends;
             }
         }
         return null;
