@@ -138,6 +138,7 @@ namespace MelroTia.UI
             photo.Apply();
             camera.targetTexture = null;
             RenderTexture.active = null;
+            Destroy(rt);
 
             DAO db = ManagerSingleton<DataManager>.get.db;
             USocialPostDB post = new USocialPostDB
