@@ -43,4 +43,17 @@ public class RulesDBTests : BootFixture
             Assert.Equal(score, rival.score);
         }
     }
+
+    // While the player streams, a rival whose stream closes is replaced by a channel not streaming yet: no rival streams twice.
+    [Fact]
+    public void RivalsReplacedWhileThePlayerStreamsAreEachStreamingOnce()
+    {
+        Assert.Equal(0, Run(10));
+        DataManager data = DataManager.get;
+        data.streaming.CheckStreamersUpdate();
+        for (int i = 0; i < 40; i++)
+            data.streaming.UpdateStreamersWhileStreaming(); // each half hour of the stream
+        var seen = new System.Collections.Generic.HashSet<int>();
+        Assert.All(data.streaming.GetStreamers(), r => Assert.True(seen.Add(r.channel_id)));
+    }
 }
