@@ -30,6 +30,7 @@ public class UIWorldTooltipsHeart : UIWorldTooltipsBase
     public void SetTooltipIcon(GameObject reference, int previous_value, int next_value, SocialRelationLevel previousRelation, SocialRelationLevel currentRelation)
     {
         SetTooltip(reference);
+        StopAllCoroutines();
 
         // Both fills use the previous level's point range, because that level is loaded first.
         DB.SocialRelationLevels levels = ManagerSingleton<DataManager>.get.db.SocialRelationLevels.GetByRelation_Type(previousRelation);
@@ -66,6 +67,7 @@ public class UIWorldTooltipsHeart : UIWorldTooltipsBase
     public void SetTooltipIcon(GameObject reference, int previous_value, int next_value, int minValue, int maxValue)
     {
         SetTooltip(reference);
+        StopAllCoroutines();
 
         // Fills are fractions of maxValue: going from 3 of 5 to 4 of 5 fills 0.6 to 0.8.
         float startFill = (float)previous_value / (float)maxValue;
