@@ -217,7 +217,10 @@ public class JobsProgressTests : BootFixture
         subs.inputField.text = "25000";
         Click(subs.leftButton, 10);
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
-        EndDay();
+        float day = MathF.Floor(TimeManager.get.Time.Value) + 1f;
+        Reach("single"); // the summary shows the ranking's goal met, and its reward, for ten seconds before the night goes on
+        RunUntil(() => UIManager.get.currentScreen is UIDailySummary s && Get<TMPro.TextMeshProUGUI>(Get<UIDailySummaryGoal>(s, "_ranking"), "UnlockGoalTitle").text is { Length: > 0 }, 900);
+        NextMorning(day);
         Assert.Equal(new[] { 1, 2, 3, 4, 7 }, Unlocked());
         DB.Inventory sent = Db.Inventory.GetData(i => i.space == InventorySpace.Ordered && i.id_item == "food_pizza");
         Assert.Equal("_ui_package_goal_message", sent.package_message);
