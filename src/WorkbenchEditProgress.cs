@@ -248,7 +248,7 @@ public abstract class WorkbenchEditProgress : MonoBehaviour, IGameEventListener
         //Play animation
         ManagerSingleton<PlayerManager>.get.CharacterBase.animator.CrossFadeInFixedTime(completedAudioProject.animation, completedAudioProject.startTime);
 
-        float timeToWait = completedAudioProject.animation.Length;
+        float timeToWait = completedAudioProject.Duration;
         if (timeToWait > 3.0f)
         {
             timeToWait = 3.0f;
