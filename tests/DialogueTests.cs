@@ -51,6 +51,27 @@ public class DialogueTests : BootFixture
         return chat;
     }
 
+    // A money condition that spends the price when there is enough leads on through its true port: paying the last coins is no refusal.
+    [Fact]
+    public void MoneyConditionThatSpendsThePriceLeadsToThePaidBranch()
+    {
+        Assert.Equal(0, Run(1));
+        DialogueGraph graph = ScriptableObject.CreateInstance<DialogueGraph>();
+        graph.name = "TestPaidDialogue";
+        DialogueEntry entry = graph.AddNode<DialogueEntry>();
+        DialogueConditionMoney pay = graph.AddNode<DialogueConditionMoney>();
+        Set(pay, "money", 5); Set(pay, "enoughMoney", true); Set(pay, "spendMoneyIfEnough", true);
+        DialogueChatQuestion paid = Chat<DialogueChatQuestion>(graph, "_test_paid");
+        DialogueChatQuestion refused = Chat<DialogueChatQuestion>(graph, "_test_refused");
+        Link(entry, "_next", pay, "_previous");
+        Link(pay, "_true", paid, "_previous");
+        Link(pay, "_false", refused, "_previous");
+        DataManager.get.money.SetMoney(5);
+
+        graph.Restart();
+        Assert.Equal(((IDialogueChat)paid, 0f), (Assert.Single(graph.AvailableChats), DataManager.get.money.GetMoney()));
+    }
+
     [Fact]
     public void SavedStateResumesAfterTheSaveNodeUntilReset()
     {
