@@ -214,13 +214,13 @@ namespace MelroTia
         {
             float distance = GetDistance(playerPos, desiredPos);
             float totalDistance = GetDistance(playerPos, base.transform.position);
-            return distance > ERROR_DISTANCE && totalDistance < _desiredDistance;
+            return distance > ERROR_DISTANCE && totalDistance < _desiredDistance * _desiredDistance;
 		}
 		bool IsTooFar(Vector3 playerPos, Vector3 desiredPos)
 		{
 			float distance = GetDistance(playerPos, desiredPos);
 			float totalDistance = GetDistance(base.transform.position, playerPos);
-			return distance > ERROR_DISTANCE && totalDistance > _desiredDistance;
+			return distance > ERROR_DISTANCE && totalDistance > _desiredDistance * _desiredDistance;
 		}
 
 		bool _isFinishing = false;
