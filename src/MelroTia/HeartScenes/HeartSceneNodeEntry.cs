@@ -41,8 +41,12 @@ namespace MelroTia.HeartScenes
                     }
                     ManagerSingleton<PlayerManager>.instance.CharacterBase.VanishOrShow(true);
                     currstep.Show(_sceneController, _onComplete);
+                    return;
                 }
             }
+
+            (graph as HeartSceneGraph).FinishScene();
+            _onComplete?.Invoke();
         }
 
         public bool HideStoryNPCs = true;
