@@ -89,17 +89,14 @@ public class StreamingVideoCreator : MonoBehaviour
             }
             clip.SaveAllImages();
             Destroy(rt);
-            Destroy(myTexture2D);
-            captureRT = null;
-            captureTexture = null;
         }
         else
         {
             Destroy(rt);
-            Destroy(myTexture2D);
-            captureRT = null;
-            captureTexture = null;
         }
+        Destroy(myTexture2D);
+        captureRT = null;
+        captureTexture = null;
     }
     public void DestroyCaptureCamera()
     {
