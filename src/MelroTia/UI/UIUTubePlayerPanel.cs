@@ -97,7 +97,7 @@ namespace MelroTia.UI
                 contextualMenu = Instantiate(m_contextualMenuPrefab, panelItem.transform);
             }
 
-            if (uiUTube != null) uiUTube.IsActiveCancelCallback = false;
+            uiUTube.IsActiveCancelCallback = false;
             ngVideos.ActiveNavigation(false);
 
             contextualMenu.OpenMenu(this, null, panelItem.ItemActionInfoVideo, CloseContextualMenu);
@@ -121,7 +121,7 @@ namespace MelroTia.UI
         {
             contextualMenu.CloseMenu();
             ngVideos.ActiveNavigation(true);
-            if (uiUTube != null) uiUTube.IsActiveCancelCallback = true;
+            uiUTube.IsActiveCancelCallback = true;
 
             if (ngVideos.Navigable && lastVideoButton)
             {
