@@ -1,3 +1,4 @@
+using System.Linq;
 using DB;
 using Xunit;
 using static Play;
@@ -53,7 +54,7 @@ public class RulesDBTests : BootFixture
         data.streaming.CheckStreamersUpdate();
         for (int i = 0; i < 40; i++)
             data.streaming.UpdateStreamersWhileStreaming(); // each half hour of the stream
-        var seen = new System.Collections.Generic.HashSet<int>();
-        Assert.All(data.streaming.GetStreamers(), r => Assert.True(seen.Add(r.channel_id)));
+        var channels = data.streaming.GetStreamers().ConvertAll(r => r.channel_id);
+        Assert.Equal(channels.Distinct(), channels);
     }
 }
