@@ -29,7 +29,7 @@ public class VisualLogic : NodeGraph, IGameEventListener
 
     public void Init()
     {
-        if (_visualLogicID == null)
+        if (string.IsNullOrEmpty(_visualLogicID))
         {
             GeneratevisualLogicID();
         }
@@ -226,7 +226,7 @@ public class VisualLogic : NodeGraph, IGameEventListener
 
     public GameObject GetBindedGameobject(string key)
     {
-        if (bindedGameObjects[key] != null)
+        if (bindedGameObjects != null && bindedGameObjects.ContainsKey(key) && bindedGameObjects[key] != null)
         {
             return bindedGameObjects[key];
         }
