@@ -129,7 +129,8 @@ public class WalkPoint : MonoBehaviour
                 PathCalendar _pmc           = _storyNpcs[i].Walk.GetActiveCalendar(_isCollaborator, false);
                 if (_pmc != null && _pmc.WalkPoint != null && _pmc.WalkPoint.WalkPointScene == SceneManager.get.currentScene)
                 {
-                    return (_pmc.WalkPoint.ToString().CompareTo(wpName.ToString()) == 0);
+                    if (_pmc.WalkPoint.ToString().CompareTo(wpName.ToString()) == 0)
+                        return true;
                 }
             }
         }
