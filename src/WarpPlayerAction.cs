@@ -10,7 +10,7 @@ public class WarpPlayerAction : ActionNode
         if (!string.IsNullOrEmpty(destinationWalkpoint.ToString()))
         {
             var destinationPoint =
-                UnityEngine.GameObject.Find(destinationWalkpoint.ToString()).GetComponent<WalkPoint>();
+                UnityEngine.GameObject.Find(destinationWalkpoint.ToString())?.GetComponent<WalkPoint>();
             if (destinationPoint != null) ManagerSingleton<PlayerManager>.get.WarpToWalkpoint(destinationPoint, true);
         }
     }
