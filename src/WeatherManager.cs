@@ -13,9 +13,9 @@ public class TimesWeatherMonth {
 	
 	public TimesWeatherMonth (TimesWeatherMonthData data)
 	{
-		weather = data.type;
+		weather = data.times > 0 ? data.type : Weather.None;
 		minDaysForNext = data.minDaysForNext;
-		daysRange = WeatherYear.NUM_DAYS / data.times;
+		daysRange = data.times > 0 ? WeatherYear.NUM_DAYS / data.times : WeatherYear.NUM_DAYS;
 		nextRange = 0;
 	}
 
@@ -67,7 +67,7 @@ public class TimesWeatherMonthData {
 	public void Validate ()
 	{
 		ValidateFlags ();
-		int daysRange = WeatherYear.NUM_DAYS / times;
+		int daysRange = times > 0 ? WeatherYear.NUM_DAYS / times : WeatherYear.NUM_DAYS;
 		if (minDaysForNext > daysRange)
 			minDaysForNext = daysRange;
 		
