@@ -35,7 +35,7 @@ public class WorkbenchEditAudioProgress : WorkbenchEditProgress
             int maxPoints = DAO.GameBalance.EditAudioMaxPoints.value;
             video.LoadClips(DAO);
 
-            int audioPoints = UnityEngine.Random.Range(minPoints, maxPoints);
+            int audioPoints = UnityEngine.Random.Range(minPoints, maxPoints + 1);
 
             PoolValues<VideoClip> videosPool = new PoolValues<VideoClip>(null);
 
