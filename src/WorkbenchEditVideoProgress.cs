@@ -60,7 +60,7 @@ public class WorkbenchEditVideoProgress : WorkbenchEditProgress
     {
         int minPoints = DAO.GameBalance.EditVideoMinPoints.value;
         int maxPoints = DAO.GameBalance.EditVideoMaxPoints.value;
-        int editorScore = UnityEngine.Random.Range(minPoints, maxPoints);
+        int editorScore = UnityEngine.Random.Range(minPoints, maxPoints + 1);
 
         videoResultData.Video = videoEditorData.Video;
         videoResultData.VideoClips = usedClips;
