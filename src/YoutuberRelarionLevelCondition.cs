@@ -29,7 +29,7 @@ public class YoutuberRelarionLevelCondition : SentenceNode {
                 ExecutePort(GetOutputPort(nameof(notEnough)));
                 return;
             }
-        } else if (!forceBlockedMission && relLvl >= minLevel) {
+        } else if (relLvl >= minLevel) {
             ExecutePort(GetOutputPort(nameof(enough)));
             return;
         } else ExecutePort(GetOutputPort(nameof(notEnough)));
