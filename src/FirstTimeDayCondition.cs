@@ -15,7 +15,7 @@ public class FirstTimeDayCondition : SentenceNode
     protected override void Init()
 	{
 		base.Init();
-		if (_firstTimeDayID == null) { 
+		if (string.IsNullOrEmpty(_firstTimeDayID)) { 
 			_firstTimeDayID = "FirstTime_" + graph.name + "_" + GetInstanceID();
 		}
 	}
