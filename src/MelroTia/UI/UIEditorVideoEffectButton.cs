@@ -101,12 +101,7 @@ namespace MelroTia.UI
             if (noAplicationMessageShown)
             {
                 noAplicationMessageCoroutine = null;
-                noAplicationMessageShown = false;
-                _goNoImprovementEffect.SetActive(true);
-                _goNoAplicationEffect.SetActive(false);
-                _icon.gameObject.SetActive(true);
-                _textName.gameObject.SetActive(true);
-                _textDetails.gameObject.SetActive(true);
+                HideNoAplicationMessage();
             }
         }
 
@@ -194,6 +189,11 @@ namespace MelroTia.UI
 
             yield return Yielder.Seconds(2, "UIEditorVideoEffectButton");
             
+            HideNoAplicationMessage();
+        }
+
+        private void HideNoAplicationMessage()
+        {
             noAplicationMessageShown = false;
             _goNoImprovementEffect.SetActive(true);
             _goNoAplicationEffect.SetActive(false);
