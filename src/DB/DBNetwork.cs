@@ -425,7 +425,7 @@ namespace DB
             t++;
             if (traductor[t] >= 0)
             {
-                _max_level = (int)parseint(tsvData[traductor[t]]);
+                _max_level = parseint(tsvData[traductor[t]]);
             }
             t++;
             return true;
@@ -752,7 +752,7 @@ namespace DB
             int t = 0;
             if (traductor[t] >= 0)
             {
-                _id = (int)parseint(tsvData[traductor[t]]);
+                _id = parseint(tsvData[traductor[t]]);
             }
             t++;
             if (traductor[t] >= 0)
@@ -762,27 +762,27 @@ namespace DB
             t++;
             if (traductor[t] >= 0)
             {
-                _level_id = (int)parseint(tsvData[traductor[t]]);
+                _level_id = parseint(tsvData[traductor[t]]);
             }
             t++;
             if (traductor[t] >= 0)
             {
-                _room_level = (int)parseint(tsvData[traductor[t]]);
+                _room_level = parseint(tsvData[traductor[t]]);
             }
             t++;
             if (traductor[t] >= 0)
             {
-                _fame_level = (int)parseint(tsvData[traductor[t]]);
+                _fame_level = parseint(tsvData[traductor[t]]);
             }
             t++;
             if (traductor[t] >= 0)
             {
-                _currency = (float)parsefloat(tsvData[traductor[t]]);
+                _currency = parsefloat(tsvData[traductor[t]]);
             }
             t++;
             if (traductor[t] >= 0)
             {
-                _building_time_in_days = (float)parsefloat(tsvData[traductor[t]]);
+                _building_time_in_days = parsefloat(tsvData[traductor[t]]);
             }
             t++;
             if (traductor[t] >= 0)

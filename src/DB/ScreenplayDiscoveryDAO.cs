@@ -174,7 +174,7 @@ namespace DB {
 
     public ScreenplayDiscovery GetByLevel(int _level) {
       foreach (var o in data) {
-        if ((int) o.Value.level == (int) _level) {
+        if (o.Value.level == _level) {
           return o.Value;
         }
       }
@@ -183,7 +183,7 @@ namespace DB {
 
     public ScreenplayDiscovery GetByNum_Videos_Total(int _num_videos_total) {
       foreach (var o in data) {
-        if ((int) o.Value.num_videos_total == (int) _num_videos_total) {
+        if (o.Value.num_videos_total == _num_videos_total) {
           return o.Value;
         }
       }
@@ -192,7 +192,7 @@ namespace DB {
 
     public ScreenplayDiscovery GetByNum_Videos_Level(int _num_videos_level) {
       foreach (var o in data) {
-        if ((int) o.Value.num_videos_level == (int) _num_videos_level) {
+        if (o.Value.num_videos_level == _num_videos_level) {
           return o.Value;
         }
       }
@@ -201,7 +201,7 @@ namespace DB {
 
     public ScreenplayDiscovery GetByAccum_Score(int _accum_score) {
       foreach (var o in data) {
-        if ((int) o.Value.accum_score == (int) _accum_score) {
+        if (o.Value.accum_score == _accum_score) {
           return o.Value;
         }
       }
@@ -210,7 +210,7 @@ namespace DB {
 
     public ScreenplayDiscovery GetByTier(int _tier) {
       foreach (var o in data) {
-        if ((int) o.Value.tier == (int) _tier) {
+        if (o.Value.tier == _tier) {
           return o.Value;
         }
       }
@@ -220,7 +220,7 @@ namespace DB {
     public ScreenplayDiscovery GetLastByLevel(int _level) {
       ScreenplayDiscovery ret = null;
       foreach (var o in data) {
-        if ((int) o.Value.level == (int) _level) {
+        if (o.Value.level == _level) {
           ret = o.Value;
         }
       }
@@ -230,7 +230,7 @@ namespace DB {
     public ScreenplayDiscovery GetLastByNum_Videos_Total(int _num_videos_total) {
       ScreenplayDiscovery ret = null;
       foreach (var o in data) {
-        if ((int) o.Value.num_videos_total == (int) _num_videos_total) {
+        if (o.Value.num_videos_total == _num_videos_total) {
           ret = o.Value;
         }
       }
@@ -240,7 +240,7 @@ namespace DB {
     public ScreenplayDiscovery GetLastByNum_Videos_Level(int _num_videos_level) {
       ScreenplayDiscovery ret = null;
       foreach (var o in data) {
-        if ((int) o.Value.num_videos_level == (int) _num_videos_level) {
+        if (o.Value.num_videos_level == _num_videos_level) {
           ret = o.Value;
         }
       }
@@ -250,7 +250,7 @@ namespace DB {
     public ScreenplayDiscovery GetLastByAccum_Score(int _accum_score) {
       ScreenplayDiscovery ret = null;
       foreach (var o in data) {
-        if ((int) o.Value.accum_score == (int) _accum_score) {
+        if (o.Value.accum_score == _accum_score) {
           ret = o.Value;
         }
       }
@@ -260,7 +260,7 @@ namespace DB {
     public ScreenplayDiscovery GetLastByTier(int _tier) {
       ScreenplayDiscovery ret = null;
       foreach (var o in data) {
-        if ((int) o.Value.tier == (int) _tier) {
+        if (o.Value.tier == _tier) {
           ret = o.Value;
         }
       }
@@ -270,7 +270,7 @@ namespace DB {
     public List<ScreenplayDiscovery> FillByLevel(int _level) {
       List<ScreenplayDiscovery> ret = new List<ScreenplayDiscovery>();
       foreach (var o in data) {
-        if ((int) o.Value.level == (int) _level) {
+        if (o.Value.level == _level) {
           ret.Add(o.Value);
         }
       }
@@ -280,7 +280,7 @@ namespace DB {
     public List<ScreenplayDiscovery> FillByNum_Videos_Total(int _num_videos_total) {
       List<ScreenplayDiscovery> ret = new List<ScreenplayDiscovery>();
       foreach (var o in data) {
-        if ((int) o.Value.num_videos_total == (int) _num_videos_total) {
+        if (o.Value.num_videos_total == _num_videos_total) {
           ret.Add(o.Value);
         }
       }
@@ -290,7 +290,7 @@ namespace DB {
     public List<ScreenplayDiscovery> FillByNum_Videos_Level(int _num_videos_level) {
       List<ScreenplayDiscovery> ret = new List<ScreenplayDiscovery>();
       foreach (var o in data) {
-        if ((int) o.Value.num_videos_level == (int) _num_videos_level) {
+        if (o.Value.num_videos_level == _num_videos_level) {
           ret.Add(o.Value);
         }
       }
@@ -300,7 +300,7 @@ namespace DB {
     public List<ScreenplayDiscovery> FillByAccum_Score(int _accum_score) {
       List<ScreenplayDiscovery> ret = new List<ScreenplayDiscovery>();
       foreach (var o in data) {
-        if ((int) o.Value.accum_score == (int) _accum_score) {
+        if (o.Value.accum_score == _accum_score) {
           ret.Add(o.Value);
         }
       }
@@ -310,7 +310,7 @@ namespace DB {
     public List<ScreenplayDiscovery> FillByTier(int _tier) {
       List<ScreenplayDiscovery> ret = new List<ScreenplayDiscovery>();
       foreach (var o in data) {
-        if ((int) o.Value.tier == (int) _tier) {
+        if (o.Value.tier == _tier) {
           ret.Add(o.Value);
         }
       }
