@@ -126,22 +126,22 @@ namespace DB
     }
     public List<int> GetIdsList(Predicate<ItemDynamicData> pred)
     {
-        List<int> list = new List<int>();
+        List<int> ids = new List<int>();
         this.Fill();
-        List<ItemDynamicData> list2;
+        List<ItemDynamicData> matches;
         if (pred == null)
         {
-            list2 = this.dataList;
+            matches = this.dataList;
         }
         else
         {
-            list2 = this.dataList.FindAll(pred);
+            matches = this.dataList.FindAll(pred);
         }
-        foreach (ItemDynamicData itemDynamicData in list2)
+        foreach (ItemDynamicData itemDynamicData in matches)
         {
-            list.Add(itemDynamicData.id);
+            ids.Add(itemDynamicData.id);
         }
-        return list;
+        return ids;
     }
     public ItemDynamicData GetData(Predicate<ItemDynamicData> pred, Comparison<ItemDynamicData> comp = null, bool isShuffle = false)
     {
@@ -547,9 +547,9 @@ namespace DB
             var random = new System.Random();
             for (int i = 0; i < 10; i++)
             {
-                var num = random.Next(0, 1000000000);
+                var randomNumber = random.Next(0, 1000000000);
                 string format = "000000000";
-                var numStr = num.ToString(format);
+                var numStr = randomNumber.ToString(format);
                 res = dynItemKey + itemID + numItemKey + numStr;
                 if (GetByDyn_Item_Id_(res) == null)
                 {

@@ -88,8 +88,8 @@ namespace DB
         /// </summary>
         public override int FillTranslator(string campos, int[] translator)
         {
-            Video obj2 = new Video();
-            return obj2.FillTranslator(campos, translator);
+            Video video = new Video();
+            return video.FillTranslator(campos, translator);
         }
 
         /// <summary>
@@ -98,16 +98,16 @@ namespace DB
         /// </summary>
         public override void AddParseData(string lineData, int[] translator, int numberOfFields)
         {
-            Video obj2 = new Video();
-            if (!obj2.ParseData(lineData, translator, numberOfFields)) return;
+            Video video = new Video();
+            if (!video.ParseData(lineData, translator, numberOfFields)) return;
             // Indexer assignment, not Add, so duplicate ids in the input do not throw; the later
             // line wins.
-            data[obj2.id] = obj2;
+            data[video.id] = video;
             // Keeps the auto-increment counter at the highest id seen, so ids handed out after
             // loading continue past the loaded rows. Loading ids 3, 7 and 5 leaves au at 7.
-            if (obj2.id > au)
+            if (video.id > au)
             {
-                au = obj2.id;
+                au = video.id;
             }
         }
 
@@ -126,8 +126,8 @@ namespace DB
         /// </summary>
         public override string GetColumnNamesFormat()
         {
-            Video obj = new Video();
-            return obj.GetColumnNames();
+            Video video = new Video();
+            return video.GetColumnNames();
         }
 
         /// <summary>
@@ -233,24 +233,24 @@ namespace DB
         /// </summary>
         public List<int> GetIdsList(Predicate<Video> pred)
         {
-            List<int> list = new List<int>();
+            List<int> ids = new List<int>();
             // Fill is called for its side effect of building dataList; the branches below read the
             // field directly.
             Fill();
-            List<Video> list2 = null;
+            List<Video> matches = null;
             if (pred == null)
             {
-                list2 = dataList;
+                matches = dataList;
             }
             else
             {
-                list2 = dataList.FindAll(pred);
+                matches = dataList.FindAll(pred);
             }
-            foreach (Video item in list2)
+            foreach (Video item in matches)
             {
-                list.Add(item.id);
+                ids.Add(item.id);
             }
-            return list;
+            return ids;
         }
 
         /// <summary>
@@ -2577,12 +2577,12 @@ namespace DB
         /// </summary>
         public int GetScore(List<VideoClip> clips)
         {
-            int num = 0;
+            int total = 0;
             foreach (VideoClip clip in clips)
             {
-                num += clip.score;
+                total += clip.score;
             }
-            return num;
+            return total;
         }
 
         /// <summary>
