@@ -133,9 +133,9 @@ namespace DB
 		public Inventory GetByID(int _pk)
 		{
 			// Direct dictionary lookup by primary key; null when no record has that id.
-			Inventory t0 = null;
-			data.TryGetValue(_pk, out t0);
-			return t0;
+			Inventory found = null;
+			data.TryGetValue(_pk, out found);
+			return found;
 		}
     
 		public List<Inventory> Fill()
@@ -584,282 +584,282 @@ namespace DB
 		//GET DE FILTRADO POR CAMPOS, EL ÚLTIMO (MÁS NUEVO) REGISTRO QUE CUMPLA LA CONDICIÓN
 		public Inventory GetLastById_Item(string _id_item)
 		{
-			// Walks every record and keeps overwriting t0, so the result is the last match in the
+			// Walks every record and keeps overwriting last, so the result is the last match in the
 			// dictionary's enumeration order; no id or date is compared. The GetLastBy methods
 			// below all follow this pattern.
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.id_item == _id_item)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByAmount(int _amount)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.amount == _amount)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByPosition(int _position)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.position == _position)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByPurchase_State(PurchaseState _purchase_state)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.purchase_state == _purchase_state)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastBySpace(InventorySpace _space)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.space == _space)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByEquiped(bool _equiped)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.equiped == _equiped)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByParent_Id(int _parent_id)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.parent_id == _parent_id)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByX(int _x)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.x == _x)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByY(int _y)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.y == _y)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByLevel(int _level)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.level == _level)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByRotation(int _rotation)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.rotation == _rotation)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByType(InventoryItemType _type)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.type == _type)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByPurchase_Date(float _purchase_date)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.purchase_date == _purchase_date)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByObsolescence_Date(float _obsolescence_date)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.obsolescence_date == _obsolescence_date)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByItem_State(ItemState _item_state)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.item_state == _item_state)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastBySkin_Variant(int _skin_variant)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.skin_variant == _skin_variant)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByIs_New(bool _is_new)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.is_new == _is_new)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByMessage_Author(string _message_author)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.message_author == _message_author)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByPackage_Message(string _package_message)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.package_message == _package_message)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByLuminosity(int _luminosity)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.luminosity == _luminosity)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByIsnewcloth(bool _isNewCloth)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.isNewCloth == _isNewCloth)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByIs_Item_Bought(bool _is_item_bought)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.is_item_bought == _is_item_bought)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		public Inventory GetLastByCurrent_Room(Room _current_room)
 		{
-			Inventory t0 = null;
+			Inventory last = null;
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.current_room == _current_room)
 				{
-					 t0 = entry.Value;
+					 last = entry.Value;
 				}
 			}
-			return t0;
+			return last;
 		}
 		
 		//GET DE FILTRADO POR CAMPOS, TODOS LOS REGISTROS QUE CUMPLA LAS CONDICIONES
@@ -868,279 +868,279 @@ namespace DB
 			// Collects every record whose field matches into a new list, in dictionary order,
 			// across all spaces and including stacks at zero. The FillBy methods below repeat this
 			// for one field each.
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.id_item == _id_item)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByAmount(int _amount)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.amount == _amount)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByPosition(int _position)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.position == _position)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByPurchase_State(PurchaseState _purchase_state)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.purchase_state == _purchase_state)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillBySpace(InventorySpace _space)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.space == _space)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByEquiped(bool _equiped)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.equiped == _equiped)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByParent_Id(int _parent_id)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.parent_id == _parent_id)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByX(int _x)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.x == _x)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByY(int _y)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.y == _y)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByLevel(int _level)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.level == _level)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByRotation(int _rotation)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.rotation == _rotation)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByType(InventoryItemType _type)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.type == _type)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByPurchase_Date(float _purchase_date)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.purchase_date == _purchase_date)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByObsolescence_Date(float _obsolescence_date)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.obsolescence_date == _obsolescence_date)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByItem_State(ItemState _item_state)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.item_state == _item_state)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillBySkin_Variant(int _skin_variant)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.skin_variant == _skin_variant)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByIs_New(bool _is_new)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.is_new == _is_new)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByMessage_Author(string _message_author)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.message_author == _message_author)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByPackage_Message(string _package_message)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.package_message == _package_message)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByLuminosity(int _luminosity)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.luminosity == _luminosity)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByIsnewcloth(bool _isNewCloth)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.isNewCloth == _isNewCloth)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByIs_Item_Bought(bool _is_item_bought)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.is_item_bought == _is_item_bought)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 		public List <Inventory> FillByCurrent_Room(Room _current_room)
 		{
-			List <Inventory> t0 = new List <Inventory> ();
+			List <Inventory> matches = new List <Inventory> ();
 			foreach(KeyValuePair<int, Inventory> entry in data)
 			{
 				if (entry.Value.current_room == _current_room)
 				{
-					 t0.Add(entry.Value);
+					 matches.Add(entry.Value);
 				}
 			}
-			return t0;
+			return matches;
 		}
 
         /// <summary>
