@@ -237,7 +237,7 @@ namespace DB
 
 		public List<ReactionEffects> Fill()
 		{
-			if ((object)dataList == null)
+			if (dataList == null)
 				dataList = data.Values.ToList();
 			return dataList;
 		}
@@ -247,7 +247,7 @@ namespace DB
 			List<int> ld = new List<int>();
 			Fill();
 			List<ReactionEffects> lo = null;
-			if ((object)pred == null)
+			if (pred == null)
 			{
 				lo = dataList;
 			}
@@ -271,10 +271,10 @@ namespace DB
 		public List<ReactionEffects> FillData(Predicate<ReactionEffects> pred, Comparison<ReactionEffects> comp = null, int limit = -1, bool isShuffle = false)
 		{
 			List<ReactionEffects> ld = new List<ReactionEffects>();
-			if ((object)pred != null)
+			if (pred != null)
 			{
 				Fill();
-				if (limit == 1 && !isShuffle && (object)comp == null)
+				if (limit == 1 && !isShuffle && comp == null)
 				{
 					ReactionEffects tpdaux = dataList.Find(pred);
 					if (tpdaux != null)
@@ -292,7 +292,7 @@ namespace DB
 				ld.Shuffle();
 			}
 			else
-			if ((object)comp != null)
+			if (comp != null)
 				ld.Sort(comp);
 			if (limit > 0 && limit < ld.Count)
 				ld.RemoveRange(limit, ld.Count - limit);
@@ -303,7 +303,7 @@ namespace DB
 				{
 					Fill();
 					List<ReactionEffects> ld = null;
-					if ((object)pred == null)
+					if (pred == null)
 					{
 						ld = dataList;
 					}
@@ -325,7 +325,7 @@ namespace DB
 				{
 					Fill();
 					List<ReactionEffects> ld = null;
-					if ((object)pred == null)
+					if (pred == null)
 					{
 						ld = dataList;
 					}

@@ -107,7 +107,7 @@ namespace DB
 
 		public List<RandomNameGenerator> Fill()
 		{
-			if ((object)dataList == null)
+			if (dataList == null)
 				dataList = data.Values.ToList();
 			return dataList;
 		}
@@ -117,7 +117,7 @@ namespace DB
 			List<int> ld = new List<int>();
 			Fill();
 			List<RandomNameGenerator> lo = null;
-			if ((object)pred == null)
+			if (pred == null)
 			{
 				lo = dataList;
 			}
@@ -141,10 +141,10 @@ namespace DB
 		public List<RandomNameGenerator> FillData(Predicate<RandomNameGenerator> pred, Comparison<RandomNameGenerator> comp = null, int limit = -1, bool isShuffle = false)
 		{
 			List<RandomNameGenerator> ld = new List<RandomNameGenerator>();
-			if ((object)pred != null)
+			if (pred != null)
 			{
 				Fill();
-				if (limit == 1 && !isShuffle && (object)comp == null)
+				if (limit == 1 && !isShuffle && comp == null)
 				{
 					RandomNameGenerator tpdaux = dataList.Find(pred);
 					if (tpdaux != null)
@@ -162,7 +162,7 @@ namespace DB
 				ld.Shuffle();
 			}
 			else
-			if ((object)comp != null)
+			if (comp != null)
 				ld.Sort(comp);
 			if (limit > 0 && limit < ld.Count)
 				ld.RemoveRange(limit, ld.Count - limit);
@@ -173,7 +173,7 @@ namespace DB
 				{
 					Fill();
 					List<RandomNameGenerator> ld = null;
-					if ((object)pred == null)
+					if (pred == null)
 					{
 						ld = dataList;
 					}
@@ -195,7 +195,7 @@ namespace DB
 				{
 					Fill();
 					List<RandomNameGenerator> ld = null;
-					if ((object)pred == null)
+					if (pred == null)
 					{
 						ld = dataList;
 					}
