@@ -415,7 +415,7 @@ namespace DB
             int t = 0;
             if (traductor[t] >= 0)
             {
-                _id = (NetworkUpgradeId)parseenum<NetworkUpgradeId>(tsvData[traductor[t]]);
+                _id = parseenum<NetworkUpgradeId>(tsvData[traductor[t]]);
             }
             t++;
             if (traductor[t] >= 0)
@@ -757,7 +757,7 @@ namespace DB
             t++;
             if (traductor[t] >= 0)
             {
-                _upgrade_id = (NetworkUpgradeId)parseenum<NetworkUpgradeId>(tsvData[traductor[t]]);
+                _upgrade_id = parseenum<NetworkUpgradeId>(tsvData[traductor[t]]);
             }
             t++;
             if (traductor[t] >= 0)

@@ -69,7 +69,7 @@ namespace DB
                 return false;
             }
             int i = 0;
-            if (traductor[i] >= 0) _id = (DanceID) this.parseenum<DanceID>(fields[traductor[i]]);
+            if (traductor[i] >= 0) _id = this.parseenum<DanceID>(fields[traductor[i]]);
             i++;
             if (traductor[i] >= 0) _name = parsestring(fields[traductor[i]]);
             i++;

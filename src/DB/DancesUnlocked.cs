@@ -81,7 +81,7 @@ namespace DB
             int i = 0;
             if (traductor[i] >= 0) _id = parseint(fields[traductor[i]]);
             i++;
-            if (traductor[i] >= 0) _dance_id = (DanceID) this.parseenum<DanceID>(fields[traductor[i]]);
+            if (traductor[i] >= 0) _dance_id = this.parseenum<DanceID>(fields[traductor[i]]);
             i++;
             return true;
         }

@@ -115,7 +115,7 @@ namespace DB
 			
 			//notification_queue
 			if(traductor[i]>=0)
-				this._notification_queue = (NotificationQueueType) this.parseenum<NotificationQueueType>(valores[traductor[i]]);
+				this._notification_queue = this.parseenum<NotificationQueueType>(valores[traductor[i]]);
 
 			++i;
 			
@@ -151,7 +151,7 @@ namespace DB
 			
 			//owner
 			if(traductor[i]>=0)
-				this._owner = (YoutuberID) this.parseenum<YoutuberID>(valores[traductor[i]]);
+				this._owner = this.parseenum<YoutuberID>(valores[traductor[i]]);
 
 			++i;
 

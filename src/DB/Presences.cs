@@ -49,7 +49,7 @@ namespace DB
 			
 			//id
 			if(traductor[i]>=0)
-				this._id = (PresenceID) this.parseenum<PresenceID>(valores[traductor[i]]);
+				this._id = this.parseenum<PresenceID>(valores[traductor[i]]);
 
 			++i;
 			

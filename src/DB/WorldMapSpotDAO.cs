@@ -99,7 +99,7 @@ namespace DB
     public WorldMapSpot GetByID(EMapSpot _pk)
     {
       WorldMapSpot o = null;
-      this.data.TryGetValue((EMapSpot)_pk, out o);
+      this.data.TryGetValue(_pk, out o);
       return o;
     }
 
