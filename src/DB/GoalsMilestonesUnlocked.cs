@@ -65,23 +65,23 @@ public class GoalsMilestonesUnlocked : DAOData
 
     public override bool ParseData(string tsv, int[] traductor, int numberOfFields)
     {
-		var array = tsv.Split('\t');
-		if(array.Length < numberOfFields)
+		var fields = tsv.Split('\t');
+		if(fields.Length < numberOfFields)
 		{
 		  //Pinta línea en el log que no se está pillando tdos los datos
-		  Debug.Log("<color=yellow>Wrong parse data GoalsMilestonesUnlocked "+array.Length+" "+numberOfFields+"</color>");
+		  Debug.Log("<color=yellow>Wrong parse data GoalsMilestonesUnlocked "+fields.Length+" "+numberOfFields+"</color>");
 		  return false;
 		}
 		
 		var pos=0;		
 		if(traductor[pos] >= 0) 
 		{
-			_id = parseint(array[traductor[pos]]); 
+			_id = parseint(fields[traductor[pos]]); 
 		}
 		pos++;		
 		if(traductor[pos] >= 0) 
 		{
-			_GoalMilestone_id = parseint(array[traductor[pos]]); 
+			_GoalMilestone_id = parseint(fields[traductor[pos]]); 
 		}
 		pos++;		
      return true;

@@ -51,23 +51,23 @@ public class HackingEffectsGameBalance : DAOData
 
     public override bool ParseData(string tsv, int[] traductor, int numberOfFields)
     {
-		var array = tsv.Split('\t');
-		if(array.Length < numberOfFields)
+		var fields = tsv.Split('\t');
+		if(fields.Length < numberOfFields)
 		{
 		  //Pinta línea en el log que no se está pillando tdos los datos
-		  Debug.Log("<color=yellow>Wrong parse data HackingEffectsGameBalance "+array.Length+" "+numberOfFields+"</color>");
+		  Debug.Log("<color=yellow>Wrong parse data HackingEffectsGameBalance "+fields.Length+" "+numberOfFields+"</color>");
 		  return false;
 		}
 		
 		var pos=0;		
 		if(traductor[pos] >= 0) 
 		{
-			_id = this.parseenum<HackerEffect> (array[traductor[pos]]); 
+			_id = this.parseenum<HackerEffect> (fields[traductor[pos]]); 
 		}
 		pos++;		
 		if(traductor[pos] >= 0) 
 		{
-			_hours_hacking_lasts = parseint(array[traductor[pos]]); 
+			_hours_hacking_lasts = parseint(fields[traductor[pos]]); 
 		}
 		pos++;		
         return true;

@@ -69,23 +69,23 @@ public override bool ParseData(string tsv, int[] traductor, int numberOfFields)
 
         public override int FillTranslator(string campos, int[] translator)
 		{
-            List<string> campos2 = new List<string>(campos.Trim().Split('\t'));
+            List<string> columnNames = new List<string>(campos.Trim().Split('\t'));
             for (int i = 0; i < translator.Length; i++)
             {
                 translator[i] = -1;
             }
 			int traductorPos = 0;
 
-			translator[traductorPos] = campos2.IndexOf("id");
+			translator[traductorPos] = columnNames.IndexOf("id");
 
 			traductorPos++;
-			translator[traductorPos] = campos2.IndexOf("unlock");
+			translator[traductorPos] = columnNames.IndexOf("unlock");
 
 			traductorPos++;
-			translator[traductorPos] = campos2.IndexOf("missionName");
+			translator[traductorPos] = columnNames.IndexOf("missionName");
 
 			traductorPos++;
-			return campos2.Count;
+			return columnNames.Count;
 		}
 
 		public override string FormatData()

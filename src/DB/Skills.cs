@@ -115,25 +115,25 @@ public class Skills : DAOData {
 		/// </summary>
 		public override int FillTranslator (string campos, int[] translator)
 		{
-			List<string> text = new List<string> (campos.Trim().Split ('\t'));
+			List<string> columnNames = new List<string> (campos.Trim().Split ('\t'));
 			int i = 0;
 			for (i=0; i< translator.Length;i++) {
 				translator[i] = -1;
 			}
 			i = 0;
-			translator[i] = text.IndexOf ("id");
+			translator[i] = columnNames.IndexOf ("id");
 			i++;
-			translator[i] = text.IndexOf ("skill_name");
+			translator[i] = columnNames.IndexOf ("skill_name");
 			i++;
-			translator[i] = text.IndexOf ("skill_description");
+			translator[i] = columnNames.IndexOf ("skill_description");
 			i++;
-			translator[i] = text.IndexOf ("branch");
+			translator[i] = columnNames.IndexOf ("branch");
 			i++;
-			translator[i] = text.IndexOf ("tier");
+			translator[i] = columnNames.IndexOf ("tier");
 			i++;
-			translator[i] = text.IndexOf ("price");
+			translator[i] = columnNames.IndexOf ("price");
 			i++;
-			return text.Count;
+			return columnNames.Count;
 		}
 		/// <summary>
 		/// Newlines in text fields become the two characters \n so each record stays on one line;

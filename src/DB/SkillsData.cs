@@ -85,19 +85,19 @@ public class SkillsData : DAOData {
 
 		public override int FillTranslator (string campos, int[] translator)
 		{
-			List<string> text = new List<string> (campos.Trim().Split ('\t'));
+			List<string> columnNames = new List<string> (campos.Trim().Split ('\t'));
 			int i = 0;
 			for (i=0; i< translator.Length;i++) {
 				translator[i] = -1;
 			}
 			i = 0;
-			translator[i] = text.IndexOf ("id");
+			translator[i] = columnNames.IndexOf ("id");
 			i++;
-			translator[i] = text.IndexOf ("skill_id");
+			translator[i] = columnNames.IndexOf ("skill_id");
 			i++;
-			translator[i] = text.IndexOf ("unlock_date");
+			translator[i] = columnNames.IndexOf ("unlock_date");
 			i++;
-			return text.Count;
+			return columnNames.Count;
 		}
 		/// <summary>
 		/// The date is written with float's default ToString.
