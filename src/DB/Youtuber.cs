@@ -637,10 +637,10 @@ namespace DB
             {
                 if (DataManager.get != null)
                 {
-                    YoutuberData asdD = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
-                    if (asdD != null)
+                    YoutuberData youtuberData = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
+                    if (youtuberData != null)
                     {
-                        asdD.name = value;
+                        youtuberData.name = value;
                     }
                 }
             }
@@ -664,10 +664,10 @@ namespace DB
             {
                 if (DataManager.get != null)
                 {
-                    YoutuberData asdD = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
-                    if (asdD != null)
+                    YoutuberData youtuberData = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
+                    if (youtuberData != null)
                     {
-                        asdD.sex = value;
+                        youtuberData.sex = value;
                     }
                 }
             }
@@ -691,10 +691,10 @@ namespace DB
             {
                 if (DataManager.get != null)
                 {
-                    YoutuberData asdD = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
-                    if (asdD != null)
+                    YoutuberData youtuberData = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
+                    if (youtuberData != null)
                     {
-                        asdD.birthday_day = value;
+                        youtuberData.birthday_day = value;
                     }
                 }
             }
@@ -718,10 +718,10 @@ namespace DB
             {
                 if (DataManager.get != null)
                 {
-                    YoutuberData asdD = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
-                    if (asdD != null)
+                    YoutuberData youtuberData = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
+                    if (youtuberData != null)
                     {
-                        asdD.birthday_season = value;
+                        youtuberData.birthday_season = value;
                     }
                 }
             }
@@ -745,10 +745,10 @@ namespace DB
             {
                 if (DataManager.get != null)
                 {
-                    YoutuberData asdD = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
-                    if (asdD != null)
+                    YoutuberData youtuberData = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
+                    if (youtuberData != null)
                     {
-                        asdD.marital_status = value;
+                        youtuberData.marital_status = value;
                     }
                 }
             }
@@ -772,10 +772,10 @@ namespace DB
             {
                 if (DataManager.get != null)
                 {
-                    YoutuberData asdD = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
-                    if (asdD != null)
+                    YoutuberData youtuberData = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
+                    if (youtuberData != null)
                     {
-                        asdD.next_relation_level = value;
+                        youtuberData.next_relation_level = value;
                     }
                 }
             }
@@ -804,11 +804,11 @@ namespace DB
             {
                 if (DataManager.get != null)
                 {
-                    YoutuberData asdD = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
-                    if (asdD != null)
+                    YoutuberData youtuberData = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
+                    if (youtuberData != null)
                     {
-                        asdD.relation_level = value;
-                        if (asdD.relation_level == SocialRelationLevel.Married)
+                        youtuberData.relation_level = value;
+                        if (youtuberData.relation_level == SocialRelationLevel.Married)
                         {
                             LocaleManager.SetGameVar("partner", LocaleManager.getLiteral(name));
                         }
@@ -839,10 +839,10 @@ namespace DB
             {
                 if (DataManager.get != null)
                 {
-                    YoutuberData asdD = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
-                    if (asdD != null)
+                    YoutuberData youtuberData = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
+                    if (youtuberData != null)
                     {
-                        asdD.relation_points = value;
+                        youtuberData.relation_points = value;
                     }
                 }
             }
@@ -866,10 +866,10 @@ namespace DB
             {
                 if (DataManager.get != null)
                 {
-                    YoutuberData asdD = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
-                    if (asdD != null)
+                    YoutuberData youtuberData = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
+                    if (youtuberData != null)
                     {
-                        asdD.collaborator = value;
+                        youtuberData.collaborator = value;
                     }
                 }
             }
@@ -893,10 +893,10 @@ namespace DB
             {
                 if (DataManager.get != null)
                 {
-                    YoutuberData asdD = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
-                    if (asdD != null)
+                    YoutuberData youtuberData = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
+                    if (youtuberData != null)
                     {
-                        asdD.mood = value;
+                        youtuberData.mood = value;
                     }
                 }
             }
@@ -920,10 +920,10 @@ namespace DB
             {
                 if (DataManager.get != null)
                 {
-                    YoutuberData asdD = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
-                    if (asdD != null)
+                    YoutuberData youtuberData = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
+                    if (youtuberData != null)
                     {
-                        asdD.mood_last_update = value;
+                        youtuberData.mood_last_update = value;
                     }
                 }
             }
@@ -947,10 +947,10 @@ namespace DB
             {
                 if (DataManager.get != null)
                 {
-                    YoutuberData asdD = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
-                    if (asdD != null)
+                    YoutuberData youtuberData = DataManager.get.db.YoutuberData.GetByYoutuber_Id(this.id);
+                    if (youtuberData != null)
                     {
-                        asdD.living_with_player = value;
+                        youtuberData.living_with_player = value;
                     }
                 }
             }
