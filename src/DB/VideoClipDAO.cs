@@ -58,27 +58,23 @@ namespace DB
 		/// mapping; the count it returns is passed back unchanged.
 		/// </summary>
 		public override int FillTranslator(string campos, int[] translator) {
-			int nd = new VideoClip().FillTranslator(campos, translator);
-			
-			
-			return nd
-			;
+			return new VideoClip().FillTranslator(campos, translator);
 		}
 		/// <summary>
 		/// Each call parses one data line into a new clip using the translator from FillTranslator,
 		/// so FillTranslator must run first.
 		/// </summary>
 		public override void AddParseData(string lineData, int[] translator, int numberOfFields) {
-			VideoClip dumm = new VideoClip();
+			VideoClip clip = new VideoClip();
 
-			if (!dumm.ParseData(lineData, translator, numberOfFields)) return;
+			if (!clip.ParseData(lineData, translator, numberOfFields)) return;
 			// A repeated id in the file overwrites the earlier row, so the last line for an id
 			// wins.
-			data[dumm.id] = dumm;
+			data[clip.id] = clip;
 			// au tracks the largest loaded id, e.g. rows 3, 9, 5 leave au at 9 so the next
 			// auto-increment starts above the file's ids.
-			if (dumm.id > au)
-				au = dumm.id;
+			if (clip.id > au)
+				au = clip.id;
 		}
 		
 		/// <summary>
@@ -94,8 +90,8 @@ namespace DB
 		/// VideoClip field layout.
 		/// </summary>
 		public override string GetColumnNamesFormat() {
-			VideoClip dumm = new VideoClip();
-			return dumm.GetColumnNames();
+			VideoClip clip = new VideoClip();
+			return clip.GetColumnNames();
 		}
 		
 		/// <summary>
