@@ -113,9 +113,9 @@ public class GoalsMilestonesDAO : DAOTable<GoalsMilestones>
 
     public GoalsMilestones GetByID(int _pk)
     {
-        GoalsMilestones _tmp_dummy=null;
-                    data.TryGetValue(_pk, out _tmp_dummy);
-            return _tmp_dummy;
+        GoalsMilestones found=null;
+                    data.TryGetValue(_pk, out found);
+            return found;
     }
 
     public List<int> GetIdsList(Predicate<GoalsMilestones> pred)

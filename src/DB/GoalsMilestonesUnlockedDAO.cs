@@ -116,9 +116,9 @@ public class GoalsMilestonesUnlockedDAO : DAOTable<GoalsMilestonesUnlocked>
 
     public GoalsMilestonesUnlocked GetByID(int _pk)
     {
-        GoalsMilestonesUnlocked _tmp_dummy=null;
-                    data.TryGetValue(_pk, out _tmp_dummy);
-            return _tmp_dummy;
+        GoalsMilestonesUnlocked found=null;
+                    data.TryGetValue(_pk, out found);
+            return found;
     }
 
     public List<int> GetIdsList(Predicate<GoalsMilestonesUnlocked> pred)

@@ -151,9 +151,9 @@ public class ItemCollectionsDataDAO : DAOTable<ItemCollectionsData>
 
 		public override void AddParseData (string lineData, int[] translator, int numberOfFields)
 		{
-			ItemCollectionsData foo = new ItemCollectionsData();
-			if (foo.ParseData(lineData, translator, numberOfFields)) 
-				data[foo.id] = foo;
+			ItemCollectionsData collectionData = new ItemCollectionsData();
+			if (collectionData.ParseData(lineData, translator, numberOfFields)) 
+				data[collectionData.id] = collectionData;
 		}
 
 		public override List<ItemCollectionsData> GetListData ()
@@ -294,9 +294,9 @@ public class ItemCollectionsDataDAO : DAOTable<ItemCollectionsData>
                 aux = dataList;
 	        if (_updateFunc != null)
 	        {
-        		foreach (ItemCollectionsData foo in aux)
+        		foreach (ItemCollectionsData collectionData in aux)
         		{
-		            _updateFunc(foo);
+		            _updateFunc(collectionData);
         		}
 	        }
         }
@@ -310,9 +310,9 @@ public class ItemCollectionsDataDAO : DAOTable<ItemCollectionsData>
                 aux = dataList.FindAll(pred);
             else
                 aux = dataList;
-        	foreach (ItemCollectionsData foo in aux)
+        	foreach (ItemCollectionsData collectionData in aux)
         	{
-            	Delete(foo);
+            	Delete(collectionData);
        		}
         }
 
