@@ -6,7 +6,7 @@
  * ProcessDailyAI grows every non-player channel that has an AI level, using its tier's daily
  * range, and RecalculateRanking then numbers all channels from most to fewest followers.
  * GetSortChannels replaces the cache with a copy ordered by that stored ranking and reuses it
- * until isShort is cleared or dataList is nulled.
+ * until isSorted is cleared or dataList is nulled.
  */
 using System;
 using System.Collections.Generic;
@@ -30,7 +30,7 @@ namespace DB
         /// CreateChannel and RecalculateRanking set it back to false so the next GetSortChannels
         /// call rebuilds the copy.
         /// </summary>
-        private bool isShort = false;
+        private bool isSorted = false;
 
         public ChannelDAO(DAO _db)
         {
@@ -203,7 +203,7 @@ namespace DB
 
         /// <summary>
         /// Runs the callback on the stored Channel objects themselves, so every change is visible
-        /// through the dictionary; neither the cache nor isShort is reset.
+        /// through the dictionary; neither the cache nor isSorted is reset.
         /// </summary>
         public void UpdateData(UpdateFunction _updateFunc, Predicate<Channel> pred)
         {
@@ -615,16 +615,16 @@ namespace DB
 
         public List<Channel> GetSortChannels()
         {
-            // The ordered copy is rebuilt when the cache has been cleared or isShort was reset,
+            // The ordered copy is rebuilt when the cache has been cleared or isSorted was reset,
             // and is otherwise reused.
-            if (dataList == null || isShort == false)
+            if (dataList == null || isSorted == false)
             {
                 dataList = ManagerSingleton<DataManager>.get.db.Channel.Fill();
 
                 // Orders by the stored ranking field and does not recompute it, so
                 // RecalculateRanking must run first for the order to reflect followers.
                 dataList = dataList.OrderBy(c => c.ranking).ToList();
-                isShort = true;
+                isSorted = true;
             }
 
             return dataList;
@@ -636,7 +636,7 @@ namespace DB
         Channel CreateChannel(YoutuberID owner, ChannelType type, ChannelMode mode, string name, string AI_Level, int followers, int ranking,
             int views, int videos, int baseIndex = 0)
         {
-            isShort = false;
+            isSorted = false;
             Channel _ch = new Channel();
 
             _ch.id = baseIndex;
@@ -844,7 +844,7 @@ namespace DB
         }
         public void RecalculateRanking()
         {
-            isShort = false;
+            isSorted = false;
             // Sorts a new list in descending order of followers, so the cached list keeps its
             // order; List.Sort does not promise any order among tied channels.
             List<Channel> chs = FillData(null, (a, b) => { return b.followers.CompareTo(a.followers); });
