@@ -786,9 +786,7 @@ namespace DB
         /// </summary>
         string GetChannelName(string youtuber_name)
         {
-            string result = youtuber_name + " " + ManagerSingleton<DataManager>.get.db.RandomNameGenerator.GetRandomName(GeneratedNameType.ChannelName, 2);
- 
-            return result;
+            return youtuber_name + " " + ManagerSingleton<DataManager>.get.db.RandomNameGenerator.GetRandomName(GeneratedNameType.ChannelName, 2);
         }
         public void ProcessDailyAI(bool recalc = true)
         {
