@@ -96,8 +96,8 @@ namespace DB
 		List<HomeSetupBonuses> results = null;
 		if (pred==null){ results = dataList;}
 		 else { results = dataList.FindAll(pred);}
-		foreach(var temp1 in results){
-		tmp.Add(temp1.id);
+		foreach(var bonus in results){
+		tmp.Add(bonus.id);
 		}
 		return tmp;
 		}

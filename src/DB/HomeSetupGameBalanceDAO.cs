@@ -114,8 +114,8 @@ namespace DB
 		List<HomeSetupGameBalance> results = null;
 		if (pred==null){ results = dataList;}
 		 else { results = dataList.FindAll(pred);}
-		foreach(var temp1 in results){
-		tmp.Add(temp1.id);
+		foreach(var balance in results){
+		tmp.Add(balance.id);
 		}
 		return tmp;
 		}

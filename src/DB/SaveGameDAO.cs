@@ -202,13 +202,13 @@ namespace DB
 			// list.
 			Fill();
 			
-			List<SaveGame> l2 = null;
-			if(pred==null) l2 = dataList;
-			else l2 = dataList.FindAll(pred);
+			List<SaveGame> matches = null;
+			if(pred==null) matches = dataList;
+			else matches = dataList.FindAll(pred);
 			
 			// Only ids are copied out, so later changes to the table do not alter the returned
 			// list.
-			foreach(SaveGame o in l2) l.Add(o.id);
+			foreach(SaveGame o in matches) l.Add(o.id);
 			return l;
 		}
        

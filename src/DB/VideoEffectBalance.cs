@@ -277,8 +277,8 @@ namespace DB
 		{
 			List<int> lista = new List<int>();
 			this.Fill();
-			List<VideoEffectBalance> lista2 = (pred == null) ? this.dataList : this.dataList.FindAll(pred);
-			foreach (VideoEffectBalance o in lista2)
+			List<VideoEffectBalance> matches = (pred == null) ? this.dataList : this.dataList.FindAll(pred);
+			foreach (VideoEffectBalance o in matches)
 			{
 				lista.Add(o.id);
 			}

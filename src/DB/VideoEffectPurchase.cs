@@ -257,8 +257,8 @@ namespace DB
 		{
 			List<int> lista = new List<int>();
 			this.Fill();
-			List<VideoEffectPurchase> lista2 = (pred == null) ? this.dataList : this.dataList.FindAll(pred);
-			foreach (VideoEffectPurchase o in lista2)
+			List<VideoEffectPurchase> matches = (pred == null) ? this.dataList : this.dataList.FindAll(pred);
+			foreach (VideoEffectPurchase o in matches)
 			{
 				lista.Add(o.id);
 			}
