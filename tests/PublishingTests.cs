@@ -6,8 +6,9 @@ using Xunit;
 using static Play;
 using Object = UnityEngine.Object;
 
-// Loose ends of the jobs, through the booted game: a discovered trend's point and the published video's screen on the monitor.
-public class JobsFixupsTests : BootFixture
+// What publishing leaves in the world, through the booted game: a discovered trend's point, gone once a published photo captures
+// its trend, and the published video's screen on the monitor.
+public class PublishingTests : BootFixture
 {
     void NewGame() => Assert.Equal(0, Run(10));
 
