@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Rules of the MelroTia scripts that the jobs rest on.
+// Rules of the MelroTia scripts, through the booted game: a story NPC approached for a talk.
 public class RulesMelroTiaTests : BootFixture
 {
     // Talking to a story NPC first walks the player to the talking distance on the player's own side of the NPC: forward when

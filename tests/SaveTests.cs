@@ -11,7 +11,7 @@ using static Play;
 
 // Games saved, loaded and deleted as the program does it: the start boots a game, DataManager.DoAutoSaveGame saves it,
 // DataManager.UpdateGameData loads the game of the current game id (or starts a new one), the save manager lists and removes it
-// (the main menu's way: JobsAroundTests).
+// (the main menu's way: AroundTheGameTests).
 public class SaveTests : BootFixture
 {
     public SaveTests()

@@ -11,7 +11,7 @@ using Xunit;
 using static Play;
 
 // Around the game: new game, saves and settings from the menus, localization, the phone, cheats, error reports, splash and main menu.
-public class JobsAroundTests : BootFixture
+public class AroundTheGameTests : BootFixture
 {
     // A new game in free roam (the start's boot), then the player goes on.
     void NewGame() => Assert.NotEqual(1, Run(60));

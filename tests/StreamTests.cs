@@ -9,9 +9,9 @@ using static Play;
 
 // A live stream in a new game started in the main menu: the drone's streaming feature bought at the drone store, the streaming shortcut,
 // the drone's screenplays and the combo minigame to its result.
-public class JobsStreamTests : BootFixture
+public class StreamTests : BootFixture
 {
-    public JobsStreamTests() => Assert.NotEqual(1, Run(60));
+    public StreamTests() => Assert.NotEqual(1, Run(60));
 
     // The player may stream (the story's live-streaming intro, the drone and its streaming feature) and is asked to, as the hours go by (the
     // HUD's request shows it).

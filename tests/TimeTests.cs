@@ -8,11 +8,11 @@ using Xunit;
 using static Play;
 
 // Days of a new game as the start plays them: the clock, the end of the day, the weather, energy, money, tickets and badges.
-public class JobsTimeTests : BootFixture
+public class TimeTests : BootFixture
 {
     const float Dt = 0.1f;
 
-    public JobsTimeTests()
+    public TimeTests()
     {
         GameManager.GenerateGameId();
         Assert.Equal(0, Run(1, Dt));

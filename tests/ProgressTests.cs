@@ -10,7 +10,7 @@ using static Play;
 using Dance = MelroTia.UI.UIBeachDanceGame;
 
 // Missions, orders, challenges, goals, the trees, the network agency, achievements and karma, through the booted game; the minigames.
-public class JobsProgressTests : BootFixture
+public class ProgressTests : BootFixture
 {
     void Start(Action assets = null) => Assert.Equal(0, Run(1, assets: assets));
 
@@ -768,19 +768,19 @@ public class JobsProgressTests : BootFixture
         // the recipe's energy and leaves the bag.
         Money(50f, "Energy");
         Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
-        JobsHomeTests.Choose(Assert.IsType<UIStorage>(UIManager.get.currentScreen).slots.Single(s => s._inventorySlot == dish), "_ui_shortcuts_move");
+        HomeTests.Choose(Assert.IsType<UIStorage>(UIManager.get.currentScreen).slots.Single(s => s._inventorySlot == dish), "_ui_shortcuts_move");
         for (int i = 0; i < 3 && Now != "GameStateIdle"; i++) Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Travel(SceneType.Street_CityCenter); // out and home again
         Travel(SceneType.Home_Basic);
         Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
         var shown = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
         Assert.Equal((dish.id_item, name), (inventory.GetInventory(InventorySpace.Storage).Single().id_item, shown.storage[0].Item.id.Locale));
-        JobsHomeTests.Choose(shown.storage[0], "_ui_shortcuts_move");
-        JobsHomeTests.Choose(shown.slots.Single(s => s._inventorySlot?.id_item == dish.id_item), "_ui_inventory_take"); // shown in hand
+        HomeTests.Choose(shown.storage[0], "_ui_shortcuts_move");
+        HomeTests.Choose(shown.slots.Single(s => s._inventorySlot?.id_item == dish.id_item), "_ui_inventory_take"); // shown in hand
         Assert.True(PlayerManager.get.HooksManager.EquippedItemInstance.activeSelf);
         Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
         shown = Assert.IsType<UIStorage>(UIManager.get.currentScreen);
-        JobsHomeTests.Choose(shown.slots.Single(s => s._inventorySlot?.id_item == dish.id_item), "_ui_inventory_eat");
+        HomeTests.Choose(shown.slots.Single(s => s._inventorySlot?.id_item == dish.id_item), "_ui_inventory_eat");
         Assert.Equal((64f, null), (Data.energy.CurrentEnergy, inventory.GetData(i => i.id_item == dish.id_item)));
 
         // Once a drone flies, the record shortcut makes the dish, which picked in the storage is recorded in the cooking screenplay.
@@ -794,7 +794,7 @@ public class JobsProgressTests : BootFixture
         void CookA(string id, InputAction shortcut) // the food put in the kitchen, picked, and the shortcut pressed
         {
             Frames(30, () => Press(InputManager.inputs.Walking.ShowInventory));
-            JobsHomeTests.Choose(((UIStorage)UIManager.get.currentScreen).slots.Single(s => s.Item?.id.ToString() == id), "_ui_inventory_take");
+            HomeTests.Choose(((UIStorage)UIManager.get.currentScreen).slots.Single(s => s.Item?.id.ToString() == id), "_ui_inventory_take");
             Creator.Use(workbench, 1);
             Cook();
             boxes = UIManager.get.currentScreen.GetComponentsInChildren<UICookingItem>().ToList();
@@ -803,7 +803,7 @@ public class JobsProgressTests : BootFixture
         }
         CookA("food_pizza", InputManager.inputs.UI.RightShoulder);
         dish = Assert.Single(inventory.FillData(i => i.space == InventorySpace.Bag && new ItemID(i.id_item).IsDynamicItem()));
-        JobsHomeTests.Choose(Assert.IsType<UIStorage>(UIManager.get.currentScreen).slots.Single(s => s._inventorySlot == dish), "_ui_shortcuts_place_object");
+        HomeTests.Choose(Assert.IsType<UIStorage>(UIManager.get.currentScreen).slots.Single(s => s._inventorySlot == dish), "_ui_shortcuts_place_object");
         var drone = Assert.IsType<UICaptureVideo>(UIManager.get.currentScreen);
         Click(Get<List<UIScreenplayInfoPanel>>(drone.m_preparationPanel, "menuItemsList").Single().GetComponent<UIButtonBase>());
         RunUntil(() => Now == "GameStateCaptureVideoResults", 3000, 0.05f); // the situations' countdowns pass

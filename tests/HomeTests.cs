@@ -11,7 +11,7 @@ using static Play;
 using Object = UnityEngine.Object;
 
 // Home and things: inventory, stores, the house and the drone, in a new game booted by the start.
-public class JobsHomeTests : BootFixture
+public class HomeTests : BootFixture
 {
     // A new game in free roam, once the loading screen is gone.
     void Start()

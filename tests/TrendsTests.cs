@@ -6,9 +6,9 @@ using Xunit;
 using static Play;
 
 // Trends, live streaming, subscriber engagement and social posts, driven in a booted new game.
-public class JobsTrendsTests : BootFixture
+public class TrendsTests : BootFixture
 {
-    public JobsTrendsTests() => Assert.NotEqual(1, Run(10));
+    public TrendsTests() => Assert.NotEqual(1, Run(10));
 
     [Fact]
     public void RandomNpcTrendOfTheDayIsPostedAndCapturedTrendsAreCounted()

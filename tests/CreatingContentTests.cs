@@ -12,9 +12,9 @@ using static Play;
 using static Creator;
 
 // Creating content: character creation, recording, editing and publishing videos, videos over time, photo mode.
-public class JobsCreateTests : BootFixture
+public class CreatingContentTests : BootFixture
 {
-    // A new game in free roam (exceptions of other parts in their first frames are theirs: the checks are on this part's results).
+    // A new game in free roam (exceptions of other scripts in their first frames are theirs: the checks are on content creation's results).
     void NewGame() => Assert.NotEqual(1, Run(2));
 
     // A new game made by the player from the main menu, on its first morning at home.

@@ -8,7 +8,7 @@ using Xunit;
 using static Play;
 
 // People and stories: story NPCs and relations, heart scenes and cutscenes, visual logic, random and talent NPCs, happenings.
-public class JobsPeopleTests : BootFixture
+public class PeopleTests : BootFixture
 {
     int bootExceptions;
 

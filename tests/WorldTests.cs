@@ -9,9 +9,9 @@ using static Play;
 using GameSceneManager = MelroTia.Manager.SceneManager;
 
 // Game states, scenes and travel, the player, notifications and tooltips, sound: through the booted game's own entry points.
-public class JobsWorldTests : BootFixture
+public class WorldTests : BootFixture
 {
-    public JobsWorldTests() => Assert.Equal(0, Run(90)); // the loading screen hides
+    public WorldTests() => Assert.Equal(0, Run(90)); // the loading screen hides
 
     // Runs the game's code within the next frame, as the engine would (async continuations come back to the frame loop).
     static void InFrame(Action action)
