@@ -6,7 +6,8 @@ using UnityEngine.Timeline;
 using Xunit;
 using static Play;
 
-// Rules of the top-level game files A-L, through the booted game: faults found there, mended.
+// Rules of top-level game scripts, through the booted game: a UI state's story NPC, moving home, a result timeline's zoom signals and a
+// stream's chat.
 public class RulesALTests : BootFixture
 {
     void Start() => Assert.Equal(0, Run(10));

@@ -3,7 +3,7 @@ using DB;
 using Xunit;
 using static Play;
 
-// Rules of the game's tables (src/DB), through the booted game: faults found there, mended.
+// Rules of the game's tables (src/DB), through the booted game: relations raised for the next day and rival streamers.
 public class RulesDBTests : BootFixture
 {
     // A relation raised with its heart scene held for the next day keeps today's level and reaches

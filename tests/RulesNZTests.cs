@@ -6,7 +6,7 @@ using UnityEngine.InputSystem.UI;
 using Xunit;
 using static Play;
 
-// Rules of the second half of the top-level game code: trend quality changes, recipes, delayed heart scenes, heart-scene
+// Rules of top-level game scripts, through the booted game: trend quality changes, recipes, delayed heart scenes, heart-scene
 // rewards, view milestones of videos and the mouse pointer of the UI.
 public class RulesNZTests : BootFixture
 {
