@@ -287,7 +287,7 @@ public static partial class BootAssets
         npc.AddComponent<NavMeshAgent>();
         npc.AddComponent<AICharacterControl>();
         npc.AddComponent<WalkManager>();
-        var c = npc.AddComponent<StoryNPCController>();
+        var controller = npc.AddComponent<StoryNPCController>();
         npc.AddComponent<StoryNPCGift>();
         // Heart-scene rewards: an item on meeting well, a heart scene on becoming friends.
         npc.AddComponent<StoryNPCHeartScenes>().heartScenes = new List<StoryNPCHeartScenes.StoryNPCHeartSceneData>
@@ -295,19 +295,19 @@ public static partial class BootAssets
             new StoryNPCHeartScenes.StoryNPCHeartSceneData { level = SocialRelationLevel.Acquaintance, sceneType = HeartSceneType.ItemReward, rewardItem = new ItemID("food_pizza"), rewardItem_Masc = new ItemID("food_pizza") },
             new StoryNPCHeartScenes.StoryNPCHeartSceneData { level = SocialRelationLevel.Friend, sceneType = HeartSceneType.HeartScene },
         };
-        c.youtuberID = id;
-        string n = id.ToString();
-        (c.dialogueMeet, c.dialogueHater, c.dialogueDelivery) = (id == YoutuberID.Blair ? CoffeeDialogue(n + "Meet") : Dialogue(n + "Meet"), Dialogue(n + "Hater"), Dialogue(n + "Delivery"));
-        (c.dialogueGiftAwesome, c.dialogueGiftLike, c.dialogueGiftNeutral, c.dialogueGiftDislike, c.dialogueGiftDetest) =
-            (Dialogue(n + "GiftAwesome"), Dialogue(n + "GiftLike"), Dialogue(n + "GiftNeutral"), Dialogue(n + "GiftDislike"), Dialogue(n + "GiftDetest"));
-        var calendar = Asset<StoryNPCPathCalendar>(n + "Calendar");
+        controller.youtuberID = id;
+        string name = id.ToString();
+        (controller.dialogueMeet, controller.dialogueHater, controller.dialogueDelivery) = (id == YoutuberID.Blair ? CoffeeDialogue(name + "Meet") : Dialogue(name + "Meet"), Dialogue(name + "Hater"), Dialogue(name + "Delivery"));
+        (controller.dialogueGiftAwesome, controller.dialogueGiftLike, controller.dialogueGiftNeutral, controller.dialogueGiftDislike, controller.dialogueGiftDetest) =
+            (Dialogue(name + "GiftAwesome"), Dialogue(name + "GiftLike"), Dialogue(name + "GiftNeutral"), Dialogue(name + "GiftDislike"), Dialogue(name + "GiftDetest"));
+        var calendar = Asset<StoryNPCPathCalendar>(name + "Calendar");
         calendar.Season = ESeasonOfYear.ALL;
-        calendar.DefaultCalendar = new PathCalendar { CalendarId = n + "Default", Dialogue = Dialogue(n + "Talk"), WalkPoint = spots.TryGetValue(id, out var spot) ? Point(n + "_Spot", spot.scene) : null };
-        var home = Asset<StoryNPCPathCalendar>(n + "CalendarHome"); // living with the player: at home, before the other
+        calendar.DefaultCalendar = new PathCalendar { CalendarId = name + "Default", Dialogue = Dialogue(name + "Talk"), WalkPoint = spots.TryGetValue(id, out var spot) ? Point(name + "_Spot", spot.scene) : null };
+        var home = Asset<StoryNPCPathCalendar>(name + "CalendarHome"); // living with the player: at home, before the other
         (home.Season, home.IsLivingWithPlayer, home.Priority) = (ESeasonOfYear.ALL, TripleBool.True, 1);
-        home.DefaultCalendar = new PathCalendar { CalendarId = n + "Home", Dialogue = calendar.DefaultCalendar.Dialogue, WalkPoint = Point("Companion_Spot", SceneType.Home_Basic) };
-        Set(c, "_pathCalendars", new List<StoryNPCPathCalendar> { calendar, home });
-        Interactions(c);
+        home.DefaultCalendar = new PathCalendar { CalendarId = name + "Home", Dialogue = calendar.DefaultCalendar.Dialogue, WalkPoint = Point("Companion_Spot", SceneType.Home_Basic) };
+        Set(controller, "_pathCalendars", new List<StoryNPCPathCalendar> { calendar, home });
+        Interactions(controller);
         var model = EngineHost.CreatePrefab("Model", npc.transform);
         model.AddComponent<Animator>();
         model.AddComponent<IkControl>();
@@ -315,7 +315,7 @@ public static partial class BootAssets
         Hooks(model);
         model.AddComponent<CharacterItemsPicker>();
         model.AddComponent<PlayerVisibility>(); // on the model, as the character portraits copy it with its animator and hooks
-        return c;
+        return controller;
     }
 
     // Where story NPCs spend their days (their calendars' walk point): in the streets, away from where the player arrives.
