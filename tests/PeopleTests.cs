@@ -47,9 +47,9 @@ public class PeopleTests : BootFixture
         BootGame();
         Onboarded();
         StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair), gigi = NPCManager.get.GetStoryNPCByID(YoutuberID.Gigi);
-        Youtuber y = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
+        Youtuber youtuber = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
         var pizza = new ItemID("food_pizza");
-        for (int day = 0; y.relation_level == SocialRelationLevel.Unknown; day++)
+        for (int day = 0; youtuber.relation_level == SocialRelationLevel.Unknown; day++)
         {
             Assert.True(day < 10);
             Travel(SceneType.Street_CityCenter);
@@ -64,9 +64,9 @@ public class PeopleTests : BootFixture
             Assert.Null(PlayerManager.get.EquippedItem); // handed over
             Hold("food_cola");
             Assert.Equal("DialogueGigiGiftDislike", Answer(gigi, true));
-            if (y.relation_level == SocialRelationLevel.Unknown) EndDay();
+            if (youtuber.relation_level == SocialRelationLevel.Unknown) EndDay();
         }
-        Assert.Equal(SocialRelationLevel.Acquaintance, y.relation_level);
+        Assert.Equal(SocialRelationLevel.Acquaintance, youtuber.relation_level);
         Assert.NotNull(DataManager.get.inventory.GetItemInventory(pizza, InventorySpace.Ordered));
         Frames(30, () => Press(InputManager.inputs.Walking.ShowMobile)); // the phone's contacts: Blair, pointed at, shows the gift she liked
         var friends = App("GameStateUIFriendsList");
@@ -158,12 +158,12 @@ public class PeopleTests : BootFixture
     // by the console's skip, or up to that wait.
     static void Raise(YoutuberID id, SocialRelationLevel level, bool skip = true)
     {
-        Youtuber y = DataManager.get.db.Youtuber.GetByID(id);
+        Youtuber youtuber = DataManager.get.db.Youtuber.GetByID(id);
         var cheats = Cheats();
         Click(cheats, "TabRelations");
-        var box = cheats.GetComponentsInChildren<UICheatsBoxRelation>().First(b => b.textName.text == LocaleManager.getLiteral(y.name));
-        for (int n = 0; n < 50 && y.relation_level < level && (skip || y.next_relation_level < level); n++)
-            Click(box.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == (y.next_relation_level == SocialRelationLevel.Unknown ? "IncreaseRelationship" : "SkipMission")));
+        var box = cheats.GetComponentsInChildren<UICheatsBoxRelation>().First(b => b.textName.text == LocaleManager.getLiteral(youtuber.name));
+        for (int n = 0; n < 50 && youtuber.relation_level < level && (skip || youtuber.next_relation_level < level); n++)
+            Click(box.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == (youtuber.next_relation_level == SocialRelationLevel.Unknown ? "IncreaseRelationship" : "SkipMission")));
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
     }
 
@@ -175,9 +175,9 @@ public class PeopleTests : BootFixture
     {
         BootGame();
         StoryNPCController blair = NPCManager.get.GetStoryNPCByID(YoutuberID.Blair);
-        Youtuber y = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
+        Youtuber youtuber = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
         Raise(YoutuberID.Blair, SocialRelationLevel.Lover);
-        Assert.Equal(SocialRelationLevel.Lover, y.relation_level);
+        Assert.Equal(SocialRelationLevel.Lover, youtuber.relation_level);
         NextDayAtHome();
         RunUntil(() => UIManager.get.currentScreen is UITalking);
         Talk();
@@ -192,7 +192,7 @@ public class PeopleTests : BootFixture
         Raise(YoutuberID.Blair, SocialRelationLevel.Mate);
         Hold("key_marriage_ring");
         Assert.Equal("DialogueInviteHomeAcceptMarriage", Answer(blair, true));
-        Assert.Equal((SocialRelationLevel.Married, MaritalStatus.Married), (y.relation_level, y.marital_status));
+        Assert.Equal((SocialRelationLevel.Married, MaritalStatus.Married), (youtuber.relation_level, youtuber.marital_status));
         WalkUpTo(blair); // the shortcuts by her show all seven hearts
         Assert.Equal(7, Get<GameObject[]>(UnityEngine.Object.FindObjectOfType<UIShortcutsPopup>().GetComponentInChildren<UICommonRelationship>(), "m_relationshipHearts").Count(h => h.activeSelf));
         Frames(1, () => Press(InputManager.inputs.Walking.InteractionNorth));
@@ -217,9 +217,9 @@ public class PeopleTests : BootFixture
     public void HeartSceneAtHomeCommitsTheWaitingLevelThenTheCutscenePlays()
     {
         BootGame();
-        Youtuber y = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
+        Youtuber youtuber = DataManager.get.db.Youtuber.GetByID(YoutuberID.Blair);
         Raise(YoutuberID.Blair, SocialRelationLevel.Friend, false); // known a while
-        Assert.Equal((SocialRelationLevel.Buddy, SocialRelationLevel.Friend), (y.relation_level, y.next_relation_level));
+        Assert.Equal((SocialRelationLevel.Buddy, SocialRelationLevel.Friend), (youtuber.relation_level, youtuber.next_relation_level));
 
         NextDayAtHome();
         RunUntil(() => State == "GameStateHeartScene");
@@ -228,12 +228,12 @@ public class PeopleTests : BootFixture
         Assert.Equal(new Vector3(1f, 0f, 2f), NPCManager.get.GetStoryNPCByID(YoutuberID.Blair).transform.position);
         var talking = UIManager.get.currentScreen;
         RunUntil(() => Get<TMPro.TextMeshProUGUI>(talking, "m_message").text != ""); // she speaks, named
-        Assert.Equal(LocaleManager.getLiteral(y.name), Get<TMPro.TextMeshProUGUI>(talking, "m_name").text);
+        Assert.Equal(LocaleManager.getLiteral(youtuber.name), Get<TMPro.TextMeshProUGUI>(talking, "m_name").text);
         Assert.Contains(LocaleManager.getLiteral("_dialogue_blairfriend"), Talk());
         Assert.Equal("GameStateCutscene", State);
         var box = UIManager.get.currentScreen; // no talking box, nor its arrow to go on, till the cutscene talks
         Assert.False(Get<TMPro.TextMeshProUGUI>(box, "m_message").gameObject.activeInHierarchy || Get<UnityEngine.UI.Image>(box, "m_nextTextImage").gameObject.activeInHierarchy);
-        Assert.Equal(SocialRelationLevel.Friend, y.relation_level);
+        Assert.Equal(SocialRelationLevel.Friend, youtuber.relation_level);
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<PlayableDirectorController>());
         RunUntil(() => State == "GameStateIdle" && PlayerManager.get.playerVisibility.gameObject.activeSelf, 300); // shown again
         Assert.Equal(ETimeScale.X1, TimeManager.get.TimeScale);

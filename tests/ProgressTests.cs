@@ -301,10 +301,10 @@ public class ProgressTests : BootFixture
         Assert.Equal(0f, Data.money.GetMoney());
         var cheats = Cheats(); // a good friend, as the developers' console makes her: points raised till a level waits, which is committed
         Click(cheats, "TabRelations");
-        DB.Youtuber y = Db.Youtuber.GetByID(YoutuberID.Blair);
-        var box = cheats.GetComponentsInChildren<UICheatsBoxRelation>().First(b => b.textName.text == LocaleManager.getLiteral(y.name));
+        DB.Youtuber youtuber = Db.Youtuber.GetByID(YoutuberID.Blair);
+        var box = cheats.GetComponentsInChildren<UICheatsBoxRelation>().First(b => b.textName.text == LocaleManager.getLiteral(youtuber.name));
         void Cheat(string name) => Click(box.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == name));
-        for (int i = 0; i < 40 && y.relation_level != SocialRelationLevel.GoodFriend; i++) Cheat(y.next_relation_level == SocialRelationLevel.Unknown ? "IncreaseRelationship" : "SkipMission");
+        for (int i = 0; i < 40 && youtuber.relation_level != SocialRelationLevel.GoodFriend; i++) Cheat(youtuber.next_relation_level == SocialRelationLevel.Unknown ? "IncreaseRelationship" : "SkipMission");
         Frames(30, () => Press(InputManager.inputs.UI.Cancel));
         Assert.Equal("DialogueAddCollaborator", GiveBadge());
         Assert.True(network.IsCollaborator(YoutuberID.Blair));

@@ -125,9 +125,9 @@ public class TrendsTests : BootFixture
         EndDay(); // the first night (out of the first scene) brings the launch day of the calendar game; the player sleeps the second
 
         DB.TrendData launch = Data.db.TrendData.GetByTrend(TrendName.ArmoredNucleus);
-        DB.TrendVariation v = launch.GetVariation();
-        Assert.Equal("launch", v.current_curve_setup);
-        Assert.Equal((1, 4), (v.days_offset, v.current_quality)); // launched on the week's second day, now on the second day of its curve
+        DB.TrendVariation variation = launch.GetVariation();
+        Assert.Equal("launch", variation.current_curve_setup);
+        Assert.Equal((1, 4), (variation.days_offset, variation.current_quality)); // launched on the week's second day, now on the second day of its curve
         DB.USocialPostDB news = Data.db.USocialPostDB.GetData(p => p.text == "_instalife_armorednucleus_launch");
         Assert.Equal(YoutuberID.Blair, news.youtuber);
         Assert.Contains(Data.db.USocialTrend.FillByPost(news.id), t => t.trend == TrendName.ArmoredNucleus);
@@ -135,7 +135,7 @@ public class TrendsTests : BootFixture
 
         // From the third day on every trend moves: random ones may start a run, calendar ones follow their week.
         Data.trends.CheckDailyVariations(4);
-        Assert.Equal(3, v.current_quality); // day 4 is the fourth of its week
+        Assert.Equal(3, variation.current_quality); // day 4 is the fourth of its week
         Assert.DoesNotContain(Data.db.TrendData.GetByTrend(TrendName.Home), Data.trends.GetActiveTrends());
     }
 
