@@ -40,8 +40,8 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 p)
         {
-            var q = lr * Vector3.Scale(ls, p) + localPosition;
-            return parentT is null ? q : parentT.TransformPoint(q);
+            var inParent = lr * Vector3.Scale(ls, p) + localPosition;
+            return parentT is null ? inParent : parentT.TransformPoint(inParent);
         }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
