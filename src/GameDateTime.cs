@@ -189,7 +189,7 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
         {
             return Math.Abs(b) > Mathf.Epsilon;
         }
-        return a.realTimeValue < (double)b;
+        return a.realTimeValue < b;
     }
 
     public static bool operator >(GameDateTime a, float b)
@@ -198,7 +198,7 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
         {
             return false;
         }
-        return a.realTimeValue > (double)b;
+        return a.realTimeValue > b;
     }
 
     public static bool operator <=(GameDateTime a, float b)
@@ -207,7 +207,7 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
         {
             return b >= -Mathf.Epsilon;
         }
-        return a.realTimeValue <= (double)b;
+        return a.realTimeValue <= b;
     }
 
     public static bool operator >=(GameDateTime a, float b)
@@ -216,7 +216,7 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
         {
             return b <= Mathf.Epsilon;
         }
-        return a.realTimeValue >= (double)b;
+        return a.realTimeValue >= b;
     }
 
     public GameDateTime(float time = 0f)
@@ -473,21 +473,21 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
 
     public static string GetHourString(float hourUI, int minuteUpdateInterval = 1)
     {
-        int num = Mathf.FloorToInt(hourUI);
-        int num2 = Mathf.FloorToInt((hourUI - num) * 60f);
+        int hour = Mathf.FloorToInt(hourUI);
+        int minute = Mathf.FloorToInt((hourUI - hour) * 60f);
         if (SettingsManager.GameSettings.CurrentFormatHour == GameSettings.FormatHour.Format12h)
         {
             _sbHour.Clear();
-            _sbHour.Append(num % 12 == 0 ? 12 : num % 12);
+            _sbHour.Append(hour % 12 == 0 ? 12 : hour % 12);
             _sbHour.Append(':');
-            _sbHour.Append((num2 / minuteUpdateInterval * minuteUpdateInterval).ToString("00"));
-            _sbHour.Append((num >= 12 && num < 24) ? "pm" : "am");
+            _sbHour.Append((minute / minuteUpdateInterval * minuteUpdateInterval).ToString("00"));
+            _sbHour.Append((hour >= 12 && hour < 24) ? "pm" : "am");
             return _sbHour.ToString();
         }
         _sbHour.Clear();
-        _sbHour.Append((num % 24).ToString("00"));
+        _sbHour.Append((hour % 24).ToString("00"));
         _sbHour.Append(':');
-        _sbHour.Append((num2 / minuteUpdateInterval * minuteUpdateInterval).ToString("00"));
+        _sbHour.Append((minute / minuteUpdateInterval * minuteUpdateInterval).ToString("00"));
         return _sbHour.ToString();
     }
 
@@ -570,7 +570,7 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
     {
         if (ManagerSingleton<TimeManager>.get != null)
         {
-            return time * (float)(ManagerSingleton<TimeManager>.get.HoursPerDay * ManagerSingleton<TimeManager>.get.MinPerHour);
+            return time * (ManagerSingleton<TimeManager>.get.HoursPerDay * ManagerSingleton<TimeManager>.get.MinPerHour);
         }
         return 0f;
     }
@@ -581,13 +581,13 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
         {
             time = 0f;
         }
-        int num = Mathf.CeilToInt((int)TimeToMinutes(time) / 15f);
-        int num2 = num / 4;
-        num %= 4;
-        num *= 15;
-        int num3 = num2 / 24;
-        num2 %= 24;
-        return (days: num3, hours: num2, quarters: num);
+        int quarters = Mathf.CeilToInt((int)TimeToMinutes(time) / 15f);
+        int hours = quarters / 4;
+        quarters %= 4;
+        quarters *= 15;
+        int days = hours / 24;
+        hours %= 24;
+        return (days: days, hours: hours, quarters: quarters);
     }
 
     private static string FormatDaysToHoursAndMinutes(int days)
@@ -619,8 +619,7 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
         int quarters = data.quarters;
 
         _sbHourMinutes.Clear();
-        int num = days;
-        _sbHourMinutes.Append((num > 0) ? FormatDaysToHoursAndMinutes(days) : string.Empty);
+        _sbHourMinutes.Append((days > 0) ? FormatDaysToHoursAndMinutes(days) : string.Empty);
         _sbHourMinutes.Append(hours);
         _sbHourMinutes.Append("H ");
         _sbHourMinutes.Append(quarters.ToString("00"));
@@ -641,8 +640,7 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
         int quarters = data.quarters;
 
         _sbHourMinutes.Clear();
-        int num = days;
-        _sbHourMinutes.Append((num > 0) ? FormatDaysToHoursAndMinutes(days) : string.Empty);
+        _sbHourMinutes.Append((days > 0) ? FormatDaysToHoursAndMinutes(days) : string.Empty);
         _sbHourMinutes.Append(hours);
         _sbHourMinutes.Append("H ");
         _sbHourMinutes.Append((days > 0) ? string.Empty : FormatQuartersToHoursAndMinutes(quarters));
