@@ -105,38 +105,38 @@ public class HooksManager : MonoBehaviour
 		LFoot_bone = null;
 		RFoot_bone = null;
 		Transform[] componentsInChildren = GetComponentsInChildren<Transform>();
-		string name;
-		int num = componentsInChildren.Length;
-		while (num-- > 0)
+		string boneName;
+		int i = componentsInChildren.Length;
+		while (i-- > 0)
 		{
-			name = componentsInChildren[num].name;
-			if (Pelvis_bone == null && string.CompareOrdinal(name, KEY_PELVIS) == 0)
+			boneName = componentsInChildren[i].name;
+			if (Pelvis_bone == null && string.CompareOrdinal(boneName, KEY_PELVIS) == 0)
 			{
-				Pelvis_bone = componentsInChildren[num];
+				Pelvis_bone = componentsInChildren[i];
 			}
-			else if (Head_bone == null && string.CompareOrdinal(name, KEY_HEAD) == 0)
+			else if (Head_bone == null && string.CompareOrdinal(boneName, KEY_HEAD) == 0)
 			{
-				Head_bone = componentsInChildren[num];
+				Head_bone = componentsInChildren[i];
 			}
-			else if (Spine2_bone == null && string.CompareOrdinal(name, KEY_SPINE) == 0)
+			else if (Spine2_bone == null && string.CompareOrdinal(boneName, KEY_SPINE) == 0)
 			{
-				Spine2_bone = componentsInChildren[num];
+				Spine2_bone = componentsInChildren[i];
 			}
-			else if (LHand_bone == null && string.CompareOrdinal(name, KEY_LHAND) == 0)
+			else if (LHand_bone == null && string.CompareOrdinal(boneName, KEY_LHAND) == 0)
 			{
-				LHand_bone = componentsInChildren[num];
+				LHand_bone = componentsInChildren[i];
 			}
-			else if (RHand_bone == null && string.CompareOrdinal(name, KEY_RHAND) == 0)
+			else if (RHand_bone == null && string.CompareOrdinal(boneName, KEY_RHAND) == 0)
 			{
-				RHand_bone = componentsInChildren[num];
+				RHand_bone = componentsInChildren[i];
 			}
-			else if (LFoot_bone == null && string.CompareOrdinal(name, KEY_LFOOT) == 0)
+			else if (LFoot_bone == null && string.CompareOrdinal(boneName, KEY_LFOOT) == 0)
 			{
-				LFoot_bone = componentsInChildren[num];
+				LFoot_bone = componentsInChildren[i];
 			}
-			else if (RFoot_bone == null && string.CompareOrdinal(name, KEY_RFOOT) == 0)
+			else if (RFoot_bone == null && string.CompareOrdinal(boneName, KEY_RFOOT) == 0)
 			{
-				RFoot_bone = componentsInChildren[num];
+				RFoot_bone = componentsInChildren[i];
 			}
 		}
 	}
@@ -159,10 +159,10 @@ public class HooksManager : MonoBehaviour
 	public void EquipItem(Item item)
 	{
 		UnequipItem();
-		Transform transform = itemEquippedTransform;
-		if (!(transform == null) && transform.childCount != 0)
+		Transform equippedAnchor = itemEquippedTransform;
+		if (!(equippedAnchor == null) && equippedAnchor.childCount != 0)
 		{
-			Transform anchorEquippedItemCosmetic = transform.GetChild(0);
+			Transform anchorEquippedItemCosmetic = equippedAnchor.GetChild(0);
 			if (!(anchorEquippedItemCosmetic == null))
 			{
 				Vector3 boundsSize = Utils.GetBoundsSize(item.gameObject);
@@ -183,10 +183,10 @@ public class HooksManager : MonoBehaviour
 							for (int i = 0; i < childCount; i++)
 							{
 								EquippedItemInstance.transform.GetChild(i).gameObject.layer = anchorEquippedItemCosmetic.gameObject.layer;
-								UnityEngine.AI.NavMeshObstacle componentInChildren = EquippedItemInstance.transform.GetChild(i).GetComponentInChildren<UnityEngine.AI.NavMeshObstacle>();
-								if (componentInChildren != null)
+								UnityEngine.AI.NavMeshObstacle obstacle = EquippedItemInstance.transform.GetChild(i).GetComponentInChildren<UnityEngine.AI.NavMeshObstacle>();
+								if (obstacle != null)
 								{
-									componentInChildren.enabled = false;
+									obstacle.enabled = false;
 								}
 							}
 						}
@@ -202,14 +202,14 @@ public class HooksManager : MonoBehaviour
 					if (anchorEquippedItemCosmetic != null && anchorEquippedItemCosmetic.gameObject != null)
 					{
 						EquippedItemInstance.layer = anchorEquippedItemCosmetic.gameObject.layer;
-						int childCount2 = EquippedItemInstance.transform.childCount;
-						for (int j = 0; j < childCount2; j++)
+						int childCount = EquippedItemInstance.transform.childCount;
+						for (int j = 0; j < childCount; j++)
 						{
 							EquippedItemInstance.transform.GetChild(j).gameObject.layer = anchorEquippedItemCosmetic.gameObject.layer;
-							UnityEngine.AI.NavMeshObstacle componentInChildren2 = EquippedItemInstance.transform.GetChild(j).GetComponentInChildren<UnityEngine.AI.NavMeshObstacle>();
-							if (componentInChildren2 != null)
+							UnityEngine.AI.NavMeshObstacle obstacle = EquippedItemInstance.transform.GetChild(j).GetComponentInChildren<UnityEngine.AI.NavMeshObstacle>();
+							if (obstacle != null)
 							{
-								componentInChildren2.enabled = false;
+								obstacle.enabled = false;
 							}
 						}
 					}
@@ -242,22 +242,22 @@ public class HooksManager : MonoBehaviour
 
 	private void SpawnItem(Transform hook, GameObject prefab)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(prefab, hook);
+		GameObject spawned = UnityEngine.Object.Instantiate(prefab, hook);
 		if (hook != null && hook.gameObject != null)
 		{
-			Transform transform = gameObject.transform;
+			Transform spawnedTransform = spawned.transform;
 			int layer = hook.gameObject.layer;
-			gameObject.name = prefab.name;
-			transform.localPosition = Vector3.zero;
-			transform.localRotation = Quaternion.identity;
-			gameObject.layer = layer;
-			int childCount = transform.childCount;
+			spawned.name = prefab.name;
+			spawnedTransform.localPosition = Vector3.zero;
+			spawnedTransform.localRotation = Quaternion.identity;
+			spawned.layer = layer;
+			int childCount = spawnedTransform.childCount;
 			for (int i = 0; i < childCount; i++)
 			{
-				transform.GetChild(i).gameObject.layer = layer;
+				spawnedTransform.GetChild(i).gameObject.layer = layer;
 			}
 		}
-		tempSpawnedHooks.Add(gameObject);
+		tempSpawnedHooks.Add(spawned);
 	}
 
 	public void DespawnHooks()
@@ -267,12 +267,12 @@ public class HooksManager : MonoBehaviour
 		{
 			return;
 		}
-		int num = tempSpawnedHooks.Count;
-		while (num-- > 0)
+		int i = tempSpawnedHooks.Count;
+		while (i-- > 0)
 		{
-			if (tempSpawnedHooks[num] != null)
+			if (tempSpawnedHooks[i] != null)
 			{
-				UnityEngine.Object.Destroy(tempSpawnedHooks[num]);
+				UnityEngine.Object.Destroy(tempSpawnedHooks[i]);
 			}
 		}
 		tempSpawnedHooks.Clear();
@@ -286,33 +286,29 @@ public class HooksManager : MonoBehaviour
 		}
 		if (scriptable == null)
 		{
-			Animator componentInParent = GetComponentInParent<Animator>();
-			string text = "HooksDefinitionScriptable is null";
-			if (componentInParent != null)
+			Animator animator = GetComponentInParent<Animator>();
+			string message = "HooksDefinitionScriptable is null";
+			if (animator != null)
 			{
-				AnimatorStateInfo currentAnimatorStateInfo = componentInParent.GetCurrentAnimatorStateInfo(0);
+				AnimatorStateInfo currentAnimatorStateInfo = animator.GetCurrentAnimatorStateInfo(0);
 				_ = currentAnimatorStateInfo.shortNameHash;
 				_ = currentAnimatorStateInfo.fullPathHash;
-				AnimatorClipInfo[] currentAnimatorClipInfo = componentInParent.GetCurrentAnimatorClipInfo(0);
+				AnimatorClipInfo[] currentAnimatorClipInfo = animator.GetCurrentAnimatorClipInfo(0);
 				for (int i = 0; i < currentAnimatorClipInfo.Length; i++)
 				{
-					string text2 = text;
-					string text3 = " :: Active clip = \"";
-					string text4;
+					string clipName;
 					if (!(currentAnimatorClipInfo[i].clip != null))
 					{
-						string text5 = "clip-null";
-						text4 = text5;
+						clipName = "clip-null";
 					}
 					else
 					{
-						string text5 = currentAnimatorClipInfo[i].clip.name ?? "name-null";
-						text4 = text5;
+						clipName = currentAnimatorClipInfo[i].clip.name ?? "name-null";
 					}
-					text = text2 + text3 + text4 + "\"";
+					message = message + " :: Active clip = \"" + clipName + "\"";
 				}
 			}
-			Debug.LogError(text);
+			Debug.LogError(message);
 			return;
 		}
 		if (scriptable == defActive)
