@@ -27,12 +27,12 @@ public class InstantiateItemAction : ActionNode
 			}
 			DB.Inventory.LoadItemPrefab(id, delegate(Item item)
 			{
-				Item item2 = (!(parentGO != null)) ? UnityEngine.Object.Instantiate(item) : UnityEngine.Object.Instantiate(item, parentGO.transform);
-				if (item2 != null)
+				Item instance = (!(parentGO != null)) ? UnityEngine.Object.Instantiate(item) : UnityEngine.Object.Instantiate(item, parentGO.transform);
+				if (instance != null)
 				{
-					item2.gameObject.transform.localPosition = pos;
-					item2.gameObject.transform.localEulerAngles = rot;
-					item2.gameObject.AddComponent<ApplyParentLayer>();
+					instance.gameObject.transform.localPosition = pos;
+					instance.gameObject.transform.localEulerAngles = rot;
+					instance.gameObject.AddComponent<ApplyParentLayer>();
 				}
 			});
 		}

@@ -21,16 +21,16 @@ public class InstantiateObject : ActionNode
 	{
 		if (_prefab != null)
 		{
-			GameObject gameObject = null;
+			GameObject parent = null;
 			if (!string.IsNullOrEmpty(parentGO))
 			{
-				gameObject = GameObject.Find(parentGO);
+				parent = GameObject.Find(parentGO);
 			}
-			if (gameObject != null)
+			if (parent != null)
 			{
-				GameObject obj = UnityEngine.Object.Instantiate(_prefab, gameObject.transform);
-				obj.transform.localPosition = _position;
-				obj.transform.localRotation = _rotation;
+				GameObject instance = UnityEngine.Object.Instantiate(_prefab, parent.transform);
+				instance.transform.localPosition = _position;
+				instance.transform.localRotation = _rotation;
 			}
 			else
 			{
