@@ -89,9 +89,8 @@ public class ItemAutoCustomizer : ItemCustomizer
 	{
 		if (LoadingInternalCustomizations())
 		{
-			int num = 1;
 			itemVariantsOriginal = new ItemCustomization(color1, color2);
-			itemVariantsOriginal.customizations = new ItemCustomizationPiece[num];
+			itemVariantsOriginal.customizations = new ItemCustomizationPiece[1];
 			itemVariantsOriginal.customizations[0] = new ItemCustomizationPiece(Renderer, (!(Renderer != null)) ? new Material[0] : Renderer.sharedMaterials);
 			_predefinedMats = itemVariantsOriginal.customizations[0].materials;
 			return true;
@@ -106,37 +105,37 @@ public class ItemAutoCustomizer : ItemCustomizer
 			return false;
 		}
 		VariationData.Variation[] variations = GetVariations();
-		List<ItemCustomization> list = new List<ItemCustomization>();
+		List<ItemCustomization> variants = new List<ItemCustomization>();
 		for (int i = 0; i < variations.Length; i++)
 		{
 			if (0 < variations[i].Gradients && variations[i].Gradients <= 2)
 			{
 				if (variations[i].Gradients == 1)
 				{
-					list.Add(new ItemCustomization(variations[i].Color1));
+					variants.Add(new ItemCustomization(variations[i].Color1));
 				}
 				else if (variations[i].Gradients == 2)
 				{
-					list.Add(new ItemCustomization(variations[i].Color1, variations[i].Color2));
+					variants.Add(new ItemCustomization(variations[i].Color1, variations[i].Color2));
 				}
 				Material[] materials = LoadingMaterials(variations[i]);
-				list[list.Count - 1].customizations = new ItemCustomizationPiece[variations[i].Gradients];
+				variants[variants.Count - 1].customizations = new ItemCustomizationPiece[variations[i].Gradients];
 				for (int j = 0; j < variations[i].Gradients; j++)
 				{
-					list[list.Count - 1].customizations[j] = new ItemCustomizationPiece(Renderer, materials);
+					variants[variants.Count - 1].customizations[j] = new ItemCustomizationPiece(Renderer, materials);
 				}
 			}
 		}
-		_customizations = list.ToArray();
+		_customizations = variants.ToArray();
 		return true;
 	}
 
 	private VariationData.Variation[] GetVariations()
 	{
-		Item component = GetComponent<Item>();
-		if (!(component == null))
+		Item item = GetComponent<Item>();
+		if (!(item == null))
 		{
-			return ManagerSingleton<SettingsManager>.@get.GetVariations(component.itemType);
+			return ManagerSingleton<SettingsManager>.@get.GetVariations(item.itemType);
 		}
 		return new VariationData.Variation[0];
 	}
@@ -145,28 +144,28 @@ public class ItemAutoCustomizer : ItemCustomizer
 	{
 		if (Renderer != null)
 		{
-			Material[] array = new Material[Renderer.sharedMaterials.Length];
-			array[0] = new Material(variation.Shader);
-			array[0].CopyPropertiesFromMaterial(Renderer.sharedMaterials[0]);
+			Material[] materials = new Material[Renderer.sharedMaterials.Length];
+			materials[0] = new Material(variation.Shader);
+			materials[0].CopyPropertiesFromMaterial(Renderer.sharedMaterials[0]);
 			if (1 <= variation.Gradients)
 			{
-				array[0].SetTexture(variation.TextureKey1, variation.Texture1);
+				materials[0].SetTexture(variation.TextureKey1, variation.Texture1);
 			}
 			if (2 <= variation.Gradients)
 			{
-				array[0].SetTexture(variation.TextureKey2, variation.Texture2);
+				materials[0].SetTexture(variation.TextureKey2, variation.Texture2);
 			}
-			if (array[0].HasProperty(variation.HighlightKey))
+			if (materials[0].HasProperty(variation.HighlightKey))
 			{
-				array[0].SetColor(variation.HighlightKey, variation.Highlighting);
+				materials[0].SetColor(variation.HighlightKey, variation.Highlighting);
 			}
-			for (int i = 1; i < array.Length; i++)
+			for (int i = 1; i < materials.Length; i++)
 			{
-				array[i] = new Material(Renderer.sharedMaterials[i]);
-				array[i].CopyPropertiesFromMaterial(Renderer.sharedMaterials[i]);
-				ItemCustomization.AddLoadedMaterial(array[i]);
+				materials[i] = new Material(Renderer.sharedMaterials[i]);
+				materials[i].CopyPropertiesFromMaterial(Renderer.sharedMaterials[i]);
+				ItemCustomization.AddLoadedMaterial(materials[i]);
 			}
-			return array;
+			return materials;
 		}
 		Debug.LogError(base.gameObject.name + " :: Renderer cannot be null for materials can be loaded");
 		return new Material[0];

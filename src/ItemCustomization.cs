@@ -23,7 +23,7 @@ public class ItemCustomizationPiece
 		{
 			return;
 		}
-		Material[] array = new Material[predefinedMats.Length];
+		Material[] appliedMaterials = new Material[predefinedMats.Length];
 		for (int i = 0; i < predefinedMats.Length; i++)
 		{
 			if (i < materials.Length && materials[i] != null)
@@ -34,20 +34,20 @@ public class ItemCustomizationPiece
 					{
 						UnityEngine.Object.DestroyImmediate(renderer.materials[i]);
 					}
-					array[i] = new Material(materials[i]);
-					ItemCustomization.AddLoadedMaterial(array[i]);
+					appliedMaterials[i] = new Material(materials[i]);
+					ItemCustomization.AddLoadedMaterial(appliedMaterials[i]);
 					if (predefinedMats[i].HasProperty("_Albedo"))
 					{
 						Texture texture = predefinedMats[i].GetTexture("_Albedo");
-						if (texture != null && array[i].HasProperty("_Albedo"))
+						if (texture != null && appliedMaterials[i].HasProperty("_Albedo"))
 						{
-							array[i].SetTexture("_Albedo", texture);
+							appliedMaterials[i].SetTexture("_Albedo", texture);
 						}
 					}
 				}
 				else
 				{
-					array[i] = materials[i];
+					appliedMaterials[i] = materials[i];
 				}
 			}
 			else if (isAuto)
@@ -56,15 +56,15 @@ public class ItemCustomizationPiece
 				{
 					UnityEngine.Object.DestroyImmediate(renderer.materials[i]);
 				}
-				array[i] = new Material(predefinedMats[i]);
-				ItemCustomization.AddLoadedMaterial(array[i]);
+				appliedMaterials[i] = new Material(predefinedMats[i]);
+				ItemCustomization.AddLoadedMaterial(appliedMaterials[i]);
 			}
 			else
 			{
-				array[i] = predefinedMats[i];
+				appliedMaterials[i] = predefinedMats[i];
 			}
 		}
-		renderer.materials = array;
+		renderer.materials = appliedMaterials;
 	}
 }
 [Serializable]
@@ -94,8 +94,7 @@ public class ItemCustomization
 
 	public void Apply(Material[] predefinedMats, bool isAuto)
 	{
-		ItemCustomizationPiece[] array = customizations;
-		foreach (ItemCustomizationPiece itemCustomizationPiece in array)
+		foreach (ItemCustomizationPiece itemCustomizationPiece in customizations)
 		{
 			itemCustomizationPiece.Apply(predefinedMats, isAuto);
 		}

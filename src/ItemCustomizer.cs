@@ -101,29 +101,27 @@ public class ItemCustomizer : MonoBehaviour
 		if (itemVariantsOriginal == null && itemVariants != null && itemVariants.Length != 0)
 		{
 			itemVariantsOriginal = new ItemCustomization(color);
-			System.Collections.Generic.List<Renderer> list = new System.Collections.Generic.List<Renderer>();
-			ItemCustomization[] array = itemVariants;
-			foreach (ItemCustomization itemCustomization in array)
+			System.Collections.Generic.List<Renderer> renderers = new System.Collections.Generic.List<Renderer>();
+			foreach (ItemCustomization itemCustomization in itemVariants)
 			{
-				ItemCustomizationPiece[] customizations = itemCustomization.customizations;
-				foreach (ItemCustomizationPiece itemCustomizationPiece in customizations)
+				foreach (ItemCustomizationPiece itemCustomizationPiece in itemCustomization.customizations)
 				{
-					if (itemCustomizationPiece.renderer != null && !list.Contains(itemCustomizationPiece.renderer))
+					if (itemCustomizationPiece.renderer != null && !renderers.Contains(itemCustomizationPiece.renderer))
 					{
-						list.Add(itemCustomizationPiece.renderer);
+						renderers.Add(itemCustomizationPiece.renderer);
 					}
 				}
 			}
-			itemVariantsOriginal.customizations = new ItemCustomizationPiece[list.Count];
-			for (int j = 0; j < list.Count; j++)
+			itemVariantsOriginal.customizations = new ItemCustomizationPiece[renderers.Count];
+			for (int j = 0; j < renderers.Count; j++)
 			{
-				Renderer renderer = list[j];
-				Material[] array2 = ((renderer.sharedMaterials == null) ? new Material[0] : new Material[renderer.sharedMaterials.Length]);
-				for (int l = 0; l < array2.Length; l++)
+				Renderer renderer = renderers[j];
+				Material[] materials = ((renderer.sharedMaterials == null) ? new Material[0] : new Material[renderer.sharedMaterials.Length]);
+				for (int l = 0; l < materials.Length; l++)
 				{
-					array2[l] = renderer.sharedMaterials[l];
+					materials[l] = renderer.sharedMaterials[l];
 				}
-				itemVariantsOriginal.customizations[j] = new ItemCustomizationPiece(renderer, array2);
+				itemVariantsOriginal.customizations[j] = new ItemCustomizationPiece(renderer, materials);
 			}
 		}
 	}
