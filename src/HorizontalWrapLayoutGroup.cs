@@ -36,9 +36,9 @@ public class HorizontalWrapLayoutGroup : LayoutGroup
         }
 
         RectTransform rectTransform = transform as RectTransform;
-        Vector2 vector = rectTransform.sizeDelta;
-        vector.y = totalH;
-        rectTransform.sizeDelta = vector;
+        Vector2 size = rectTransform.sizeDelta;
+        size.y = totalH;
+        rectTransform.sizeDelta = size;
 
 
         var layout = GetComponent<LayoutElement>();

@@ -96,8 +96,8 @@ public class HouseDataManager
 			HouseRequeriments homeActiveReq = this.GetHomeActiveReq();
 			if (homeActiveReq != null)
 			{
-				int num = Mathf.RoundToInt((float)homeActiveReq.money * (1f - ManagerSingleton<DataManager>.get.db.Badges.GetBadgeValueAsDecimal(BadgeType.Handyman)));
-				if (ManagerSingleton<DataManager>.get.money.SpendMoney(num))
+				int upgradePrice = Mathf.RoundToInt(homeActiveReq.money * (1f - ManagerSingleton<DataManager>.get.db.Badges.GetBadgeValueAsDecimal(BadgeType.Handyman)));
+				if (ManagerSingleton<DataManager>.get.money.SpendMoney(upgradePrice))
 				{
 					ManagerSingleton<DataManager>.get.HomeUpgradeFlag = this.NextLevel;
 					ManagerSingleton<DataManager>.get.NewHouseLevelPurchased(this.NextLevel);

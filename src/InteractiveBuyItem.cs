@@ -129,14 +129,14 @@ public class InteractiveBuyItem : InteractiveContextual
 
 		ClearSkin(item);
 		RemoveAnimators(item);
-		ItemActionClothes component = item.GetComponent<ItemActionClothes>();
-		if (!(component != null))
+		ItemActionClothes clothes = item.GetComponent<ItemActionClothes>();
+		if (!(clothes != null))
 		{
 			return;
 		}
 		if (item.itemType == InventoryItemType.Torso || item.itemType == InventoryItemType.Dress)
 		{
-			if (component.sex == ESex.Female)
+			if (clothes.sex == ESex.Female)
 			{
 				SpawnMannequin(ManagerSingleton<SpawnerManager>.get.manequinTorsoFemale, item, Vector3.zero);
 			}
@@ -147,7 +147,7 @@ public class InteractiveBuyItem : InteractiveContextual
 		}
 		else if (item.itemType == InventoryItemType.Legs)
 		{
-			if (component.sex == ESex.Female)
+			if (clothes.sex == ESex.Female)
 			{
 				SpawnMannequin(ManagerSingleton<SpawnerManager>.get.manequinPantsFemale, item, Vector3.zero);
 			}
@@ -158,7 +158,7 @@ public class InteractiveBuyItem : InteractiveContextual
 		}
 		else if (item.itemType == InventoryItemType.Hat || item.itemType == InventoryItemType.Glasses || item.itemType == InventoryItemType.Headphones)
 		{
-			if (component.sex == ESex.Female)
+			if (clothes.sex == ESex.Female)
 			{
 				SpawnMannequin(ManagerSingleton<SpawnerManager>.get.manequinHeadFemale, item, new Vector3(0f, -0.965f, 0f));
 			}

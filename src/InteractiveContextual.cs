@@ -124,8 +124,8 @@ public abstract class InteractiveContextual : Interactive
 			}
 			else
 			{
-				List<DB.Inventory> list = ManagerSingleton<DataManager>.get.db.Inventory.FillData((DB.Inventory x) => x.space == InventorySpace.Bag && validItems.Find((ItemID y) => y.ToString() == x.id_item) != null);
-				if (validItems.Count > 0 && list.Count == 0)
+				List<DB.Inventory> bagItems = ManagerSingleton<DataManager>.get.db.Inventory.FillData((DB.Inventory x) => x.space == InventorySpace.Bag && validItems.Find((ItemID y) => y.ToString() == x.id_item) != null);
+				if (validItems.Count > 0 && bagItems.Count == 0)
 				{
 					return false;
 				}

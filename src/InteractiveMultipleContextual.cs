@@ -63,8 +63,8 @@ public abstract class InteractiveMultipleContextual : Interactive
 
     protected override bool CheckConditionFlags()
     {
-        bool flag = base.CheckConditionFlags();
-        if (flag)
+        bool conditionsMet = base.CheckConditionFlags();
+        if (conditionsMet)
         {
             bool valid = false;
             foreach (var item in _actions)
@@ -75,9 +75,9 @@ public abstract class InteractiveMultipleContextual : Interactive
                     break;
                 }
             }
-            flag = valid;
+            conditionsMet = valid;
         }
-        return flag;
+        return conditionsMet;
     }
 
     void OnDisable()
