@@ -78,7 +78,7 @@ public class GameStateCancelableWait : GameStateBase
 
 	public override void OnUpdateImpl()
 	{
-		if (Time.realtimeSinceStartup - startTime >= (float)waitSecondsRealtime && !complete)
+		if (Time.realtimeSinceStartup - startTime >= waitSecondsRealtime && !complete)
 		{
 			complete = true;
 			ManagerSingleton<GameStateManager>.instance.ChangeGameState(exitGameState);

@@ -312,7 +312,7 @@ public class GameStateCaptureVideoPoses : GameStateCaptureVideoBase
 
         if (DataManager.get.db.Variable.GetVariable("intro_interactives_home_exit_enabled", 0) != 0)
         {
-            float hours = (float)modeSelected.timeCostHr + 0f;
+            float hours = modeSelected.timeCostHr + 0f;
             TimeManager.get.TimeLeap(hours / (TimeManager.get.HoursPerDay + 0f));
         }
 

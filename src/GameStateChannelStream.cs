@@ -434,7 +434,7 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
     public void StartCountdown()
     {
         CountdownActive = true;
-        countdownStart = (int)4;
+        countdownStart = 4;
         CountdownRemain = countdownStart;
     }
 
@@ -458,10 +458,10 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
     private int GetTotalViewers() // viewers curve at 100 %
     {
         int fals      = GetStreamingTypeViewers();        
-        float luckBonus = (float)ManagerSingleton<DataManager>.Get.saveGame.luck / streamingBalance.LuckDivider * streamingBalance.LuckPercentajeOnTotalViewers;
+        float luckBonus = ManagerSingleton<DataManager>.Get.saveGame.luck / streamingBalance.LuckDivider * streamingBalance.LuckPercentajeOnTotalViewers;
         float ramdomBonus = UnityEngine.Random.Range(1f, streamingBalance.TotalViewersRandomValue) * streamingBalance.ViewersExtraRandom;
         float totalBonus = luckBonus + ramdomBonus;
-        var tristeza = (int)Mathf.Clamp(((float)fals * streamingBalance.MaxViewers / ManagerSingleton<DataManager>.Get.db.GameBalance.TotalMaxStreamingFollowers.value), 
+        var tristeza = (int)Mathf.Clamp((fals * streamingBalance.MaxViewers / ManagerSingleton<DataManager>.Get.db.GameBalance.TotalMaxStreamingFollowers.value), 
                                                                                                 streamingBalance.MinViewers, streamingBalance.MaxViewers);
         int result = Mathf.FloorToInt((tristeza + (int)(tristeza * totalBonus)) * (0.5f + 0.5f * ManagerSingleton<DataManager>.Get.subs.SubsEngagement * 0.01f));
         return result;
@@ -471,7 +471,7 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
     private int GetInitialViewers()
     {
         int channelFollowers = GetStreamingTypeViewers();
-        int Result = (int)Mathf.Clamp(((Mathf.Pow((float)channelFollowers, 0.990f)) *
+        int Result = (int)Mathf.Clamp(((Mathf.Pow(channelFollowers, 0.990f)) *
                             ((1 + this.GetTrendsTier() + ManagerSingleton<DataManager>.Get.subs.SubsEngagement / 100f) / 100f)), 1, 60000);
 
         if (ManagerSingleton<DataManager>.Get == null || ManagerSingleton<DataManager>.Get.DEBUG)
@@ -1068,7 +1068,7 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
     private void IncreaseViewers()
     {
         // Increase viewers equal to correct answer viewers
-        int newViewers = Mathf.CeilToInt((Mathf.Pow((float)currentViewers, 0.850f))
+        int newViewers = Mathf.CeilToInt((Mathf.Pow(currentViewers, 0.850f))
                                              * (streamingBalance.CorrectAnswerViewers + comboBuffer) / 100f);
         currentViewers += newViewers;
 

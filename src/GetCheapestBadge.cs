@@ -13,7 +13,7 @@ public class GetCheapestBadge : BaseVariableNode
         {
             if ("badgePrice".CompareTo(port.fieldName) == 0)
             {
-                return (int)ManagerSingleton<DataManager>.Get.tubiTicketsManager.GetCheapestBadge();
+                return ManagerSingleton<DataManager>.Get.tubiTicketsManager.GetCheapestBadge();
             }
 
 

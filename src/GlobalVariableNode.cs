@@ -29,7 +29,7 @@ public class GlobalVariableNode : BaseVariableNode
                     return (float)ManagerSingleton<DataManager>.get.db.Channel.GetRankingPos(ManagerSingleton<DataManager>.get.youtuber.id);
 
                 case "Energy":
-                    return (float)ManagerSingleton<DataManager>.get.energy.CurrentEnergy;
+                    return ManagerSingleton<DataManager>.get.energy.CurrentEnergy;
             }
             Variable var = ManagerSingleton<DataManager>.get.db.Variable.GetByID(globalVar.ToString());
             if(var!=null)

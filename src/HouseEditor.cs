@@ -1208,7 +1208,7 @@ public class HouseEditor : MonoBehaviour
                 ChangeMarkerLayer(selectedItemNotBottom);
                 break;
             case HouseLayer.Top:
-                ChangeMarkerLayer((float)currentTable.topHeight + selectedItemNotBottom);
+                ChangeMarkerLayer(currentTable.topHeight + selectedItemNotBottom);
                 break;
             case HouseLayer.Middle:
                 ChangeMarkerLayer(selectedItemNotBottom);
@@ -2169,8 +2169,8 @@ public class HouseEditor : MonoBehaviour
     {
         if (SelectItem)
         {
-            rawGridPos.x -= Mathf.FloorToInt((float)SelectItem.width * .5f);
-            rawGridPos.y -= Mathf.FloorToInt((float)SelectItem.height * .5f);
+            rawGridPos.x -= Mathf.FloorToInt(SelectItem.width * .5f);
+            rawGridPos.y -= Mathf.FloorToInt(SelectItem.height * .5f);
         }
         else
         {

@@ -66,9 +66,9 @@ public class HouseEditorMarker : MonoBehaviour
             rendTr.localScale = Vector3.one;
             transform.localScale = new Vector3(cellSize * markerRect.width + 0.2f * cellSize, cellSize * markerRect.height + 0.2f * cellSize,
                          0);
-            transform.localPosition = new Vector3((float)markerRect.width / 8f + markerRect.x * cellSize,
+            transform.localPosition = new Vector3(markerRect.width / 8f + markerRect.x * cellSize,
                          height + (markerRect.y >= secondFloorY ? secondFloorOffset : 0),
-                         (float)markerRect.height / 8f + markerRect.y * cellSize);
+                         markerRect.height / 8f + markerRect.y * cellSize);
             rendTr.localPosition = Vector3.zero;
             rendTr.localRotation = Quaternion.identity;
         }
@@ -96,9 +96,9 @@ public class HouseEditorMarker : MonoBehaviour
                      2, notFaceToBack ? 0 : 0);
 
             transform.localScale = Vector3.one;
-            transform.localPosition = new Vector3((float)markerRect.width / 8f + markerRect.x * cellSize,
+            transform.localPosition = new Vector3(markerRect.width / 8f + markerRect.x * cellSize,
                          height + (markerRect.y >= secondFloorY ? secondFloorOffset : 0),
-                         (float)markerRect.height / 8f + markerRect.y * cellSize + (notFaceToBack ? 0.065f : 0));
+                         markerRect.height / 8f + markerRect.y * cellSize + (notFaceToBack ? 0.065f : 0));
             float inv = wall < 2 ? -1 : 1;
             rendTr.localPosition = !notFaceToBack ? new Vector3(0, 1.245f, inv * 0.245f) : new Vector3(inv * 0.25f, 1.245f, 0);
             if (wall == 0) wall = 2;

@@ -34,7 +34,7 @@ public class InteractiveContextualPositionAnchor : InteractiveContextual
         if (is_using)
         {
             _currentTime = Time.time - startTime;
-            if (_currentTime >= (float)timeStreamingBonusForAction)
+            if (_currentTime >= timeStreamingBonusForAction)
             {
                 if (slider != null)
                 {

@@ -701,7 +701,7 @@ public class InventoryManager : IGameEventListener
 	{
 		DB.Inventory.LoadItemData(_furniture.id);
 
-		int itemFinalPrice = (int)ManagerSingleton<DataManager>.Instance.db.ItemDiscounts.CalculateItemDiscount((float)_furniture.price, _furniture);
+		int itemFinalPrice = (int)ManagerSingleton<DataManager>.Instance.db.ItemDiscounts.CalculateItemDiscount(_furniture.price, _furniture);
 		if (!ManagerSingleton<DataManager>.Instance.money.SpendMoney(itemFinalPrice))
 		{
 			return false;
@@ -719,7 +719,7 @@ public class InventoryManager : IGameEventListener
 	{	
         DB.Inventory.LoadItemData(itemPref.id);
 
-		float itemFinalPrice = ManagerSingleton<DataManager>.Instance.db.ItemDiscounts.CalculateItemDiscount((float)itemPref.price, itemPref);
+		float itemFinalPrice = ManagerSingleton<DataManager>.Instance.db.ItemDiscounts.CalculateItemDiscount(itemPref.price, itemPref);
 
 		if (purchaseFree || ManagerSingleton<DataManager>.Instance.money.SpendMoney(itemFinalPrice))
 		{

@@ -296,7 +296,7 @@ public class ItemImageCapturer : MonoBehaviour
 
     private void InstantiateWorkbenchElem(Item _item, Transform p)
     {
-        Item item = global::UnityEngine.Object.Instantiate<Item>(_item, -new global::UnityEngine.Vector3((float)_item.width / 4f, 0f, (float)_item.height / 4f), global::UnityEngine.Quaternion.identity);
+        Item item = global::UnityEngine.Object.Instantiate<Item>(_item, -new global::UnityEngine.Vector3(_item.width / 4f, 0f, _item.height / 4f), global::UnityEngine.Quaternion.identity);
         item.transform.SetParent(p, false);
     }
 }
