@@ -242,14 +242,14 @@ public class GameStateHouseEdit : GameStateBase
             if(InputManager.inputs.UI.enabled)
             {
                 Vector2 dir = InputManager.inputs.UI.Navigate.ReadValue<Vector2>();
-                int val = (int)dir.x * 10 + (int)dir.y;
+                int moveKey = (int)dir.x * 10 + (int)dir.y;
 
                 bool isSecondFloor = editor.IsSecondFloor();
 
-                if (lastMove != val)
+                if (lastMove != moveKey)
                 {
                     moveStage = 0;
-                    lastMove = val;
+                    lastMove = moveKey;
                 }
 
                 if (dir == Vector2.zero || isSecondFloor != isPrevSecondFloor)

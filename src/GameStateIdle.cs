@@ -178,8 +178,8 @@ public class GameStateIdle : GameStateIdleBase
 		{
 			if (InputManager.inputs.Walking.Move.phase != InputActionPhase.Waiting)
 			{
-				Vector2 vector = InputManager.inputs.Walking.Move.ReadValue<Vector2>();
-				if (Mathf.Abs(vector.x) + Mathf.Abs(vector.y) > 0f)
+				Vector2 moveInput = InputManager.inputs.Walking.Move.ReadValue<Vector2>();
+				if (Mathf.Abs(moveInput.x) + Mathf.Abs(moveInput.y) > 0f)
 				{
 					this.UpdateMovement();
 				}

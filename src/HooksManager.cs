@@ -104,39 +104,39 @@ public class HooksManager : MonoBehaviour
 		RHand_bone = null;
 		LFoot_bone = null;
 		RFoot_bone = null;
-		Transform[] componentsInChildren = GetComponentsInChildren<Transform>();
+		Transform[] childTransforms = GetComponentsInChildren<Transform>();
 		string boneName;
-		int i = componentsInChildren.Length;
+		int i = childTransforms.Length;
 		while (i-- > 0)
 		{
-			boneName = componentsInChildren[i].name;
+			boneName = childTransforms[i].name;
 			if (Pelvis_bone == null && string.CompareOrdinal(boneName, KEY_PELVIS) == 0)
 			{
-				Pelvis_bone = componentsInChildren[i];
+				Pelvis_bone = childTransforms[i];
 			}
 			else if (Head_bone == null && string.CompareOrdinal(boneName, KEY_HEAD) == 0)
 			{
-				Head_bone = componentsInChildren[i];
+				Head_bone = childTransforms[i];
 			}
 			else if (Spine2_bone == null && string.CompareOrdinal(boneName, KEY_SPINE) == 0)
 			{
-				Spine2_bone = componentsInChildren[i];
+				Spine2_bone = childTransforms[i];
 			}
 			else if (LHand_bone == null && string.CompareOrdinal(boneName, KEY_LHAND) == 0)
 			{
-				LHand_bone = componentsInChildren[i];
+				LHand_bone = childTransforms[i];
 			}
 			else if (RHand_bone == null && string.CompareOrdinal(boneName, KEY_RHAND) == 0)
 			{
-				RHand_bone = componentsInChildren[i];
+				RHand_bone = childTransforms[i];
 			}
 			else if (LFoot_bone == null && string.CompareOrdinal(boneName, KEY_LFOOT) == 0)
 			{
-				LFoot_bone = componentsInChildren[i];
+				LFoot_bone = childTransforms[i];
 			}
 			else if (RFoot_bone == null && string.CompareOrdinal(boneName, KEY_RFOOT) == 0)
 			{
-				RFoot_bone = componentsInChildren[i];
+				RFoot_bone = childTransforms[i];
 			}
 		}
 	}

@@ -164,26 +164,26 @@ public class IkControl : MonoBehaviour
         {
             if (hooksManager != null && hooksManager.itemEquippedTransform != null && chestTransform != null)
             {
-                Transform transform = hooksManager.itemEquippedTransform;
-                if (transform.childCount > 0)
+                Transform equippedAnchor = hooksManager.itemEquippedTransform;
+                if (equippedAnchor.childCount > 0)
                 {
-                    transform.position =
+                    equippedAnchor.position =
                         chestTransform.position + this.transform.forward * 0.3f -
                         this.transform.up * 0.1f;
 
-                    anim.SetIKPosition(AvatarIKGoal.LeftHand, transform.position
+                    anim.SetIKPosition(AvatarIKGoal.LeftHand, equippedAnchor.position
                         - this.transform.forward * HandPosforwdMult
                         - this.transform.right * HandPosRightMult
                         - this.transform.up * HandPosupMult);
                     anim.SetIKPosition(AvatarIKGoal.RightHand,
-                        transform.position - this.transform.forward * HandPosforwdMult + this.transform.right *  HandPosRightMult - this.transform.up * HandPosupMult);
+                        equippedAnchor.position - this.transform.forward * HandPosforwdMult + this.transform.right *  HandPosRightMult - this.transform.up * HandPosupMult);
                     anim.SetIKPositionWeight(AvatarIKGoal.LeftHand, 1f);
                     anim.SetIKPositionWeight(AvatarIKGoal.RightHand, 1f);
                     anim.SetIKRotation(AvatarIKGoal.LeftHand,
-                        transform.parent.transform.localRotation * Quaternion.Euler(leftHandrotx, leftHandroty, leftHandRotz));
+                        equippedAnchor.parent.transform.localRotation * Quaternion.Euler(leftHandrotx, leftHandroty, leftHandRotz));
                     anim.SetIKRotationWeight(AvatarIKGoal.LeftHand, 1f);
                     anim.SetIKRotation(AvatarIKGoal.RightHand,
-                        transform.parent.transform.localRotation * Quaternion.Euler(rightHandrotx, rightHandroty, rightHandRotz));
+                        equippedAnchor.parent.transform.localRotation * Quaternion.Euler(rightHandrotx, rightHandroty, rightHandRotz));
                     anim.SetIKRotationWeight(AvatarIKGoal.RightHand, 1f);
 
                     anim.SetIKHintPosition(AvatarIKHint.LeftElbow, chestTransform.position + this.transform.forward * ElbowPosforwdMult - this.transform.right * ElbowPosRightMult - this.transform.up * ElbowPosupMult);

@@ -178,8 +178,8 @@ public class InteractiveBuyItem : InteractiveContextual
 
 	private void RemoveAnimators(Item item)
 	{
-		Animator[] componentsInChildren = item.gameObject.GetComponentsInChildren<Animator>();
-		foreach (Animator o in componentsInChildren)
+		Animator[] animators = item.gameObject.GetComponentsInChildren<Animator>();
+		foreach (Animator o in animators)
 		{
 			UnityEngine.Object.Destroy(o);
 		}
@@ -187,14 +187,14 @@ public class InteractiveBuyItem : InteractiveContextual
 
 	private void ClearSkin(Item item)
 	{
-		Renderer[] componentsInChildren = item.gameObject.GetComponentsInChildren<Renderer>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		Renderer[] renderers = item.gameObject.GetComponentsInChildren<Renderer>();
+		for (int i = 0; i < renderers.Length; i++)
 		{
-			for (int j = 0; j < componentsInChildren[i].materials.Length; j++)
+			for (int j = 0; j < renderers[i].materials.Length; j++)
 			{
-				if (componentsInChildren[i].materials[j].name.ToLower().Contains("skin"))
+				if (renderers[i].materials[j].name.ToLower().Contains("skin"))
 				{
-					componentsInChildren[i].materials[j].SetFloat("_Vanish", 1f);
+					renderers[i].materials[j].SetFloat("_Vanish", 1f);
 				}
 			}
 		}

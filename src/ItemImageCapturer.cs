@@ -257,17 +257,17 @@ public class ItemImageCapturer : MonoBehaviour
 
     private static Bounds GetItemBounds(Item item)
     {
-        Renderer[] componentsInChildren = item.GetComponentsInChildren<Renderer>(true);
-        if (componentsInChildren.Length == 0)
+        Renderer[] renderers = item.GetComponentsInChildren<Renderer>(true);
+        if (renderers.Length == 0)
         {
             return default(Bounds);
         }
-        Bounds result = componentsInChildren[0].bounds;
-        for (int i = 1; i < componentsInChildren.Length; i++)
+        Bounds result = renderers[0].bounds;
+        for (int i = 1; i < renderers.Length; i++)
         {
-            if (componentsInChildren[i].bounds.size.sqrMagnitude > Mathf.Epsilon)
+            if (renderers[i].bounds.size.sqrMagnitude > Mathf.Epsilon)
             {
-                result.Encapsulate(componentsInChildren[i].bounds);
+                result.Encapsulate(renderers[i].bounds);
             }
         }
         return result;
