@@ -124,10 +124,10 @@ public class GameStateCapturable : GameStateBase
 		{
 			if (!string.IsNullOrEmpty(gameStateStorage) && gameStateStorage != "None")
 			{
-				GameStateUIStorage gameState2 = ManagerSingleton<GameStateManager>.instance.GetGameState<GameStateUIStorage>(gameStateStorage);
-				if (gameState2 != null)
+				GameStateUIStorage storageState = ManagerSingleton<GameStateManager>.instance.GetGameState<GameStateUIStorage>(gameStateStorage);
+				if (storageState != null)
 				{
-					gameState2.channelType = ChannelType.utube;
+					storageState.channelType = ChannelType.utube;
 				}
 				ManagerSingleton<GameStateManager>.instance.ChangeGameState(gameStateStorage);
 			}

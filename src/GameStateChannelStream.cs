@@ -457,14 +457,13 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
     // Channel Viwers
     private int GetTotalViewers() // viewers curve at 100 %
     {
-        int fals      = GetStreamingTypeViewers();        
+        int typeViewers      = GetStreamingTypeViewers();        
         float luckBonus = ManagerSingleton<DataManager>.Get.saveGame.luck / streamingBalance.LuckDivider * streamingBalance.LuckPercentajeOnTotalViewers;
         float ramdomBonus = UnityEngine.Random.Range(1f, streamingBalance.TotalViewersRandomValue) * streamingBalance.ViewersExtraRandom;
         float totalBonus = luckBonus + ramdomBonus;
-        var tristeza = (int)Mathf.Clamp((fals * streamingBalance.MaxViewers / ManagerSingleton<DataManager>.Get.db.GameBalance.TotalMaxStreamingFollowers.value), 
+        var baseViewers = (int)Mathf.Clamp((typeViewers * streamingBalance.MaxViewers / ManagerSingleton<DataManager>.Get.db.GameBalance.TotalMaxStreamingFollowers.value), 
                                                                                                 streamingBalance.MinViewers, streamingBalance.MaxViewers);
-        int result = Mathf.FloorToInt((tristeza + (int)(tristeza * totalBonus)) * (0.5f + 0.5f * ManagerSingleton<DataManager>.Get.subs.SubsEngagement * 0.01f));
-        return result;
+        return Mathf.FloorToInt((baseViewers + (int)(baseViewers * totalBonus)) * (0.5f + 0.5f * ManagerSingleton<DataManager>.Get.subs.SubsEngagement * 0.01f));
     }
     
     // Channel Viwers
@@ -699,8 +698,8 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
     {
         if (!ManagerSingleton<TimeManager>.Get.TimeIsPaused())
         {
-            var noviraja = (float)((double)screenPlayEnergyCost / 100f);
-            ManagerSingleton<DataManager>.Get.energy.ModifyEnergy(-streamingBalance.EnergyConsumedPerSecond * Time.deltaTime * noviraja, true);
+            var energyCostFactor = (float)((double)screenPlayEnergyCost / 100f);
+            ManagerSingleton<DataManager>.Get.energy.ModifyEnergy(-streamingBalance.EnergyConsumedPerSecond * Time.deltaTime * energyCostFactor, true);
         }
 
         if (!isExhausted && ManagerSingleton<DataManager>.Get.energy.IsExhaust())
@@ -712,7 +711,7 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
 			}
         }
 
-        if(uiStreaming.gameStarted && ManagerSingleton<DataManager>.Get.energy.CurrentEnergy < (streamingBalance.EnergyConsumedPerSecond * ((float)screenPlayEnergyCost / 100f)))
+        if(uiStreaming.gameStarted && ManagerSingleton<DataManager>.Get.energy.CurrentEnergy < (streamingBalance.EnergyConsumedPerSecond * (screenPlayEnergyCost / 100f)))
         {
             uiStreaming.EndStreaming(false);
             uiStreaming.gameStarted = false;

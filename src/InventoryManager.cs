@@ -904,7 +904,7 @@ public class InventoryManager : IGameEventListener
 		if (slot != null)
 		{
 			DB.Inventory previousEquipped = ManagerSingleton<DataManager>.Instance.db.Inventory.GetData(i => i.type == slot.type && i.equiped && i.space == InventorySpace.CurrentDressing);
-			InventorySpace palaceHolder = slot.space;
+			InventorySpace spaceHolder = slot.space;
 			int positionHolder = slot.position;
 			
 			UpdateEquippedItem(slot, true);
@@ -913,7 +913,7 @@ public class InventoryManager : IGameEventListener
 			if (previousEquipped != null)
             {
 				previousEquipped.position = positionHolder;
-				previousEquipped.space = palaceHolder;
+				previousEquipped.space = spaceHolder;
 
 				UpdateEquippedItem(previousEquipped, false);
 			}			
@@ -1411,7 +1411,7 @@ public class InventoryManager : IGameEventListener
 		List<DB.Inventory> wbParts = new List<DB.Inventory>();
 		List<string> idsDuplicated = new List<string>();
 
-		bool booleanPar = false;
+		bool firstKept = false;
 		bool equipped = false;
 		List<DB.Inventory> wbpInventories = new List<DB.Inventory>();
 
@@ -1483,24 +1483,24 @@ public class InventoryManager : IGameEventListener
 
 			for (int x = 0; x < wbParts.Count;)
             {			
-				List<DB.Inventory> coincidence = wbParts.FindAll(n => n.id_item == wbParts[x].id_item);
-				if(coincidence.Count > 1)
+				List<DB.Inventory> sameItemParts = wbParts.FindAll(n => n.id_item == wbParts[x].id_item);
+				if(sameItemParts.Count > 1)
                 {
-					idsDuplicated.Add(coincidence[0].id_item);
+					idsDuplicated.Add(sameItemParts[0].id_item);
                 }
 				x++;
 			}
 
 			for (int x = 0; x < idsDuplicated.Count; x++)
             {
-				booleanPar = false;
+				firstKept = false;
 				for (int c = wbParts.Count - 1; c >= 0; --c)
 				{					
 					if (wbParts[c].id_item == idsDuplicated[x])
 					{
-						if (!booleanPar)
+						if (!firstKept)
 						{
-							booleanPar = true;
+							firstKept = true;
 						}
 						else
 						{
@@ -1543,7 +1543,7 @@ public class InventoryManager : IGameEventListener
     {
 		List<DB.Inventory> wbInventories = ManagerSingleton<DataManager>.Instance.db.Inventory.FillData(x => x.type == InventoryItemType.Workbench);
 		List<DB.Inventory> storageSpaces = new List<DB.Inventory>();
-		List<DB.Inventory> storageSpaces02 = new List<DB.Inventory>();
+		List<DB.Inventory> gameStorageSpaces = new List<DB.Inventory>();
 		int currentWorkbenchLevel = 0;
 
 		for (int i = 0; i < wbInventories.Count; i++)
@@ -1565,18 +1565,18 @@ public class InventoryManager : IGameEventListener
 					CheckAndSetWorkbenchLevel(storageSpaces, WorkbenchParamKey.ConsoleStorageSpace, currentWorkbenchLevel);
 
 					// Games
-					storageSpaces02 = ManagerSingleton<DataManager>.Instance.db.Inventory.GetInventoryByType(InventorySpace.HomeSpace, InventoryItemType.StorageSpaceGames);
+					gameStorageSpaces = ManagerSingleton<DataManager>.Instance.db.Inventory.GetInventoryByType(InventorySpace.HomeSpace, InventoryItemType.StorageSpaceGames);
 					currentWorkbenchLevel = ManagerSingleton<DataManager>.Instance.db.Inventory.GetWorkbenchStorageSpace(WorkbenchParamKey.GamingStorageSpace);
-					CheckAndSetWorkbenchLevel(storageSpaces02, WorkbenchParamKey.GamingStorageSpace, currentWorkbenchLevel);
+					CheckAndSetWorkbenchLevel(gameStorageSpaces, WorkbenchParamKey.GamingStorageSpace, currentWorkbenchLevel);
 
 					for (int x = 0; x < storageSpaces.Count; x++)
 					{
 						storageSpaces[x].parent_id = wbInventories[i].id;
 					}
 
-					for (int x = 0; x < storageSpaces02.Count; x++)
+					for (int x = 0; x < gameStorageSpaces.Count; x++)
 					{
-						storageSpaces02[x].parent_id = wbInventories[i].id;
+						gameStorageSpaces[x].parent_id = wbInventories[i].id;
 					}
 
 					break;

@@ -36,9 +36,9 @@ public class ItemActionRead : ItemActions
         Item item = gameObject.GetComponent<Item>();
         if (item != null && !ManagerSingleton<DataManager>.get.db.ReadItems.Fill().Exists(x => x.itemId == item.id.LocaleKey))
         {
-            DB.ReadItems readItem2 = new DB.ReadItems();
-            readItem2.itemId = item.id.LocaleKey;
-            ManagerSingleton<DataManager>.get.db.ReadItems.Save(readItem2);
+            DB.ReadItems readEntry = new DB.ReadItems();
+            readEntry.itemId = item.id.LocaleKey;
+            ManagerSingleton<DataManager>.get.db.ReadItems.Save(readEntry);
         }
 
         ManagerSingleton<GameStateManager>.get.ChangeGameState("GameStateReadItem");
