@@ -119,25 +119,25 @@ public class GameStateHouseEdit : GameStateBase
         for (int i = 0; i < hits.Length; i++)
         {
             RaycastHit hit = hits[i];
-            bool isHouseItem_ = false;
-            bool isHouse_ = false;
+            bool hitIsHouseItem = false;
+            bool hitIsHouse = false;
             if (hit.transform.tag == HouseEditor.TagHouseItem_keyboard)
             {
-                isHouseItem_ = true;
+                hitIsHouseItem = true;
             }
             else if (hit.transform.tag == HouseEditor.TagHouse_keyboard)
             {
-                isHouse_ = true;
+                hitIsHouse = true;
             }
 
 
-            if ((filter && isHouseItem_) || isHouse_)
+            if ((filter && hitIsHouseItem) || hitIsHouse)
             {
                 float dist = Vector3.Distance(hit.point, cameraPos);
                 if (dist < minDist)
                 {
                     minDist = dist;
-                    isHouseItem = isHouseItem_;
+                    isHouseItem = hitIsHouseItem;
                     hitPoint = hit.point;
                     hitTransform = hit.transform;
                 }
@@ -439,17 +439,17 @@ public class GameStateHouseEdit : GameStateBase
             {
                 if (editor.SelectItem.CanStoreIt())
                 {
-                    string _keyboard_ =  "";
+                    string storeShortcutKey =  "";
                     if (HouseEditor.Instance.IsItemInCatalogue(editor.SelectItem.id.ToString(), editor.SelectItem.UnlockType, editor.SelectItem.furnitureType))
                     {
-                        _keyboard_ = Constants._ui_shortcuts_item_return_catalogue;
+                        storeShortcutKey = Constants._ui_shortcuts_item_return_catalogue;
                     }
                     else
                     {
-                        _keyboard_ = Constants._ui_shortcuts_item_return_storage;
+                        storeShortcutKey = Constants._ui_shortcuts_item_return_storage;
                     }
 
-                    housingHUD.Shortcuts.ShowShortcut(InputManager.inputs.UI.AlternateButton2, LocaleManager.getLiteral(_keyboard_), OnStore, true);
+                    housingHUD.Shortcuts.ShowShortcut(InputManager.inputs.UI.AlternateButton2, LocaleManager.getLiteral(storeShortcutKey), OnStore, true);
                 }
             }
             else
