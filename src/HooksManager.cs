@@ -290,9 +290,6 @@ public class HooksManager : MonoBehaviour
 			string message = "HooksDefinitionScriptable is null";
 			if (animator != null)
 			{
-				AnimatorStateInfo currentAnimatorStateInfo = animator.GetCurrentAnimatorStateInfo(0);
-				_ = currentAnimatorStateInfo.shortNameHash;
-				_ = currentAnimatorStateInfo.fullPathHash;
 				AnimatorClipInfo[] currentAnimatorClipInfo = animator.GetCurrentAnimatorClipInfo(0);
 				for (int i = 0; i < currentAnimatorClipInfo.Length; i++)
 				{
