@@ -25,27 +25,27 @@ public class GiveItemAction : ActionNode
 	public override void ExecuteAction()
 	{
 		ItemID itemID = GetInputValue("item", item);
-		DB.ItemData byID = ManagerSingleton<DataManager>.get.db.ItemData.GetByID(itemID.ToString());
-		if (byID == null)
+		DB.ItemData itemData = ManagerSingleton<DataManager>.get.db.ItemData.GetByID(itemID.ToString());
+		if (itemData == null)
 		{
 			return;
 		}
-		if (BodyPart.IsBodyPart(byID.type))
+		if (BodyPart.IsBodyPart(itemData.type))
 		{
 			if (ManagerSingleton<DataManager>.get.youtuber.sex == ESex.Male)
 			{
 				itemID = GetInputValue("item_Masc", item_Masc);
-				byID = ManagerSingleton<DataManager>.get.db.ItemData.GetByID(itemID.ToString());
-				if (byID == null)
+				itemData = ManagerSingleton<DataManager>.get.db.ItemData.GetByID(itemID.ToString());
+				if (itemData == null)
 				{
 					return;
 				}
-				if ((byID.sex != 1) & (byID.sex != 3))
+				if ((itemData.sex != 1) & (itemData.sex != 3))
 				{
 					return;
 				}
 			}
-			else if (byID.sex != 2 && byID.sex != 3)
+			else if (itemData.sex != 2 && itemData.sex != 3)
 			{
 				return;
 			}

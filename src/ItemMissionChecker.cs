@@ -17,25 +17,25 @@ public class ItemMissionChecker : MonoBehaviour
 		{
 			if (valid && mission != null)
 			{
-				DB.MissionState lastByMission_Name = ManagerSingleton<DataManager>.@get.db.MissionState.GetLastByMission_Name(mission.name);
-				if (lastByMission_Name != null)
+				DB.MissionState lastMissionState = ManagerSingleton<DataManager>.@get.db.MissionState.GetLastByMission_Name(mission.name);
+				if (lastMissionState != null)
 				{
 					switch (state)
 					{
 					case EMissionConditionType.Completed:
-						return lastByMission_Name.complete;
+						return lastMissionState.complete;
 					case EMissionConditionType.Started:
-						return !lastByMission_Name.complete;
+						return !lastMissionState.complete;
 					case EMissionConditionType.CompletedRequired:
 					{
 						{
-							MissionLogic openMissionByName = ManagerSingleton<MissionManager>.@get.GetOpenMissionByName(mission.name);
-							if (openMissionByName == null)
+							MissionLogic openMission = ManagerSingleton<MissionManager>.@get.GetOpenMissionByName(mission.name);
+							if (openMission == null)
 							{
 								return false;
 							}
-							NPCMissionLogic nPCMissionLogic = openMissionByName as NPCMissionLogic;
-							return nPCMissionLogic != null && nPCMissionLogic.ViewedAllRequiredNPCExtraCharacters();
+							NPCMissionLogic npcMission = openMission as NPCMissionLogic;
+							return npcMission != null && npcMission.ViewedAllRequiredNPCExtraCharacters();
 						}
 					}
 					default:
