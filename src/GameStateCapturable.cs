@@ -57,12 +57,12 @@ public class GameStateCapturable : GameStateBase
 
 	public List<Screenplay> GetScreenplays()
 	{
-		List<Screenplay> list = new List<Screenplay>();
+		List<Screenplay> screenplayList = new List<Screenplay>();
 		foreach (Screenplay screenplay in screenplays)
 		{
-			list.Add(screenplay);
+			screenplayList.Add(screenplay);
 		}
-		return list;
+		return screenplayList;
 	}
 
 	public override void OnEnterImpl()

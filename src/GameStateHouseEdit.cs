@@ -471,17 +471,17 @@ public class GameStateHouseEdit : GameStateBase
     {
         if (menu.IsOpened || editMode == EditMode.Contextual)
             return;
-        List<ContextualMenuAction> list = new List<ContextualMenuAction>();
+        List<ContextualMenuAction> menuActions = new List<ContextualMenuAction>();
         if(IsOnboardingComplete())
         {
-            list.Add(new ContextualMenuAction(Constants._name_bag, OnOpenBag, 3, null, isSell: false, null, interactable: true));
-            list.Add(new ContextualMenuAction(Constants._name_storage, OnOpenStorage, 4, null, isSell: false, null, interactable: true));
-            list.Add(new ContextualMenuAction(Constants._ui_shortcuts_furniture_purchase, OnPurchaseFurniture, 1, null, isSell: false, null, interactable: true));
+            menuActions.Add(new ContextualMenuAction(Constants._name_bag, OnOpenBag, 3, null, isSell: false, null, interactable: true));
+            menuActions.Add(new ContextualMenuAction(Constants._name_storage, OnOpenStorage, 4, null, isSell: false, null, interactable: true));
+            menuActions.Add(new ContextualMenuAction(Constants._ui_shortcuts_furniture_purchase, OnPurchaseFurniture, 1, null, isSell: false, null, interactable: true));
 
             if (ManagerSingleton<DataManager>.Instance.db.Inventory.GetData((DB.Inventory x) => x.space == InventorySpace.HomeSpace && x.id_item == storageWorkbench.ToString()) == null)
-                list.Add(new ContextualMenuAction(storageWorkbench.LocaleKey, OnPlaceStorage, 5, null, isSell: false, null, interactable: true));
+                menuActions.Add(new ContextualMenuAction(storageWorkbench.LocaleKey, OnPlaceStorage, 5, null, isSell: false, null, interactable: true));
         }
-        menu.ActualOpenMenu(list);
+        menu.ActualOpenMenu(menuActions);
         menu.Position.PivotWorldPoint = marker.position;
         editMode = EditMode.Contextual;
     }

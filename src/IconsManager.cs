@@ -592,9 +592,9 @@ public class IconsManager : ManagerSingleton<IconsManager>
                 randomFemaleYoutuberIcons.GetSprites(randomFemaleYoutuberSprites);
             }
 
-            Sprite[] list = randomID % 2 == 0 ? randomMaleYoutuberSprites : randomFemaleYoutuberSprites;
-            int index = randomID % list.Length;
-            Sprite sprite = list[index];
+            Sprite[] sprites = randomID % 2 == 0 ? randomMaleYoutuberSprites : randomFemaleYoutuberSprites;
+            int index = randomID % sprites.Length;
+            Sprite sprite = sprites[index];
             if (destImage != null)
                 destImage.sprite = sprite;
 
