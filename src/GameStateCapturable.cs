@@ -57,12 +57,12 @@ public class GameStateCapturable : GameStateBase
 
 	public List<Screenplay> GetScreenplays()
 	{
-		List<Screenplay> list = new List<Screenplay>();
+		List<Screenplay> screenplayList = new List<Screenplay>();
 		foreach (Screenplay screenplay in screenplays)
 		{
-			list.Add(screenplay);
+			screenplayList.Add(screenplay);
 		}
-		return list;
+		return screenplayList;
 	}
 
 	public override void OnEnterImpl()
@@ -124,10 +124,10 @@ public class GameStateCapturable : GameStateBase
 		{
 			if (!string.IsNullOrEmpty(gameStateStorage) && gameStateStorage != "None")
 			{
-				GameStateUIStorage gameState2 = ManagerSingleton<GameStateManager>.instance.GetGameState<GameStateUIStorage>(gameStateStorage);
-				if (gameState2 != null)
+				GameStateUIStorage storageState = ManagerSingleton<GameStateManager>.instance.GetGameState<GameStateUIStorage>(gameStateStorage);
+				if (storageState != null)
 				{
-					gameState2.channelType = ChannelType.utube;
+					storageState.channelType = ChannelType.utube;
 				}
 				ManagerSingleton<GameStateManager>.instance.ChangeGameState(gameStateStorage);
 			}

@@ -434,7 +434,7 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
     public void StartCountdown()
     {
         CountdownActive = true;
-        countdownStart = (int)4;
+        countdownStart = 4;
         CountdownRemain = countdownStart;
     }
 
@@ -457,21 +457,20 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
     // Channel Viwers
     private int GetTotalViewers() // viewers curve at 100 %
     {
-        int fals      = GetStreamingTypeViewers();        
-        float luckBonus = (float)ManagerSingleton<DataManager>.Get.saveGame.luck / streamingBalance.LuckDivider * streamingBalance.LuckPercentajeOnTotalViewers;
+        int typeViewers      = GetStreamingTypeViewers();        
+        float luckBonus = ManagerSingleton<DataManager>.Get.saveGame.luck / streamingBalance.LuckDivider * streamingBalance.LuckPercentajeOnTotalViewers;
         float ramdomBonus = UnityEngine.Random.Range(1f, streamingBalance.TotalViewersRandomValue) * streamingBalance.ViewersExtraRandom;
         float totalBonus = luckBonus + ramdomBonus;
-        var tristeza = (int)Mathf.Clamp(((float)fals * streamingBalance.MaxViewers / ManagerSingleton<DataManager>.Get.db.GameBalance.TotalMaxStreamingFollowers.value), 
+        var baseViewers = (int)Mathf.Clamp((typeViewers * streamingBalance.MaxViewers / ManagerSingleton<DataManager>.Get.db.GameBalance.TotalMaxStreamingFollowers.value), 
                                                                                                 streamingBalance.MinViewers, streamingBalance.MaxViewers);
-        int result = Mathf.FloorToInt((tristeza + (int)(tristeza * totalBonus)) * (0.5f + 0.5f * ManagerSingleton<DataManager>.Get.subs.SubsEngagement * 0.01f));
-        return result;
+        return Mathf.FloorToInt((baseViewers + (int)(baseViewers * totalBonus)) * (0.5f + 0.5f * ManagerSingleton<DataManager>.Get.subs.SubsEngagement * 0.01f));
     }
     
     // Channel Viwers
     private int GetInitialViewers()
     {
         int channelFollowers = GetStreamingTypeViewers();
-        int Result = (int)Mathf.Clamp(((Mathf.Pow((float)channelFollowers, 0.990f)) *
+        int Result = (int)Mathf.Clamp(((Mathf.Pow(channelFollowers, 0.990f)) *
                             ((1 + this.GetTrendsTier() + ManagerSingleton<DataManager>.Get.subs.SubsEngagement / 100f) / 100f)), 1, 60000);
 
         if (ManagerSingleton<DataManager>.Get == null || ManagerSingleton<DataManager>.Get.DEBUG)
@@ -699,8 +698,8 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
     {
         if (!ManagerSingleton<TimeManager>.Get.TimeIsPaused())
         {
-            var noviraja = (float)((double)screenPlayEnergyCost / 100f);
-            ManagerSingleton<DataManager>.Get.energy.ModifyEnergy(-streamingBalance.EnergyConsumedPerSecond * Time.deltaTime * noviraja, true);
+            var energyCostFactor = (float)((double)screenPlayEnergyCost / 100f);
+            ManagerSingleton<DataManager>.Get.energy.ModifyEnergy(-streamingBalance.EnergyConsumedPerSecond * Time.deltaTime * energyCostFactor, true);
         }
 
         if (!isExhausted && ManagerSingleton<DataManager>.Get.energy.IsExhaust())
@@ -712,7 +711,7 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
 			}
         }
 
-        if(uiStreaming.gameStarted && ManagerSingleton<DataManager>.Get.energy.CurrentEnergy < (streamingBalance.EnergyConsumedPerSecond * ((float)screenPlayEnergyCost / 100f)))
+        if(uiStreaming.gameStarted && ManagerSingleton<DataManager>.Get.energy.CurrentEnergy < (streamingBalance.EnergyConsumedPerSecond * (screenPlayEnergyCost / 100f)))
         {
             uiStreaming.EndStreaming(false);
             uiStreaming.gameStarted = false;
@@ -1068,7 +1067,7 @@ public class GameStateChannelStream : GameStateBase, IGameEventListener
     private void IncreaseViewers()
     {
         // Increase viewers equal to correct answer viewers
-        int newViewers = Mathf.CeilToInt((Mathf.Pow((float)currentViewers, 0.850f))
+        int newViewers = Mathf.CeilToInt((Mathf.Pow(currentViewers, 0.850f))
                                              * (streamingBalance.CorrectAnswerViewers + comboBuffer) / 100f);
         currentViewers += newViewers;
 

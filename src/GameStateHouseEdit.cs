@@ -119,25 +119,25 @@ public class GameStateHouseEdit : GameStateBase
         for (int i = 0; i < hits.Length; i++)
         {
             RaycastHit hit = hits[i];
-            bool isHouseItem_ = false;
-            bool isHouse_ = false;
+            bool hitIsHouseItem = false;
+            bool hitIsHouse = false;
             if (hit.transform.tag == HouseEditor.TagHouseItem_keyboard)
             {
-                isHouseItem_ = true;
+                hitIsHouseItem = true;
             }
             else if (hit.transform.tag == HouseEditor.TagHouse_keyboard)
             {
-                isHouse_ = true;
+                hitIsHouse = true;
             }
 
 
-            if ((filter && isHouseItem_) || isHouse_)
+            if ((filter && hitIsHouseItem) || hitIsHouse)
             {
                 float dist = Vector3.Distance(hit.point, cameraPos);
                 if (dist < minDist)
                 {
                     minDist = dist;
-                    isHouseItem = isHouseItem_;
+                    isHouseItem = hitIsHouseItem;
                     hitPoint = hit.point;
                     hitTransform = hit.transform;
                 }
@@ -242,14 +242,14 @@ public class GameStateHouseEdit : GameStateBase
             if(InputManager.inputs.UI.enabled)
             {
                 Vector2 dir = InputManager.inputs.UI.Navigate.ReadValue<Vector2>();
-                int val = (int)dir.x * 10 + (int)dir.y;
+                int moveKey = (int)dir.x * 10 + (int)dir.y;
 
                 bool isSecondFloor = editor.IsSecondFloor();
 
-                if (lastMove != val)
+                if (lastMove != moveKey)
                 {
                     moveStage = 0;
-                    lastMove = val;
+                    lastMove = moveKey;
                 }
 
                 if (dir == Vector2.zero || isSecondFloor != isPrevSecondFloor)
@@ -439,17 +439,17 @@ public class GameStateHouseEdit : GameStateBase
             {
                 if (editor.SelectItem.CanStoreIt())
                 {
-                    string _keyboard_ =  "";
+                    string storeShortcutKey =  "";
                     if (HouseEditor.Instance.IsItemInCatalogue(editor.SelectItem.id.ToString(), editor.SelectItem.UnlockType, editor.SelectItem.furnitureType))
                     {
-                        _keyboard_ = Constants._ui_shortcuts_item_return_catalogue;
+                        storeShortcutKey = Constants._ui_shortcuts_item_return_catalogue;
                     }
                     else
                     {
-                        _keyboard_ = Constants._ui_shortcuts_item_return_storage;
+                        storeShortcutKey = Constants._ui_shortcuts_item_return_storage;
                     }
 
-                    housingHUD.Shortcuts.ShowShortcut(InputManager.inputs.UI.AlternateButton2, LocaleManager.getLiteral(_keyboard_), OnStore, true);
+                    housingHUD.Shortcuts.ShowShortcut(InputManager.inputs.UI.AlternateButton2, LocaleManager.getLiteral(storeShortcutKey), OnStore, true);
                 }
             }
             else
@@ -471,17 +471,17 @@ public class GameStateHouseEdit : GameStateBase
     {
         if (menu.IsOpened || editMode == EditMode.Contextual)
             return;
-        List<ContextualMenuAction> list = new List<ContextualMenuAction>();
+        List<ContextualMenuAction> menuActions = new List<ContextualMenuAction>();
         if(IsOnboardingComplete())
         {
-            list.Add(new ContextualMenuAction(Constants._name_bag, OnOpenBag, 3, null, isSell: false, null, interactable: true));
-            list.Add(new ContextualMenuAction(Constants._name_storage, OnOpenStorage, 4, null, isSell: false, null, interactable: true));
-            list.Add(new ContextualMenuAction(Constants._ui_shortcuts_furniture_purchase, OnPurchaseFurniture, 1, null, isSell: false, null, interactable: true));
+            menuActions.Add(new ContextualMenuAction(Constants._name_bag, OnOpenBag, 3, null, isSell: false, null, interactable: true));
+            menuActions.Add(new ContextualMenuAction(Constants._name_storage, OnOpenStorage, 4, null, isSell: false, null, interactable: true));
+            menuActions.Add(new ContextualMenuAction(Constants._ui_shortcuts_furniture_purchase, OnPurchaseFurniture, 1, null, isSell: false, null, interactable: true));
 
             if (ManagerSingleton<DataManager>.Instance.db.Inventory.GetData((DB.Inventory x) => x.space == InventorySpace.HomeSpace && x.id_item == storageWorkbench.ToString()) == null)
-                list.Add(new ContextualMenuAction(storageWorkbench.LocaleKey, OnPlaceStorage, 5, null, isSell: false, null, interactable: true));
+                menuActions.Add(new ContextualMenuAction(storageWorkbench.LocaleKey, OnPlaceStorage, 5, null, isSell: false, null, interactable: true));
         }
-        menu.ActualOpenMenu(list);
+        menu.ActualOpenMenu(menuActions);
         menu.Position.PivotWorldPoint = marker.position;
         editMode = EditMode.Contextual;
     }

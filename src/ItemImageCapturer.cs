@@ -257,17 +257,17 @@ public class ItemImageCapturer : MonoBehaviour
 
     private static Bounds GetItemBounds(Item item)
     {
-        Renderer[] componentsInChildren = item.GetComponentsInChildren<Renderer>(true);
-        if (componentsInChildren.Length == 0)
+        Renderer[] renderers = item.GetComponentsInChildren<Renderer>(true);
+        if (renderers.Length == 0)
         {
             return default(Bounds);
         }
-        Bounds result = componentsInChildren[0].bounds;
-        for (int i = 1; i < componentsInChildren.Length; i++)
+        Bounds result = renderers[0].bounds;
+        for (int i = 1; i < renderers.Length; i++)
         {
-            if (componentsInChildren[i].bounds.size.sqrMagnitude > Mathf.Epsilon)
+            if (renderers[i].bounds.size.sqrMagnitude > Mathf.Epsilon)
             {
-                result.Encapsulate(componentsInChildren[i].bounds);
+                result.Encapsulate(renderers[i].bounds);
             }
         }
         return result;
@@ -296,7 +296,7 @@ public class ItemImageCapturer : MonoBehaviour
 
     private void InstantiateWorkbenchElem(Item _item, Transform p)
     {
-        Item item = global::UnityEngine.Object.Instantiate<Item>(_item, -new global::UnityEngine.Vector3((float)_item.width / 4f, 0f, (float)_item.height / 4f), global::UnityEngine.Quaternion.identity);
+        Item item = global::UnityEngine.Object.Instantiate<Item>(_item, -new global::UnityEngine.Vector3(_item.width / 4f, 0f, _item.height / 4f), global::UnityEngine.Quaternion.identity);
         item.transform.SetParent(p, false);
     }
 }
