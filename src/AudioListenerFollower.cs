@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class AudioListenerFollower : NorsatixInitializer
 {
-    public static AudioListenerFollower instance = (AudioListenerFollower) null;
-    private bool eventualized;
+    public static AudioListenerFollower instance = null;
+    private bool initialized;
     private AudioListener myListener;
     private Transform myTransform;
     private Transform playerTransform;
@@ -11,14 +11,14 @@ public class AudioListenerFollower : NorsatixInitializer
 
     public void Awake()
     {
-        if ((UnityEngine.Object) AudioListenerFollower.instance == (UnityEngine.Object) null)
+        if (AudioListenerFollower.instance == null)
             AudioListenerFollower.instance = this;
-        else if ((UnityEngine.Object) AudioListenerFollower.instance != (UnityEngine.Object) this)
+        else if (AudioListenerFollower.instance != this)
         {
-            UnityEngine.Object.DestroyImmediate((UnityEngine.Object) this.gameObject);
+            UnityEngine.Object.DestroyImmediate(this.gameObject);
             return;
         }
-        this.eventualized = true;
+        this.initialized = true;
         this.myTransform = this.transform;
         this.myListener = this.GetComponent<AudioListener>();
     }
@@ -33,7 +33,7 @@ public class AudioListenerFollower : NorsatixInitializer
 
     private void RefreshPlayerInstance()
     {
-        if ((UnityEngine.Object) ManagerSingleton<PlayerManager>.get != (UnityEngine.Object) null && (UnityEngine.Object) ManagerSingleton<PlayerManager>.get.Player != (UnityEngine.Object) null)
+        if (ManagerSingleton<PlayerManager>.get != null && ManagerSingleton<PlayerManager>.get.Player != null)
             this.playerTransform = ManagerSingleton<PlayerManager>.get.Player.transform;
     }
 
@@ -41,19 +41,19 @@ public class AudioListenerFollower : NorsatixInitializer
     {
         foreach (AudioListener audioListener in UnityEngine.Object.FindObjectsOfType<AudioListener>())
         {
-            foreach (AudioListener componentsInChild in audioListener.transform.GetComponentsInChildren<AudioListener>(true))
+            foreach (AudioListener childListener in audioListener.transform.GetComponentsInChildren<AudioListener>(true))
             {
-                if ((UnityEngine.Object) componentsInChild != (UnityEngine.Object) this.myListener)
-                    UnityEngine.Object.Destroy((UnityEngine.Object) componentsInChild);
+                if (childListener != this.myListener)
+                    UnityEngine.Object.Destroy(childListener);
             }
-            if ((UnityEngine.Object) audioListener != (UnityEngine.Object) this.myListener)
-                UnityEngine.Object.Destroy((UnityEngine.Object) audioListener);
+            if (audioListener != this.myListener)
+                UnityEngine.Object.Destroy(audioListener);
         }
     }
 
     private void Update()
     {
-        if ((UnityEngine.Object) this.playerTransform == (UnityEngine.Object) null)
+        if (this.playerTransform == null)
         {
             this.RefreshPlayerInstance();
         }
