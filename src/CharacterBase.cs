@@ -161,13 +161,13 @@ public class CharacterBase : MonoBehaviour
 
 	private void VisibilityCheck()
 	{
-		Renderer[] componentsInChildren = GetComponentsInChildren<Renderer>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		Renderer[] renderers = GetComponentsInChildren<Renderer>();
+		for (int i = 0; i < renderers.Length; i++)
 		{
 			VisibiltyRendererEnabler visibiltyRendererEnabler;
-			if (!componentsInChildren[i].TryGetComponent<VisibiltyRendererEnabler>(out visibiltyRendererEnabler))
+			if (!renderers[i].TryGetComponent<VisibiltyRendererEnabler>(out visibiltyRendererEnabler))
 			{
-				componentsInChildren[i].gameObject.AddComponent<VisibiltyRendererEnabler>();
+				renderers[i].gameObject.AddComponent<VisibiltyRendererEnabler>();
 			}
 		}
 	}
@@ -249,10 +249,10 @@ public class CharacterBase : MonoBehaviour
 				aiCharacter.enabled = false;
 			}
 		}
-		InteractiveMultipleContextualCustom component;
-		if (TryGetComponent<InteractiveMultipleContextualCustom>(out component))
+		InteractiveMultipleContextualCustom interactiveContextual;
+		if (TryGetComponent<InteractiveMultipleContextualCustom>(out interactiveContextual))
 		{
-			component.enabled = !isHide;
+			interactiveContextual.enabled = !isHide;
 		}
 	}
 
@@ -581,16 +581,16 @@ public class CharacterBase : MonoBehaviour
 
 	public void SetNPCBody(YoutuberID npc)
 	{
-		StoryNPCController storyNPCByID = ManagerSingleton<NPCManager>.get.GetStoryNPCByID(npc);
-		if (storyNPCByID != null)
+		StoryNPCController storyNPC = ManagerSingleton<NPCManager>.get.GetStoryNPCByID(npc);
+		if (storyNPC != null)
 		{
 			Object.DestroyImmediate(animator.gameObject);
-			GameObject gameObject = Object.Instantiate<GameObject>(storyNPCByID.CharBase.animator.gameObject, base.transform);
-			gameObject.SetActive(true);
-			gameObject.transform.SetSiblingIndex(0);
-			gameObject.AddComponent<ActionCameraTarget>();
-			originalAnimatorController = storyNPCByID.CharBase.animator.runtimeAnimatorController;
-			StartCoroutine(cSetupNPCBody(gameObject));
+			GameObject npcBody = Object.Instantiate<GameObject>(storyNPC.CharBase.animator.gameObject, base.transform);
+			npcBody.SetActive(true);
+			npcBody.transform.SetSiblingIndex(0);
+			npcBody.AddComponent<ActionCameraTarget>();
+			originalAnimatorController = storyNPC.CharBase.animator.runtimeAnimatorController;
+			StartCoroutine(cSetupNPCBody(npcBody));
 		}
 	}
 
@@ -718,15 +718,15 @@ public class CharacterBase : MonoBehaviour
 	{
 		itemsPicker.Item = item;
 		isPickingAnItem = true;
-		float num = 0f;
+		float pickDuration = 0f;
 		if (fromPlace == EItemPlace.Floor)
 		{
-			num = AnimPickItemFromFloor.Duration;
+			pickDuration = AnimPickItemFromFloor.Duration;
 			animator.CrossFadeInFixedTime(AnimPickItemFromFloor.animation, 0.1f);
 		}
 		else if (fromPlace == EItemPlace.Table)
 		{
-			num = AnimPickItemFromTable.Duration;
+			pickDuration = AnimPickItemFromTable.Duration;
 			animator.CrossFadeInFixedTime(AnimPickItemFromTable.animation, 0.1f);
 		}
 		DisableWalking(false);
@@ -738,7 +738,7 @@ public class CharacterBase : MonoBehaviour
 			{
 				callback();
 			}
-		}, num));
+		}, pickDuration));
 	}
 
 	public void DropItem(Item item, EItemPlace toPlace, Action callback = null)

@@ -44,7 +44,7 @@ public class CysaniaManager : ManagerSingleton<CysaniaManager>, IGameEventListen
     public override void FinishInit(Action _onFinished)
     {
         LoadCysaniaHandles();
-        bool flag = true;
+        bool canLoadHappns = true;
         foreach (HeartSceneGraph current in SceneManager.get.sceneConfig.heartScenes)
         {
             if (current != null && current.IsActive())
@@ -57,12 +57,12 @@ public class CysaniaManager : ManagerSingleton<CysaniaManager>, IGameEventListen
                     def.ResetSceneToShowHappns = true;
                 }
 
-                flag = current.happnsCanBeLoadedInHS;
+                canLoadHappns = current.happnsCanBeLoadedInHS;
                 break;
             }
         }
 
-        if (flag)
+        if (canLoadHappns)
         {
             LoadHappns(SceneManager.get.currentScene, () => { _onFinished?.Invoke(); });
         }
@@ -406,9 +406,9 @@ public class CysaniaManager : ManagerSingleton<CysaniaManager>, IGameEventListen
 
         foreach (CysaniaHandle prefabCysania in this._prefabHappns)
         {
-            bool flag = prefabCysania.IsActive(SceneManager.get.currentScene);
-            bool flag2 = IsActiveCysania(prefabCysania);
-            if (flag && !flag2)
+            bool shouldBeActive = prefabCysania.IsActive(SceneManager.get.currentScene);
+            bool alreadyActive = IsActiveCysania(prefabCysania);
+            if (shouldBeActive && !alreadyActive)
             {
                 if (prefabCysania.TrendQuality != null)
                 {

@@ -59,13 +59,13 @@ public class FighterAFK
 
 	public void OnReceiveAttack(AttackEffectDataAFK attackData)
 	{
-		bool flag = false;
+		bool attackDefended = false;
 		if (isDefending)
 		{
-			float num = 1f - defendedValidPercent;
-			flag = currentDefendedTime / totalDefendedTime > num;
+			float defendedTimeThreshold = 1f - defendedValidPercent;
+			attackDefended = currentDefendedTime / totalDefendedTime > defendedTimeThreshold;
 		}
-		if (!flag)
+		if (!attackDefended)
 		{
 			SubtractLife(attackData.damege);
 			ActionDefense.TryCancelAction();
