@@ -53,7 +53,7 @@ public class CompanionWalkpoint : BaseVirtualWalkpoint, IGameEventListener
 	{
 		if (hasStarted)
 			Start();
-		hashCode = (int)GetHashCode();
+		hashCode = GetHashCode();
 		this.chancesChangePos = this.baseChancesChangePos;
 		if (this.eventHour != null)
 			this.eventHour.AddListener(this);
@@ -180,7 +180,7 @@ public class CompanionWalkpoint : BaseVirtualWalkpoint, IGameEventListener
 		{
 			companion = npc;
 			companion.CharBase.ForceStopDistance(.4f);
-			companionIK = ((Component)companion.CharBase.animator).GetComponent<IkControl>();
+			companionIK = companion.CharBase.animator.GetComponent<IkControl>();
 			homeCalendar = companion.Walk.GetActiveCalendar();
 			if (isActive)
 				InitCompanion(false);

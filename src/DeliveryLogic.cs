@@ -19,7 +19,7 @@ public class DeliveryLogic : OrderLogic
 		{
 			return;
 		}
-		Debug.Log((object)("Apply money rewards for \"" + base.name + "\": " + GetTotalMoneyReward()));
+		Debug.Log("Apply money rewards for \"" + base.name + "\": " + GetTotalMoneyReward());
 		ManagerSingleton<DataManager>.Get.money.AddMoney(GetTotalMoneyReward());
 	}
 

@@ -70,7 +70,7 @@ public class ExecuteLogicAction : ActionNode
 			List<BaseLogicParam> nodes = _template.GetNodes<BaseLogicParam>();
 			for (int i = 0; i < nodes.Count; i++)
 			{
-				if (port.fieldName.CompareTo(((UnityEngine.Object)nodes[i]).name) == 0)
+				if (port.fieldName.CompareTo(nodes[i].name) == 0)
 				{
 					return nodes[i].ParamValue;
 				}
