@@ -25,7 +25,7 @@ public class DeliveryLogic : OrderLogic
 
 	public override bool CanBeGenerated()
 	{
-		if (ManagerSingleton<TimeManager>.Get.Time.DayOfWeek == 6)
+		if (ManagerSingleton<TimeManager>.Get.Time.DayOfWeek == (int)EDayOfWeek.Sunday)
 		{
 			return false;
 		}
@@ -34,9 +34,9 @@ public class DeliveryLogic : OrderLogic
 
 	protected override void InitializeOrderImpl()
 	{
-		List<DB.Youtuber> aVYous = GetAvailableNPC();
-		aVYous.Shuffle();
-		DB.Youtuber character = aVYous.Find((DB.Youtuber you) => you.relation_level >= SocialRelationLevel.Friend);
+		List<DB.Youtuber> availableYoutubers = GetAvailableNPC();
+		availableYoutubers.Shuffle();
+		DB.Youtuber character = availableYoutubers.Find((DB.Youtuber you) => you.relation_level >= SocialRelationLevel.Friend);
 		List<DB.Scene> availableScenes = GetAvailableScenes();
 		availableScenes.RemoveAll((DB.Scene s) => s.id == character.preferred_store);
 		SceneType scene = availableScenes[UnityEngine.Random.Range(0, availableScenes.Count)].id;
@@ -103,7 +103,6 @@ public class DeliveryLogic : OrderLogic
 
 	private void InitializeRewards(List<DB.TrendData> usedTrends)
 	{
-		float value = ManagerSingleton<DataManager>.Get.db.MissionBalance.DeliveryMoney.value;
-		MoneyReward = value;
+		MoneyReward = ManagerSingleton<DataManager>.Get.db.MissionBalance.DeliveryMoney.value;
 	}
 }
