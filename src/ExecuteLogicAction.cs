@@ -49,10 +49,10 @@ public class ExecuteLogicAction : ActionNode
 				{
 					continue;
 				}
-				BaseLogicParam baseLogicParam = parameters.Find((BaseLogicParam y) => y.name.CompareTo(logicParams[i].name + "(Clone)") == 0);
-				if (baseLogicParam != null)
+				BaseLogicParam clonedParam = parameters.Find((BaseLogicParam clone) => clone.name.CompareTo(logicParams[i].name + "(Clone)") == 0);
+				if (clonedParam != null)
 				{
-					logicParams[i].ParamValue = baseLogicParam.ParamValue;
+					logicParams[i].ParamValue = clonedParam.ParamValue;
 				}
 			}
 			_template.SetCallback(null);
