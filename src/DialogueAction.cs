@@ -34,9 +34,9 @@ public class DialogueAction : SentenceNode
 	public void ExecuteAction()
 	{
 		Debug.Log("Logic launch dialogue " + graph.name, graph);
-		YoutuberID inputValue = GetInputValue("_youtuberId", _youtuberId);
-		DialogueGraph inputValue2 = GetInputValue("_dialogue", _dialogue);
-		ManagerSingleton<GameStateManager>.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Initialize(inputValue2, inputValue, null);
+		YoutuberID youtuberId = GetInputValue("_youtuberId", _youtuberId);
+		DialogueGraph dialogue = GetInputValue("_dialogue", _dialogue);
+		ManagerSingleton<GameStateManager>.get.GetGameState<GameStateDialogue>("GameStateUIDialogue").Initialize(dialogue, youtuberId, null);
 		ManagerSingleton<GameStateManager>.get.ChangeGameState("GameStateUIDialogue");
 	}
 

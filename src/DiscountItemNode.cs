@@ -11,7 +11,7 @@ public class DiscountItemNode : ActionNode
 
 	public override void ExecuteAction()
 	{
-		ItemID inputValue = GetInputValue("itemId", itemId);
-		ManagerSingleton<DataManager>.get.db.ItemDiscounts.CreateSpecificItemDiscount(inputValue, discount, expireDate - 1);
+		ItemID inputItemId = GetInputValue("itemId", itemId);
+		ManagerSingleton<DataManager>.get.db.ItemDiscounts.CreateSpecificItemDiscount(inputItemId, discount, expireDate - 1);
 	}
 }

@@ -7,10 +7,10 @@ public class DroneNameAction : ActionNode
 
 	public override void ExecuteAction()
 	{
-		string inputValue = GetInputValue("DroneName", DroneName);
+		string droneName = GetInputValue("DroneName", DroneName);
 		if (ManagerSingleton<DataManager>.get != null)
 		{
-			ManagerSingleton<DataManager>.get.drone.DroneName = inputValue ?? string.Empty;
+			ManagerSingleton<DataManager>.get.drone.DroneName = droneName ?? string.Empty;
 		}
 	}
 }

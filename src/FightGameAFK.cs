@@ -27,12 +27,12 @@ public class FightGameAFK
 
 	public void InitPlayervsAI(float levelAI, bool Player2Cheatting, bool Player1Cheatting)
 	{
-		FighterAFK fighterAFK = new FighterAFK(FighterData, "Player");
-		FighterAFK fighterAFK2 = new FighterAFK(FighterData, "AI(1)");
-		fighterAFK.InitActions(fighterAFK2.OnReceiveAttack);
-		fighterAFK2.InitActions(fighterAFK.OnReceiveAttack);
-		PlayerControllerFigtherAFK playerController = new PlayerControllerFigtherAFK(fighterAFK);
-		AIControllerFigtherAFK aIController = new AIControllerFigtherAFK(fighterAFK2, fighterAFK, AIData, levelAI, "AICONT(1)");
+		FighterAFK playerFighter = new FighterAFK(FighterData, "Player");
+		FighterAFK aiFighter = new FighterAFK(FighterData, "AI(1)");
+		playerFighter.InitActions(aiFighter.OnReceiveAttack);
+		aiFighter.InitActions(playerFighter.OnReceiveAttack);
+		PlayerControllerFigtherAFK playerController = new PlayerControllerFigtherAFK(playerFighter);
+		AIControllerFigtherAFK aIController = new AIControllerFigtherAFK(aiFighter, playerFighter, AIData, levelAI, "AICONT(1)");
 		InitGame(playerController, aIController);
 		player2Cheatting = Player2Cheatting;
 		player1Cheatting = Player1Cheatting;
@@ -41,12 +41,12 @@ public class FightGameAFK
 
 	public void InitAIvsAI(float levelAI1, float levelAI2, bool Player2Cheatting)
 	{
-		FighterAFK fighterAFK = new FighterAFK(FighterData, "AI(1)");
-		FighterAFK fighterAFK2 = new FighterAFK(FighterData, "AI(2)");
-		fighterAFK.InitActions(fighterAFK2.OnReceiveAttack);
-		fighterAFK2.InitActions(fighterAFK.OnReceiveAttack);
-		AIControllerFigtherAFK player1Controller = new AIControllerFigtherAFK(fighterAFK, fighterAFK2, AIData, levelAI1, "AICONT(1)");
-		AIControllerFigtherAFK player2Controller = new AIControllerFigtherAFK(fighterAFK2, fighterAFK, AIData, levelAI2, "AICONT(2)");
+		FighterAFK player1Fighter = new FighterAFK(FighterData, "AI(1)");
+		FighterAFK player2Fighter = new FighterAFK(FighterData, "AI(2)");
+		player1Fighter.InitActions(player2Fighter.OnReceiveAttack);
+		player2Fighter.InitActions(player1Fighter.OnReceiveAttack);
+		AIControllerFigtherAFK player1Controller = new AIControllerFigtherAFK(player1Fighter, player2Fighter, AIData, levelAI1, "AICONT(1)");
+		AIControllerFigtherAFK player2Controller = new AIControllerFigtherAFK(player2Fighter, player1Fighter, AIData, levelAI2, "AICONT(2)");
 		InitGame(player1Controller, player2Controller);
 		player2Cheatting = Player2Cheatting;
 		PlayerMode = false;
