@@ -115,7 +115,7 @@ public class Dron : MonoBehaviour
 
 		timeResistBadWeatherLeft = ManagerSingleton<DataManager>.get.drone.TimeResistBadWeatherSeconds;
 		var DroneFeatures = ManagerSingleton<DataManager>.get.db.DroneFeatureUnlocked.Fill();
-		featuresFlags = (DroneFeature)0;
+		featuresFlags = DroneFeature.None;
 		for (int i = 0; i < DroneFeatures.Count; i++)
 		{
 			if (DroneFeatures[i] != null)
