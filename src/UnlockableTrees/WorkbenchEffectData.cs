@@ -45,7 +45,7 @@ namespace UnlockableTrees
             }        
         }
 
-        public override void Init(UnityEngine.Object @object)
+        public override void Init(UnityEngine.Object arg)
         {
         }
 
