@@ -37,9 +37,9 @@ public class DialoguePopupAction : SentenceNode
 
 	private void ExecuteAction()
 	{
-		if (ManagerSingleton<UIManager>.get.popups.ShowPopup(PopupType.UITalkingPopup) is UITalkingPopup uITalkingPopup)
+		if (ManagerSingleton<UIManager>.get.popups.ShowPopup(PopupType.UITalkingPopup) is UITalkingPopup talkingPopup)
 		{
-			uITalkingPopup.Init(data, delegate
+			talkingPopup.Init(data, delegate
 			{
 				if (EventAtFinish != null)
 				{

@@ -69,8 +69,8 @@ public class ExposeItemParamsNode : OperatorNode
                     return itemData.price;
                 }else if (port.fieldName == "trendGame")
                 {
-                    DB.TrendDataDAO dAO = ManagerSingleton<DataManager>.Get.db.TrendData;
-                    DB.TrendData trendData = dAO.GetByTrend(itemData.trend_0);
+                    DB.TrendDataDAO trendDao = ManagerSingleton<DataManager>.Get.db.TrendData;
+                    DB.TrendData trendData = trendDao.GetByTrend(itemData.trend_0);
 
                     if (trendData != null)
                     {
@@ -78,14 +78,14 @@ public class ExposeItemParamsNode : OperatorNode
                             return trendData.trend;
                     }
 
-                    trendData = dAO.GetByTrend(itemData.trend_1);
+                    trendData = trendDao.GetByTrend(itemData.trend_1);
                     if (trendData != null)
                     {
                         if (trendData.sub_type == TrendSubType.VideoGame || trendData.sub_type == TrendSubType.RetroVideoGame)
                             return trendData.trend;
                     }
 
-                    trendData = dAO.GetByTrend(itemData.trend_2);
+                    trendData = trendDao.GetByTrend(itemData.trend_2);
                     if (trendData != null)
                     {
                         if (trendData.sub_type == TrendSubType.VideoGame || trendData.sub_type == TrendSubType.RetroVideoGame)
@@ -122,13 +122,13 @@ public class ExposeItemParamsNode : OperatorNode
                 }
                 else if (port.fieldName == "trendGame")
                 {
-                    DB.TrendDataDAO dAO = ManagerSingleton<DataManager>.Get.db.TrendData;
+                    DB.TrendDataDAO trendDao = ManagerSingleton<DataManager>.Get.db.TrendData;
 
                     if (itemInput.Trends != null)
                     {
                         foreach (var trend in itemInput.Trends)
                         {
-                            DB.TrendData trendData = dAO.GetByTrend(trend);
+                            DB.TrendData trendData = trendDao.GetByTrend(trend);
 
                             if (trendData != null)
                             {

@@ -32,8 +32,8 @@ public class FightGameAFK
 		playerFighter.InitActions(aiFighter.OnReceiveAttack);
 		aiFighter.InitActions(playerFighter.OnReceiveAttack);
 		PlayerControllerFigtherAFK playerController = new PlayerControllerFigtherAFK(playerFighter);
-		AIControllerFigtherAFK aIController = new AIControllerFigtherAFK(aiFighter, playerFighter, AIData, levelAI, "AICONT(1)");
-		InitGame(playerController, aIController);
+		AIControllerFigtherAFK aiController = new AIControllerFigtherAFK(aiFighter, playerFighter, AIData, levelAI, "AICONT(1)");
+		InitGame(playerController, aiController);
 		player2Cheatting = Player2Cheatting;
 		player1Cheatting = Player1Cheatting;
 		PlayerMode = true;
