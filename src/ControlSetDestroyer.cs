@@ -9,13 +9,13 @@ public class ControlSetDestroyer : MonoBehaviour
             Destroy(gameObject);
         else
         {
-            CustomThirdPersonUserControlArt _temp = gameObject.GetComponentInChildren<CustomThirdPersonUserControlArt>();
-            if(_temp != null)
+            CustomThirdPersonUserControlArt userControl = gameObject.GetComponentInChildren<CustomThirdPersonUserControlArt>();
+            if(userControl != null)
             {
                 CinemachineVirtualCamera[] _vCams = FindObjectsOfType<CinemachineVirtualCamera>();
                 foreach(var vCam in _vCams)
                 {
-                    SetupCamera(vCam, _temp.transform, _temp.transform);
+                    SetupCamera(vCam, userControl.transform, userControl.transform);
                 }
             }
         }
