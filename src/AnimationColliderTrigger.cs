@@ -123,9 +123,9 @@ public class AnimationColliderTrigger : MonoBehaviour
 
             if (isDoorVisible() && other.CompareTag("NPC"))
             {
-                StoryNPCController playerSensor = other.GetComponent<StoryNPCController>();
+                StoryNPCController storyNPC = other.GetComponent<StoryNPCController>();
 
-                if (playerSensor != null && playerSensor.youtuberID == DataManager.Instance.saveGame.home_companion)
+                if (storyNPC != null && storyNPC.youtuberID == DataManager.Instance.saveGame.home_companion)
                 {
                     this.myAnimationController.SetBool("activate", true);
                     PlayAudio();

@@ -215,9 +215,9 @@ public class CameraManager : MonoBehaviour
     private void ExtractScriptableRendererData()
     {
         var settings = (UniversalRenderPipelineAsset)GraphicsSettings.renderPipelineAsset;
-        FieldInfo propertyInfo = settings.GetType().GetField(
+        FieldInfo rendererDataListField = settings.GetType().GetField(
             "m_RendererDataList", BindingFlags.Instance | BindingFlags.NonPublic);
-        this.rendererData = (ForwardRendererData)((ScriptableRendererData[])propertyInfo?.GetValue(settings))?[0];
+        this.rendererData = (ForwardRendererData)((ScriptableRendererData[])rendererDataListField?.GetValue(settings))?[0];
     }
 
     public void SetPlayerObject(GameObject _player)
