@@ -99,9 +99,8 @@ public class DroneDataManager
         get => ManagerSingleton<DataManager>.get.saveGame.drone_state;
         set
         {
-            var state = value;
-            ManagerSingleton<DataManager>.get.db.Variable.SetVariable("broken_drone", state == ItemState.Fine ? 0 : 1);
-            ManagerSingleton<DataManager>.get.saveGame.drone_state = state;
+            ManagerSingleton<DataManager>.get.db.Variable.SetVariable("broken_drone", value == ItemState.Fine ? 0 : 1);
+            ManagerSingleton<DataManager>.get.saveGame.drone_state = value;
         }
     }
 
