@@ -93,26 +93,26 @@ namespace UnlockableTrees
 
         public static ScreenplayNodeData GetScreenplayNode(Screenplay screenplay, ScreenplayNodeData nodeData)
         {
-            ScreenplayNodeData ScreenplayNodeData = null;
+            ScreenplayNodeData foundNode = null;
             if (screenplay != null && nodeData != null && nodeData.ScreenplayUnlock != null && nodeData.ScreenplayUnlock.name.CompareTo(screenplay.name) == 0)
             {
-                ScreenplayNodeData = nodeData;
+                foundNode = nodeData;
             }
 
-            if (ScreenplayNodeData == null)
+            if (foundNode == null)
             {
                 for (int i = 0; i < nodeData.NextNodes.Length; i++)
                 {
                     ScreenplayNodeData nodeChild = nodeData.NextNodes[i] as ScreenplayNodeData;
                     if (nodeChild)
                     {
-                        ScreenplayNodeData = GetScreenplayNode(screenplay, nodeChild);
-                        if (ScreenplayNodeData != null)
+                        foundNode = GetScreenplayNode(screenplay, nodeChild);
+                        if (foundNode != null)
                             break;
                     }
                 }
             }
-            return ScreenplayNodeData;
+            return foundNode;
         }
     }
 }

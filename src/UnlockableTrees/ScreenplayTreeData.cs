@@ -29,20 +29,20 @@ namespace UnlockableTrees {
 
         public ScreenplayNodeData GetScreenplayNode(Screenplay screenplay)
         {
-            ScreenplayNodeData ScreenplayNodeData = null;
+            ScreenplayNodeData foundNode = null;
             for (int i = 0; i < rootNodes.Length; i++)
             {
                 ScreenplayNodeData nodeData = rootNodes[i] as ScreenplayNodeData;
                 if (nodeData)
                 {
-                    ScreenplayNodeData = ScreenplayNodeData.GetScreenplayNode(screenplay, nodeData);
-                    if (ScreenplayNodeData != null)
+                    foundNode = ScreenplayNodeData.GetScreenplayNode(screenplay, nodeData);
+                    if (foundNode != null)
                     {
                         break;
                     }
                 }
             }
-            return ScreenplayNodeData;
+            return foundNode;
         }
     }
     [System.Serializable]
