@@ -7,16 +7,16 @@ public class BrokenPCCondition : SentenceNode
 
     protected override void Execute()
     {
-        var hasTheItem = false;
+        var hasBrokenComponent = false;
 
         foreach (DB.Inventory item in ManagerSingleton<DataManager>.get.inventory.GetInventory(InventorySpace.WorkbenchComputer))
         {
             if (item.item_state == ItemState.Broken)
             {
-                hasTheItem = true;
+                hasBrokenComponent = true;
             }
         }
-        if (hasTheItem) ExecutePort(GetOutputPort("truePort"));
+        if (hasBrokenComponent) ExecutePort(GetOutputPort("truePort"));
         else ExecutePort(GetOutputPort("falsePort"));
     }
 }
