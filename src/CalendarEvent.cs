@@ -36,13 +36,13 @@ public class CalendarEventData : GameEventData
 		for(int i=0; i<Frames.Length; i++)
 		{
 			// With the "do in entire day" thing active, hour time frames don't matter
-			bool hour = Frames[i]._specifiedHour;
+			bool specifiedHour = Frames[i]._specifiedHour;
 			Frames[i]._specifiedHour = false;
 
 			bool res = Frames[i].IsActiveIn(time);
 
 			// Restore
-			Frames[i]._specifiedHour = hour;
+			Frames[i]._specifiedHour = specifiedHour;
 
 			if (res) 
 				return true;
