@@ -49,10 +49,10 @@ public class ExecuteLogicAction : ActionNode
 				{
 					continue;
 				}
-				BaseLogicParam baseLogicParam = parameters.Find((BaseLogicParam y) => y.name.CompareTo(logicParams[i].name + "(Clone)") == 0);
-				if (baseLogicParam != null)
+				BaseLogicParam clonedParam = parameters.Find((BaseLogicParam clone) => clone.name.CompareTo(logicParams[i].name + "(Clone)") == 0);
+				if (clonedParam != null)
 				{
-					logicParams[i].ParamValue = baseLogicParam.ParamValue;
+					logicParams[i].ParamValue = clonedParam.ParamValue;
 				}
 			}
 			_template.SetCallback(null);
@@ -70,7 +70,7 @@ public class ExecuteLogicAction : ActionNode
 			List<BaseLogicParam> nodes = _template.GetNodes<BaseLogicParam>();
 			for (int i = 0; i < nodes.Count; i++)
 			{
-				if (port.fieldName.CompareTo(((UnityEngine.Object)nodes[i]).name) == 0)
+				if (port.fieldName.CompareTo(nodes[i].name) == 0)
 				{
 					return nodes[i].ParamValue;
 				}
