@@ -60,7 +60,7 @@ public class TimeFrame
         {
             return _startDay.ToString() + "/" + _startSeason.ToString() + "/" + _startYear.ToString() + " => " + _endDay + "/" + _endSeason.ToString() + "/" + _endYear;
         }
-        string text = (_specifiedHour ? ((string)(_startHour.ToString() + "h => " + _finalHour.ToString() + "h / ")) : string.Empty);
+        string text = (_specifiedHour ? (_startHour.ToString() + "h => " + _finalHour.ToString() + "h / ") : string.Empty);
         if (_specifiedDay)
         {
             for (int i = 0; i < _days.Length; i++)
@@ -96,7 +96,7 @@ public class TimeFrame
 
     public bool IsActiveIn(GameDateTime time)
     {
-        if (time == (GameDateTime)null)
+        if (time == null)
         {
             return false;
         }
@@ -109,24 +109,24 @@ public class TimeFrame
 
     private bool IsActiveInSimple(GameDateTime time)
     {
-        bool flag = true;
-        if (time == (GameDateTime)null)
+        bool isActive = true;
+        if (time == null)
         {
             return false;
         }
-        bool flag2 = false;
+        bool hasYearBounds = false;
         int year = time.Year;
         if (_startYear >= 1)
         {
-            flag &= year >= _startYear - 1;
-            flag2 = true;
+            isActive &= year >= _startYear - 1;
+            hasYearBounds = true;
         }
         if (_endYear >= 1)
         {
-            flag &= year <= _endYear - 1;
-            flag2 = true;
+            isActive &= year <= _endYear - 1;
+            hasYearBounds = true;
         }
-        if (!flag)
+        if (!isActive)
         {
             return false;
         }
@@ -135,165 +135,162 @@ public class TimeFrame
             return true;
         }
         ESeasonOfYear season = time.Season;
-        bool flag3 = false;
-        if (_startSeason != ESeasonOfYear.None && _endSeason != 0)
+        bool hasSeasonBounds = false;
+        if (_startSeason != ESeasonOfYear.None && _endSeason != ESeasonOfYear.None)
         {
-            flag3 = true;
-            flag &= season >= _startSeason;
-            flag &= season <= _endSeason;
+            hasSeasonBounds = true;
+            isActive &= season >= _startSeason;
+            isActive &= season <= _endSeason;
         }
-        else if (_startSeason != 0)
+        else if (_startSeason != ESeasonOfYear.None)
         {
-            flag3 = true;
-            flag &= season >= _startSeason;
+            hasSeasonBounds = true;
+            isActive &= season >= _startSeason;
         }
-        else if (_endSeason != 0)
+        else if (_endSeason != ESeasonOfYear.None)
         {
-            flag3 = true;
-            flag &= season <= _endSeason;
+            hasSeasonBounds = true;
+            isActive &= season <= _endSeason;
         }
-        if (!flag)
+        if (!isActive)
         {
             return false;
         }
-        if (flag2)
+        if (hasYearBounds)
         {
-            int num = 0;
-            int num2 = 999999;
+            int startYearIndex = 0;
+            int endYearIndex = 999999;
             if (_startYear >= 1)
             {
-                num = _startYear - 1;
+                startYearIndex = _startYear - 1;
             }
             if (_endYear >= 1)
             {
-                num2 = _endYear - 1;
+                endYearIndex = _endYear - 1;
             }
-            int num3 = 0;
-            int num4 = 3;
+            int startSeasonIndex = 0;
+            int endSeasonIndex = 3;
             if (_startSeason != ESeasonOfYear.None)
             {
-                num3 = GameDateTime.SeasonToInt(_startSeason);
+                startSeasonIndex = GameDateTime.SeasonToInt(_startSeason);
             }
-            if (_endSeason != 0)
+            if (_endSeason != ESeasonOfYear.None)
             {
-                num4 = GameDateTime.SeasonToInt(_endSeason);
+                endSeasonIndex = GameDateTime.SeasonToInt(_endSeason);
             }
-            int num5 = ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * ManagerSingleton<TimeManager>.get.SeasonsPerYear;
-            int num6 = (int)time.Value;
-            int num7 = ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * num3 + num5 * num;
-            int num8 = ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * (num4 + 1) - 1 + num5 * num2;
+            int daysPerYear = ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * ManagerSingleton<TimeManager>.get.SeasonsPerYear;
+            int currentDay = (int)time.Value;
+            int firstActiveDay = ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * startSeasonIndex + daysPerYear * startYearIndex;
+            int lastActiveDay = ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * (endSeasonIndex + 1) - 1 + daysPerYear * endYearIndex;
             if (_startDay >= 1)
             {
-                num7 = _startDay - 1 + ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * num3 + num5 * num;
+                firstActiveDay = _startDay - 1 + ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * startSeasonIndex + daysPerYear * startYearIndex;
             }
             if (_endDay >= 1)
             {
-                num8 = _endDay - 1 + ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * num4 + num5 * num2;
+                lastActiveDay = _endDay - 1 + ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * endSeasonIndex + daysPerYear * endYearIndex;
             }
-            flag &= num6 >= num7 && num6 <= num8;
+            isActive &= currentDay >= firstActiveDay && currentDay <= lastActiveDay;
         }
-        else if (flag3)
+        else if (hasSeasonBounds)
         {
-            int num9 = 0;
-            int num10 = 3;
+            int startSeasonIndex = 0;
+            int endSeasonIndex = 3;
             if (_startSeason != ESeasonOfYear.None)
             {
-                num9 = GameDateTime.SeasonToInt(_startSeason);
+                startSeasonIndex = GameDateTime.SeasonToInt(_startSeason);
             }
-            if (_endSeason != 0)
+            if (_endSeason != ESeasonOfYear.None)
             {
-                num10 = GameDateTime.SeasonToInt(_endSeason);
+                endSeasonIndex = GameDateTime.SeasonToInt(_endSeason);
             }
             int dayOfYear = time.DayOfYear;
-            int num11 = ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * num9;
-            int num12 = ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * (num10 + 1) - 1;
+            int firstActiveDayOfYear = ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * startSeasonIndex;
+            int lastActiveDayOfYear = ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * (endSeasonIndex + 1) - 1;
             if (_startDay >= 1)
             {
-                num11 = _startDay - 1 + ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * num9;
+                firstActiveDayOfYear = _startDay - 1 + ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * startSeasonIndex;
             }
             if (_endDay >= 1)
             {
-                num12 = _endDay - 1 + ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * num10;
+                lastActiveDayOfYear = _endDay - 1 + ManagerSingleton<TimeManager>.get.DaysPerWeek * ManagerSingleton<TimeManager>.get.WeeksPerSeason * endSeasonIndex;
             }
-            flag &= dayOfYear >= num11 && dayOfYear <= num12;
+            isActive &= dayOfYear >= firstActiveDayOfYear && dayOfYear <= lastActiveDayOfYear;
         }
         else
         {
             int dayOfSeason = time.DayOfSeason;
             if (_startDay >= 1)
             {
-                flag &= dayOfSeason >= _startDay - 1;
+                isActive &= dayOfSeason >= _startDay - 1;
             }
             if (_endDay >= 1)
             {
-                flag &= dayOfSeason <= _endDay - 1;
+                isActive &= dayOfSeason <= _endDay - 1;
             }
         }
-        return flag;
+        return isActive;
     }
 
     private bool IsActiveInAdvanced(GameDateTime time)
     {
-        bool flag = true;
-        if (time == (GameDateTime)null)
+        bool isActive = true;
+        if (time == null)
         {
             return false;
         }
-        if (flag && _specifiedHour)
+        if (isActive && _specifiedHour)
         {
             if (IsInsideOfHour(time))
             {
-                flag = true;
+                isActive = true;
             }
             else
             {
-                flag = false;
+                isActive = false;
             }
         }
-        if (flag && _specifiedDay)
+        if (isActive && _specifiedDay)
         {
-            bool flag2 = false;
+            bool isDayMatched = false;
             for (int i = 0; i < _days.Length; i++)
             {
-                flag2 = flag2 || (int)_days[i] == time.DayOfWeek;
+                isDayMatched = isDayMatched || (int)_days[i] == time.DayOfWeek;
             }
-            flag &= flag2;
+            isActive &= isDayMatched;
         }
-        if (flag && _specifiedWeek)
+        if (isActive && _specifiedWeek)
         {
-            bool flag3 = false;
+            bool isWeekMatched = false;
             for (int j = 0; j < _weeks.Length; j++)
             {
-                flag3 = flag3 || _weeks[j] == time.WeekOfSeason;
+                isWeekMatched = isWeekMatched || _weeks[j] == time.WeekOfSeason;
             }
-            flag &= flag3;
+            isActive &= isWeekMatched;
         }
-        if (flag && _specifiedSeason)
+        if (isActive && _specifiedSeason)
         {
-            bool flag4 = false;
-            bool num = (_seasons & time.Season) == time.Season;
-            flag4 = flag4 || num;
-            flag &= flag4;
+            isActive &= (_seasons & time.Season) == time.Season;
         }
-        if (flag && _specifiedYear)
+        if (isActive && _specifiedYear)
         {
-            bool flag5 = false;
+            bool isYearMatched = false;
             for (int k = 0; k < _years.Length; k++)
             {
-                flag5 = flag5 || _years[k] - 1 == time.Year;
+                isYearMatched = isYearMatched || _years[k] - 1 == time.Year;
             }
-            flag &= flag5;
+            isActive &= isYearMatched;
         }
         if (!_reverseTime)
         {
-            return flag;
+            return isActive;
         }
-        return !flag;
+        return !isActive;
     }
 
     private bool IsInsideOfHour(GameDateTime time)
     {
-        if (time == (GameDateTime)null)
+        if (time == null)
         {
             return false;
         }
