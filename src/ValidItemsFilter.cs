@@ -29,13 +29,13 @@ public class ValidItemsFilter
 			{
 				return true;
 			}
-			bool num = type == InventoryItemType.None || type == byID.type;
-			bool flag = furniture == FurnitureItemType.None || furniture == byID.sub_type;
-			bool flag2 = brand == BrandID.None || brand == byID.brand;
-			bool flag3 = ((tier == 0) || (byID.tier == 0) || tier.HasFlag(byID.tier));
-			bool flag4 = trend == TrendName.None || byID.trend_0 == trend || byID.trend_1 == trend || byID.trend_2 == trend;
-			bool flag5 = filterTag == null || string.IsNullOrEmpty(filterTag.ToString()) || (!string.IsNullOrEmpty(byID.filter_tags) && !string.IsNullOrWhiteSpace(byID.filter_tags) && byID.filter_tags.Contains(filterTag.ToString()));
-			return num && flag && flag2 && flag2 && flag3 && flag4 && flag5;
+			bool typeMatches = type == InventoryItemType.None || type == byID.type;
+			bool furnitureMatches = furniture == FurnitureItemType.None || furniture == byID.sub_type;
+			bool brandMatches = brand == BrandID.None || brand == byID.brand;
+			bool tierMatches = ((tier == 0) || (byID.tier == 0) || tier.HasFlag(byID.tier));
+			bool trendMatches = trend == TrendName.None || byID.trend_0 == trend || byID.trend_1 == trend || byID.trend_2 == trend;
+			bool filterTagMatches = filterTag == null || string.IsNullOrEmpty(filterTag.ToString()) || (!string.IsNullOrEmpty(byID.filter_tags) && !string.IsNullOrWhiteSpace(byID.filter_tags) && byID.filter_tags.Contains(filterTag.ToString()));
+			return typeMatches && furnitureMatches && brandMatches && brandMatches && tierMatches && trendMatches && filterTagMatches;
 		}
 
 		public override List<DB.ItemData> GetListValid()
@@ -84,8 +84,7 @@ public class ValidItemsFilter
 	{
 		if (hasItems)
 		{
-			ValidItemFilter[] array = validItemFilters;
-			foreach (ValidItemFilter validItemFilter in array)
+			foreach (ValidItemFilter validItemFilter in validItemFilters)
 			{
 				if (!validItemFilter.valid && validItemFilter.IsValid(itemID))
 				{
@@ -96,10 +95,9 @@ public class ValidItemsFilter
 			{
 				return true;
 			}
-			array = validItemFilters;
-			foreach (ValidItemFilter validItemFilter2 in array)
+			foreach (ValidItemFilter validItemFilter in validItemFilters)
 			{
-				if (validItemFilter2.valid && validItemFilter2.IsValid(itemID))
+				if (validItemFilter.valid && validItemFilter.IsValid(itemID))
 				{
 					return true;
 				}
@@ -111,35 +109,33 @@ public class ValidItemsFilter
 
 	public List<ItemID> GetListValid(GameDateTime timeToCheckStoreAvailability)
 	{
-		List<DB.ItemData> list = new List<DB.ItemData>();
+		List<DB.ItemData> validItems = new List<DB.ItemData>();
 		if (hasItems)
 		{
-			ValidItemFilter[] array = validItemFilters;
-			foreach (ValidItemFilter validItemFilter in array)
+			foreach (ValidItemFilter validItemFilter in validItemFilters)
 			{
 				if (validItemFilter.valid)
 				{
 					List<DB.ItemData> listValid = validItemFilter.GetListValid();
 					if (listValid != null && listValid.Count > 0)
 					{
-						list.AddRange(listValid.FindAll((DB.ItemData item) => item.IsAvailableInStore(timeToCheckStoreAvailability)));
+						validItems.AddRange(listValid.FindAll((DB.ItemData item) => item.IsAvailableInStore(timeToCheckStoreAvailability)));
 					}
 				}
 			}
-			array = validItemFilters;
-			foreach (ValidItemFilter validItemFilter2 in array)
+			foreach (ValidItemFilter validItemFilter in validItemFilters)
 			{
-				if (!validItemFilter2.valid)
+				if (!validItemFilter.valid)
 				{
-					List<DB.ItemData> listValidFilter = validItemFilter2.GetListValid();
+					List<DB.ItemData> listValidFilter = validItemFilter.GetListValid();
 					if (listValidFilter != null && listValidFilter.Count > 0)
 					{
-						list.RemoveAll((DB.ItemData item) => listValidFilter.Contains(item));
+						validItems.RemoveAll((DB.ItemData item) => listValidFilter.Contains(item));
 					}
 				}
 			}
 		}
-		list.Sort(delegate(DB.ItemData a, DB.ItemData b)
+		validItems.Sort(delegate(DB.ItemData a, DB.ItemData b)
 		{
 			if (a.type == b.type)
 			{
@@ -147,25 +143,25 @@ public class ValidItemsFilter
 			}
 			return a.type.CompareTo(b.type);
 		});
-		return list.ConvertAll((DB.ItemData x) => x.ItemID);
+		return validItems.ConvertAll((DB.ItemData x) => x.ItemID);
 	}
 
 	public void AddValidID(ItemID item)
 	{
-		List<ValidItemFilter> list = ((validItemFilters != null && validItemFilters.Length != 0) ? validItemFilters.ToList() : new List<ValidItemFilter>());
-		ValidItemIDFilter item2 = new ValidItemIDFilter
+		List<ValidItemFilter> filters = ((validItemFilters != null && validItemFilters.Length != 0) ? validItemFilters.ToList() : new List<ValidItemFilter>());
+		ValidItemIDFilter idFilter = new ValidItemIDFilter
 		{
 			itemID = item
 		};
-		list.Add(item2);
-		validItemFilters = list.ToArray();
+		filters.Add(idFilter);
+		validItemFilters = filters.ToArray();
 	}
 
 	private void AddValidFilter(ValidItemFilter validItemFilter)
 	{
-		List<ValidItemFilter> list = ((validItemFilters != null && validItemFilters.Length != 0) ? validItemFilters.ToList() : new List<ValidItemFilter>());
-		list.Add(validItemFilter);
-		validItemFilters = list.ToArray();
+		List<ValidItemFilter> filters = ((validItemFilters != null && validItemFilters.Length != 0) ? validItemFilters.ToList() : new List<ValidItemFilter>());
+		filters.Add(validItemFilter);
+		validItemFilters = filters.ToArray();
 	}
 
 	private void AddValidID()
