@@ -21,9 +21,9 @@ public class WaterMobsterPlant : NorsatixInitializer
 
 	protected override void InitImpl()
 	{
-		int num = Mathf.FloorToInt(ManagerSingleton<TimeManager>.@get.Time.Value);
-		int variable = ManagerSingleton<DataManager>.@get.db.Variable.GetVariable(wateredTodayGlobalVar.ToString());
-		if (num != variable)
+		int today = Mathf.FloorToInt(ManagerSingleton<TimeManager>.@get.Time.Value);
+		int lastWateredDay = ManagerSingleton<DataManager>.@get.db.Variable.GetVariable(wateredTodayGlobalVar.ToString());
+		if (today != lastWateredDay)
 		{
 			preWatering.enabled = true;
 			postWatering.enabled = false;
@@ -37,21 +37,21 @@ public class WaterMobsterPlant : NorsatixInitializer
 
 	public void WaterPlant()
 	{
-		int num = Mathf.FloorToInt(ManagerSingleton<TimeManager>.@get.Time.Value);
-		int variable = ManagerSingleton<DataManager>.@get.db.Variable.GetVariable(wateredTodayGlobalVar.ToString());
-		if (num != variable)
+		int today = Mathf.FloorToInt(ManagerSingleton<TimeManager>.@get.Time.Value);
+		int lastWateredDay = ManagerSingleton<DataManager>.@get.db.Variable.GetVariable(wateredTodayGlobalVar.ToString());
+		if (today != lastWateredDay)
 		{
-			ManagerSingleton<DataManager>.@get.db.Variable.SetVariable(wateredTodayGlobalVar.ToString(), num);
-			int variable2 = ManagerSingleton<DataManager>.@get.db.Variable.GetVariable(globalVar.ToString());
-			int tooltipValue = variable2;
-			ManagerSingleton<DataManager>.@get.db.Variable.SetVariable(globalVar.ToString(), ++variable2);
-			if (variable2 >= 1 && ManagerSingleton<DataManager>.@get.db.Variable.GetVariable(GigiWateredCompleted.ToString()) == 0)
+			ManagerSingleton<DataManager>.@get.db.Variable.SetVariable(wateredTodayGlobalVar.ToString(), today);
+			int timesWatered = ManagerSingleton<DataManager>.@get.db.Variable.GetVariable(globalVar.ToString());
+			int tooltipValue = timesWatered;
+			ManagerSingleton<DataManager>.@get.db.Variable.SetVariable(globalVar.ToString(), ++timesWatered);
+			if (timesWatered >= 1 && ManagerSingleton<DataManager>.@get.db.Variable.GetVariable(GigiWateredCompleted.ToString()) == 0)
 			{
 				ManagerSingleton<DataManager>.@get.relations.ModifyRelation(YoutuberID.Gigi, upgradeRelation: true);
 				ManagerSingleton<DataManager>.@get.db.Variable.SetVariable(GigiWateredCompleted.ToString(), (int)ManagerSingleton<TimeManager>.@get.Time.Value);
 			}
 			UIWorldTooltipsHeart worldHeart = ManagerSingleton<UIManager>.@get.WorldTooltips.GetWorldHeart(cosmetic.GetInstanceID(), cosmetic.transform.position);
-			worldHeart.SetTooltipIcon(cosmetic, tooltipValue, variable2, 0, 10);
+			worldHeart.SetTooltipIcon(cosmetic, tooltipValue, timesWatered, 0, 10);
 		}
 		if (!testAnim)
 		{

@@ -75,12 +75,12 @@ public class TimesWeatherMonthData {
 
 	private void ValidateFlags ()
 	{
-		int num = 0;
+		int setFlagCount = 0;
 		foreach (Weather weather in ((Weather[])Enum.GetValues(typeof(Weather))).ToList ()) {
 			if (type.HasFlag (weather))
-				num++;
+				setFlagCount++;
 		}
-		if (num > 1 || type == Weather.SunnyInPhiladelphia)
+		if (setFlagCount > 1 || type == Weather.SunnyInPhiladelphia)
 			type = Weather.None;
 	}
 }

@@ -16,12 +16,12 @@ public class WeatherYear : ScriptableObject {
 		Weather[] arrWeather = InitWeathers ();
 		for (int i = 0; i < timesWeathers.Length; i++) {
 			TimesWeatherMonth timeWeather = timesWeathers[i];
-			int num;
-			for (int j = 0; j < NUM_DAYS; j = num) {
+			int nextDay;
+			for (int j = 0; j < NUM_DAYS; j = nextDay) {
 				int day = timeWeather.GetNextDay ();
 				if (day > -1 && day < NUM_DAYS && !CheckCollisions (arrWeather, day))
 					arrWeather[day] = timeWeather.weather;
-				num = day;
+				nextDay = day;
 			}
 		}
 		return arrWeather;
@@ -29,13 +29,13 @@ public class WeatherYear : ScriptableObject {
 
 	private bool CheckCollisions (Weather[] weathers, int index)
 	{
-		int num1 = index - 1;
-		int num2 = index + 1;
+		int previousIndex = index - 1;
+		int nextIndex = index + 1;
 		Weather weather = (index > -1 && index < NUM_DAYS) ? weathers[index] : Weather.SunnyInPhiladelphia;
-		Weather weather1 = (num1 > -1 && num1 < NUM_DAYS) ? weathers[num1] : Weather.SunnyInPhiladelphia;
-		Weather weather2 = (num2 > -1 && num2 < NUM_DAYS) ? weathers[num2] : Weather.SunnyInPhiladelphia;
-		return weather != Weather.SunnyInPhiladelphia || weather1 != Weather.SunnyInPhiladelphia ||
-		       weather2 != Weather.SunnyInPhiladelphia;
+		Weather previousWeather = (previousIndex > -1 && previousIndex < NUM_DAYS) ? weathers[previousIndex] : Weather.SunnyInPhiladelphia;
+		Weather nextWeather = (nextIndex > -1 && nextIndex < NUM_DAYS) ? weathers[nextIndex] : Weather.SunnyInPhiladelphia;
+		return weather != Weather.SunnyInPhiladelphia || previousWeather != Weather.SunnyInPhiladelphia ||
+		       nextWeather != Weather.SunnyInPhiladelphia;
 	}
 
 	private Weather[] InitWeathers ()

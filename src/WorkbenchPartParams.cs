@@ -58,15 +58,15 @@ public class WorkbenchPartParams : MonoBehaviour, IGameEventListener
 			return;
 		}
 		List<DB.Inventory> inventory = DataManager.instance.inventory.GetInventory(_space);
-		bool flag = false;
+		bool hasBrokenItem = false;
 		foreach (DB.Inventory item in inventory)
 		{
 			if (item.item_state == ItemState.Broken)
 			{
-				flag = true;
+				hasBrokenItem = true;
 			}
 		}
-		_goBrokenState.SetActive(flag);
+		_goBrokenState.SetActive(hasBrokenItem);
 	}
 
 	public void OnBroadcast(GameEventData data)
