@@ -737,15 +737,13 @@ public class TrendManager
         for (int i = 0; i < names.Length; i++)
         {
             var name = names[i];
-            if (Enum.TryParse<YoutuberID>(name, out var letter))
+            if (Enum.TryParse<YoutuberID>(name, out var youtuberId))
             {
-                var val = ((YoutuberID)letter);
-
                 // remove none and you
-                if (val == (YoutuberID.None)) continue;
-                if (val == (YoutuberID.you)) continue;
+                if (youtuberId == (YoutuberID.None)) continue;
+                if (youtuberId == (YoutuberID.you)) continue;
 
-                values.Add(val);
+                values.Add(youtuberId);
             }
         }
         return values;

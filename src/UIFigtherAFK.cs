@@ -49,7 +49,7 @@ public class UIFigtherAFK : MonoBehaviour
 		sliderLife.maxValue = maxLife;
 		if (life != prevLife)
 		{
-			float num = maxAnimLifeDuration * Mathf.Abs(life - prevLife) / maxLife;
+			float animDuration = maxAnimLifeDuration * Mathf.Abs(life - prevLife) / maxLife;
 			if (lerpLife != null && lerpLife.active)
 			{
 				lerpLife.Kill();
@@ -57,7 +57,7 @@ public class UIFigtherAFK : MonoBehaviour
 			lerpLife = DOTween.Sequence().Join(DOTween.To(() => sliderLife.value, delegate(float x)
 			{
 				sliderLife.value = x;
-			}, life, num)).SetEase(Ease.OutQuad)
+			}, life, animDuration)).SetEase(Ease.OutQuad)
 				.Play();
 		}
 		else

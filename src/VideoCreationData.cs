@@ -104,11 +104,11 @@ public class VideoEffectDataCollection
     {
         if( collection != null )
         {
-            var list = collection.GetEnumerator();
+            var enumerator = collection.GetEnumerator();
 
-            while( list.MoveNext() )
+            while( enumerator.MoveNext() )
             {
-                VideoEffectData data = list.Current;
+                VideoEffectData data = enumerator.Current;
                 
                 if( data != null )
                 {

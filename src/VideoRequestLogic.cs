@@ -35,10 +35,9 @@ public class VideoRequestLogic : OrderLogic
 
 	protected override void InitializeOrderImpl()
 	{
-		ChannelType channelType = this.channelType;
-		List<DB.TrendData> list = InitializeTrends(channelType);
-		InitializeApplicant(list);
-		InitializeDates(list);
+		List<DB.TrendData> usedTrends = InitializeTrends(channelType);
+		InitializeApplicant(usedTrends);
+		InitializeDates(usedTrends);
 		missionState.reward_currency = MoneyReward;
 	}
 
@@ -67,50 +66,50 @@ public class VideoRequestLogic : OrderLogic
 
 	protected override List<string> GetParametersTitle()
 	{
-		List<string> list = new List<string>();
-		list.Add(LocaleManager.getLiteral(ManagerSingleton<DataManager>.Get.db.Youtuber.GetByID(Applicant).name));
-		list.Add("");
+		List<string> titleParameters = new List<string>();
+		titleParameters.Add(LocaleManager.getLiteral(ManagerSingleton<DataManager>.Get.db.Youtuber.GetByID(Applicant).name));
+		titleParameters.Add("");
 		if (trendsRequired != null)
 		{
-			foreach (TrendName item in trendsRequired)
+			foreach (TrendName trend in trendsRequired)
 			{
-				list.Add("{trend:" + item.ToString() + "}");
+				titleParameters.Add("{trend:" + trend.ToString() + "}");
 			}
-			return list;
+			return titleParameters;
 		}
-		return list;
+		return titleParameters;
 	}
 
 	protected override List<string> GetParametersDescription()
 	{
-		List<string> list = new List<string>();
-		list.Add(LocaleManager.getLiteral(ManagerSingleton<DataManager>.Get.db.Youtuber.GetByID(Applicant).name));
-		list.Add("");
+		List<string> descriptionParameters = new List<string>();
+		descriptionParameters.Add(LocaleManager.getLiteral(ManagerSingleton<DataManager>.Get.db.Youtuber.GetByID(Applicant).name));
+		descriptionParameters.Add("");
 		if (trendsRequired != null)
 		{
-			foreach (TrendName item in trendsRequired)
+			foreach (TrendName trend in trendsRequired)
 			{
-				list.Add("{trend:" + item.ToString() + "}");
+				descriptionParameters.Add("{trend:" + trend.ToString() + "}");
 			}
-			return list;
+			return descriptionParameters;
 		}
-		return list;
+		return descriptionParameters;
 	}
 
 	private void InitializeApplicant(List<DB.TrendData> usedTrends)
 	{
-		List<YoutuberID> list = new List<YoutuberID>();
+		List<YoutuberID> preferredAssigners = new List<YoutuberID>();
 		if (usedTrends != null)
 		{
 			for (int i = 0; i < usedTrends.Count; i++)
 			{
 				if (usedTrends[i].order_preferred_assigner != YoutuberID.None)
 				{
-					list.Add(usedTrends[i].order_preferred_assigner);
+					preferredAssigners.Add(usedTrends[i].order_preferred_assigner);
 				}
 			}
 		}
-		Applicant = (list.Count > 0) ? list[Random.Range(0, list.Count)] : YoutuberID.Random;
+		Applicant = (preferredAssigners.Count > 0) ? preferredAssigners[Random.Range(0, preferredAssigners.Count)] : YoutuberID.Random;
 		if (Applicant == YoutuberID.Random)
 		{
 			Applicant = ManagerSingleton<DataManager>.Get.db.Youtuber.PickRandomYoutuber(YoutuberID.you);

@@ -16,10 +16,9 @@ public class WaitForArtSceneLoaded : CustomYieldInstruction
             else
             {
                 MultipleSceneConfig multipleSceneConfig = sceneConfig;
-                sceneArt = !((UnityEngine.Object) multipleSceneConfig == (UnityEngine.Object) null) ? multipleSceneConfig.GetArtSceneName() : (string) null;
+                sceneArt = !((UnityEngine.Object) multipleSceneConfig == (UnityEngine.Object) null) ? multipleSceneConfig.GetArtSceneName() : null;
             }
-            string str = sceneArt;
-            return !string.IsNullOrEmpty(str) && !this.sceneConfig.sceneArtLoaded;
+            return !string.IsNullOrEmpty(sceneArt) && !this.sceneConfig.sceneArtLoaded;
         }
     }
 
