@@ -118,7 +118,7 @@ public class TimeManager : ManagerSingleton<TimeManager>, IGameEventListener
     {
         get
         {
-            float startsAt = ((int)Time.Value + 1f) + (HourDayStarts * (1f / (float)HoursPerDay));
+            float startsAt = ((int)Time.Value + 1f) + (HourDayStarts * (1f / HoursPerDay));
             return startsAt - Time.Value;
         }
     }
@@ -308,7 +308,7 @@ public class TimeManager : ManagerSingleton<TimeManager>, IGameEventListener
     {
         if (!IsOutOfTime())
         {
-            float endsAt = HourDayEnds * (1f / (float)HoursPerDay);
+            float endsAt = HourDayEnds * (1f / HoursPerDay);
             float newDayTime = Mathf.Floor(Time.Value) + endsAt;
             UpdateTimeValue(newDayTime, sendEvents: false);
         }
@@ -316,7 +316,7 @@ public class TimeManager : ManagerSingleton<TimeManager>, IGameEventListener
 
     public void MoveOnNextDay()
     {
-        float startsAt = HourDayStarts * (1f / (float)HoursPerDay);
+        float startsAt = HourDayStarts * (1f / HoursPerDay);
         float newDayTime = Mathf.Floor(Time.Value) + 1 + startsAt;
         float distance = newDayTime - Time.Value;
         UpdateTimeValue(newDayTime, sendEvents: false);
@@ -418,7 +418,7 @@ public class TimeManager : ManagerSingleton<TimeManager>, IGameEventListener
         int dealtHours = hour2 - hour1;
         int dealtMin = dealtHours * _minPerHour + minDistance;
 
-        return ((int)((float)dealtMin / (float)_minPerHour * (float)_realSecondsPerGameHour));
+        return ((int)((float)dealtMin / _minPerHour * _realSecondsPerGameHour));
     }
 
     private void UpdateTimeValue(double timeValue, bool sendEvents = true)
@@ -427,7 +427,7 @@ public class TimeManager : ManagerSingleton<TimeManager>, IGameEventListener
 
         if (NorsatixController.Instance != null && DataManager.get != null)
         {
-            DataManager.get.saveGame.time = (float)Time.Value;
+            DataManager.get.saveGame.time = Time.Value;
         }
 
         if (((NorsatixController.Instance != null && NorsatixController.Instance.IsInitialized) || !TimeIsPaused()) && sendEvents)

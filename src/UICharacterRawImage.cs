@@ -142,9 +142,9 @@ public class UICharacterRawImage : MonoBehaviour
             steadyCam.lightScript.DelayLighting = changeLightDelay;
         }
 
-        Rect rectTransform = this.m_rawImagePlayer.rectTransform.rect;
+        Rect rect = this.m_rawImagePlayer.rectTransform.rect;
 
-        steadyCam.SetCamAspect((float)rectTransform.width / (float)rectTransform.height);
+        steadyCam.SetCamAspect(rect.width / rect.height);
 
         if (activeImage)
         {

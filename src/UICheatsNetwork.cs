@@ -84,7 +84,7 @@ public class UICheatsNetwork : MonoBehaviour {
         if (immediately)
         {
             DB.NetworkRoom max = ManagerSingleton<DataManager>.I.network.GetMaxNetworkRoom();
-            int nextLevelForNetwork = (max != null) ? ((int)max.room_level) + 1 : 2;
+            int nextLevelForNetwork = (max != null) ? max.room_level + 1 : 2;
             float currentTime = ManagerSingleton<TimeManager>.I.Time.Value;
             ManagerSingleton<DataManager>.I.db.NetworkRoomUnlocked.Save(new DB.NetworkRoomUnlocked()
             {

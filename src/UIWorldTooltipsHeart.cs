@@ -70,8 +70,8 @@ public class UIWorldTooltipsHeart : UIWorldTooltipsBase
         StopAllCoroutines();
 
         // Fills are fractions of maxValue: going from 3 of 5 to 4 of 5 fills 0.6 to 0.8.
-        float startFill = (float)previous_value / (float)maxValue;
-        float endFill = (float)next_value / (float)maxValue;
+        float startFill = (float)previous_value / maxValue;
+        float endFill = (float)next_value / maxValue;
 
         // Reaching maxValue fills to 1, then runs a second fill from minValue up to 1 before the
         // delayed hide.
@@ -79,7 +79,7 @@ public class UIWorldTooltipsHeart : UIWorldTooltipsBase
         {
             endFill = 1;
             StartCoroutine(cFillHeart(startFill, endFill, () => {
-                startFill = (float)minValue / (float)maxValue;
+                startFill = (float)minValue / maxValue;
                 endFill = 1;
                 StartCoroutine(cFillHeart(startFill, endFill, () => {
                     StartCoroutine(Utils.DelayedFunction(() => {

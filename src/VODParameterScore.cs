@@ -12,7 +12,7 @@ public class VODParameterScore{
 
     public float EvalScore(){
         if (GoalScore > 0){
-            return ((float) CurrentScore + 0f)/ ((float) GoalScore + 0f);
+            return (CurrentScore + 0f)/ (GoalScore + 0f);
         }
         return 0f;
     }
