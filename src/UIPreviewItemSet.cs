@@ -55,7 +55,7 @@ public class UIPreviewItemSet : MonoBehaviour
                         {
                             DestroyItem();
                             _loadedAsset = obj;
-                            item = (GameObject)Object.Instantiate(obj, cameraTargetRot);
+                            item = Object.Instantiate(obj, cameraTargetRot);
                             item.transform.localPosition = Vector3.zero;
 
                             float itemSize = GetItemSize(item) * 1.05f;

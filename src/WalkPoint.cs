@@ -89,22 +89,22 @@ public class WalkPoint : MonoBehaviour
             if (ManagerSingleton<TimeManager>.get != null)
             {
 
-                var _2 = validHours;
-                float _t = Random.Range(positionAnchor.stayTime.x, positionAnchor.stayTime.y);
-                _t /= 24.0f;
-                GameDateTime _t2 = new GameDateTime(ManagerSingleton<TimeManager>.get.Time.Value + _t);
-                if (_t2.GetHourUI() > _2.y)
+                var _validHours = validHours;
+                float _stayTime = Random.Range(positionAnchor.stayTime.x, positionAnchor.stayTime.y);
+                _stayTime /= 24.0f;
+                GameDateTime _leaveTime = new GameDateTime(ManagerSingleton<TimeManager>.get.Time.Value + _stayTime);
+                if (_leaveTime.GetHourUI() > _validHours.y)
                 {
-                    _t2.Value = (int)_t2.Value + (_2.y - 8) / 24.0f;
-                    _t = _t2.Value - ManagerSingleton<TimeManager>.get.Time.Value;
+                    _leaveTime.Value = (int)_leaveTime.Value + (_validHours.y - 8) / 24.0f;
+                    _stayTime = _leaveTime.Value - ManagerSingleton<TimeManager>.get.Time.Value;
                 }
 
-                if (_t <= Mathf.Epsilon)
+                if (_stayTime <= Mathf.Epsilon)
                 {
-                    _t = 1f / ManagerSingleton<TimeManager>.get.HoursPerDay;
+                    _stayTime = 1f / ManagerSingleton<TimeManager>.get.HoursPerDay;
                 }
 
-                return _t;
+                return _stayTime;
             }
         }
 

@@ -51,5 +51,5 @@ public class WalkPointNode : IComparable<WalkPointNode>
         return this.priority > other.priority ? 1 : 0;
     }
 
-    public void Reset() => this.previous = (WalkPointNode) null;
+    public void Reset() => this.previous = null;
 }

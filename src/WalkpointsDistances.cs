@@ -12,7 +12,7 @@ public class WalkpointsDistances
 
     public WalkpointsDistances(WalkPointName n, float d)
     {
-        this.wpNode = (WalkPointNode) null;
+        this.wpNode = null;
         this.wpName = n;
         this.distance = d;
     }
