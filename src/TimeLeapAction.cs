@@ -13,7 +13,7 @@ public class TimeLeapAction : ActionNode
 
     public override void ExecuteAction()
     {
-        float news_time = (hour - 8 + (float)minutes / ManagerSingleton<TimeManager>.get.MinPerHour) / ManagerSingleton<TimeManager>.get.HoursPerDay + (int)ManagerSingleton<TimeManager>.get.Time.Value - ManagerSingleton<TimeManager>.get.Time.Value;
+        float news_time = (hour - TimeManager.UIHourOffset + (float)minutes / ManagerSingleton<TimeManager>.get.MinPerHour) / ManagerSingleton<TimeManager>.get.HoursPerDay + (int)ManagerSingleton<TimeManager>.get.Time.Value - ManagerSingleton<TimeManager>.get.Time.Value;
         if (news_time > 0)
         {
             ManagerSingleton<TimeManager>.get.TimeLeap(news_time);

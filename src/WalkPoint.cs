@@ -95,7 +95,7 @@ public class WalkPoint : MonoBehaviour
                 GameDateTime _leaveTime = new GameDateTime(ManagerSingleton<TimeManager>.get.Time.Value + _stayTime);
                 if (_leaveTime.GetHourUI() > _validHours.y)
                 {
-                    _leaveTime.Value = (int)_leaveTime.Value + (_validHours.y - 8) / 24.0f;
+                    _leaveTime.Value = (int)_leaveTime.Value + (_validHours.y - TimeManager.UIHourOffset) / 24.0f;
                     _stayTime = _leaveTime.Value - ManagerSingleton<TimeManager>.get.Time.Value;
                 }
 
