@@ -113,11 +113,11 @@ public class UICheats : UIScreen
         SetFirstSelected(firstSelected, true);
     }
 
-    public void ActivatePanel(int num)
+    public void ActivatePanel(int panelIndex)
     {
         for (int i = 0; i < cheatPanels.Count; i++)
         {
-            cheatPanels[i].SetActive(i == num);
+            cheatPanels[i].SetActive(i == panelIndex);
         }
     }
 }

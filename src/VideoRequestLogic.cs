@@ -20,13 +20,13 @@ public class VideoRequestLogic : OrderLogic
 		{
 			return false;
 		}
-		int count = GetAvailableItemTags().Count;
-		if (orderRequirements < count)
+		int itemTagCount = GetAvailableItemTags().Count;
+		if (orderRequirements < itemTagCount)
 		{
 			return true;
 		}
-		int count2 = GetAvailableTags(TrendType.Location).Count;
-		if (orderRequirements < count + count2)
+		int locationTagCount = GetAvailableTags(TrendType.Location).Count;
+		if (orderRequirements < itemTagCount + locationTagCount)
 		{
 			return true;
 		}
