@@ -16,7 +16,7 @@ public class WaitForArtSceneLoaded : CustomYieldInstruction
             else
             {
                 MultipleSceneConfig multipleSceneConfig = sceneConfig;
-                sceneArt = !((UnityEngine.Object) multipleSceneConfig == (UnityEngine.Object) null) ? multipleSceneConfig.GetArtSceneName() : null;
+                sceneArt = !(multipleSceneConfig == null) ? multipleSceneConfig.GetArtSceneName() : null;
             }
             return !string.IsNullOrEmpty(sceneArt) && !this.sceneConfig.sceneArtLoaded;
         }
