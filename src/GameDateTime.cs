@@ -448,7 +448,7 @@ public class GameDateTime : IComparable, IComparable<GameDateTime>, IEquatable<G
 
     public int GetHourUI()
     {
-        return Hour + 8;
+        return Hour + TimeManager.UIHourOffset;
     }
 
     public string GetHourString(int minuteUpdateInterval = 1)

@@ -407,7 +407,7 @@ public class TrendManager
         todayRandomNPCScene = SceneType.None;
         if (ManagerSingleton<TimeManager>.get != null &&
             randomNPCTimeFrame.IsActiveIn(ManagerSingleton<TimeManager>.get.Time) &&
-            ManagerSingleton<TimeManager>.get.Time.DayOfWeek != 6 &&
+            ManagerSingleton<TimeManager>.get.Time.DayOfWeek != (int)EDayOfWeek.Sunday &&
             UnityEngine.Random.Range(0, randomNPCFrequency) == 0)
         {
             todayRandomNPCTrend = randomNPCTrends[UnityEngine.Random.Range(0, randomNPCTrends.Count)];
