@@ -28,12 +28,12 @@ namespace MelroTia
 			ManagerSingleton<PlayerManager>.get.Interactor.enabled = false;
 			ManagerSingleton<PlayerManager>.get.animator.CrossFadeInFixedTime("GroundedReverse", 0.1f);
 			Vector3 position = ManagerSingleton<PlayerManager>.get.Player.transform.position;
-			Vector3 position2 = base.transform.position;
-			position2.y = position.y;
-			Vector3 desiredPosition = TalentNPCInteractor.GetDesiredPosition(position2, position, this._desiredDistance);
-			Quaternion desiredRotation = TalentNPCInteractor.GetDesiredRotation(position2, position);
-			Vector3 vector = (position - position2).normalized * this._desiredDistance;
-			Vector3 target = position2 + vector;
+			Vector3 npcPosition = base.transform.position;
+			npcPosition.y = position.y;
+			Vector3 desiredPosition = TalentNPCInteractor.GetDesiredPosition(npcPosition, position, this._desiredDistance);
+			Quaternion desiredRotation = TalentNPCInteractor.GetDesiredRotation(npcPosition, position);
+			Vector3 offset = (position - npcPosition).normalized * this._desiredDistance;
+			Vector3 target = npcPosition + offset;
 			target.y = position.y;
 			ManagerSingleton<PlayerManager>.get.CustomThirdPersonUserControl.SetTarget(target, desiredRotation, null, EWalkSpeed.Walking);
 			if (this._routine != null)
@@ -72,19 +72,19 @@ namespace MelroTia
 		}
 		private static Vector3 GetDesiredPosition(Vector3 source, Vector3 target, float distance)
 		{
-			Vector3 vector = (target - source).normalized * distance;
-			vector.y = 0f;
-			Vector3 vector2 = source + vector;
+			Vector3 offset = (target - source).normalized * distance;
+			offset.y = 0f;
+			Vector3 desiredPosition = source + offset;
 			NavMeshHit navMeshHit;
-			if (NavMesh.SamplePosition(vector2, out navMeshHit, distance, -1))
+			if (NavMesh.SamplePosition(desiredPosition, out navMeshHit, distance, -1))
 			{
-				vector2 = navMeshHit.position;
+				desiredPosition = navMeshHit.position;
 			}
 			else
 			{
 				Debug.LogError("No found sample position to interact");
 			}
-			return vector2;
+			return desiredPosition;
 		}
 		private static Quaternion GetDesiredRotation(Vector3 source, Vector3 target)
 		{
@@ -92,9 +92,9 @@ namespace MelroTia
 		}
 		private static float GetDistance(Vector3 a, Vector3 b)
 		{
-			float num = a.x - b.x;
-			float num2 = a.z - b.z;
-			return num * num + num2 * num2;
+			float dx = a.x - b.x;
+			float dz = a.z - b.z;
+			return dx * dx + dz * dz;
 		}
 		private IEnumerator WaitingStartup(Vector3 desiredPos)
 		{
@@ -135,9 +135,9 @@ namespace MelroTia
 					this.GiveControlBack();
 				}
 			});
-			Vector3 position2 = base.transform.position;
-			position2.y = position.y;
-			Quaternion desiredRotation = TalentNPCInteractor.GetDesiredRotation(position, position2);
+			Vector3 npcPosition = base.transform.position;
+			npcPosition.y = position.y;
+			Quaternion desiredRotation = TalentNPCInteractor.GetDesiredRotation(position, npcPosition);
 			ManagerSingleton<PlayerManager>.get.CustomThirdPersonUserControl.SetTarget(position, desiredRotation, delegate
 			{
 				if (!stoppedPlayer)

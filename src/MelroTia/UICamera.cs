@@ -25,15 +25,15 @@ namespace MelroTia
 			if (gameSettings != null)
 			{
 				Resolution mainResolution = UICamera.GetMainResolution(gameSettings);
-				float num = (float)mainResolution.width * 1f / (float)mainResolution.height;
-				if (num < 1.6f)
+				float aspectRatio = mainResolution.width * 1f / mainResolution.height;
+				if (aspectRatio < 1.6f)
 				{
-					float num2 = num / 1.6f;
+					float viewportHeight = aspectRatio / 1.6f;
 					Rect rect = this._camera.rect;
 					rect.width = 1f;
-					rect.height = num2;
+					rect.height = viewportHeight;
 					rect.x = 0f;
-					rect.y = (1f - num2) * 0.5f;
+					rect.y = (1f - viewportHeight) * 0.5f;
 					this._camera.rect = rect;
 				}
 			}
