@@ -31,42 +31,42 @@ namespace MelroTia.Dialogues
 
 		public override void Execute()
 		{
-			ItemID inputValue = GetInputValue("Item", Item);
-			int inputValue2 = GetInputValue("Amount", Amount);
-			DB.ItemData byID = DataManager.get.db.ItemData.GetByID(inputValue.ToString());
-			if (byID == null)
+			ItemID itemId = GetInputValue("Item", Item);
+			int amount = GetInputValue("Amount", Amount);
+			DB.ItemData itemData = DataManager.get.db.ItemData.GetByID(itemId.ToString());
+			if (itemData == null)
 			{
 				return;
 			}
-			if (BodyPart.IsBodyPart(byID.type))
+			if (BodyPart.IsBodyPart(itemData.type))
 			{
 				if (DataManager.get.youtuber.sex == ESex.Male)
 				{
-					inputValue = GetInputValue("Item_Masc", Item_Masc);
-					byID = DataManager.get.db.ItemData.GetByID(inputValue.ToString());
-					if (byID == null)
+					itemId = GetInputValue("Item_Masc", Item_Masc);
+					itemData = DataManager.get.db.ItemData.GetByID(itemId.ToString());
+					if (itemData == null)
 					{
 						return;
 					}
-					if (byID.sex != 1 && byID.sex != 3)
+					if (itemData.sex != 1 && itemData.sex != 3)
 					{
 						return;
 					}
 				}
-				else if (byID.sex != 2 && byID.sex != 3)
+				else if (itemData.sex != 2 && itemData.sex != 3)
 				{
 					return;
 				}
 			}
-			DB.Inventory.LoadItemPrefab(inputValue, delegate(Item item)
+			DB.Inventory.LoadItemPrefab(itemId, delegate(Item item)
 			{
 				if (item != null)
 				{
-					bool flag = sendHome;
+					bool sendToOrdered = sendHome;
 					if (!sendHome && item.itemType != InventoryItemType.Special && !BodyPart.IsBodyPart(item.itemType))
 					{
-						flag = !DataManager.get.inventory.CanAddItem(inputValue, item.itemType, InventorySpace.Bag, inputValue2);
-						if (flag)
+						sendToOrdered = !DataManager.get.inventory.CanAddItem(itemId, item.itemType, InventorySpace.Bag, amount);
+						if (sendToOrdered)
 						{
 							NotificationManager.get.AddNotification(new DB.Notification
 							{
@@ -77,15 +77,15 @@ namespace MelroTia.Dialogues
 							});
 						}
 					}
-					if (flag)
+					if (sendToOrdered)
 					{
-						DataManager.get.inventory.AddItem(item, inputValue2, InventorySpace.Ordered, ifSendHomeSendImmediate ? (-1) : 0);
+						DataManager.get.inventory.AddItem(item, amount, InventorySpace.Ordered, ifSendHomeSendImmediate ? (-1) : 0);
 						DataManager.get.inventory.SetObsolescence(item, InventorySpace.Ordered);
 						DataManager.get.inventory.SetMessageToSentItem(item.id.ToString(), message.key, author.key);
 					}
 					else
 					{
-						DataManager.get.inventory.AddItem(item, inputValue2, InventorySpace.Bag);
+						DataManager.get.inventory.AddItem(item, amount, InventorySpace.Bag);
 						DataManager.get.inventory.SetObsolescence(item, InventorySpace.WorkbenchComputer);
 						if (EquipInHands && GameStateManager.get != null && !(GameStateManager.get.currentState is GameStateVehicleBase))
 						{
@@ -95,8 +95,8 @@ namespace MelroTia.Dialogues
 					}
 					if (payPrice)
 					{
-						float num = (item.price - Mathf.Floor(item.price * ((float)discount / 100f))) * (float)inputValue2;
-						DataManager.get.money.SpendMoney(num);
+						float totalPrice = (item.price - Mathf.Floor(item.price * (discount / 100f))) * amount;
+						DataManager.get.money.SpendMoney(totalPrice);
 					}
 				}
 			});

@@ -16,16 +16,16 @@ namespace MelroTia.Dialogues
 
 		public override void Execute()
 		{
-			ItemID inputValue = GetInputValue("Item", Item);
-			int inputValue2 = GetInputValue("Amount", Amount);
+			ItemID itemId = GetInputValue("Item", Item);
+			int amount = GetInputValue("Amount", Amount);
 			if (removeFromHands && PlayerManager.get.EquippedItem != null)
 			{
 				PlayerManager.get.UnEquipItem();
 			}
-			DataManager.get.inventory.RemoveAnyItem(inputValue, InventorySpace.Bag, inputValue2);
+			DataManager.get.inventory.RemoveAnyItem(itemId, InventorySpace.Bag, amount);
 			if (!onlyRemoveInBag)
 			{
-				DataManager.get.inventory.RemoveAnyItem(inputValue, InventorySpace.Storage, inputValue2);
+				DataManager.get.inventory.RemoveAnyItem(itemId, InventorySpace.Storage, amount);
 			}
 		}
 

@@ -12,10 +12,10 @@ namespace MelroTia.Dialogues
         
         public override NodePort Check()
         {
-            BrandID input = GetInputValue("brand1", brand1);
-            BrandID input2 = GetInputValue("brand2", brand2);
+            BrandID firstBrand = GetInputValue("brand1", brand1);
+            BrandID secondBrand = GetInputValue("brand2", brand2);
 
-            if (input !=  input2)
+            if (firstBrand !=  secondBrand)
             { 
                 return GetOutputPort(nameof(_false));
             }
