@@ -26,10 +26,10 @@ namespace MelroTia.Dialogues
 
 		public override void Execute()
 		{
-			string inputValue = GetInputValue("Text", Text);
-			if (!string.IsNullOrEmpty(inputValue) || QueueType != NotificationQueueType.DroneTalk)
+			string notificationText = GetInputValue("Text", Text);
+			if (!string.IsNullOrEmpty(notificationText) || QueueType != NotificationQueueType.DroneTalk)
 			{
-				Debug.Log((object)("Sent Notification " + QueueType.ToString() + " " + inputValue + " (" + ((UnityEngine.Object)graph).name + ")"), graph);
+				Debug.Log("Sent Notification " + QueueType.ToString() + " " + notificationText + " (" + graph.name + ")", graph);
 				NotificationManager.get.AddNotification(new DB.Notification
 				{
 					expiry_date = (float)((ExpiryDateInDays <= 0) ? (-1) : (TimeManager.get.Time.Value + (float)ExpiryDateInDays)),
@@ -37,7 +37,7 @@ namespace MelroTia.Dialogues
 					param1 = GetInputValue("Param1", Param1),
 					param2 = GetInputValue("Param2", Param2),
 					notification_queue = QueueType,
-					text = inputValue
+					text = notificationText
 				});
 			}
 		}

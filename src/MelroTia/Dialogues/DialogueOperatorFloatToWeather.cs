@@ -18,7 +18,7 @@ namespace MelroTia.Dialogues
 		{
 			if (port != null && port.IsOutput && port.fieldName.CompareTo(nameof(_outputWeatherOut)) == 0)
 			{
-				return (Weather)(int)(float)(int)(GetInputValue(nameof(_inputNumberfloat), _inputNumberfloat));
+				return (Weather)(int)(GetInputValue(nameof(_inputNumberfloat), _inputNumberfloat));
 			}
 
 			return port;
