@@ -16,8 +16,8 @@ namespace MelroTia.Dialogues
 
         public override void Execute()
         {
-            float inputValue = GetInputValue("value", value);
-            DataManager.get.db.Variable.SetVariable(globalVar.ToString(), (int)inputValue);
+            float newValue = GetInputValue("value", value);
+            DataManager.get.db.Variable.SetVariable(globalVar.ToString(), (int)newValue);
         }
     }
 }

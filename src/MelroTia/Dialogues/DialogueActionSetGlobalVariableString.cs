@@ -16,8 +16,8 @@ namespace MelroTia.Dialogues
 
         public override void Execute()
         {
-            var inputValue = GetInputValue("value", value);
-            DataManager.get.db.VariableString.SetVariable(globalVar.ToString(), inputValue);
+            var newValue = GetInputValue("value", value);
+            DataManager.get.db.VariableString.SetVariable(globalVar.ToString(), newValue);
         }
     }
 }

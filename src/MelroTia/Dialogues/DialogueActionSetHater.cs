@@ -18,10 +18,10 @@ namespace MelroTia.Dialogues
 
             if (youtuberID != YoutuberID.None && youtuberID != YoutuberID.you)
             {
-                DB.Youtuber byID = DataManager.get.db.Youtuber.GetByID(youtuberID);
-                if (byID != null)
+                DB.Youtuber youtuber = DataManager.get.db.Youtuber.GetByID(youtuberID);
+                if (youtuber != null)
                 {
-                    byID.ModifyRelationLevel(SocialRelationLevel.Hater, false);
+                    youtuber.ModifyRelationLevel(SocialRelationLevel.Hater, false);
                 }
             }
         }

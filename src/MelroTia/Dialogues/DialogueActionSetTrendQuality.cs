@@ -12,10 +12,10 @@ namespace MelroTia.Dialogues
         {
             if (!(data == null))
             {
-                TrendName inputValue = GetInputValue("setTrend", setTrend);
-                if (inputValue != 0)
+                TrendName trend = GetInputValue("setTrend", setTrend);
+                if (trend != TrendName.None)
                 {
-                    data.trend = inputValue;
+                    data.trend = trend;
                 }
                 data.ApplyQuality();
             }

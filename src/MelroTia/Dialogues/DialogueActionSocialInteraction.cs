@@ -13,10 +13,10 @@ namespace MelroTia.Dialogues
 
         public override void Execute()
         {
-            DB.Youtuber byID = DataManager.get.db.Youtuber.GetByID(_youtuber);
-            if (byID != null)
+            DB.Youtuber youtuber = DataManager.get.db.Youtuber.GetByID(_youtuber);
+            if (youtuber != null)
             {
-                byID.ApplySocialInteraction(_socialInteraction, false);
+                youtuber.ApplySocialInteraction(_socialInteraction, false);
             }
         }
 

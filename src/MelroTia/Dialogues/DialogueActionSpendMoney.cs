@@ -10,8 +10,8 @@ namespace MelroTia.Dialogues
 
         public override void Execute()
         {
-            int inputValue = GetInputValue("amount", amount);
-            DataManager.get.money.SpendMoney(Mathf.Abs(inputValue));
+            int amountToSpend = GetInputValue("amount", amount);
+            DataManager.get.money.SpendMoney(Mathf.Abs(amountToSpend));
         }
 
         public override bool IsAvailable()

@@ -12,8 +12,8 @@ namespace MelroTia.Dialogues
         {
             if (DataManager.get != null)
             {
-                Weather inputValue = GetInputValue("weather", weather);
-                DataManager.get.saveGame.weather = inputValue;
+                Weather newWeather = GetInputValue("weather", weather);
+                DataManager.get.saveGame.weather = newWeather;
             }
         }
 
