@@ -84,10 +84,10 @@ namespace MelroTia.Dialogues
 
 		private void AddRequiredItems(Item itemLoaded, UIInventorySelectionData data)
 		{
-			ItemRequeriments component = itemLoaded.GetComponent<ItemRequeriments>();
-			if ((bool)component && component.requiredItems != null)
+			ItemRequeriments requirements = itemLoaded.GetComponent<ItemRequeriments>();
+			if (requirements && requirements.requiredItems != null)
 			{
-				foreach (ItemID it in component.requiredItems)
+				foreach (ItemID it in requirements.requiredItems)
 				{
 					DB.Inventory invReq = new DB.Inventory
 					{

@@ -12,7 +12,7 @@ namespace MelroTia.Dialogues
 		public override void Execute()
 		{
 			DialogueGraph dialogueGraph = graph as DialogueGraph;
-			if ((bool)dialogueGraph)
+			if (dialogueGraph)
 			{
 				dialogueGraph.EndDialogue();
 			}

@@ -59,13 +59,13 @@ namespace MelroTia.UI
 		{
 			if (ManagerSingleton<InputManager>.get != null && !ManagerSingleton<InputManager>.get.ControllerActive)
 			{
-				if ((bool)openMissionBttn_keyboard)
+				if (openMissionBttn_keyboard)
 				{
 					openMissionBttn_keyboard.enabled = true;
 					openMissionBttn_keyboard.onClick.AddListener(OpenMission);
 				}
 			}
-			else if ((bool)openMissionBttn_keyboard)
+			else if (openMissionBttn_keyboard)
 			{
 				openMissionBttn_keyboard.enabled = false;
 			}
@@ -73,7 +73,7 @@ namespace MelroTia.UI
 
 		private void RemoveOpenMissionButton_keyboard()
 		{
-			if ((bool)openMissionBttn_keyboard)
+			if (openMissionBttn_keyboard)
 			{
 				openMissionBttn_keyboard.onClick.RemoveAllListeners();
 			}
@@ -84,7 +84,7 @@ namespace MelroTia.UI
 			mission = missionLogic;
 			m_title.text = LocaleManager.StripTags(missionLogic.GetTitle());
 			m_progress.text = LocaleManager.formatNumberShort(missionLogic.value) + "/" + LocaleManager.formatNumberShort(missionLogic.GetGoal());
-			_sliderProgress.value = Mathf.Clamp01((float)missionLogic.value * 1f / (float)missionLogic.GetGoal());
+			_sliderProgress.value = Mathf.Clamp01(missionLogic.value * 1f / missionLogic.GetGoal());
 			_newMissionIcon.SetActive(!missionState.mission_seen);
 			_lastMissionShortcutIcon.SetActive(value: false);
 			if (mission.CompletionTime <= 0f)
@@ -133,7 +133,7 @@ namespace MelroTia.UI
 				_sbUpdated.Append("/");
 				_sbUpdated.Append(LocaleManager.formatNumberShort(goal));
 				m_progress.text = _sbUpdated.ToString();
-				_sliderProgress.value = Mathf.Clamp01((float)missionEventData.mission.value * 1f / (float)goal);
+				_sliderProgress.value = Mathf.Clamp01(missionEventData.mission.value * 1f / goal);
 			}
 		}
 

@@ -89,7 +89,7 @@ public class UISelectableTooltip : MonoBehaviour,
 
 		if (show)
 		{
-			if(((bool)tooltip))
+			if(tooltip)
 				tooltip.SetItem(item, false);
 		}
 	}
