@@ -27,10 +27,10 @@ namespace MelroTia.Dialogues
 				{
 					return 0f;
 				}
-				string text = globalVar.ToString();
-				if (text != null)
+				string globalVarName = globalVar.ToString();
+				if (globalVarName != null)
 				{
-					switch (text)
+					switch (globalVarName)
 					{
 					case "Money":
 						return DataManager.get.saveGame.money;
@@ -41,7 +41,7 @@ namespace MelroTia.Dialogues
 					case "Ranking":
 						return (float)DataManager.get.db.Channel.GetRankingPos(DataManager.get.youtuber.id);
 					case "Energy":
-						return (float)DataManager.get.energy.CurrentEnergy;
+						return DataManager.get.energy.CurrentEnergy;
 					}
 				}
 				Variable variable = DataManager.get.db.Variable.GetByID(globalVar.ToString());

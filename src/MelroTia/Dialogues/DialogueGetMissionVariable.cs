@@ -54,7 +54,7 @@ namespace MelroTia.Dialogues
 				}
 				else if (port.fieldName == "progressPercent")
 				{
-					return (float)openMission.GetProgressPercent();
+					return openMission.GetProgressPercent();
 				}
 			}
 						

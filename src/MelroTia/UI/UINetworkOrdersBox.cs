@@ -30,9 +30,9 @@ namespace MelroTia.UI
 			if (other == null) {
 				return 1;
 			}
-			int num = this.Logic.missionType.CompareTo(other.Logic.missionType);
-			if (num != 0) {
-				return num;
+			int typeOrder = this.Logic.missionType.CompareTo(other.Logic.missionType);
+			if (typeOrder != 0) {
+				return typeOrder;
 			}
 			return other.Logic.completed.CompareTo(this.Logic.completed);
 		}
@@ -50,7 +50,7 @@ namespace MelroTia.UI
 
 		public int GetHashCode(UINetworkOrdersBox obj)
 		{
-			return (int)obj.GetHashCode();
+			return obj.GetHashCode();
 		}
 
 		public void Initialize(MissionLogic logic, Action<UINetworkOrdersBox> onSelect, Action<UINetworkOrdersBox> onClick_keyboard, Action<bool> select_keyboard)
