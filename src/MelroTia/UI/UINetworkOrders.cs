@@ -86,12 +86,12 @@ namespace MelroTia.UI
 			_textTrendInfo.text = "";
 			ClearInstances();
 
-			List<MissionLogic> universe = ManagerSingleton<MissionManager>.get.NewDailyOrders;
-			List<MissionLogic> universe2 = ManagerSingleton<MissionManager>.get.GetOpenedMissions(MissionType.Order);
-			_availableOrders = (universe.Count > 0);
-			if (universe.Count > 0) {
+			List<MissionLogic> dailyOrders = ManagerSingleton<MissionManager>.get.NewDailyOrders;
+			List<MissionLogic> acceptedOrders = ManagerSingleton<MissionManager>.get.GetOpenedMissions(MissionType.Order);
+			_availableOrders = (dailyOrders.Count > 0);
+			if (dailyOrders.Count > 0) {
 				_availableOrders = true;
-				foreach (MissionLogic missionLogic in universe) {
+				foreach (MissionLogic missionLogic in dailyOrders) {
 					UINetworkOrdersBox uinetworkOrdersBox = Instantiate<UINetworkOrdersBox>(_prefabBox, _availableOrderListTransform);
 					uinetworkOrdersBox.Initialize(missionLogic, new Action<UINetworkOrdersBox>(OnSelectOrder), new Action<UINetworkOrdersBox>(AcceptOrder), new Action<bool>(Select_keyboard));
 					_instances.Add(uinetworkOrdersBox);
@@ -105,15 +105,15 @@ namespace MelroTia.UI
 				_ordersInfoPanel.SetActive(false);
 			}
 
-			if (universe2.Count <= 0) {
+			if (acceptedOrders.Count <= 0) {
 				_acceptedOrdersTitle.SetActive(false);
 			} else {
 				_acceptedOrdersTitle.SetActive(true);
-				foreach (MissionLogic missionLogic2 in universe2) {
-					UINetworkOrdersBox uinetworkOrdersBox2 = Instantiate<UINetworkOrdersBox>(_prefabBox, _acceptedOrderListTransform);
-					uinetworkOrdersBox2.Initialize(missionLogic2, new Action<UINetworkOrdersBox>(OnSelectOrder), new Action<UINetworkOrdersBox>(AcceptOrder), new Action<bool>(Select_keyboard));
-					uinetworkOrdersBox2.MissionSelected();
-					_acceptedInstances.Add(uinetworkOrdersBox2);
+				foreach (MissionLogic acceptedOrder in acceptedOrders) {
+					UINetworkOrdersBox acceptedOrderBox = Instantiate<UINetworkOrdersBox>(_prefabBox, _acceptedOrderListTransform);
+					acceptedOrderBox.Initialize(acceptedOrder, new Action<UINetworkOrdersBox>(OnSelectOrder), new Action<UINetworkOrdersBox>(AcceptOrder), new Action<bool>(Select_keyboard));
+					acceptedOrderBox.MissionSelected();
+					_acceptedInstances.Add(acceptedOrderBox);
 				}
 			}
 
@@ -177,12 +177,12 @@ namespace MelroTia.UI
 						_textInfo.text += " " +  LocaleManager.getLiteral("_quest_promo_nda");
 					}
 
-					StoryNPCController storyNPCByID = ManagerSingleton<NPCManager>.get.GetStoryNPCByID(orderLogic.Applicant);
-					TalentNPCController talentNPCByID = ManagerSingleton<NPCManager>.get.GetTalentNPCByID(orderLogic.Applicant, false);
-					_applicantIcon.enabled = (storyNPCByID != null || talentNPCByID != null);
-					if (storyNPCByID != null || talentNPCByID != null)
+					StoryNPCController storyNPC = ManagerSingleton<NPCManager>.get.GetStoryNPCByID(orderLogic.Applicant);
+					TalentNPCController talentNPC = ManagerSingleton<NPCManager>.get.GetTalentNPCByID(orderLogic.Applicant, false);
+					_applicantIcon.enabled = (storyNPC != null || talentNPC != null);
+					if (storyNPC != null || talentNPC != null)
 					{
-						_applicantIcon.sprite = ((storyNPCByID != null) ? storyNPCByID.npcIcon : talentNPCByID.npcIcon);
+						_applicantIcon.sprite = ((storyNPC != null) ? storyNPC.npcIcon : talentNPC.npcIcon);
 					}
 						
 					if (orderLogic.GetGoal() > 1)
@@ -199,7 +199,7 @@ namespace MelroTia.UI
 						float iteratorCompletionTime = orderLogic.CompletionTime;
 						float iteratorCompletionFraction =
 							(float)ManagerSingleton<TimeManager>.get.HourDayEnds /
-							(float)ManagerSingleton<TimeManager>.get.HoursPerDay;
+							ManagerSingleton<TimeManager>.get.HoursPerDay;
 
 						float frac = iteratorCompletionTime - Mathf.Floor(iteratorCompletionTime);
 						if (Mathf.Approximately(frac, 0f)) {
@@ -226,17 +226,17 @@ namespace MelroTia.UI
 					_trendsPanel.AddTrends(orderLogic.TrendsRequired, false);
 					if (orderLogic.TrendsRequired != null && orderLogic.TrendsRequired.Count > 0)
 					{
-						DB.TrendData byTrend = ManagerSingleton<DataManager>.get.db.TrendData.GetByTrend(orderLogic.TrendsRequired[0]);
-						if (byTrend != null)
+						DB.TrendData trendData = ManagerSingleton<DataManager>.get.db.TrendData.GetByTrend(orderLogic.TrendsRequired[0]);
+						if (trendData != null)
 						{
-							_textTrendInfo.text = LocaleManager.getLiteral(byTrend.GetCategoryName());
+							_textTrendInfo.text = LocaleManager.getLiteral(trendData.GetCategoryName());
 
-							if (byTrend.map_spot != 0)
+							if (trendData.map_spot != EMapSpot.None)
 							{
-								DB.WorldMapSpot byID = ManagerSingleton<DataManager>.get.db.WorldMapSpot.GetByID(byTrend.map_spot);
-								if (byID != null)
+								DB.WorldMapSpot mapSpot = ManagerSingleton<DataManager>.get.db.WorldMapSpot.GetByID(trendData.map_spot);
+								if (mapSpot != null)
 								{
-									_textTrendInfo.text += " / " + LocaleManager.getLiteral(byID.locale_name);
+									_textTrendInfo.text += " / " + LocaleManager.getLiteral(mapSpot.locale_name);
 								}
 							}
 						}
@@ -321,16 +321,16 @@ namespace MelroTia.UI
 
 		private void UpdateScrollViewContent()
 		{
-			List<MissionLogic> universe = ManagerSingleton<MissionManager>.get.NewDailyOrders;
-			List<MissionLogic> universe2 = ManagerSingleton<MissionManager>.get.GetOpenedMissions(MissionType.Order);
+			List<MissionLogic> dailyOrders = ManagerSingleton<MissionManager>.get.NewDailyOrders;
+			List<MissionLogic> acceptedOrders = ManagerSingleton<MissionManager>.get.GetOpenedMissions(MissionType.Order);
 
-			if (universe.Count <= 0)
+			if (dailyOrders.Count <= 0)
 			{
 				_noMoreOrders.SetActive(true);
 				_availableOrders = false;
 			}
 
-			if (!_acceptedOrdersTitle.activeSelf && universe2.Count > 0)
+			if (!_acceptedOrdersTitle.activeSelf && acceptedOrders.Count > 0)
 			{
 				_acceptedOrdersTitle.SetActive(true);
 			}
