@@ -122,11 +122,11 @@ namespace MelroTia.UI
         private string GetPlayedTimeString(long ticks)
         {
             long seconds = ticks / System.TimeSpan.TicksPerSecond;
-            long aux1 = seconds % 60;
-            long aux2 = seconds / 60;
-            long aux3 = aux2 % 60;
-            long aux4 = aux2 / 60;
-            return string.Format("{0}:{1:00.}:{2:00.}", aux4, aux3, aux1);
+            long remainingSeconds = seconds % 60;
+            long totalMinutes = seconds / 60;
+            long remainingMinutes = totalMinutes % 60;
+            long hours = totalMinutes / 60;
+            return string.Format("{0}:{1:00.}:{2:00.}", hours, remainingMinutes, remainingSeconds);
         }
     }
 }

@@ -93,9 +93,9 @@ namespace MelroTia.UI
 			{
 				return MinWidth;
 			}
-			float f = ManagerSingleton<DataManager>.get.energy.MaxEnergy - ManagerSingleton<DataManager>.get.energy.BaseEnergy;
-			float num = (energyValue - ManagerSingleton<DataManager>.get.energy.BaseEnergy) / f;
-			return Mathf.Lerp(MinWidth, MaxWidth, num);
+			float energyRange = ManagerSingleton<DataManager>.get.energy.MaxEnergy - ManagerSingleton<DataManager>.get.energy.BaseEnergy;
+			float fraction = (energyValue - ManagerSingleton<DataManager>.get.energy.BaseEnergy) / energyRange;
+			return Mathf.Lerp(MinWidth, MaxWidth, fraction);
 		}
 
 		public void SetBaseEnergySize()

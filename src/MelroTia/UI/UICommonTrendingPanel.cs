@@ -165,7 +165,7 @@ namespace MelroTia.UI {
 			this.showCapturedAsWasted = showtrendAsWasted;
 
 			UICommonTrendingPanelTrend resultTrend = Instantiate(m_trendBox, m_anchor);
-			int num = resultTrend.SetTrend(trend, show_combo, forced_popularity, showCapturedAsWasted);
+			int popularity = resultTrend.SetTrend(trend, show_combo, forced_popularity, showCapturedAsWasted);
 			if(_trends.ContainsKey(trend)) {
 				_trends[trend] = resultTrend;
 			} else {
@@ -183,7 +183,7 @@ namespace MelroTia.UI {
 				}
 			}
 
-			return num;
+			return popularity;
 		}
 			
 		public void RemoveTrend(TrendName trend) {

@@ -276,16 +276,16 @@ namespace MelroTia.UI
 
 			StartCoroutine(WaitingForFillingStorage(onFinish, anchor.gameObject));
 
-            int num = 0;
+            int inventoryIndex = 0;
 			for (int i = 0; i < numSlots; i++)
 			{
-				if (num < inventory.Count)
+				if (inventoryIndex < inventory.Count)
 				{
-                    if (ignoreSlots || ignorePositions || inventory[num].position == i)
+                    if (ignoreSlots || ignorePositions || inventory[inventoryIndex].position == i)
                     {
 						UIInventoryItem uiInventoryItem = Instantiate((alternatePrefab == null) ? item : alternatePrefab, anchor);
 
-						int itemSlot = num;
+						int itemSlot = inventoryIndex;
 
 						uiInventoryItem.Initialize(this, () =>
 						{
@@ -293,10 +293,10 @@ namespace MelroTia.UI
 
 							_currentStorageAmount++;
 
-						}, inventory[num], OnItemClick, OnItemEnter, OnItemExit, data.CanOnlyUseReqValidItems);
+						}, inventory[inventoryIndex], OnItemClick, OnItemEnter, OnItemExit, data.CanOnlyUseReqValidItems);
 						itemRefs.Add(uiInventoryItem);
 
-                        num++;
+                        inventoryIndex++;
                     }
                     else
                     {
