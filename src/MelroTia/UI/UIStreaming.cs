@@ -282,7 +282,7 @@ namespace MelroTia.UI
         public void EvaluateCurrentCombo()
         {
             string debugText = "";
-            string debugText2 = "";
+            string debugCurrentComboText = "";
             if (chatTexts.Count >= 7)
             {
                 if (chatTexts[0] != null)
@@ -303,7 +303,7 @@ namespace MelroTia.UI
                         }
                         for (int i = 0; i < currentCombo.Count; i++)
                         {
-                            debugText2 += currentCombo[i].action.name + " - ";
+                            debugCurrentComboText += currentCombo[i].action.name + " - ";
                         }
 
                         if (currentCombo.Exists(x => correctCombo.Exists(y => y.name.CompareTo(x.action.name) == 0) == false))
@@ -349,19 +349,19 @@ namespace MelroTia.UI
             showNextComment--;
             if (showNextComment <= 0)
             {
-	            var text = Instantiate(m_chatText_Preview, m_chatAnchorPanel);
+	            var chatText = Instantiate(m_chatText_Preview, m_chatAnchorPanel);
 	            
                 if (showNextComment == 0 || showNextComment == -2)
                 {
-                    text.gameObject.SetActive(true);
-                    text.Hide();
+                    chatText.gameObject.SetActive(true);
+                    chatText.Hide();
                 }
                 else
                 {
-                    text.gameObject.SetActive(true);
-                    text.SetName(chatIndex);
-                    text.SetComment(chatlog);
-                    text.Show();
+                    chatText.gameObject.SetActive(true);
+                    chatText.SetName(chatIndex);
+                    chatText.SetComment(chatlog);
+                    chatText.Show();
                 }
 
                 if (showNextComment == -2)
@@ -375,7 +375,7 @@ namespace MelroTia.UI
             {
 	            if (!IsEveryEmojiCompleted())
 	            {
-		            var text = Instantiate(m_pulsationBox, m_chatAnchorPanel);
+		            var pulsationBox = Instantiate(m_pulsationBox, m_chatAnchorPanel);
 	            
 		            if (nextPatternCountdown == 0)
 		            {
@@ -390,12 +390,12 @@ namespace MelroTia.UI
 			            index = GetNextInputIndex();
 			            if (chatComment.type == ChatLogType.Bad)
 			            {
-				            text.SetCombo(GetRandomCombo(index, true), index, chatComment.donation,
+				            pulsationBox.SetCombo(GetRandomCombo(index, true), index, chatComment.donation,
 					            emojiScores[index].scoreState.Emoji.color);
 			            }
 			            else
 			            {
-				            text.SetCombo(GetRandomCombo(index), index, chatComment.donation,
+				            pulsationBox.SetCombo(GetRandomCombo(index), index, chatComment.donation,
 					            emojiScores[index].scoreState.Emoji.color);
 			            }
 			            nextPatternCountdown--;
@@ -405,7 +405,7 @@ namespace MelroTia.UI
 			            Debug.Log("PATERN INPUT");
 			            var action = GetNextAction();
 			            index = GetInputIndex(action[0]);
-			            text.SetCombo(action, index, chatComment.donation,
+			            pulsationBox.SetCombo(action, index, chatComment.donation,
 				            emojiScores[index].scoreState.Emoji.color, true);
 			            patternInputsLeft--;
 			            if (patternInputsLeft <= 0)
@@ -421,7 +421,7 @@ namespace MelroTia.UI
 			            patternInputsLeft = streamingManager.numberOfInputsInAPattern;
 			            gameStateStream.StartUsingPattern();
 		            }
-		            chatTexts.Add(text);
+		            chatTexts.Add(pulsationBox);
 	            }
             }
             if(chatTexts.Count > 7)
@@ -431,17 +431,17 @@ namespace MelroTia.UI
 
             if (m_chatAnchorPanel.childCount > 7)
             {
-	            var child1 = m_chatAnchorPanel.GetChild(m_chatAnchorPanel.childCount - 7);
-	            if (child1 != null && child1.GetComponent<UIStreamingChatText>() != null)
+	            var expiringChild = m_chatAnchorPanel.GetChild(m_chatAnchorPanel.childCount - 7);
+	            if (expiringChild != null && expiringChild.GetComponent<UIStreamingChatText>() != null)
 	            {
-		            child1.gameObject.SetActive(false);
+		            expiringChild.gameObject.SetActive(false);
 		            gameStateStream.ResetStreak();
 	            }
 
-	            var child2 = m_chatAnchorPanel.GetChild(m_chatAnchorPanel.childCount - 8);
-	            if (child2 != null)
+	            var oldestChild = m_chatAnchorPanel.GetChild(m_chatAnchorPanel.childCount - 8);
+	            if (oldestChild != null)
 	            {
-		            Destroy(child2.gameObject);
+		            Destroy(oldestChild.gameObject);
 	            }
             }
         }
@@ -603,14 +603,14 @@ namespace MelroTia.UI
         
         List<InputAction> StreamingActions;
         
-        List<InputAction> streamingActionsGroup1;
-        List<InputAction> streamingActionsGroup2;
+        List<InputAction> streamingDirectionActions;
+        List<InputAction> streamingTapActions;
 
         int GetInputIndex(InputAction action)
         {
-	        for (int i = 0; i < streamingActionsGroup1.Count; i++)
+	        for (int i = 0; i < streamingDirectionActions.Count; i++)
 	        {
-		        if (streamingActionsGroup1[i] == action)
+		        if (streamingDirectionActions[i] == action)
 			        return i;
 	        }
 
@@ -620,21 +620,21 @@ namespace MelroTia.UI
         void CreateStreamingActions()
         {
             StreamingActions = new List<InputAction>();
-            streamingActionsGroup1 = new List<InputAction>();
-            streamingActionsGroup2 = new List<InputAction>();
+            streamingDirectionActions = new List<InputAction>();
+            streamingTapActions = new List<InputAction>();
 
             StreamingActions.Add(InputManager.inputs.UI.DPadLeft);
             StreamingActions.Add(InputManager.inputs.UI.DPAdUp);
             StreamingActions.Add(InputManager.inputs.UI.DPadDown);
             StreamingActions.Add(InputManager.inputs.UI.DpadRight);
 
-            streamingActionsGroup1.Add(InputManager.inputs.UI.DPadLeft);
-            streamingActionsGroup1.Add(InputManager.inputs.UI.DPAdUp);
-            streamingActionsGroup1.Add(InputManager.inputs.UI.DPadDown);
-            streamingActionsGroup1.Add(InputManager.inputs.UI.DpadRight);
+            streamingDirectionActions.Add(InputManager.inputs.UI.DPadLeft);
+            streamingDirectionActions.Add(InputManager.inputs.UI.DPAdUp);
+            streamingDirectionActions.Add(InputManager.inputs.UI.DPadDown);
+            streamingDirectionActions.Add(InputManager.inputs.UI.DpadRight);
 
             StreamingActions.Add(InputManager.inputs.UI.TapClick);
-            streamingActionsGroup2.Add(InputManager.inputs.UI.TapClick);
+            streamingTapActions.Add(InputManager.inputs.UI.TapClick);
             
             for (int i = 0; i < StreamingActions.Count; i++)
             {
@@ -647,12 +647,12 @@ namespace MelroTia.UI
             List<InputAction> actions = new List<InputAction>();
             if (!specialCombo)
             {
-                actions.Add(streamingActionsGroup1[index % streamingActionsGroup1.Count]);
+                actions.Add(streamingDirectionActions[index % streamingDirectionActions.Count]);
             }
             else
             {
-                actions.Add(streamingActionsGroup1[index % streamingActionsGroup1.Count]);
-                actions.Add(streamingActionsGroup2[index % streamingActionsGroup2.Count]);
+                actions.Add(streamingDirectionActions[index % streamingDirectionActions.Count]);
+                actions.Add(streamingTapActions[index % streamingTapActions.Count]);
             }
 
             return actions;
@@ -668,8 +668,8 @@ namespace MelroTia.UI
 	        for (int i = 0; i < emojiScores.Count; i++)
 	        {
 		        if (!emojiScores[i].scoreState.IsComplete()
-		            && streamingActionsGroup1.Count > i
-		            && streamingActionsGroup1[i] != null
+		            && streamingDirectionActions.Count > i
+		            && streamingDirectionActions[i] != null
 		            )
 			        indexes.Add(i);
 	        }
