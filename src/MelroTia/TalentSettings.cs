@@ -264,13 +264,13 @@ namespace MelroTia
 
         ETalent[] GetActivePreferredTalentList(GameDateTime time)
         {
-            ETalent[] list = GetActiveSequence();
+            ETalent[] activeSequence = GetActiveSequence();
 
             for (int i = 0; i < Calendars.Length; i++)
             {
                 if (Calendars[i].IsFirstTimeAvailable(time))
                 {
-                    return list;
+                    return activeSequence;
                 }
           
             }

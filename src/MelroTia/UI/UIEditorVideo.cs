@@ -243,25 +243,25 @@ namespace MelroTia.UI
         {
             m_clipsPanel.Initialize(this);
 
-            List<DB.VideoClip> list = VideoData.Video.videoClips;
+            List<DB.VideoClip> videoClips = VideoData.Video.videoClips;
             List<Tuple<DB.VideoClip, VideoEffect>> forcedEffects = new List<Tuple<DB.VideoClip, VideoEffect>>();
-            for (var i = 0; i < list.Count; i++)
+            for (var i = 0; i < videoClips.Count; i++)
             {
-                if (list[i].effect != VideoEffect.None)
+                if (videoClips[i].effect != VideoEffect.None)
                 {
-                    forcedEffects.Add(new Tuple<DB.VideoClip, VideoEffect>(list[i], list[i].effect));
-                    _effectsPanel.RemoveAllEffects(list[i]);
-                    list[i].effect = VideoEffect.None;
+                    forcedEffects.Add(new Tuple<DB.VideoClip, VideoEffect>(videoClips[i], videoClips[i].effect));
+                    _effectsPanel.RemoveAllEffects(videoClips[i]);
+                    videoClips[i].effect = VideoEffect.None;
                 }
             }
 
-            var enterClip = list.Find(c => c.is_enter);
-            var exitClip = list.Find(c => c.is_exit);
+            var enterClip = videoClips.Find(c => c.is_enter);
+            var exitClip = videoClips.Find(c => c.is_exit);
 
             if (enterClip != null)
                 m_clipsPanel.AddClip(enterClip, GetClipPref());
 
-            foreach (var clip in list)
+            foreach (var clip in videoClips)
             {
                 if (!clip.is_enter && !clip.is_exit)
                     m_clipsPanel.AddClip(clip, GetClipPref());

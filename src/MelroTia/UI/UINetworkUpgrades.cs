@@ -47,8 +47,7 @@ namespace MelroTia.UI
             {
                 UINetworkUpgradesBox instance = list[i];
                 RectTransform rectTransform = instance.GetComponent<RectTransform>();
-                Transform instanceTransform = rectTransform;
-                instanceTransform.SetSiblingIndex(i);
+                rectTransform.SetSiblingIndex(i);
             }
         }
 

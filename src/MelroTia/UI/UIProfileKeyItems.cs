@@ -18,18 +18,18 @@ namespace MelroTia.UI
 
 		public void Init(Action onComplete)
 		{
-			var list = new List<ItemData>();
+			var keyItems = new List<ItemData>();
 			var invs = ManagerSingleton<DataManager>.instance.db.Inventory.GetInventory(InventorySpace.Wallet);
 			foreach (var inv in invs)
 			{
-				var itError = inv.id_item;
-				if (!string.IsNullOrEmpty(itError) && !string.IsNullOrWhiteSpace(itError))
+				var itemId = inv.id_item;
+				if (!string.IsNullOrEmpty(itemId) && !string.IsNullOrWhiteSpace(itemId))
 				{
-					var keyItem = ManagerSingleton<DataManager>.instance.db.ItemData.GetByID(itError);
-					if(keyItem != null) list.Add(keyItem);
+					var keyItem = ManagerSingleton<DataManager>.instance.db.ItemData.GetByID(itemId);
+					if(keyItem != null) keyItems.Add(keyItem);
 				}
 			}
-			StartCoroutine(LoadingKeyItems(list, onComplete));
+			StartCoroutine(LoadingKeyItems(keyItems, onComplete));
 		}
 
 		public void ToggleKeyInfo()

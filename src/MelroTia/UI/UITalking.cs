@@ -247,10 +247,10 @@ namespace MelroTia.UI
             //Copy the message in sections
             if (UITalkingData != null)
             {
-                var list = UITalkingData.Message.Trim().Split('\n');
-                for (int i = 0, maxI = list.Length; i < maxI; i++)
+                var lines = UITalkingData.Message.Trim().Split('\n');
+                for (int i = 0, maxI = lines.Length; i < maxI; i++)
                 {
-                    string trimmedStr = list[i].Trim();
+                    string trimmedStr = lines[i].Trim();
 
                     if (string.IsNullOrEmpty(trimmedStr) || string.IsNullOrWhiteSpace(trimmedStr))
                     {
