@@ -80,9 +80,9 @@ namespace MelroTia.UI
                 id = itemsSelected.Count > 0 ? new ItemID(itemsSelected[0].id_item) : null;
             }
 
-            var num = screenplays.Count;
+            var screenplayCount = screenplays.Count;
             UICommonScrollSnap.ShowArrows(false);
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < screenplayCount; i++)
             {
                 if (screenplays[i] != null)
                 {

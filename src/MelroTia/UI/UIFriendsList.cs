@@ -86,10 +86,10 @@ namespace MelroTia.UI
                 if (go != null)
                 {
                     CharacterModifySkin skin = go.GetComponent<CharacterModifySkin>();
-                    int val = youtuberBox.youtuber.relation_level == SocialRelationLevel.Unknown ? 1 : 0;
+                    int forceSolid = youtuberBox.youtuber.relation_level == SocialRelationLevel.Unknown ? 1 : 0;
 
                     if (skin != null)
-                        skin.ModifySkin("_ForceSolid", val);
+                        skin.ModifySkin("_ForceSolid", forceSolid);
                 }
             }
 

@@ -95,10 +95,10 @@ namespace MelroTia.UI
 
 		private void DeactiveTracking()
 		{
-			DB.UITracking byUi_Item_Id = ManagerSingleton<DataManager>.get.db.UITracking.GetByUi_Item_Id(Logic.name);
-			if (byUi_Item_Id != null)
+			DB.UITracking tracking = ManagerSingleton<DataManager>.get.db.UITracking.GetByUi_Item_Id(Logic.name);
+			if (tracking != null)
 			{
-				ManagerSingleton<DataManager>.get.db.UITracking.Delete(byUi_Item_Id);
+				ManagerSingleton<DataManager>.get.db.UITracking.Delete(tracking);
 				_goIconTracking.SetActive(false);
 			}
 		}

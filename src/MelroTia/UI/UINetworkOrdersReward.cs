@@ -29,8 +29,8 @@ namespace MelroTia.UI
 		{
 			if (logic != null)
 			{
-				float val = Mathf.Clamp(logic.MoneyReward, 0, float.MaxValue);
-				_textMoney.text = LocaleManager.formatMoney(val, 0);
+				float money = Mathf.Clamp(logic.MoneyReward, 0, float.MaxValue);
+				_textMoney.text = LocaleManager.formatMoney(money, 0);
 			}
 			else
 			{
@@ -44,8 +44,8 @@ namespace MelroTia.UI
 			{
 				if (orderLogic.GetBonusMoneyReward() > 0)
 				{
-					float val = Mathf.Clamp(orderLogic.GetBonusMoneyReward(), 0, float.MaxValue);
-					_textMoney.text = LocaleManager.formatMoney(val, 0);
+					float bonusMoney = Mathf.Clamp(orderLogic.GetBonusMoneyReward(), 0, float.MaxValue);
+					_textMoney.text = LocaleManager.formatMoney(bonusMoney, 0);
 					this.gameObject.SetActive(true);
 					return true;
 				}

@@ -309,12 +309,12 @@ namespace MelroTia.UI
 	    {
 	        if (DataManager.get.db.Variable.GetVariable("setup_home_active_in_videos", 0) == 1)
         {
-            int val = DataManager.get.homeSetupManager.GetSetupPoints();
-            float currRank = DataManager.get.homeSetupManager.GetCurrentRank(val);
-            int nextRankPoints = DataManager.get.homeSetupManager.GetNextRankPoints(val);
-            int currRankPoints = DataManager.get.homeSetupManager.GetCurrentRankGoalPoints(val);
+            int setupPoints = DataManager.get.homeSetupManager.GetSetupPoints();
+            float currRank = DataManager.get.homeSetupManager.GetCurrentRank(setupPoints);
+            int nextRankPoints = DataManager.get.homeSetupManager.GetNextRankPoints(setupPoints);
+            int currRankPoints = DataManager.get.homeSetupManager.GetCurrentRankGoalPoints(setupPoints);
             int middleRank = currRankPoints + (nextRankPoints-currRankPoints)/2;
-                if (val >= middleRank)
+                if (setupPoints >= middleRank)
                 {
                     currRank += 0.5f;
                 }
