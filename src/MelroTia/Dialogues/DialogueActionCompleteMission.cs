@@ -15,7 +15,7 @@ namespace MelroTia.Dialogues
 			{
 				return;
 			}
-			MissionLogic openMission = MissionManager.get.GetOpenMissionByName(((Object)mission).name);
+			MissionLogic openMission = MissionManager.get.GetOpenMissionByName(mission.name);
 			if (openMission != null)
 			{
 				openMission.Complete();

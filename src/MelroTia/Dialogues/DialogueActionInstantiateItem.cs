@@ -43,8 +43,8 @@ namespace MelroTia.Dialogues
 				}
 				if (instance != null)
 				{
-					((Component)instance).gameObject.transform.localPosition = _position;
-					((Component)instance).gameObject.transform.localRotation = _rotation;
+					instance.gameObject.transform.localPosition = _position;
+					instance.gameObject.transform.localRotation = _rotation;
 				}
 			});
 		}

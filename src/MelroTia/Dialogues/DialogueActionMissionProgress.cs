@@ -15,7 +15,7 @@ namespace MelroTia.Dialogues
 
 		public override void Execute()
 		{
-			MissionLogic openMission = MissionManager.get.GetOpenMissionByName(((UnityEngine.Object)mission).name);
+			MissionLogic openMission = MissionManager.get.GetOpenMissionByName(mission.name);
 			if (openMission != null)
 			{
 				if (complete && success)

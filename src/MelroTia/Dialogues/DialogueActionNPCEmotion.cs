@@ -18,7 +18,7 @@ namespace MelroTia.Dialogues
 			YoutuberID youtuberValue = GetInputValue("youtuber", youtuber);
 			DialogueEmotion emotionValue = GetInputValue("emotion", emotion);
 			float duration = GetInputValue("emotionDuration", emotionDuration);
-			DialogueGraph graphToContinue = (DialogueGraph)(object)graph;
+			DialogueGraph graphToContinue = (DialogueGraph)graph;
 			GameStateNPCDialogueEmotion gameState = GameStateManager.get.GetGameState<GameStateNPCDialogueEmotion>("GameStateNPCDialogueEmotion");
 			gameState.youtuberToAnimate = youtuberValue;
 			gameState.emotion = emotionValue;

@@ -7,7 +7,7 @@ namespace MelroTia.Dialogues
 	{
 		public override void Execute()
 		{
-			DataManager.get.db.Variable.SetVariable(((UnityEngine.Object)graph).name + "State", 0);
+			DataManager.get.db.Variable.SetVariable(graph.name + "State", 0);
 		}
 
 		public override bool IsAvailable()

@@ -25,7 +25,7 @@ namespace MelroTia.Dialogues
 
 		public override void Execute()
 		{
-			DataManager.get.db.Variable.SetVariable(((Object)graph).name + "State", _dialogueState);
+			DataManager.get.db.Variable.SetVariable(graph.name + "State", _dialogueState);
 		}
 
 		public override bool IsAvailable()
@@ -33,7 +33,7 @@ namespace MelroTia.Dialogues
 			checkedNodes = new List<Node>();
 			if (!CheckAllParents(GetInputPort("_previous")))
 			{
-				DataManager.get.db.Variable.SetVariable(((Object)graph).name + "State", 0);
+				DataManager.get.db.Variable.SetVariable(graph.name + "State", 0);
 				checkedNodes = null;
 				return false;
 			}
