@@ -26,9 +26,9 @@ namespace MelroTia
 			{
 				Resolution mainResolution = UICamera.GetMainResolution(gameSettings);
 				float aspectRatio = mainResolution.width * 1f / mainResolution.height;
-				if (aspectRatio < 1.6f)
+				if (aspectRatio < GameSettings.MIN_ASPECT_RATIO)
 				{
-					float viewportHeight = aspectRatio / 1.6f;
+					float viewportHeight = aspectRatio / GameSettings.MIN_ASPECT_RATIO;
 					Rect rect = this._camera.rect;
 					rect.width = 1f;
 					rect.height = viewportHeight;

@@ -226,15 +226,15 @@ public class UIScreen : MonoBehaviour
             }
             else
             {
-                string text = (string.IsNullOrEmpty(prevPlayerStateName) ? "GameStateIdle" : prevPlayerStateName);
+                string nextStateName = (string.IsNullOrEmpty(prevPlayerStateName) ? "GameStateIdle" : prevPlayerStateName);
 
-                if (text == "GameStateUIMobile" && ManagerSingleton<DataManager>.get.db.Variable.GetVariable("intro_phone_app_newtube_installed", 0) == 0)
+                if (nextStateName == "GameStateUIMobile" && ManagerSingleton<DataManager>.get.db.Variable.GetVariable("intro_phone_app_newtube_installed", 0) == 0)
                 {
                     ManagerSingleton<GameStateManager>.get.ChangeGameState("GameStateIdle");
                 }
                 else
                 {
-                    ManagerSingleton<GameStateManager>.get.ChangeGameState(text);
+                    ManagerSingleton<GameStateManager>.get.ChangeGameState(nextStateName);
                 }
             }
         }
