@@ -26,8 +26,8 @@ namespace MelroTia.HeartScenes
                     CharacterBase charTalk = null;
                     if (!string.IsNullOrEmpty(forceRandomNPCTalk))
                     {
-                        var v = ManagerSingleton<NPCManager>.instance.randomNPC.GetRandomNPC(forceRandomNPCTalk);
-                        charTalk = v != null ? v.charBase : null;
+                        var npc = ManagerSingleton<NPCManager>.instance.randomNPC.GetRandomNPC(forceRandomNPCTalk);
+                        charTalk = npc != null ? npc.charBase : null;
                     }
                     gameStateHeartScene.OpenDialogue(dialogue, _onComplete, charTalk);
                 }

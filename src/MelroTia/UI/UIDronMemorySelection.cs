@@ -151,10 +151,10 @@ namespace MelroTia.UI
 
             for (int i = 0; i < data.videos.Count; i++)
             {
-                var v = data.videos[i];
+                var projectVideo = data.videos[i];
 
                 var newProject = Instantiate<UICommonProject>(UIProjectPref, projectsParent);
-                newProject.Init(v, FocusProject, OpenProject_keyboard, deleteAction, ExitProject_keyboard);
+                newProject.Init(projectVideo, FocusProject, OpenProject_keyboard, deleteAction, ExitProject_keyboard);
 
                 UIProjects.Add(newProject.gameObject);
 
