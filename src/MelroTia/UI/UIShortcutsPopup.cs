@@ -48,9 +48,9 @@ namespace MelroTia.UI
                 relationshipIcon.sprite = IconsManager.get.GetYoutuberIcon(youtuber, null, 0);
                 relationshipName.text = LocaleManager.getLiteral(youtuberDB.initial_name);
                 relationshipBox.SetActive(true);
-                alreadyTalked.SetActive(youtuberDB.CanInteract(SocialInteraction.Talk) != 0);
-                alreadyGifted.SetActive(youtuberDB.CanInteract(SocialInteraction.GiftAction) != 0);
-                alreadyPhoto.SetActive(youtuberDB.CanInteract(SocialInteraction.TagOnSnapLife) != 0);
+                alreadyTalked.SetActive(youtuberDB.CanInteract(SocialInteraction.Talk) != DB.Youtuber.InteractionAvailability.Available);
+                alreadyGifted.SetActive(youtuberDB.CanInteract(SocialInteraction.GiftAction) != DB.Youtuber.InteractionAvailability.Available);
+                alreadyPhoto.SetActive(youtuberDB.CanInteract(SocialInteraction.TagOnSnapLife) != DB.Youtuber.InteractionAvailability.Available);
             }
         }
 
