@@ -77,30 +77,30 @@ namespace MelroTia.Dialogues
 				else if (port.fieldName == nameof(trendGame))
 				{
 					TrendDataDAO db = ManagerSingleton<DataManager>.get.db.TrendData;
-					TrendData tmp = db.GetByTrend(itemValue.trend_0);
-					if (tmp != null)
+					TrendData trendData = db.GetByTrend(itemValue.trend_0);
+					if (trendData != null)
 					{
-						if (tmp.sub_type == TrendSubType.VideoGame || tmp.sub_type == TrendSubType.RetroVideoGame)
+						if (trendData.sub_type == TrendSubType.VideoGame || trendData.sub_type == TrendSubType.RetroVideoGame)
 						{
-							return tmp.trend;
+							return trendData.trend;
 						}
 					}
 
-					tmp = db.GetByTrend(itemValue.trend_1);
-					if (tmp != null)
+					trendData = db.GetByTrend(itemValue.trend_1);
+					if (trendData != null)
 					{
-						if (tmp.sub_type == TrendSubType.VideoGame || tmp.sub_type == TrendSubType.RetroVideoGame)
+						if (trendData.sub_type == TrendSubType.VideoGame || trendData.sub_type == TrendSubType.RetroVideoGame)
 						{
-							return tmp.trend;
+							return trendData.trend;
 						}
 					}
 
-					tmp = db.GetByTrend(itemValue.trend_2);
-					if (tmp != null)
+					trendData = db.GetByTrend(itemValue.trend_2);
+					if (trendData != null)
 					{
-						if (tmp.sub_type == TrendSubType.VideoGame || tmp.sub_type == TrendSubType.RetroVideoGame)
+						if (trendData.sub_type == TrendSubType.VideoGame || trendData.sub_type == TrendSubType.RetroVideoGame)
 						{
-							return tmp.trend;
+							return trendData.trend;
 						}
 					}
 				}

@@ -19,10 +19,10 @@ namespace MelroTia.Dialogues
 				if (ManagerSingleton<DataManager>.get != null)
 				{
 					var partnerData = ManagerSingleton<DataManager>.get.db.Youtuber;
-					DB.Youtuber tmp = partnerData.GetByRelation_Level(SocialRelationLevel.Married);
-					if (tmp != null)
+					DB.Youtuber partner = partnerData.GetByRelation_Level(SocialRelationLevel.Married);
+					if (partner != null)
 					{
-						return tmp.id;
+						return partner.id;
 					}
 				}
 			}

@@ -62,13 +62,13 @@ namespace MelroTia.NPCSpawn
         {
             if (Trends != null)
             {
-                var ip = npc.GetComponent<InterestObject>();
-                if (ip == null)
+                var interestObject = npc.GetComponent<InterestObject>();
+                if (interestObject == null)
                 {
-                    ip = npc.gameObject.AddComponent<InterestObject>();
+                    interestObject = npc.gameObject.AddComponent<InterestObject>();
                 }
 
-                ActivateTrends(ip);
+                ActivateTrends(interestObject);
             }
         }
 
@@ -76,13 +76,13 @@ namespace MelroTia.NPCSpawn
         {
             if (Trends != null)
             {
-                var ip = npc.GetComponent<InterestObject>();
-                if (ip == null)
+                var interestObject = npc.GetComponent<InterestObject>();
+                if (interestObject == null)
                 {
-                    ip = npc.gameObject.AddComponent<InterestObject>();
+                    interestObject = npc.gameObject.AddComponent<InterestObject>();
                 }
 
-                ActivateTrends(ip);
+                ActivateTrends(interestObject);
             }
         }
 

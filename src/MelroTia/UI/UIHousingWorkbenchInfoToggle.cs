@@ -100,9 +100,9 @@ namespace MelroTia.UI
 
             if (prevToggle != null && prevToggle != this)
             {
-                UIHousingWorkbenchInfoToggle bla = prevToggle;
+                UIHousingWorkbenchInfoToggle previousToggle = prevToggle;
                 prevToggle = null;
-                bla.Select(false);
+                previousToggle.Select(false);
             }
             if (selected)
             {

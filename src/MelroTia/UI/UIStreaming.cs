@@ -319,10 +319,10 @@ namespace MelroTia.UI
                         {
                             for (int j = 0; j < currentCombo.Count; j++)
                             {
-                                Predicate<InputAction> tmpPreditacte = x => x == currentCombo[j].action;
+                                Predicate<InputAction> isCurrentAction = x => x == currentCombo[j].action;
                                 if (correctCombo[i].name.CompareTo(currentCombo[j].action.name) == 0)
                                 {
-                                    if (matchingActions.Exists(tmpPreditacte))
+                                    if (matchingActions.Exists(isCurrentAction))
                                         break;
                                     matchingActions.Add(currentCombo[j].action);
                                     break;
