@@ -69,49 +69,49 @@ public abstract class OrderLogic : MissionLogic
 
 	public float GetTotalMoneyReward()
 	{
-		return MoneyReward + (float)GetBonusMoneyReward();
+		return MoneyReward + GetBonusMoneyReward();
 	}
 
 	public int GetBonusMoneyReward()
 	{
-		int num = 0;
+		int bonusPercent = 0;
 		if (trendsRequired == null)
 		{
 			return 0;
 		}
 		foreach (TrendName item in trendsRequired)
 		{
-			DB.TrendData byTrend = ManagerSingleton<DataManager>.Get.db.TrendData.GetByTrend(item);
-			if (byTrend == null || (byTrend.sub_type != TrendSubType.VideoGame && byTrend.sub_type != TrendSubType.RetroVideoGame))
+			DB.TrendData trendData = ManagerSingleton<DataManager>.Get.db.TrendData.GetByTrend(item);
+			if (trendData == null || (trendData.sub_type != TrendSubType.VideoGame && trendData.sub_type != TrendSubType.RetroVideoGame))
 			{
 				continue;
 			}
-			DB.ItemData byTrend2 = ManagerSingleton<DataManager>.Get.db.ItemData.GetByTrend(item);
-			if (byTrend2 == null)
+			DB.ItemData itemData = ManagerSingleton<DataManager>.Get.db.ItemData.GetByTrend(item);
+			if (itemData == null)
 			{
 				continue;
 			}
-			List<TrendName> list = new List<TrendName>();
-			list.Add(byTrend2.trend_0);
-			list.Add(byTrend2.trend_1);
-			list.Add(byTrend2.trend_2);
-			foreach (TrendName item2 in list)
+			List<TrendName> itemTrends = new List<TrendName>();
+			itemTrends.Add(itemData.trend_0);
+			itemTrends.Add(itemData.trend_1);
+			itemTrends.Add(itemData.trend_2);
+			foreach (TrendName itemTrend in itemTrends)
 			{
-				if (item2 != 0)
+				if (itemTrend != 0)
 				{
-					DB.TrendInvestigation byTrend3 = ManagerSingleton<DataManager>.Get.db.TrendInvestigation.GetByTrend(item2);
-					if (byTrend3 != null)
+					DB.TrendInvestigation trendInvestigation = ManagerSingleton<DataManager>.Get.db.TrendInvestigation.GetByTrend(itemTrend);
+					if (trendInvestigation != null)
 					{
-						DB.TrendInvestigationLevels byID = ManagerSingleton<DataManager>.Get.db.TrendInvestigationLevels.GetByID(byTrend3.level);
-						if (byID != null)
+						DB.TrendInvestigationLevels investigationLevel = ManagerSingleton<DataManager>.Get.db.TrendInvestigationLevels.GetByID(trendInvestigation.level);
+						if (investigationLevel != null)
 						{
-							num += byID.bonus_orders;
+							bonusPercent += investigationLevel.bonus_orders;
 						}
 					}
 				}
 			}
 		}
-		return Mathf.FloorToInt(MoneyReward * (float)num / 100f);
+		return Mathf.FloorToInt(MoneyReward * bonusPercent / 100f);
 	}
 
 	public virtual bool IsGenerationForced()
@@ -136,18 +136,18 @@ public abstract class OrderLogic : MissionLogic
 		}
 		else
 		{
-			int val = ManagerSingleton<DataManager>.Get.utubeChannel.followers;
-			if (val < minSubsReward)
+			int followers = ManagerSingleton<DataManager>.Get.utubeChannel.followers;
+			if (followers < minSubsReward)
 			{
-				val = minSubsReward;
+				followers = minSubsReward;
 			}
-			else if (val > maxSubsReward)
+			else if (followers > maxSubsReward)
 			{
-				val = maxSubsReward;
+				followers = maxSubsReward;
 			}
-			float num = 1f + ManagerSingleton<DataManager>.Get.db.Badges.GetBadgeValueAsDecimal(BadgeType.OnRoute);
-			val = (int)((float)val * num);
-			MoneyReward = MathHelpers.RoundInt(MathHelpers.SetRange(val, minSubsReward, maxSubsReward, minMoneyReward, maxMoneyReward), 10);
+			float badgeFactor = 1f + ManagerSingleton<DataManager>.Get.db.Badges.GetBadgeValueAsDecimal(BadgeType.OnRoute);
+			followers = (int)(followers * badgeFactor);
+			MoneyReward = MathHelpers.RoundInt(MathHelpers.SetRange(followers, minSubsReward, maxSubsReward, minMoneyReward, maxMoneyReward), 10);
 		}
 		missionState.reward_currency = MoneyReward;
 	}
@@ -187,44 +187,44 @@ public abstract class OrderLogic : MissionLogic
 
 	public virtual void InitializeDates(List<DB.TrendData> trends = null)
 	{
-		int val;
+		int completionTime;
 		if (IsNDA)
 		{
-			int num = (int)ManagerSingleton<DataManager>.Get.db.MissionBalance.TimeMinOrder.value;
-			int num2 = (int)ManagerSingleton<DataManager>.Get.db.MissionBalance.TimeMaxOrder.value;
-			int val2 = completionTimeMin;
-			int minInclusive = Math.Max(num, val2);
-			int maxExclusive = Math.Max(num2, val2);
-			val = UnityEngine.Random.Range(minInclusive, maxExclusive);
+			int balanceTimeMin = (int)ManagerSingleton<DataManager>.Get.db.MissionBalance.TimeMinOrder.value;
+			int balanceTimeMax = (int)ManagerSingleton<DataManager>.Get.db.MissionBalance.TimeMaxOrder.value;
+			int minCompletionTime = completionTimeMin;
+			int minInclusive = Math.Max(balanceTimeMin, minCompletionTime);
+			int maxExclusive = Math.Max(balanceTimeMax, minCompletionTime);
+			completionTime = UnityEngine.Random.Range(minInclusive, maxExclusive);
 			int fameLevel = ManagerSingleton<DataManager>.Get.progress.FameLevel;
 			int maxFameLevel = ManagerSingleton<DataManager>.Get.progress.MaxFameLevel;
-			float x = Mathf.Abs(Mathf.Pow((float)fameLevel * 1f / (float)maxFameLevel, ManagerSingleton<DataManager>.Get.db.MissionBalance.NDATimeFactor.value) - 1f);
-			val = (int)((float)val * x);
+			float x = Mathf.Abs(Mathf.Pow(fameLevel * 1f / maxFameLevel, ManagerSingleton<DataManager>.Get.db.MissionBalance.NDATimeFactor.value) - 1f);
+			completionTime = (int)(completionTime * x);
 		}
 		else
 		{
-			int num3 = (int)ManagerSingleton<DataManager>.Get.db.MissionBalance.TimeMinOrder.value;
-			int num4 = (int)ManagerSingleton<DataManager>.Get.db.MissionBalance.TimeMaxOrder.value;
-			int val3 = completionTimeMin;
-			int a = Mathf.Max(num3, val3);
-			int b = Mathf.Max(num4, val3);
-			val = UnityEngine.Random.Range(a, b + 1);
+			int balanceTimeMin = (int)ManagerSingleton<DataManager>.Get.db.MissionBalance.TimeMinOrder.value;
+			int balanceTimeMax = (int)ManagerSingleton<DataManager>.Get.db.MissionBalance.TimeMaxOrder.value;
+			int minCompletionTime = completionTimeMin;
+			int a = Mathf.Max(balanceTimeMin, minCompletionTime);
+			int b = Mathf.Max(balanceTimeMax, minCompletionTime);
+			completionTime = UnityEngine.Random.Range(a, b + 1);
 		}
-		CompletionTime = val;
+		CompletionTime = completionTime;
 	}
 
 	public float GetScoreValueTotal(List<DB.TrendData> trends)
 	{
-		float num = 0f;
+		float scoreValue = 0f;
 		foreach (DB.TrendData trend in trends)
 		{
-			int num2 = trend.GetPopularity(true);
-			num2 = Mathf.Clamp(num2, 0, ManagerSingleton<SettingsManager>.Get.trendingPopularityColors.Length);
-			num2++;
-			num += (float)num2 * ManagerSingleton<DataManager>.Get.db.MissionBalance.RewardRarityFactor.value;
+			int popularity = trend.GetPopularity(true);
+			popularity = Mathf.Clamp(popularity, 0, ManagerSingleton<SettingsManager>.Get.trendingPopularityColors.Length);
+			popularity++;
+			scoreValue += popularity * ManagerSingleton<DataManager>.Get.db.MissionBalance.RewardRarityFactor.value;
 		}
-		float num3 = (float)trends.Count * ManagerSingleton<DataManager>.Get.db.MissionBalance.RewardTrendFactor.value;
-		return num + num3 + ManagerSingleton<DataManager>.Get.db.MissionBalance.RewardScoreValueBase.value;
+		float trendsScore = trends.Count * ManagerSingleton<DataManager>.Get.db.MissionBalance.RewardTrendFactor.value;
+		return scoreValue + trendsScore + ManagerSingleton<DataManager>.Get.db.MissionBalance.RewardScoreValueBase.value;
 	}
 
 	protected List<TrendValueNode> TrendNodes
@@ -249,16 +249,16 @@ public abstract class OrderLogic : MissionLogic
 	protected virtual void LoadTrends(List<DB.MissionStateParams> msp)
 	{
 		trendsRequired = new List<TrendName>();
-		List<TrendValueNode> list = TrendNodes;
-		if (msp.Count < list.Count)
+		List<TrendValueNode> trendNodes = TrendNodes;
+		if (msp.Count < trendNodes.Count)
 		{
-			Debug.LogError("No enough TrendData = " + msp.Count + " for \"" + base.name + "\" orderRequirements = " + list.Count);
+			Debug.LogError("No enough TrendData = " + msp.Count + " for \"" + base.name + "\" orderRequirements = " + trendNodes.Count);
 		}
-		for (int i = 0; i < list.Count && msp.Count > 0; i++)
+		for (int i = 0; i < trendNodes.Count && msp.Count > 0; i++)
 		{
 			DB.MissionStateParams missionStateParams = msp[0];
 			msp.RemoveAt(0);
-			list[i].value = missionStateParams.trend;
+			trendNodes[i].value = missionStateParams.trend;
 			trendsRequired.Add(missionStateParams.trend);
 		}
 	}
@@ -266,30 +266,30 @@ public abstract class OrderLogic : MissionLogic
 	protected virtual List<DB.TrendData> InitializeTrends(ChannelType channel)
 	{
 		trendsRequired = new List<TrendName>();
-		List<DB.TrendData> list = new List<DB.TrendData>();
-		List<DB.TrendData> list2 = new List<DB.TrendData>();
+		List<DB.TrendData> trends = new List<DB.TrendData>();
+		List<DB.TrendData> candidateTrends = new List<DB.TrendData>();
 		List<DB.TrendData> availableItemTags = GetAvailableItemTags();
 		if (availableItemTags.Count > 0)
 		{
-			list2.AddRange(availableItemTags);
+			candidateTrends.AddRange(availableItemTags);
 		}
 		List<DB.TrendData> availableTags = GetAvailableTags(TrendType.Location);
 		if (availableTags.Count > 0)
 		{
-			list2.AddRange(availableTags);
+			candidateTrends.AddRange(availableTags);
 		}
-		list2.Shuffle();
-		List<TrendValueNode> list3 = TrendNodes;
-		if (list2.Count < list3.Count)
+		candidateTrends.Shuffle();
+		List<TrendValueNode> trendNodes = TrendNodes;
+		if (candidateTrends.Count < trendNodes.Count)
 		{
-			Debug.LogError("No enough TrendData = " + list2.Count + " for \"" + base.name + "\" orderRequirements = " + list3.Count);
+			Debug.LogError("No enough TrendData = " + candidateTrends.Count + " for \"" + base.name + "\" orderRequirements = " + trendNodes.Count);
 		}
-		for (int i = 0; i < list3.Count && list2.Count > 0; i++)
+		for (int i = 0; i < trendNodes.Count && candidateTrends.Count > 0; i++)
 		{
-			DB.TrendData trendData = list2[0];
-			list2.RemoveAt(0);
-			list3[i].value = trendData.trend;
-			list.Add(trendData);
+			DB.TrendData trendData = candidateTrends[0];
+			candidateTrends.RemoveAt(0);
+			trendNodes[i].value = trendData.trend;
+			trends.Add(trendData);
 			DB.MissionStateParams msp = new DB.MissionStateParams
 			{
 				trend = trendData.trend,
@@ -299,7 +299,7 @@ public abstract class OrderLogic : MissionLogic
 			missionStateParams.Add(msp);
 			trendsRequired.Add(trendData.trend);
 		}
-		return list;
+		return trends;
 	}
 
 	public List<TrendName> TrendsRequired => trendsRequired;
