@@ -57,46 +57,46 @@ public class PromotionLogic : OrderLogic
 
 	protected override List<string> GetParametersTitle()
 	{
-		List<string> list = new List<string>();
+		List<string> titleParameters = new List<string>();
 		if (Applicant != 0)
 		{
-			list.Add(LocaleManager.getLiteral(ManagerSingleton<DataManager>.Get.db.Youtuber.GetByID(Applicant).name));
+			titleParameters.Add(LocaleManager.getLiteral(ManagerSingleton<DataManager>.Get.db.Youtuber.GetByID(Applicant).name));
 		}
 		else if (BrandIdReward != 0)
 		{
-			list.Add(LocaleManager.getLiteral(ManagerSingleton<DataManager>.Get.db.Brand.GetByID(BrandIdReward).brand_name));
+			titleParameters.Add(LocaleManager.getLiteral(ManagerSingleton<DataManager>.Get.db.Brand.GetByID(BrandIdReward).brand_name));
 		}
-		list.Add(IsNDA ? LocaleManager.getLiteral("_quest_promo_nda") : string.Empty);
-		return list;
+		titleParameters.Add(IsNDA ? LocaleManager.getLiteral("_quest_promo_nda") : string.Empty);
+		return titleParameters;
 	}
 
 	protected override List<string> GetParametersDescription()
 	{
-		List<string> list = new List<string>();
+		List<string> descriptionParameters = new List<string>();
 		if (trendsRequired != null)
 		{
 			foreach (TrendName item in trendsRequired)
 			{
-				list.Add("{trend:" + item.ToString() + "}");
+				descriptionParameters.Add("{trend:" + item.ToString() + "}");
 			}
-			return list;
+			return descriptionParameters;
 		}
-		return list;
+		return descriptionParameters;
 	}
 
 	private void InitializeApplicant()
 	{
 		List<YoutuberID> availableNPCs = GetAvailableNPCs();
-		List<BrandID> list = (ManagerSingleton<DataManager>.Get.network.CanAddBrandDealer() ? GetAvailableBrandDealers() : new List<BrandID>());
-		if (availableNPCs.Count <= 0 && list.Count <= 0)
+		List<BrandID> brandDealers = (ManagerSingleton<DataManager>.Get.network.CanAddBrandDealer() ? GetAvailableBrandDealers() : new List<BrandID>());
+		if (availableNPCs.Count <= 0 && brandDealers.Count <= 0)
 		{
 			Debug.LogError("No available YoutuberID neither BrandID");
 			return;
 		}
-		int num = Random.Range(0, availableNPCs.Count + list.Count);
-		if (num < availableNPCs.Count)
+		int applicantIndex = Random.Range(0, availableNPCs.Count + brandDealers.Count);
+		if (applicantIndex < availableNPCs.Count)
 		{
-			Applicant = availableNPCs[num];
+			Applicant = availableNPCs[applicantIndex];
 			DB.MissionStateParams missionStateParams = new DB.MissionStateParams
 			{
 				youtuber = Applicant,
@@ -107,13 +107,13 @@ public class PromotionLogic : OrderLogic
 			return;
 		}
 		BrandIdReward = ManagerSingleton<DataManager>.Get.network.AddBrandDealer();
-		DB.MissionStateParams missionStateParams2 = new DB.MissionStateParams
+		DB.MissionStateParams brandStateParams = new DB.MissionStateParams
 		{
 			brand = BrandIdReward,
 			mission_id = missionState.id
 		};
-		ManagerSingleton<DataManager>.Get.db.MissionStateParams.Save(missionStateParams2, true);
-		missionStateParams.Add(missionStateParams2);
+		ManagerSingleton<DataManager>.Get.db.MissionStateParams.Save(brandStateParams, true);
+		missionStateParams.Add(brandStateParams);
 	}
 
 	private void InitializeRewards(List<DB.TrendData> usedTrends)
@@ -128,17 +128,17 @@ public class PromotionLogic : OrderLogic
 
 	private List<YoutuberID> GetAvailableNPCs()
 	{
-		List<DB.Youtuber> list = ManagerSingleton<DataManager>.Get.db.Youtuber.FillData((DB.Youtuber x) => x.profession_trend != 0, null, -1, isShuffle: false);
-		if (list.Exists((DB.Youtuber x) => x.id == YoutuberID.Ziggy) && ManagerSingleton<TimeManager>.Get.Time.Season != ESeasonOfYear.Spring && ManagerSingleton<TimeManager>.Get.Time.Season != ESeasonOfYear.Summer)
+		List<DB.Youtuber> youtubers = ManagerSingleton<DataManager>.Get.db.Youtuber.FillData((DB.Youtuber x) => x.profession_trend != 0, null, -1, isShuffle: false);
+		if (youtubers.Exists((DB.Youtuber x) => x.id == YoutuberID.Ziggy) && ManagerSingleton<TimeManager>.Get.Time.Season != ESeasonOfYear.Spring && ManagerSingleton<TimeManager>.Get.Time.Season != ESeasonOfYear.Summer)
 		{
-			list.RemoveAll((DB.Youtuber x) => x.id == YoutuberID.Ziggy);
+			youtubers.RemoveAll((DB.Youtuber x) => x.id == YoutuberID.Ziggy);
 		}
-		List<YoutuberID> list2 = new List<YoutuberID>();
-		foreach (DB.Youtuber item in list)
+		List<YoutuberID> youtuberIds = new List<YoutuberID>();
+		foreach (DB.Youtuber item in youtubers)
 		{
-			list2.Add(item.id);
+			youtuberIds.Add(item.id);
 		}
-		return list2;
+		return youtuberIds;
 	}
 
 	private List<BrandID> GetAvailableBrandDealers()
