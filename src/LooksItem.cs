@@ -33,50 +33,50 @@ public class LooksItem : MonoBehaviour
 
 	private int GetLookAdequacyScore(List<FashionItem> fashionItems)
 	{
-		int num = 0;
+		int score = 0;
 		foreach (TrendName fashionItemsTrend in GetFashionItemsTrends(fashionItems))
 		{
 			TrendScore trendScore = Array.Find(traditionalTrends, (TrendScore t) => t.trendName == fashionItemsTrend);
 			if (trendScore != null)
 			{
-				num += trendScore.score;
+				score += trendScore.score;
 			}
 		}
-		return num;
+		return score;
 	}
 
 	private List<TrendName> GetFashionItemsTrends(List<FashionItem> fashionItems)
 	{
-		List<TrendName> list = new List<TrendName>();
+		List<TrendName> trends = new List<TrendName>();
 		foreach (FashionItem fashionItem in fashionItems)
 		{
 			if (fashionItem.Item.Trends.Count > 0)
 			{
-				list.AddRange(fashionItem.Item.Trends);
+				trends.AddRange(fashionItem.Item.Trends);
 			}
 		}
-		return list;
+		return trends;
 	}
 
 	private int GetColorMatchingScore(List<FashionItem> fashionItems)
 	{
-		int num = 0;
+		int matchCount = 0;
 		foreach (FashionItem fashionItem in fashionItems)
 		{
 			List<TrendName> itemColors = GetItemColors(fashionItem);
-			foreach (FashionItem fashionItem2 in fashionItems)
+			foreach (FashionItem otherFashionItem in fashionItems)
 			{
-				if (!(fashionItem == fashionItem2))
+				if (!(fashionItem == otherFashionItem))
 				{
-					List<TrendName> itemColors2 = GetItemColors(fashionItem2);
-					if (CheckItemsColorsMatch(itemColors, itemColors2))
+					List<TrendName> otherItemColors = GetItemColors(otherFashionItem);
+					if (CheckItemsColorsMatch(itemColors, otherItemColors))
 					{
-						num++;
+						matchCount++;
 					}
 				}
 			}
 		}
-		return num;
+		return matchCount;
 	}
 
 	private bool CheckItemsColorsMatch(List<TrendName> colors, List<TrendName> otherColors)
@@ -96,30 +96,30 @@ public class LooksItem : MonoBehaviour
 
 	private List<TrendName> GetItemColors(FashionItem item)
 	{
-		List<TrendName> list = new List<TrendName>();
-		TrendName[] array = item.Item.Trends.ToArray();
-		foreach (TrendName trendName in array)
+		List<TrendName> colors = new List<TrendName>();
+		TrendName[] itemTrends = item.Item.Trends.ToArray();
+		foreach (TrendName trendName in itemTrends)
 		{
 			if (ColorMatching.ContainsKey(trendName))
 			{
-				list.Add(trendName);
+				colors.Add(trendName);
 			}
 		}
-		return list;
+		return colors;
 	}
 
 	private int GetSeasonMatchingScore(List<FashionItem> fashionItems)
 	{
-		int num = 0;
+		int score = 0;
 		TrendName currentSeason = TrendName.None;
 		foreach (FashionItem fashionItem in fashionItems)
 		{
 			if (HasSeason(fashionItem, currentSeason))
 			{
-				num++;
+				score++;
 			}
 		}
-		return num;
+		return score;
 	}
 
 	private bool HasSeason(FashionItem item, TrendName season)
