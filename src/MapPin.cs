@@ -81,9 +81,9 @@ public class MapPin : NorsatixInitializer
 		// systems. The multiplier is set to an absolute 1.2 and PlayerExit divides by 1.2, so it
 		// goes 1.2 to 1.0.
 		ParticleSystem.SizeOverLifetimeModule sizeOverLifetime = pointEffect.sizeOverLifetime;
-		ParticleSystem.SizeOverLifetimeModule sizeOverLifetime2 = pointWavesEffect.sizeOverLifetime;
+		ParticleSystem.SizeOverLifetimeModule wavesSizeOverLifetime = pointWavesEffect.sizeOverLifetime;
 		sizeOverLifetime.sizeMultiplier = 1.2f;
-		sizeOverLifetime2.sizeMultiplier = 1.2f;
+		wavesSizeOverLifetime.sizeMultiplier = 1.2f;
 	}
 
 	public void OnUseEnded()
@@ -136,9 +136,9 @@ public class MapPin : NorsatixInitializer
 		{
 			m_anim.SetTrigger("bottom");
 			ParticleSystem.SizeOverLifetimeModule sizeOverLifetime = pointEffect.sizeOverLifetime;
-			ParticleSystem.SizeOverLifetimeModule sizeOverLifetime2 = pointWavesEffect.sizeOverLifetime;
+			ParticleSystem.SizeOverLifetimeModule wavesSizeOverLifetime = pointWavesEffect.sizeOverLifetime;
 			sizeOverLifetime.sizeMultiplier /= 1.2f;
-			sizeOverLifetime2.sizeMultiplier /= 1.2f;
+			wavesSizeOverLifetime.sizeMultiplier /= 1.2f;
 			if (!recordingPointGameObject.activeSelf)
 			{
 				ShowRecordingPoint();
@@ -174,8 +174,7 @@ public class MapPin : NorsatixInitializer
 			_inventaryDB.LoadItem(delegate
 			{
 				selectionData.AddEventItem(_inventaryDB);
-				int num = itemsPending;
-				itemsPending = num - 1;
+				itemsPending--;
 				if (itemsPending <= 0 && _onComplete != null)
 				{
 					_onComplete();
@@ -199,15 +198,15 @@ public class MapPin : NorsatixInitializer
 		}
 		if (targetSpawner != null)
 		{
-			GameStateCaptureVideoPoses gameState2 = ManagerSingleton<GameStateManager>.get.GetGameState<GameStateCaptureVideoPoses>("GameStateCaptureVideoPoses");
-			if (gameState2 != null)
+			GameStateCaptureVideoPoses posesState = ManagerSingleton<GameStateManager>.get.GetGameState<GameStateCaptureVideoPoses>("GameStateCaptureVideoPoses");
+			if (posesState != null)
 			{
 				// Hands the spawner's NPC to the poses state. A null character leaves
 				// targetControllerOverride as it was.
-				gameState2.targetCharacterBase = targetSpawner.GetNPCSpawnedCharacterBase();
-				if (gameState2.targetCharacterBase != null)
+				posesState.targetCharacterBase = targetSpawner.GetNPCSpawnedCharacterBase();
+				if (posesState.targetCharacterBase != null)
 				{
-					gameState2.targetControllerOverride = gameState2.targetCharacterBase.animator.runtimeAnimatorController;
+					posesState.targetControllerOverride = posesState.targetCharacterBase.animator.runtimeAnimatorController;
 				}
 			}
 		}
@@ -238,13 +237,13 @@ public class MapPin : NorsatixInitializer
 		}
 		if (targetSpawner != null)
 		{
-			GameStateChannelStream gameState2 = ManagerSingleton<GameStateManager>.get.GetGameState<GameStateChannelStream>("GameStateChannelStream");
-			if (gameState2 != null)
+			GameStateChannelStream streamState = ManagerSingleton<GameStateManager>.get.GetGameState<GameStateChannelStream>("GameStateChannelStream");
+			if (streamState != null)
 			{
-				gameState2.targetCharacterBase = targetSpawner.GetNPCSpawnedCharacterBase();
-				if (gameState2.targetCharacterBase != null)
+				streamState.targetCharacterBase = targetSpawner.GetNPCSpawnedCharacterBase();
+				if (streamState.targetCharacterBase != null)
 				{
-					gameState2.targetControllerOverride = gameState2.targetCharacterBase.animator.runtimeAnimatorController;
+					streamState.targetControllerOverride = streamState.targetCharacterBase.animator.runtimeAnimatorController;
 				}
 			}
 		}
@@ -309,8 +308,7 @@ public class MapPin : NorsatixInitializer
 			{
 				return false;
 			}
-			int num = i;
-			i = num + 1;
+			i++;
 		}
 		return true;
 	}
@@ -350,9 +348,9 @@ public class MapPin : NorsatixInitializer
 	{
 		if (tooltip == null)
 		{
-			// num counts only valid trends, so tooltips stack without gaps. Example: [invalid, X,
+			// stackIndex counts only valid trends, so tooltips stack without gaps. Example: [invalid, X,
 			// Y] puts X at height 0 under key instance id + 1, and Y at 0.5 under key + 2.
-			int num = 0;
+			int stackIndex = 0;
 			tooltip = new List<UIWorldTooltipsTrend>();
 			for (int i = 0; i < recordingTrends.Count; i++)
 			{
@@ -363,9 +361,9 @@ public class MapPin : NorsatixInitializer
 				}
 				UIWorldTooltipsTrend worldTrend = ManagerSingleton<UIManager>.get.WorldTooltips.GetWorldTrend(GetInstanceID() + i, base.transform.position);
 				worldTrend.SetTooltipTrend(base.gameObject, trendName, false);
-				worldTrend.SetTooltipOffset(new Vector3(0f, num * 0.5f, 0f));
+				worldTrend.SetTooltipOffset(new Vector3(0f, stackIndex * 0.5f, 0f));
 				tooltip.Add(worldTrend);
-				num++;
+				stackIndex++;
 			}
 		}
 	}
