@@ -265,7 +265,7 @@ public class MissionManager : ManagerSingleton<MissionManager>, IGameEventListen
 		if (logic.CompletionTime >= 0 && logic.missionState.date_expiry <= 0)
 		{
 			float completionTime = logic.CompletionTime;
-			float currentfractionanl = (float)ManagerSingleton<TimeManager>.get.HourDayEnds / (float)ManagerSingleton<TimeManager>.get.HoursPerDay;
+			float currentfractionanl = (float)ManagerSingleton<TimeManager>.get.HourDayEnds / ManagerSingleton<TimeManager>.get.HoursPerDay;
 			float currentpartofday = completionTime - Mathf.Floor(completionTime);
 			if(Mathf.Approximately(currentpartofday,0)) {
 				currentpartofday = 1;
@@ -605,7 +605,7 @@ public class MissionManager : ManagerSingleton<MissionManager>, IGameEventListen
 			var maxFameLevel = ManagerSingleton<DataManager>.get.progress.MaxFameLevel;
 			var max = (int)ManagerSingleton<DataManager>.get.db.MissionBalance.AppOrdersMax.value;
 			var min = (int)ManagerSingleton<DataManager>.get.db.MissionBalance.AppOrdersMin.value;
-			return (int)((float)(fameLevel * max * 1.05f) / (float)maxFameLevel + (float)min);
+			return (int)(fameLevel * max * 1.05f / maxFameLevel + min);
 		}
 	}
 
