@@ -70,15 +70,15 @@ public class NetworkFacade : MonoBehaviour
 	{
 		NorsatixController.Instance.OnInitialized -= Initialize;
 		_initialized = true;
-		int num = ManagerSingleton<DataManager>.@get.network.NetworkRoomLevel - 1;
-		if (num < 0 || _facades.Length <= num)
+		int facadeIndex = ManagerSingleton<DataManager>.@get.network.NetworkRoomLevel - 1;
+		if (facadeIndex < 0 || _facades.Length <= facadeIndex)
 		{
-			Debug.LogError("NetworkFacade :: Network Level = " + ManagerSingleton<DataManager>.@get.network.NetworkRoomLevel + " :: Index( " + num + " ) has no reference");
+			Debug.LogError("NetworkFacade :: Network Level = " + ManagerSingleton<DataManager>.@get.network.NetworkRoomLevel + " :: Index( " + facadeIndex + " ) has no reference");
 		}
 		else
 		{
-			Debug.Log("NetworkFacade :: Network Level = " + ManagerSingleton<DataManager>.@get.network.NetworkRoomLevel + " :: Loading from Index( " + num + " ) = " + ((_facades[num] == null) ? "null" : (_facades[num].AssetGUID ?? "AssetGUID null")));
-			LoadInstance(_facades[num], _anchorFacades);
+			Debug.Log("NetworkFacade :: Network Level = " + ManagerSingleton<DataManager>.@get.network.NetworkRoomLevel + " :: Loading from Index( " + facadeIndex + " ) = " + ((_facades[facadeIndex] == null) ? "null" : (_facades[facadeIndex].AssetGUID ?? "AssetGUID null")));
+			LoadInstance(_facades[facadeIndex], _anchorFacades);
 		}
 		if (ManagerSingleton<DataManager>.@get.network.IsBuilding())
 		{

@@ -195,7 +195,7 @@ public class SetupRoom
             if (roomBonuses[i].isBonusInPercentage)
             {
                 float bonusValue = (int)roomBonuses[i].GetModificationValue(_roomItems, UpdateBonusValues, this.roomItems, null);
-                finalResult += (int)(float)(finalResult * (bonusValue / 100));
+                finalResult += (int)(finalResult * (bonusValue / 100));
 
                 if (manager.debugLogs)
                 {
@@ -360,20 +360,20 @@ public class SetupRoom
                 {
                     if (roomBonuses[i].isBonusInPercentage)
                     {
-                        int val = (int)Mathf.Abs(roomBonuses[i].currentModifier);
-                        if (val > biggestPenaltyPersentage)
+                        int penalty = (int)Mathf.Abs(roomBonuses[i].currentModifier);
+                        if (penalty > biggestPenaltyPersentage)
                         {
-                            biggestPenaltyPersentage = val;
+                            biggestPenaltyPersentage = penalty;
                             worstPenaltyPersentage = roomBonuses[i].adviceKey;
                         }
                     }
                     else
                     {
 
-                        int val = (int)Mathf.Abs(roomBonuses[i].currentModifier);
-                        if (val > biggestPenalty)
+                        int penalty = (int)Mathf.Abs(roomBonuses[i].currentModifier);
+                        if (penalty > biggestPenalty)
                         {
-                            biggestPenalty = val;
+                            biggestPenalty = penalty;
                             worstPenalty = roomBonuses[i].adviceKey;
                         }
                     }

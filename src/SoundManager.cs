@@ -282,12 +282,12 @@ public class SoundManager : ManagerSingleton<SoundManager>, IGameEventListener
 		{
 			return;
 		}
-		int num = musicAudios.FindIndex((NamedAudio ma) => ma.name == "night");
-		if (num >= 0)
+		int nightIndex = musicAudios.FindIndex((NamedAudio ma) => ma.name == "night");
+		if (nightIndex >= 0)
 		{
 			if (IsNight())
 			{
-				SetCurrentMusic(musicAudios[num], startMusicAtRandomPoint, faded: true, forceChange);
+				SetCurrentMusic(musicAudios[nightIndex], startMusicAtRandomPoint, faded: true, forceChange);
 			}
 			else if (startPlayWithFirstSong)
 			{
@@ -295,8 +295,8 @@ public class SoundManager : ManagerSingleton<SoundManager>, IGameEventListener
 			}
 			else
 			{
-				List<NamedAudio> list = musicAudios.FindAll((NamedAudio ma) => ma.name != "night");
-				SetCurrentMusic(list[UnityEngine.Random.Range(0, list.Count)], startMusicAtRandomPoint, faded: true, forceChange);
+				List<NamedAudio> dayMusics = musicAudios.FindAll((NamedAudio ma) => ma.name != "night");
+				SetCurrentMusic(dayMusics[UnityEngine.Random.Range(0, dayMusics.Count)], startMusicAtRandomPoint, faded: true, forceChange);
 			}
 		}
 		else if (startPlayWithFirstSong)
@@ -439,8 +439,8 @@ public class SoundManager : ManagerSingleton<SoundManager>, IGameEventListener
 			float lerpFade = 1f / fadeTime;
 			while (Time.realtimeSinceStartup - startTime < fadeTime)
 			{
-				float num = 1f - ((Time.realtimeSinceStartup - startTime) * lerpFade);
-				audioSource.volume = startingVol * num * num;
+				float fadeLeft = 1f - ((Time.realtimeSinceStartup - startTime) * lerpFade);
+				audioSource.volume = startingVol * fadeLeft * fadeLeft;
 				yield return Yielder.EndOfFrame;
 			}
 		}
