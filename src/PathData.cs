@@ -11,13 +11,13 @@ public class PathData
     }
     public float GetPathDistance()
     {
-        float num = 0.0f;
+        float distance = 0.0f;
         if (this.nodes != null)
         {
             for (int index = 0; index < this.nodes.Count; ++index)
-                num += this.nodes[index].distance;
+                distance += this.nodes[index].distance;
         }
-        return num;
+        return distance;
     }
     public void AddPathSteps(List<WalkPointConnection> connections)
     {

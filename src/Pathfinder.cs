@@ -28,15 +28,15 @@ public class Pathfinder
     {
         if (start == null || goal == null)
         {
-            string str1 = start == null ? "node-null" : (start.wpName != null ? start.wpName.ToString() ?? "toString-null" : "wpName-null");
-            string str2 = goal == null ? "node-null" : (goal.wpName != null ? goal.wpName.ToString() ?? "toString-null" : "wpName-null");
-            Debug.LogError((object) ("PATHFINDER Init error: missing component(s)! Start: " + str1 + ", Goal: " + str2));
-            return (List<WalkPointNode>) null;
+            string startName = start == null ? "node-null" : (start.wpName != null ? start.wpName.ToString() ?? "toString-null" : "wpName-null");
+            string goalName = goal == null ? "node-null" : (goal.wpName != null ? goal.wpName.ToString() ?? "toString-null" : "wpName-null");
+            Debug.LogError("PATHFINDER Init error: missing component(s)! Start: " + startName + ", Goal: " + goalName);
+            return null;
         }
         if (start.nodeType == NodeType.Blocked || goal.nodeType == NodeType.Blocked)
         {
-            Debug.LogError((object) "PATHFINDER Init error: start and goal Nodes must be unblocked!");
-            return (List<WalkPointNode>) null;
+            Debug.LogError("PATHFINDER Init error: start and goal Nodes must be unblocked!");
+            return null;
         }
         this.InitData(start, goal);
         this.m_frontierNodes.Enqueue(start);
@@ -57,7 +57,7 @@ public class Pathfinder
                 this.ExpandFrontierBreadthFirst(node);
                 if (this.m_frontierNodes.Contains(this.m_goalNode))
                 {
-                    this.m_pathNodes.AddRange((IEnumerable<WalkPointNode>) this.GetPathNodes(this.m_goalNode));
+                    this.m_pathNodes.AddRange(this.GetPathNodes(this.m_goalNode));
                     if (this.exitOnGoal)
                     {
                         this.isComplete = true;
@@ -68,7 +68,7 @@ public class Pathfinder
             else
                 this.isComplete = true;
         }
-        return (List<WalkPointNode>) null;
+        return null;
     }
     private void ExpandFrontierBreadthFirst(WalkPointNode node)
     {
@@ -78,8 +78,8 @@ public class Pathfinder
         {
             if (node.walkpointsConnected[index].wpNode != null && !this.m_exploredNodes.Contains(node.walkpointsConnected[index].wpNode) && !this.m_frontierNodes.Contains(node.walkpointsConnected[index].wpNode))
             {
-                float num = node.walkpointsConnected[index].distance + node.distanceTraveled + (float) node.NodeTypeValue;
-                node.walkpointsConnected[index].wpNode.distanceTraveled = num;
+                float travelledDistance = node.walkpointsConnected[index].distance + node.distanceTraveled + node.NodeTypeValue;
+                node.walkpointsConnected[index].wpNode.distanceTraveled = travelledDistance;
                 node.walkpointsConnected[index].wpNode.previous = node;
                 node.walkpointsConnected[index].wpNode.priority = this.m_exploredNodes.Count;
                 this.m_frontierNodes.Enqueue(node.walkpointsConnected[index].wpNode);

@@ -12,40 +12,40 @@ public class PriorityQueue<T> where T : IComparable<T>
     public void Enqueue(T item)
     {
         this.data.Add(item);
-        int index2;
-        for (int index1 = this.data.Count - 1; index1 > 0; index1 = index2)
+        int parentIndex;
+        for (int childIndex = this.data.Count - 1; childIndex > 0; childIndex = parentIndex)
         {
-            index2 = (index1 - 1) / 2;
-            if (this.data[index1].CompareTo(this.data[index2]) >= 0)
+            parentIndex = (childIndex - 1) / 2;
+            if (this.data[childIndex].CompareTo(this.data[parentIndex]) >= 0)
                 break;
-            T data1 = this.data[index1];
-            this.data[index1] = this.data[index2];
-            this.data[index2] = data1;
+            T swapped = this.data[childIndex];
+            this.data[childIndex] = this.data[parentIndex];
+            this.data[parentIndex] = swapped;
         }
     }
 
     public T Dequeue()
     {
-        int index1 = this.data.Count - 1;
-        T data1 = this.data[0];
-        this.data[0] = this.data[index1];
-        this.data.RemoveAt(index1);
-        int index2 = index1 - 1;
-        int index3 = 0;
+        int lastIndex = this.data.Count - 1;
+        T front = this.data[0];
+        this.data[0] = this.data[lastIndex];
+        this.data.RemoveAt(lastIndex);
+        int maxIndex = lastIndex - 1;
+        int parentIndex = 0;
         while (true)
         {
-            int index4 = index3 * 2 + 1;
-            if (index4 <= index2)
+            int childIndex = parentIndex * 2 + 1;
+            if (childIndex <= maxIndex)
             {
-                int index5 = index4 + 1;
-                if (index5 <= index2 && this.data[index5].CompareTo(this.data[index4]) < 0)
-                    index4 = index5;
-                if (this.data[index3].CompareTo(this.data[index4]) > 0)
+                int rightChildIndex = childIndex + 1;
+                if (rightChildIndex <= maxIndex && this.data[rightChildIndex].CompareTo(this.data[childIndex]) < 0)
+                    childIndex = rightChildIndex;
+                if (this.data[parentIndex].CompareTo(this.data[childIndex]) > 0)
                 {
-                    T data2 = this.data[index3];
-                    this.data[index3] = this.data[index4];
-                    this.data[index4] = data2;
-                    index3 = index4;
+                    T swapped = this.data[parentIndex];
+                    this.data[parentIndex] = this.data[childIndex];
+                    this.data[childIndex] = swapped;
+                    parentIndex = childIndex;
                 }
                 else
                     break;
@@ -53,7 +53,7 @@ public class PriorityQueue<T> where T : IComparable<T>
             else
                 break;
         }
-        return data1;
+        return front;
     }
 
     public T Peek() => this.data[0];
