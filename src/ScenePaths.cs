@@ -24,16 +24,16 @@ public class ScenePaths : ScriptableObject
         if ((UnityEngine.Object) ScenePaths.get != (UnityEngine.Object) null)
         {
             if (!Application.isEditor)
-                UnityEngine.Object.Destroy((UnityEngine.Object) this);
+                UnityEngine.Object.Destroy(this);
             return;
         }
         ScenePaths.get = this;
-        for (int index1 = 0; index1 < this.wpNodes.Count; ++index1)
+        for (int nodeIndex = 0; nodeIndex < this.wpNodes.Count; ++nodeIndex)
         {
-            for (int index2 = 0; index2 < this.wpNodes[index1].walkpointsConnected.Count; ++index2)
+            for (int connectionIndex = 0; connectionIndex < this.wpNodes[nodeIndex].walkpointsConnected.Count; ++connectionIndex)
             {
-                string distWPName = this.wpNodes[index1].walkpointsConnected[index2].wpName.ToString();
-                this.wpNodes[index1].walkpointsConnected[index2].wpNode = this.wpNodes.Find((Predicate<WalkPointNode>) (wp2 => string.CompareOrdinal(wp2.wpName.ToString(), distWPName) == 0));
+                string distWPName = this.wpNodes[nodeIndex].walkpointsConnected[connectionIndex].wpName.ToString();
+                this.wpNodes[nodeIndex].walkpointsConnected[connectionIndex].wpNode = this.wpNodes.Find(wp => string.CompareOrdinal(wp.wpName.ToString(), distWPName) == 0);
             }
         }
         this.InitWalkpointsOnTheScene();
@@ -42,16 +42,16 @@ public class ScenePaths : ScriptableObject
     public void Initialize(Action onComplete)
     {
         ScenePaths.get = this;
-        for (int index1 = 0; index1 < this.wpNodes.Count; ++index1)
+        for (int nodeIndex = 0; nodeIndex < this.wpNodes.Count; ++nodeIndex)
         {
-            if (this.wpNodes[index1] != null)
+            if (this.wpNodes[nodeIndex] != null)
             {
-                for (int index2 = 0; index2 < this.wpNodes[index1].walkpointsConnected.Count; ++index2)
+                for (int connectionIndex = 0; connectionIndex < this.wpNodes[nodeIndex].walkpointsConnected.Count; ++connectionIndex)
                 {
-                    if (this.wpNodes[index1].walkpointsConnected[index2] != null)
+                    if (this.wpNodes[nodeIndex].walkpointsConnected[connectionIndex] != null)
                     {
-                        string wpName = this.wpNodes[index1].walkpointsConnected[index2].wpName.ToString();
-                        this.wpNodes[index1].walkpointsConnected[index2].wpNode = this.wpNodes.Find((Predicate<WalkPointNode>) (x => string.CompareOrdinal(x.wpName.ToString(), wpName) == 0));
+                        string wpName = this.wpNodes[nodeIndex].walkpointsConnected[connectionIndex].wpName.ToString();
+                        this.wpNodes[nodeIndex].walkpointsConnected[connectionIndex].wpNode = this.wpNodes.Find(x => string.CompareOrdinal(x.wpName.ToString(), wpName) == 0);
                     }
                 }
             }
@@ -64,8 +64,8 @@ public class ScenePaths : ScriptableObject
 
     public void LockOtherHomePaths(Town currentTown)
     {
-        string startName = (string) null;
-        string endName = (string) null;
+        string startName = null;
+        string endName = null;
         switch (currentTown)
         {
             case Town.Center:
@@ -85,8 +85,8 @@ public class ScenePaths : ScriptableObject
         {
             foreach (WalkpointsDistances walkpointsDistances in wpNode.walkpointsConnected)
             {
-                string str = walkpointsDistances.wpName.ToString();
-                if (str == startName || str == endName)
+                string connectedName = walkpointsDistances.wpName.ToString();
+                if (connectedName == startName || connectedName == endName)
                     walkpointsDistances.distance = float.PositiveInfinity;
             }
         }
@@ -95,36 +95,36 @@ public class ScenePaths : ScriptableObject
     public PathData GetPath(WalkPointName start, WalkPointName end)
     {
         if (start == end)
-            return (PathData) null;
+            return null;
         string startWPName = start.ToString();
         string endWPName = end.ToString();
-        WalkPointNode byWPName1 = this.wpNodes.Find((Predicate<WalkPointNode>) (wp => string.CompareOrdinal(wp.wpName.ToString(), startWPName) == 0));
-        WalkPointNode byWPName2 = this.wpNodes.Find((Predicate<WalkPointNode>) (wp => string.CompareOrdinal(wp.wpName.ToString(), endWPName) == 0));
+        WalkPointNode startNode = this.wpNodes.Find(wp => string.CompareOrdinal(wp.wpName.ToString(), startWPName) == 0);
+        WalkPointNode endNode = this.wpNodes.Find(wp => string.CompareOrdinal(wp.wpName.ToString(), endWPName) == 0);
         for (int index = 0; index < this.wpNodes.Count; ++index)
         {
             if (this.wpNodes[index] != null)
                 this.wpNodes[index].Reset();
         }
-        this.listOfWalkpoints = this.pathfinder.GetPath(byWPName1, byWPName2);
+        this.listOfWalkpoints = this.pathfinder.GetPath(startNode, endNode);
         if (this.listOfWalkpoints == null)
         {
-            Debug.LogError((object) ("Path not found :: Start = \"" + (((object) start != null ? start.ToString() : (string) null) ?? "null") + "\" [" + ((byWPName1 != null ? byWPName1.walkpointsConnected.Count.ToString() : (string) null) ?? "null") + "] -> Final = \"" + (((object) end != null ? end.ToString() : (string) null) ?? "null") + "\" [" + ((byWPName2 != null ? byWPName2.walkpointsConnected.Count.ToString() : (string) null) ?? "null") + "]"));
-            return (PathData) null;
+            Debug.LogError((object) ("Path not found :: Start = \"" + (((object) start != null ? start.ToString() : (string) null) ?? "null") + "\" [" + ((startNode != null ? startNode.walkpointsConnected.Count.ToString() : (string) null) ?? "null") + "] -> Final = \"" + (((object) end != null ? end.ToString() : (string) null) ?? "null") + "\" [" + ((endNode != null ? endNode.walkpointsConnected.Count.ToString() : (string) null) ?? "null") + "]"));
+            return null;
         }
-        List<WalkPointConnection> n = new List<WalkPointConnection>();
+        List<WalkPointConnection> connections = new List<WalkPointConnection>();
         if (this.listOfWalkpoints.Count > 0)
         {
             for (int i = 1; i < this.listOfWalkpoints.Count; ++i)
             {
                 string prevWPName = this.listOfWalkpoints[i - 1].wpName.ToString();
-                WalkpointsDistances walkpointsDistances = this.listOfWalkpoints[i].walkpointsConnected.Find((Predicate<WalkpointsDistances>) (w => string.CompareOrdinal(w.wpName.ToString(), prevWPName) == 0));
+                WalkpointsDistances walkpointsDistances = this.listOfWalkpoints[i].walkpointsConnected.Find(w => string.CompareOrdinal(w.wpName.ToString(), prevWPName) == 0);
                 if (walkpointsDistances != null)
-                    n.Add(new WalkPointConnection(this.listOfWalkpoints[i].wpName, this.listOfWalkpoints[i].scene, walkpointsDistances.distance));
+                    connections.Add(new WalkPointConnection(this.listOfWalkpoints[i].wpName, this.listOfWalkpoints[i].scene, walkpointsDistances.distance));
                 else
-                    Debug.LogWarning((object) ("Not Found connection from " + this.listOfWalkpoints[i].wpName.ToString() + " to " + this.listOfWalkpoints[i - 1].wpName.ToString()));
+                    Debug.LogWarning("Not Found connection from " + this.listOfWalkpoints[i].wpName.ToString() + " to " + this.listOfWalkpoints[i - 1].wpName.ToString());
             }
         }
-        return new PathData(start, n);
+        return new PathData(start, connections);
     }
 
     public WalkPoint GetRandomWalkpointInScene(WalkPoint exclude)
@@ -133,14 +133,14 @@ public class ScenePaths : ScriptableObject
         if ((UnityEngine.Object) exclude != (UnityEngine.Object) null)
             walkpointsOnTheScene = walkpointsOnTheScene.FindAll((Predicate<WalkPoint>) (w => (UnityEngine.Object) w != (UnityEngine.Object) exclude));
         if (walkpointsOnTheScene.Count == 0)
-            return (WalkPoint) null;
+            return null;
         return walkpointsOnTheScene[UnityEngine.Random.Range(0, walkpointsOnTheScene.Count)];
     }
 
     public void InitWalkpointsOnTheScene()
     {
         this._sceneWalkpoints.Clear();
-        this.walkpointsOnTheScene = new List<WalkPoint>((IEnumerable<WalkPoint>) UnityEngine.Object.FindObjectsOfType<WalkPoint>());
+        this.walkpointsOnTheScene = new List<WalkPoint>(UnityEngine.Object.FindObjectsOfType<WalkPoint>());
         this.walkpointsToOtherScene = new List<WalkPoint>();
         foreach (WalkPoint walkPoint in this.walkpointsOnTheScene)
         {
@@ -151,20 +151,20 @@ public class ScenePaths : ScriptableObject
 
     public WalkPointName GetNearestWalkPoint(Vector3 position)
     {
-        List<WalkPoint> list = new List<WalkPoint>((IEnumerable<WalkPoint>) this.walkpointsOnTheScene);
-        if (list.Count <= 0)
-            return (WalkPointName) null;
-        list.Sort((Comparison<WalkPoint>) ((x, y) => Vector3.SqrMagnitude(x.transform.position - position).CompareTo(Vector3.SqrMagnitude(y.transform.position - position))));
-        return list[0].wpName;
+        List<WalkPoint> walkpoints = new List<WalkPoint>(this.walkpointsOnTheScene);
+        if (walkpoints.Count <= 0)
+            return null;
+        walkpoints.Sort((x, y) => Vector3.SqrMagnitude(x.transform.position - position).CompareTo(Vector3.SqrMagnitude(y.transform.position - position)));
+        return walkpoints[0].wpName;
     }
 
     public WalkPoint GetWalkPoint(WalkPointName pointName)
     {
-        WalkPoint walkPoint = (WalkPoint) null;
+        WalkPoint walkPoint = null;
         if (pointName != (WalkPointName) null)
         {
             string strWPName = pointName.ToString();
-            walkPoint = this.walkpointsOnTheScene.Find((Predicate<WalkPoint>) (wp => string.CompareOrdinal(wp.wpName.ToString(), strWPName) == 0));
+            walkPoint = this.walkpointsOnTheScene.Find(wp => string.CompareOrdinal(wp.wpName.ToString(), strWPName) == 0);
             if ((UnityEngine.Object) walkPoint == (UnityEngine.Object) null)
             {
                 if (this._sceneWalkpoints.ContainsKey(strWPName) && (UnityEngine.Object) this._sceneWalkpoints[strWPName] != (UnityEngine.Object) null && (UnityEngine.Object) this._sceneWalkpoints[strWPName].gameObject != (UnityEngine.Object) null)
@@ -173,7 +173,7 @@ public class ScenePaths : ScriptableObject
                 {
                     walkPoint = gameObject.GetComponent<WalkPoint>();
                     if (!this._sceneWalkpoints.ContainsKey(strWPName))
-                        this._sceneWalkpoints.Add(strWPName, (WalkPoint) null);
+                        this._sceneWalkpoints.Add(strWPName, null);
                     this._sceneWalkpoints[strWPName] = walkPoint;
                 }
             }
@@ -183,13 +183,13 @@ public class ScenePaths : ScriptableObject
 
     public List<string> GetWalkPointsInScene(SceneType scene)
     {
-        List<string> stringList = new List<string>();
+        List<string> walkPointNames = new List<string>();
         for (int index = 0; index < this.wpNodes.Count; ++index)
         {
             if (this.wpNodes[index] != null && this.wpNodes[index].scene == scene)
-                stringList.Add(this.wpNodes[index].name);
+                walkPointNames.Add(this.wpNodes[index].name);
         }
-        return stringList;
+        return walkPointNames;
     }
 
     public List<string> GetAllWalkPoints()
