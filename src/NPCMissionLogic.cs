@@ -103,8 +103,8 @@ public class NPCMissionLogic : MissionLogic
 
     public void InitMissionState()
     {
-        List<DB.MissionStateParams> list = ManagerSingleton<DataManager>.Get.db.MissionStateParams.FillByMission_Id(this.missionState.id);
-        foreach (DB.MissionStateParams par in list) {
+        List<DB.MissionStateParams> stateParams = ManagerSingleton<DataManager>.Get.db.MissionStateParams.FillByMission_Id(this.missionState.id);
+        foreach (DB.MissionStateParams par in stateParams) {
 			if(par.value > 0)
 			{
 				NPCMissionExtraCharacter ed = this.extraDialogues.Find(e => e.npc == par.youtuber && e.extraDialogue != null && e.extraDialogue.name == par.item_id);

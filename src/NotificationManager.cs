@@ -146,9 +146,9 @@ public class NotificationManager : ManagerSingleton<NotificationManager>, INotif
 
         if(notification != null) {
             int notificationID = notification.id;
-            List<DB.Notification> list = _cache[notification.notification_queue];
-            for (int i = 0; i < list.Count; i++) {
-                if (list[i] != null && list[i].id == notificationID) {
+            List<DB.Notification> queueNotifications = _cache[notification.notification_queue];
+            for (int i = 0; i < queueNotifications.Count; i++) {
+                if (queueNotifications[i] != null && queueNotifications[i].id == notificationID) {
                     return true;
                 }
             }

@@ -21,19 +21,19 @@ public class ObjectCustomAction : ActionNode
 			return;
 		}
 		ParameterInfo[] parameters = method.GetParameters();
-		object[] array = new object[parameters.Length];
+		object[] arguments = new object[parameters.Length];
 		for (int i = 0; i < parameters.Length; i++)
 		{
 			if (GetInputPort(parameters[i].Name) != null)
 			{
-				array[i] = GetInputPort(parameters[i].Name).GetInputValue();
+				arguments[i] = GetInputPort(parameters[i].Name).GetInputValue();
 			}
 			else
 			{
-				array[i] = null;
+				arguments[i] = null;
 			}
 		}
-		method.Invoke(visualLogic, array);
+		method.Invoke(visualLogic, arguments);
 	}
 
 	public override object GetValue(NodePort port)

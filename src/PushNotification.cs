@@ -27,8 +27,8 @@ public class PushNotification : ActionNode
 
 	public override void ExecuteAction()
 	{
-		string inputValue = GetInputValue("Text", Text);
-		if (string.IsNullOrEmpty(inputValue) && QueueType == NotificationQueueType.DroneTalk)
+		string notificationText = GetInputValue("Text", Text);
+		if (string.IsNullOrEmpty(notificationText) && QueueType == NotificationQueueType.DroneTalk)
 		{
 			return;
 		}
@@ -40,7 +40,7 @@ public class PushNotification : ActionNode
 			param1 = GetInputValue("Param1", Param1),
 			param2 = GetInputValue("Param2", Param2),
 			notification_queue = QueueType,
-			text = inputValue
+			text = notificationText
 		});
 	}
 }

@@ -420,10 +420,10 @@ public class ReactionOptionsController {
             if (indexes.Count > 0) {
                 List<Reaction> availableNext = this.GetUsedReactionsOfTier(next);
                 if (availableNext.Count < indexes.Count) {
-                    List<Reaction> next2 = this.GetAvailableReactionsOfTierInDeck(next);
-                    next2.Shuffle();
-                    int amount = (indexes.Count - availableNext.Count > next2.Count) ? next2.Count : indexes.Count - availableNext.Count;
-                    availableNext.AddRange(next2.GetRange(0, amount));
+                    List<Reaction> deckReactions = this.GetAvailableReactionsOfTierInDeck(next);
+                    deckReactions.Shuffle();
+                    int amount = (indexes.Count - availableNext.Count > deckReactions.Count) ? deckReactions.Count : indexes.Count - availableNext.Count;
+                    availableNext.AddRange(deckReactions.GetRange(0, amount));
                 }
 
                 if (availableNext.Count > 0) {

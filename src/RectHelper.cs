@@ -12,14 +12,14 @@ public static class RectHelper {
 		Matrix4x4 m = transform.TransformTo(to);
 
 		Rect r = transform.rect;
-		Vector3 point = new Vector2(r.xMin, r.yMin);
-		Vector3 point2 = new Vector2(r.xMax, r.yMax);
-		point = m.MultiplyPoint(point);
-		point2 = m.MultiplyPoint(point2);
-		r.xMin = point.x;
-		r.yMin = point.y;
-		r.xMax = point2.x;
-		r.yMax = point2.y;
+		Vector3 minPoint = new Vector2(r.xMin, r.yMin);
+		Vector3 maxPoint = new Vector2(r.xMax, r.yMax);
+		minPoint = m.MultiplyPoint(minPoint);
+		maxPoint = m.MultiplyPoint(maxPoint);
+		r.xMin = minPoint.x;
+		r.yMin = minPoint.y;
+		r.xMax = maxPoint.x;
+		r.yMax = maxPoint.y;
 		return r;
 	}
 }

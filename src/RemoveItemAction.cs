@@ -16,12 +16,12 @@ public class RemoveItemAction : ActionNode
 
 	public override void ExecuteAction()
 	{
-		ItemID inputValue = GetInputValue("item", item);
-		int inputValue2 = GetInputValue("amount", amount);
+		ItemID itemId = GetInputValue("item", item);
+		int itemAmount = GetInputValue("amount", amount);
 		if (removeFromHands && ManagerSingleton<PlayerManager>.get.EquippedItem != null)
 		{
 			ManagerSingleton<PlayerManager>.get.UnEquipItem();
 		}
-		ManagerSingleton<DataManager>.get.inventory.RemoveItem(inputValue, space, inputValue2, forceDelete);
+		ManagerSingleton<DataManager>.get.inventory.RemoveItem(itemId, space, itemAmount, forceDelete);
 	}
 }

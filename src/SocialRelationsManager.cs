@@ -55,9 +55,9 @@ public class SocialRelationsManager : IGameEventListener
 
     public List<DB.Youtuber> GetContactsList(SocialRelationLevel minRelation)
     {
-        List<DB.Youtuber> list = GetContactsList();
-        list.RemoveAll((x) => x.relation_level < minRelation);
-        return list;
+        List<DB.Youtuber> contacts = GetContactsList();
+        contacts.RemoveAll((x) => x.relation_level < minRelation);
+        return contacts;
     }
 
     public DB.Youtuber GetFavouriteYoutuber()

@@ -333,10 +333,10 @@ public class SoundManager : ManagerSingleton<SoundManager>, IGameEventListener
 		}
 		if (ambientAudios.Count > 0)
 		{
-			NamedAudio namedAudio2 = ambientAudios[UnityEngine.Random.Range(0, ambientAudios.Count)];
-			audioSourceAmbient.clip = namedAudio2.audio;
-			audioSourceAmbient.volume = namedAudio2.vol;
-			audioSourceAmbient.loop = namedAudio2.loop;
+			NamedAudio randomAmbient = ambientAudios[UnityEngine.Random.Range(0, ambientAudios.Count)];
+			audioSourceAmbient.clip = randomAmbient.audio;
+			audioSourceAmbient.volume = randomAmbient.vol;
+			audioSourceAmbient.loop = randomAmbient.loop;
 			audioSourceAmbient.Play();
 		}
 	}

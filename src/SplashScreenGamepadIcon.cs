@@ -54,22 +54,22 @@ public class SplashScreenGamepadIcon : MonoBehaviour
 			if (prevControllerName != lower)
 			{
 				prevControllerName = lower;
-				string lower2 = "";
+				string manufacturer = "";
 				_ = current.description;
 				// A null manufacturer becomes empty, so the Contains calls cannot throw.
-				lower2 = (current.description.manufacturer ?? "").ToLower();
+				manufacturer = (current.description.manufacturer ?? "").ToLower();
 				// Checks run in the order xboxButton, playStationButton, switchButton. Example: a
 				// name with none of the keywords and a null manufacturer falls through to
 				// xboxButton.
-				if (lower.Contains("xbox") || lower2.Contains("microsoft"))
+				if (lower.Contains("xbox") || manufacturer.Contains("microsoft"))
 				{
 					m_image.sprite = xboxButton;
 				}
-				else if (lower.Contains("dualshock") || lower2.Contains("sony"))
+				else if (lower.Contains("dualshock") || manufacturer.Contains("sony"))
 				{
 					m_image.sprite = playStationButton;
 				}
-				else if (lower.Contains("joy con") || lower.Contains("switch") || lower2.Contains("nintendo"))
+				else if (lower.Contains("joy con") || lower.Contains("switch") || manufacturer.Contains("nintendo"))
 				{
 					m_image.sprite = switchButton;
 				}

@@ -78,16 +78,16 @@ public class StoreSettings : ScriptableObject
         }
 
 
-        var items2 = ManagerSingleton<DataManager>.Instance.db.StoreItems.FillData(x => x.store_name.CompareTo(name) == 0 && x.day == day);
+        var storeItemRows = ManagerSingleton<DataManager>.Instance.db.StoreItems.FillData(x => x.store_name.CompareTo(name) == 0 && x.day == day);
 
         items.Clear();
         for (int i = 0; i < storeItems.Count; i++)
         {
-            for (int j = 0; j < items2.Count; j++)
+            for (int j = 0; j < storeItemRows.Count; j++)
             {
-                if (storeItems[i] == new ItemID(items2[j].item_id))
+                if (storeItems[i] == new ItemID(storeItemRows[j].item_id))
                 {
-                    items.Add((storeItems[i], items2[j].bought));
+                    items.Add((storeItems[i], storeItemRows[j].bought));
                     break;
                 }
             }
