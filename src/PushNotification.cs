@@ -35,7 +35,7 @@ public class PushNotification : ActionNode
 		Debug.Log("Sent Notification " + QueueType.ToString() + " " + Text + " (" + graph.name + ")", graph);
 		ManagerSingleton<NotificationManager>.get.AddNotification(new DB.Notification
 		{
-			expiry_date = ((ExpiryDateInDays <= 0) ? (-1f) : (ManagerSingleton<TimeManager>.get.Time.Value + (float)ExpiryDateInDays)),
+			expiry_date = ((ExpiryDateInDays <= 0) ? (-1f) : (ManagerSingleton<TimeManager>.get.Time.Value + ExpiryDateInDays)),
 			extra_data = GetInputValue("Extra_Data", Extra_Data),
 			param1 = GetInputValue("Param1", Param1),
 			param2 = GetInputValue("Param2", Param2),

@@ -19,11 +19,11 @@ internal struct ScaleTextureJob : IJob {
     
     public void Execute() {
         for (int y = 0; y < resHeight; y++) {
-			v = (float)y / (float)resHeight;
-			ySrc = (int)(v * (float)srcHeight);
+			v = (float)y / resHeight;
+			ySrc = (int)(v * srcHeight);
 
 			for (int x = 0; x < resWidth; x++) {
-				u = (float)x / (float)resWidth;
+				u = (float)x / resWidth;
 				xSrc = (int)(u * srcWidth);
 
 				color = source[ySrc * srcWidth + xSrc];

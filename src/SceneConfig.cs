@@ -91,7 +91,7 @@ public class SceneConfig : MonoBehaviour
                         string sceneName = this.LoadedScenes[index].Scene.name;
                         ManagerSingleton<AssetsManager>.get.UnloadGameScene(this.LoadedScenes[index], (Action<bool>) (result =>
                         {
-                            Debug.Log((object) ("UnloadLoadedScenes: " + sceneName));
+                            Debug.Log("UnloadLoadedScenes: " + sceneName);
                             ++completed;
                             if (completed != maxCount)
                                 return;
@@ -104,7 +104,7 @@ public class SceneConfig : MonoBehaviour
                     }
                     catch (Exception ex)
                     {
-                        Debug.LogError((object) ("UnloadLoadedScenes :: " + (object) ex));
+                        Debug.LogError("UnloadLoadedScenes :: " + ex);
                         ++completed;
                         if (completed == maxCount)
                         {
@@ -134,7 +134,7 @@ public class SceneConfig : MonoBehaviour
                         this.OnSceneLoaded(sceneins.Scene, LoadSceneMode.Additive);
                     }
                     else
-                        Debug.LogError((object) string.Format("Scene \"{0}\" not loaded", (object) ("Scenes/" + this.sceneArt)));
+                        Debug.LogError(string.Format("Scene \"{0}\" not loaded", (object) ("Scenes/" + this.sceneArt)));
                 }), (Action<float>) (progress => { }));
                 return;
             }

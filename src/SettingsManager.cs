@@ -26,7 +26,7 @@ public class SettingsManager : ManagerSingleton<SettingsManager>
             if ((UnityEngine.Object) SettingsManager._gameSettings == (UnityEngine.Object) null)
             {
                 SettingsManager._gameSettings = Resources.Load<MelroTia.GameSettings>("GameSettings");
-                Debug.Log((object) ("<color=orange>GameSettings loaded: " + ((UnityEngine.Object) SettingsManager._gameSettings != (UnityEngine.Object) null).ToString() + "</color>"));
+                Debug.Log("<color=orange>GameSettings loaded: " + ((UnityEngine.Object) SettingsManager._gameSettings != (UnityEngine.Object) null).ToString() + "</color>");
                 LocaleManager.loadCurrentLocale();
             }
             return SettingsManager._gameSettings;

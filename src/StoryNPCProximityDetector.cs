@@ -137,7 +137,7 @@ public class StoryNPCProximityDetector : MonoBehaviour
         if (iconSprite == null)
         {
             int _emotion = 0;
-            int _percentage = Mathf.FloorToInt((float)ManagerSingleton<DataManager>.Instance.subs.SubsEngagement / 20.0f);
+            int _percentage = Mathf.FloorToInt(ManagerSingleton<DataManager>.Instance.subs.SubsEngagement / 20.0f);
             if (_percentage == 0)
             {
                 _emotion = MathHelpers.WeightedRandom(50, 25, 15);
