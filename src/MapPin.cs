@@ -107,11 +107,11 @@ public class MapPin : NorsatixInitializer
 
 	private void DeactivateInteractAfterUse()
 	{
-		Interactive componentInChildren = GetComponentInChildren<Interactive>();
-		if (componentInChildren != null)
+		Interactive interactive = GetComponentInChildren<Interactive>();
+		if (interactive != null)
 		{
 			ManagerSingleton<PlayerManager>.get.RestoreFromPosAnchorToWalking(null, true);
-			componentInChildren.ExitAction(null);
+			interactive.ExitAction(null);
 		}
 		HideTrends();
 	}

@@ -166,8 +166,8 @@ public class SceneConfig : MonoBehaviour
     {
         if ((UnityEngine.Object) ManagerSingleton<DataManager>.get != (UnityEngine.Object) null && ManagerSingleton<DataManager>.get.db != null && ManagerSingleton<DataManager>.get.db.Scene != null)
         {
-            DB.Scene byId = ManagerSingleton<DataManager>.get.db.Scene.GetByID(this.sceneType);
-            if (byId != null && byId.is_dron_restricted)
+            DB.Scene sceneData = ManagerSingleton<DataManager>.get.db.Scene.GetByID(this.sceneType);
+            if (sceneData != null && sceneData.is_dron_restricted)
                 return true;
         }
         return false;
