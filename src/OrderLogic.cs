@@ -198,17 +198,17 @@ public abstract class OrderLogic : MissionLogic
 			completionTime = UnityEngine.Random.Range(minInclusive, maxExclusive);
 			int fameLevel = ManagerSingleton<DataManager>.Get.progress.FameLevel;
 			int maxFameLevel = ManagerSingleton<DataManager>.Get.progress.MaxFameLevel;
-			float x = Mathf.Abs(Mathf.Pow(fameLevel * 1f / maxFameLevel, ManagerSingleton<DataManager>.Get.db.MissionBalance.NDATimeFactor.value) - 1f);
-			completionTime = (int)(completionTime * x);
+			float fameTimeFactor = Mathf.Abs(Mathf.Pow(fameLevel * 1f / maxFameLevel, ManagerSingleton<DataManager>.Get.db.MissionBalance.NDATimeFactor.value) - 1f);
+			completionTime = (int)(completionTime * fameTimeFactor);
 		}
 		else
 		{
 			int balanceTimeMin = (int)ManagerSingleton<DataManager>.Get.db.MissionBalance.TimeMinOrder.value;
 			int balanceTimeMax = (int)ManagerSingleton<DataManager>.Get.db.MissionBalance.TimeMaxOrder.value;
 			int minCompletionTime = completionTimeMin;
-			int a = Mathf.Max(balanceTimeMin, minCompletionTime);
-			int b = Mathf.Max(balanceTimeMax, minCompletionTime);
-			completionTime = UnityEngine.Random.Range(a, b + 1);
+			int rangeMin = Mathf.Max(balanceTimeMin, minCompletionTime);
+			int rangeMax = Mathf.Max(balanceTimeMax, minCompletionTime);
+			completionTime = UnityEngine.Random.Range(rangeMin, rangeMax + 1);
 		}
 		CompletionTime = completionTime;
 	}

@@ -559,8 +559,8 @@ public class PlayerCustomizer : MonoBehaviour
         List<Transform> allBones = new List<Transform>();
         foreach (Transform t in rend.bones)
         {
-            var temp = allOriginalBones.Find(t2 => t2.name == t.name);
-            allBones.Add(temp);
+            var matchingBone = allOriginalBones.Find(originalBone => originalBone.name == t.name);
+            allBones.Add(matchingBone);
         }
         rend.bones = allBones.ToArray();
  
