@@ -88,12 +88,12 @@ public class Pathfinder
     }
     private List<WalkPointNode> GetPathNodes(WalkPointNode endNode)
     {
-        List<WalkPointNode> walkPointNodeList = new List<WalkPointNode>();
+        List<WalkPointNode> pathNodes = new List<WalkPointNode>();
         if (endNode == null)
-            return walkPointNodeList;
-        walkPointNodeList.Add(endNode);
+            return pathNodes;
+        pathNodes.Add(endNode);
         for (WalkPointNode walkPointNode = endNode.previous; walkPointNode != null; walkPointNode = walkPointNode.previous)
-            walkPointNodeList.Insert(0, walkPointNode);
-        return walkPointNodeList;
+            pathNodes.Insert(0, walkPointNode);
+        return pathNodes;
     }
 }
