@@ -97,7 +97,7 @@ public abstract class OrderLogic : MissionLogic
 			itemTrends.Add(itemData.trend_2);
 			foreach (TrendName itemTrend in itemTrends)
 			{
-				if (itemTrend != 0)
+				if (itemTrend != TrendName.None)
 				{
 					DB.TrendInvestigation trendInvestigation = ManagerSingleton<DataManager>.Get.db.TrendInvestigation.GetByTrend(itemTrend);
 					if (trendInvestigation != null)
@@ -175,9 +175,9 @@ public abstract class OrderLogic : MissionLogic
 	{
 		if (ManagerSingleton<DataManager>.Get.drone.IsFeatureUnlocked(DroneFeature.StealthMode))
 		{
-			return ManagerSingleton<DataManager>.Get.db.Scene.FillData((DB.Scene s) => s.enabled && s.is_shop && s.id != 0, null, -1, isShuffle: false);
+			return ManagerSingleton<DataManager>.Get.db.Scene.FillData((DB.Scene s) => s.enabled && s.is_shop && s.id != SceneType.None, null, -1, isShuffle: false);
 		}
-		return ManagerSingleton<DataManager>.Get.db.Scene.FillData((DB.Scene s) => s.enabled && s.is_shop && s.id != 0 && !s.is_dron_restricted, null, -1, isShuffle: false);
+		return ManagerSingleton<DataManager>.Get.db.Scene.FillData((DB.Scene s) => s.enabled && s.is_shop && s.id != SceneType.None && !s.is_dron_restricted, null, -1, isShuffle: false);
 	}
 
 	public List<DB.Youtuber> GetAvailableNPC()

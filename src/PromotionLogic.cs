@@ -12,7 +12,7 @@ public class PromotionLogic : OrderLogic
 		{
 			ManagerSingleton<DataManager>.Get.money.AddMoney(GetTotalMoneyReward());
 		}
-		if (BrandIdReward != 0)
+		if (BrandIdReward != BrandID.None)
 		{
 			ManagerSingleton<DataManager>.Get.network.AddBrandScore(BrandIdReward, BrandXPScore);
 		}
@@ -39,7 +39,7 @@ public class PromotionLogic : OrderLogic
 	{
 		if (missionState != null && missionStateParams != null && missionStateParams.Count > 0 && missionState != null)
 		{
-			DB.MissionStateParams missionStateParams = this.missionStateParams.Find((DB.MissionStateParams x) => x.youtuber != 0 || x.brand != 0);
+			DB.MissionStateParams missionStateParams = this.missionStateParams.Find((DB.MissionStateParams x) => x.youtuber != YoutuberID.None || x.brand != BrandID.None);
 			if (missionStateParams != null)
 			{
 				Applicant = missionStateParams.youtuber;
@@ -49,7 +49,7 @@ public class PromotionLogic : OrderLogic
 			{
 				Debug.LogError("No found MissionStateParams with target data");
 			}
-			LoadTrends(this.missionStateParams.FindAll((DB.MissionStateParams x) => x.trend != 0));
+			LoadTrends(this.missionStateParams.FindAll((DB.MissionStateParams x) => x.trend != TrendName.None));
 			MoneyReward = missionState.reward_currency;
 			BrandXPScore = missionState.reward_brand_score;
 		}
@@ -58,11 +58,11 @@ public class PromotionLogic : OrderLogic
 	protected override List<string> GetParametersTitle()
 	{
 		List<string> titleParameters = new List<string>();
-		if (Applicant != 0)
+		if (Applicant != YoutuberID.None)
 		{
 			titleParameters.Add(LocaleManager.getLiteral(ManagerSingleton<DataManager>.Get.db.Youtuber.GetByID(Applicant).name));
 		}
-		else if (BrandIdReward != 0)
+		else if (BrandIdReward != BrandID.None)
 		{
 			titleParameters.Add(LocaleManager.getLiteral(ManagerSingleton<DataManager>.Get.db.Brand.GetByID(BrandIdReward).brand_name));
 		}
@@ -120,7 +120,7 @@ public class PromotionLogic : OrderLogic
 	{
 		float scoreValueTotal = GetScoreValueTotal(usedTrends);
 		MoneyReward = scoreValueTotal * ManagerSingleton<DataManager>.Get.db.MissionBalance.RewardCurrencyFactor.value;
-		if (BrandIdReward != 0)
+		if (BrandIdReward != BrandID.None)
 		{
 			BrandXPScore = (int)(scoreValueTotal * ManagerSingleton<DataManager>.Get.db.MissionBalance.RewardBrandFactor.value);
 		}
@@ -128,7 +128,7 @@ public class PromotionLogic : OrderLogic
 
 	private List<YoutuberID> GetAvailableNPCs()
 	{
-		List<DB.Youtuber> youtubers = ManagerSingleton<DataManager>.Get.db.Youtuber.FillData((DB.Youtuber x) => x.profession_trend != 0, null, -1, isShuffle: false);
+		List<DB.Youtuber> youtubers = ManagerSingleton<DataManager>.Get.db.Youtuber.FillData((DB.Youtuber x) => x.profession_trend != TrendName.None, null, -1, isShuffle: false);
 		if (youtubers.Exists((DB.Youtuber x) => x.id == YoutuberID.Ziggy) && ManagerSingleton<TimeManager>.Get.Time.Season != ESeasonOfYear.Spring && ManagerSingleton<TimeManager>.Get.Time.Season != ESeasonOfYear.Summer)
 		{
 			youtubers.RemoveAll((DB.Youtuber x) => x.id == YoutuberID.Ziggy);
