@@ -544,9 +544,9 @@ public class SoundManager : ManagerSingleton<SoundManager>, IGameEventListener
 
 	private void PlayClipAt(AudioClip clip, Vector3 pos, float vol, float delay, float spatial, float pitch)
 	{
-		GameObject gameObject = new GameObject("TempAudio");
-		gameObject.transform.position = pos;
-		AudioSource audioSource = gameObject.AddComponent<AudioSource>();
+		GameObject tempAudioObject = new GameObject("TempAudio");
+		tempAudioObject.transform.position = pos;
+		AudioSource audioSource = tempAudioObject.AddComponent<AudioSource>();
 		audioSource.outputAudioMixerGroup = guiFXMixer;
 		audioSource.clip = clip;
 		audioSource.volume = vol;
@@ -560,7 +560,7 @@ public class SoundManager : ManagerSingleton<SoundManager>, IGameEventListener
 		{
 			audioSource.PlayDelayed(delay);
 		}
-		UnityEngine.Object.Destroy(gameObject, clip.length + delay + 2f);
+		UnityEngine.Object.Destroy(tempAudioObject, clip.length + delay + 2f);
 	}
 
 	public void SetMusicPitch(float pitch)
