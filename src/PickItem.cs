@@ -202,9 +202,9 @@ public class PickItem : NorsatixInitializer
             {
                 for (int i = 0; i < items.Count; i++)
                 {
-                    DB.Inventory hasItem = ManagerSingleton<DataManager>.get.inventory.GetItem(items[i]);
+                    DB.Inventory inventoryItem = ManagerSingleton<DataManager>.get.inventory.GetItem(items[i]);
 
-                    if (hasItem == null)
+                    if (inventoryItem == null)
                     {
                         NPCMissionLogic npcLogic = logic as NPCMissionLogic;
 

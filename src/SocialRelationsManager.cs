@@ -62,10 +62,10 @@ public class SocialRelationsManager : IGameEventListener
 
     public DB.Youtuber GetFavouriteYoutuber()
     {
-        List<DB.Youtuber> updateQuestList = DataManager.get.db.Youtuber.FillData((x) => (x.id != YoutuberID.None) && (x.id != YoutuberID.you) && (x.id != YoutuberID.Random) && x.isStoryNPC, (a, b) => b.relation_level.CompareTo(a.relation_level)).ToList();
-        if (updateQuestList.Count > 0)
+        List<DB.Youtuber> youtubersByRelation = DataManager.get.db.Youtuber.FillData((x) => (x.id != YoutuberID.None) && (x.id != YoutuberID.you) && (x.id != YoutuberID.Random) && x.isStoryNPC, (a, b) => b.relation_level.CompareTo(a.relation_level)).ToList();
+        if (youtubersByRelation.Count > 0)
         {
-            return updateQuestList[0];
+            return youtubersByRelation[0];
         }
         return null;
     }
@@ -75,22 +75,22 @@ public class SocialRelationsManager : IGameEventListener
         DB.Youtuber youtuber = DataManager.get.db.Youtuber.GetByID(youtuberId);
         if (youtuber != null)
         {
-            List<SocialRelationLevels> items = DataManager.get.db.SocialRelationLevels.Fill();
-            int index = items.FindIndex(0,items.Count,(DB.SocialRelationLevels o) => { return o.relation_type == youtuber.relation_level; });
+            List<SocialRelationLevels> relationLevels = DataManager.get.db.SocialRelationLevels.Fill();
+            int index = relationLevels.FindIndex(0,relationLevels.Count,(DB.SocialRelationLevels o) => { return o.relation_type == youtuber.relation_level; });
             if (upgradeRelation)
             {
-                if (index < items.Count - 1)
+                if (index < relationLevels.Count - 1)
                 {
-                    youtuber.ModifyRelationLevel(items[index + 1].relation_type,activateHSNextDay);
-                    youtuber.relation_points = items[index + 1].relation_points_min;
+                    youtuber.ModifyRelationLevel(relationLevels[index + 1].relation_type,activateHSNextDay);
+                    youtuber.relation_points = relationLevels[index + 1].relation_points_min;
                 }
             }
             else
             {
                 if (index > 0)
                 {
-                    youtuber.ModifyRelationLevel(items[index - 1].relation_type);
-                    youtuber.relation_points = items[index - 1].relation_points_min;
+                    youtuber.ModifyRelationLevel(relationLevels[index - 1].relation_type);
+                    youtuber.relation_points = relationLevels[index - 1].relation_points_min;
                 }
             }
         }
