@@ -6,8 +6,8 @@ public class ReactionEventsController {
         List<ReactionEvent> reactEvts = null;
         int numReactionEvents = level.nReactEvts;
         List<ReactionEvent> reactionEvents = new List<ReactionEvent>();
-        int folowes = ManagerSingleton<DataManager>.get.utubeChannel.followers;
-        reactEvts = ManagerSingleton<DataManager>.get.db.ReactionUnlocked.GetReactionEvents(screenplay, folowes, level);
+        int followers = ManagerSingleton<DataManager>.get.utubeChannel.followers;
+        reactEvts = ManagerSingleton<DataManager>.get.db.ReactionUnlocked.GetReactionEvents(screenplay, followers, level);
         reactEvts.Shuffle();
         for(int i = 0; i < numReactionEvents; i++) {
             ReactionType reactionType = GetReactionType(i, numReactionEvents);
