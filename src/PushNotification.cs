@@ -27,20 +27,20 @@ public class PushNotification : ActionNode
 
 	public override void ExecuteAction()
 	{
-		string inputValue = GetInputValue("Text", Text);
-		if (string.IsNullOrEmpty(inputValue) && QueueType == NotificationQueueType.DroneTalk)
+		string notificationText = GetInputValue("Text", Text);
+		if (string.IsNullOrEmpty(notificationText) && QueueType == NotificationQueueType.DroneTalk)
 		{
 			return;
 		}
 		Debug.Log("Sent Notification " + QueueType.ToString() + " " + Text + " (" + graph.name + ")", graph);
 		ManagerSingleton<NotificationManager>.get.AddNotification(new DB.Notification
 		{
-			expiry_date = ((ExpiryDateInDays <= 0) ? (-1f) : (ManagerSingleton<TimeManager>.get.Time.Value + (float)ExpiryDateInDays)),
+			expiry_date = ((ExpiryDateInDays <= 0) ? (-1f) : (ManagerSingleton<TimeManager>.get.Time.Value + ExpiryDateInDays)),
 			extra_data = GetInputValue("Extra_Data", Extra_Data),
 			param1 = GetInputValue("Param1", Param1),
 			param2 = GetInputValue("Param2", Param2),
 			notification_queue = QueueType,
-			text = inputValue
+			text = notificationText
 		});
 	}
 }

@@ -282,12 +282,12 @@ public class SoundManager : ManagerSingleton<SoundManager>, IGameEventListener
 		{
 			return;
 		}
-		int num = musicAudios.FindIndex((NamedAudio ma) => ma.name == "night");
-		if (num >= 0)
+		int nightIndex = musicAudios.FindIndex((NamedAudio ma) => ma.name == "night");
+		if (nightIndex >= 0)
 		{
 			if (IsNight())
 			{
-				SetCurrentMusic(musicAudios[num], startMusicAtRandomPoint, faded: true, forceChange);
+				SetCurrentMusic(musicAudios[nightIndex], startMusicAtRandomPoint, faded: true, forceChange);
 			}
 			else if (startPlayWithFirstSong)
 			{
@@ -295,8 +295,8 @@ public class SoundManager : ManagerSingleton<SoundManager>, IGameEventListener
 			}
 			else
 			{
-				List<NamedAudio> list = musicAudios.FindAll((NamedAudio ma) => ma.name != "night");
-				SetCurrentMusic(list[UnityEngine.Random.Range(0, list.Count)], startMusicAtRandomPoint, faded: true, forceChange);
+				List<NamedAudio> dayMusics = musicAudios.FindAll((NamedAudio ma) => ma.name != "night");
+				SetCurrentMusic(dayMusics[UnityEngine.Random.Range(0, dayMusics.Count)], startMusicAtRandomPoint, faded: true, forceChange);
 			}
 		}
 		else if (startPlayWithFirstSong)
@@ -333,10 +333,10 @@ public class SoundManager : ManagerSingleton<SoundManager>, IGameEventListener
 		}
 		if (ambientAudios.Count > 0)
 		{
-			NamedAudio namedAudio2 = ambientAudios[UnityEngine.Random.Range(0, ambientAudios.Count)];
-			audioSourceAmbient.clip = namedAudio2.audio;
-			audioSourceAmbient.volume = namedAudio2.vol;
-			audioSourceAmbient.loop = namedAudio2.loop;
+			NamedAudio randomAmbient = ambientAudios[UnityEngine.Random.Range(0, ambientAudios.Count)];
+			audioSourceAmbient.clip = randomAmbient.audio;
+			audioSourceAmbient.volume = randomAmbient.vol;
+			audioSourceAmbient.loop = randomAmbient.loop;
 			audioSourceAmbient.Play();
 		}
 	}
@@ -439,8 +439,8 @@ public class SoundManager : ManagerSingleton<SoundManager>, IGameEventListener
 			float lerpFade = 1f / fadeTime;
 			while (Time.realtimeSinceStartup - startTime < fadeTime)
 			{
-				float num = 1f - ((Time.realtimeSinceStartup - startTime) * lerpFade);
-				audioSource.volume = startingVol * num * num;
+				float fadeLeft = 1f - ((Time.realtimeSinceStartup - startTime) * lerpFade);
+				audioSource.volume = startingVol * fadeLeft * fadeLeft;
 				yield return Yielder.EndOfFrame;
 			}
 		}
@@ -544,9 +544,9 @@ public class SoundManager : ManagerSingleton<SoundManager>, IGameEventListener
 
 	private void PlayClipAt(AudioClip clip, Vector3 pos, float vol, float delay, float spatial, float pitch)
 	{
-		GameObject gameObject = new GameObject("TempAudio");
-		gameObject.transform.position = pos;
-		AudioSource audioSource = gameObject.AddComponent<AudioSource>();
+		GameObject tempAudioObject = new GameObject("TempAudio");
+		tempAudioObject.transform.position = pos;
+		AudioSource audioSource = tempAudioObject.AddComponent<AudioSource>();
 		audioSource.outputAudioMixerGroup = guiFXMixer;
 		audioSource.clip = clip;
 		audioSource.volume = vol;
@@ -560,7 +560,7 @@ public class SoundManager : ManagerSingleton<SoundManager>, IGameEventListener
 		{
 			audioSource.PlayDelayed(delay);
 		}
-		UnityEngine.Object.Destroy(gameObject, clip.length + delay + 2f);
+		UnityEngine.Object.Destroy(tempAudioObject, clip.length + delay + 2f);
 	}
 
 	public void SetMusicPitch(float pitch)
