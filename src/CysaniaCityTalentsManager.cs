@@ -37,17 +37,17 @@ public class CysaniaCityTalentsManager : IGameEventListener
 
     public void Init()
     {
-        if (ManagerSingleton<TimeManager>.@get != null)
+        if (ManagerSingleton<TimeManager>.get != null)
         {
-            ManagerSingleton<TimeManager>.@get.EventDayStarts.AddListener(this);
+            ManagerSingleton<TimeManager>.get.EventDayStarts.AddListener(this);
         }
     }
 
     public void CleanUp()
     {
-        if (ManagerSingleton<TimeManager>.@get != null)
+        if (ManagerSingleton<TimeManager>.get != null)
         {
-            ManagerSingleton<TimeManager>.@get.EventDayStarts.RemoveListener(this);
+            ManagerSingleton<TimeManager>.get.EventDayStarts.RemoveListener(this);
         }
     }
 
@@ -56,14 +56,14 @@ public class CysaniaCityTalentsManager : IGameEventListener
         // Does nothing when the scene has no object registered as HandleCityTalents.
         if (Handle != null)
         {
-            var currentDay = ManagerSingleton<DataManager>.@get.db.CityTalents.GetByDay((EDayOfWeek)ManagerSingleton<TimeManager>.@get.Time.DayOfWeek);
+            var currentDay = ManagerSingleton<DataManager>.get.db.CityTalents.GetByDay((EDayOfWeek)ManagerSingleton<TimeManager>.get.Time.DayOfWeek);
             if (currentDay != null)
             {
                 Debug.Log("City Talent -> Today: " + $"| Talent-> {currentDay.talent_id} | Location-> {currentDay.scene}");
                 var cysaniaConfig = cityTalentsData.GetCysania(currentDay.scene, currentDay.cysania_index);
                 if (cysaniaConfig != null)
                 {
-                    var trendName = ManagerSingleton<NPCManager>.@get.talentNPC.GetTalentTrend(currentDay.talent_id);
+                    var trendName = ManagerSingleton<NPCManager>.get.talentNPC.GetTalentTrend(currentDay.talent_id);
                     // The trend boost applies only when the talent has a trend. The Cysania is added
                     // to the handle either way.
                     if (trendName != TrendName.None)
@@ -93,17 +93,17 @@ public class CysaniaCityTalentsManager : IGameEventListener
 
             // Looks at the day just ended. The time is reduced by one and clamped at zero, so time
             // 8.2 becomes 8 and then 7, and time 0.5 becomes 0 rather than -1.
-            var timeDates = new GameDateTime(Mathf.Clamp((int)ManagerSingleton<TimeManager>.@get.Time.Value - 1, 0, float.MaxValue));
+            var timeDates = new GameDateTime(Mathf.Clamp((int)ManagerSingleton<TimeManager>.get.Time.Value - 1, 0, float.MaxValue));
             if (timeDates.DayOfWeek == (int)EDayOfWeek.Saturday)
             {
                 var weekTalents = cityTalentsData.GetNextWeekAppearances();
                 Debug.Log("City Talent -> Generating New Week Talent: count " + weekTalents.Count);
                 // The old week's rows are cleared before the new appearances are saved.
-                ManagerSingleton<DataManager>.@get.db.CityTalents.Clean();
+                ManagerSingleton<DataManager>.get.db.CityTalents.Clean();
                 for (int i = 0; i < weekTalents.Count; i++)
                 {
                     Debug.Log("City Talent -> Generating New Week Talent: " + $"| Talent -> {weekTalents[i].talentID} | Location -> {weekTalents[i].scene} | Day -> {weekTalents[i].dayOfWeek}");
-                    ManagerSingleton<DataManager>.@get.db.CityTalents.Save(new DB.CityTalents()
+                    ManagerSingleton<DataManager>.get.db.CityTalents.Save(new DB.CityTalents()
                     {
                         day = weekTalents[i].dayOfWeek,
                         scene = weekTalents[i].scene,
@@ -126,7 +126,7 @@ public class CysaniaCityTalentsManager : IGameEventListener
     public void OnBroadcast(GameEventData data)
     {
         // Only the day-start event is handled. Any other event is ignored.
-        if (data.GetEvent() == ManagerSingleton<TimeManager>.@get.EventDayStarts)
+        if (data.GetEvent() == ManagerSingleton<TimeManager>.get.EventDayStarts)
         {
             OnDayStarts();
         }

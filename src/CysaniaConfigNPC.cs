@@ -33,7 +33,7 @@ public class CysaniaConfigNPC
         // None and the player are never locked by Play, so they are skipped here.
         if (npc != YoutuberID.None && npc != YoutuberID.you && idController != -1)
         {
-            var npcTemp = ManagerSingleton<NPCManager>.@get.GetStoryNPCByID(npc);
+            var npcTemp = ManagerSingleton<NPCManager>.get.GetStoryNPCByID(npc);
             if (npcTemp != null)
             {
                 npcTemp.UnlockStoryNPC(idController, true);
@@ -70,11 +70,11 @@ public class CysaniaConfigNPC
             }
 
             // Play Animation
-            if (animation != null && ManagerSingleton<PlayerManager>.@get != null && ManagerSingleton<PlayerManager>.@get.CharacterBase != null && ManagerSingleton<PlayerManager>.@get.CharacterBase.isAnchored == false)
+            if (animation != null && ManagerSingleton<PlayerManager>.get != null && ManagerSingleton<PlayerManager>.get.CharacterBase != null && ManagerSingleton<PlayerManager>.get.CharacterBase.isAnchored == false)
             {
                 // Reached only with a non-null animation and a player that is not anchored.
                 // Otherwise onComplete runs at once.
-                ManagerSingleton<PlayerManager>.@get.CharacterBase.PlayEmotion(animation);
+                ManagerSingleton<PlayerManager>.get.CharacterBase.PlayEmotion(animation);
 
                 // Await for animation to finish
                 if (emotionWaitTime > 0)
@@ -99,13 +99,13 @@ public class CysaniaConfigNPC
         else // NPC
         {
             // Fetch controller
-            var storyNPCController = ManagerSingleton<NPCManager>.@get.GetStoryNPCByID(npc);
+            var storyNPCController = ManagerSingleton<NPCManager>.get.GetStoryNPCByID(npc);
 
             if (storyNPCController != null)
             {
                 // An NPC outside the current scene is left alone: it is not locked, gets no
                 // dialogue, and completes at once.
-                if (!storyNPCController.IsInscene(ManagerSingleton<SceneManager>.@get.currentScene))
+                if (!storyNPCController.IsInscene(ManagerSingleton<SceneManager>.get.currentScene))
                 {
                     onComplete?.Invoke();
                     return;
@@ -123,7 +123,7 @@ public class CysaniaConfigNPC
                 }
 
                 // Fetch walkpoint
-                var wp = ScenePaths.@get.GetWalkPoint(walkPoint);
+                var wp = ScenePaths.get.GetWalkPoint(walkPoint);
 
                 // Move NPC
                 if (wp != null)

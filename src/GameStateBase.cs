@@ -37,7 +37,7 @@ public abstract class GameStateBase : ScriptableObject
     {
         // RegisterListener adds components to this object, and also assigns it when still
         // unset.
-        manager = ManagerSingleton<GameStateManager>.@get.gameObject;
+        manager = ManagerSingleton<GameStateManager>.get.gameObject;
 
         OnUpdateImpl();
     }
@@ -56,7 +56,7 @@ public abstract class GameStateBase : ScriptableObject
 
         if(manager == null)
         {
-            manager = ManagerSingleton<GameStateManager>.@get.gameObject;
+            manager = ManagerSingleton<GameStateManager>.get.gameObject;
         }
 
         GameEventListener listener = manager.AddComponent<GameEventListener>();

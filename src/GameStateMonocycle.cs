@@ -34,7 +34,7 @@ public class GameStateMonocycle : GameStateVehicleBase
 
     public override void OnSetupVehicle()
     {
-        ManagerSingleton<PlayerManager>.@get.HooksManager.SpawnHook(ManagerSingleton<PlayerManager>.@get.HooksManager.hook1, ManagerSingleton<SpawnerManager>.@get.monocyclePrefab);
+        ManagerSingleton<PlayerManager>.get.HooksManager.SpawnHook(ManagerSingleton<PlayerManager>.get.HooksManager.hook1, ManagerSingleton<SpawnerManager>.get.monocyclePrefab);
     }
 
     public override void OnUpdateImpl()

@@ -28,15 +28,15 @@ public class GameStatePlayAnimation : GameStateBase
 
         if (GameStateVehicleBase.lastVehicle != null)
         {
-            ManagerSingleton<PlayerManager>.@get.HooksManager.DespawnHooks();
-            ManagerSingleton<PlayerManager>.@get.CharacterBase.ResetVehicle();
+            ManagerSingleton<PlayerManager>.get.HooksManager.DespawnHooks();
+            ManagerSingleton<PlayerManager>.get.CharacterBase.ResetVehicle();
         }
 
         float animationDuration = Definition.Duration;
 
-        CharacterBase playerCharacter = ManagerSingleton<PlayerManager>.@get.CharacterBase;
+        CharacterBase playerCharacter = ManagerSingleton<PlayerManager>.get.CharacterBase;
 
-        ManagerSingleton<PlayerManager>.@get.ThirdPersonCharacter.RestoreAnimator();        
+        ManagerSingleton<PlayerManager>.get.ThirdPersonCharacter.RestoreAnimator();        
 
         playerCharacter.animator.CrossFadeInFixedTime(Definition.animation, 0.1f);
 

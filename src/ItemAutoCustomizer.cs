@@ -100,7 +100,7 @@ public class ItemAutoCustomizer : ItemCustomizer
 
 	private bool LoadingInternalCustomizations()
 	{
-		if (ManagerSingleton<SettingsManager>.@get == null)
+		if (ManagerSingleton<SettingsManager>.get == null)
 		{
 			return false;
 		}
@@ -135,7 +135,7 @@ public class ItemAutoCustomizer : ItemCustomizer
 		Item item = GetComponent<Item>();
 		if (!(item == null))
 		{
-			return ManagerSingleton<SettingsManager>.@get.GetVariations(item.itemType);
+			return ManagerSingleton<SettingsManager>.get.GetVariations(item.itemType);
 		}
 		return new VariationData.Variation[0];
 	}

@@ -17,7 +17,7 @@ public class ItemMissionChecker : MonoBehaviour
 		{
 			if (valid && mission != null)
 			{
-				DB.MissionState lastMissionState = ManagerSingleton<DataManager>.@get.db.MissionState.GetLastByMission_Name(mission.name);
+				DB.MissionState lastMissionState = ManagerSingleton<DataManager>.get.db.MissionState.GetLastByMission_Name(mission.name);
 				if (lastMissionState != null)
 				{
 					switch (state)
@@ -29,7 +29,7 @@ public class ItemMissionChecker : MonoBehaviour
 					case EMissionConditionType.CompletedRequired:
 					{
 						{
-							MissionLogic openMission = ManagerSingleton<MissionManager>.@get.GetOpenMissionByName(mission.name);
+							MissionLogic openMission = ManagerSingleton<MissionManager>.get.GetOpenMissionByName(mission.name);
 							if (openMission == null)
 							{
 								return false;

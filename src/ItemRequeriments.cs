@@ -8,7 +8,7 @@ public class ItemRequeriments : KeyItem
 	{
 		foreach (ItemID requiredItem in requiredItems)
 		{
-			if (!ManagerSingleton<DataManager>.@get.inventory.HasItem(requiredItem, inventorySpace))
+			if (!ManagerSingleton<DataManager>.get.inventory.HasItem(requiredItem, inventorySpace))
 			{
 				return false;
 			}

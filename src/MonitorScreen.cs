@@ -46,10 +46,10 @@ public class MonitorScreen : NorsatixInitializer, IGameEventListener
 				screenMaterial.Add(null);
 			}
 		}
-		if (ManagerSingleton<UIManager>.@get != null)
+		if (ManagerSingleton<UIManager>.get != null)
 		{
-			ManagerSingleton<UIManager>.@get.monitorScreens.startScreenMonitorEvent.AddListener(this);
-			ManagerSingleton<UIManager>.@get.monitorScreens.endScreenMonitorEvent.AddListener(this);
+			ManagerSingleton<UIManager>.get.monitorScreens.startScreenMonitorEvent.AddListener(this);
+			ManagerSingleton<UIManager>.get.monitorScreens.endScreenMonitorEvent.AddListener(this);
 			isListening = true;
 		}
 	}
@@ -57,11 +57,11 @@ public class MonitorScreen : NorsatixInitializer, IGameEventListener
 	protected override void OnDestroy()
 	{
 		isDestroyed = true;
-		if (ManagerSingleton<UIManager>.@get != null && isListening)
+		if (ManagerSingleton<UIManager>.get != null && isListening)
 		{
 			isListening = false;
-			ManagerSingleton<UIManager>.@get.monitorScreens.startScreenMonitorEvent.RemoveListener(this);
-			ManagerSingleton<UIManager>.@get.monitorScreens.endScreenMonitorEvent.RemoveListener(this);
+			ManagerSingleton<UIManager>.get.monitorScreens.startScreenMonitorEvent.RemoveListener(this);
+			ManagerSingleton<UIManager>.get.monitorScreens.endScreenMonitorEvent.RemoveListener(this);
 		}
 	}
 
@@ -71,7 +71,7 @@ public class MonitorScreen : NorsatixInitializer, IGameEventListener
 		{
 			if (screenRenderers[i] != null)
 			{
-				screenRenderers[i].material = ManagerSingleton<UIManager>.@get.monitorScreens.screenContentMaterial;
+				screenRenderers[i].material = ManagerSingleton<UIManager>.get.monitorScreens.screenContentMaterial;
 			}
 		}
 	}
@@ -89,7 +89,7 @@ public class MonitorScreen : NorsatixInitializer, IGameEventListener
 
 	public void OnBroadcast(GameEventData data)
 	{
-		if (data.GetEvent() == ManagerSingleton<UIManager>.@get.monitorScreens.startScreenMonitorEvent)
+		if (data.GetEvent() == ManagerSingleton<UIManager>.get.monitorScreens.startScreenMonitorEvent)
 		{
 			if (((MonitorScreenEventData)(object)data).screenID == screenID)
 			{

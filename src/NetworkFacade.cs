@@ -25,9 +25,9 @@ public class NetworkFacade : MonoBehaviour
 	{
 		if (_loadedAsset != null)
 		{
-			if ((bool)ManagerSingleton<AssetsManager>.@get)
+			if ((bool)ManagerSingleton<AssetsManager>.get)
 			{
-				ManagerSingleton<AssetsManager>.@get.UnloadGameInstance(_loadedAsset, delegate
+				ManagerSingleton<AssetsManager>.get.UnloadGameInstance(_loadedAsset, delegate
 				{
 					_loadedAsset = null;
 					onComplete?.Invoke();
@@ -55,9 +55,9 @@ public class NetworkFacade : MonoBehaviour
 	private void OnDisable()
 	{
 		ClearLoadedAsset();
-		if (_loadedAssetWIP != null && (bool)ManagerSingleton<AssetsManager>.@get)
+		if (_loadedAssetWIP != null && (bool)ManagerSingleton<AssetsManager>.get)
 		{
-			ManagerSingleton<AssetsManager>.@get.UnloadGameInstance(_loadedAssetWIP);
+			ManagerSingleton<AssetsManager>.get.UnloadGameInstance(_loadedAssetWIP);
 			_loadedAssetWIP = null;
 		}
 		if (!_initialized)
@@ -70,19 +70,19 @@ public class NetworkFacade : MonoBehaviour
 	{
 		NorsatixController.Instance.OnInitialized -= Initialize;
 		_initialized = true;
-		int facadeIndex = ManagerSingleton<DataManager>.@get.network.NetworkRoomLevel - 1;
+		int facadeIndex = ManagerSingleton<DataManager>.get.network.NetworkRoomLevel - 1;
 		if (facadeIndex < 0 || _facades.Length <= facadeIndex)
 		{
-			Debug.LogError("NetworkFacade :: Network Level = " + ManagerSingleton<DataManager>.@get.network.NetworkRoomLevel + " :: Index( " + facadeIndex + " ) has no reference");
+			Debug.LogError("NetworkFacade :: Network Level = " + ManagerSingleton<DataManager>.get.network.NetworkRoomLevel + " :: Index( " + facadeIndex + " ) has no reference");
 		}
 		else
 		{
-			Debug.Log("NetworkFacade :: Network Level = " + ManagerSingleton<DataManager>.@get.network.NetworkRoomLevel + " :: Loading from Index( " + facadeIndex + " ) = " + ((_facades[facadeIndex] == null) ? "null" : (_facades[facadeIndex].AssetGUID ?? "AssetGUID null")));
+			Debug.Log("NetworkFacade :: Network Level = " + ManagerSingleton<DataManager>.get.network.NetworkRoomLevel + " :: Loading from Index( " + facadeIndex + " ) = " + ((_facades[facadeIndex] == null) ? "null" : (_facades[facadeIndex].AssetGUID ?? "AssetGUID null")));
 			LoadInstance(_facades[facadeIndex], _anchorFacades);
 		}
-		if (ManagerSingleton<DataManager>.@get.network.IsBuilding())
+		if (ManagerSingleton<DataManager>.get.network.IsBuilding())
 		{
-			Debug.Log("NetworkFacade :: Network Level = " + ManagerSingleton<DataManager>.@get.network.NetworkRoomLevel + " :: Loading building working asset");
+			Debug.Log("NetworkFacade :: Network Level = " + ManagerSingleton<DataManager>.get.network.NetworkRoomLevel + " :: Loading building working asset");
 			LoadInstance(_facadeWIP, _anchorFacadeWIP);
 		}
 	}
@@ -95,11 +95,11 @@ public class NetworkFacade : MonoBehaviour
 		}
 		if (assetRef != null && assetRef.RuntimeKeyIsValid())
 		{
-			ManagerSingleton<AssetsManager>.@get.LoadGameInstance(assetRef, anchor, async: false, delegate(GameObject asset)
+			ManagerSingleton<AssetsManager>.get.LoadGameInstance(assetRef, anchor, async: false, delegate(GameObject asset)
 			{
 				if (!base.gameObject.activeSelf)
 				{
-					ManagerSingleton<AssetsManager>.@get.UnloadGameInstance(asset);
+					ManagerSingleton<AssetsManager>.get.UnloadGameInstance(asset);
 				}
 				else if (asset != null && assetRef == _facadeWIP)
 				{

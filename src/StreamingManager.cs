@@ -117,21 +117,21 @@ public class StreamingManager : IGameEventListener
 
     private void IncreaseStreamingRequest()
     {
-        if (ManagerSingleton<DataManager>.@get.db.Variable.GetVariable("intro_phone_app_ulive_installed", 0) == 0)
+        if (ManagerSingleton<DataManager>.get.db.Variable.GetVariable("intro_phone_app_ulive_installed", 0) == 0)
         {
             return;
         }
         
-        int totalHours = (ManagerSingleton<TimeManager>.@get.HourDayEnds - ManagerSingleton<TimeManager>.@get.HourDayStarts);
-        int timeNeededInHours = (int)(MathHelpers.SetRange(Mathf.Clamp(ManagerSingleton<DataManager>.@get.utubeChannel.followers, subsRequestA, subsRequestB), subsRequestA, subsRequestB, timeToFillRequestA, timeToFillRequestB) * totalHours);
+        int totalHours = (ManagerSingleton<TimeManager>.get.HourDayEnds - ManagerSingleton<TimeManager>.get.HourDayStarts);
+        int timeNeededInHours = (int)(MathHelpers.SetRange(Mathf.Clamp(ManagerSingleton<DataManager>.get.utubeChannel.followers, subsRequestA, subsRequestB), subsRequestA, subsRequestB, timeToFillRequestA, timeToFillRequestB) * totalHours);
         float valueToAdd = 100f / timeNeededInHours;
-        int oldRequestValue = (int)ManagerSingleton<DataManager>.@get.saveGame.streaming_request;
-        ManagerSingleton<DataManager>.@get.saveGame.streaming_request += valueToAdd;
+        int oldRequestValue = (int)ManagerSingleton<DataManager>.get.saveGame.streaming_request;
+        ManagerSingleton<DataManager>.get.saveGame.streaming_request += valueToAdd;
 
-        if (ManagerSingleton<DataManager>.@get.saveGame.streaming_request >= 100)
+        if (ManagerSingleton<DataManager>.get.saveGame.streaming_request >= 100)
         {
-            ManagerSingleton<DataManager>.@get.saveGame.streaming_request = 0;
-            ManagerSingleton<DataManager>.@get.subs.RegisterAction(EngagementAction.StreamingNotDone);
+            ManagerSingleton<DataManager>.get.saveGame.streaming_request = 0;
+            ManagerSingleton<DataManager>.get.subs.RegisterAction(EngagementAction.StreamingNotDone);
             if (streamingRequestFailed != null)
             {
                 streamingRequestFailed.Broadcast();
@@ -139,11 +139,11 @@ public class StreamingManager : IGameEventListener
 
             USocialPostDBDAO.PublishNotificationHUD(LocaleManager.getLiteral("_subsengagement_comment_streamrequest_failed_" + UnityEngine.Random.Range(0, 3).ToString()), YoutuberID.Random);
         }
-        else if (oldRequestValue < 75 && (int)ManagerSingleton<DataManager>.@get.saveGame.streaming_request >= 75)
+        else if (oldRequestValue < 75 && (int)ManagerSingleton<DataManager>.get.saveGame.streaming_request >= 75)
         {
             USocialPostDBDAO.PublishNotificationHUD(LocaleManager.getLiteral("_subsengagement_comment_streamrequest_hot_" + UnityEngine.Random.Range(0, 3).ToString()), YoutuberID.Random);
         }
-        else if (oldRequestValue < 90 && (int)ManagerSingleton<DataManager>.@get.saveGame.streaming_request >= 90)
+        else if (oldRequestValue < 90 && (int)ManagerSingleton<DataManager>.get.saveGame.streaming_request >= 90)
         {
             USocialPostDBDAO.PublishNotificationHUD(LocaleManager.getLiteral("_subsengagement_comment_streamrequest_superhot_" + UnityEngine.Random.Range(0, 3).ToString()), YoutuberID.Random);
         }
@@ -156,10 +156,10 @@ public class StreamingManager : IGameEventListener
 
     public void ResetStreamingRequest(bool success)
     {
-        ManagerSingleton<DataManager>.@get.saveGame.streaming_request = 0;
+        ManagerSingleton<DataManager>.get.saveGame.streaming_request = 0;
         if (!success)
         {
-            ManagerSingleton<DataManager>.@get.subs.RegisterAction(EngagementAction.StreamingNotDone);
+            ManagerSingleton<DataManager>.get.subs.RegisterAction(EngagementAction.StreamingNotDone);
             if (streamingRequestFailed != null)
             {
                 streamingRequestFailed.Broadcast();
@@ -180,7 +180,7 @@ public class StreamingManager : IGameEventListener
 
     public int GetSubsRequestingStreaming()
     {
-        return (int)(ManagerSingleton<DataManager>.@get.utubeChannel.followers * (percentSubsRequestingStream / 100f) * (ManagerSingleton<DataManager>.@get.saveGame.streaming_request / 100f));
+        return (int)(ManagerSingleton<DataManager>.get.utubeChannel.followers * (percentSubsRequestingStream / 100f) * (ManagerSingleton<DataManager>.get.saveGame.streaming_request / 100f));
     }
 
     public List<GlitchStreamers> GetStreamers()
@@ -198,9 +198,9 @@ public class StreamingManager : IGameEventListener
 
     private bool HasToUpdateStreamers()
     {
-        if (ManagerSingleton<TimeManager>.@get.Time.Value > LastStreamersTimeUpdate + (1f / ManagerSingleton<TimeManager>.@get.HoursPerDay) || LastStreamersTimeUpdate == 0 || streamers == null || streamers.Count == 0)
+        if (ManagerSingleton<TimeManager>.get.Time.Value > LastStreamersTimeUpdate + (1f / ManagerSingleton<TimeManager>.get.HoursPerDay) || LastStreamersTimeUpdate == 0 || streamers == null || streamers.Count == 0)
         {
-            LastStreamersTimeUpdate = ManagerSingleton<TimeManager>.@get.Time.Value;
+            LastStreamersTimeUpdate = ManagerSingleton<TimeManager>.get.Time.Value;
             return true;
         }
         else
@@ -211,13 +211,13 @@ public class StreamingManager : IGameEventListener
 
     private float GetAudienceIndex()
     {
-        float time = ManagerSingleton<TimeManager>.@get.Time.Value - (int)ManagerSingleton<TimeManager>.@get.Time.Value;
+        float time = ManagerSingleton<TimeManager>.get.Time.Value - (int)ManagerSingleton<TimeManager>.get.Time.Value;
         return (AudienceIndexCurve.Evaluate(time));
     }
 
     private void ResetStreamers()
     {
-        ManagerSingleton<DataManager>.@get.db.GlitchStreamers.Clean();
+        ManagerSingleton<DataManager>.get.db.GlitchStreamers.Clean();
         if (streamers == null)
         {
             streamers = new List<GlitchStreamers>();
@@ -240,7 +240,7 @@ public class StreamingManager : IGameEventListener
             streamers = new List<GlitchStreamers>();
         }
 
-        List<Channel> streamerChannels = ManagerSingleton<DataManager>.@get.db.Channel.FillData(x => x.owner != YoutuberID.you && !streamers.Exists(s => s.channel_id == x.id), null, 10);
+        List<Channel> streamerChannels = ManagerSingleton<DataManager>.get.db.Channel.FillData(x => x.owner != YoutuberID.you && !streamers.Exists(s => s.channel_id == x.id), null, 10);
         for (int i = 0; i < streamerChannels.Count; i++)
         {
             if (streamers.Count < 10)
@@ -261,10 +261,10 @@ public class StreamingManager : IGameEventListener
         streamer.trend_2 = TrendName.None;
         streamer.performance = CalculatePerformance(chan.ranking);
         int score = GetTrendsScore(streamerTrends);
-        score += ManagerSingleton<DataManager>.@get.db.YoutuberLevelBalance.GetByLevel(chan.youtuber_level).youtuber_value;
+        score += ManagerSingleton<DataManager>.get.db.YoutuberLevelBalance.GetByLevel(chan.youtuber_level).youtuber_value;
         streamer.score = score;
 
-        ManagerSingleton<DataManager>.@get.db.GlitchStreamers.Save(streamer, true);
+        ManagerSingleton<DataManager>.get.db.GlitchStreamers.Save(streamer, true);
         streamers.Add(streamer);
     }
 
@@ -274,21 +274,21 @@ public class StreamingManager : IGameEventListener
         
         if (AILevel == "A")
         {
-            trendOptions = ManagerSingleton<DataManager>.@get.db.TrendVariation.FillData(tv => (tv.current_quality + tv.increased_quality) >= 2, (a, b) => b.current_quality.CompareTo(a.current_quality), 2);
+            trendOptions = ManagerSingleton<DataManager>.get.db.TrendVariation.FillData(tv => (tv.current_quality + tv.increased_quality) >= 2, (a, b) => b.current_quality.CompareTo(a.current_quality), 2);
         }
         else if (AILevel == "B")
         {
-            trendOptions = ManagerSingleton<DataManager>.@get.db.TrendVariation.FillData(tv => (tv.current_quality + tv.increased_quality) >= 2 && (tv.current_quality + tv.increased_quality) <= 4, (a, b) => b.current_quality.CompareTo(a.current_quality), 2);
+            trendOptions = ManagerSingleton<DataManager>.get.db.TrendVariation.FillData(tv => (tv.current_quality + tv.increased_quality) >= 2 && (tv.current_quality + tv.increased_quality) <= 4, (a, b) => b.current_quality.CompareTo(a.current_quality), 2);
         }
         else
         {
-            trendOptions = ManagerSingleton<DataManager>.@get.db.TrendVariation.FillData(tv => (tv.current_quality + tv.increased_quality) <= 3, (a, b) => b.current_quality.CompareTo(a.current_quality), 2);
+            trendOptions = ManagerSingleton<DataManager>.get.db.TrendVariation.FillData(tv => (tv.current_quality + tv.increased_quality) <= 3, (a, b) => b.current_quality.CompareTo(a.current_quality), 2);
 
         }
 
         if (trendOptions.Count < 2)
         {
-            List<TrendVariation> trendFill = ManagerSingleton<DataManager>.@get.db.TrendVariation.FillData(null, null, 2 - trendOptions.Count);
+            List<TrendVariation> trendFill = ManagerSingleton<DataManager>.get.db.TrendVariation.FillData(null, null, 2 - trendOptions.Count);
             trendOptions.AddRange(trendFill);
         }
 
@@ -310,8 +310,8 @@ public class StreamingManager : IGameEventListener
         {
             if (trends[i] != TrendName.None)
             {
-                TrendPopularity popularity = (TrendPopularity)Mathf.Clamp(ManagerSingleton<DataManager>.@get.db.TrendData.GetByTrend(trends[i]).GetPopularity(true), 1, 6);
-                score += ManagerSingleton<DataManager>.@get.db.TrendRating.GetByID(popularity).value + 1;
+                TrendPopularity popularity = (TrendPopularity)Mathf.Clamp(ManagerSingleton<DataManager>.get.db.TrendData.GetByTrend(trends[i]).GetPopularity(true), 1, 6);
+                score += ManagerSingleton<DataManager>.get.db.TrendRating.GetByID(popularity).value + 1;
             }
         }
 
@@ -374,11 +374,11 @@ public class StreamingManager : IGameEventListener
 
         for (int i = 0; i < streamers.Count; i++)
         {
-            Channel currentChannel = ManagerSingleton<DataManager>.@get.db.Channel.GetByID(streamers[i].channel_id);
+            Channel currentChannel = ManagerSingleton<DataManager>.get.db.Channel.GetByID(streamers[i].channel_id);
             streamers[i].performance = CalculatePerformance(currentChannel.ranking);
         }
 
-        LastStreamersTimeUpdate = ManagerSingleton<TimeManager>.@get.Time.Value;
+        LastStreamersTimeUpdate = ManagerSingleton<TimeManager>.get.Time.Value;
     }
 
     public bool HasToCloseStreaming()

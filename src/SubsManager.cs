@@ -11,9 +11,9 @@ public class SubsManager : IGameEventListener
     {
         get 
         {
-            if (ManagerSingleton<DataManager>.@get)
+            if (ManagerSingleton<DataManager>.get)
             {
-                return ManagerSingleton<DataManager>.@get.saveGame.subs_engagement;
+                return ManagerSingleton<DataManager>.get.saveGame.subs_engagement;
             }
             else
             {
@@ -22,13 +22,13 @@ public class SubsManager : IGameEventListener
         }
         private set 
         {
-            if (ManagerSingleton<DataManager>.@get && (ManagerSingleton<DataManager>.@get.saveGame.subs_engagement != value))
+            if (ManagerSingleton<DataManager>.get && (ManagerSingleton<DataManager>.get.saveGame.subs_engagement != value))
             {
-                ManagerSingleton<DataManager>.@get.saveGame.subs_engagement = Mathf.Clamp(value, 0, 100);
+                ManagerSingleton<DataManager>.get.saveGame.subs_engagement = Mathf.Clamp(value, 0, 100);
 
-                if (ManagerSingleton<DataManager>.@get.channelStatsChanged)
+                if (ManagerSingleton<DataManager>.get.channelStatsChanged)
                 {
-                    ManagerSingleton<DataManager>.@get.channelStatsChanged.Broadcast();
+                    ManagerSingleton<DataManager>.get.channelStatsChanged.Broadcast();
                 }
             }
         } 
@@ -53,7 +53,7 @@ public class SubsManager : IGameEventListener
     {
         if (IsAvailableAction(action))
         {
-            SubsEngagement subsEngagementAction = ManagerSingleton<DataManager>.@get.db.SubsEngagement.GetByID(action);
+            SubsEngagement subsEngagementAction = ManagerSingleton<DataManager>.get.db.SubsEngagement.GetByID(action);
             if (subsEngagementAction == null)
             {
                 Debug.LogError("Incompleted SubsEngagement in DB");
@@ -61,7 +61,7 @@ public class SubsManager : IGameEventListener
             else
             {
                 int value = (int)(subsEngagementAction.value * multiplier);
-                if (ManagerSingleton<DataManager>.@get.db.Badges.HasBadge(BadgeType.Prime) && value < 0)
+                if (ManagerSingleton<DataManager>.get.db.Badges.HasBadge(BadgeType.Prime) && value < 0)
                 {
                     value = value / 2;
                 }
@@ -78,7 +78,7 @@ public class SubsManager : IGameEventListener
     {
         EngagementAction formattedDailyAction = Format(engagementAction);
 
-        SubsEngagement subsEngagementAction = ManagerSingleton<DataManager>.@get.db.SubsEngagement.GetByID(engagementAction);
+        SubsEngagement subsEngagementAction = ManagerSingleton<DataManager>.get.db.SubsEngagement.GetByID(engagementAction);
         if (subsEngagementAction == null)
         {
             Debug.LogError("Incompleted SubsEngagement in DB");
@@ -216,13 +216,13 @@ public class SubsManager : IGameEventListener
         {
             if (maxFeedback > 0)
             {
-                SubsEngagement subsEngagementAction = ManagerSingleton<DataManager>.@get.db.SubsEngagement.GetByID(engagementAction);
+                SubsEngagement subsEngagementAction = ManagerSingleton<DataManager>.get.db.SubsEngagement.GetByID(engagementAction);
                 if (subsEngagementAction != null)
                 {
                     if (subsEngagementAction.comments_amount > 0)
                     {
                         List<string> parameters = new List<string>();
-                        List<Video> videos = ManagerSingleton<DataManager>.@get.db.Video.FillData(v => v.is_deleted == false, null, -1, false);
+                        List<Video> videos = ManagerSingleton<DataManager>.get.db.Video.FillData(v => v.is_deleted == false, null, -1, false);
                         Video lastPublish = videos.Count > 0 ? videos[videos.Count-1] : null;
                         if (lastPublish != null)
                         {
@@ -232,17 +232,17 @@ public class SubsManager : IGameEventListener
                         {
                             parameters.Add("");
                         }
-                        parameters.Add(ManagerSingleton<DataManager>.@get.youtuber.name);
+                        parameters.Add(ManagerSingleton<DataManager>.get.youtuber.name);
                         if(lastPublish != null)
                         {
-                            List<VideoTrend> videoTrends = lastPublish.LoadTrends(ManagerSingleton<DataManager>.@get.db);
+                            List<VideoTrend> videoTrends = lastPublish.LoadTrends(ManagerSingleton<DataManager>.get.db);
                             parameters.Add(videoTrends.Count > 0 ? videoTrends[UnityEngine.Random.Range(0, videoTrends.Count)].trend.ToString() : "");
                         }
                         else
                         {
                             parameters.Add("");
                         }
-                        ManagerSingleton<DataManager>.@get.db.USocialPostDB.PostPrivateMessage(subsEngagementAction.comments_key + UnityEngine.Random.Range(1, subsEngagementAction.comments_amount + 1), parameters, YoutuberID.Random);
+                        ManagerSingleton<DataManager>.get.db.USocialPostDB.PostPrivateMessage(subsEngagementAction.comments_key + UnityEngine.Random.Range(1, subsEngagementAction.comments_amount + 1), parameters, YoutuberID.Random);
                         maxFeedback--;
                     }
                 }

@@ -14,17 +14,17 @@ public class TubiTicketsManager
 
     public void Init()
     {        
-        tubiTickets = ManagerSingleton<DataManager>.@get.saveGame.tubi_tickets;
+        tubiTickets = ManagerSingleton<DataManager>.get.saveGame.tubi_tickets;
     }
 
     public float GetTubiTickets()
     {
-        return ManagerSingleton<DataManager>.@get.saveGame.tubi_tickets;
+        return ManagerSingleton<DataManager>.get.saveGame.tubi_tickets;
     }
 
     public void SetTubiTickets(int value)
     {
-        ManagerSingleton<DataManager>.@get.saveGame.tubi_tickets = value;
+        ManagerSingleton<DataManager>.get.saveGame.tubi_tickets = value;
         ClampTubiTickets();
 
         if (tubiTicketsChangedEvent != null)
@@ -35,7 +35,7 @@ public class TubiTicketsManager
 
     public void AddTubiTickets(int inc)
     {
-        ManagerSingleton<DataManager>.@get.saveGame.tubi_tickets += inc;
+        ManagerSingleton<DataManager>.get.saveGame.tubi_tickets += inc;
         ClampTubiTickets();
 
         if (tubiTicketsChangedEvent != null)
@@ -46,14 +46,14 @@ public class TubiTicketsManager
 
     public bool CanSpendTubiTickets(float money)
     {
-        return ManagerSingleton<DataManager>.@get.saveGame.tubi_tickets >= money;
+        return ManagerSingleton<DataManager>.get.saveGame.tubi_tickets >= money;
     }
 
     public bool SpendTubiTickets(int inc)
     {
-        if (ManagerSingleton<DataManager>.@get.saveGame.tubi_tickets >= inc)
+        if (ManagerSingleton<DataManager>.get.saveGame.tubi_tickets >= inc)
         {
-            ManagerSingleton<DataManager>.@get.saveGame.tubi_tickets -= inc;
+            ManagerSingleton<DataManager>.get.saveGame.tubi_tickets -= inc;
             ClampTubiTickets();
 
             if (tubiTicketsChangedEvent != null)
@@ -71,35 +71,35 @@ public class TubiTicketsManager
 
     private void ClampTubiTickets()
     {
-        ManagerSingleton<DataManager>.@get.saveGame.tubi_tickets = Mathf.Clamp(ManagerSingleton<DataManager>.@get.saveGame.tubi_tickets, 0, maxTubiTickets);
+        ManagerSingleton<DataManager>.get.saveGame.tubi_tickets = Mathf.Clamp(ManagerSingleton<DataManager>.get.saveGame.tubi_tickets, 0, maxTubiTickets);
     }
 
     public void MigrateTubiTickets(GameDateTime gameDateTime)
     {
-        float day = (int)gameDateTime.Value - ManagerSingleton<DataManager>.@get.db.GameBalance.TubiTicketsMigrationStartDay.value;
+        float day = (int)gameDateTime.Value - ManagerSingleton<DataManager>.get.db.GameBalance.TubiTicketsMigrationStartDay.value;
         if (day < 0)
         {
-            ManagerSingleton<DataManager>.@get.saveGame.tubi_tickets = 0;
+            ManagerSingleton<DataManager>.get.saveGame.tubi_tickets = 0;
             return;
         }
 
-        float valuePerDay = ManagerSingleton<DataManager>.@get.db.GameBalance.TubiTicketsMigrationValuePerDay.value * 0.1f;
-        float powValue = ManagerSingleton<DataManager>.@get.db.GameBalance.TubiTicketsMigrationPowValue.value * 0.01f;
-        float maxValue = ManagerSingleton<DataManager>.@get.db.GameBalance.TubiTicketsMigrationMaxValue.value;
+        float valuePerDay = ManagerSingleton<DataManager>.get.db.GameBalance.TubiTicketsMigrationValuePerDay.value * 0.1f;
+        float powValue = ManagerSingleton<DataManager>.get.db.GameBalance.TubiTicketsMigrationPowValue.value * 0.01f;
+        float maxValue = ManagerSingleton<DataManager>.get.db.GameBalance.TubiTicketsMigrationMaxValue.value;
 
         float result = Mathf.Clamp(Mathf.Pow(day * valuePerDay, powValue), 0, maxValue);
 
-        ManagerSingleton<DataManager>.@get.saveGame.tubi_tickets = (int)result;
+        ManagerSingleton<DataManager>.get.saveGame.tubi_tickets = (int)result;
     }
 
     public List<Badges> GetAllBadges()
     {
-        return ManagerSingleton<DataManager>.@get.db.Badges.Fill();
+        return ManagerSingleton<DataManager>.get.db.Badges.Fill();
     }
 
     public int GetNumberOfBoughtBadges()
     {
-        return ManagerSingleton<DataManager>.@get.db.CurrentBadges.Fill().Count;
+        return ManagerSingleton<DataManager>.get.db.CurrentBadges.Fill().Count;
     }
 
     public int GetCheapestBadge()
@@ -119,7 +119,7 @@ public class TubiTicketsManager
 
     public void BuyBadge(Badges badge)
     {
-        CurrentBadges cBadge = ManagerSingleton<DataManager>.@get.db.CurrentBadges.GetByBadge_Type(badge.badge_type);
+        CurrentBadges cBadge = ManagerSingleton<DataManager>.get.db.CurrentBadges.GetByBadge_Type(badge.badge_type);
 
         if (cBadge == null)
         {
@@ -129,7 +129,7 @@ public class TubiTicketsManager
             cBadge.current_badge_id = badge.badge_name;
             cBadge.value = badge.value;
 
-            ManagerSingleton<DataManager>.@get.db.CurrentBadges.Save(cBadge, true);
+            ManagerSingleton<DataManager>.get.db.CurrentBadges.Save(cBadge, true);
         }
         else
         {
@@ -146,7 +146,7 @@ public class TubiTicketsManager
 
     public void BuyBadge(BadgeType type)
     {
-        List<Badges> availableTypeBadges = ManagerSingleton<DataManager>.@get.db.Badges.FillByBadge_Type(type);
+        List<Badges> availableTypeBadges = ManagerSingleton<DataManager>.get.db.Badges.FillByBadge_Type(type);
         for (int i = 0; i < availableTypeBadges.Count; i++)
         {
             if (!HasBadge(availableTypeBadges[i]))
@@ -159,7 +159,7 @@ public class TubiTicketsManager
 
     public bool HasBadge(Badges badge)
     {
-        CurrentBadges currentBadge =  ManagerSingleton<DataManager>.@get.db.CurrentBadges.GetByBadge_Type(badge.badge_type);
+        CurrentBadges currentBadge =  ManagerSingleton<DataManager>.get.db.CurrentBadges.GetByBadge_Type(badge.badge_type);
         if(currentBadge == null)
         {
             return false;
@@ -179,17 +179,17 @@ public class TubiTicketsManager
 
     public List<CurrentBadges> GetOwnedBadges()
     {
-        return ManagerSingleton<DataManager>.@get.db.CurrentBadges.Fill();
+        return ManagerSingleton<DataManager>.get.db.CurrentBadges.Fill();
     }
 
     public CurrentBadges GetOwnedBadge(BadgeType badgeType)
     {
-        return ManagerSingleton<DataManager>.@get.db.CurrentBadges.GetByBadge_Type(badgeType);
+        return ManagerSingleton<DataManager>.get.db.CurrentBadges.GetByBadge_Type(badgeType);
     }
 
     public int GetOwnedBadgeTier(BadgeType badgeType)
     {
-        CurrentBadges cBadge = ManagerSingleton<DataManager>.@get.db.CurrentBadges.GetByBadge_Type(badgeType);
+        CurrentBadges cBadge = ManagerSingleton<DataManager>.get.db.CurrentBadges.GetByBadge_Type(badgeType);
         if (cBadge == null)
         {
             return 0;
@@ -202,12 +202,12 @@ public class TubiTicketsManager
 
     public void UnlockCosmetic(ItemID itemid)
     {
-        UnlockedItems unlockedItem = ManagerSingleton<DataManager>.@get.db.UnlockedItems.GetByItem_Id(itemid.ToString());
+        UnlockedItems unlockedItem = ManagerSingleton<DataManager>.get.db.UnlockedItems.GetByItem_Id(itemid.ToString());
         if (unlockedItem == null)
         {
             unlockedItem = new DB.UnlockedItems();
             unlockedItem.item_id = itemid.ToString();
-            ManagerSingleton<DataManager>.@get.db.UnlockedItems.Save(unlockedItem, true);
+            ManagerSingleton<DataManager>.get.db.UnlockedItems.Save(unlockedItem, true);
         }
     }
 }

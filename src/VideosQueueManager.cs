@@ -187,7 +187,7 @@ public class VideosQueueManager
         
         // Compares against the level captured before this tick's deltas were summed.
         if( currentYoutuberLevel != channel.youtuber_level)
-            ManagerSingleton<DataManager>.@get.NewYoutuberLevelReached();
+            ManagerSingleton<DataManager>.get.NewYoutuberLevelReached();
     }
 
 
@@ -213,10 +213,10 @@ public class VideosQueueManager
 		    {
 			    // The notification expires one time unit after the current game time, and carries
 			    // the video id and its state as parameters.
-			    ManagerSingleton<NotificationManager>.@get.AddNotification(
+			    ManagerSingleton<NotificationManager>.get.AddNotification(
 				    new Notification
 				    {
-					    expiry_date = ManagerSingleton<TimeManager>.@get.Time.Value + 1,
+					    expiry_date = ManagerSingleton<TimeManager>.get.Time.Value + 1,
 					    extra_data = video.id.ToString(),
 					    notification_queue = NotificationQueueType.VideoProgress,
 					    text = "_ui_common_viewers",
@@ -229,10 +229,10 @@ public class VideosQueueManager
 	    {
 		    if (viewsToStartCounting + changes.viewsDelta >= 10000)
 		    {
-			    ManagerSingleton<NotificationManager>.@get.AddNotification(
+			    ManagerSingleton<NotificationManager>.get.AddNotification(
 				    new Notification
 				    {
-					    expiry_date = ManagerSingleton<TimeManager>.@get.Time.Value + 1,
+					    expiry_date = ManagerSingleton<TimeManager>.get.Time.Value + 1,
 					    extra_data = video.id.ToString(),
 					    notification_queue = NotificationQueueType.VideoProgress,
 					    text = "_ui_common_viewers",
@@ -245,10 +245,10 @@ public class VideosQueueManager
 	    {
 		    if (viewsToStartCounting + changes.viewsDelta >= 100000)
 		    {
-			    ManagerSingleton<NotificationManager>.@get.AddNotification(
+			    ManagerSingleton<NotificationManager>.get.AddNotification(
 				    new Notification
 				    {
-					    expiry_date = ManagerSingleton<TimeManager>.@get.Time.Value + 1,
+					    expiry_date = ManagerSingleton<TimeManager>.get.Time.Value + 1,
 					    extra_data = video.id.ToString(),
 					    notification_queue = NotificationQueueType.VideoProgress,
 					    text = "_ui_common_viewers",
@@ -261,10 +261,10 @@ public class VideosQueueManager
 	    {
 		    if (viewsToStartCounting + changes.viewsDelta >= 1000000)
 		    {
-			    ManagerSingleton<NotificationManager>.@get.AddNotification(
+			    ManagerSingleton<NotificationManager>.get.AddNotification(
 				    new Notification
 				    {
-					    expiry_date = ManagerSingleton<TimeManager>.@get.Time.Value + 1,
+					    expiry_date = ManagerSingleton<TimeManager>.get.Time.Value + 1,
 					    extra_data = video.id.ToString(),
 					    notification_queue = NotificationQueueType.VideoProgress,
 					    text = "_ui_common_viewers",

@@ -21,8 +21,8 @@ public class WaterMobsterPlant : NorsatixInitializer
 
 	protected override void InitImpl()
 	{
-		int today = Mathf.FloorToInt(ManagerSingleton<TimeManager>.@get.Time.Value);
-		int lastWateredDay = ManagerSingleton<DataManager>.@get.db.Variable.GetVariable(wateredTodayGlobalVar.ToString());
+		int today = Mathf.FloorToInt(ManagerSingleton<TimeManager>.get.Time.Value);
+		int lastWateredDay = ManagerSingleton<DataManager>.get.db.Variable.GetVariable(wateredTodayGlobalVar.ToString());
 		if (today != lastWateredDay)
 		{
 			preWatering.enabled = true;
@@ -37,20 +37,20 @@ public class WaterMobsterPlant : NorsatixInitializer
 
 	public void WaterPlant()
 	{
-		int today = Mathf.FloorToInt(ManagerSingleton<TimeManager>.@get.Time.Value);
-		int lastWateredDay = ManagerSingleton<DataManager>.@get.db.Variable.GetVariable(wateredTodayGlobalVar.ToString());
+		int today = Mathf.FloorToInt(ManagerSingleton<TimeManager>.get.Time.Value);
+		int lastWateredDay = ManagerSingleton<DataManager>.get.db.Variable.GetVariable(wateredTodayGlobalVar.ToString());
 		if (today != lastWateredDay)
 		{
-			ManagerSingleton<DataManager>.@get.db.Variable.SetVariable(wateredTodayGlobalVar.ToString(), today);
-			int timesWatered = ManagerSingleton<DataManager>.@get.db.Variable.GetVariable(globalVar.ToString());
+			ManagerSingleton<DataManager>.get.db.Variable.SetVariable(wateredTodayGlobalVar.ToString(), today);
+			int timesWatered = ManagerSingleton<DataManager>.get.db.Variable.GetVariable(globalVar.ToString());
 			int tooltipValue = timesWatered;
-			ManagerSingleton<DataManager>.@get.db.Variable.SetVariable(globalVar.ToString(), ++timesWatered);
-			if (timesWatered >= 1 && ManagerSingleton<DataManager>.@get.db.Variable.GetVariable(GigiWateredCompleted.ToString()) == 0)
+			ManagerSingleton<DataManager>.get.db.Variable.SetVariable(globalVar.ToString(), ++timesWatered);
+			if (timesWatered >= 1 && ManagerSingleton<DataManager>.get.db.Variable.GetVariable(GigiWateredCompleted.ToString()) == 0)
 			{
-				ManagerSingleton<DataManager>.@get.relations.ModifyRelation(YoutuberID.Gigi, upgradeRelation: true);
-				ManagerSingleton<DataManager>.@get.db.Variable.SetVariable(GigiWateredCompleted.ToString(), (int)ManagerSingleton<TimeManager>.@get.Time.Value);
+				ManagerSingleton<DataManager>.get.relations.ModifyRelation(YoutuberID.Gigi, upgradeRelation: true);
+				ManagerSingleton<DataManager>.get.db.Variable.SetVariable(GigiWateredCompleted.ToString(), (int)ManagerSingleton<TimeManager>.get.Time.Value);
 			}
-			UIWorldTooltipsHeart worldHeart = ManagerSingleton<UIManager>.@get.WorldTooltips.GetWorldHeart(cosmetic.GetInstanceID(), cosmetic.transform.position);
+			UIWorldTooltipsHeart worldHeart = ManagerSingleton<UIManager>.get.WorldTooltips.GetWorldHeart(cosmetic.GetInstanceID(), cosmetic.transform.position);
 			worldHeart.SetTooltipIcon(cosmetic, tooltipValue, timesWatered, 0, 10);
 		}
 		if (!testAnim)

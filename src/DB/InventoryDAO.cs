@@ -1150,13 +1150,13 @@ namespace DB
         /// </summary>
         public int GetWorkbenchPartsTotalPrice(string itemID)
 		{
-			ItemData itemData = ManagerSingleton<DataManager>.@get.db.ItemData.GetByID(itemID);
+			ItemData itemData = ManagerSingleton<DataManager>.get.db.ItemData.GetByID(itemID);
 			if(itemData != null && itemData.type == InventoryItemType.Workbench)
 			{
 				int basePrice = itemData.price;
 
 				// Obtenemos el Workbench (en caso de tenerlo) ya equipado, es necesario si no se puede comprar el mismo en la tienda.
-				Inventory inv = ManagerSingleton<DataManager>.@get.db.Inventory.GetData(o => o.equiped == true && o.id_item == itemData.id);
+				Inventory inv = ManagerSingleton<DataManager>.get.db.Inventory.GetData(o => o.equiped == true && o.id_item == itemData.id);
 				// GetData takes the first equipped record of this item in cache order, so when
 				// several copies are equipped only that one's parts are priced.
 				if(inv != null)
@@ -1181,11 +1181,11 @@ namespace DB
 			// Parts are the equipped records whose parent_id is the workbench record's id, priced
 			// through ItemData; a part with no ItemData entry adds nothing. Parts priced 100 and
 			// 250 give 350.
-			var list = ManagerSingleton<DataManager>.@get.db.Inventory.FillData(o => o.equiped == true && o.parent_id == invID);
+			var list = ManagerSingleton<DataManager>.get.db.Inventory.FillData(o => o.equiped == true && o.parent_id == invID);
 
 			for(int i = 0; i < list.Count; i++)
 			{
-				ItemData inInvItemData = ManagerSingleton<DataManager>.@get.db.ItemData.GetByID(list[i].id_item);
+				ItemData inInvItemData = ManagerSingleton<DataManager>.get.db.ItemData.GetByID(list[i].id_item);
 				if(inInvItemData != null)
 				{
 					price += inInvItemData.price;
@@ -1202,7 +1202,7 @@ namespace DB
 			int result = 0;
 
 			// Obtenemos el tamaño de almacenamiento.
-			WorkbenchConfig storageSizeData = ManagerSingleton<DataManager>.@get.db.WorkbenchConfig.GetData(o => o.key == storageParamKey);
+			WorkbenchConfig storageSizeData = ManagerSingleton<DataManager>.get.db.WorkbenchConfig.GetData(o => o.key == storageParamKey);
 			if(storageSizeData != null)
 			{
 				result = storageSizeData.value;
@@ -1218,7 +1218,7 @@ namespace DB
 			switch(space)
 			{
 				case InventorySpace.Bag:
-					return ManagerSingleton<DataManager>.@get.inventory.GetCurrentBagConfig().numSlots;
+					return ManagerSingleton<DataManager>.get.inventory.GetCurrentBagConfig().numSlots;
 				case InventorySpace.WorkbenchGaming:
 					return GetWorkbenchStorageSpace(WorkbenchParamKey.GamingStorageSpace);
 				case InventorySpace.WorkbenchDressing:
@@ -1236,9 +1236,9 @@ namespace DB
 				case InventorySpace.WorkbenchComputer:
 					// The computer size is the configured workbench value passed through the
 					// inventory's GetHardwareMaxStorage, not the configured value alone.
-					return ManagerSingleton<DataManager>.@get.inventory.GetHardwareMaxStorage(GetWorkbenchStorageSpace(WorkbenchParamKey.ComputerStorageSpace));
+					return ManagerSingleton<DataManager>.get.inventory.GetHardwareMaxStorage(GetWorkbenchStorageSpace(WorkbenchParamKey.ComputerStorageSpace));
 				case InventorySpace.Storage:
-					return ManagerSingleton<DataManager>.@get.inventory.GetCurrentstorageSize();
+					return ManagerSingleton<DataManager>.get.inventory.GetCurrentstorageSize();
 				case InventorySpace.DroneHousing:
 					return 99999999; // El número de drones no está limitado
 				case InventorySpace.DroneFeature:
@@ -1279,7 +1279,7 @@ namespace DB
 		}
 		private int GetBagEmptySlots()
 		{
-			BagLevel currentBagData = ManagerSingleton<DataManager>.@get.inventory.GetCurrentBagConfig();
+			BagLevel currentBagData = ManagerSingleton<DataManager>.get.inventory.GetCurrentBagConfig();
 
 			// Counts every Bag record, including those at amount 0, so the result can fall below
 			// GetEmptySlotsNumber for Bag, and below zero when records outnumber the bag's slots.
@@ -1365,12 +1365,12 @@ namespace DB
 			{
 				// Runs before any lookup, so the Storage size read later already reflects any
 				// increase the inventory applies.
-				ManagerSingleton<DataManager>.@get.inventory.CheckIncreaseStorageSize();
+				ManagerSingleton<DataManager>.get.inventory.CheckIncreaseStorageSize();
 			}
 
 			// The stack limit comes from the item's type; the space overrides below do not change
 			// it.
-			int maxStack = ManagerSingleton<DataManager>.@get.inventory.GetMaxStack(itemData.type);
+			int maxStack = ManagerSingleton<DataManager>.get.inventory.GetMaxStack(itemData.type);
 			if(itemData.type == InventoryItemType.Special)
 			{
 				space = InventorySpace.Wallet;
@@ -1396,16 +1396,16 @@ namespace DB
 			{
 				// Called on every new-stack path, whatever the space, before the free position is
 				// looked up.
-				ManagerSingleton<DataManager>.@get.inventory.CheckIncreaseStorageSize();
+				ManagerSingleton<DataManager>.get.inventory.CheckIncreaseStorageSize();
 
 				int slotPosition = GetSpaceFirstEmptySlotPosition(space, GetCurrentStorageSize(space));
 				// Hay espacio
 				if (slotPosition >= 0)
 				{
 					float currentTimeStep = 0f;
-					if (ManagerSingleton<TimeManager>.@get != null)
+					if (ManagerSingleton<TimeManager>.get != null)
 					{
-						currentTimeStep = ManagerSingleton<TimeManager>.@get.Time.Value;
+						currentTimeStep = ManagerSingleton<TimeManager>.get.Time.Value;
 					}
 					
 					// The amount may exceed maxStack here; the overflow step after this branch
@@ -1423,7 +1423,7 @@ namespace DB
 						currentInventory.is_new = false;
 					}
 					// Establecemos la purchase date
-					if (ManagerSingleton<TimeManager>.@get != null)
+					if (ManagerSingleton<TimeManager>.get != null)
 					{
 						// The purchase date is the current game time plus the requested delay;
 						// without a TimeManager it stays 0 and the delay is ignored.
@@ -1440,7 +1440,7 @@ namespace DB
 						// The new record is not saved yet, so this list holds only earlier
 						// dressing records, and isNewCloth ends up true only when none of them
 						// shares its id_item.
-						var currentDressing = ManagerSingleton<DataManager>.@get.inventory.GetInventory(InventorySpace.CurrentDressing);
+						var currentDressing = ManagerSingleton<DataManager>.get.inventory.GetInventory(InventorySpace.CurrentDressing);
 
 						bool duplicated = false;
 						for(int i = 0; i < currentDressing.Count; i++)
@@ -1462,7 +1462,7 @@ namespace DB
 					Save(currentInventory);
 
 					// Añadimos la notificación de que ha llegado un nuevo item
-					if (ManagerSingleton<NotificationManager>.@get != null && addNotification && ManagerSingleton<GameStateManager>.@get != null && ManagerSingleton<GameStateManager>.@get.currentState != null && ManagerSingleton<GameStateManager>.@get.currentState.name.CompareTo("GameStateUIHairDresser")!=0)
+					if (ManagerSingleton<NotificationManager>.get != null && addNotification && ManagerSingleton<GameStateManager>.get != null && ManagerSingleton<GameStateManager>.get.currentState != null && ManagerSingleton<GameStateManager>.get.currentState.name.CompareTo("GameStateUIHairDresser")!=0)
 					{
 						if (space == InventorySpace.CurrentDressing)
 						{
@@ -1470,15 +1470,15 @@ namespace DB
 							// intro_user_creation_complete is nonzero, so clothes given before
 							// then stay silent; spaces other than CurrentDressing and Wallet never
 							// notify.
-							int introComplete = ManagerSingleton<DataManager>.@get.db.Variable.GetVariable("intro_user_creation_complete", 0);
+							int introComplete = ManagerSingleton<DataManager>.get.db.Variable.GetVariable("intro_user_creation_complete", 0);
 							if (introComplete != 0)
 							{	
-								ManagerSingleton<NotificationManager>.@get.AddNotification(new Notification { text = "", param1 = "GameStateUIDresser", notification_queue = NotificationQueueType.NotificationApp, expiry_date = currentTimeStep + 1f, extra_data = string.Empty }, true); // 1 sg a partir del TimeStep actual
+								ManagerSingleton<NotificationManager>.get.AddNotification(new Notification { text = "", param1 = "GameStateUIDresser", notification_queue = NotificationQueueType.NotificationApp, expiry_date = currentTimeStep + 1f, extra_data = string.Empty }, true); // 1 sg a partir del TimeStep actual
 							}
 						}
 						else if (space == InventorySpace.Wallet)
 						{
-							ManagerSingleton<NotificationManager>.@get.AddNotification(new Notification { text = "", param1 = "GameStateUIProfile", notification_queue = NotificationQueueType.NotificationApp, expiry_date = currentTimeStep + 1f, extra_data = string.Empty }, true); // 1 sg a partir del TimeStep actual
+							ManagerSingleton<NotificationManager>.get.AddNotification(new Notification { text = "", param1 = "GameStateUIProfile", notification_queue = NotificationQueueType.NotificationApp, expiry_date = currentTimeStep + 1f, extra_data = string.Empty }, true); // 1 sg a partir del TimeStep actual
 						}
 					}
 				}
@@ -1540,7 +1540,7 @@ namespace DB
 					Delete(inv);
 					if(item.IsDynamicItem())
 					{
-						ManagerSingleton<DataManager>.@get.db.ItemDynamicData.RemoveDynamicParameters(item.ToString());
+						ManagerSingleton<DataManager>.get.db.ItemDynamicData.RemoveDynamicParameters(item.ToString());
 					}
 					return RemoveInv(GetById_Item(item.ToString()), item, negativeValue);// si la cantidad es 0 no hace nada, si es manor de 0 busca el siguiente item del mismo tipo y le resta lo que hemos restado a este.
 				}else if(inv.amount==0)
@@ -1551,7 +1551,7 @@ namespace DB
 					Delete(inv);
 					if(item.IsDynamicItem() && GetById_Item(item.ToString()) == null)
 					{
-						ManagerSingleton<DataManager>.@get.db.ItemDynamicData.RemoveDynamicParameters(item.ToString());
+						ManagerSingleton<DataManager>.get.db.ItemDynamicData.RemoveDynamicParameters(item.ToString());
 					}
 				}
 				return true;
@@ -1650,21 +1650,21 @@ namespace DB
 			{
 				// Each item adds up to three trends, one per trend slot, and only trends whose
 				// TrendData exists with type Item. An id unknown to ItemData adds none.
-				ItemData itemData = ManagerSingleton<DataManager>.@get.db.ItemData.GetByID(inventories[i].id_item);
+				ItemData itemData = ManagerSingleton<DataManager>.get.db.ItemData.GetByID(inventories[i].id_item);
 				// En esta función consideraremos sólo trends de item para el profiling principal
 				if(itemData != null)
 				{
-					TrendData itemTrend = ManagerSingleton<DataManager>.@get.db.TrendData.GetByTrend(itemData.trend_0);
+					TrendData itemTrend = ManagerSingleton<DataManager>.get.db.TrendData.GetByTrend(itemData.trend_0);
 					if(itemTrend != null && itemTrend.type == TrendType.Item)
 					{
 						trends.Add(itemTrend);
 					}
-					itemTrend = ManagerSingleton<DataManager>.@get.db.TrendData.GetByTrend(itemData.trend_1);
+					itemTrend = ManagerSingleton<DataManager>.get.db.TrendData.GetByTrend(itemData.trend_1);
 					if(itemTrend != null && itemTrend.type == TrendType.Item)
 					{
 						trends.Add(itemTrend);
 					}
-					itemTrend = ManagerSingleton<DataManager>.@get.db.TrendData.GetByTrend(itemData.trend_2);
+					itemTrend = ManagerSingleton<DataManager>.get.db.TrendData.GetByTrend(itemData.trend_2);
 					if(itemTrend != null && itemTrend.type == TrendType.Item)
 					{
 						trends.Add(itemTrend);
