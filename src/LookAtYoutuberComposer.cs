@@ -1,4 +1,5 @@
 using Cinemachine;
+using Cinemachine.Utility;
 using UnityEngine;
 
 [DocumentationSorting(DocumentationSortingAttribute.Level.UserRef)]
@@ -47,9 +48,9 @@ public class LookAtYoutuberComposer : CinemachineComponentBase
 
         Vector3 dir = youtuberPosition.transform.position - curState.CorrectedPosition + this.offset;
         
-        if (dir.magnitude > UnityVectorExtension.Epsilon)
+        if (dir.magnitude > UnityVectorExtensions.Epsilon)
         {
-            if (Vector3.Cross(dir.normalized, curState.ReferenceUp).magnitude < UnityVectorExtension.Epsilon)
+            if (Vector3.Cross(dir.normalized, curState.ReferenceUp).magnitude < UnityVectorExtensions.Epsilon)
             {
                     curState.RawOrientation = Quaternion.FromToRotation(Vector3.forward, dir);
             }

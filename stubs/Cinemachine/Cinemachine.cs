@@ -14,7 +14,7 @@ namespace Cinemachine
         internal static readonly List<CinemachineVirtualCameraBase> live = new List<CinemachineVirtualCameraBase>();
     }
 
-    public static class UnityVectorExtension { public const float Epsilon = 0.0001f; }
+    namespace Utility { public static class UnityVectorExtensions { public const float Epsilon = 0.0001f; } }
 
     public struct CameraState
     {
