@@ -1,9 +1,0 @@
-using System.Runtime.CompilerServices;
-
-public enum Room
-{
-	A,
-	B,
-	C,
-	D
-}
