@@ -12,7 +12,7 @@ using UnityEngine.SceneManagement;
 public static partial class BootAssets
 {
     // Game states asked for by name that are assets of general-purpose state classes, with the settings their callers rest on.
-    // A UI state's screen (LaunchScreen) is given where a job's screen prefab is built; the others stay empty.
+    // A UI state's screen (LaunchScreen) is given where that screen's prefab is built; the others stay empty.
     static void NamedStates()
     {
         State<GameStatePlayAnimation>("GameStatePlayAnimEat", s => Set(s, "Definition", Animation("Eat", 2f)));
