@@ -96,20 +96,20 @@ public class GameStateCapturable : GameStateBase
 		{
 			DataManager.instance.inventory.GetInventoryByType(EquipmentInventorySpace, EquipmentInventoryItemType).ForEach(delegate(DB.Inventory st)
 			{
-				DB.ItemData byID = DataManager.instance.db.ItemData.GetByID(st.id_item);
-				if (byID != null)
+				DB.ItemData equippedItem = DataManager.instance.db.ItemData.GetByID(st.id_item);
+				if (equippedItem != null)
 				{
-					if (byID.trend_0 != TrendName.None)
+					if (equippedItem.trend_0 != TrendName.None)
 					{
-						gameState.videoData.AddTrend(byID.trend_0);
+						gameState.videoData.AddTrend(equippedItem.trend_0);
 					}
-					if (byID.trend_1 != TrendName.None)
+					if (equippedItem.trend_1 != TrendName.None)
 					{
-						gameState.videoData.AddTrend(byID.trend_1);
+						gameState.videoData.AddTrend(equippedItem.trend_1);
 					}
-					if (byID.trend_2 != TrendName.None)
+					if (equippedItem.trend_2 != TrendName.None)
 					{
-						gameState.videoData.AddTrend(byID.trend_2);
+						gameState.videoData.AddTrend(equippedItem.trend_2);
 					}
 				}
 			});
