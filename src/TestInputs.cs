@@ -10,14 +10,14 @@ public class TestInputs : MonoBehaviour
         inputs = new Inputs();
 
         inputs.UI.HoldClick.performed += HoldClick_performed;
-        inputs.UI.TapClick.performed += Submit_performed;
+        inputs.UI.TapClick.performed += TapClick_performed;
 
         inputs.UI.Enable();
         inputs.UI.HoldClick.Enable();
 
     }
 
-    private void Submit_performed(InputAction.CallbackContext obj)
+    private void TapClick_performed(InputAction.CallbackContext obj)
     {
         Debug.LogError("Click "+ obj.ReadValueAsButton());
     }
@@ -49,7 +49,7 @@ public class TestInputs : MonoBehaviour
             return;
 
         inputs.UI.HoldClick.performed -= HoldClick_performed;
-        inputs.UI.TapClick.performed -= Submit_performed;
+        inputs.UI.TapClick.performed -= TapClick_performed;
 
         inputs.UI.Disable();
         inputs.Dispose();
