@@ -164,7 +164,7 @@ public class SceneConfig : MonoBehaviour
 
     public bool IsSceneAreaRestricted()
     {
-        if ((UnityEngine.Object) ManagerSingleton<DataManager>.get != (UnityEngine.Object) null && ManagerSingleton<DataManager>.get.db != null && ManagerSingleton<DataManager>.get.db.Scene != null)
+        if (ManagerSingleton<DataManager>.get != null && ManagerSingleton<DataManager>.get.db != null && ManagerSingleton<DataManager>.get.db.Scene != null)
         {
             DB.Scene sceneData = ManagerSingleton<DataManager>.get.db.Scene.GetByID(this.sceneType);
             if (sceneData != null && sceneData.is_dron_restricted)

@@ -21,7 +21,7 @@ public class ScenePaths : ScriptableObject
     
     public void EditorInitialize()
     {
-        if ((UnityEngine.Object) ScenePaths.get != (UnityEngine.Object) null)
+        if (ScenePaths.get != null)
         {
             if (!Application.isEditor)
                 UnityEngine.Object.Destroy(this);
@@ -130,8 +130,8 @@ public class ScenePaths : ScriptableObject
     public WalkPoint GetRandomWalkpointInScene(WalkPoint exclude)
     {
         List<WalkPoint> walkpointsOnTheScene = this.walkpointsOnTheScene;
-        if ((UnityEngine.Object) exclude != (UnityEngine.Object) null)
-            walkpointsOnTheScene = walkpointsOnTheScene.FindAll((Predicate<WalkPoint>) (w => (UnityEngine.Object) w != (UnityEngine.Object) exclude));
+        if (exclude != null)
+            walkpointsOnTheScene = walkpointsOnTheScene.FindAll(w => w != exclude);
         if (walkpointsOnTheScene.Count == 0)
             return null;
         return walkpointsOnTheScene[UnityEngine.Random.Range(0, walkpointsOnTheScene.Count)];
@@ -144,7 +144,7 @@ public class ScenePaths : ScriptableObject
         this.walkpointsToOtherScene = new List<WalkPoint>();
         foreach (WalkPoint walkPoint in this.walkpointsOnTheScene)
         {
-            if ((UnityEngine.Object) walkPoint.GetComponentInChildren<InteractiveScene>() != (UnityEngine.Object) null)
+            if (walkPoint.GetComponentInChildren<InteractiveScene>() != null)
                 this.walkpointsToOtherScene.Add(walkPoint);
         }
     }
@@ -165,11 +165,11 @@ public class ScenePaths : ScriptableObject
         {
             string strWPName = pointName.ToString();
             walkPoint = this.walkpointsOnTheScene.Find(wp => string.CompareOrdinal(wp.wpName.ToString(), strWPName) == 0);
-            if ((UnityEngine.Object) walkPoint == (UnityEngine.Object) null)
+            if (walkPoint == null)
             {
-                if (this._sceneWalkpoints.ContainsKey(strWPName) && (UnityEngine.Object) this._sceneWalkpoints[strWPName] != (UnityEngine.Object) null && (UnityEngine.Object) this._sceneWalkpoints[strWPName].gameObject != (UnityEngine.Object) null)
+                if (this._sceneWalkpoints.ContainsKey(strWPName) && this._sceneWalkpoints[strWPName] != null && this._sceneWalkpoints[strWPName].gameObject != null)
                     walkPoint = this._sceneWalkpoints[strWPName];
-                else if (GameObject.Find(strWPName) is GameObject gameObject && (UnityEngine.Object) gameObject != (UnityEngine.Object) null)
+                else if (GameObject.Find(strWPName) is GameObject gameObject && gameObject != null)
                 {
                     walkPoint = gameObject.GetComponent<WalkPoint>();
                     if (!this._sceneWalkpoints.ContainsKey(strWPName))

@@ -23,10 +23,10 @@ public class SettingsManager : ManagerSingleton<SettingsManager>
     {
         get
         {
-            if ((UnityEngine.Object) SettingsManager._gameSettings == (UnityEngine.Object) null)
+            if (SettingsManager._gameSettings == null)
             {
                 SettingsManager._gameSettings = Resources.Load<MelroTia.GameSettings>("GameSettings");
-                Debug.Log("<color=orange>GameSettings loaded: " + ((UnityEngine.Object) SettingsManager._gameSettings != (UnityEngine.Object) null).ToString() + "</color>");
+                Debug.Log("<color=orange>GameSettings loaded: " + (SettingsManager._gameSettings != null).ToString() + "</color>");
                 LocaleManager.loadCurrentLocale();
             }
             return SettingsManager._gameSettings;
@@ -39,7 +39,7 @@ public class SettingsManager : ManagerSingleton<SettingsManager>
     {
         for (int index = 0; index < this._variations.Length; ++index)
         {
-            if (this._variations[index].Type == type && (UnityEngine.Object) this._variations[index].Asset != (UnityEngine.Object) null)
+            if (this._variations[index].Type == type && this._variations[index].Asset != null)
                 return this._variations[index].Asset.Variations;
         }
         return new VariationData.Variation[0];
@@ -47,7 +47,7 @@ public class SettingsManager : ManagerSingleton<SettingsManager>
 
     protected override void InitializeImpl(Action _onFinished)
     {
-        if ((UnityEngine.Object) ScenePaths.get == (UnityEngine.Object) null)
+        if (ScenePaths.get == null)
             this.scenePaths.Initialize(_onFinished);
         else
             ScenePaths.get.Initialize(_onFinished);
