@@ -89,7 +89,7 @@ public class SceneConfig : MonoBehaviour
                     try
                     {
                         string sceneName = this.LoadedScenes[index].Scene.name;
-                        ManagerSingleton<AssetsManager>.get.UnloadGameScene(this.LoadedScenes[index], (Action<bool>) (result =>
+                        ManagerSingleton<AssetsManager>.get.UnloadGameScene(this.LoadedScenes[index], (result =>
                         {
                             Debug.Log("UnloadLoadedScenes: " + sceneName);
                             ++completed;
@@ -126,7 +126,7 @@ public class SceneConfig : MonoBehaviour
         {
             if (!SceneManager.GetSceneByName(this.sceneArt).isLoaded)
             {
-                ManagerSingleton<AssetsManager>.get.LoadGameScene(string.Format("Scenes/{0}", (object) this.sceneArt), LoadSceneMode.Additive, true, (Action<SceneInstance>) (sceneins =>
+                ManagerSingleton<AssetsManager>.get.LoadGameScene(string.Format("Scenes/{0}", this.sceneArt), LoadSceneMode.Additive, true, (sceneins =>
                 {
                     if (sceneins.Scene.isLoaded)
                     {
@@ -134,8 +134,8 @@ public class SceneConfig : MonoBehaviour
                         this.OnSceneLoaded(sceneins.Scene, LoadSceneMode.Additive);
                     }
                     else
-                        Debug.LogError(string.Format("Scene \"{0}\" not loaded", (object) ("Scenes/" + this.sceneArt)));
-                }), (Action<float>) (progress => { }));
+                        Debug.LogError(string.Format("Scene \"{0}\" not loaded", ("Scenes/" + this.sceneArt)));
+                }), (progress => { }));
                 return;
             }
             this.sceneArtLoaded = true;
