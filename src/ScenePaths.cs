@@ -108,7 +108,7 @@ public class ScenePaths : ScriptableObject
         this.listOfWalkpoints = this.pathfinder.GetPath(startNode, endNode);
         if (this.listOfWalkpoints == null)
         {
-            Debug.LogError("Path not found :: Start = \"" + (((object) start != null ? start.ToString() : (string) null) ?? "null") + "\" [" + ((startNode != null ? startNode.walkpointsConnected.Count.ToString() : (string) null) ?? "null") + "] -> Final = \"" + (((object) end != null ? end.ToString() : (string) null) ?? "null") + "\" [" + ((endNode != null ? endNode.walkpointsConnected.Count.ToString() : (string) null) ?? "null") + "]");
+            Debug.LogError("Path not found :: Start = \"" + (((object) start != null ? start.ToString() : null) ?? "null") + "\" [" + ((startNode != null ? startNode.walkpointsConnected.Count.ToString() : null) ?? "null") + "] -> Final = \"" + (((object) end != null ? end.ToString() : null) ?? "null") + "\" [" + ((endNode != null ? endNode.walkpointsConnected.Count.ToString() : null) ?? "null") + "]");
             return null;
         }
         List<WalkPointConnection> connections = new List<WalkPointConnection>();
