@@ -11,10 +11,7 @@ public class UICheatsBoxXlsModifier : UICheatsBoxBase
     public override void InitCheat(CheatTemplate newTemplate, string sectionName)
     {
         base.InitCheat(newTemplate, sectionName);
-        apply.onClick.RemoveListener(ModifyTable);
-        apply.onClick.AddListener(ModifyTable);
-        dropdown.onValueChanged.RemoveListener(UpdateDropdown);
-        dropdown.onValueChanged.AddListener(UpdateDropdown);
+        AddListeners();
         
         FillDropdownValues();
         UpdateDropdown(0);
@@ -46,6 +43,11 @@ public class UICheatsBoxXlsModifier : UICheatsBoxBase
         
     }
     void OnEnable()
+    {
+        AddListeners();
+    }
+
+    void AddListeners()
     {
         apply.onClick.RemoveListener(ModifyTable);
         apply.onClick.AddListener(ModifyTable);
