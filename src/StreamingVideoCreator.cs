@@ -88,12 +88,8 @@ public class StreamingVideoCreator : MonoBehaviour
                 yield return Yielder.Seconds(1.0f / 3.0f, nameof(StreamingVideoCreator));
             }
             clip.SaveAllImages();
-            Destroy(rt);
         }
-        else
-        {
-            Destroy(rt);
-        }
+        Destroy(rt);
         Destroy(myTexture2D);
         captureRT = null;
         captureTexture = null;
