@@ -62,8 +62,8 @@ public class AudioSourceGetSpectrumData : MonoBehaviour
 
             if ((BandVol(minFreq + (fidelity * i), minFreq + fidelity + (fidelity * i)) > vol))
             {
-                vol = BandVol(minFreq + (fidelity * i), minFreq + fidelity + (fidelity * i)) * crossover.Evaluate(freq / maxFreq);
                 freq = (minFreq + (fidelity * i) + minFreq + fidelity + (fidelity * i)) / 2f;
+                vol = BandVol(minFreq + (fidelity * i), minFreq + fidelity + (fidelity * i)) * crossover.Evaluate(freq / maxFreq);
             }
         }
         speaker.transform.localPosition = new Vector3(0f, 0f, vol * excursion * Mathf.Sin(Time.time * freq));
