@@ -62,8 +62,8 @@ public class AudioSourceGetSpectrumDataScale : MonoBehaviour
 
             if ((BandVol(minFreq + (fidelity * i), minFreq + fidelity + (fidelity * i)) > vol))
             {
-                vol = BandVol(minFreq + (fidelity * i), minFreq + fidelity + (fidelity * i)) * crossover.Evaluate(freq / maxFreq);
                 freq = (minFreq + (fidelity * i) + minFreq + fidelity + (fidelity * i)) / 2f;
+                vol = BandVol(minFreq + (fidelity * i), minFreq + fidelity + (fidelity * i)) * crossover.Evaluate(freq / maxFreq);
             }
         }
 
