@@ -153,6 +153,7 @@ public class BrandDealerNPCManager
                         {
                             randomList.Add(definition);
                         }
+                    }
                         if (++completed >= list.Count)
                         {
                             foreach (var id in brands)
@@ -171,7 +172,6 @@ public class BrandDealerNPCManager
                             
                             _initialized = true;
                         }
-                    }
 
                 }, null);
             }
