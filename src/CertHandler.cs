@@ -10,6 +10,13 @@ using UnityEngine.Networking;
  */
 public class CertHandler : CertificateHandler
 {
+    private readonly string host;
+
+    public CertHandler(string host)
+    {
+        this.host = host;
+    }
+
     protected override bool ValidateCertificate(byte[] certificateData)
     {
         if (certificateData == null || certificateData.Length == 0)
@@ -20,7 +27,7 @@ public class CertHandler : CertificateHandler
             using (X509Certificate2 certificate = new X509Certificate2(certificateData))
             using (X509Chain chain = new X509Chain())
             {
-                return chain.Build(certificate);
+                return chain.Build(certificate) && certificate.MatchesHostname(host);
             }
         }
         catch (CryptographicException)

@@ -228,7 +228,7 @@ public class ReportLog : MonoBehaviour
         }
 
         UnityWebRequest uwr = UnityWebRequest.Post("https://reports.example/levelupload.php", form);
-        uwr.certificateHandler = new CertHandler();
+        uwr.certificateHandler = new CertHandler(new System.Uri(uwr.url).Host);
         yield return uwr.SendWebRequest();
 
         if (uwr.error != null)
@@ -254,7 +254,7 @@ public class ReportLog : MonoBehaviour
         form.AddField("data", data);
 
         UnityWebRequest uwr = UnityWebRequest.Post("https://reports.example/analytics.php", form);
-        uwr.certificateHandler = new CertHandler();
+        uwr.certificateHandler = new CertHandler(new System.Uri(uwr.url).Host);
         yield return uwr.SendWebRequest();
         uwr.Dispose();
     }

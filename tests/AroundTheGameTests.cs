@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Security.Cryptography.X509Certificates;
 using MelroTia;
 using MelroTia.SavedataSystem.Internal;
 using MelroTia.UI;
@@ -342,6 +343,11 @@ public class AroundTheGameTests : BootFixture
         Assert.Equal(Application.productName, form["game"]);
         Assert.Equal(played, form["data"]); // the events of the day, in one report
         Assert.Empty(queue);
+        using var store = new X509Store(StoreName.Root, StoreLocation.LocalMachine);
+        store.Open(OpenFlags.ReadOnly);
+        var root = store.Certificates.First(c => { using var chain = new X509Chain(); return chain.Build(c); }); // valid, but not the report server's
+        var validate = typeof(UnityEngine.Networking.CertificateHandler).GetMethod("ValidateCertificate", BindingFlags.Instance | BindingFlags.NonPublic);
+        Assert.False((bool)validate.Invoke(sent.Single(r => r.url.EndsWith("analytics.php")).certificateHandler, new object[] { root.RawData }));
     }
 
     // The player's choice on a slider, as the slider control reports it.
