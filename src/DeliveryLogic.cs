@@ -29,7 +29,7 @@ public class DeliveryLogic : OrderLogic
 		{
 			return false;
 		}
-		return true;
+		return GetAvailableNPC().Exists((DB.Youtuber you) => you.relation_level >= SocialRelationLevel.Friend);
 	}
 
 	protected override void InitializeOrderImpl()

@@ -6,8 +6,8 @@ using UnityEngine.Timeline;
 using Xunit;
 using static Play;
 
-// Rules of top-level game scripts, through the booted game: a UI state's story NPC, moving home, a result timeline's zoom signals and a
-// stream's chat.
+// Rules of top-level game scripts, through the booted game: a UI state's story NPC, a delivery order's friend, moving home, a result
+// timeline's zoom signals and a stream's chat.
 public class RulesALTests : BootFixture
 {
     void Start() => Assert.Equal(0, Run(10));
@@ -36,6 +36,20 @@ public class RulesALTests : BootFixture
         states.ChangeGameState("GameStateIdle");
         Frames(2);
         Assert.False(blair.IsLocked());
+    }
+
+    // A delivery order is made for a friend who sends it: with none among the characters open to orders, no such order comes.
+    [Fact]
+    public void DeliveryOrderComesOnlyWithAFriendToSendIt()
+    {
+        Start();
+        var delivery = ScriptableObject.CreateInstance<DeliveryLogic>();
+        Assert.NotEqual((int)EDayOfWeek.Sunday, TimeManager.get.Time.DayOfWeek);
+        List<DB.Youtuber> open = delivery.GetAvailableNPC();
+        Assert.DoesNotContain(open, y => y.relation_level >= SocialRelationLevel.Friend);
+        Assert.False(delivery.CanBeGenerated());
+        Db.Youtuber.GetByID(open[0].id).relation_level = SocialRelationLevel.Friend; // the level itself: a raise waits for her heart scene
+        Assert.True(delivery.CanBeGenerated());
     }
 
     // Moving home takes effect at the day's end: the walk paths to the other towns' homes close, the path to the new home stays open.
