@@ -16,7 +16,7 @@ namespace MelroTia.Dialogues
 		{
 			if (!(DataManager.get == null))
 			{
-				YoutuberID youtuberId = GetInputValue("_youtuber", _youtuberId);
+				YoutuberID youtuberId = GetInputValue("_youtuberId", _youtuberId);
 				if (youtuberId == 0 && GameStateManager.get.currentState is GameStateDialogue)
 				{
 					youtuberId = ((GameStateDialogue)GameStateManager.get.currentState).InitialYoutuber;
