@@ -78,7 +78,7 @@ public class GiveItemAction : ActionNode
 				}
 				else if (CanUseBag(itemID, _item.itemType))
 				{
-					ManagerSingleton<DataManager>.get.inventory.AddItem(_item, 1, InventorySpace.Bag);
+					ManagerSingleton<DataManager>.get.inventory.AddItem(_item, amount, InventorySpace.Bag);
 				}
 				else
 				{
