@@ -213,7 +213,7 @@ public class ProgressManager
     {
         get
         {
-            List<FameLevelDifficulty> fameLevelsDifficulty = DataManager.get.db.FameLevelDifficulty.FillData((x) => x.max_fame_level <= FameLevel, (a, b) => a.max_fame_level.CompareTo(b.max_fame_level));
+            List<FameLevelDifficulty> fameLevelsDifficulty = DataManager.get.db.FameLevelDifficulty.FillData((x) => x.max_fame_level <= FameLevel, (a, b) => b.max_fame_level.CompareTo(a.max_fame_level));
             if (fameLevelsDifficulty.Count > 0)
                 return (int)fameLevelsDifficulty[0].id;
             else
