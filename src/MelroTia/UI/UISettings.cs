@@ -60,9 +60,9 @@ namespace MelroTia.UI
 
             m_topNavigation.selectedToggleChanged -= this.SetActivePanel;
 
-            ClearShortcuts();
-
             OnDiscardChanges();
+
+            ClearShortcuts();
 
             IconsManager.get.SetIconPack();
         }
