@@ -145,6 +145,7 @@ public class UICooking : UIScreen
             cItemSelect.AddUnit();
             UpdateUsedItems();
             UpdateRecipe();
+            UpdateShorcuts();
         }
     }
 

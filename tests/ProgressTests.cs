@@ -744,6 +744,13 @@ public class ProgressTests : BootFixture
             Press(InputManager.inputs.UI.Submit);
         }
         Pick("food_cola");
+        var shortcuts = Get<UICommonShortcuts>(ui, "UIshortcuts");
+        Assert.True(shortcuts.GetExistingShortcutButton(InputManager.inputs.UI.AlternateButton1).activeSelf); // one in: it can be cooked
+        Press(InputManager.inputs.UI.AlternateButton2); // taken out again: none in, nothing to cook, record or stream, nor to take out
+        Assert.Empty(state.ingSelected);
+        Assert.All(new[] { InputManager.inputs.UI.AlternateButton2, InputManager.inputs.UI.AlternateButton1, InputManager.inputs.UI.RightShoulder, InputManager.inputs.UI.LeftShoulder },
+            a => Assert.False(shortcuts.GetExistingShortcutButton(a).activeSelf));
+        Pick("food_cola");
         Assert.Null(state.RecipeSelected.recipe); // cola alone fits no recipe
         Pick("food_pizza");
         Assert.Equal(2, state.ingSelected.Count);
