@@ -95,6 +95,11 @@ public class SaveTests : BootFixture
         byte[] data = new byte[] { 1 };
         SaveGamedataManagerBase.get.LoadGamedata("missing", bytes => data = bytes);
         Assert.Null(data);
+        FileReadOp<string> read = null;
+        FileManagerBase.get.ReadFileStringAsync(SaveGamedataManagerBase.get.GetDataFolder("missing") + "gamedata.sav", op => read = op);
+        RunUntil(() => read != null && read.IsDone);
+        Assert.True(read.IsError); // the file's absence, not an empty game
+        Assert.Equal(EFileResult.FileNotFound, read.ResultCode);
 
         Load("missing");
         Assert.Equal(startMoney, DataManager.get.money.GetMoney());

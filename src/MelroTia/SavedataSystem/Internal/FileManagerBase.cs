@@ -53,7 +53,11 @@ namespace MelroTia.SavedataSystem.Internal
 
 			ReadFileBytesAsync(filepath, (FileReadOp<byte[]> result) =>
 			{
-				if (result.IsDone)
+				if (result.IsError)
+				{
+					onAction?.Invoke(new FileReadOp<string>(result.ResultCode));
+				}
+				else if (result.IsDone)
 				{
 					onAction?.Invoke(new FileReadOp<string>(Encryptor.DecryptData(result.Data)));
 				}
