@@ -30,6 +30,7 @@ public static class SteamHelper
     private static readonly Dictionary<CSteamID, Texture2D> _avatarsCache = new Dictionary<CSteamID, Texture2D>();
     private static readonly Dictionary<CSteamID, Action<Texture2D>> _pendingAvatars = new Dictionary<CSteamID, Action<Texture2D>>();
     private static readonly Dictionary<string, SteamAchievement> _achievements = new Dictionary<string, SteamAchievement>();
+    private static readonly List<object> _callbacks = new List<object>(); // Init's callbacks, kept referenced so they are not collected and unregistered
 
     public static string VisualPlayerName
     {
@@ -78,11 +79,11 @@ public static class SteamHelper
 
             //Define Steam's callbacks
             {
-                Callback<AvatarImageLoaded_t>.Create(new Callback<AvatarImageLoaded_t>.DispatchDelegate(OnAvatarReceived));
-                Callback<UserAchievementStored_t>.Create(new Callback<UserAchievementStored_t>.DispatchDelegate(OnAchievementStored));
-                Callback<UserStatsReceived_t>.Create(new Callback<UserStatsReceived_t>.DispatchDelegate(OnUserStatsReceived));
-                Callback<UserStatsStored_t>.Create(new Callback<UserStatsStored_t>.DispatchDelegate(OnUserStatsStored));
-                Callback<GameOverlayActivated_t>.Create(new Callback<GameOverlayActivated_t>.DispatchDelegate(OnGameOverlayActivated));
+                _callbacks.Add(Callback<AvatarImageLoaded_t>.Create(new Callback<AvatarImageLoaded_t>.DispatchDelegate(OnAvatarReceived)));
+                _callbacks.Add(Callback<UserAchievementStored_t>.Create(new Callback<UserAchievementStored_t>.DispatchDelegate(OnAchievementStored)));
+                _callbacks.Add(Callback<UserStatsReceived_t>.Create(new Callback<UserStatsReceived_t>.DispatchDelegate(OnUserStatsReceived)));
+                _callbacks.Add(Callback<UserStatsStored_t>.Create(new Callback<UserStatsStored_t>.DispatchDelegate(OnUserStatsStored)));
+                _callbacks.Add(Callback<GameOverlayActivated_t>.Create(new Callback<GameOverlayActivated_t>.DispatchDelegate(OnGameOverlayActivated)));
             }
 
             //Invoke request stats
