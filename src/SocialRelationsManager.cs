@@ -212,7 +212,14 @@ public class SocialRelationsManager : IGameEventListener
         }
         for (int i = 0; i < delayedHeartScenesEvents.Count; i++)
         {
+            SocialRelationLevel previousRelationLevel = delayedHSYoutubers[i].relation_level;
             delayedHSYoutubers[i].ModifyRelationLevel(delayedHSYoutuberRelationLevel[i]);
+            delayedHeartScenesEvents[i].data = new SocialRelationEventData()
+            {
+                previousRelation = previousRelationLevel,
+                newRelation = delayedHSYoutuberRelationLevel[i],
+                youtuber = delayedHSYoutubers[i].id
+            };
             delayedHeartScenesEvents[i].Broadcast();
         }
         delayedHeartScenesEvents.Clear();

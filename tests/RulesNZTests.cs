@@ -56,7 +56,7 @@ public class RulesNZTests : BootFixture
     }
 
     // A heart scene held back to the next day comes on that night once: later nights neither bring its level back nor announce it
-    // again.
+    // again. Two held back for different characters each announce their own character and levels.
     [Fact]
     public void DelayedHeartSceneComesOnOnce()
     {
@@ -67,17 +67,23 @@ public class RulesNZTests : BootFixture
         var counter = new Listener();
         reached.AddListener(counter);
         Set(relations, "eventHeartSceneReached", reached);
-        Youtuber adam = Db.Youtuber.GetByID(YoutuberID.Adam);
+        Youtuber adam = Db.Youtuber.GetByID(YoutuberID.Adam), ziggy = Db.Youtuber.GetByID(YoutuberID.Ziggy);
+        SocialRelationLevel adamBefore = adam.relation_level, ziggyBefore = ziggy.relation_level;
 
         relations.DelayHeartSceneActiation(YoutuberID.Adam, SocialRelationLevel.Buddy);
+        relations.DelayHeartSceneActiation(YoutuberID.Ziggy, SocialRelationLevel.BestFriend);
         relations.ActivateDelayedHeartScenes();
         Assert.Equal(SocialRelationLevel.Buddy, adam.relation_level);
-        Assert.Single(counter.Heard);
+        Assert.Equal(SocialRelationLevel.BestFriend, ziggy.relation_level);
+        Assert.Equal(2, counter.Heard.Count);
+        var heard = counter.Heard.ConvertAll(d => d.As<SocialRelationEventData>());
+        Assert.Equal((YoutuberID.Adam, adamBefore, SocialRelationLevel.Buddy), (heard[0].youtuber, heard[0].previousRelation, heard[0].newRelation));
+        Assert.Equal((YoutuberID.Ziggy, ziggyBefore, SocialRelationLevel.BestFriend), (heard[1].youtuber, heard[1].previousRelation, heard[1].newRelation));
 
         adam.ModifyRelationLevel(SocialRelationLevel.Friend);
         relations.ActivateDelayedHeartScenes();
         Assert.Equal(SocialRelationLevel.Friend, adam.relation_level);
-        Assert.Single(counter.Heard);
+        Assert.Equal(2, counter.Heard.Count);
     }
 
     // A story NPC's computer part sent home as a heart-scene reward wears out like a bought one.
