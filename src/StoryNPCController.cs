@@ -432,7 +432,7 @@ public class StoryNPCController : MonoBehaviour, IStoryNPCWalkable, INPCPhoto
                     case StoryTooltipIcon.TalkToday:
                         {
                             DB.Youtuber youtuber = ManagerSingleton<DataManager>.get.db.Youtuber.GetByID(youtuberID);
-                            if (youtuber != null && youtuber.relation_level != SocialRelationLevel.Unknown && youtuber.CanInteract(SocialInteraction.Talk) != DB.Youtuber.InteractionAvailability.Available)
+                            if (youtuber != null && youtuber.relation_level != SocialRelationLevel.Unknown && youtuber.CanInteract(SocialInteraction.Talk) == DB.Youtuber.InteractionAvailability.Available)
                             {
                                 UIWorldTooltipsStoryUnknown tooltipMeet = ManagerSingleton<UIManager>.get.WorldTooltips.GetWorldStoryUnknownIcon(GetInstanceID(), transform.position);
                                 tooltipMeet.SetTooltip(this.gameObject);

@@ -85,6 +85,15 @@ public class PeopleTests : BootFixture
         Frames(400);
         Assert.NotNull(DataManager.get.inventory.GetItemInventory(pizza, InventorySpace.Bag));
         Assert.Equal(sent - 1, DataManager.get.inventory.GetItemInventory(pizza, InventorySpace.Ordered)?.amount ?? 0);
+
+        // Known, on a day not yet talked to, Blair shows the icon of a talk to have today; talked to, it is gone.
+        bool TalkToday() => UnityEngine.Object.FindObjectsOfType<UIWorldTooltipsStoryUnknown>().Any(t => t.isActiveAndEnabled && Get<GameObject>(t, "referenceGO") == blair.gameObject);
+        Travel(SceneType.Street_CityCenter);
+        Frames(10);
+        Assert.True(TalkToday());
+        Answer(blair, false);
+        Frames(10);
+        Assert.False(TalkToday());
         Done();
     }
 
