@@ -94,6 +94,20 @@ public class PeopleTests : BootFixture
         Answer(blair, false);
         Frames(10);
         Assert.False(TalkToday());
+
+        // A talk started a few steps from her turns him slowly as he walks up; taken hold of meanwhile (as a happening takes her, then
+        // lets her go), the walk-up stops and his turn speeds are back to what they were.
+        var character = PlayerManager.get.ThirdPersonCharacter;
+        (float, float, float) TurnSpeeds() => (character.m_MovingTurnSpeed, character.NavMeshAgent.angularSpeed, character.m_StationaryTurnSpeed);
+        var turnSpeeds = TurnSpeeds();
+        PlayerManager.get.Player.transform.position = blair.transform.position + new Vector3(0f, 0f, -0.95f);
+        Frames(3);
+        Frames(10, () => Press(InputManager.inputs.Walking.Interact));
+        Assert.NotEqual(turnSpeeds, TurnSpeeds());
+        blair.LockStoryNPC(1);
+        blair.UnlockStoryNPC(1);
+        Frames(10);
+        Assert.Equal(turnSpeeds, TurnSpeeds());
         Done();
     }
 

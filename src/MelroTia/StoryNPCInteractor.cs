@@ -141,6 +141,13 @@ namespace MelroTia
 				PlayerManager.get.EnableWalking();
 				PlayerManager.get.Interactor.enabled = true;
 			}
+			if (_turnSpeedsLowered)
+			{
+				_turnSpeedsLowered = false;
+				PlayerManager.get.ThirdPersonCharacter.m_MovingTurnSpeed = prevMovingTurnSpeed;
+				PlayerManager.get.ThirdPersonCharacter.NavMeshAgent.angularSpeed = prevAngularSpeed;
+				PlayerManager.get.ThirdPersonCharacter.m_StationaryTurnSpeed = prevStationaryTurnSpeed;
+			}
             if(_isFinishing) _isFinishing = false;
 			if (complete)
 			{
@@ -155,13 +162,20 @@ namespace MelroTia
 			float zDiff = a.z - b.z;
 			return (xDiff * xDiff) + (zDiff * zDiff);
 		}
+		// The player's turn speeds before the walk-up lowered them, kept while lowered so that a walk-up cut short still gives them back.
+		bool _turnSpeedsLowered = false;
+		float prevMovingTurnSpeed, prevAngularSpeed, prevStationaryTurnSpeed;
 		IEnumerator WaitingStartup(Vector3 desiredPos, bool goingForward)
 		{
 			PlayerManager.get.ThirdPersonCharacter.playerOutOfBoundsEvent.AddListener(this);
 			isplayerInBounds = true;
-			float prevMovingTurnSpeed = PlayerManager.get.ThirdPersonCharacter.m_MovingTurnSpeed;
-			float prevAngularSpeed = PlayerManager.get.ThirdPersonCharacter.NavMeshAgent.angularSpeed;
-			float prevStationaryTurnSpeed = PlayerManager.get.ThirdPersonCharacter.m_StationaryTurnSpeed;
+			if (!_turnSpeedsLowered)
+			{
+				prevMovingTurnSpeed = PlayerManager.get.ThirdPersonCharacter.m_MovingTurnSpeed;
+				prevAngularSpeed = PlayerManager.get.ThirdPersonCharacter.NavMeshAgent.angularSpeed;
+				prevStationaryTurnSpeed = PlayerManager.get.ThirdPersonCharacter.m_StationaryTurnSpeed;
+				_turnSpeedsLowered = true;
+			}
             PlayerManager.get.ThirdPersonCharacter.m_MovingTurnSpeed = 60f;
             PlayerManager.get.ThirdPersonCharacter.NavMeshAgent.angularSpeed = 20f;
             PlayerManager.get.ThirdPersonCharacter.m_StationaryTurnSpeed = 60f;
@@ -205,6 +219,7 @@ namespace MelroTia
 			PlayerManager.get.ThirdPersonCharacter.m_MovingTurnSpeed = prevMovingTurnSpeed;
 			PlayerManager.get.ThirdPersonCharacter.NavMeshAgent.angularSpeed = prevAngularSpeed;
 			PlayerManager.get.ThirdPersonCharacter.m_StationaryTurnSpeed = prevStationaryTurnSpeed;
+			_turnSpeedsLowered = false;
 			if (!_isFinishing) FinishStartup();
             _routine = null;
             yield break;
